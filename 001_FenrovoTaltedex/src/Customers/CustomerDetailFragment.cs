@@ -1,0 +1,25 @@
+using Android.OS;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Widget;
+
+using Newtonsoft.Json.Bson;
+
+using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.CompactFramework.Presentation.Data;
+using Fenrovo.CompactFramework.Serialization;
+using Fenrovo.CompactFramework.UI;
+using Fenrovo.CompactFramework.UI.Controls;
+using Fenrovo.CompactFramework.UI.Controls.Selection;
+using Fenrovo.Taltedex.Presenters.Customers;
+
+namespace Fenrovo.Taltedex.Customers
+{
+    /// <summary>
+    /// Customer details screen; the presenter and base fragment supply all content.
+    /// </summary>
+    public class CustomerDetailFragment:EntityDetailFragment<CustomerDetailPresenter>,
+        ICustomerDetailView
+    {
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using Android.Widget;
+using Fenrovo.CompactFramework.UI;
+using Fenrovo.CompactFramework.UI.Controls;
+using Fenrovo.Taltedex.Presenters;
+
+namespace Fenrovo.Taltedex
+{
+    /// <summary>
+    /// Row holder for licensed features in the about list; only the name is shown.
+    /// </summary>
+    internal class FeatureRowItemHolder : TabularDataRowViewHolder
+    {
+        public FeatureRowItemHolder(IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer) : base(javaReference, transfer) { }
+        public FeatureRowItemHolder(Android.Views.View itemView) : base(itemView) { }
+        public override void InitializeViews()
+        {
+            TextWidget = ItemView.FindViewById<TextView>(Resource.Id.lblText);
+        }
+
+        public TextView TextWidget { get; private set; }
+
+        public override void Update(object item, bool isExpanded, string highlightedText)
+        {
+            base.Update(item, isExpanded, highlightedText);
+            var itemInfo = item as AppLicenseInfo;
+            // A non-license item yields a null name instead of an exception.
+            TextWidget.SetHighlightedText(itemInfo?.Name, highlightedText);
+        }
+    }
+}

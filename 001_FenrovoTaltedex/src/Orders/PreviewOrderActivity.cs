@@ -1,0 +1,10 @@
+using Android.App;
+using Fenrovo.Taltedex.Operations;
+
+namespace Fenrovo.Taltedex.Orders
+{
+	[Activity]
+	public class PreviewOrderActivity : PreviewOperationActivity<PreviewOrderFragment>
+	{
+	}
+}

@@ -1,0 +1,12 @@
+namespace Fenrovo.CompactFramework.Presentation {
+    
+    /// <summary>
+    /// None is 0, so selection is off unless it is set.
+    /// </summary>
+    public enum SelectionMode {
+        None,
+        Single,
+        Multiple
+    }
+    
+}

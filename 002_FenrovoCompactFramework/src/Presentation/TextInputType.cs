@@ -1,0 +1,15 @@
+namespace Fenrovo.CompactFramework.Presentation {
+
+    /// <summary>
+    /// Sets the kind of keyboard used for text input; Default is 0.
+    /// </summary>
+    public enum TextInputType {
+        Default,
+        Number,
+        Decimal,
+        Phone,
+        Email,
+        Url
+    }
+
+}

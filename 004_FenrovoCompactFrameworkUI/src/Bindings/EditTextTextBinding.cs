@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+
+using Fenrovo.CompactFramework.UI.Binding;
+using Fenrovo.CompactFramework.Utils;
+
+namespace Fenrovo.CompactFramework.UI.Bindings
+{
+    /// <summary>
+    /// Binds an EditText's text to a string value, reporting edits through the changing/changed
+    /// events so listeners can defer, cancel or replace them.
+    /// </summary>
+    public class EditTextTextBinding : TargetBinding
+    {
+        private readonly TextBindingType _textBindingType;
+        private string _previousText;
+
+        public EditTextTextBinding(EditText target, TextBindingType textBindingType)
+            : base(target)
+        {
+            _textBindingType = textBindingType;
+        }
+
+        protected EditText View => Target as EditText;
+        public override Type TargetType => typeof(string);
+
+        public override void RegisterEvents()
+        {
+            EditText editText = View;
+            // OneTime reports only when focus is lost, OneWay reports on every keystroke; any
+            // other binding type hooks no event and reports no edits.
+            switch (_textBindingType)
+            {
+                case TextBindingType.OneTime:
+                    editText.FocusChange += OnEditTextFocusChange;
+                    break;
+                case TextBindingType.OneWay:
+                    editText.TextChanged += OnEditTextTextChanged;
+                    break;
+            }
+        }
+
+        public override void UnregisterEvents()
+        {
+            EditText editText = View;
+            switch (_textBindingType)
+            {
+                case TextBindingType.OneTime:
+                    editText.FocusChange -= OnEditTextFocusChange;
+                    break;
+                case TextBindingType.OneWay:
+                    editText.TextChanged -= OnEditTextTextChanged;
+                    break;
+            }
+        }
+
+        protected override void OnUpdateTarget(object value)
+        {
+            View.Text = Convert.ToString(value);
+        }
+
+        private async Task HandleTextBinding(string text)
+        {
+            // In OneWay mode _previousText is never set, so it stays null and every text change
+            // passes this check.
+            if (String.Compare(_previousText, text, StringComparison.Ordinal) != 0)
+            {
+                BindingValueChangingEventArgs args = new BindingValueChangingEventArgs(text);
+                OnValueChanging(args);
+                // Listeners may defer the decision, so cancel and the proposed value are read only
+                // after all deferrals finish.
+                await args.WaitForDeferralsAsync();
+                if (!args.Cancel)
+                {
+                    // The second argument is true when a listener replaced the typed text, so the
+                    // target can be pushed the corrected value.
+                    OnValueChanged(args.ProposedValue, !TypeHelper.AreEqual(text, Convert.ToString(args.ProposedValue)));
+                }
+            }
+        }
+
+        private async void OnEditTextFocusChange(object sender, View.FocusChangeEventArgs e)
+        {
+            if (e.HasFocus)
+            {
+                // Remember the text on focus so leaving the field without an edit raises no
+                // events.
+                _previousText = View.Text;
+            }
+            else
+            {
+                await HandleTextBinding(View.Text);
+            }
+        }
+
+        private async void OnEditTextTextChanged(object sender, TextChangedEventArgs e)
+        {
+            // Copy the changed characters into a string before the handler awaits.
+            await HandleTextBinding(new string(e.Text.ToArray()));
+        }
+    }
+}

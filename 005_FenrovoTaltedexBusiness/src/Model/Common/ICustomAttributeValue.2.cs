@@ -1,0 +1,15 @@
+using System;
+using Fenrovo.CompactFramework.ComponentModel;
+
+namespace Fenrovo.Taltedex.Business.Model.Common {
+    public interface ICustomAttributeValue<V>
+        : ICustomAttributeValue,
+          IValueComponent<V>
+          where V : IComparable, IConvertible, IComparable<V>, IEquatable<V> {
+        /// <summary>
+        /// Hides the object-typed OriginalValue. Callers that hold the base interface still get the
+        /// object version.
+        /// </summary>
+        V OriginalValue { get; }
+    }
+}

@@ -1,0 +1,44 @@
+using Fenrovo.CompactFramework.Media.Controls;
+using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Business.Model.Pictures;
+
+namespace Fenrovo.Taltedex.Presenters.Pictures
+{
+    /// <summary>
+    /// Editor for one general picture. It has the same layout as the shelf-recognition editor but
+    /// uses IPictureContextInfo and PictureInfoRowItem.
+    /// </summary>
+    public interface IEditPictureView : IPresentationView
+    {
+        #region Proprietati
+
+        /// <summary>
+        /// Din cine vin informatiile de context.
+        /// </summary>
+        IPictureContextInfo PictureContextInfo { get; set; }
+
+        /// <summary>
+        /// Poza cu care se lucreaza.
+        /// </summary>
+        PictureInfoRowItem PictureItem { get; set; }
+
+        /// <summary>
+        /// Setarile de stocare ale fisierului.
+        /// </summary>
+        CompactFramework.Media.MediaStorageOptions StorageOptions { get; set; }
+
+        /// <summary>
+        /// Înseamna ca atunci cand viewul editorului de poze va covor, va 
+        /// avea posibilitatea de a se expandand, sau nu.
+        /// </summary>
+        bool AutoDisplayInfo { get; set; }
+        #endregion
+        #region Metode
+
+        /// <summary>
+        /// Daca imaginea asociata cu poza exista, se va afisa.
+        /// </summary>
+        void LoadImage();
+        #endregion
+    }
+}
