@@ -1,6 +1,7 @@
 using System.Threading.Tasks;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Model;
+using Fenrovo.Taltedex.Presenters.Prices;
 
 namespace Fenrovo.Taltedex.Presenters.Operations
 {

@@ -2,6 +2,36 @@ namespace Fenrovo.Taltedex.Presenters.Properties
 {
 	internal partial class Resources
 	{
+		private static readonly object _syncObject = new object();
+
+		private static volatile global::Fenrovo.CompactFramework.Localization.AndroidResourceManager _resourceManager;
+
+		/// <summary>
+		/// Null means lookups follow the current thread's UI culture.
+		/// </summary>
+		private static global::System.Globalization.CultureInfo _resourceCulture;
+
+		/// <summary>
+		/// The one resource manager of this assembly's strings, made on first use.
+		/// </summary>
+		internal static global::System.Resources.ResourceManager ResourceManager
+		{
+			get
+			{
+				if (object.ReferenceEquals(_resourceManager, null))
+				{
+					lock (_syncObject)
+					{
+						if (object.ReferenceEquals(_resourceManager, null))
+						{
+							_resourceManager = new global::Fenrovo.CompactFramework.Localization.AndroidResourceManager("Fenrovo.Taltedex.Presenters.Properties.Resources", typeof(Resources).Assembly);
+						}
+					}
+				}
+				return _resourceManager;
+			}
+		}
+
 		public static string CommonTexts_SelectedPlural
 		{
 			get
@@ -1591,6 +1621,2798 @@ namespace Fenrovo.Taltedex.Presenters.Properties
 			get
 			{
                 return ResourceManager.GetString("IRSummaryResults_RecognizedProducts", _resourceCulture);
+			}
+		}
+
+		public static string AboutView_Copyright
+		{
+			get
+			{
+                return ResourceManager.GetString("AboutView_Copyright", _resourceCulture);
+			}
+		}
+
+		public static string AboutView_Disclaimer
+		{
+			get
+			{
+                return ResourceManager.GetString("AboutView_Disclaimer", _resourceCulture);
+			}
+		}
+
+		public static string AboutView_Title
+		{
+			get
+			{
+                return ResourceManager.GetString("AboutView_Title", _resourceCulture);
+			}
+		}
+
+		public static string Activities_CreateOtherActivity
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_CreateOtherActivity", _resourceCulture);
+			}
+		}
+
+		public static string Activities_DeleteActivityConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_DeleteActivityConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string Activities_Other
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_Other", _resourceCulture);
+			}
+		}
+
+		public static string Activities_OtherActivities
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_OtherActivities", _resourceCulture);
+			}
+		}
+
+		public static string Activities_TravelTime
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_TravelTime", _resourceCulture);
+			}
+		}
+
+		public static string Assets_AllowedProducts
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_AllowedProducts", _resourceCulture);
+			}
+		}
+
+		public static string Assets_AlreadyUnderProcessing
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_AlreadyUnderProcessing", _resourceCulture);
+			}
+		}
+
+		public static string Assets_AssetDetails
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_AssetDetails", _resourceCulture);
+			}
+		}
+
+		public static string Assets_AssetInstallRequest
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_AssetInstallRequest", _resourceCulture);
+			}
+		}
+
+		public static string Assets_AssetSurvey
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_AssetSurvey", _resourceCulture);
+			}
+		}
+
+		public static string Assets_AssetSurveyPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_AssetSurveyPlural", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Available
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Available", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Brand
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Brand", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Capacity
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Capacity", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Category
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Category", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ChangeWarehouse
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ChangeWarehouse", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Choose
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Choose", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Condition
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Condition", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ConfirmDeleteInventory
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ConfirmDeleteInventory", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ConfirmDeleteRequest
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ConfirmDeleteRequest", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ConfirmDeleteSurvey
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ConfirmDeleteSurvey", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ConformContract
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ConformContract", _resourceCulture);
+			}
+		}
+
+		public static string Assets_CouldNotReleasePrevious
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_CouldNotReleasePrevious", _resourceCulture);
+			}
+		}
+
+		public static string Assets_CouldNotReserveSelected
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_CouldNotReserveSelected", _resourceCulture);
+			}
+		}
+
+		public static string Assets_CouldNotUpdateSelected
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_CouldNotUpdateSelected", _resourceCulture);
+			}
+		}
+
+		public static string Assets_CouldNotVerifyAvailability
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_CouldNotVerifyAvailability", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Decoration
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Decoration", _resourceCulture);
+			}
+		}
+
+		public static string Assets_DecorationPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_DecorationPlural", _resourceCulture);
+			}
+		}
+
+		public static string Assets_DecorationSelectWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_DecorationSelectWarning", _resourceCulture);
+			}
+		}
+
+		public static string Assets_DecorationsInstallRequest
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_DecorationsInstallRequest", _resourceCulture);
+			}
+		}
+
+		public static string Assets_EnergyConsumption
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_EnergyConsumption", _resourceCulture);
+			}
+		}
+
+		public static string Assets_InstallRequestDetails
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_InstallRequestDetails", _resourceCulture);
+			}
+		}
+
+		public static string Assets_InstallationArea
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_InstallationArea", _resourceCulture);
+			}
+		}
+
+		public static string Assets_InstallationDate
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_InstallationDate", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Installed
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Installed", _resourceCulture);
+			}
+		}
+
+		public static string Assets_InstalledAt
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_InstalledAt", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Inventory
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Inventory", _resourceCulture);
+			}
+		}
+
+		public static string Assets_InventoryNo
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_InventoryNo", _resourceCulture);
+			}
+		}
+
+		public static string Assets_InventoryPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_InventoryPlural", _resourceCulture);
+			}
+		}
+
+		public static string Assets_LastInventoryDate
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_LastInventoryDate", _resourceCulture);
+			}
+		}
+
+		public static string Assets_MalfunctionType
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_MalfunctionType", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Manufacturer
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Manufacturer", _resourceCulture);
+			}
+		}
+
+		public static string Assets_MonthlySales
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_MonthlySales", _resourceCulture);
+			}
+		}
+
+		public static string Assets_MonthlyTarget
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_MonthlyTarget", _resourceCulture);
+			}
+		}
+
+		public static string Assets_MoveToWarehouse
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_MoveToWarehouse", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ProductSelectWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ProductSelectWarning", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ProductionCountry
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ProductionCountry", _resourceCulture);
+			}
+		}
+
+		public static string Assets_PurchaseDate
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_PurchaseDate", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RefrigerantType
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RefrigerantType", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RelocatedFrom
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RelocatedFrom", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RelocatedTo
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RelocatedTo", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Relocation
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Relocation", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RelocationRequestNo
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RelocationRequestNo", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Request
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Request", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RequestDate
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RequestDate", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RequestPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RequestPlural", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RequestType
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RequestType", _resourceCulture);
+			}
+		}
+
+		public static string Assets_RetrievingAvailable
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_RetrievingAvailable", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ServiceRequest
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ServiceRequest", _resourceCulture);
+			}
+		}
+
+		public static string Assets_ServiceRequestDetails
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_ServiceRequestDetails", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Subcategory
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Subcategory", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Unavailable
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Unavailable", _resourceCulture);
+			}
+		}
+
+		public static string Assets_UnderProcessing
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_UnderProcessing", _resourceCulture);
+			}
+		}
+
+		public static string Assets_UninstallReason
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_UninstallReason", _resourceCulture);
+			}
+		}
+
+		public static string Assets_UninstallRequest
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_UninstallRequest", _resourceCulture);
+			}
+		}
+
+		public static string Assets_UninstallRequestDetails
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_UninstallRequestDetails", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Unknown
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Unknown", _resourceCulture);
+			}
+		}
+
+		public static string Assets_Warehouse
+		{
+			get
+			{
+                return ResourceManager.GetString("Assets_Warehouse", _resourceCulture);
+			}
+		}
+
+		public static string CashRegister_TotalCash
+		{
+			get
+			{
+                return ResourceManager.GetString("CashRegister_TotalCash", _resourceCulture);
+			}
+		}
+
+		public static string CashRegister_TotalReceiptsCash
+		{
+			get
+			{
+                return ResourceManager.GetString("CashRegister_TotalReceiptsCash", _resourceCulture);
+			}
+		}
+
+		public static string Cities_CityAlreadyExists
+		{
+			get
+			{
+                return ResourceManager.GetString("Cities_CityAlreadyExists", _resourceCulture);
+			}
+		}
+
+		public static string Cities_NewCity
+		{
+			get
+			{
+                return ResourceManager.GetString("Cities_NewCity", _resourceCulture);
+			}
+		}
+
+		public static string Cities_OrganizationalStructure
+		{
+			get
+			{
+                return ResourceManager.GetString("Cities_OrganizationalStructure", _resourceCulture);
+			}
+		}
+
+		public static string Cities_SelectCounty
+		{
+			get
+			{
+                return ResourceManager.GetString("Cities_SelectCounty", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Cancel
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Cancel", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Delete
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Delete", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Discard
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Discard", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Edit
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Edit", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_ExportToPdf
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_ExportToPdf", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Finalize
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Finalize", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Modify
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Modify", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Print
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Print", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Receipt
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Receipt", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Reprint
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Reprint", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Save
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Save", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_Send
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_Send", _resourceCulture);
+			}
+		}
+
+		public static string CommonActions_ViewQRCode
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonActions_ViewQRCode", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Activity
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Activity", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_ActivityPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_ActivityPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Add
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Add", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_All
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_All", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_And
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_And", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Answer
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Answer", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_AnswerPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_AnswerPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Available
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Available", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Bank
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Bank", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_BankPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_BankPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Batch
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Batch", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_BatchPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_BatchPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Cancel
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Cancel", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_City
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_City", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_CityPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_CityPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Code
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Code", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Comment
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Comment", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Control
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Control", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_ControlPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_ControlPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_CouldNotGenerateFileOnWebServer
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_CouldNotGenerateFileOnWebServer", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_CouldNotRetrieveInformation
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_CouldNotRetrieveInformation", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_County
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_County", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_CountyPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_CountyPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Currency
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Currency", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_CurrencyPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_CurrencyPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Customer
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Customer", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_CustomerPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_CustomerPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Date
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Date", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Day
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Day", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DayPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DayPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DeliveryAddress
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DeliveryAddress", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DeliveryAddressPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DeliveryAddressPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Depot
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Depot", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Detail
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Detail", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DetailPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DetailPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Discount
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Discount", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DiscountPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DiscountPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DiscountValue
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DiscountValue", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Document
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Document", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DocumentPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DocumentPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DocumentSeries
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DocumentSeries", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_DocumentSeriesPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_DocumentSeriesPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Employee
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Employee", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_FilterPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_FilterPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_General
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_General", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_GeneratingFileOnWebServer
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_GeneratingFileOnWebServer", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Group
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Group", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_GroupPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_GroupPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Image
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Image", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Installed
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Installed", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Invoice
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Invoice", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_KeepDataChangesConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_KeepDataChangesConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Loading
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Loading", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_LoadingFilters
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_LoadingFilters", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Locking
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Locking", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Map
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Map", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_MeasureUnit
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_MeasureUnit", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Message
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Message", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_MessagePlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_MessagePlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Name
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Name", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_No
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_No", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_NoneF
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_NoneF", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_NoneM
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_NoneM", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Number
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Number", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Offer
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Offer", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_OfferPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_OfferPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Order
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Order", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_OrderPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_OrderPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Other
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Other", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Owner
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Owner", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_OwnerPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_OwnerPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Packaging
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Packaging", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PackagingPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PackagingPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PaymentMode
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PaymentMode", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PaymentType
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PaymentType", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Period
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Period", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Picture
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Picture", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PicturePlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PicturePlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PleaseWait
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PleaseWait", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Price
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Price", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PricePlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PricePlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PriceWithVAT
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PriceWithVAT", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Product
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Product", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_ProductPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_ProductPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Promotion
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Promotion", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_PromotionPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_PromotionPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Questionnaire
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Questionnaire", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_QuestionnairePlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_QuestionnairePlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_ReceiptPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_ReceiptPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_RetrievingInformation
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_RetrievingInformation", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Return
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Return", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_ReturnPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_ReturnPlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Sale
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Sale", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_SalePlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_SalePlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Scanning
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Scanning", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Selected
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Selected", _resourceCulture);
+			}
+		}
+
+		public static string Printing_InvalidPrintMode
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_InvalidPrintMode", _resourceCulture);
+			}
+		}
+
+		public static string Printing_MissingBluetoothAddress
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_MissingBluetoothAddress", _resourceCulture);
+			}
+		}
+
+		public static string Printing_PrintAll
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_PrintAll", _resourceCulture);
+			}
+		}
+
+		public static string Printing_PrintFinished
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_PrintFinished", _resourceCulture);
+			}
+		}
+
+		public static string Printing_UnavailableDocumentSeries
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_UnavailableDocumentSeries", _resourceCulture);
+			}
+		}
+
+		public static string ProductBarcodes_ConfirmDeleteAllSeries
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductBarcodes_ConfirmDeleteAllSeries", _resourceCulture);
+			}
+		}
+
+		public static string ProductBarcodes_ScanningFailed
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductBarcodes_ScanningFailed", _resourceCulture);
+			}
+		}
+
+		public static string ProductBatches_Caption
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductBatches_Caption", _resourceCulture);
+			}
+		}
+
+		public static string ProductBatches_DeleteConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductBatches_DeleteConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string ProductInfo_FillInfoTitle
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductInfo_FillInfoTitle", _resourceCulture);
+			}
+		}
+
+		public static string ProductInfo_MandatoryNotCompleted
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductInfo_MandatoryNotCompleted", _resourceCulture);
+			}
+		}
+
+		public static string ProductInfo_ResultsTitle
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductInfo_ResultsTitle", _resourceCulture);
+			}
+		}
+
+		public static string ProductInfo_SearchByCustomerAndInfo
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductInfo_SearchByCustomerAndInfo", _resourceCulture);
+			}
+		}
+
+		public static string ProductInfo_SearchByInfo
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductInfo_SearchByInfo", _resourceCulture);
+			}
+		}
+
+		public static string ProductInfo_TabInformation
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductInfo_TabInformation", _resourceCulture);
+			}
+		}
+
+		public static string ProductSeries_ConfirmDeleteSeries
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductSeries_ConfirmDeleteSeries", _resourceCulture);
+			}
+		}
+
+		public static string ProductSeries_IncompleteSeries
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductSeries_IncompleteSeries", _resourceCulture);
+			}
+		}
+
+		public static string ProductSeries_SeriesAlreadyExists
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductSeries_SeriesAlreadyExists", _resourceCulture);
+			}
+		}
+
+		public static string ProductSeries_SeriesCompleted
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductSeries_SeriesCompleted", _resourceCulture);
+			}
+		}
+
+		public static string ProductSeries_SeriesInvalid
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductSeries_SeriesInvalid", _resourceCulture);
+			}
+		}
+
+		public static string ProductSeries_SeriesMinLengthWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductSeries_SeriesMinLengthWarning", _resourceCulture);
+			}
+		}
+
+		public static string Product_Series
+		{
+			get
+			{
+                return ResourceManager.GetString("Product_Series", _resourceCulture);
+			}
+		}
+
+		public static string Products_FiltersTitle
+		{
+			get
+			{
+                return ResourceManager.GetString("Products_FiltersTitle", _resourceCulture);
+			}
+		}
+
+		public static string Products_SearchByBarcode
+		{
+			get
+			{
+                return ResourceManager.GetString("Products_SearchByBarcode", _resourceCulture);
+			}
+		}
+
+		public static string Products_SearchByNameOrCode
+		{
+			get
+			{
+                return ResourceManager.GetString("Products_SearchByNameOrCode", _resourceCulture);
+			}
+		}
+
+		public static string Products_Vandable
+		{
+			get
+			{
+                return ResourceManager.GetString("Products_Vandable", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_ApplicableBonusMessage
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_ApplicableBonusMessage", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_BonusValidated
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_BonusValidated", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_CannotEditBonus
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_CannotEditBonus", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_ConditionMandatoryProduct
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_ConditionMandatoryProduct", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_ConditionValidated
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_ConditionValidated", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_CounterMinQuantityWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_CounterMinQuantityWarning", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_CounterStockWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_CounterStockWarning", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_CurrentQuantity
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_CurrentQuantity", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_CurrentValue
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_CurrentValue", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_DeleteProductsConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_DeleteProductsConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_EditBonus
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_EditBonus", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_EditCondition
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_EditCondition", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_InvalidPromotionBonusGroup
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_InvalidPromotionBonusGroup", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_NotApplicableByBonus
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_NotApplicableByBonus", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_NotApplicableByCondition
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_NotApplicableByCondition", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_NotApplicableByExtraCondition
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_NotApplicableByExtraCondition", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_NotApplicableByStock
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_NotApplicableByStock", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_PercentBonus
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_PercentBonus", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_QuantityBonus
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_QuantityBonus", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_QuantityCondition
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_QuantityCondition", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_QuantityRestriction
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_QuantityRestriction", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_SearchByNameOrCode
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_SearchByNameOrCode", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_StockExceeded
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_StockExceeded", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_TotalCounter
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_TotalCounter", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_TotalCounter0
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_TotalCounter0", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_TotalCounter1
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_TotalCounter1", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_ValueBonus
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_ValueBonus", _resourceCulture);
+			}
+		}
+
+		public static string Promotions_ValueCondition
+		{
+			get
+			{
+                return ResourceManager.GetString("Promotions_ValueCondition", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_CannotTakePhotoBeforeResponses
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_CannotTakePhotoBeforeResponses", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_CaptionFill
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_CaptionFill", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_ConfirmDelete
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_ConfirmDelete", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_DeleteGroupConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_DeleteGroupConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_DeleteQuestionConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_DeleteQuestionConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_InvalidIRJsonResult
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_InvalidIRJsonResult", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_MandatoryGroupWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_MandatoryGroupWarning", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_MandatoryWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_MandatoryWarning", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_NoDeleteGroupWithIRRespones
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_NoDeleteGroupWithIRRespones", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_NoDeleteGroupWithPhoto
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_NoDeleteGroupWithPhoto", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_NoDeleteLastGroupQuestions
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_NoDeleteLastGroupQuestions", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_NoDeleteLastQuestionAnswer
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_NoDeleteLastQuestionAnswer", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_NoDeleteLastQuestionWithTakenPhotoGroup
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_NoDeleteLastQuestionWithTakenPhotoGroup", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_NoDeleteQuestionWithIRResponse
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_NoDeleteQuestionWithIRResponse", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_RequireAllGroupTakePhoto
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_RequireAllGroupTakePhoto", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_SearchByQuestionnaire
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_SearchByQuestionnaire", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_SearchByQuestionnaireAndCustomer
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_SearchByQuestionnaireAndCustomer", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_TabCoaching
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_TabCoaching", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_TabControl
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_TabControl", _resourceCulture);
+			}
+		}
+
+		public static string Questionnaires_TabMonitoring
+		{
+			get
+			{
+                return ResourceManager.GetString("Questionnaires_TabMonitoring", _resourceCulture);
+			}
+		}
+
+		public static string Reasons_Caption
+		{
+			get
+			{
+                return ResourceManager.GetString("Reasons_Caption", _resourceCulture);
+			}
+		}
+
+		public static string Reasons_CaptionOrder
+		{
+			get
+			{
+                return ResourceManager.GetString("Reasons_CaptionOrder", _resourceCulture);
+			}
+		}
+
+		public static string Reasons_CaptionSale
+		{
+			get
+			{
+                return ResourceManager.GetString("Reasons_CaptionSale", _resourceCulture);
+			}
+		}
+
+		public static string Reasons_MandatorySelection
+		{
+			get
+			{
+                return ResourceManager.GetString("Reasons_MandatorySelection", _resourceCulture);
+			}
+		}
+
+		public static string Reasons_SelectOrderMissingReason
+		{
+			get
+			{
+                return ResourceManager.GetString("Reasons_SelectOrderMissingReason", _resourceCulture);
+			}
+		}
+
+		public static string Reasons_SelectOrderSaleMissingReason
+		{
+			get
+			{
+                return ResourceManager.GetString("Reasons_SelectOrderSaleMissingReason", _resourceCulture);
+			}
+		}
+
+		public static string Reasons_SelectSaleMissingReason
+		{
+			get
+			{
+                return ResourceManager.GetString("Reasons_SelectSaleMissingReason", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_AlreadyCashed
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_AlreadyCashed", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_IssueDateGreaterThenDueDate
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_IssueDateGreaterThenDueDate", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_IssueDateMandatory
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_IssueDateMandatory", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_MaximumCashAllowed
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_MaximumCashAllowed", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_MaximumCashValueReached
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_MaximumCashValueReached", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_SelectInvoices
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_SelectInvoices", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_ValueGreaterThan
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_ValueGreaterThan", _resourceCulture);
+			}
+		}
+
+		public static string ReceiptValidation_ValueReached
+		{
+			get
+			{
+                return ResourceManager.GetString("ReceiptValidation_ValueReached", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_AdvanceConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_AdvanceConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_CashValue
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_CashValue", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_ChooseSeriesActivate
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_ChooseSeriesActivate", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_Confirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_Confirmation", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_DueDate
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_DueDate", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_ForAllOwnersCustomers
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_ForAllOwnersCustomers", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_IssueDate
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_IssueDate", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_MandatoryPaymentMode
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_MandatoryPaymentMode", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_MandatorySeries
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_MandatorySeries", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_NewReceipt
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_NewReceipt", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_NoSeriesAvailable
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_NoSeriesAvailable", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_ReceiptDetails
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_ReceiptDetails", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_SeriesMaxLengthExcedeed
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_SeriesMaxLengthExcedeed", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_Type
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_Type", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_UnconfirmedValue
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_UnconfirmedValue", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_UnpaidValue
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_UnpaidValue", _resourceCulture);
+			}
+		}
+
+		public static string Receipt_ValueDifference
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipt_ValueDifference", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_CombinedPrintTemplateValidation
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_CombinedPrintTemplateValidation", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_ConfirmPrintReceipt
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_ConfirmPrintReceipt", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_IssueDays
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_IssueDays", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_NoPrintLayoutOnSeries
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_NoPrintLayoutOnSeries", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_OverdueDays
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_OverdueDays", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_PaidValue
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_PaidValue", _resourceCulture);
+			}
+		}
+
+		public static string ResourcesGeolocation_IsNotAllowed
+		{
+			get
+			{
+                return ResourceManager.GetString("ResourcesGeolocation_IsNotAllowed", _resourceCulture);
+			}
+		}
+
+		public static string Sales_CannotFinalizeUnknownReturn
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_CannotFinalizeUnknownReturn", _resourceCulture);
+			}
+		}
+
+		public static string Sales_CannotFinalizeUnknownSale
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_CannotFinalizeUnknownSale", _resourceCulture);
+			}
+		}
+
+		public static string Sales_CannotModifyUnknownReturn
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_CannotModifyUnknownReturn", _resourceCulture);
+			}
+		}
+
+		public static string Sales_CannotModifyUnknownSale
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_CannotModifyUnknownSale", _resourceCulture);
+			}
+		}
+
+		public static string Sales_ConfirmCancelReturn
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_ConfirmCancelReturn", _resourceCulture);
+			}
+		}
+
+		public static string Sales_ConfirmCancelSale
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_ConfirmCancelSale", _resourceCulture);
+			}
+		}
+
+		public static string Sales_ConfirmDeleteReturn
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_ConfirmDeleteReturn", _resourceCulture);
+			}
+		}
+
+		public static string Sales_ConfirmDeleteSale
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_ConfirmDeleteSale", _resourceCulture);
+			}
+		}
+
+		public static string Sales_CreditRestrictionsCancelReturn
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_CreditRestrictionsCancelReturn", _resourceCulture);
+			}
+		}
+
+		public static string Sales_CreditRestrictionsDeleteReturn
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_CreditRestrictionsDeleteReturn", _resourceCulture);
+			}
+		}
+
+		public static string Sales_IncompleteReturn
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_IncompleteReturn", _resourceCulture);
+			}
+		}
+
+		public static string Sales_UnconfirmedReturns
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_UnconfirmedReturns", _resourceCulture);
+			}
+		}
+
+		public static string Sales_UnconfirmedReturnsWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_UnconfirmedReturnsWarning", _resourceCulture);
+			}
+		}
+
+		public static string Sales_UnconfirmedSales
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_UnconfirmedSales", _resourceCulture);
+			}
+		}
+
+		public static string Sales_UnconfirmedSalesWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Sales_UnconfirmedSalesWarning", _resourceCulture);
+			}
+		}
+
+		public static string Security_MandatoryChangePassword
+		{
+			get
+			{
+                return ResourceManager.GetString("Security_MandatoryChangePassword", _resourceCulture);
+			}
+		}
+
+		public static string Settings_Bluetooth
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_Bluetooth", _resourceCulture);
+			}
+		}
+
+		public static string Settings_BluetoothDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_BluetoothDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_BluetoothIsOff
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_BluetoothIsOff", _resourceCulture);
+			}
+		}
+
+		public static string Settings_BluetoothIsOn
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_BluetoothIsOn", _resourceCulture);
+			}
+		}
+
+		public static string Settings_BluetoothSystemSettings
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_BluetoothSystemSettings", _resourceCulture);
+			}
+		}
+
+		public static string Settings_ChooseBluetoothTitle
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_ChooseBluetoothTitle", _resourceCulture);
+			}
+		}
+
+		public static string Settings_CustomersCategory
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_CustomersCategory", _resourceCulture);
+			}
+		}
+
+		public static string Settings_HideProductsWithoutStock
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_HideProductsWithoutStock", _resourceCulture);
+			}
+		}
+
+		public static string Settings_HideProductsWithoutStockDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_HideProductsWithoutStockDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_MobilePrinter
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_MobilePrinter", _resourceCulture);
+			}
+		}
+
+		public static string Settings_MobilePrinterDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_MobilePrinterDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_NoPrinterSelected
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_NoPrinterSelected", _resourceCulture);
+			}
+		}
+
+		public static string Settings_PrintCategory
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_PrintCategory", _resourceCulture);
+			}
+		}
+
+		public static string Settings_PrintTestPage
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_PrintTestPage", _resourceCulture);
+			}
+		}
+
+		public static string Settings_ProductsCategory
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_ProductsCategory", _resourceCulture);
+			}
+		}
+
+		public static string Settings_QuestionPrintTestPage
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_QuestionPrintTestPage", _resourceCulture);
+			}
+		}
+
+		public static string Settings_SearchCustomersByAddress
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_SearchCustomersByAddress", _resourceCulture);
+			}
+		}
+
+		public static string Settings_SearchCustomersByAddressDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_SearchCustomersByAddressDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_SyncProfileServerAddress
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_SyncProfileServerAddress", _resourceCulture);
+			}
+		}
+
+		public static string Settings_SyncProfileServerAddressDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_SyncProfileServerAddressDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_SyncProfileUser
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_SyncProfileUser", _resourceCulture);
+			}
+		}
+
+		public static string Settings_SyncProfileUserDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_SyncProfileUserDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_SynchronizationCategory
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_SynchronizationCategory", _resourceCulture);
+			}
+		}
+
+		public static string Settings_Title
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_Title", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseExitVisitConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseExitVisitConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseExitVisitConfirmationDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseExitVisitConfirmationDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseRFIDBarcodeScanner
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseRFIDBarcodeScanner", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseRFIDBarcodeScannerDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseRFIDBarcodeScannerDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseRecommendedProducts
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseRecommendedProducts", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseRecommendedProductsDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseRecommendedProductsDescription", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseSyncOnline
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseSyncOnline", _resourceCulture);
+			}
+		}
+
+		public static string Settings_UseSyncOnlineDescription
+		{
+			get
+			{
+                return ResourceManager.GetString("Settings_UseSyncOnlineDescription", _resourceCulture);
+			}
+		}
+
+		public static string Signature_ContactSignature
+		{
+			get
+			{
+                return ResourceManager.GetString("Signature_ContactSignature", _resourceCulture);
+			}
+		}
+
+		public static string Signature_EmployeeSignature
+		{
+			get
+			{
+                return ResourceManager.GetString("Signature_EmployeeSignature", _resourceCulture);
 			}
 		}
 	}

@@ -1,0 +1,12 @@
+using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Presenters.Documents;
+
+namespace Fenrovo.Taltedex.Presenters.AssetManagement
+{
+    /// <summary>
+    /// List of the asset inventories.
+    /// </summary>
+    public interface IAssetInventoriesView : IDocumentsView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Fenrovo.CompactFramework.Presentation;
+
+namespace Fenrovo.Taltedex.Presenters.Receipts
+{
+    /// <summary>
+    /// Cash register list.
+    /// </summary>
+    public interface ICashRegisterView : IListView
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Fenrovo.CompactFramework.Presentation;
+
+namespace Fenrovo.Taltedex.Presenters.Reports
+{
+    /// <summary>
+    /// List of the customer ranks.
+    /// </summary>
+    public interface ICustomerRanksView : IListView
+    {
+    }
+}

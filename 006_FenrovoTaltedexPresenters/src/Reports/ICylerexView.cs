@@ -1,0 +1,11 @@
+using Fenrovo.CompactFramework.Presentation;
+
+namespace Fenrovo.Taltedex.Presenters.Reports
+{
+    /// <summary>
+    /// List of the indicators.
+    /// </summary>
+    public interface ICylerexView : IListView
+    {
+    }
+}

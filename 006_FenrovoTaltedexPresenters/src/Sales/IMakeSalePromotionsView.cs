@@ -1,0 +1,12 @@
+using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Presenters.Operations;
+
+namespace Fenrovo.Taltedex.Presenters.Sales
+{
+    /// <summary>
+    /// Promotions of the sale being made.
+    /// </summary>
+    public interface IMakeSalePromotionsView : IOperationPromotionsView
+    {
+    }
+}

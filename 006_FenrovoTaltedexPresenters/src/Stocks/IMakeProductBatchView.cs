@@ -1,0 +1,11 @@
+using Fenrovo.CompactFramework.Presentation;
+
+namespace Fenrovo.Taltedex.Presenters.Stocks
+{
+    /// <summary>
+    /// Editor of a product batch.
+    /// </summary>
+    public interface IMakeProductBatchView : IDetailView
+    {
+    }
+}
