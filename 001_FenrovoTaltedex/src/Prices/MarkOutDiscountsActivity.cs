@@ -10,11 +10,15 @@ using Fenrovo.CompactFramework.UI.StandardDialogs;
 using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters.Prices;
+using Fenrovo.Taltedex.Presenters.Operations;
+using Fenrovo.Taltedex.Properties;
+using Fenrovo.CompactFramework.Serialization;
 
 using static Fenrovo.CompactFramework.UI.ActionBarStyleProvider;
 
 
 using Android.App;
+using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Widget = Android.Widget;
@@ -125,6 +129,44 @@ namespace Fenrovo.Taltedex.Prices
 
 			// The presenter has already been collected, so no holder is created.
 			return null;
+		}
+	}
+
+	/// <summary>
+	/// Shown as a dialog; the OK button is used for back navigation.
+	/// Screen size and orientation changes are handled without recreating the activity.
+	/// </summary>
+	[Activity(Theme = "@style/Theme.Taltedex.Dialog", LabelFormatted = nameof(Resources.MarkOutDiscountsView_ViewTitle), ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+	public class MarkOutDiscountsActivity : FragmentActivity<MarkOutDiscountsFragment>
+	{
+		public MarkOutDiscountsActivity()
+		{
+			// Not recreated after process death.
+			NeedsResurrection = false;
+		}
+
+		protected override void ConfigureActivity(Bundle savedInstanceState)
+		{
+			// Rotation is enabled before the base setup runs.
+			EnableRotation(true);
+			base.ConfigureActivity(savedInstanceState);
+
+			SetBackNavigationButton(PredefinedButtons.OK);
+		}
+
+		/// <summary>
+		/// Operation is passed as int and read back with the same key in the fragment.
+		/// </summary>
+		protected override Bundle CreateFragmentArguments(IPresentationViewProxy viewProxy)
+		{
+			Bundle args = null;
+			if (viewProxy is MarkOutDiscountsViewProxy ev)
+			{
+				args = new Bundle();
+				args.PutInt("Operation", (int)ev.Operation);
+				args.PutInt("MaxAllowedItems", ev.MaxAllowedItems);
+			}
+			return args;
 		}
 	}
 }
