@@ -20,8 +20,6 @@ namespace Fenrovo.Taltedex.Business.Data
 {
 	partial class QuestionnaireManager : TaltedexManager, Interfaces.IQuestionnaireManager
 	{
-        internal static byte[] ProductInfoTypes = new byte[] { (byte)ProductInfoType.ProductSimple, (byte)ProductInfoType.ProductActivity };
-
         #region IQuestionnaireManager Members
 
         /// <summary>

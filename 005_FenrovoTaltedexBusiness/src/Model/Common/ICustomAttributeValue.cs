@@ -1,3 +1,4 @@
+using System;
 using Fenrovo.CompactFramework.ComponentModel;
 
 namespace Fenrovo.Taltedex.Business.Model.Common {
@@ -9,5 +10,16 @@ namespace Fenrovo.Taltedex.Business.Model.Common {
         /// </summary>
         object OriginalValue { get; }
         string DisplayValue { get; }
+    }
+
+    public interface ICustomAttributeValue<V>
+        : ICustomAttributeValue,
+          IValueComponent<V>
+          where V : IComparable, IConvertible, IComparable<V>, IEquatable<V> {
+        /// <summary>
+        /// Hides the object-typed OriginalValue. Callers that hold the base interface still get the
+        /// object version.
+        /// </summary>
+        V OriginalValue { get; }
     }
 }
