@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Fenrovo.Taltedex.Business.Model.AssetManagement;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.Presenters.Common;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.CompactFramework.BusinessObjects;

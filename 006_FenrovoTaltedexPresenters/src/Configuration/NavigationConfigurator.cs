@@ -9,7 +9,6 @@ using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Activities;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Documents;
-using Fenrovo.Taltedex.Presenters.Logistics;
 using Fenrovo.Taltedex.Presenters.Messages;
 using Fenrovo.Taltedex.Presenters.Orders;
 using Fenrovo.Taltedex.Presenters.Pictures;

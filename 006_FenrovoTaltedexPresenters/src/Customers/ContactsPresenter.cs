@@ -8,7 +8,6 @@ using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Presentation.Common;
-using Fenrovo.Taltedex.Presenters.Common;
 using Fenrovo.Taltedex.Presenters.Properties;
 
 namespace Fenrovo.Taltedex.Presenters.Customers

@@ -12,7 +12,6 @@ using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Messages;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.Presenters.Exceptions;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.Taltedex.Presenters.Synchronization;
 using Utilities = Fenrovo.Taltedex.Business.Common.Utilities;

@@ -15,7 +15,6 @@ using Fenrovo.Taltedex.Business.Model.Printing;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Business.Services.Extensions;
 using Fenrovo.Taltedex.Presenters.Properties;
-using Fenrovo.Taltedex.Presenters.Wizards;
 
 namespace Fenrovo.Taltedex.Presenters.Operations
 {
@@ -270,11 +269,25 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         /// </summary>
         protected virtual bool DisposeItemsBeforeLoading => true;
 
-        protected abstract IBindingListViewEx ProvideDetailsItems();
+        /// <summary>
+        /// The details list of an immediate load; a screen that loads its details delayed leaves
+        /// it null.
+        /// </summary>
+        protected virtual IBindingListViewEx ProvideDetailsItems()
+        {
+            return null;
+        }
 
         private IDelayedEnumerator _enumerator;
 
-        protected abstract IDelayedEnumerator CreateDetailsEnumerator();
+        /// <summary>
+        /// The enumerator of a delayed load; a screen that loads its details at once leaves it
+        /// null, which loads no rows.
+        /// </summary>
+        protected virtual IDelayedEnumerator CreateDetailsEnumerator()
+        {
+            return null;
+        }
 
         protected virtual object CreateDetailItem(object itemSource)
         {

@@ -26,7 +26,7 @@ using Fenrovo.CompactFramework.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Presenters.Operations
 {
-    public abstract class OperationPromotionsPresenter<V> : BaseOperationPresenter<V>, IOperationPromotionsPresenter
+    public abstract class OperationPromotionsPresenter<V> : BaseOperationPresenter<V>, IOperationPromotionsPresenter, IPreviewOperationPresenter
         where V : class, IOperationPromotionsView
     {
         #region Fields

@@ -11,7 +11,6 @@ using Fenrovo.Taltedex.Business.Model.Pictures;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.CompactFramework.IO;
 using Fenrovo.Taltedex.Presenters.Properties;
-using Fenrovo.Taltedex.Presenters.Interfaces;
 
 namespace Fenrovo.Taltedex.Presenters.Pictures
 {

@@ -2,8 +2,6 @@ namespace Fenrovo.Taltedex.Presenters.Properties
 {
 	internal partial class Resources
 	{
-		private static readonly object _syncObject = new object();
-
 		private static volatile global::Fenrovo.CompactFramework.Localization.AndroidResourceManager _resourceManager;
 
 		/// <summary>
@@ -4413,6 +4411,38 @@ namespace Fenrovo.Taltedex.Presenters.Properties
 			get
 			{
                 return ResourceManager.GetString("Signature_EmployeeSignature", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Receipt
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Receipt", _resourceCulture);
+			}
+		}
+
+		public static string ProductHistoryView_Title
+		{
+			get
+			{
+                return ResourceManager.GetString("ProductHistoryView_Title", _resourceCulture);
+			}
+		}
+
+		public static string Product_DetailsShortName
+		{
+			get
+			{
+                return ResourceManager.GetString("Product_DetailsShortName", _resourceCulture);
+			}
+		}
+
+		public static string Product_DetailsTitle
+		{
+			get
+			{
+                return ResourceManager.GetString("Product_DetailsTitle", _resourceCulture);
 			}
 		}
 	}

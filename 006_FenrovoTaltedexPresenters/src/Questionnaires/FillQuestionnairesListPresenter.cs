@@ -33,7 +33,6 @@ using QuestionnaireClass = Fenrovo.Taltedex.Business.Model.Questionnaires.Questi
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR.SyraRix;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR.Mapper;
-using Fenrovo.Taltedex.Presenters.Questionnaires.IR.Taltedex;
 using Fenrovo.Taltedex.Presenters.Questionnaires.IR.SyraRix;
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires

@@ -238,6 +238,14 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
         public bool ShouldDisplayCustomerName => true;
 
         public bool ShouldAllowSelection => false;
+
+        /// <summary>
+        /// The preview shows no receipts of a document, as on the make-receipt screen.
+        /// </summary>
+        public Task ShowMoreInfoAsync(UnpaidDocumentRowItem unpaidDocumentRow)
+        {
+            throw new System.NotSupportedException();
+        }
         #endregion
 
     }

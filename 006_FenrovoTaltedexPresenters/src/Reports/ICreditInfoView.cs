@@ -1,5 +1,4 @@
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.Taltedex.Presenters.Caching;
 using Fenrovo.Taltedex.Presenters.Customers;
 
 namespace Fenrovo.Taltedex.Presenters.Reports

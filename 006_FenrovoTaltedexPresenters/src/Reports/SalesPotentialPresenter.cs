@@ -13,7 +13,6 @@ using Fenrovo.Taltedex.Business.Model.Dashboards.Gauges;
 using Fenrovo.Taltedex.Business.Model.Reports;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Documents;
-using Fenrovo.Taltedex.Presenters.Partners;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.CompactFramework.Presentation;
 

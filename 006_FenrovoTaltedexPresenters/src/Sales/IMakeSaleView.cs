@@ -3,7 +3,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Sales;
 using Fenrovo.Taltedex.Business.Model.Stocks;
-using Fenrovo.Taltedex.Presenters.Caching;
 using Fenrovo.Taltedex.Presenters.Operations;
 
 namespace Fenrovo.Taltedex.Presenters.Sales

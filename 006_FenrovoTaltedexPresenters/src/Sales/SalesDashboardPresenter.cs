@@ -5,7 +5,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.Presenters.Common;
 using Fenrovo.Taltedex.Presenters.Customers;
 
 namespace Fenrovo.Taltedex.Presenters.Sales

@@ -1,6 +1,5 @@
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Presenters.Caching;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Presenters.Operations;

@@ -1,6 +1,5 @@
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Presenters.Caching;
 using Fenrovo.Taltedex.Presenters.Operations;
 
 namespace Fenrovo.Taltedex.Presenters.Stocks

@@ -11,7 +11,6 @@ using Fenrovo.CompactFramework.Security;
 using Fenrovo.CompactFramework.Synchronization;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.Presenters.Common;
 
 
 namespace Fenrovo.Taltedex.Presenters.Synchronization

@@ -4,7 +4,6 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.KPIs;
 using Fenrovo.Taltedex.Presenters.Properties;
-using Fenrovo.Taltedex.Presenters.Views.Common;
 using System;
 using System.Text;
 
