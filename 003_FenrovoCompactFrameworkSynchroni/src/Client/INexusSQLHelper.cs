@@ -3,7 +3,6 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
     using System;
     using System.Collections;
     using System.Collections.Generic;
-    using System.Data.SqlClient;
     using ICSharpCode.SharpZipLib.Zip;
     using Fenrovo.CompactFramework.Synchronization.Core;
 

@@ -1298,7 +1298,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
                 default:
                     throw new ArgumentException(string.Format("Exceptions_InvalidDbTypeName {0} {1}"
                         , dbTypeName
-                        , ProviderType.SqliteNet), "dbTypeName");
+                        , ProviderType.SQLite), "dbTypeName");
             }
         }
 

@@ -28,6 +28,11 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol
 		{
 		}
 
+		public ProtocolException(short statusCode, string strMsg, Exception cause) : base(strMsg, cause)
+		{
+			this.statusCode = statusCode;
+		}
+
 		public short Status
 		{
 			get
