@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Fenrovo.CompactFramework.Annotations;
+using System.Diagnostics.CodeAnalysis;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.Presentation;

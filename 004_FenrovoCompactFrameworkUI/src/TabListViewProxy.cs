@@ -1,7 +1,7 @@
 using JetBrains.Annotations;
 using Newtonsoft.Json;
 using System;
-using Fenrovo.CompactFramework.Annotations;
+using System.Diagnostics.CodeAnalysis;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Serialization;
 

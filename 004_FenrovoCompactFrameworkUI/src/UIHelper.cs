@@ -25,7 +25,6 @@ using SkiaSharp;
 using Fenrovo.CompactFramework.Localization;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Media;
-using Fenrovo.CompactFramework.UI.Fragments;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.CompactFramework.Utils.Extensions;
 

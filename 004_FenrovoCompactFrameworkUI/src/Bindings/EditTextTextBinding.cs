@@ -6,7 +6,6 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 
-using Fenrovo.CompactFramework.UI.Binding;
 using Fenrovo.CompactFramework.Utils;
 
 namespace Fenrovo.CompactFramework.UI.Bindings
@@ -32,14 +31,14 @@ namespace Fenrovo.CompactFramework.UI.Bindings
         public override void RegisterEvents()
         {
             EditText editText = View;
-            // OneTime reports only when focus is lost, OneWay reports on every keystroke; any
+            // FocusChange reports only when focus is lost, TextChanged on every keystroke; any
             // other binding type hooks no event and reports no edits.
             switch (_textBindingType)
             {
-                case TextBindingType.OneTime:
+                case TextBindingType.FocusChange:
                     editText.FocusChange += OnEditTextFocusChange;
                     break;
-                case TextBindingType.OneWay:
+                case TextBindingType.TextChanged:
                     editText.TextChanged += OnEditTextTextChanged;
                     break;
             }
@@ -50,10 +49,10 @@ namespace Fenrovo.CompactFramework.UI.Bindings
             EditText editText = View;
             switch (_textBindingType)
             {
-                case TextBindingType.OneTime:
+                case TextBindingType.FocusChange:
                     editText.FocusChange -= OnEditTextFocusChange;
                     break;
-                case TextBindingType.OneWay:
+                case TextBindingType.TextChanged:
                     editText.TextChanged -= OnEditTextTextChanged;
                     break;
             }
@@ -66,7 +65,7 @@ namespace Fenrovo.CompactFramework.UI.Bindings
 
         private async Task HandleTextBinding(string text)
         {
-            // In OneWay mode _previousText is never set, so it stays null and every text change
+            // In TextChanged mode _previousText is never set, so it stays null and every text change
             // passes this check.
             if (String.Compare(_previousText, text, StringComparison.Ordinal) != 0)
             {

@@ -4,7 +4,6 @@ using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
 
 using Fenrovo.CompactFramework.Geolocation;
-using Fenrovo.CompactFramework.UI.Binding;
 using Fenrovo.CompactFramework.Utils;
 
 namespace Fenrovo.CompactFramework.UI.Bindings

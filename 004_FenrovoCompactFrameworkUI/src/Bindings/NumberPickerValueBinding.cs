@@ -1,6 +1,5 @@
 using System;
 
-using Fenrovo.CompactFramework.UI.Binding;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
 

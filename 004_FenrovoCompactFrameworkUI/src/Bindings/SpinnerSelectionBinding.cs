@@ -3,7 +3,6 @@ using System.Linq;
 
 using Android.Widget;
 
-using Fenrovo.CompactFramework.UI.Binding;
 using Fenrovo.CompactFramework.Utils;
 
 namespace Fenrovo.CompactFramework.UI.Bindings

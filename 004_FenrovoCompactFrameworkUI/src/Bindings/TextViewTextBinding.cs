@@ -2,7 +2,6 @@ using System;
 
 using Android.Widget;
 
-using Fenrovo.CompactFramework.UI.Binding;
 using Fenrovo.CompactFramework.Utils;
 
 namespace Fenrovo.CompactFramework.UI.Bindings

@@ -10,7 +10,6 @@ using Fenrovo.CompactFramework.ComponentModel.Commands;
 using Fenrovo.CompactFramework.Localization;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Security;
-using Fenrovo.CompactFramework.UI.Activities;
 using Fenrovo.CompactFramework.UI.Bindings;
 using Fenrovo.CompactFramework.Utils;
 using R = global::Fenrovo.CompactFramework.UI.Resource;

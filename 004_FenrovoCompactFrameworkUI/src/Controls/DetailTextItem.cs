@@ -209,7 +209,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
             if(detItemView != null)
             {
-                return new EditTextTextBinding(detItemView.EditTextWidget, TextBindingType.Text);
+                return new EditTextTextBinding(detItemView.EditTextWidget, TextBindingType.TextChanged);
             }
 
             return null;

@@ -80,7 +80,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
             this.SetSingleLine(true);
             UpdateNumericInput();
             // Initialize editor:
-            _editorBinding = new EditTextTextBinding(this, TextBindingType.LostFocus);
+            _editorBinding = new EditTextTextBinding(this, TextBindingType.FocusChange);
             _editorBinding.RegisterEvents();
             _editorBinding.ValueChanging += _editorBinding_ValueChanging;
             _editorBinding.ValueChanged += _editorBinding_ValueChanged;

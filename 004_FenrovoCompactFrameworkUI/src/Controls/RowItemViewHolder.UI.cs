@@ -19,6 +19,12 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         protected abstract void OnUpdate(R item, string key);
 
+        public override void Update(object item, string key)
+        {
+            base.Update(item, key);
+            OnUpdate(item as R, key);
+        }
+
         /// <summary>
         /// Sealed so no subclass can replace this entry point; the body is empty, so calls have no
         /// effect here.
@@ -95,5 +101,11 @@ namespace Fenrovo.CompactFramework.UI.Controls
         protected RowItemViewHolder(View itemView) : base(itemView) { }
 
         protected abstract void OnUpdate(R item, bool isExpanded, string highlightedText);
+
+        public override void Update(object item, bool isExpanded, string highlightedText)
+        {
+            base.Update(item, isExpanded, highlightedText);
+            OnUpdate(item as R, isExpanded, highlightedText);
+        }
     }
 }

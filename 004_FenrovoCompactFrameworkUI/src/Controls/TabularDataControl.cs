@@ -14,10 +14,8 @@ using Fenrovo.CompactFramework.ComponentModel.Async;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.UI.Themes;
 using Android.Support.V7.Widget;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.UI.ViewModel;
 
 namespace Fenrovo.CompactFramework.UI.Controls
 {

@@ -1,4 +1,3 @@
-using Fenrovo.CompactFramework.UI.Themes;
 using Android.Content;
 using Android.Graphics;
 using Android.Util;

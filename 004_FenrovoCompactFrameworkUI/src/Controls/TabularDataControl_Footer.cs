@@ -2,7 +2,6 @@ using Android.Content;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Fenrovo.CompactFramework.UI.ViewModel;
 using Fenrovo.CompactFramework.Utils;
 using Android.Text;
 

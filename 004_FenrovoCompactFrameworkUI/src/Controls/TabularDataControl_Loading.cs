@@ -2,9 +2,7 @@ using Android.Content;
 using Android.Graphics;
 using Android.Util;
 using Android.Views;
-using Fenrovo.CompactFramework.UI.ViewModel;
 using Android.Graphics.Drawables;
-using Fenrovo.CompactFramework.UI.Themes;
 using Fenrovo.CompactFramework.Drawing;
 using Fenrovo.CompactFramework.Media;
 

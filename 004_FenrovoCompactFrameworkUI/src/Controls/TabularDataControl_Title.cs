@@ -3,9 +3,7 @@ using Android.Graphics;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Fenrovo.CompactFramework.UI.ViewModel;
 using Android.Graphics.Drawables;
-using Fenrovo.CompactFramework.UI.Themes;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.CompactFramework.Media;
 

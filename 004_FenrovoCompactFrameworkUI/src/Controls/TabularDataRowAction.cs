@@ -7,10 +7,8 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using static Android.Support.V7.Widget.RecyclerView;
-using static Fenrovo.CompactFramework.UI.Controls.TabularDataSourceAdapter;
-using static Fenrovo.CompactFramework.UI.Controls.TabularView;
 using static Android.Graphics.Paint;
-using Fenrovo.CompactFramework.Properties;
+using Fenrovo.CompactFramework.UI.Properties;
 using Android.Graphics;
 
 namespace Fenrovo.CompactFramework.UI.Controls
