@@ -15,7 +15,6 @@ using Fenrovo.CompactFramework.Utils;
 using Fenrovo.CompactFramework.Helpers;
 
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Configuration;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Common;

@@ -1,6 +1,5 @@
 using System.Data.Common;
 using Fenrovo.CompactFramework.DataAccess;
-using Fenrovo.Taltedex.Business.Data.Entities;
 using Fenrovo.Taltedex.Business.Interfaces;
 
 namespace Fenrovo.Taltedex.Business.Data

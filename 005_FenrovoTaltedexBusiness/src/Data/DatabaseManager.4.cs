@@ -6,10 +6,8 @@ using System.Linq;
 using System.Text;
 
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Constants;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Business.Transmission;
 using Fenrovo.CompactFramework.DataAccess;
 using Fenrovo.CompactFramework.Logging;
 

@@ -9,12 +9,10 @@ using Fenrovo.CompactFramework.Data;
 using System.Linq;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Model.CustomLists;
 using Fenrovo.Taltedex.Business.Model.Expressions;
 using Fenrovo.Taltedex.Business.Model.Prices;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Business.Model.Partners;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.CompactFramework.Utils;
 

@@ -1,4 +1,3 @@
-using Android.OS;
 using System;
 using System.Collections.Generic;
 using System.Data;

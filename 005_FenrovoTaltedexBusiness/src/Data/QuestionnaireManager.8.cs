@@ -9,10 +9,6 @@ using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Model;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Criteria;
-using Fenrovo.Taltedex.Business.Criteria.Common;
-using Fenrovo.Taltedex.Business.Criteria.Queries;
-using Fenrovo.Taltedex.Business.Criteria.Tables;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Activities;
@@ -21,9 +17,6 @@ using Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.KPIs;
-using Fenrovo.Taltedex.Business.Sync;
-using Fenrovo.Taltedex.Business.Sync.Export;
-using Fenrovo.Taltedex.Business.Sync.Import;
 
 namespace Fenrovo.Taltedex.Business.Data
 {

@@ -13,7 +13,6 @@ using Fenrovo.Taltedex.Business.Model.Sales;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Interfaces;
-using Fenrovo.Taltedex.Business.Model.Planning;
 using Fenrovo.Taltedex.Business.Properties;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.Utils;

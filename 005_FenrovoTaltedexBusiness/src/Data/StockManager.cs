@@ -23,9 +23,7 @@ namespace Fenrovo.Taltedex.Business.Data
     using Fenrovo.Taltedex.Business.Model.Printing;
     using Fenrovo.Taltedex.Business.Model.Sales;
     using Fenrovo.Taltedex.Business.Model.Stocks;
-    using Fenrovo.Taltedex.Business.Model.Suppliers;
     using Fenrovo.Taltedex.Business.Properties;
-    using Fenrovo.Taltedex.Business.Agent;
 
     internal class StockManager : TaltedexManager, IStockManager
     {

@@ -28,7 +28,6 @@ namespace Fenrovo.Taltedex.Business.Services
     using Model.Prices;
     using Model.Printing;
     using Model.Products;
-    using Model.Products.Lists;
     using Model.Questionnaires;
     using Model.Questionnaires.KPIs;
     using Model.Receipts;

@@ -8,8 +8,6 @@ using Fenrovo.Taltedex.Business.Model.Printing;
 using Fenrovo.Taltedex.Business.Model.Offers;
 using Fenrovo.Taltedex.Business.Model.Orders;
 using Fenrovo.Taltedex.Business.Model.Stocks;
-using Fenrovo.Taltedex.Business.Model.Waybills;
-using Fenrovo.Taltedex.Business.Model.Remittances;
 
 namespace Fenrovo.Taltedex.Business.Services
 {

@@ -6,8 +6,6 @@ using Newtonsoft.Json;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Model.FridgeManagement;
-using Fenrovo.Taltedex.Business.Model.Visits;
 using Fenrovo.CompactFramework.Synchronization.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Business.Model.Activities

@@ -13,7 +13,6 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
     using Fenrovo.CompactFramework.Serialization;
     using Fenrovo.CompactFramework.BusinessObjects;
     using Fenrovo.Taltedex.Business.Data;
-    using Fenrovo.Taltedex.Business.Model.Asset;
     using Fenrovo.Taltedex.Business.Properties;
 
     /// <summary>

@@ -13,7 +13,6 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
     using Fenrovo.CompactFramework.Serialization;
     using Fenrovo.CompactFramework.BusinessObjects;
     using Fenrovo.Taltedex.Business.Data;
-    using Fenrovo.Taltedex.Business.Model.Asset;
 
     /// <summary>
     /// One fridge's check result within an AssetInventory, keyed locally by LUID.

@@ -7,7 +7,6 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
     using Fenrovo.CompactFramework.ComponentModel.Filters;
     using Fenrovo.Taltedex.Business.Data;
     using Fenrovo.CompactFramework.BusinessObjects;
-    using Fenrovo.Taltedex.Business.Model.Asset;
 
     /// <summary>
     /// Common storage for install, service and uninstall requests, all kept in the _AssetRequests

@@ -3,7 +3,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
-using FridgeRequestService;
 using System.Collections.Generic;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.CompactFramework;

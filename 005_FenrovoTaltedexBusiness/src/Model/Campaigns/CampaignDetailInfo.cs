@@ -1,15 +1,11 @@
 using System.Collections.Generic;
 using System.Data;
 using Newtonsoft.Json;
-using Fenrovo.Core;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.Core.Classes;
 using Fenrovo.CompactFramework.BusinessObjects;
-using VC = Fenrovo.Core.BusinessObjectsConstants;
-using static Fenrovo.Taltedex.Business.Constants.Constants;
 
 namespace Fenrovo.Taltedex.Business.Model.Campaigns
 {

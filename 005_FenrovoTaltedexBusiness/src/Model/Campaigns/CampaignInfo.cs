@@ -4,18 +4,13 @@ using System.Data.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Fenrovo.Core;
-using Fenrovo.Core.Classes;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.BusinessObjects;
-using HL = Fenrovo.Taltedex.Business.Common.Logger.LogUtils;
 using dc = Fenrovo.Taltedex.Business.Data.DataContext;
-using VC = Fenrovo.Core.BusinessObjectsConstants;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Model.Common;
 using Fenrovo.Taltedex.Business.Model.Products;
-using static Fenrovo.Taltedex.Business.Constants.Constants;
 
 namespace Fenrovo.Taltedex.Business.Model.Campaigns
 {

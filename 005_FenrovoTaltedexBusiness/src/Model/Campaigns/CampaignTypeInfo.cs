@@ -1,12 +1,8 @@
 using System.Data;
 using System.Collections.Generic;
-using Fenrovo.Core;
-using Fenrovo.Core.Classes;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.BusinessObjects;
-using HL = Fenrovo.Taltedex.Business.Common.Logger.LogUtils;
-using VC = Fenrovo.Core.BusinessObjectsConstants;
 
 namespace Fenrovo.Taltedex.Business.Model.Campaigns
 {

@@ -8,7 +8,6 @@ using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Services.Application;
 using Fenrovo.CompactFramework.Synchronization.Controller.Synchronization;
 using Fenrovo.Taltedex.Business.Model.Customers;
-using Fenrovo.Taltedex.Business.Model.Management;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Model.Sales;
 using Fenrovo.CompactFramework.Utils;

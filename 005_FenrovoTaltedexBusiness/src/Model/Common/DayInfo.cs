@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Model.Database;
 
 namespace Fenrovo.Taltedex.Business.Model.Common
 {

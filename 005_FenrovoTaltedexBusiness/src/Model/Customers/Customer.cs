@@ -15,9 +15,7 @@ using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Activities;
 using Fenrovo.Taltedex.Business.Model.Common;
-using Fenrovo.Taltedex.Business.Model.Customers.Repository;
 using Fenrovo.Taltedex.Business.Model.Documents;
-using Fenrovo.Taltedex.Business.Model.Synchronization;
 using Fenrovo.Taltedex.Business.Properties;
 using Fenrovo.CompactFramework.Serialization;
 

@@ -8,7 +8,6 @@ using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Common;
-using Fenrovo.Taltedex.Business.Model.Control;
 using Fenrovo.Taltedex.Business.Model.Products;
 
 namespace Fenrovo.Taltedex.Business.Model.Customers

@@ -1,6 +1,5 @@
 using System;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Business.Model.Pricing;
 
 namespace Fenrovo.Taltedex.Business.Model.Documents
 {

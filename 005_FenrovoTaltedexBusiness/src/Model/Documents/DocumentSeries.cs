@@ -10,9 +10,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Model.Accounting;
-using Fenrovo.Taltedex.Business.Model.Inventory;
-using Fenrovo.Taltedex.Business.Model.Marketing;
 using Fenrovo.Taltedex.Business.Properties;
 
 #endregion

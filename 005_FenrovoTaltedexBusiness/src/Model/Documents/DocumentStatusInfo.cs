@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.Common;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Model.Accounting;
 using Fenrovo.Taltedex.Business.Properties;
 
 #endregion

@@ -1,12 +1,9 @@
 namespace Fenrovo.Taltedex.Business.Model.Documents
 {
     using CompactFramework.BusinessObjects;
-    using Contracts.Common;
-    using Services.Logging;
     using System.ComponentModel;
     using System.Collections.Generic;
     using System.Linq;
-    using Exceptions;
 
     public class SDetailCollection : BusinessObjectCollection<SDetail>{
         private SHeader _sHeader;

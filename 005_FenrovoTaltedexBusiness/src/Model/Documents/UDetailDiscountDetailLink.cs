@@ -7,7 +7,6 @@ using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Model.Advantages;
 
 namespace Fenrovo.Taltedex.Business.Model.Documents
 {

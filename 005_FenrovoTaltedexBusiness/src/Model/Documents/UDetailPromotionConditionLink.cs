@@ -5,8 +5,6 @@ using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Model.Catalogs;
-using Fenrovo.Taltedex.Business.Model.Documents.Catalogs;
 
 namespace Fenrovo.Taltedex.Business.Model.Documents
 {

@@ -8,7 +8,6 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Activities;
-using Fenrovo.Taltedex.Business.Model.Base;
 using Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Properties;
 

@@ -11,7 +11,6 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Security;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Properties;

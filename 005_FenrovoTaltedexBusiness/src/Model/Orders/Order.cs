@@ -10,7 +10,6 @@ using Fenrovo.CompactFramework.Data;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Properties;
-using Fenrovo.Taltedex.Business.Utils;
 using Fenrovo.Taltedex.Business.Model.Documents;
 
 namespace Fenrovo.Taltedex.Business.Model.Orders

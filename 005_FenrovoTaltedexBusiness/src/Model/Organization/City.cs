@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using System.Text;
-using Intelligence.Common.Core;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
@@ -13,7 +12,6 @@ using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Activities;
 using Fenrovo.Taltedex.Business.Properties;
-using Fenrovo.Taltedex.Business.Security;
 
 namespace Fenrovo.Taltedex.Business.Model.Organization
 {

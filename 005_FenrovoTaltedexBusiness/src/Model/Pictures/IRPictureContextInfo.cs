@@ -19,7 +19,6 @@ using Fenrovo.Taltedex.Business.Model.Questionnaires.IR.SyraRix;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
 using Fenrovo.CompactFramework.Utils.Extensions;
-using Fenrovo.Taltedex.Business.Data.Enums;
 
 namespace Fenrovo.Taltedex.Business.Model.Pictures
 {

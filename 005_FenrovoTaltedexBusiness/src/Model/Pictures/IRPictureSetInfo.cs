@@ -8,7 +8,6 @@ using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
 using Fenrovo.Taltedex.Business.Properties;
-using Fenrovo.Resources;
 
 namespace Fenrovo.Taltedex.Business.Model.Pictures
 {

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq.Expressions;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Security;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Properties;
 
 using Fenrovo.CompactFramework.ComponentModel;
-using Intelligence.Common.Core;
 using Fenrovo.CompactFramework.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Business.Model.Pictures

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Intelligence.Common.Core;
 
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;

@@ -4,14 +4,12 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 
-using Fenrovo.Compact.Business;
 
 using Fenrovo.CompactFramework;
 
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Windows.Forms;
-using Fenrovo.Taltedex.Business.Database;
 
 namespace Fenrovo.Taltedex.Business.Model.Prices
 {

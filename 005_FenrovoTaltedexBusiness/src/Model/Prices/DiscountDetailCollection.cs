@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Fenrovo.Compact.Business;
 using Fenrovo.CompactFramework.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Business.Model.Prices

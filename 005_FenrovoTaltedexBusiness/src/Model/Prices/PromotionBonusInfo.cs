@@ -5,7 +5,6 @@ using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.Taltedex.Business.Common.Messages;
 using Fenrovo.Taltedex.Business.Data;
 
 namespace Fenrovo.Taltedex.Business.Model.Prices

@@ -1,13 +1,10 @@
 using System;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.Taltedex.Business.Model.Countries;
-using Fenrovo.Taltedex.Business.Model.Productions;
 using Fenrovo.Taltedex.Business.Model.Receipts;
 using Fenrovo.Taltedex.Business.Model.Sales;
 using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Business.Properties;
-using Product = Fenrovo.Taltedex.Business.Model.Registers.Product;
 
 namespace Fenrovo.Taltedex.Business.Model.Printing
 {

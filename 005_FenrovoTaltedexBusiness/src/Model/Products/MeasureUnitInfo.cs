@@ -7,9 +7,7 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Reflection;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.AppSettings;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Features.Calculation;
 
 namespace Fenrovo.Taltedex.Business.Model.Products
 {

@@ -7,7 +7,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Business.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 using Fenrovo.Taltedex.Business.Properties;

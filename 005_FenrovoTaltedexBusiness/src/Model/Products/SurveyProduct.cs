@@ -6,9 +6,7 @@ using System.Linq;
 
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.Taltedex.Business.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Model.MeasureUnits;
 using Fenrovo.Taltedex.Business.Properties;
 
 namespace Fenrovo.Taltedex.Business.Model.Products

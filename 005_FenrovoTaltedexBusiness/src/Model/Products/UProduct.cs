@@ -8,7 +8,6 @@ using System.Text;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Business.BusinessObjects;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Common;

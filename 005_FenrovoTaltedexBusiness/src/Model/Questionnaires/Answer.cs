@@ -5,7 +5,6 @@ using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.Core;
 using Fenrovo.CompactFramework.ComponentModel;
 
 namespace Fenrovo.Taltedex.Business.Model.Questionnaires

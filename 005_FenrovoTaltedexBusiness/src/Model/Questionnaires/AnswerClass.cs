@@ -6,7 +6,6 @@ using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.Core;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Sales;

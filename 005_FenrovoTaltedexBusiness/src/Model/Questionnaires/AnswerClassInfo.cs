@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Text;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Linq;
 
 
 namespace Fenrovo.Taltedex.Business.Model.Questionnaires

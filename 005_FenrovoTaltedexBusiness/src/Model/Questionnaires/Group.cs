@@ -17,7 +17,6 @@ using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Pictures;
-using Fenrovo.Taltedex.Business.Resources;
 
 namespace Fenrovo.Taltedex.Business.Model.Questionnaires
 {

@@ -9,7 +9,6 @@ using System.Text;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Model.Products;
-using Fenrovo.Taltedex.Business.Model.Inventories;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.CompactFramework.Utils.Extensions;

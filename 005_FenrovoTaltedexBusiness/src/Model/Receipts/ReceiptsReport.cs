@@ -11,8 +11,6 @@ using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Model.Sales;
-using Fenrovo.Taltedex.Business.Model.Invoices;
-using Fenrovo.Taltedex.Business.Model.Clients;
 
 namespace Fenrovo.Taltedex.Business.Model.Receipts
 {

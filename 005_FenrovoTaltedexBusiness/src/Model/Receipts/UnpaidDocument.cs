@@ -3,8 +3,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Model.Sales;
-using Fenrovo.Taltedex.Business.Model.Clients;
-using Fenrovo.Taltedex.Business.Model.Invoices;
 
 namespace Fenrovo.Taltedex.Business.Model.Receipts
 {

@@ -9,7 +9,6 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Products;
-using Fenrovo.Taltedex.Shared;
 
 
 namespace Fenrovo.Taltedex.Business.Model.Stocks

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 
-using Fenrovo.Taltedex.Business.Printing;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Prices;
 using Fenrovo.Taltedex.Business.Model.Printing;

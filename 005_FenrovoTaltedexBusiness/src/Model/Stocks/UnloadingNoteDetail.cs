@@ -9,7 +9,6 @@ using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Products;
-using Fenrovo.Taltedex.Business.Model.Stocks.Inventory;
 
 namespace Fenrovo.Taltedex.Business.Model.Stocks
 {

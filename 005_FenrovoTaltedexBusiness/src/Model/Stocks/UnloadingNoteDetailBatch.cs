@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.Taltedex.Business.Model.Stocks.Inventory;
 
 namespace Fenrovo.Taltedex.Business.Model.Stocks
 {

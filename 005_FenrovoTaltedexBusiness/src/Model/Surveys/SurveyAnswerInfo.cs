@@ -5,7 +5,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Properties;
-using Fenrovo.Taltedex.Business.Validation;
 
 namespace Fenrovo.Taltedex.Business.Model.Surveys
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.Taltedex.Business.Db;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
@@ -9,7 +8,6 @@ using Newtonsoft.Json;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
 using System;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.Taltedex.Data.Entity;
 using System.Collections.Generic;
 
 namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
