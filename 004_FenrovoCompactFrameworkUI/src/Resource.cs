@@ -170,6 +170,24 @@ namespace Fenrovo.CompactFramework.UI {
 			// aapt resource value: 0x7F0C0142
 			public static int contentFrame = 2131493186;
 			
+			// aapt resource value: 0x7F0C00D7
+			public static int dashboard_item_action = 2131493079;
+			
+			// aapt resource value: 0x7F0C00D4
+			public static int dashboard_item_chart = 2131493076;
+			
+			// aapt resource value: 0x7F0C00D3
+			public static int dashboard_item_description = 2131493075;
+			
+			// aapt resource value: 0x7F0C00D1
+			public static int dashboard_item_icon = 2131493073;
+			
+			// aapt resource value: 0x7F0C0165
+			public static int dashboard_item_info = 2131493221;
+			
+			// aapt resource value: 0x7F0C00D2
+			public static int dashboard_item_text = 2131493074;
+			
 			// aapt resource value: 0x7F0C0104
 			public static int datePicker = 2131493124;
 			
@@ -407,6 +425,9 @@ namespace Fenrovo.CompactFramework.UI {
 			
 			// aapt resource value: 0x7F04005A
 			public static int DetailFragment = 2130968666;
+			
+			// aapt resource value: 0x7F040062
+			public static int DetailHtmlItem = 2130968674;
 			
 			// aapt resource value: 0x7F040063
 			public static int DetailLabelItem = 2130968675;

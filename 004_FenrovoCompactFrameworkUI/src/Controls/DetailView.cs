@@ -1,0 +1,383 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Android.Content;
+using Android.Runtime;
+using Android.Support.Design.Widget;
+using Android.Support.V7.Widget;
+using Android.Util;
+
+using Fenrovo.CompactFramework.ComponentModel.Commands;
+using Fenrovo.CompactFramework.Presentation;
+
+namespace Fenrovo.CompactFramework.UI.Controls
+{
+    /// <summary>
+    /// Form control: a grid (ColumnsCount columns) of DetailItems bound to the properties of one
+    /// data source. Page breaks split the items into pages, shown one at a time through the tabs
+    /// of the pages holder; collapsed separators hide the items that follow them.
+    /// </summary>
+    public class DetailView : RecyclerView, IDataBoundControl
+    {
+        private object _dataSource;
+        private byte _columnsCount = 1;
+        private int _updateLayoutLevel;
+        private int _currentPageIndex;
+        private TabLayout _pagesHolder;
+        private KeyboardHandler _keyboardHandler;
+        private GridLayoutManager _layoutManager;
+
+        protected DetailView(IntPtr javaReference, JniHandleOwnership transfer)
+            : base(javaReference, transfer)
+        {
+        }
+
+        public DetailView(Context context)
+            : this(context, null)
+        {
+        }
+
+        public DetailView(Context context, IAttributeSet attrs)
+            : this(context, attrs, 0)
+        {
+        }
+
+        public DetailView(Context context, IAttributeSet attrs, int defStyle)
+            : base(context, attrs, defStyle)
+        {
+            Items = new DetailItemCollection(this);
+            Items.CollectionChanged += OnItemsCollectionChanged;
+            _layoutManager = new GridLayoutManager(context, _columnsCount);
+            _layoutManager.SetSpanSizeLookup(new DetailViewSpanLookup(this));
+            SetLayoutManager(_layoutManager);
+        }
+
+        #region Properties
+
+        public DetailItemCollection Items { get; }
+
+        public byte ColumnsCount
+        {
+            get { return _columnsCount; }
+            set
+            {
+                if (_columnsCount != value)
+                {
+                    _columnsCount = value;
+                    _layoutManager.SpanCount = value;
+                    RefreshLayout();
+                }
+            }
+        }
+
+        public ICommandProvider CommandProvider { get; set; }
+
+        public IPresentationViewInvoker PresentationInvoker { get; set; }
+
+        public DetailItem SelectedItem { get; set; }
+
+        public bool VisibleIcons { get; set; } = true;
+
+        public bool ShowDefaultIcons { get; set; }
+
+        public bool ShowMandatoryIconMask { get; set; }
+
+        public int CaptionTextAppearance { get; set; }
+
+        public int EditorTextAppearance { get; set; }
+
+        public event EventHandler LayoutChanged;
+
+        #endregion
+
+        #region IDataBoundControl Members
+
+        public object DataSource
+        {
+            get { return _dataSource; }
+            set { SetDataBinding(value); }
+        }
+
+        public bool IsBindingInProgress { get; private set; }
+
+        public void SetDataBinding(object dataSource)
+        {
+            _dataSource = dataSource;
+            Rebind();
+        }
+
+        /// <summary>
+        /// Reads every item's value from the data source again.
+        /// </summary>
+        public void Rebind()
+        {
+            IsBindingInProgress = true;
+            try
+            {
+                foreach (var item in Items)
+                    item.BindData();
+            }
+            finally
+            {
+                IsBindingInProgress = false;
+            }
+        }
+
+        #endregion
+
+        #region Methods
+
+        public new DetailViewAdapter GetAdapter()
+        {
+            return base.GetAdapter() as DetailViewAdapter;
+        }
+
+        public void RebindItem(string key)
+        {
+            var item = Items[key];
+            if (item != null)
+            {
+                IsBindingInProgress = true;
+                try
+                {
+                    item.BindData();
+                }
+                finally
+                {
+                    IsBindingInProgress = false;
+                }
+            }
+        }
+
+        public void BeginUpdateLayout()
+        {
+            _updateLayoutLevel++;
+        }
+
+        public void EndUpdateLayout()
+        {
+            if (_updateLayoutLevel > 0)
+                _updateLayoutLevel--;
+            RefreshLayout();
+        }
+
+        public void SetPagesHolder(TabLayout pagesHolder)
+        {
+            if (_pagesHolder != null)
+                _pagesHolder.TabSelected -= OnPagesHolderTabSelected;
+            _pagesHolder = pagesHolder;
+            if (_pagesHolder != null)
+                _pagesHolder.TabSelected += OnPagesHolderTabSelected;
+            RefreshPages();
+        }
+
+        public void SetKeyboardHandler(KeyboardHandler keyboardHandler)
+        {
+            _keyboardHandler = keyboardHandler;
+        }
+
+        internal void SetKeyboardVisible(bool visible)
+        {
+            _keyboardHandler?.SetKeyboardVisible(visible);
+        }
+
+        /// <summary>
+        /// Ends the editing in progress, so the value being typed reaches the data source.
+        /// </summary>
+        public void EndEditing()
+        {
+            FindFocus()?.ClearFocus();
+        }
+
+        public void SetErrors(IDictionary<string, string> errors, bool clearExisting = true)
+        {
+            if (clearExisting)
+            {
+                foreach (var item in Items)
+                    item.ErrorMessage = null;
+            }
+            if (errors != null)
+            {
+                foreach (var error in errors)
+                {
+                    var item = Items[error.Key];
+                    if (item != null)
+                        item.ErrorMessage = error.Value;
+                }
+            }
+        }
+
+        public void SelectItem(DetailItem item, bool ensureVisible)
+        {
+            SelectedItem = item;
+            if (item == null)
+                return;
+            // An item on another page brings its page forward first.
+            if (item.PageIndex >= 0 && item.PageIndex != _currentPageIndex && GetPagesCount() > 0)
+            {
+                _currentPageIndex = item.PageIndex;
+                _pagesHolder?.GetTabAt(_currentPageIndex)?.Select();
+                RefreshLayout();
+            }
+            if (ensureVisible)
+            {
+                var position = GetAdapter()?.GetItemPosition(item) ?? -1;
+                if (position >= 0)
+                    ScrollToPosition(position);
+            }
+            item.RequestEditorFocus();
+        }
+
+        public T GetItemProperties<T>(string key) where T : DetailItemDescriptor
+        {
+            return Items[key]?.CreateDescriptor() as T;
+        }
+
+        public void UpdateItemProperties(DetailItemDescriptor descriptor)
+        {
+            Items[descriptor.DataMember ?? descriptor.Name]?.UpdateFromDescriptor(descriptor);
+        }
+
+        /// <summary>
+        /// Runs the named command of the command provider for the item bound to dataMember.
+        /// Returns false when there is no such command or it cannot run now.
+        /// </summary>
+        public bool TryExecuteCommand(string commandName, string dataMember)
+        {
+            var command = CommandProvider?.GetCommand(commandName);
+            if (command != null && command.CanExecute())
+            {
+                command.Execute();
+                return true;
+            }
+            return false;
+        }
+
+        internal bool IsFollowedBySeparator(DetailItem item)
+        {
+            var adapter = GetAdapter();
+            if (adapter == null)
+                return false;
+            var position = adapter.GetItemPosition(item);
+            return position >= 0 && position + 1 < adapter.ItemCount && adapter.GetItem(position + 1) is DetailSeparatorItem;
+        }
+
+        internal int GetItemViewOffset(DetailItem item)
+        {
+            return GetAdapter()?.GetItemViewOffset(item, ColumnsCount) ?? 0;
+        }
+
+        public int ComputeTotalHeight()
+        {
+            return GetAdapter()?.ComputeItemsTotalHeight(ColumnsCount) ?? 0;
+        }
+
+        internal void UpdatePendingVisibilities(DetailItem item)
+        {
+            RefreshLayout();
+        }
+
+        internal void RefreshCollapsedItems(DetailSeparatorItem separator)
+        {
+            RefreshLayout();
+        }
+
+        internal void RaiseLayoutChanged()
+        {
+            LayoutChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private int GetPagesCount()
+        {
+            return Items.Count(x => x.GetType() == typeof(DetailPageBreakItem));
+        }
+
+        private void RefreshPages()
+        {
+            if (_pagesHolder == null)
+                return;
+            var pageBreaks = Items.Where(x => x.GetType() == typeof(DetailPageBreakItem)).ToList();
+            _pagesHolder.TabSelected -= OnPagesHolderTabSelected;
+            _pagesHolder.RemoveAllTabs();
+            foreach (var pageBreak in pageBreaks)
+            {
+                var tab = _pagesHolder.NewTab();
+                tab.SetText(pageBreak.Caption);
+                _pagesHolder.AddTab(tab, false);
+            }
+            if (_currentPageIndex >= pageBreaks.Count)
+                _currentPageIndex = 0;
+            if (pageBreaks.Count > 0)
+                _pagesHolder.GetTabAt(_currentPageIndex)?.Select();
+            _pagesHolder.TabSelected += OnPagesHolderTabSelected;
+        }
+
+        /// <summary>
+        /// Shows the visible items of the current page, leaving out page breaks and the items
+        /// under a collapsed separator.
+        /// </summary>
+        private void RefreshLayout()
+        {
+            if (_updateLayoutLevel > 0)
+                return;
+
+            bool hasPages = GetPagesCount() > 0;
+            var shownItems = new List<DetailItem>();
+            bool collapsed = false;
+            foreach (var item in Items)
+            {
+                if (item is DetailPageBreakItem)
+                    continue;
+                if (hasPages && item.PageIndex != _currentPageIndex)
+                    continue;
+                if (item is DetailSeparatorItem separator)
+                {
+                    collapsed = separator.Collapsible && separator.IsCollapsed;
+                    if (item.Visible)
+                        shownItems.Add(item);
+                    continue;
+                }
+                if (!collapsed && item.Visible)
+                    shownItems.Add(item);
+            }
+
+            var oldAdapter = base.GetAdapter();
+            SetAdapter(new DetailViewAdapter(shownItems));
+            oldAdapter?.Dispose();
+            RaiseLayoutChanged();
+        }
+
+        #endregion
+
+        #region Event handlers
+
+        private void OnItemsCollectionChanged(object sender, EventArgs e)
+        {
+            RefreshPages();
+            RefreshLayout();
+        }
+
+        private void OnPagesHolderTabSelected(object sender, TabLayout.TabSelectedEventArgs e)
+        {
+            if (_currentPageIndex != e.Tab.Position)
+            {
+                _currentPageIndex = e.Tab.Position;
+                RefreshLayout();
+            }
+        }
+
+        #endregion
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                Items.CollectionChanged -= OnItemsCollectionChanged;
+                if (_pagesHolder != null)
+                    _pagesHolder.TabSelected -= OnPagesHolderTabSelected;
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
