@@ -286,24 +286,24 @@ namespace Fenrovo.CompactFramework.Synchronization
                 if (c.Name.Equals("Status") && c as StatusCommand != null)
                 {
                     StatusCommand ec = c as StatusCommand;
-                    if (ec.Status == (short)StatusCode.CODE_200)
+                    if (ec.Status == (short)StatusCode.OK)
                     {
                         m_aCmdsOut.Delete(outCmd);
                         continue;
                     }
-                    if (ec.Status >= 500 || ec.Status == (short)StatusCode.CODE_401)
+                    if (ec.Status >= 500 || ec.Status == (short)StatusCode.INVALID_CREDENTIALS)
                     {
                         switch (ec.Status)
                         {
-                            case ((short)StatusCode.CODE_401):
+                            case ((short)StatusCode.INVALID_CREDENTIALS):
                                 {
                                     throw new ProtocolException((short)ec.Status, Resources.SyncError_InvalidUsernameOrPassword);
                                 }
-                            case ((short)StatusCode.CODE_517):
+                            case ((short)StatusCode.CLIENT_DEVICE_CHANGED):
                                 {
                                     throw new ProtocolException((short)ec.Status, Resources.SyncError_ClientDeviceChanged);
                                 }
-                            case ((short)StatusCode.CODE_519):
+                            case ((short)StatusCode.INSTALL_APPLICATION_NOT_ALLOWED):
                                 {
                                     throw new ProtocolException((short)ec.Status, string.Format(Resources.SyncError_InstallApplicationNotAllowed, _configNexus.ApplicationName));
                                 }
@@ -363,7 +363,7 @@ namespace Fenrovo.CompactFramework.Synchronization
 
             switch (s.Status)
             {
-                case (short)StatusCode.CODE_302:
+                case (short)StatusCode.UPDATE_APPLICATION:
                     if (c.AlertCode == AlertCode.EXEC_MESSAGE)
                     {
                         _currentState = ClientState.DONE;
@@ -376,7 +376,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.CODE_301:
+                case (short)StatusCode.INSTALL_APPLICATION:
                     if (_installExecuted)
                     {
                         break;
@@ -387,7 +387,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     _currentState = ClientState.INSTALL;
                     break;
 
-                case (short)StatusCode.CODE_304:
+                case (short)StatusCode.EXEC_REQUIRED:
                     if (_currentState == ClientState.INIT)
                     {
                         _notifier.NotifyStatus(Resources.SyncMessage_SyncData);
@@ -397,7 +397,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.CODE_303:
+                case (short)StatusCode.SYNC_REQUIRED:
                     if (_currentState == ClientState.INSTALL)
                     {
                         _notifier.NotifyStatus(Resources.SyncMessage_GetServerData);
@@ -428,7 +428,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.CODE_305:
+                case (short)StatusCode.FSYNC_REQUIRED:
                     if (_currentState == ClientState.INIT)
                     {
                         if (_currentExecCmd != null)
@@ -445,7 +445,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.CODE_307:
+                case (short)StatusCode.RECOVER_APPLICATION:
                     if (_currentState == ClientState.INIT)
                     {
                         AddCommandSync(Core.SyncType.REFRESH_FROM_CLIENT);
@@ -457,10 +457,10 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.CODE_308:
+                case (short)StatusCode.CLIENT_SOFTWARE_UPDATE_REQUIRED_MANDATORY:
                     throw new ProtocolException((short)s.Status, Resources.SyncError_UpdateClient);
 
-                case (short)StatusCode.CODE_300:
+                case (short)StatusCode.SYNC_COMPLETE:
                     _currentState = ClientState.DONE;
                     break;
             }

@@ -1,7 +1,6 @@
 using System;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
-using IO = System.IO;
 using NVT = System.Collections;
 using S = Fenrovo.CompactFramework.Synchronization.Core;
 
@@ -125,7 +124,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// Type, Mode, Offset, Length, LUID, GUID, Name, Action, Last, Next. int.MinValue is the
     /// "absent" marker for the numbers, so that value itself can never be written.
     /// </summary>
-    public void ToStream(DOMOperationBase helper,IO.Stream stream ) {
+    public void ToStream(DOMOperationBase helper,System.IO.Stream stream ) {
 
       NVT.ArrayList oEntries = new NVT.ArrayList();
 

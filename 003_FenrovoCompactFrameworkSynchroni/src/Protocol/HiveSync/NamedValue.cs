@@ -4,7 +4,6 @@ using Fenrovo.CompactFramework.Synchronization.Core;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
 
-using IO = System.IO;
 using NVT = System.Collections;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
@@ -50,7 +49,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// Writes the name and the boxed value. How each value type, or a null value, is encoded is
     /// left to the helper.
     /// </summary>
-    public void ToStream(DOMOperationBase helper, IO.Stream stream)
+    public void ToStream(DOMOperationBase helper, System.IO.Stream stream)
     {
       helper.toStream(m_strName,m_oValue,stream);
     }

@@ -2,7 +2,6 @@ using Fenrovo.CompactFramework.Synchronization.Core;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
 
-using IO = System.IO;
 using NVT = System.Collections;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
@@ -28,7 +27,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
       get { return m_strValue; }
     }
 
-    public void ToStream(DOMOperationBase helper, IO.Stream stream) {
+    public void ToStream(DOMOperationBase helper, System.IO.Stream stream) {
       helper.toStream("ProtoVer", m_strValue, stream);
     }
 

@@ -2,7 +2,6 @@ using Fenrovo.CompactFramework.Synchronization.Core;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
 
-using IO=System.IO;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
   /// <summary>
@@ -41,7 +40,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// Writes the element name with a flag of 0, then the children, then the name again with a flag
     /// of 1. The 0 and 1 calls must surround all children. Desc is written even when it is null.
     /// </summary>
-    public override void ToStream(DOMOperationBase helper, IO.Stream stream)
+    public override void ToStream(DOMOperationBase helper, System.IO.Stream stream)
     {
       helper.elementRepresentation(stream,Name,0);
       new NamedValue("RefID",m_cmdid).ToStream(helper, stream);

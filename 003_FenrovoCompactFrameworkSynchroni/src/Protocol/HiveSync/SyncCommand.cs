@@ -1,6 +1,5 @@
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
-using IO=System.IO;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
   public class SyncCommand : AbstractCommand, RequestCommand {
@@ -33,7 +32,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// Start marker, then CmdID, then the optional Meta, then the end marker. The order follows
     /// these calls.
     /// </summary>
-    public override void ToStream(DOMOperationBase helper, IO.Stream stream) {
+    public override void ToStream(DOMOperationBase helper, System.IO.Stream stream) {
       helper.elementRepresentation(stream,Name,0);
       new NamedValue("CmdID", m_cmdid).ToStream(helper, stream);
       if (m_meta!=null) {

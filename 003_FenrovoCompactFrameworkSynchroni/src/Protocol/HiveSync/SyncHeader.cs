@@ -2,7 +2,6 @@ using System.Collections;
 using NVT=System.Collections;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
-using IO=System.IO;
 using Fenrovo.CompactFramework.Synchronization.Core;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
@@ -104,7 +103,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// ones are added only when present. MaxRespSize is added only when positive, so 0 or a
     /// negative value leaves it out. The element order is fixed by these calls.
     /// </summary>
-    public void ToStream(DOMOperationBase helper, IO.Stream stream)
+    public void ToStream(DOMOperationBase helper, System.IO.Stream stream)
     {
       NVT.ArrayList elements=new NVT.ArrayList();
 
