@@ -372,15 +372,22 @@ namespace Fenrovo.Taltedex.Business.Model
         Suffix,
     }
     /// <summary>
-    /// Disabled = 0, so HasFlag(Disabled) is always true. Test for Disabled with == instead.
+    /// How a part (prefix or suffix) of a document series is shown. None (also Fixed) shows the
+    /// part without letting it be edited; Disabled (also Hidden, ReadOnly) hides the part and its
+    /// separator; Editable (also Enabled) lets it be edited.
     /// </summary>
     [Flags]
     public enum DocumentSeriesPartProperties
     {
-        Disabled = 0,
+        None = 0,
+        Fixed = None,
         Editable = 1,
+        Enabled = Editable,
         Mandatory = 1 << 1,
         Skip = 1 << 2,
+        Disabled = 1 << 3,
+        Hidden = Disabled,
+        ReadOnly = Disabled,
     }
     /// <summary>
     /// The values are not contiguous. Code that relies on numeric ranges must allow for the gaps.

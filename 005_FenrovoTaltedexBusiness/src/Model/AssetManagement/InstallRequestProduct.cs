@@ -5,6 +5,7 @@ using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
+using Fenrovo.Taltedex.Business.Model.Products;
 
 namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 {
