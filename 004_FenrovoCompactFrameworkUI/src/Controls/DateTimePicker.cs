@@ -142,17 +142,17 @@ namespace Fenrovo.CompactFramework.UI.Controls
         {
             switch (PickerStyle)
             {
-                case DateTimePickerStyle.All:
+                case DateTimePickerStyle.DateTime:
                     _datePicker.SetVisible(true, true);
                     _timePicker.SetVisible(true, true);
 
                     break;
-                case Presentation.DateTimePickerStyle.DateOnly:
+                case Presentation.DateTimePickerStyle.Date:
                     _datePicker.SetVisible(true, true);
                     _timePicker.SetVisible(false, true);
 
                     break;
-                case Presentation.DateTimePickerStyle.TimeOnly:
+                case Presentation.DateTimePickerStyle.Time:
                     _datePicker.SetVisible(false, true);
                     _timePicker.SetVisible(true, true);
 

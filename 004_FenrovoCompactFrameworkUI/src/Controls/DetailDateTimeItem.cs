@@ -55,13 +55,13 @@ namespace Fenrovo.CompactFramework.UI.Controls
         {
             get
             {
-                // Each picker style has its own default icon; styles other than Calendar and Clock
+                // Each picker style has its own default icon; styles other than Date and Time
                 // use the combined icon.
                 switch (PickerStyle)
                 {
-                    case DateTimePickerStyle.Calendar:
+                    case DateTimePickerStyle.Date:
                         return "DetailDateItem";
-                    case DateTimePickerStyle.Clock:
+                    case DateTimePickerStyle.Time:
                         return "DetailTimeItem";
                     default:
                         return "DetailDateTimeItem";
@@ -168,9 +168,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
                             // example "dd.MM.yyyy HH:mm" when those are the patterns.
                             var format = CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern + " " + CultureInfo.CurrentCulture.DateTimeFormat.ShortTimePattern;
                             return date.ToString(format);
-                        case DateTimePickerStyle.Calendar:
+                        case DateTimePickerStyle.Date:
                             return date.ToShortDateString();
-                        case DateTimePickerStyle.Clock:
+                        case DateTimePickerStyle.Time:
                             return date.ToShortTimeString();
                     }
                 }

@@ -200,11 +200,11 @@ namespace Fenrovo.CompactFramework.UI.Controls
 		{
 			switch (PickerStyle)
 			{
-				case DateTimePickerStyle.DateAndTime:
+				case DateTimePickerStyle.DateTime:
 					return TimePeriodKind.DateAndTime;
-				case DateTimePickerStyle.DateOnly:
+				case DateTimePickerStyle.Date:
 					return TimePeriodKind.Date;
-				case DateTimePickerStyle.TimeOnly:
+				case DateTimePickerStyle.Time:
 					return TimePeriodKind.Time;
 				default:
 					// Any style outside the three mapped ones throws.
