@@ -384,8 +384,8 @@ CREATE TABLE [_CustomLists] (
     [DepotID] int,
     [EndDate] datetime,
     [Exclusive] bit,
-    [HasCustomerExpression] nvarchar(255),
-    [ReferencePrice] decimal(19,6),
+    [HasCustomerExpression] bit,
+    [ReferencePrice] tinyint,
     [StartDate] datetime,
     PRIMARY KEY ([ID])
 );
@@ -841,13 +841,13 @@ CREATE TABLE [_hhcGroups] (
 );
 CREATE TABLE [_hhcParameters] (
     [Property] nvarchar(255) NOT NULL,
-    [Type] tinyint,
+    [Type] nvarchar(20),
     [Value] nvarchar(1000),
     PRIMARY KEY ([Property])
 );
 CREATE TABLE [_hhcPermissions] (
     [Permission] nvarchar(255) NOT NULL,
-    [Value] decimal(19,6),
+    [Value] smallint,
     PRIMARY KEY ([Permission])
 );
 CREATE TABLE [_HierarchyLevels] (
@@ -1402,10 +1402,10 @@ CREATE TABLE [_ProductImageLinks] (
 );
 CREATE TABLE [_ProductInfo] (
     [Caption] nvarchar(255),
-    [Code] nvarchar(50),
+    [Code] nvarchar(50) NOT NULL,
     [OperationID] int NOT NULL,
     [Position] int,
-    PRIMARY KEY ([OperationID])
+    PRIMARY KEY ([OperationID], [Code])
 );
 CREATE TABLE [_ProductInfoResults] (
     [ID] int NOT NULL,
@@ -1507,7 +1507,7 @@ CREATE TABLE [_PromotionBonuses] (
     [Bonus] decimal(19,6),
     [BonusGroup] nvarchar(255),
     [BonusNo] int,
-    [BonusType] nvarchar(255),
+    [BonusType] tinyint,
     [MeasureUnitID] int,
     [ProductExpressionID] int,
     [ProductID] int,
