@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.CompactFramework.Synchronization.BusinessObjects;
+using System.Linq;
 using Fenrovo.Taltedex.Business.Data;
 
 namespace Fenrovo.Taltedex.Business.Model.AssetManagement

@@ -210,7 +210,7 @@ namespace Fenrovo.Taltedex.Business.Model.Offers
         /// </summary>
         public void RefreshStatus()
         {
-            if (_offerStatusID == OfferStatus.IDAccepted)
+            if (_offerStatusID == (int)OfferStatuses.Accepted)
             {
                 var somethingIsAccepted = Details.Any(d => d.Accepted);
 

@@ -171,7 +171,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
         }
 
         /// <summary>
-        /// Properties mask, it denotes that group is leaf, etc. <see cref="GroupProperties"/>
+        /// Properties mask, it denotes that group is leaf, etc. <see cref="QuestionnaireGroupProperties"/>
         /// </summary>
         public byte PropertiesMask
         {
@@ -242,7 +242,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
         /// </summary>
         public bool CanTakePhoto
         {
-            get { return 0 != (this.PropertiesMask & (byte)GroupProperties.CanTakePhoto); }
+            get { return 0 != (this.PropertiesMask & (byte)QuestionnaireGroupProperties.CanTakePhoto); }
         }
 
         /// <summary>
@@ -250,7 +250,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
         /// </summary>
         public bool MustTakePhoto
         {
-            get { return 0 != (this.PropertiesMask & (byte)GroupProperties.MustTakePhoto); }
+            get { return 0 != (this.PropertiesMask & (byte)QuestionnaireGroupProperties.MustTakePhoto); }
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
         /// </summary>
         public bool IsMandatoryResponse
         {
-            get { return 0 != (this.PropertiesMask & (byte)GroupProperties.MandatoryResponse); }
+            get { return 0 != (this.PropertiesMask & (byte)QuestionnaireGroupProperties.MadatoryResponse); }
         }
 
         /// <summary>
