@@ -7,7 +7,7 @@ namespace Fenrovo.CompactFramework.UI.Bindings
     /// widget's events in RegisterEvents, report edits through OnValueChanging/OnValueChanged and
     /// write values to the widget in OnUpdateTarget.
     /// </summary>
-    public abstract class TargetBinding : ITargetBinding
+    public abstract class TargetBinding : ITargetBinding, IDisposable
     {
         protected TargetBinding(object target)
         {
@@ -46,6 +46,16 @@ namespace Fenrovo.CompactFramework.UI.Bindings
             ValueChanged?.Invoke(this, new BindingValueChangedEventArgs(value));
             if (updateTarget)
                 UpdateTarget(value);
+        }
+
+        public void Dispose()
+        {
+            OnDispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void OnDispose(bool disposing)
+        {
         }
     }
 }
