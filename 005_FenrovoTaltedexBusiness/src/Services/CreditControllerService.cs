@@ -53,7 +53,7 @@ namespace Fenrovo.Taltedex.Business.Services
         {
             // With TradeEffectsInCredit on, unconfirmed amounts are not counted as unpaid. They
             // are added only when the setting is off.
-            if (ApplicationContext.Current.GetSetting(CommonPropertyNames.TradeEffectsInCredit, false))
+            if (ApplicationContext.Current.GetSetting(SettingNames.TradeEffectsInCredit, false))
                 return creditInfo.Unpaid;
             return creditInfo.Unpaid + creditInfo.Unconfirmed;
         }
@@ -68,7 +68,7 @@ namespace Fenrovo.Taltedex.Business.Services
             var unpaidTotal =
                 unpaidInvoices.Sum(u => u.UnpaidValue);
 
-            if (ApplicationContext.Current.GetSetting(CommonPropertyNames.TradeEffectsInCredit, false))
+            if (ApplicationContext.Current.GetSetting(SettingNames.TradeEffectsInCredit, false))
                 return unpaidTotal;
 
             return unpaidTotal +
@@ -83,7 +83,7 @@ namespace Fenrovo.Taltedex.Business.Services
         public decimal GetReceiptsValue(ICreditInfo creditInfo)
         {
             var receiptsValue = creditInfo.AdvanceReceiptsNoEffects;
-            if (ApplicationContext.Current.GetSetting(CommonPropertyNames.TradeEffectsInCredit, false))
+            if (ApplicationContext.Current.GetSetting(SettingNames.TradeEffectsInCredit, false))
                 receiptsValue += creditInfo.AdvanceReceiptsEffects;
 
             return receiptsValue;
@@ -93,7 +93,7 @@ namespace Fenrovo.Taltedex.Business.Services
         {
             var salesValue = creditInfo.Sales + _documentManager.GetUnfinishedDocumentsValue(Operation.Sale, customerID);
             // With NegativeInvoiceInReceipts on, unfinished returns reduce the sales value.
-            if (ApplicationContext.Current.GetSetting(CommonPropertyNames.NegativeInvoiceInReceipts, false))
+            if (ApplicationContext.Current.GetSetting(SettingNames.ConsiderReturns, false))
                 salesValue -= _documentManager.GetUnfinishedDocumentsValue(Operation.Return, customerID);
 
             return salesValue;
@@ -140,7 +140,7 @@ namespace Fenrovo.Taltedex.Business.Services
             // When ExplicitRetailOrder is off, every order counts as main, so the main-operation
             // limits always apply to orders.
             if (!main && operation == Operation.Order &&
-                !ApplicationContext.Current.GetSetting(CommonPropertyNames.ExplicitRetailOrder, false))
+                !ApplicationContext.Current.GetSetting(SettingNames.ExplicitRetailOrder, false))
                 main = true;
 
             var customerCreditInfo = CustomerCreditInfo.GetByCustomerID(customerID);
@@ -232,7 +232,7 @@ namespace Fenrovo.Taltedex.Business.Services
                     }
                     else if (main && creditPaymentTypes == PaymentTypes.None && result.ExceptionsMask == OperationExceptionsMask.None && derogation != null && derogation.ExceptionsMask == OperationExceptionsMask.None)
                     {
-                        var minCreditValue = ApplicationContext.Current.GetSetting<decimal>(CommonPropertyNames.DerogationUnderCredit, false);
+                        var minCreditValue = ApplicationContext.Current.GetSetting<decimal>(SettingNames.DerogationUnderCredit, false);
                         if(credit <= minCreditValue)
                         {
                             result.ExceptionsMask = OperationExceptionsMask.CreditLimit;
@@ -518,16 +518,16 @@ namespace Fenrovo.Taltedex.Business.Services
             var resultPaymentTypes = paymentTypes;
             if (ApplicationContext.Current.GetSetting(
                     operation == Operation.Order ?
-                        CommonPropertyNames.OrderAdvancePaymentInCredit :
-                        CommonPropertyNames.SaleAdvancePaymentInCredit, false))
+                        SettingNames.OrderAdvancePaymentInCredit :
+                        SettingNames.SaleAdvancePaymentInCredit, false))
                 resultPaymentTypes &= ~PaymentTypes.Advance;
             if (ApplicationContext.Current.GetSetting(operation == Operation.Order ?
-                        CommonPropertyNames.OrderDownPaymentInCredit :
-                        CommonPropertyNames.SaleDownPaymentInCredit, false))
+                        SettingNames.OrderDownPaymentInCredit :
+                        SettingNames.SaleDownPaymentInCredit, false))
                 resultPaymentTypes &= ~PaymentTypes.DownPayment;
             if (ApplicationContext.Current.GetSetting(operation == Operation.Order ?
-                        CommonPropertyNames.OrderTermPaymentInCredit :
-                        CommonPropertyNames.SaleTermPaymentInCredit, false))
+                        SettingNames.OrderTermPaymentInCredit :
+                        SettingNames.SaleTermPaymentInCredit, false))
                 resultPaymentTypes &= ~PaymentTypes.Term;
             return resultPaymentTypes;
         }
@@ -535,8 +535,8 @@ namespace Fenrovo.Taltedex.Business.Services
         private bool PerformCreditValidations(EmployeeCreditInfo employeeCreditInfo, CustomerCreditInfo customerCreditInfo, DateTime date, int? exceptedUHeaderID)
         {
             var result = true;
-            var negativeInvoiceInReceipts = ApplicationContext.Current.GetSetting<bool>(CommonPropertyNames.NegativeInvoiceInReceipts, false);
-            var explicitRetailOrder = ApplicationContext.Current.GetSetting<bool>(CommonPropertyNames.ExplicitRetailOrder, false);
+            var negativeInvoiceInReceipts = ApplicationContext.Current.GetSetting<bool>(SettingNames.ConsiderReturns, false);
+            var explicitRetailOrder = ApplicationContext.Current.GetSetting<bool>(SettingNames.ExplicitRetailOrder, false);
             IList<Operation> operationList = new List<Operation>()
             {
                 Operation.Order,
