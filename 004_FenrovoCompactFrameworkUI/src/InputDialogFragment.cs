@@ -77,8 +77,8 @@ namespace Fenrovo.CompactFramework.UI
                 if (_textItemView != null)
                 {
                     _textItemView.Initialize(false);
-                    _textItemView.IconWidget.SetVisible(false, fade: true);
-                    _textItemView.ButtonWidget.SetVisible(false, fade: true);
+                    _textItemView.IconWidget.SetVisible(false, withAnimation: true);
+                    _textItemView.ButtonWidget.SetVisible(false, withAnimation: true);
 
                     // text field inputs
                     _textItemView.EditTextWidget.SetSelectAllOnFocus(true);

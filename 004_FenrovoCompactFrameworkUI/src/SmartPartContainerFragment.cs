@@ -209,7 +209,7 @@ namespace Fenrovo.CompactFramework.UI
 
         public void Hide()
         {
-            _drawerLayout?.SetVisible(false, hideSysPanelIfFullScreen: true);
+            _drawerLayout?.SetVisible(false);
         }
 
         private void RegisterEvents(NavigationGroup group)

@@ -116,9 +116,9 @@ namespace Fenrovo.CompactFramework.UI
 
         public async Task HandleDashboardItemNavigationAsync(string itemName)
         {
-            // Waits for the lock so concurrent card taps navigate one at a time; the lock is
-            // always released in finally.
-            if (AquireLock(waitExecution: true))
+            // Takes the view lock (marking the view busy) so concurrent card taps navigate one at
+            // a time; the lock is always released in finally.
+            if (AquireLock(setBusy: true))
             {
                 try
                 {

@@ -111,9 +111,19 @@ namespace Fenrovo.CompactFramework.UI
             }
         }
 
-        public static void SetVisible(this View view, bool visible, bool goneWhenInvisible = true)
+        /// <summary>
+        /// A hidden view is Gone when changeLayout is set (it gives up its space), else Invisible.
+        /// With withAnimation a view being shown fades in; the visibility itself changes at once.
+        /// </summary>
+        public static void SetVisible(this View view, bool visible = true, bool changeLayout = true, bool withAnimation = false)
         {
-            view.Visibility = visible ? ViewStates.Visible : (goneWhenInvisible ? ViewStates.Gone : ViewStates.Invisible);
+            bool wasVisible = view.Visibility == ViewStates.Visible;
+            view.Visibility = visible ? ViewStates.Visible : (changeLayout ? ViewStates.Gone : ViewStates.Invisible);
+            if (visible && withAnimation && !wasVisible)
+            {
+                view.Alpha = 0f;
+                ViewCompat.Animate(view).Alpha(1f).SetDuration(200).Start();
+            }
         }
 
         public static void SlideOutVertically(this View view, bool reverseDirection)
