@@ -1,3 +1,4 @@
+using System;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Serialization;
@@ -9,8 +10,6 @@ namespace Fenrovo.CompactFramework.BusinessObjects
         where T : BusinessObject<T, K>
     {
         protected K _id;
-
-        public const string IDProperty = "ID";
 
         protected BusinessObject() : base() { }
 
@@ -35,6 +34,14 @@ namespace Fenrovo.CompactFramework.BusinessObjects
                     OnPropertyChanged(IDProperty);
                 }
             }
+        }
+
+        /// <summary>
+        /// The numeric form of the identifier; 0 when it has none.
+        /// </summary>
+        int IIdentityObject.ID
+        {
+            get { return _id is IConvertible ? Convert.ToInt32(_id) : 0; }
         }
 
         protected override void OnWriteJson(JsonTextWriter writer)

@@ -28,6 +28,8 @@ namespace Fenrovo.CompactFramework.BusinessObjects
     {
         #region members
 
+        public const string IDProperty = "ID";
+
         private Dictionary<string, object> _snapshotValues;
         private Dictionary<string, object> _edits = new Dictionary<string, object>();
         private Dictionary<string, string> _errors;

@@ -18,7 +18,7 @@ namespace Fenrovo.CompactFramework.DataAccess
   /// Represents a generic database, tipically a database file, i.e. on Pocket PC or
   /// other device with storage.
   /// </summary>
-  public abstract class Database : IDisposable
+  public abstract partial class Database : IDisposable
   {
     // Lock object.
     // We could use lock (this) also, but this might lead to undersireables side effects if,

@@ -215,8 +215,10 @@ namespace Fenrovo.CompactFramework.Serialization
 			var result = default(V);
 			if (reader.TokenType == JsonToken.StartObject)
 			{
-				result = Reflect.CreateInstance<V>();
-				((IJsonSerializable)result).ReadJson(reader);
+				// Read into one boxed copy, so a value type keeps what was read.
+				object instance = Reflect.CreateInstance<V>();
+				((IJsonSerializable)instance).ReadJson(reader);
+				result = (V)instance;
 			}
 			else
 				reader.ReadPropertyValue(ref result);

@@ -204,7 +204,7 @@ namespace Fenrovo.CompactFramework.Utils
 		/// <param name="type">Conversion type.</param>
 		/// <returns>Converted value.</returns>
 		/// <remarks>Allow convert nullable value to default type and default type to nullable.</remarks>
-		public static Object ConvertValue(Object value, Type type)
+		public static Object ConvertValue(this Object value, Type type)
 		{
 			Guard.ArgumentNull(type, "type");
             if (value == null)

@@ -1,0 +1,7 @@
+namespace Fenrovo.CompactFramework.BusinessObjects
+{
+    public interface INamedObject
+    {
+        string Name { get; }
+    }
+}

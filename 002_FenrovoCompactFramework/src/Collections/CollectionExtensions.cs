@@ -1,0 +1,109 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Fenrovo.CompactFramework.Collections
+{
+    public static class CollectionExtensions
+    {
+        /// <summary>
+        /// True for null and for a sequence with no element.
+        /// </summary>
+        public static bool IsNullOrEmpty(this IEnumerable source)
+        {
+            if (source == null)
+            {
+                return true;
+            }
+
+            var collection = source as ICollection;
+            if (collection != null)
+            {
+                return collection.Count == 0;
+            }
+
+            var enumerator = source.GetEnumerator();
+            try
+            {
+                return !enumerator.MoveNext();
+            }
+            finally
+            {
+                (enumerator as IDisposable)?.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Copies the dictionary; values that can copy themselves are copied too. Null stays null.
+        /// </summary>
+        public static Dictionary<K, V> DeepClone<K, V>(this Dictionary<K, V> source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            var result = new Dictionary<K, V>(source.Comparer);
+            foreach (var item in source)
+            {
+                result.Add(item.Key, CloneValue(item.Value));
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Copies the list into a new list of the same kind when it has a parameterless
+        /// constructor, else into a List; elements that can copy themselves are copied too.
+        /// </summary>
+        public static IList<T> DeepClone<T>(this IList<T> source)
+        {
+            if (source == null)
+            {
+                return null;
+            }
+
+            IList<T> result = null;
+            var type = source.GetType();
+            if (!type.IsArray && type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                result = Activator.CreateInstance(type) as IList<T>;
+            }
+
+            if (result == null || result.IsReadOnly)
+            {
+                result = new List<T>(source.Count);
+            }
+
+            foreach (var item in source)
+            {
+                result.Add(CloneValue(item));
+            }
+
+            return result;
+        }
+
+        public static List<T> DeepClone<T>(this List<T> source)
+        {
+            return source == null ? null : source.Select(CloneValue).ToList();
+        }
+
+        private static V CloneValue<V>(V value)
+        {
+            var typed = value as IDeepCloneable<V>;
+            if (typed != null)
+            {
+                return typed.DeepClone();
+            }
+
+            var untyped = value as IDeepCloneable;
+            if (untyped != null)
+            {
+                return (V)untyped.DeepClone();
+            }
+
+            return value;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Fenrovo.CompactFramework.ComponentModel
+{
+    /// <summary>
+    /// None means no sort.
+    /// </summary>
+    public enum SortDirection
+    {
+        None,
+        Ascending,
+        Descending
+    }
+}

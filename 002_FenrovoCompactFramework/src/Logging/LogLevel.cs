@@ -1,0 +1,10 @@
+namespace Fenrovo.CompactFramework.Logging
+{
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Warning,
+        Error
+    }
+}
