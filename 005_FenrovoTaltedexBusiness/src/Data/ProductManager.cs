@@ -1532,7 +1532,7 @@ namespace Fenrovo.Taltedex.Business.Data
             sb.Remove(indexToRemove, 5);
             sb.Append(") ORDER BY [Name]");
 
-            var list = new List<ProductFilterItem> { ProductFilterItem.CreateAllItem(surveyVisitInfo.IsPackagingSurvey ? ProductFilterProperties.Packaging : ProductFilterProperties.Vandable) };
+            var list = new List<ProductFilterItem> { ProductFilterItem.CreateAllItem(surveyVisitInfo.IsPackagingSurvey ? ProductFilterProperties.Packagings : ProductFilterProperties.VAN) };
             // Filter parameters that were not created are passed as null, which leaves a null
             // entry in the parameter array that ExecuteReader receives.
             using (IDataReader reader = DataContext.Database.ExecuteReader(sb.ToString(), parameterVisitID, parameterFilter1ID, parameterFilter2ID))
@@ -1592,7 +1592,7 @@ namespace Fenrovo.Taltedex.Business.Data
             }
             sb.Append(") ORDER BY [Name]");
 
-            var list = new List<ProductFilterItem> { ProductFilterItem.CreateAllItem(productType == ProductType.Package ? ProductFilterProperties.Packaging : ProductFilterProperties.Vandable) };
+            var list = new List<ProductFilterItem> { ProductFilterItem.CreateAllItem(productType == ProductType.Package ? ProductFilterProperties.Packagings : ProductFilterProperties.VAN) };
             using (IDataReader reader = DataContext.Database.ExecuteReader(sb.ToString(), cmdParameters.ToArray()))
             {
                 while (reader.Read())

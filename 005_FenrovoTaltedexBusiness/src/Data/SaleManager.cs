@@ -44,7 +44,7 @@ namespace Fenrovo.Taltedex.Business.Data
             return DataContext.Database.ExecuteScalar<int>(
                 $@"SELECT COUNT(*) FROM [_Sales] WHERE [VisitID] = @visitID AND {DocumentManager.GetSaleTypeFilter(
                     isReturn
-                        ? Model.Operation.SaleReturn
+                        ? Model.Operation.Return
                         : Model.Operation.Sale)}",
                 DataContext.Database.CreateParameter("visitID", DbType.Int32, visitID));
         }
@@ -67,12 +67,12 @@ namespace Fenrovo.Taltedex.Business.Data
         public int GetUnconfirmedSalesCount(bool isReturn)
         {
             int result = DataContext.Database.ExecuteScalar<int>(
-                $"SELECT COUNT(*) FROM [_UHeaders] WHERE {DocumentManager.GetUnfinishedDocumentsWhereClause(isReturn ? Model.Operation.SaleReturn : Model.Operation.Sale, OperationTypes.All)}");
+                $"SELECT COUNT(*) FROM [_UHeaders] WHERE {DocumentManager.GetUnfinishedDocumentsWhereClause(isReturn ? Model.Operation.Return : Model.Operation.Sale, OperationTypes.All)}");
             result += DataContext.Database.ExecuteScalar<int>(
                 $@"SELECT COUNT(*) FROM [_Sales] WHERE [DocumentStatusID] IN ({Fenrovo.CompactFramework.Utils.TypeHelper.GetValuesList(DocumentStatus.Waiting,
                                                                                             DocumentStatus.PrintFailed)}) AND {DocumentManager.GetSaleTypeFilter(
                     isReturn
-                        ? Model.Operation.SaleReturn
+                        ? Model.Operation.Return
                         : Model.Operation.Sale)}");
             return result;
         }
@@ -86,7 +86,7 @@ namespace Fenrovo.Taltedex.Business.Data
             return DataContext.Database.ExecuteScalar<int?>(
                 $@"SELECT [ID] FROM [_UHeaders] WHERE [VisitID] = @visitID AND {DocumentManager.GetSaleTypeFilter(
                                                                                    isReturn
-                                                                                       ? Model.Operation.SaleReturn
+                                                                                       ? Model.Operation.Return
                                                                                        : Model.Operation.Sale)} AND [ID] NOT IN (SELECT [UHeaderID] FROM [_UHeaderSales]) ORDER BY [Date] DESC", DataContext.Database.CreateParameter("visitID", DbType.Int32, visitID));
         }
 
@@ -380,7 +380,7 @@ namespace Fenrovo.Taltedex.Business.Data
             StringBuilder sb = new StringBuilder("SELECT date([SaleDate]), SUM([Value] + [VATValue]) FROM [_Sales]");
             sb.AppendFormat(
                 " WHERE {0} AND [DocumentStatusID] NOT IN ({1})",
-                DocumentManager.GetSaleTypeFilter(isReturn ? Model.Operation.SaleReturn : Model.Operation.Sale),
+                DocumentManager.GetSaleTypeFilter(isReturn ? Model.Operation.Return : Model.Operation.Sale),
                 Fenrovo.CompactFramework.Utils.TypeHelper.GetValuesList(DocumentStatus.Invalidated, DocumentStatus.InvalidatedSeries));
             if (customerID.HasValue)
             {

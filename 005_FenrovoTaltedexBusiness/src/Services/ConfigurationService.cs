@@ -365,7 +365,7 @@ namespace Fenrovo.Taltedex.Business.Services
             // This extra item appears only on the Home dashboard and only for the exact customer
             // code "Cylerex" (the comparison is case-sensitive). It is placed before all configured
             // items.
-            if (context == NavigationContext.Home && !string.IsNullOrEmpty(customerCode) && customerCode == "Cylerex")
+            if (context == NavigationContext.Main && !string.IsNullOrEmpty(customerCode) && customerCode == "Cylerex")
             {
                 items.Add(new DashboardItem("Cylerex", "Big event colazione") { Description = "Periodo: 01.10.2018 - 31.10.2018", Tag = true });
             }
@@ -402,7 +402,7 @@ namespace Fenrovo.Taltedex.Business.Services
                 string customerCode = ApplicationContext.Current.GetSetting<string>("Customer", true);
                 // The hidden item is added only to the first group, so it is added once per Home
                 // navigation build.
-                if (i == 0 && context == NavigationContext.Home && !string.IsNullOrEmpty(customerCode) && customerCode == "Cylerex")
+                if (i == 0 && context == NavigationContext.Main && !string.IsNullOrEmpty(customerCode) && customerCode == "Cylerex")
                 {
                     group.Items.Add(new NavigationItem("Cylerex", "Cylerex") { Visible = false });
                 }

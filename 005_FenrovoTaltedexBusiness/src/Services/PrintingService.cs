@@ -658,7 +658,7 @@ namespace Fenrovo.Taltedex.Business.Services
             String text = String.Empty;
             switch (item.Category)
             {
-                case PrintItemCategory.Text:
+                case PrintItemCategory.Constant:
                     text = item.Item;
                     break;
 
@@ -799,7 +799,7 @@ namespace Fenrovo.Taltedex.Business.Services
                 String text = String.Empty;
                 switch (item.Category)
                 {
-                    case PrintItemCategory.Text:
+                    case PrintItemCategory.Constant:
                         text = item.Item;
                         break;
 
