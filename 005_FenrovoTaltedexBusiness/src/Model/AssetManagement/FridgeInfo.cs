@@ -222,7 +222,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
         /// <summary>
         /// The asset request that holds the fridge; null when no request holds it.
         /// </summary>
-        public int? ReservedRequestID
+        public int? RequestNo
         {
             get { return _reservedRequestID; }
         }
@@ -396,7 +396,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
                 case StatusIDProperty: return this.StatusID;
                 case CustomerIDProperty: return this.CustomerID;
                 case WarehouseIDProperty: return this.WarehouseID;
-                case ReservedRequestIDProperty: return this.ReservedRequestID;
+                case ReservedRequestIDProperty: return this.RequestNo;
                 case UnderProcessingProperty: return this.UnderProcessing;
                 case StatusMaskProperty: return this.StatusMask;
             }
