@@ -148,6 +148,9 @@ namespace Fenrovo.Taltedex {
 			// aapt resource value: 0x7f0b000b
 			public const int thumbHorizontalInset = 2131427339;
 
+			// aapt resource value: 0x7f0b00a4
+			public const int question_compound_button_spacing = 2131427492;
+
 			static Dimension() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -4511,6 +4514,12 @@ namespace Fenrovo.Taltedex {
 
 			// aapt resource value: 0x7f0c0373
 			public const int viewPagerQuestions = 2131493747;
+
+			// aapt resource value: 0x7f0c0374
+			public const int EditTextWidget = 2131493748;
+
+			// aapt resource value: 0x7f0c0375
+			public const int barcodeButton = 2131493749;
 
 			static Id()
 			{

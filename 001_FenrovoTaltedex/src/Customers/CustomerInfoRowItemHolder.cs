@@ -10,6 +10,7 @@ using Android.Views;
 namespace Fenrovo.Taltedex.Customers
 {
     /// <summary>
+    /// Concrete holder for CustomerInfoRowItem rows in the choose-customers list.
     /// Customer row whose selection state follows the customer's active flag.
     /// </summary>
     public class CustomerInfoRowItemHolder:BaseCustomerRowItemHolder<CustomerInfoRowItem>

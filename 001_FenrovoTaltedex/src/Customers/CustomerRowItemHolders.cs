@@ -178,20 +178,4 @@ namespace Fenrovo.Taltedex.Customers
             SetMaskedIcon(item.ImagePath, item.IsVisited ? "CustomersVisitedLayer" : null, item.IsVisited ? 2130837683 : 2130837679, item.IsVisited ? 1.0f : 0.5f);
         }
     }
-
-    /// <summary>
-    /// Concrete holder for CustomerInfoRowItem rows in the choose-customers list.
-    /// </summary>
-    internal sealed class CustomerInfoRowItemHolder : BaseCustomerRowItemHolder<CustomerInfoRowItem>
-    {
-        public CustomerInfoRowItemHolder (System.IntPtr javaReference, Android.Runtime.JniHandleOwnership transfer)
-            : base(javaReference, transfer)
-        {
-        }
-
-        public CustomerInfoRowItemHolder (View itemView)
-            : base(itemView)
-        {
-        }
-    }
 }

@@ -24,6 +24,19 @@ namespace Fenrovo.Taltedex.Questionnaires
         public EditText EditTextWidget { get; protected set; }
         public ImageButton EditButtonWidget { get; protected set; }
 
+        public override void InitializeViews()
+        {
+            base.InitializeViews();
+            EditTextWidget = ItemView.FindViewById<EditText>(Resource.Id.EditTextWidget);
+            EditTextWidget.FocusChange += OnEditTextWidget_FocusChange;
+            EditTextWidget.EditorAction += OnEditTextWidget_EditorAction;
+            EditButtonWidget = ItemView.FindViewById<ImageButton>(Resource.Id.EditButtonWidget);
+            if (EditButtonWidget != null)
+            {
+                EditButtonWidget.Click += OnEditButtonWidget_Click;
+            }
+        }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing)
