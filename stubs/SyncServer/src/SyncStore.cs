@@ -220,8 +220,11 @@ namespace SyncServer
         #region users and exec files
 
         /// <summary>
-        /// The device sends "1" or "2" followed by the MD5 (lowercase hex) of the password, as the
-        /// app does; the password itself is accepted too.
+        /// The device sends "1" + the MD5 (lowercase hex) of the password, or "2" + the employee's
+        /// translated password, MD5 of "login#" + MD5 of the password, as the app keeps it in
+        /// _EmployeeDetails.Password. The "2" form is checked against the user's password and
+        /// against the served _EmployeeDetails row of that login (where a changed password
+        /// arrives from the device). The password itself is accepted too.
         /// </summary>
         public bool CheckUser(string userName, string password)
         {
@@ -234,9 +237,27 @@ namespace SyncServer
                 return false;
             if (password == stored)
                 return true;
-            if (password.Length > 1 && (password[0] == '1' || password[0] == '2'))
-                return string.Equals(password.Substring(1), Md5Hex(stored), StringComparison.OrdinalIgnoreCase);
-            return false;
+            if (password.Length < 2)
+                return false;
+            string hash = password.Substring(1);
+            if (password[0] == '1')
+                return string.Equals(hash, Md5Hex(stored), StringComparison.OrdinalIgnoreCase);
+            if (password[0] != '2')
+                return false;
+            if (string.Equals(hash, Md5Hex(userName.ToLowerInvariant() + "#" + Md5Hex(stored)), StringComparison.OrdinalIgnoreCase))
+                return true;
+            if (!TableExists("_EmployeeDetails"))
+                return false;
+            try
+            {
+                using (SqliteCommand cmd = Command("SELECT count(*) FROM [_EmployeeDetails] WHERE lower([Login]) = lower(@p0) AND lower([Password]) = lower(@p1)", userName, hash))
+                    return Convert.ToInt64(cmd.ExecuteScalar()) > 0;
+            }
+            catch (SqliteException)
+            {
+                // A served _EmployeeDetails without Login or Password columns.
+                return false;
+            }
         }
 
         public static string Md5Hex(string text)
