@@ -15,7 +15,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.Commands;
-using Fenrovo.CompactFramework.Diagnostics;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Runtime;
 using Fenrovo.CompactFramework.Serialization;

@@ -8,7 +8,6 @@ using Android.Support.V7.App;
 using Android.Support.V7.Widget;
 using Android.Views;
 
-using Fenrovo.CompactFramework.Diagnostics;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Runtime;
 using Fenrovo.CompactFramework.UI.Controls;

@@ -1,7 +1,6 @@
 using System;
 using Android.Views;
 
-using Fenrovo.CompactFramework.Diagnostics;
 
 namespace Fenrovo.CompactFramework.UI
 {

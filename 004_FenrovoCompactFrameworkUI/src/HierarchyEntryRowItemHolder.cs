@@ -5,7 +5,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using Fenrovo.CompactFramework.Diagnostics;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.UI.Properties;

@@ -6,7 +6,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using System;
-using Fenrovo.CompactFramework.Input;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.UI.Layouts;
 

@@ -3,7 +3,6 @@ using Android.Graphics;
 using Android.Util;
 using Android.Views;
 using Android.Graphics.Drawables;
-using Fenrovo.CompactFramework.Drawing;
 using Fenrovo.CompactFramework.Media;
 
 namespace Fenrovo.CompactFramework.UI.Controls

@@ -5,7 +5,6 @@ using Android.Graphics.Drawables;
 using Android.Util;
 using Android.Views;
 using Android.Support.V7.Widget;
-using Fenrovo.CompactFramework.Drawing;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.Presentation;
 using System.Linq;
