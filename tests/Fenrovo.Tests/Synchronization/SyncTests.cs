@@ -265,6 +265,22 @@ INSERT INTO [_Visits] VALUES (1, '2024-05-06 08:00:00', 'first');
         }
 
         [Fact]
+        public void AnExecCommandExchangesChangedRowsBothWays()
+        {
+            HiveSyncServer server = StartServer(DataFolder("data", SmallData));
+            NexusConfiguration config = Config(server);
+            Sync(config);
+            Execute(config.DatabaseLocation, "UPDATE _Visits SET Note = 'seen', _DIRTY = 1");
+            Scalar(server, "UPDATE _Customers SET Name = 'Alpha via exec' WHERE ID = 1");
+
+            Sync(config, "SyncMessages");
+
+            Assert.Equal("seen", Scalar(server, "SELECT Note FROM _Visits WHERE CustomerID = 1"));
+            Assert.Equal("Alpha via exec", Query(config.DatabaseLocation, "SELECT Name FROM _Customers WHERE ID = 1")[0][0]);
+            Assert.Equal(1L, Scalar(server, "SELECT count(*) FROM _Visits"));
+        }
+
+        [Fact]
         public void ATableLargerThanOneAnswerArrivesInPagesOnce()
         {
             string filler = new string('x', 600);
