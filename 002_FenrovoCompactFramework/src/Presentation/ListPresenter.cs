@@ -29,7 +29,13 @@ namespace Fenrovo.CompactFramework.Presentation
     /// </summary>
     private int _filtersKey = -1;
 
-    protected abstract BusinessObjectCollection<R> ProvideListItems();
+    /// <summary>
+    /// The items of a list that loads at once; a list that loads delayed leaves this out.
+    /// </summary>
+    protected virtual BusinessObjectCollection<R> ProvideListItems()
+    {
+      return null;
+    }
 
     protected abstract IDelayedEnumerator CreateDataConnector(); // csak delayLoad
 
@@ -231,7 +237,7 @@ namespace Fenrovo.CompactFramework.Presentation
       return GetNextItem();
     }
 
-    int IDelayedEnumerator.ExpectedCount => _connector?.ExpectedCount ?? 0;
+    public int ExpectedCount => _connector?.ExpectedCount ?? 0;
 
     #endregion
 
@@ -270,7 +276,13 @@ namespace Fenrovo.CompactFramework.Presentation
     where R : RowItem<R, T>, new ()
     where V: class, IListView
   {
-    protected abstract BusinessObjectConnector<T> CreateConnector();
+    /// <summary>
+    /// The connector of a list that loads delayed; a list that loads at once leaves this out.
+    /// </summary>
+    protected virtual BusinessObjectConnector<T> CreateConnector()
+    {
+      return null;
+    }
 
     protected sealed override IDelayedEnumerator CreateDataConnector()
     {

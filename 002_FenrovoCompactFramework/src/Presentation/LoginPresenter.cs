@@ -4,7 +4,6 @@ using Android.Graphics;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.Commands;
-using Fenrovo.CompactFramework.Helpers;
 using Fenrovo.CompactFramework.Localization;
 
 

@@ -13,6 +13,16 @@ namespace Fenrovo.CompactFramework.ComponentModel.Commands
 
         public abstract void Execute(object parameter);
 
+        public bool CanExecute()
+        {
+            return CanExecute(null);
+        }
+
+        public void Execute()
+        {
+            Execute(null);
+        }
+
         public void RaiseCanExecuteChanged()
         {
             CanExecuteChanged?.Invoke(this, EventArgs.Empty);

@@ -7,7 +7,25 @@ namespace Fenrovo.CompactFramework.ComponentModel.Commands
     /// </summary>
     public interface IStandardCommand : ICommand
     {
+        /// <summary>
+        /// CanExecute without a parameter.
+        /// </summary>
+        bool CanExecute();
+
+        /// <summary>
+        /// Execute without a parameter.
+        /// </summary>
+        void Execute();
+
         void RaiseCanExecuteChanged();
+    }
+
+    /// <summary>
+    /// An object that carries a command, such as an editor that runs one when tapped.
+    /// </summary>
+    public interface ICommandHolder
+    {
+        IStandardCommand Command { get; }
     }
 
     /// <summary>
