@@ -29,6 +29,19 @@ namespace Fenrovo.CompactFramework
             }
         }
 
+        public static void ArgumentNullOrEmpty(System.Collections.ICollection value, string argumentName)
+        {
+            if (value == null)
+            {
+                throw new ArgumentNullException(argumentName);
+            }
+
+            if (value.Count == 0)
+            {
+                throw new ArgumentException("The argument cannot be empty.", argumentName);
+            }
+        }
+
         public static void ArgumentOutOfRange<T>(T value, string argumentName, T minValue, T maxValue)
             where T : IComparable<T>
         {

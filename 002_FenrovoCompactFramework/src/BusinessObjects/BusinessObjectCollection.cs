@@ -82,7 +82,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
 			// existed in the store.
 			foreach (T item in InnerList.Where((T o) => o.State == ObjectState.Added).ToList())
 			{
-				Remove(item, resetOnly: false);
+				Remove(item, trackDelete: false);
 			}
 			foreach (T item2 in InnerList)
 			{

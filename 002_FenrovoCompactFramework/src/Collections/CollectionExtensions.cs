@@ -35,6 +35,30 @@ namespace Fenrovo.CompactFramework.Collections
         }
 
         /// <summary>
+        /// Adds the items to the list, in their order.
+        /// </summary>
+        public static void AddRange<T>(this IList<T> list, IEnumerable<T> items)
+        {
+            Guard.ArgumentNull(list, nameof(list));
+            if (items == null)
+            {
+                return;
+            }
+
+            var concrete = list as List<T>;
+            if (concrete != null)
+            {
+                concrete.AddRange(items);
+                return;
+            }
+
+            foreach (var item in items)
+            {
+                list.Add(item);
+            }
+        }
+
+        /// <summary>
         /// Copies the dictionary; values that can copy themselves are copied too. Null stays null.
         /// </summary>
         public static Dictionary<K, V> DeepClone<K, V>(this Dictionary<K, V> source)

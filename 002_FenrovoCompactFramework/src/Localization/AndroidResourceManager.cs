@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.Reflection;
-using System.Resources;
 
 namespace Fenrovo.CompactFramework.Localization
 {
@@ -11,7 +10,7 @@ namespace Fenrovo.CompactFramework.Localization
     /// the device settings, so the culture passed in is not used. A name with no string resource
     /// gives null, as a ResourceManager does for a missing name.
     /// </summary>
-    public class AndroidResourceManager : ResourceManager
+    public class AndroidResourceManager : System.Resources.ResourceManager
     {
         private const string StringResourceType = "string";
 

@@ -1,4 +1,5 @@
 using Fenrovo.CompactFramework.ComponentModel;
+using Fenrovo.CompactFramework.ComponentModel.IoC;
 using Fenrovo.CompactFramework.UI.Charting;
 
 namespace Fenrovo.CompactFramework.Presentation
@@ -22,13 +23,13 @@ namespace Fenrovo.CompactFramework.Presentation
 		}
 
 		/// <summary>
-		/// Gets a service from the global <see cref="ServiceLocator"/> instance.
+		/// Gets a service from the global <see cref="DependencyProvider"/>.
 		/// </summary>
 		/// <typeparam name="TService">The type of the service to retrieve.</typeparam>
 		/// <returns>The service.</returns>
 		protected TService GetService<TService>()
 		{
-			return ServiceLocator.Instance.GetService<TService>();
+			return DependencyProvider.GetDependency<TService>();
 		}
 	}
 

@@ -56,7 +56,7 @@ namespace Fenrovo.CompactFramework.Presentation
 			base.OnWriteJson(writer);
 			// Passes DateTime as the default, matching the constructor default, so an unchanged
 			// style can stay out of the JSON.
-			writer.WritePropertyValue<DateTimePickerStyle>(nameof(PickerStyle),PickerStyle,def:DateTimePickerStyle.DateTime);
+			writer.WritePropertyValue<DateTimePickerStyle>(nameof(PickerStyle),PickerStyle,skippedValue:DateTimePickerStyle.DateTime);
 			writer.WritePropertyValue<bool>(nameof(AllowEmptyPeriod),AllowEmptyPeriod);
 			writer.WritePropertyValue(nameof(EmptyPeriodText),EmptyPeriodText);
 			writer.WritePropertyObject(nameof(MaxAllowedPeriod),MaxAllowedPeriod);
@@ -180,10 +180,10 @@ namespace Fenrovo.CompactFramework.Presentation
 		protected override void OnWriteJson(Newtonsoft.Json.JsonTextWriter writer)
 		{
 			base.OnWriteJson(writer);
-			writer.WritePropertyValue<int>(nameof(Height),Height,def: 0);
+			writer.WritePropertyValue<int>(nameof(Height),Height,skippedValue: 0);
 			writer.WritePropertyValue<string>(nameof(Title),Title);
 			writer.WritePropertyObject<Geolocation.GpsPoint>(nameof(CurrentPosition),CurrentPosition);
-			writer.WritePropertyList(nameof(Locations),Locations);
+			writer.WritePropertyList<Geolocation.MapLocation>(nameof(Locations),Locations);
 		}
 
 		protected override void OnReadJson(Newtonsoft.Json.JsonTextReader reader, string currentProperty)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Android.Graphics;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.Commands;

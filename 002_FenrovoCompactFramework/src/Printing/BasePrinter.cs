@@ -129,7 +129,7 @@ namespace Fenrovo.CompactFramework.Printing
                 _isBold = isBold;
                 if (IsConnected)
                 {
-                    SendEscape(_isBold ? PrinterEscapeSequence.SetBoldOn : PrinterEscapeSequence.SetBoldOff);
+                    SendEscape(_isBold ? PrinterEscapeSequence.BoldSelected : PrinterEscapeSequence.BoldUnselected);
                 }
             }
 
@@ -138,7 +138,7 @@ namespace Fenrovo.CompactFramework.Printing
                 _isItalic = isItalic;
                 if (IsConnected)
                 {
-                    SendEscape(_isItalic ? PrinterEscapeSequence.SetItalicsOn : PrinterEscapeSequence.SetItalicsOff);
+                    SendEscape(_isItalic ? PrinterEscapeSequence.ItalicSelected : PrinterEscapeSequence.ItalicUnselected);
                 }
             }
         }

@@ -84,7 +84,7 @@ namespace Fenrovo.CompactFramework.Utils
             }
         }
 
-        public static Boolean IsNullable(Type type)
+        public static Boolean IsNullable(this Type type)
         {
             Guard.ArgumentNull(type, "type");
             return (type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(Nullable<>)));
@@ -102,7 +102,7 @@ namespace Fenrovo.CompactFramework.Utils
         /// </summary>
         /// <param name="list">Target list.</param>
         /// <returns>Item type.</returns>
-        public static Type GetListItemType(IList list)
+        public static Type GetListItemType(this IList list)
         {
             Guard.ArgumentNull(list, "list");
             Type result = null;
