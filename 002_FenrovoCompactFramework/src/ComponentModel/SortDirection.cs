@@ -1,12 +1,16 @@
 namespace Fenrovo.CompactFramework.ComponentModel
 {
     /// <summary>
-    /// None means no sort.
+    /// None means no sort. The short names are the ones some callers use for the same values.
     /// </summary>
     public enum SortDirection
     {
         None,
         Ascending,
-        Descending
+        Descending,
+        Unknown = None,
+        Asc = Ascending,
+        Ascendent = Ascending,
+        Desc = Descending
     }
 }

@@ -10,7 +10,11 @@ namespace Fenrovo.CompactFramework.DataAccess
     /// <summary>
     /// SQLite database (through SQLite ADO.NET provider).
     /// </summary>
-    SQLite
+    SQLite,
+    /// <summary>
+    /// The name some callers use for the same SQLite provider.
+    /// </summary>
+    Microsoft = SQLite
   }
 
   /// <summary>

@@ -6,7 +6,15 @@ namespace Fenrovo.CompactFramework.Presentation {
     public enum DateTimePickerStyle {
         DateTime,
         Date,
-        Time
+        Time,
+        Default = DateTime,
+        DateAndTime = DateTime,
+        Full = DateTime,
+        DateOnly = Date,
+        ShortDate = Date,
+        LargeDate = Date,
+        CalendarDate = Date,
+        TimeOnly = Time
     }
 
 }

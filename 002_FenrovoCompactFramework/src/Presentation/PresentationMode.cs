@@ -5,6 +5,10 @@ namespace Fenrovo.CompactFramework.Presentation {
     public enum PresentationMode {
         Default,
         Modal,
-        Popover
+        Popover,
+        FullScreen = Default,
+        Normal = Default,
+        Internal = Default,
+        Dialog = Modal
     }
 }

@@ -4,6 +4,7 @@ namespace Fenrovo.CompactFramework.Printing {
     /// </summary>
     public enum PrinterType {
         File,
-        Bluetooth
+        Bluetooth,
+        TextFile = File
     }
 }
