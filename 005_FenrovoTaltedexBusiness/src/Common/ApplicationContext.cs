@@ -364,6 +364,14 @@ namespace Fenrovo.Taltedex.Business.Common
         }
 
         /// <summary>
+        /// The form callers use for a flag: GetSetting(name, false) reads a bool setting.
+        /// </summary>
+        public bool GetSetting(string settingName, bool isCustom = false)
+        {
+            return GetSetting<bool>(settingName, isCustom);
+        }
+
+        /// <summary>
         /// Only names already cached are updated; an unknown name is ignored and will load from
         /// configuration on its first read.
         /// </summary>

@@ -32,7 +32,7 @@ namespace Fenrovo.Taltedex.Business.Common
             }
         }
 
-        public static string GetFriendlyDayName(DateTime date, bool shortName = false)
+        public static string GetFriendlyDayName(this DateTime date, bool shortName = false)
         {
             string friendlyDayName = null;
             // Only the date part is compared, so any time of day today or yesterday gets the
@@ -96,7 +96,7 @@ namespace Fenrovo.Taltedex.Business.Common
             return Resources.ResourceManager.GetString(String.Format("Months_{0}", monthOfYear));
         }
 
-        public static string GetDaysText(Days days)
+        public static string GetDaysText(this Days days)
         {
             // An empty Days value gets its own text instead of an empty list.
             if (days == default(Days))
@@ -186,7 +186,7 @@ namespace Fenrovo.Taltedex.Business.Common
             return new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, time.Second);
         }
 
-        internal static bool IsTodayOrYesterday(DateTime date)
+        internal static bool IsTodayOrYesterday(this DateTime date)
         {
             return date.Date == DateTime.Today || date.Date.AddDays(1) == DateTime.Today;
         }

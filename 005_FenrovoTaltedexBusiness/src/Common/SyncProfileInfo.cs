@@ -54,7 +54,7 @@ namespace Fenrovo.Taltedex.Business.Common {
 		/// The hash is derived from Name, so profiles that share a server and user hash alike.
 		/// </summary>
 		public override int GetHashCode() {
-			return HashHelper.GetHashCode<string>(Name);
+			return HashHelper.GetHashCode(Name);
 		}
 		public override bool  Equals(object obj) {
  			 if(obj == null) {

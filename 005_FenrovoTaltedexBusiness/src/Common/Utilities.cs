@@ -54,7 +54,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// unitatea de masura specificata.
         /// </summary>
         /// <param name="measureUnit">Unitatea de masura</param>
-        public static string GetQuantityStringFormat(IMeasureUnitBO measureUnit)
+        public static string GetQuantityStringFormat(this IMeasureUnitBO measureUnit)
         {
             if (measureUnit == null)
             {
@@ -80,7 +80,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// </summary>
         /// <param name="date">Data calendaristica de formatat</param>
         public static string FormatShortDate(
-            DateTime date,
+            this DateTime date,
             bool includeDayName = false,
             bool friendlyName = false)
         {
@@ -110,7 +110,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// </summary>
         /// <param name="date">Data de format</param>
         /// <param name="dateSeparator">Delimitatorul intre zi/luna/an</param>
-        public static string FormatShortDate(DateTime date, String dateSeparator)
+        public static string FormatShortDate(this DateTime date, String dateSeparator)
         {
             // The current culture's format info is cloned and not changed in place, so the new
             // separator affects only this one call.
@@ -123,7 +123,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <summary>
         /// Obtine formatul pentru o data calendaristica / ora
         /// </summary>
-        public static string FormatShortDateAndTime(DateTime date, bool friendlyName = false)
+        public static string FormatShortDateAndTime(this DateTime date, bool friendlyName = false)
         {
             if (friendlyName && date.IsTodayOrYesterday())
             {
@@ -137,7 +137,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// Obtine formatul pentru o ora
         /// </summary>
         /// <param name="date">Data/ora sursa</param>
-        public static string FormatShortTime(DateTime date)
+        public static string FormatShortTime(this DateTime date)
         {
             return date.ToShortTimeString();
         }
@@ -145,7 +145,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <summary>
         /// Formateaza valoarea specificata conform cu precizia zecimala furnizata
         /// </summary>
-        public static string FormatDecimalValue(decimal value, int decimalPlaces)
+        public static string FormatDecimalValue(this decimal value, int decimalPlaces)
         {
             return FormattingHelper.FormatDecimalValue(value, decimalPlaces);
         }
@@ -153,7 +153,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <summary>
         /// Formateaza o valoare monetara (cu moneda default)
         /// </summary>
-        public static string FormatCurrencyValue(decimal value)
+        public static string FormatCurrencyValue(this decimal value)
         {
             return FormatCurrencyValue(
                 value, ApplicationContext.Current.DefaultCurrency);
@@ -162,7 +162,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <summary>
         /// Formateaza o valoare monetara (cu moneda default)
         /// </summary>
-        public static string FormatCurrencyValue(decimal value, int precision)
+        public static string FormatCurrencyValue(this decimal value, int precision)
         {
             return String.Format("{0} {1}",
                 FormatDecimalValue(value, precision),
@@ -176,13 +176,13 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <param name="precision">Precizie zecimala</param>
         /// <param name="currencyCode">Codul valutei</param>
         public static string FormatCurrencyValue(
-            decimal value, int precision, string currencyCode)
+            this decimal value, int precision, string currencyCode)
         {
             return String.Format("{0} {1}",
                 FormatDecimalValue(value, precision), currencyCode);
         }
 
-        public static string FormatCurrencyValue(decimal value, CurrencyInfo currencyInfo)
+        public static string FormatCurrencyValue(this decimal value, CurrencyInfo currencyInfo)
         {
             return String.Format("{0} {1}",
                 FormatDecimalValue(value, currencyInfo.Precision), currencyInfo.Code);
@@ -220,7 +220,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <param name="measureUnit">Unitatea de masura</param>
         /// <param name="includeName">Include sau nu denumirea unitatii de
         /// masura alocata la reprezentarea numerica</param>
-        public static string FormatQuantityValue(decimal value,
+        public static string FormatQuantityValue(this decimal value,
             IMeasureUnitBO measureUnit, bool includeName)
         {
             if (measureUnit == null)
@@ -236,7 +236,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <summary>
         /// Formateaza o valoare numerica sub forma de text
         /// </summary>
-        public static string FormatValueAsText(decimal value)
+        public static string FormatValueAsText(this decimal value)
         {
             CurrencyInfo currencyInfo = ApplicationContext.Current.DefaultCurrency;
             StringBuilder returnResult = new StringBuilder("");
@@ -298,7 +298,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// Formateaza eticheta cu care este anuntata o anumita caracteristica
         /// </summary>
         /// <param name="text">Eticheta</param>
-        public static string FormatLabelText(string text)
+        public static string FormatLabelText(this string text)
         {
             if (string.IsNullOrEmpty(text))
             {

@@ -291,14 +291,14 @@ namespace Fenrovo.Taltedex.Business.Data
                 {
                     if (!ConfigurationManager.GetApplicationStateParameter<bool>("IndexesCreated"))
                     {
-                        this.CreateIndexes(tableName);
+                        CreateIndexes(tableName);
                     }
                     ConfigurationManager.SetApplicationStateParameter<bool>("IndexesCreated", true);
                 }
                 else if (!indexedTables.Contains(tableName))
                 {
                     this.Log.Info("Creating indexes for table: {0}", tableName);
-                    this.CreateIndexes(tableName);
+                    CreateIndexes(tableName);
                 }
             }
 
@@ -314,7 +314,7 @@ namespace Fenrovo.Taltedex.Business.Data
                     {
                         if (!DataContext.Database.TableExists("_SummaryPhotoPresences"))
                         {
-                            this.CreateLocalTable("_SummaryPhotoPresences");
+                            CreateLocalTable("_SummaryPhotoPresences");
                         }
                         this.GenerateCustomDataTable("ReportPresence", "_ReportPresence");
                         this.GenerateCustomDataTable("SummaryData", "_PhotoPresenceMap");
@@ -327,19 +327,19 @@ namespace Fenrovo.Taltedex.Business.Data
                         // Tabel local pentru Cylerex
                         if (!DataContext.Database.TableExists("_CylerexDetails"))
                         {
-                            this.CreateLocalTable("_CylerexDetails");
+                            CreateLocalTable("_CylerexDetails");
                         }
                         if (!DataContext.Database.TableExists("_CylerexGrouped1"))
                         {
-                            this.CreateLocalTable("_CylerexGrouped1");
+                            CreateLocalTable("_CylerexGrouped1");
                         }
                         if (!DataContext.Database.TableExists("_CylerexGrouped2"))
                         {
-                            this.CreateLocalTable("_CylerexGrouped2");
+                            CreateLocalTable("_CylerexGrouped2");
                         }
                         if (!DataContext.Database.TableExists("_CylerexResults"))
                         {
-                            this.CreateLocalTable("_CylerexResults");
+                            CreateLocalTable("_CylerexResults");
                         }
                         break;
                     }

@@ -293,7 +293,7 @@ namespace Fenrovo.Taltedex.Business.Data
 				IList<int> emptyProductIDs = new List<int>();
 				// Sales take goods out of the employee's stock; every other approved operation,
 				// such as a return, puts goods back.
-				StockUpdateMode stockUpdateMode = header.Operation == Operation.Sale ? StockUpdateMode.Reduce : StockUpdateMode.Increase;
+				StockUpdateMode stockUpdateMode = header.Operation == Operation.Sale ? StockUpdateMode.Down : StockUpdateMode.Up;
 
 				DataContext.Database.BeginTransaction();
 				bool productOptionsChanged = false;

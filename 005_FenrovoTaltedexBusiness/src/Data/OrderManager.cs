@@ -65,13 +65,13 @@ namespace Fenrovo.Taltedex.Business.Data
                     operationsWhereClause = String.Empty;
                     break;
             }
-            return this.DataContext.Database.ExecuteScalar<int?>(String.Format(
+            return DataContext.Database.ExecuteScalar<int?>(String.Format(
                 @"SELECT [ID] FROM [_UHeaders] WHERE [VisitID] = @visitID AND {0} {1} {2} ORDER BY [Date] DESC",
                     DocumentManager.GetSaleTypeFilter(Operation.Order),
                     operationsWhereClause,
                     (derogatedDocumentID.HasValue ? String.Format(" AND [ID] < {0}", derogatedDocumentID.Value) : String.Empty)),
                 new DbParameter[] { 
-                    this.DataContext.Database.CreateParameter("visitID", DbType.Int32, visitID) });
+                    DataContext.Database.CreateParameter("visitID", DbType.Int32, visitID) });
         }
 
         public IDictionary<int, int?> GetLastDerogatedOrderIDs(int[] visitIDs)
@@ -285,7 +285,7 @@ namespace Fenrovo.Taltedex.Business.Data
                     }
                 }
 
-                this.DataContext.Database.BeginTransaction();
+                DataContext.Database.BeginTransaction();
 
                 decimal sumRemovedOrders = 0M;
                 // Each modified document that was already saved has its old orders removed before
@@ -422,7 +422,7 @@ namespace Fenrovo.Taltedex.Business.Data
                     ActivityManager.EndVisit(visit, false);
                 }
 
-                this.DataContext.Database.CommitTransaction();
+                DataContext.Database.CommitTransaction();
             }
             catch (Exception ex)
             {
@@ -431,7 +431,7 @@ namespace Fenrovo.Taltedex.Business.Data
                 // unchanged.
                 try
                 {
-                    this.DataContext.Database.RollbackTransaction();
+                    DataContext.Database.RollbackTransaction();
                 }
                 catch (Exception rex)
                 {
@@ -442,7 +442,7 @@ namespace Fenrovo.Taltedex.Business.Data
             finally
             {
                 // Cached commands are cleared on success and failure alike.
-                this.DataContext.Database.ClearCachedCommands();
+                DataContext.Database.ClearCachedCommands();
             }
         }
 
@@ -480,7 +480,7 @@ namespace Fenrovo.Taltedex.Business.Data
 
                 PriceManager.UpdatePromotionsStock(promotionsAppliedCounters, StockUpdateMode.Down);
 
-                this.DataContext.Database.CommitTransaction();
+                DataContext.Database.CommitTransaction();
 
                 if (updateCredit && ordersValue > 0M)
                 {
@@ -495,7 +495,7 @@ namespace Fenrovo.Taltedex.Business.Data
             }
             catch (Exception)
             {
-                this.DataContext.Database.RollbackTransaction();
+                DataContext.Database.RollbackTransaction();
                 throw;
             }
         }

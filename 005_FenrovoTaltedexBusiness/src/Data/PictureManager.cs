@@ -508,8 +508,8 @@ namespace Fenrovo.Taltedex.Business.Data
             byte attributeKind = Convert.ToByte(customerImagesSetting % 10);
             int sourceID = customer.GetPropertyValue<int>(CustomAttributeInfo.GetName(attributeID));
             var customerAttributeType = attributeKind == 0
-                ? (byte)CustomAttributeType.Address
-                : (byte)CustomAttributeType.Customer;
+                ? (byte)EntityType.Address
+                : (byte)EntityType.Customer;
             
             return GetThumbnailPath(ThumbnailType.Customer, customerAttributeType, sourceID);
         }

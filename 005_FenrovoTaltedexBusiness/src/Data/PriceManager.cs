@@ -15,6 +15,7 @@ using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.CompactFramework.Utils;
+using Fenrovo.CompactFramework;
 
 namespace Fenrovo.Taltedex.Business.Data
 {
@@ -442,7 +443,7 @@ namespace Fenrovo.Taltedex.Business.Data
       }
     }
     
-    internal static void ClearPreparedPromotions(Operation? operation)
+    internal static void ClearPreparedPromotions(Operation? operation = null)
     {
       ClearPreparedPromotionsTable("_VPromotionProducts", operation);
       ClearPreparedPromotionsTable("_VPromotionDepotLinks", operation);

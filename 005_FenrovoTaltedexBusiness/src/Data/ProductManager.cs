@@ -1006,7 +1006,7 @@ namespace Fenrovo.Taltedex.Business.Data
         /// again from _EmployeeStocks. With onlyInStock, only rows with Quantity &gt; 0 count. The
         /// -1 passed to GetValuesList keeps the IN list valid when no product is found.
         /// </summary>
-        internal static void UpdateVANProducts(bool onlyInStock, bool inTransaction)
+        internal static void UpdateVANProducts(bool onlyInStock, bool inTransaction = false)
         {
             try
             {

@@ -371,7 +371,7 @@ WHERE SourceID IN(SELECT ProductID FROM _ProductBitAttributes WHERE AttributeID 
             DbParameter[] parameters = new DbParameter[] { DataContext.Database.CreateParameter("@questionnaireID", DbType.Int32, questionnaireID),
                                                            DataContext.Database.CreateParameter("@groupID", DbType.Int32, groupID),
                                                            DataContext.Database.CreateParameter("@statusMask", DbType.Byte, StatusMaskFlags.Active)};
-            using (DbDataReader reader = this.DataContext.Database.ExecuteReader(sql, parameters))
+            using (DbDataReader reader = DataContext.Database.ExecuteReader(sql, parameters))
             {
                 while (reader.Read())
                 {

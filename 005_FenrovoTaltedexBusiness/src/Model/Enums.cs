@@ -70,6 +70,16 @@ namespace Fenrovo.Taltedex.Business.Model
         Barcode = 14,
         BarcodeIn = 15,
         BarcodeOut = 16,
+        // Image-recognition answer classes (see Questionnaire.IsValidIRAnswerClass).
+        MultipleChoice = 17,
+        MultipleChoiceMatrix = 18,
+        YesNo = 19,
+        PictureChoice = 20,
+        AggregateMatrix = 21,
+        AggregateGrid = 22,
+        OutOfStock = 23,
+        PlanogramChoice = 24,
+        Gauge = 25,
     }
     public enum ApplyDiscountsConfirmation
     {
@@ -102,6 +112,7 @@ namespace Fenrovo.Taltedex.Business.Model
         Uninstall = 3,
         Relocation = 4,
         Service = 5,
+        FridgeSwap = 6,
     }
     public enum AssortmentType
     {
@@ -428,6 +439,7 @@ namespace Fenrovo.Taltedex.Business.Model
         Neomanager = 1,
         Other = 2,
         None = 3,
+        FacturaFlexibila_123 = 4,
     }
     public enum EditorType
     {
@@ -475,6 +487,8 @@ namespace Fenrovo.Taltedex.Business.Model
         TelesellingAgent = 13,
         CRM = 20,
         B2B = 21,
+        StandInventory = 30,
+        StandKitchen = 31,
     }
     /// <summary>
     /// Stored as a short. Customer flags use bits 0 to 3 and owner flags use bits 8 to 11, so each
@@ -560,6 +574,7 @@ namespace Fenrovo.Taltedex.Business.Model
     [Flags]
     public enum MeasureUnitProperties
     {
+        None = 0,
         /// <summary>
         /// Bit 0, doar bit-ul 0 este 1
         /// </summary>
@@ -688,7 +703,7 @@ namespace Fenrovo.Taltedex.Business.Model
         Discount = 2,
     }
     /// <summary>
-    /// Single-bit values from 1 to 512.
+    /// Single-bit values from 1 to 1024.
     /// </summary>
     [Flags]
     public enum OperationExceptionsMask
@@ -704,6 +719,7 @@ namespace Fenrovo.Taltedex.Business.Model
         PaymentTermDerogation = 128,
         CreditLimit = 256,
         OwnerExtendedBlock = 512,
+        OutOfRangePrice = 1024,
 
         /// <summary>
         /// Atentie: Ar trebui actualizata de fiecare data cand se modifica lista de exceptii

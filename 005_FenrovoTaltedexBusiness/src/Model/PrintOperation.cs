@@ -17,6 +17,8 @@ namespace Fenrovo.Taltedex.Business.Model {
         StockReport = 10,
         ActivityReport = 11,
         ReceiptsReport = 12,
-        CashRegisterReport = 13
+        CashRegisterReport = 13,
+        FreeTextPrint = 14,
+        FreeTextPrintWithImage = 15
     }
 }

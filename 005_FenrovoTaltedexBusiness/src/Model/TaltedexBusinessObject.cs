@@ -398,7 +398,7 @@ namespace Fenrovo.Taltedex.Business.Model
         /// Returns null when no row matches. With searchCache set, a cached instance is returned as
         /// it is, without rereading the database.
         /// </summary>
-        public static T GetByID(int id, Func<T> instanceFactory, Func<string> selectQueryBuilder, bool searchCache)
+        public static T GetByID(int id, Func<T> instanceFactory, Func<string> selectQueryBuilder, bool searchCache = false)
         {
             T instance = null;
 

@@ -111,7 +111,7 @@ namespace Fenrovo.Taltedex.Business.Services
 			if (currentTime.Date != todayDate)
 			{
 				result.Message = string.Format(Properties.Resources.ActivityService_InvalidCurrentTime,
-					FormatShortDate(currentTime.Date, false, false), FormatShortDate(todayDate, false, false));
+					currentTime.Date.FormatShortDate(false, false), todayDate.FormatShortDate(false, false));
 				result.IsValid = false;
 			}
 			else if (currentTime.Hour == 23 && currentTime.Minute >= 57)

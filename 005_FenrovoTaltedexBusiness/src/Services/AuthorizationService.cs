@@ -180,7 +180,7 @@ namespace Fenrovo.Taltedex.Business.Services
         /// </summary>
         public Boolean CanDerogateOrders()
         {
-            return _licensingService.IsFeatureLicensed(PreSalesModule.DerogationsFeature) && _configurationManager.GetSetting<OrderDerogationMode>("OrderDerogation") != OrderDerogationMode.Disallowed;
+            return _licensingService.IsFeatureLicensed(PreSalesModule.DerogationsFeature) && _configurationManager.GetSetting<OrderDerogationMode>("OrderDerogation") != OrderDerogationMode.None;
         }
 
         public Boolean CanChangePaymentTerm()

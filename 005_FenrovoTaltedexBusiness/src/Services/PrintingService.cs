@@ -129,7 +129,7 @@ namespace Fenrovo.Taltedex.Business.Services
             switch (printMode)
             {
                 case PrintMode.TextFile:
-                    Printer = Device.Current.GetPrinter(PrinterType.TextFile);
+                    Printer = Device.Current.GetPrinter(PrinterType.File);
                     break;
 
                 case PrintMode.Bluetooth:
@@ -604,24 +604,24 @@ namespace Fenrovo.Taltedex.Business.Services
             escapeSequences.Add(PrinterEscapeSequence.Initialize, printerInfo.GetInitializeBytes());
             escapeSequences.Add(PrinterEscapeSequence.Finalize, printerInfo.GetFinalizeBytes());
             escapeSequences.Add(PrinterEscapeSequence.NewLine, printerInfo.GetNewLineBytes());
-            escapeSequences.Add(PrinterEscapeSequence.BoldSelect, printerInfo.GetBoldSelectBytes());
-            escapeSequences.Add(PrinterEscapeSequence.BoldUnselect, printerInfo.GetBoldUnselectBytes());
-            escapeSequences.Add(PrinterEscapeSequence.ItalicSelect, printerInfo.GetItalicSelectBytes());
-            escapeSequences.Add(PrinterEscapeSequence.ItalicUnselect, printerInfo.GetItalicUnselectBytes());
+            escapeSequences.Add(PrinterEscapeSequence.BoldSelected, printerInfo.GetBoldSelectBytes());
+            escapeSequences.Add(PrinterEscapeSequence.BoldUnselected, printerInfo.GetBoldUnselectBytes());
+            escapeSequences.Add(PrinterEscapeSequence.ItalicSelected, printerInfo.GetItalicSelectBytes());
+            escapeSequences.Add(PrinterEscapeSequence.ItalicUnselected, printerInfo.GetItalicUnselectBytes());
 
             IDictionary<Char, Char> charMappings = PrinterInfo.GetCharMappings(printerInfo.ID);
 
-            // Send mode priority: SendComplete beats SendLine, and Block is used when neither flag
+            // Send mode priority: SendComplete beats SendLine, and Default is used when neither flag
             // is set.
-            PrinterSendMode sendMode = PrinterSendMode.Block;
+            PrinterSendMode sendMode = PrinterSendMode.Default;
 
             if ((printerInfo.PropertiesMask & PrinterProperties.SendComplete) == PrinterProperties.SendComplete)
             {
-                sendMode = PrinterSendMode.WholeData;
+                sendMode = PrinterSendMode.Complete;
             }
             else if ((printerInfo.PropertiesMask & PrinterProperties.SendLine) == PrinterProperties.SendLine)
             {
-                sendMode = PrinterSendMode.LineByLine;
+                sendMode = PrinterSendMode.Line;
             }
 
             Printer.Initialize(printerInfo.CodePage, sendMode, escapeSequences, charMappings);

@@ -120,7 +120,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
                     // Uses the comment limit of 255; longer text raises a property error but is
                     // still stored.
                     if (!string.IsNullOrEmpty(_otherInfo) && _otherInfo.Length > CommentMaxLength)
-                        SetPropertyError(OtherInfoProperty, string.Format(Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(OtherInfoProperty), CommentMaxLength));
+                        SetPropertyError(OtherInfoProperty, string.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(OtherInfoProperty), CommentMaxLength));
                     else
                         SetPropertyError(OtherInfoProperty, string.Empty);
 

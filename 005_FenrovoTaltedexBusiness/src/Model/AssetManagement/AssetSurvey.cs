@@ -126,7 +126,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 						// so callers must check errors before saving.
 						SetPropertyError(
 							CommentProperty,
-							String.Format(Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(CommentProperty), CommentMaxLength)
+							String.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(CommentProperty), CommentMaxLength)
 						);
 					}
 					else

@@ -8,6 +8,7 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Synchronization.BusinessObjects;
 using Fenrovo.Taltedex.Business.Data;
+using System.Linq;
 
 namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 {

@@ -160,7 +160,7 @@ namespace Fenrovo.Taltedex.Business.Model.Campaigns
 		public static CampaignDetailInfo GetByID(int id)
         {
             // Passes false where the lookup types pass true.
-            return GetByID<CampaignDetailInfo, CampaignDetailInfo>(id, () => new CampaignDetailInfo(), () => GetSelectQuery(), false);
+            return GetByID(id, () => new CampaignDetailInfo(), () => GetSelectQuery(), false);
         }
 
 

@@ -69,7 +69,7 @@ namespace Fenrovo.Taltedex.Business.Model.Campaigns
 		{
 			// Used by CampaignDetailInfo.CampaignDetailType on every read, and again on every sort
 			// comparison.
-			return GetByID<CampaignDetailTypeInfo, CampaignDetailTypeInfo>(id, () => new CampaignDetailTypeInfo(), () => GetSelectQuery(), true);
+			return GetByID(id, () => new CampaignDetailTypeInfo(), () => GetSelectQuery(), true);
 		}
 
 		public static List<CampaignDetailTypeInfo> GetList(Fenrovo.CompactFramework.ComponentModel.IFilterSpecification<CampaignDetailTypeInfo> filterSpecification)

@@ -172,7 +172,7 @@ namespace Fenrovo.Taltedex.Business.Model.Campaigns
 
 		public static CampaignInfo GetByID(int id)
 		{
-			return GetByID<CampaignInfo, CampaignInfo>(id, () => new CampaignInfo(), () => GetSelectQuery(), false);
+			return GetByID(id, () => new CampaignInfo(), () => GetSelectQuery(), false);
 		}
 
 		public static List<CampaignInfo> GetList(Fenrovo.CompactFramework.ComponentModel.IFilterSpecification<CampaignInfo> filterSpecification)

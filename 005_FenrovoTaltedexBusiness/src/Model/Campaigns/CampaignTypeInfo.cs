@@ -68,7 +68,7 @@ namespace Fenrovo.Taltedex.Business.Model.Campaigns
 		public static CampaignTypeInfo GetByID(int id)
 		{
 			// Used by CampaignInfo.CampaignType on every read of that property.
-			return GetByID<CampaignTypeInfo, CampaignTypeInfo>(id, () => new CampaignTypeInfo(), () => GetSelectQuery(), true);
+			return GetByID(id, () => new CampaignTypeInfo(), () => GetSelectQuery(), true);
 		}
 
 		public static List<CampaignTypeInfo> GetList(Fenrovo.CompactFramework.ComponentModel.IFilterSpecification<CampaignTypeInfo> filterSpecification)

@@ -83,7 +83,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 				_parentID = parentID.GetValueOrDefault(),
 				_levelNo = levelNo,
 				_children = children,
-				_name = Properties.Resources.CommonTexts_AllF,
+				_name = Business.Properties.Resources.CommonTexts_AllF,
 				_statusMask = StatusMaskFlags.Active
 			};
 		}

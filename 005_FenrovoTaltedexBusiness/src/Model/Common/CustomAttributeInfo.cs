@@ -323,7 +323,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 
 			if(Type == CustomAttributeType.Boolean)
 			{
-				return (bool)value.ConvertValue(typeof(bool)) ? Properties.Resources.CommonTexts_Yes : Properties.Resources.CommonTexts_No;
+				return (bool)value.ConvertValue(typeof(bool)) ? Business.Properties.Resources.CommonTexts_Yes : Business.Properties.Resources.CommonTexts_No;
 			}
 			else if(Type == CustomAttributeType.Date)
 			{

@@ -99,7 +99,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 
 		public static MonthInfo GetByID(int id)
 		{
-			return GetByID<MonthInfo, MonthInfo>(id, () => new MonthInfo(), () => GetSelectQuery(), true);
+			return GetByID(id, () => new MonthInfo(), () => GetSelectQuery(), true);
 		}
 
 		/// <summary>

@@ -28,7 +28,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 		{
 			// The last argument differs from CampaignInfo and CampaignDetailInfo, which pass
 			// false. Quarters use the same setting as the other lookup tables.
-			return GetByID<QuarterInfo, QuarterInfo>(id, () => new QuarterInfo(), () => GetSelectQuery(), true);
+			return GetByID(id, () => new QuarterInfo(), () => GetSelectQuery(), true);
 		}
 
 		public static List<QuarterInfo> GetList(Fenrovo.CompactFramework.ComponentModel.IFilterSpecification<QuarterInfo> filterSpecification)

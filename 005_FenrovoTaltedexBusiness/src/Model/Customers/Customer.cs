@@ -1377,7 +1377,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
 
             if (!String.IsNullOrEmpty(ownerName))
             {
-                if ((erpSystem == ERPSystemType.Fenrovo) ||
+                if ((erpSystem == ERPSystemType.None) ||
                     (erpSystem == ERPSystemType.Neomanager))
                 {
                     string customerNamePrefix = ownerName + NameDelimiter;
@@ -1403,7 +1403,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
 
             if (!String.IsNullOrEmpty(ownerName))
             {
-                if ((erpSystem == ERPSystemType.Fenrovo) ||
+                if ((erpSystem == ERPSystemType.None) ||
                     (erpSystem == ERPSystemType.Neomanager))
                 {
                     return (ownerName + NameDelimiter + customerName);

@@ -120,7 +120,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
             var item = new DocumentFilterItem()
             {
                 _id = 0,
-                _name = Properties.Resources.CommonTexts_AllF,
+                _name = Business.Properties.Resources.CommonTexts_AllF,
                 _levelNo = 0,
                 _attributeID = 0,
                 _filterNo = filterNo

@@ -170,7 +170,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
         /// </summary>
         private static string GetPart(string series, DocumentSeriesPart part)
         {
-            if (string.IsNullOrEmpty(series) || part == DocumentSeriesPart.Full)
+            if (string.IsNullOrEmpty(series) || part == DocumentSeriesPart.Unspecified)
                 return series;
 
             string[] parts = new string[3];

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Text;
+using Fenrovo.Taltedex.Business.Properties;
 
 namespace Fenrovo.Taltedex.Business.Model.Documents
 {

@@ -9,6 +9,7 @@ using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Organization;
+using System.Linq;
 
 #endregion
 

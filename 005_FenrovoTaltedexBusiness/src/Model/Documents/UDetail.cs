@@ -1311,7 +1311,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
                                 BasicRebate += resultedQuantity.Value;
 
                             var derogation = discount.NeedsDerogation
-                                ? DiscountDerogation.Forced
+                                ? DiscountDerogation.Default
                                 : DiscountDerogation.None;
 
                             if (derogation == DiscountDerogation.None)

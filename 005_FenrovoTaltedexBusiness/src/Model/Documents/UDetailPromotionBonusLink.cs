@@ -451,7 +451,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
 			public override int GetHashCode()
 			{
 				return
-					HashHelper.GetHashCode<decimal, decimal, decimal, DiscountMarkOutMode, int>(
+					HashHelper.GetHashCode(
 						Value,
 						Quantity,
 						Percent,

@@ -402,7 +402,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
                     // An overlong comment is still stored but flagged with a property error; a
                     // valid value clears the error.
                     if (!string.IsNullOrEmpty(_comment) && _comment.Length > CommentMaxLength)
-                        SetPropertyError(CommentProperty, string.Format(Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(CommentProperty), CommentMaxLength));
+                        SetPropertyError(CommentProperty, string.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(CommentProperty), CommentMaxLength));
                     else
                         SetPropertyError(CommentProperty, string.Empty);
 
@@ -1151,7 +1151,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
                                 foreach (UDetail uDetail in potentialDetails)
                                 {
                                     DiscountDerogation derogation = discount.NeedsDerogation
-                                        ? DiscountDerogation.DifferentProduct
+                                        ? DiscountDerogation.Default
                                         : DiscountDerogation.None;
 
                                     // LimitOverflow is set only when no other derogation applies,

@@ -43,7 +43,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             {
                 // The change goes through only when OnPropertyChanging accepts the new value; an
                 // equal value raises no events.
-                if (_orderDetailID != value && OnPropertyChanging(OrderDetailIDProperty, value))
+                if (_orderDetailID != value && OnPropertyChanging(OrderDetailIDProperty, ref value))
                 {
                     _orderDetailID = value;
                     OnPropertyChanged(OrderDetailIDProperty);

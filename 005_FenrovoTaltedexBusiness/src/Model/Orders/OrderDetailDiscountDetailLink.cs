@@ -56,7 +56,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _orderDetailID; }
             protected set
             {
-                if (_orderDetailID != value && OnPropertyChanging(OrderDetailIDProperty, value))
+                if (_orderDetailID != value && OnPropertyChanging(OrderDetailIDProperty, ref value))
                 {
                     _orderDetailID = value;
                     OnPropertyChanged(OrderDetailIDProperty);
@@ -71,7 +71,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _discountDetailID; }
             protected set
             {
-                if (_discountDetailID != value && OnPropertyChanging(DiscountDetailIDProperty, value))
+                if (_discountDetailID != value && OnPropertyChanging(DiscountDetailIDProperty, ref value))
                 {
                     _discountDetailID = value;
                     OnPropertyChanged(DiscountDetailIDProperty);
@@ -96,7 +96,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _position; }
             protected set
             {
-                if (_position != value && OnPropertyChanging(PositionProperty, value))
+                if (_position != value && OnPropertyChanging(PositionProperty, ref value))
                 {
                     _position = value;
                     OnPropertyChanged(PositionProperty);
@@ -111,7 +111,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _markOut; }
             protected set
             {
-                if (_markOut != value && OnPropertyChanging(MarkOutProperty, value))
+                if (_markOut != value && OnPropertyChanging(MarkOutProperty, ref value))
                 {
                     _markOut = value;
                     OnPropertyChanged(MarkOutProperty);
@@ -126,7 +126,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _percent; }
             protected set
             {
-                if (_percent != value && OnPropertyChanging(PercentProperty, value))
+                if (_percent != value && OnPropertyChanging(PercentProperty, ref value))
                 {
                     _percent = value;
                     OnPropertyChanged(PercentProperty);
@@ -141,7 +141,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _value; }
             protected set
             {
-                if (_value != value && OnPropertyChanging(ValueProperty, value))
+                if (_value != value && OnPropertyChanging(ValueProperty, ref value))
                 {
                     _value = value;
                     OnPropertyChanged(ValueProperty);
@@ -156,7 +156,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _quantity; }
             protected set
             {
-                if (_quantity != value && OnPropertyChanging(QuantityProperty, value))
+                if (_quantity != value && OnPropertyChanging(QuantityProperty, ref value))
                 {
                     _quantity = value;
                     OnPropertyChanged(QuantityProperty);
@@ -171,7 +171,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _counter; }
             protected set
             {
-                if (_counter != value && OnPropertyChanging(CounterProperty, value))
+                if (_counter != value && OnPropertyChanging(CounterProperty, ref value))
                 {
                     _counter = value;
                     OnPropertyChanged(CounterProperty);
@@ -186,7 +186,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _modified; }
             protected set
             {
-                if (_modified != value && OnPropertyChanging(ModifiedProperty, value))
+                if (_modified != value && OnPropertyChanging(ModifiedProperty, ref value))
                 {
                     _modified = value;
                     OnPropertyChanged(ModifiedProperty);
@@ -201,7 +201,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
             get { return _derogation; }
             protected set
             {
-                if (_derogation != value && OnPropertyChanging(DerogationProperty, value))
+                if (_derogation != value && OnPropertyChanging(DerogationProperty, ref value))
                 {
                     _derogation = value;
                     OnPropertyChanged(DerogationProperty);

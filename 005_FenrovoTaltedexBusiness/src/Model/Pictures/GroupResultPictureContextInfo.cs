@@ -49,9 +49,8 @@ namespace Fenrovo.Taltedex.Business.Model.Pictures
 
         public override byte MaxCounter
         {
-            // With throwError false a missing setting does not throw; the byte default of 0 is
-            // then returned as the limit.
-            get { return ApplicationContext.Current.GetSetting<byte>("MaxPicturesPerQGroup", throwError: false); }
+            // A regular (not custom) setting.
+            get { return ApplicationContext.Current.GetSetting<byte>("MaxPicturesPerQGroup", false); }
         }
 
         public override byte CurrentCounter

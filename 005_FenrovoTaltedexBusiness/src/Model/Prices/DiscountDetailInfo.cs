@@ -1,6 +1,7 @@
 namespace Fenrovo.Taltedex.Business.Model.Prices
 {
     using Common;
+    using Business.Common;
     using CompactFramework.BusinessObjects;
     using CompactFramework.Collections;
     using CompactFramework.ComponentModel;

@@ -18,12 +18,12 @@ namespace Fenrovo.Taltedex.Business.Model.Prices {
         /// </summary>
         bool ShouldIgnoreBaseMeasureUnit { get; }
         /// <summary>
-        /// Check with the matching IsConvertible method before converting. The Convert methods need
-        /// a rounding mode.
+        /// Check with the matching IsConvertible method before converting. The Convert methods round
+        /// to the nearest unit unless told otherwise.
         /// </summary>
         bool IsQuantityConvertible(int toMeasureUnitID);
-        decimal ConvertQuantity(int toMeasureUnitID, MathRounding rounding);
+        decimal ConvertQuantity(int toMeasureUnitID, MathRounding rounding = MathRounding.MidpointRounding);
         bool IsOriginalQuantityConvertible(int toMeasureUnitID);
-        decimal ConvertOriginalQuantity(int toMeasureUnitID, MathRounding rounding);
+        decimal ConvertOriginalQuantity(int toMeasureUnitID, MathRounding rounding = MathRounding.MidpointRounding);
     }
 }

@@ -159,11 +159,11 @@ namespace Fenrovo.Taltedex.Business.Model.Prices
 				switch (BonusType)
 				{
 					case PromotionBonusType.Value:
-						return Common.Utilities.FormatCurrencyValue(Bonus);
+						return Business.Common.Utilities.FormatCurrencyValue(Bonus);
 					case PromotionBonusType.Quantity:
-						return Common.Utilities.FormatQuantityValue(Bonus, MeasureUnit, true);
+						return Business.Common.Utilities.FormatQuantityValue(Bonus, MeasureUnit, true);
 					case PromotionBonusType.Percent:
-						return Common.Utilities.FormatPercentValue(Bonus);
+						return Business.Common.Utilities.FormatPercentValue(Bonus);
 					default:
 						return null;
 				}

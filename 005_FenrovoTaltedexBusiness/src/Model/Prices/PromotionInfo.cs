@@ -32,7 +32,7 @@ namespace Fenrovo.Taltedex.Business.Model.Prices
                     // An over-long code is still stored. Only a property error is set, and a valid
                     // value clears it with an empty string.
                     if (!string.IsNullOrEmpty(_code) && _code.Length > CodeMaxLength)
-                        SetPropertyError(CodeProperty, string.Format(Properties.Resources.BusinessObject_InvalidPropertyLength,
+                        SetPropertyError(CodeProperty, string.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength,
                             GetFriendlyName(CodeProperty), CodeMaxLength));
                     else
                         SetPropertyError(CodeProperty, string.Empty);
@@ -142,7 +142,7 @@ namespace Fenrovo.Taltedex.Business.Model.Prices
                     // As with Code, a comment longer than CommentMaxLength is kept and only
                     // flagged as a property error.
                     if (!string.IsNullOrEmpty(_comment) && _comment.Length > CommentMaxLength)
-                        SetPropertyError(CommentProperty, string.Format(Properties.Resources.BusinessObject_InvalidPropertyLength,
+                        SetPropertyError(CommentProperty, string.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength,
                             GetFriendlyName(CommentProperty), CommentMaxLength));
                     else
                         SetPropertyError(CommentProperty, string.Empty);
@@ -248,19 +248,19 @@ namespace Fenrovo.Taltedex.Business.Model.Prices
         {
             var sb = new StringBuilder();
             if (IsExclusive)
-                sb.Append(Properties.Resources.PromotionInfo_Exclusive);
+                sb.Append(Business.Properties.Resources.PromotionInfo_Exclusive);
             if (IsIterative)
             {
                 if (sb.Length > 0)
                     sb.Append(", ");
-                sb.Append(Properties.Resources.PromotionInfo_Iterative);
+                sb.Append(Business.Properties.Resources.PromotionInfo_Iterative);
             }
             if (DiscountProductID.HasValue)
             {
                 if (sb.Length > 0)
                     sb.Append(", ");
                 sb.AppendFormat(
-                    IsMarkOut ? Properties.Resources.PromotionInfo_MarkOut : Properties.Resources.PromotionInfo_Linked,
+                    IsMarkOut ? Business.Properties.Resources.PromotionInfo_MarkOut : Business.Properties.Resources.PromotionInfo_Linked,
                     DiscountProduct.DisplayName);
             }
             return sb.ToString();
@@ -352,7 +352,7 @@ namespace Fenrovo.Taltedex.Business.Model.Prices
                 result = new PromotionInfo()
                 {
                     _id = id,
-                    _name = string.Format(Properties.Resources.BusinessObject_Unknown, id),
+                    _name = string.Format(Business.Properties.Resources.BusinessObject_Unknown, id),
                     _isUnknown = true
                 };
                 result._code = result._name;

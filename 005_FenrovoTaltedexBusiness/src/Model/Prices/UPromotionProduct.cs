@@ -234,7 +234,7 @@ namespace Fenrovo.Taltedex.Business.Model.Prices
                 toMeasureUnitID);
         }
 
-        public decimal ConvertQuantity(int toMeasureUnitID, MathRounding rounding)
+        public decimal ConvertQuantity(int toMeasureUnitID, MathRounding rounding = MathRounding.MidpointRounding)
         {
             return ProductMeasureUnitInfo.ConvertQuantity(
                 Quantity,
@@ -263,7 +263,7 @@ namespace Fenrovo.Taltedex.Business.Model.Prices
                 toMeasureUnitID);
         }
 
-        public decimal ConvertOriginalQuantity(int toMeasureUnitID, MathRounding rounding)
+        public decimal ConvertOriginalQuantity(int toMeasureUnitID, MathRounding rounding = MathRounding.MidpointRounding)
         {
             return ProductMeasureUnitInfo.ConvertQuantity(
                 OriginalQuantity,

@@ -547,7 +547,7 @@ namespace Fenrovo.Taltedex.Business.Model.Printing
                 // Template items are keyed as "Entity.Property". Each key is quoted here to build
                 // the SQL IN list.
                 string[] fields = items.Keys.Select(propertyName => $"'{entityName}.{propertyName}'").ToArray();
-                List<string> list =
+                IList<string> list =
                     DataContext.Database.ExecuteList<string>($@"
                     SELECT [_PrintTemplateItems].[Item] FROM [_PrintTemplateItems]
                     INNER JOIN [_PrintTemplateLines] ON [_PrintTemplateItems].[PrintTemplateLineID] = [_PrintTemplateLines].[ID]

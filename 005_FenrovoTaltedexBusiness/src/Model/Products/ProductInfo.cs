@@ -14,6 +14,7 @@ using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Common;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 using Fenrovo.Taltedex.Business.Properties;
+using Newtonsoft.Json;
 
 namespace Fenrovo.Taltedex.Business.Model.Products
 {

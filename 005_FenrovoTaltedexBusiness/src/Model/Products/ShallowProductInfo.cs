@@ -185,7 +185,7 @@ namespace Fenrovo.Taltedex.Business.Model.Products
         public override int GetHashCode()
         {
             // The hash depends only on ID, so two instances with the same ID hash alike.
-            return HashHelper.GetHashCode<int>(ID);
+            return HashHelper.GetHashCode(ID);
         }
 
 

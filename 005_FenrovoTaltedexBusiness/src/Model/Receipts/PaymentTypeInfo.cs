@@ -54,7 +54,7 @@ namespace Fenrovo.Taltedex.Business.Model.Receipts
 
 		/// <summary>
 		/// A term of 0 means a down payment and -1000 means a plain term. Any other positive term
-		/// gives "DownPaymentTerm name(n)", and a negative one gives "Term name(|n|)". For example,
+		/// gives "Term name(n)", and a negative one gives "Term name(|n|)". For example,
 		/// -30 gives the Term name followed by "(30)".
 		/// </summary>
 		public static string GetByPaymentTerm(int paymentTerm)
@@ -64,7 +64,7 @@ namespace Fenrovo.Taltedex.Business.Model.Receipts
 			if (paymentTerm == -1000)
 				return GetByPaymentType(PaymentTypes.Term).Name;
 
-			var paymentType = GetByPaymentType(paymentTerm > 0 ? PaymentTypes.DownPaymentTerm : PaymentTypes.Term);
+			var paymentType = GetByPaymentType(paymentTerm > 0 ? PaymentTypes.Term : PaymentTypes.Term);
 			return string.Format("{0}({1})", paymentType.Name, Math.Abs(paymentTerm));
 		}
 	}

@@ -212,8 +212,8 @@ namespace Fenrovo.Taltedex.Business.Model.Receipts
                     OnPropertyChanged(ReceiptTypeIDProperty);
                     // Advance is kept in step with the receipt type here. The field is written
                     // directly, so no Advance change notification is raised. Setting the type to
-                    // anything other than AdvanceReceipt clears the flag.
-                    _advance = _receiptTypeID == (byte)ReceiptTypes.AdvanceReceipt;
+                    // anything other than Advance clears the flag.
+                    _advance = _receiptTypeID == (byte)ReceiptTypes.Advance;
                 }
             }
         }
@@ -1200,7 +1200,7 @@ namespace Fenrovo.Taltedex.Business.Model.Receipts
             _advance = record.GetBoolean(11);
             // The receipt type is not stored. It is rebuilt from the Advance flag, so only the
             // normal and advance types survive a reload.
-            _receiptTypeID = _advance ? (int)ReceiptTypes.AdvanceReceipt : (int)ReceiptTypes.NormalReceipt;
+            _receiptTypeID = _advance ? (int)ReceiptTypes.Advance : (int)ReceiptTypes.Invoices;
 
             // A shorter select with 13 columns carries the line count at index 12 in place of
             // DocumentStatusID. The full select has 29 columns.

@@ -20,7 +20,7 @@ namespace Fenrovo.Taltedex.Business.Model.Reports
             _category = reportCategory;
             // With no name given, the resource key "ReportCategory_" plus the enum name is looked
             // up.
-            _name = name ?? Properties.Resources.ResourceManager.GetString(string.Format(@"ReportCategory_{0}", reportCategory));
+            _name = name ?? Business.Properties.Resources.ResourceManager.GetString(string.Format(@"ReportCategory_{0}", reportCategory));
             _reportInfos = reportInfos;
         }
 

@@ -62,9 +62,9 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
 				{
 					this._serialNumber = newValue;
 					if (_serialNumber == null)
-						SetPropertyError(SerialNumberProperty, String.Format(Properties.Resources.BusinessObject_MandatoryProperty, GetFriendlyName(SerialNumberProperty)));
+						SetPropertyError(SerialNumberProperty, String.Format(Business.Properties.Resources.BusinessObject_MandatoryProperty, GetFriendlyName(SerialNumberProperty)));
 					else if (_serialNumber.Length > SerialNumberMaxLength)
-						SetPropertyError(SerialNumberProperty, String.Format(Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(SerialNumberProperty), SerialNumberMaxLength));
+						SetPropertyError(SerialNumberProperty, String.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(SerialNumberProperty), SerialNumberMaxLength));
 					else
 						SetPropertyError(SerialNumberProperty, String.Empty);
 

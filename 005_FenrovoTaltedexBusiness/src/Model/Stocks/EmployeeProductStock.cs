@@ -260,7 +260,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
 				if (GetBatches() == null)
 					return string.Empty;
 
-				return string.Join(", ", _batches.Select(p => (p.ExpirationDate != null ? Common.Utilities.FormatShortDate((DateTime)p.ExpirationDate, false, false) : string.Empty)));
+				return string.Join(", ", _batches.Select(p => (p.ExpirationDate != null ? Business.Common.Utilities.FormatShortDate((DateTime)p.ExpirationDate, false, false) : string.Empty)));
 			}
 		}
 
@@ -271,7 +271,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
 				if (GetBatches() == null)
 					return string.Empty;
 
-				return string.Join(", ", _batches.Select(p => Common.Utilities.FormatQuantityValue(p.Quantity, MeasureUnit, false)));
+				return string.Join(", ", _batches.Select(p => Business.Common.Utilities.FormatQuantityValue(p.Quantity, MeasureUnit, false)));
 			}
 		}
 
@@ -283,8 +283,8 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
 					return string.Empty;
 
 				return string.Join(", ", _batches.Select(p => p.Batch + "-" +
-					(p.ExpirationDate != null ? Common.Utilities.FormatShortDate((DateTime)p.ExpirationDate, false, false) : string.Empty) + "-" +
-					Common.Utilities.FormatQuantityValue(p.Quantity, MeasureUnit, false)));
+					(p.ExpirationDate != null ? Business.Common.Utilities.FormatShortDate((DateTime)p.ExpirationDate, false, false) : string.Empty) + "-" +
+					Business.Common.Utilities.FormatQuantityValue(p.Quantity, MeasureUnit, false)));
 			}
 		}
 				#endregion

@@ -136,11 +136,11 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     _batch = value;
                     if (String.IsNullOrEmpty(_batch))
                     {
-                        SetPropertyError(BatchProperty, string.Format(Properties.Resources.BusinessObject_MandatoryProperty, GetFriendlyName(BatchProperty)));
+                        SetPropertyError(BatchProperty, string.Format(Business.Properties.Resources.BusinessObject_MandatoryProperty, GetFriendlyName(BatchProperty)));
                     }
                     else if (_batch.Length > BatchMaxLength)
                     {
-                        SetPropertyError(BatchProperty, string.Format(Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(BatchProperty), BatchMaxLength));
+                        SetPropertyError(BatchProperty, string.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(BatchProperty), BatchMaxLength));
                     }
                     else
                     {

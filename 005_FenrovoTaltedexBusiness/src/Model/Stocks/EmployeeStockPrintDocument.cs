@@ -96,7 +96,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_filtersDescription) && _filtersDescription.Length > FiltersDescriptionMaxLength)
                         SetPropertyError(FiltersDescriptionProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(FiltersDescriptionProperty),
                                              FiltersDescriptionMaxLength));
@@ -231,7 +231,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_delegate) && _delegate.Length > DelegateMaxLength)
                         SetPropertyError(DelegateProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(DelegateProperty),
                                              DelegateMaxLength));
@@ -254,7 +254,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_vehicle) && _vehicle.Length > VehicleMaxLength)
                         SetPropertyError(VehicleProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(VehicleProperty),
                                              VehicleMaxLength));
@@ -277,7 +277,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_registrationNo) && _registrationNo.Length > RegistrationNoMaxLength)
                         SetPropertyError(RegistrationNoProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(RegistrationNoProperty),
                                              RegistrationNoMaxLength));
@@ -300,7 +300,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_icSerial) && _icSerial.Length > ICSerialMaxLength)
                         SetPropertyError(ICSerialProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(ICSerialProperty),
                                              ICSerialMaxLength));
@@ -323,7 +323,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_icNumber) && _icNumber.Length > ICNumberMaxLength)
                         SetPropertyError(ICNumberProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(ICNumberProperty),
                                              ICNumberMaxLength));
@@ -346,7 +346,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_icIssuedBy) && _icIssuedBy.Length > ICIssuedByMaxLength)
                         SetPropertyError(ICIssuedByProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(ICIssuedByProperty),
                                              ICIssuedByMaxLength));
@@ -369,7 +369,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (!String.IsNullOrEmpty(_personalCode) && _personalCode.Length > PersonalCodeMaxLength)
                         SetPropertyError(PersonalCodeProperty,
                                          String.Format(
-                                             Properties.Resources.
+                                             Business.Properties.Resources.
                                                  BusinessObject_InvalidPropertyLength,
                                              GetFriendlyName(PersonalCodeProperty),
                                              PersonalCodeMaxLength));

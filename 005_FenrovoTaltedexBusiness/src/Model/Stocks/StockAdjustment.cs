@@ -89,11 +89,11 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     // when it is invalid, and the error is recorded on the property.
                     if (string.IsNullOrEmpty(_comment))
                         SetPropertyError(CommentProperty,
-                                         String.Format(Properties.Resources.BusinessObject_MandatoryProperty,
+                                         String.Format(Business.Properties.Resources.BusinessObject_MandatoryProperty,
                                                        GetFriendlyName(CommentProperty)));
                     else if (_comment.Length > 255)
                         SetPropertyError(CommentProperty,
-                                         String.Format(Properties.Resources.BusinessObject_InvalidPropertyLength,
+                                         String.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength,
                                                        GetFriendlyName(CommentProperty), 255));
                     else SetPropertyError(CommentProperty, String.Empty);
                     OnPropertyChanged(CommentProperty);

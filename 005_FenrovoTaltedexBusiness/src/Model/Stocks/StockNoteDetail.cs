@@ -108,7 +108,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             {
                 if (_stockNoteDetailID != value)
                 {
-                    if (OnPropertyChanging(StockNoteDetailIDProperty, value))
+                    if (OnPropertyChanging(StockNoteDetailIDProperty, ref value))
                     {
                         _stockNoteDetailID = value;
                         OnPropertyChanged(StockNoteDetailIDProperty);
@@ -391,7 +391,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             {
                 if (_stockNoteID != value)
                 {
-                    if (OnPropertyChanging(StockNoteIDProperty, value))
+                    if (OnPropertyChanging(StockNoteIDProperty, ref value))
                     {
                         _stockNoteID = value;
                         OnPropertyChanged(StockNoteIDProperty);

@@ -61,7 +61,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             {
                 if (_transactionID != value)
                 {
-                    if (OnPropertyChanging(StockRequest.TransactionIDProperty, value))
+                    if (OnPropertyChanging(StockRequest.TransactionIDProperty, ref value))
                     {
                         _transactionID = value;
                         OnPropertyChanged(StockRequest.TransactionIDProperty);
@@ -82,7 +82,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                 if (_linkID != value)
                 {
                     var newValue = value;
-                    if (OnPropertyChanging(LinkIDProperty, newValue))
+                    if (OnPropertyChanging(LinkIDProperty, ref newValue))
                     {
                         _linkID = newValue;
 
@@ -128,7 +128,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             {
                 if (_managementUnitID != value)
                 {
-                    if (OnPropertyChanging(ManagementUnitIDProperty, value))
+                    if (OnPropertyChanging(ManagementUnitIDProperty, ref value))
                     {
                         _managementUnitID = value;
                         OnPropertyChanged(ManagementUnitIDProperty);

@@ -160,9 +160,9 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 			get 
 			{
 				List<string> surveyTypes = new List<string>();
-				if (IsStockSurvey) surveyTypes.Add(Properties.Resources.SurveyOperations_Stock);
-				if (IsPriceSurvey) surveyTypes.Add(Properties.Resources.SurveyOperations_Price);
-				if (IsPackagingSurvey) surveyTypes.Add(Properties.Resources.SurveyOperations_Packaging);
+				if (IsStockSurvey) surveyTypes.Add(Business.Properties.Resources.SurveyOperations_Stock);
+				if (IsPriceSurvey) surveyTypes.Add(Business.Properties.Resources.SurveyOperations_Price);
+				if (IsPackagingSurvey) surveyTypes.Add(Business.Properties.Resources.SurveyOperations_Packaging);
 				return String.Join(", ", surveyTypes);
 			}
 		}
@@ -237,7 +237,7 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 
 			// ID 0 and the Unchanged state mark this as a synthetic entry that is not saved.
 			// Importance keeps its default value.
-			CustomerSurveyInfo info = new CustomerSurveyInfo() { Name = Properties.Resources.Survey_All };
+			CustomerSurveyInfo info = new CustomerSurveyInfo() { Name = Business.Properties.Resources.Survey_All };
 			info.ID = 0;
 			info.Dirty = false;
 			info.State = ObjectState.Unchanged;

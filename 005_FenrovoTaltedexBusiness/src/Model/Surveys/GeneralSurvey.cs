@@ -60,7 +60,7 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 					// Validar la longitud del valor
 					
 					if (!string.IsNullOrEmpty(_answer) && _answer.Length > AnswerMaxLength)
-						SetPropertyError(AnswerProperty, string.Format(Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(AnswerProperty), AnswerMaxLength));
+						SetPropertyError(AnswerProperty, string.Format(Business.Properties.Resources.BusinessObject_InvalidPropertyLength, GetFriendlyName(AnswerProperty), AnswerMaxLength));
 					else
 						SetPropertyError(AnswerProperty, string.Empty);
 
