@@ -1,6 +1,5 @@
 using Android.OS;
 using Android.Views;
-using Fenrovo.CompactFramework.Common;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;

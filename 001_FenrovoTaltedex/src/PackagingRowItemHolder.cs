@@ -5,8 +5,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.Common;
-using Fenrovo.CompactFramework.Presentation.Validation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Common;

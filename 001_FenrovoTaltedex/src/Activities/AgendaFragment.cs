@@ -10,7 +10,6 @@ using Android.Graphics;
 using Fenrovo.Taltedex.Business.Model.Activities;
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters;
-using Fenrovo.CompactFramework.Common;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Presenters.Activities;

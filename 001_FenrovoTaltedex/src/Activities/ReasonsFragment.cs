@@ -5,7 +5,6 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.FragmentDialogs;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Presenters.Activities;
 

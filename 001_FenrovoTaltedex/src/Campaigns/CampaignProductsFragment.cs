@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Fenrovo.CompactFramework.Core;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;

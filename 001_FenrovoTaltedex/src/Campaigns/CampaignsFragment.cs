@@ -5,7 +5,6 @@ using Android.Widget;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Fenrovo.CompactFramework.Core;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;

@@ -9,14 +9,11 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.Android;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.RowItems;
-using Fenrovo.CompactFramework.UI.StatusManagement;
 using Fenrovo.CompactFramework.Utils;
 
 namespace Fenrovo.Taltedex.Common

@@ -5,11 +5,9 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Common;
-using Fenrovo.Taltedex.Data.Model;
 using Fenrovo.Taltedex.Presenters;
 using Fenrovo.Taltedex.Presenters.Configuration;
 

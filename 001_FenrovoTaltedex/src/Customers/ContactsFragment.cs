@@ -6,11 +6,9 @@ using Android.Views;
 using Android.Widget;
 
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Controls.Selection;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Properties;

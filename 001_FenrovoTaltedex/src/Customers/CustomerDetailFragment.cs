@@ -6,11 +6,9 @@ using Android.Widget;
 using Newtonsoft.Json.Bson;
 
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Controls.Selection;
 using Fenrovo.Taltedex.Presenters.Customers;
 
 namespace Fenrovo.Taltedex.Customers

@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Bson;
 
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Data;
 using Fenrovo.Taltedex.Presenters.Customers;
 
 namespace Fenrovo.Taltedex.Customers

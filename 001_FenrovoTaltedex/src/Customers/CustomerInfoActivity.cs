@@ -8,15 +8,11 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 
-using Fenrovo.CompactFramework.Common;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Common;
-using Fenrovo.Taltedex.Customers.Data;
-using Fenrovo.Taltedex.Customers.Services;
 using Fenrovo.Taltedex.Properties;
 
 namespace Fenrovo.Taltedex.Customers

@@ -7,7 +7,6 @@ using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Common;
-using Fenrovo.Taltedex.Customers.Data;
 using Fenrovo.Taltedex.Presenters.Customers;
 
 namespace Fenrovo.Taltedex.Customers

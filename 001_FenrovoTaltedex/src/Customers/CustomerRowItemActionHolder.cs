@@ -12,7 +12,6 @@ using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Properties;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model.Customers;
-using Fenrovo.CompactFramework.Data;
 
 namespace Fenrovo.Taltedex.Customers
 {

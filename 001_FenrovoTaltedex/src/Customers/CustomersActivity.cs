@@ -7,7 +7,6 @@ using Android.Views;
 using Android.Widget;
 
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;

@@ -12,7 +12,6 @@ using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Business.Model.Organization;
-using Fenrovo.Taltedex.Business.Model.Visits;
 using Fenrovo.Taltedex.Presenters.Customers;
 
 namespace Fenrovo.Taltedex.Customers

@@ -4,8 +4,6 @@ using Android.OS;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Presenters.Customers;
-using Fenrovo.Taltedex.Presenters.Relocation;
-using Fenrovo.Taltedex.Presenters.Visits;
 
 namespace Fenrovo.Taltedex.Customers
 {

@@ -1,9 +1,7 @@
 using Android.OS;
 using Android.Views;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.CompactFramework.UI.Commands;
 using Fenrovo.Taltedex.Presenters.Customers;
-using Fenrovo.Taltedex.Presenters.ProgressDisplay;
 using Fenrovo.Taltedex.Properties;
 
 namespace Fenrovo.Taltedex.Customers

@@ -10,7 +10,6 @@ using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Documents;
 using Fenrovo.Taltedex.Properties;
 using FenrovoResources = Fenrovo.Taltedex.Properties.Resources;
-using CompactFramework;
 using Fenrovo.CompactFramework.Serialization;
 using Android.Content;
 using Environment = Android.OS.Environment;

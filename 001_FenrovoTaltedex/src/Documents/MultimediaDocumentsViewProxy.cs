@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using CompactFramework;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Documents;

@@ -1,6 +1,5 @@
 using Android.App;
 using System;
-using CompactFramework;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 

@@ -1,4 +1,3 @@
-using CompactFramework;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model;

@@ -3,13 +3,9 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 
-using Fenrovo.CompactFramework.Configuration;
-using Fenrovo.CompactFramework.Dialogs;
-using Fenrovo.CompactFramework.PlatformServices;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.Taltedex.Business.Client;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Expressions;
 using Fenrovo.Taltedex.Common;

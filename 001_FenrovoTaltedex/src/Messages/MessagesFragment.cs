@@ -14,11 +14,9 @@ using Android.Support.Design.Widget;
 using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
 
-using Fenrovo.CompactFramework.PlatformServices;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Business.Client;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Messages;
 using Fenrovo.Taltedex.Common;

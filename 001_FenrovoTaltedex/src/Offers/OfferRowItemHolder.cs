@@ -14,12 +14,10 @@ using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
 using Android.Support.Design.Widget;
 
-using Fenrovo.Taltedex.Dialogs;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Presenters;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Business.Model.Masterdata;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Documents;

@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.DataService;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.StandardDialogs;
 using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters.Prices;
@@ -14,7 +12,6 @@ using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Properties;
 using Fenrovo.CompactFramework.Serialization;
 
-using static Fenrovo.CompactFramework.UI.ActionBarStyleProvider;
 
 
 using Android.App;

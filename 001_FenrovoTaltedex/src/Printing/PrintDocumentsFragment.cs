@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Views;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.Controls.Extensions;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model.Printing;
 using Fenrovo.Taltedex.Documents;

@@ -5,9 +5,7 @@ using Android.Graphics;
 using Android.Views;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.CompactFramework.UI.StockIcons;
 using Fenrovo.Taltedex.Common;
-using Fenrovo.Taltedex.Common.Model;
 using Fenrovo.Taltedex.Presenters.Reports;
 
 namespace Fenrovo.Taltedex.Reports

@@ -1,7 +1,6 @@
 using Android.OS;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.Taltedex.Common.Model;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Documents;
 using Fenrovo.Taltedex.Presenters.Reports;

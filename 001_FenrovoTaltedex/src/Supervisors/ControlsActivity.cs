@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Fenrovo.Taltedex.Business.Model.Suppliers;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;

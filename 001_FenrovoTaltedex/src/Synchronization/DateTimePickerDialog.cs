@@ -14,7 +14,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.CompactFramework.Widgets;
 
 namespace Fenrovo.Taltedex.Synchronization
 {

@@ -5,12 +5,9 @@ using Android.Support.V4.App;
 using Android.Text;
 using Android.Widget;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.UI;
-using Fenrovo.CompactFramework.Synchronization.Model;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.CompactFramework.Widgets;
 using Fenrovo.Taltedex.Presenters.Synchronization;
 
 namespace Fenrovo.Taltedex.Synchronization

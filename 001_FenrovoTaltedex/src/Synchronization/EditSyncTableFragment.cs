@@ -10,7 +10,6 @@ using Android.Widget;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.Widgets;
 using Fenrovo.Taltedex.Presenters.Synchronization;
 
 namespace Fenrovo.Taltedex.Synchronization
