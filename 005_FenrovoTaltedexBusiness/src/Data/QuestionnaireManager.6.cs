@@ -422,7 +422,7 @@ namespace Fenrovo.Taltedex.Business.Data
 
                     // An empty computeShelf is still passed here, so an existing answer can be
                     // overwritten or cleared when the shelf-space responses are gone.
-                    InternalSaveSingleResponse(groupResult, questionID, computeShelf, hasIR, questionResults, saveOnlyLinks: false);
+                    InternalSaveSingleResponse(groupResult, questionID, computeShelf, hasIR, questionResults, clearDefaultResponse: false);
                 }
             }
             // The last group never hits the group-change branch inside the loop, so the same

@@ -549,7 +549,7 @@ namespace Fenrovo.Taltedex.Business.Data
                     var unpaidInvoice = !string.IsNullOrEmpty(receiptDetail.InvoiceLinkID) 
                         ? UnpaidInvoice.GetList(BusinessObjectBase<UnpaidInvoice>.PropertyEquals("LinkID", receiptDetail.InvoiceLinkID)).FirstOrDefault() 
                         : null;
-                    IUnpaidDocument document = unpaidInvoice ??
+                    IUnpaidDocument document = (IUnpaidDocument)unpaidInvoice ??
                                                (receiptDetail.SaleID != null ? Sale.GetByID(receiptDetail.SaleID.Value) : null);
                     // The loop stops at the first detail that has neither a matching unpaid
                     // invoice nor a sale. Later details are not counted.

@@ -492,7 +492,9 @@ namespace Fenrovo.Taltedex.Business.Model
     }
     /// <summary>
     /// Stored as a short. Customer flags use bits 0 to 3 and owner flags use bits 8 to 11, so each
-    /// owner flag equals the matching customer flag shifted left by 8.
+    /// owner flag equals the matching customer flag shifted left by 8. Visible and InLayout (bits
+    /// 4 and 5) belong to the device: every loaded field has them, and a field replaced by a
+    /// merged editor loses them.
     /// </summary>
     [Flags]
     public enum EntityFieldProperties : short
@@ -502,6 +504,8 @@ namespace Fenrovo.Taltedex.Business.Model
         CustomerUpdateable = 1 << 1,
         CustomerUpdateableWhenNew = 1 << 2,
         CustomerMandatory = 1 << 3,
+        Visible = 1 << 4,
+        InLayout = 1 << 5,
 
         OwnerVisible = 1 << 8,
         OwnerUpdateable = 1 << 9,

@@ -26,5 +26,11 @@ namespace Fenrovo.Taltedex.Business.Model
         where P : ITaltedexBusinessObject
     {
         void SetParent(P parent);
+
+        /// <summary>
+        /// Whether a deleted child is kept as a modified link of its saved parent instead of being
+        /// deleted. No child asks for it unless it says so.
+        /// </summary>
+        bool ParentStateSensitive => false;
     }
 }

@@ -302,6 +302,22 @@ namespace Fenrovo.Taltedex.Business.Model
         }
 
         /// <summary>
+        /// Stores a new property value through the changing/changed notifications; an equal value
+        /// or a vetoed change leaves the field as it was.
+        /// </summary>
+        protected bool SetProperty<V>(ref V field, V value, string propertyName)
+        {
+            if (EqualityComparer<V>.Default.Equals(field, value) || !OnPropertyChanging(propertyName, ref value))
+            {
+                return false;
+            }
+
+            field = value;
+            OnPropertyChanged(propertyName);
+            return true;
+        }
+
+        /// <summary>
         /// Lookup order is the type-specific resource, then the generic resource, then the raw
         /// property name. An empty generic resource is returned as it is.
         /// </summary>

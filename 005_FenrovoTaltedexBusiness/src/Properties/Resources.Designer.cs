@@ -331,6 +331,8 @@ namespace Fenrovo.Taltedex.Business.Properties {
             public const string Resource_SurveyOperations_Packaging = "SurveyOperations_Packaging";
             public const string Resource_SurveyOperations_Price = "SurveyOperations_Price";
             public const string Resource_SurveyOperations_Stock = "SurveyOperations_Stock";
+            public const string Resource_PropertyNames_ID = "PropertyNames_ID";
+            public const string Resource_Exceptions_CannotSetReadonlyProperty = "Exceptions_CannotSetReadonlyProperty";
        }
         
         public static string ActivityService_InvalidCurrentTime {
@@ -2004,6 +2006,24 @@ namespace Fenrovo.Taltedex.Business.Properties {
         public static string SurveyOperations_Stock {
             get {
                 return ResourceManager.GetString("SurveyOperations_Stock", _resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        /// Cerca la stringa tradotta simile a ID.
+        /// </summary>
+        public static string PropertyNames_ID {
+            get {
+                return ResourceManager.GetString("PropertyNames_ID", _resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        /// Cerca la stringa tradotta simile a The property {0} is read-only..
+        /// </summary>
+        public static string Exceptions_CannotSetReadonlyProperty {
+            get {
+                return ResourceManager.GetString("Exceptions_CannotSetReadonlyProperty", _resourceCulture);
             }
         }
     }

@@ -756,7 +756,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
 
     public string GetDefaultDeliveryInfo()
     {
-      return GetByFilter(DefaultObjectFilter).FirstOrDefault()?.DeliveryInfo;
+      return GetByFilter(DeliveryAddress.DefaultObjectFilter).FirstOrDefault()?.DeliveryInfo;
     }
 
     /// <summary>
@@ -769,7 +769,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
       if (oldDeliveryAddress != null)
       {
         // Replace old delivery address with new one
-        int i = InnerList.IndexOf(GetByFilter(PropertyEquals(DeliveryAddress.DeliveryInfoProperty, oldDeliveryAddress.DeliveryInfo)).FirstOrDefault());
+        int i = InnerList.IndexOf(GetByFilter(DeliveryAddress.PropertyEquals(DeliveryAddress.DeliveryInfoProperty, oldDeliveryAddress.DeliveryInfo)).FirstOrDefault());
 
         if (newDeliveryAddress.State == ObjectState.Syncing)
         {

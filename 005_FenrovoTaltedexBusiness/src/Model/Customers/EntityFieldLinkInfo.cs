@@ -99,7 +99,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
 
         public static IList<EntityFieldLinkInfo> GetByIDs(IList<int> ids)
         {
-            return GetList(PropertyIn(FieldIDProperty, ids),
+            return GetList(PropertyIn(FieldIDProperty, ids.ToList()),
                 () => new EntityFieldLinkInfo(),
                 () => GetSelectQuery());
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
 
@@ -38,7 +39,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         /// </summary>
         public static List<EntityGroupInfo> GetByIDs(IList<int> ids)
         {
-            return GetList(PropertyIn("ID", ids), () => new EntityGroupInfo(), () => GetSelectQuery());
+            return GetList(PropertyIn("ID", ids.ToList()), () => new EntityGroupInfo(), () => GetSelectQuery());
         }
 
         #endregion

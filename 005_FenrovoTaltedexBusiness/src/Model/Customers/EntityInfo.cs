@@ -383,7 +383,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         /// column. With an instance, each link selects only the row for the key the instance holds.
         /// </summary>
         private static IList<EntityFieldLinkData> DiscoverEntityFieldLinksData(IList<EntityFieldLinkInfo> fieldLinks, 
-            IList<EntityFieldInfo> fields, IDynamicObject instance)
+            IList<EntityFieldInfo> fields, IBusinessObject instance)
         {
             IList<EntityFieldLinkData> linksData = new List<EntityFieldLinkData>();
 

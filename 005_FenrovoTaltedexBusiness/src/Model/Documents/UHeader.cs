@@ -866,7 +866,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
 
         public void RestorePreviousPaymentTerm()
         {
-            RestoreSnapshot(PaymentTermProperty);
+            RestoreSnapshot(PaymentTermProperty, false);
         }
 
         /// <summary>

@@ -198,6 +198,14 @@ namespace Fenrovo.Taltedex.Business.Model.Offers
             get { return _details ?? (_details = new OfferDetailCollection(this, new BindingList<OfferDetail>(OfferDetail.GetByOfferID(ID)))); }
         }
 
+        /// <summary>
+        /// True while the offer has not been saved yet.
+        /// </summary>
+        public bool IsNew
+        {
+            get { return State == ObjectState.New; }
+        }
+
 
         #endregion
 

@@ -910,7 +910,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
                 {
                     // Cash collected is summed from receipt details linked by SaleID and cached
                     // until it is set or the object is reloaded.
-                    var receiptDetails = ReceiptDetail.GetByFilter(PropertyEquals(SaleIDProperty, ID));
+                    var receiptDetails = ReceiptDetail.GetByFilter(ReceiptDetail.PropertyEquals(SaleIDProperty, ID));
                     _cashValue = receiptDetails.Count == 0
                                 ? decimal.Zero
                                 : receiptDetails.Where(d => Receipt.GetByID(d.ReceiptID).Status != Model.DocumentStatus.Invalidated && Receipt.PaymentMode != null && Receipt.PaymentMode.IsCash).Sum(d => d.PayedValue);
@@ -1198,7 +1198,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
         {
             if (_paidValue == null)
             {
-                var receiptDetails = ReceiptDetail.GetByFilter(PropertyEquals(SaleIDProperty, ID));
+                var receiptDetails = ReceiptDetail.GetByFilter(ReceiptDetail.PropertyEquals(SaleIDProperty, ID));
                 // Only receipts whose status is not Invalidated are counted. The result is cached
                 // in _paidValue until OnRejectChanges clears it, so payments made in the meantime
                 // are not seen.
@@ -1272,7 +1272,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
             Receipt receipt = null;
             // Only the first receipt detail linked to this sale is used, so any other receipts are
             // ignored.
-            ReceiptDetail receiptDetail = ReceiptDetail.GetByFilter(PropertyEquals(SaleIDProperty, ID)).FirstOrDefault();
+            ReceiptDetail receiptDetail = ReceiptDetail.GetByFilter(ReceiptDetail.PropertyEquals(SaleIDProperty, ID)).FirstOrDefault();
             if (receiptDetail != null)
                 receipt = Receipt.GetByID(receiptDetail.ReceiptID);
 

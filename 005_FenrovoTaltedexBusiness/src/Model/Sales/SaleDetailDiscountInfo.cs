@@ -350,7 +350,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
 			if( initialState != ObjectState.Unmodified )
 			{
 				// The two named properties form the key used by the UPDATE and DELETE queries.
-				DataContext.Database.SaveBusinessObject( instance, properties: new[] { SaleDetailIDProperty, DiscountIDProperty } );
+				DataContext.Database.SaveBusinessObject( instance, uniqueProperties: new[] { SaleDetailIDProperty, DiscountIDProperty } );
 
 				if( initialState == ObjectState.Deleted )
 				{

@@ -167,7 +167,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
 
 			if( initialState != ObjectState.Unmodified )
 			{
-				DataContext.Database.SaveBusinessObject( instance, properties: SaleDetailIDProperty );
+				DataContext.Database.SaveBusinessObject( instance, uniqueProperties: SaleDetailIDProperty );
 
                 if( initialState == ObjectState.Deleted )
                 {

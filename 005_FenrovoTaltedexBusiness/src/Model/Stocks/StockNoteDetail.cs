@@ -75,7 +75,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
     /// A batch row has no ID of its own. It is keyed by the pair of StockNoteDetailID and Batch,
     /// and every update and delete matches on both.
     /// </summary>
-    public class StockNoteDetailBatch : Model.Stocks.StockDocumentDetailBatch<StockNoteDetailBatch>
+    public class StockNoteDetailBatch : Model.Stocks.StockDocumentDetailBatch<StockNoteDetailBatch>, IChildBusinessObject<StockNoteDetail>
     {
         private int _stockNoteDetailID;
 
@@ -347,7 +347,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
     /// A product line of a stock note. It owns its batch collection, which is loaded lazily and
     /// saved after the line itself.
     /// </summary>
-    public class StockNoteDetail : Model.Stocks.StockDocumentDetailBase<StockNoteDetail>
+    public class StockNoteDetail : Model.Stocks.StockDocumentDetailBase<StockNoteDetail>, IChildBusinessObject<StockNote>
     {
         private int _stockNoteID;
         private StockNoteDetailBatchCollection _batches;

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
+using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.Taltedex.Business.Data;
 
 namespace Fenrovo.Taltedex.Business.Model.Stocks

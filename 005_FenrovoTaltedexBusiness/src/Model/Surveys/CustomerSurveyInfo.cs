@@ -274,7 +274,7 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
         /// <param name="filterSpecification"></param>
         /// <param name="sortDescriptors"></param>
         /// <returns></returns>
-        public static List<CustomerSurveyInfo> GetList(IFilterSpecification<CustomerSurveyInfo> filterSpecification, IEnumerable<PropertySortDescriptor> sortDescriptors)
+        public static List<CustomerSurveyInfo> GetList(IFilterSpecification<CustomerSurveyInfo> filterSpecification, IEnumerable<PropertySortDescriptor> sortDescriptors = null)
         {
             return CustomerSurveyInfo.GetList(filterSpecification, () => new CustomerSurveyInfo(), GetSelectQuery, sortDescriptors);
         }
