@@ -134,7 +134,7 @@ namespace Fenrovo.Taltedex.Presenters
 				case NavigationActionCashRegister:
 					using (var cashRegisterView = GetView<ICashRegisterView>())
 					{
-						await View.DisplayPresentationViewAsync(cashRegisterView, PredefinedButtons.ConfirmCancel);
+						await View.DisplayPresentationViewAsync(cashRegisterView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
 					}
 					break;
 
@@ -151,7 +151,7 @@ namespace Fenrovo.Taltedex.Presenters
 					{
 						messageView.Message = null;
 						messageView.Category = MessageCategories.Operational;
-						await View.DisplayPresentationViewAsync(messageView, PredefinedButtons.OkCancel);
+						await View.DisplayPresentationViewAsync(messageView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
 					}
 					break;
 
@@ -191,7 +191,7 @@ namespace Fenrovo.Taltedex.Presenters
 				case NavigationActionTestSyncTable:
 					using (var view = GetView<IEditSyncTableView>())
 					{
-						await View.DisplayPresentationViewAsync(view, PredefinedButtons.SaveClose);
+						await View.DisplayPresentationViewAsync(view, (PredefinedButtons.Save | PredefinedButtons.Close));
 					}
 					break;
 
@@ -295,7 +295,7 @@ namespace Fenrovo.Taltedex.Presenters
 				case "Settings":
 					using (var configurationView = GetView<ISettingsView>())
 					{
-						await View.DisplayPresentationViewAsync(configurationView, PredefinedButtons.OkCancelSave);
+						await View.DisplayPresentationViewAsync(configurationView, (PredefinedButtons.OK | PredefinedButtons.Cancel | PredefinedButtons.Save));
 					}
 					break;
 
@@ -434,14 +434,14 @@ namespace Fenrovo.Taltedex.Presenters
 					using (var view = GetView<IExchangeRatesView>())
 					{
 						view.ExchageRateContext = ExchageRateContext.Operational;
-						await View.DisplayPresentationViewAsync(view, PredefinedButtons.OkCancel, PresentationMode.Edit);
+						await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 					}
 					break;
 
 				case "About":
 					using (var view = GetView<IAboutView>())
 					{
-						await View.DisplayPresentationViewAsync(view, PredefinedButtons.OkCancel, PresentationMode.Edit);
+						await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 					}
 					break;
 
@@ -579,7 +579,7 @@ namespace Fenrovo.Taltedex.Presenters
 				var viewMode = PresentationMode.Default;
 				view.SyncOperation = syncOperation;
 				view.AutoStartSync = autoStartSync;
-				await View.DisplayPresentationViewAsync(view, PredefinedButtons.OkCancel, viewMode);
+				await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), viewMode);
 
 				var customerDirectiveView = view.Presenter as SynchronizationPresenter;
 				if (customerDirectiveView?.VerifySyncContextChanged() == true)
@@ -697,7 +697,7 @@ namespace Fenrovo.Taltedex.Presenters
 								using (var closeDaysView = GetView<ICloseDaysView>())
 								{
 									closeDaysView.BusinessDays = businessDays;
-									goOn = await View.DisplayPresentationViewAsync(closeDaysView, PredefinedButtons.ConfirmCancel, PresentationMode.Edit) == ViewResult.OK;
+									goOn = await View.DisplayPresentationViewAsync(closeDaysView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default) == ViewResult.OK;
 								}
 							}
 						}
@@ -782,7 +782,7 @@ namespace Fenrovo.Taltedex.Presenters
 				openCloseDayView.ShouldSaveDay = true;
 				openCloseDayView.CanChangeDayType = false;
 
-				var goOn = await View.DisplayPresentationViewAsync(openCloseDayView, PredefinedButtons.ConfirmCancel, PresentationMode.Edit) == ViewResult.OK;
+				var goOn = await View.DisplayPresentationViewAsync(openCloseDayView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default) == ViewResult.OK;
 				// After a confirmed close, the cached current day is reset so later reads of
 				// CurrentEmployeeDay load the new state.
 				if (goOn && action == OpenCloseDayAction.CloseDay)
@@ -937,7 +937,7 @@ namespace Fenrovo.Taltedex.Presenters
 			using (var view = GetView<IPasswordView>())
 			{
 				view.RequestChangePassword = requestChangePassword;
-				await View.DisplayPresentationViewAsync(view, PredefinedButtons.OkCancel, PresentationMode.Edit);
+				await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 			}
 		}
 
@@ -950,7 +950,7 @@ namespace Fenrovo.Taltedex.Presenters
 			var canContinue = true;
 			using (var view = GetView<ILoginView>())
 			{
-				var result = await View.DisplayPresentationViewAsync(view, PredefinedButtons.OkCancel, PresentationMode.Edit);
+				var result = await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 				canContinue = result == ViewResult.OK;
 				if (canContinue)
 				{

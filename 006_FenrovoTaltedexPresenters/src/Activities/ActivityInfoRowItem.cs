@@ -58,7 +58,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
                     // Entries from the mobile device show a fixed text instead of a customer or
                     // activity type.
                     case ActivityInfoSource.MobileDevice:
-                        return Properties.Resources.Activities_CreateOtherActivity;
+                        return Presenters.Properties.Resources.Activities_CreateOtherActivity;
                     default:
                         if(BusinessObject.CustomerID != null)
                         {

@@ -84,7 +84,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		{
 			View.SuppressNavigationActionsChangeNotifications = true;
 			// Currently, searching is valid only displaying details (rows): disable it when displaying header properties
-			View.SetSearchMode(isDetailsCategory ? SearchMode.DetailsView : SearchMode.Disabled);
+			View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
 			View.SuppressNavigationActionsChangeNotifications = false;
 		}
 
@@ -139,10 +139,10 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
             // Apply new filter
             var filter = (IFilterSpecification<AgendaRowItem>)null;
-            if (!String.IsNullOrEmpty(View.SearchBarText)) filter = AgendaRowItem.PropertyFilteredBy(nameof(Agenda.Content), View.SearchBarText, caseSensitive: false, trimText: true);
+            if (!String.IsNullOrEmpty(View.SearchBarText)) filter = AgendaRowItem.PropertyFilteredBy(nameof(Agenda.Content), View.SearchBarText, false, true);
 
 			if (filter != null) 
-			  Items.ApplyFilter(filter);
+			  ((BusinessObjectCollection<AgendaRowItem>)Items).ApplyFilter(filter);
 		}
 
 		public override void RebindData()

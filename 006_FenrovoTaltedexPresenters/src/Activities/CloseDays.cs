@@ -118,7 +118,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 				closeDayView.CanChangeDayType = true;
 				closeDayView.Period = TimePeriod.Undefined;
 				var result = await View.DisplayPresentationViewAsync(closeDayView,
-					PredefinedButtons.OKCANCEL, PresentationMode.SelectItem);
+					(PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 				if (result == ViewResult.OK)
 				{
 					var presenter = ((OpenCloseDayPresenter)closeDayView.Presenter);
@@ -144,7 +144,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 					closeAllDaysView.ShouldSaveDay = false;
 					closeAllDaysView.CanChangeDayType = true;
 					var result = await View.DisplayPresentationViewAsync(closeAllDaysView,
-						PredefinedButtons.OKCANCEL, PresentationMode.SelectItem);
+						(PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 					if (result == ViewResult.OK)
 					{
 						var presenter = ((OpenCloseDayPresenter)closeAllDaysView.Presenter);

@@ -34,7 +34,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
         #region Overrides
         public override void ConfigureView()
 		{
-			View.BeginUpdateLayout(updateLinks: false);
+			View.BeginUpdateLayout();
 
 			View.AddComboBoxItem(new DetailComboBoxItemDescriptor(PXR.CommonTexts_Type, nameof(MXT::OtherActivity.ActivityTypeID), nameof(MXT::ActivityTypeInfo.ID), nameof(MXT::ActivityTypeInfo.Name))
 				{
@@ -51,14 +51,14 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 				Visible = false // Initially invisible, it depends on activity type selection
 			});
 
-			View.EndUpdateLayout(updateLinks: false);
+			View.EndUpdateLayout();
 		}
 
 		protected override Task OnLoadDataAsync() // Overrides EntityListPresenter method
 		{
             View.Title = View.ActivityInfo.Source == ActivityInfoSource.New ? PXR.Activities_NewActivity : PXR.CommonTexts_Activity;
 
-			View.BeginUpdateLayout(updateLinks: false);
+			View.BeginUpdateLayout();
 
 			var activityTypeIdItem = View.GetItemProperties<DetailComboBoxItemDescriptor>(nameof(MXT::OtherActivity.ActivityTypeID));
 			// Only active activity types are offered.
@@ -76,7 +76,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
             _otherActivity = OtherActivity.CreateFrom(View.ActivityInfo);
 			View.DataSource = _otherActivity;
 
-			View.EndUpdateLayout(updateLinks: true);
+			View.EndUpdateLayout(true);
 
 			// Subscribed after binding, so the initial load raises no type change that would clear
 			// the answer.
@@ -152,7 +152,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 				}
 				else
 				{
-					item.InputType = TextInputType.Text;
+					item.InputType = TextInputType.Default;
                     item.Multiline = true;
 					item.Lines = 5; 
 				}
@@ -168,9 +168,9 @@ namespace Fenrovo.Taltedex.Presenters.Activities
                 case nameof(MXT::OtherActivity.ActivityTypeID):
                     // A new type can change the question, so the old answer is cleared first.
                     _otherActivity.Answer = null;
-                    View.BeginUpdateLayout(updateLinks: false);
+                    View.BeginUpdateLayout();
                     UpdateAnswerItem(_otherActivity.ActivityType);
-                    View.EndUpdateLayout(updateLinks: true);
+                    View.EndUpdateLayout(true);
                     break;
                 case nameof(MXT::OtherActivity.Answer):
                     // Clears the answer error as soon as the answer changes.

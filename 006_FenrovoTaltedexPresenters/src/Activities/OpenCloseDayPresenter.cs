@@ -237,7 +237,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
                     {
                         // The button acts like the view's Continue button, so it goes through the
                         // same validate and save steps.
-                        await View.HandlePredefinedButtonAsync(PredefinedButtons.Continue);
+                        await View.HandlePredefinedButtonAsync(PredefinedButtons.OK);
                     });
                 return _openCloseDayCommand;
             }

@@ -86,7 +86,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
       View.FiltersDataSource = _filterData;
 
       // The serial-number search in ApplyFilterCore uses the search bar text as typed.
-      View.SetSearchMode(SearchMode.WithCaseSensitivity, null);
+      View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), null);
       return base.OnBeginLoadViewDataAsync();
     }
 
@@ -391,7 +391,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
         (editAsetView.Presenter as EditAssetPresenter).SetDatasource(rowItem);
 
         await View.DisplayPresentationViewAsync(
-          editAsetView, PredefinedButtons.OKCancel);
+          editAsetView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
         // The list is reloaded only when the edit was confirmed, so the moved asset shows under
         // its new warehouse.
         if (editAsetView.SavingResult == ViewResult.OK)

@@ -36,7 +36,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement {
          // Newest inventories first by default.
          View.SetSortingProperties(sortableProperties, new PropertySortDescriptor("FormattedInventoryDate", SortDirection.Descending));
 
-         View.SetSearchMode(SearchMode.NoSearch);
+         View.SetSearchMode(SearchMode.None);
 
          AddDocumentsCategories();
       }
@@ -114,7 +114,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement {
                using (var displayInventoryView = GetView<IMakeNewAssetInventoryView>()) {
                   displayInventoryView.AllowEdit = true;
                   (displayInventoryView.Presenter as MakeNewAssetInventoryPresenter)?.SetDatasource(rowItem.BusinessObject);
-                  await View.DisplayPresentationViewAsync(displayInventoryView, PredefinedButtons.OkCancel);
+                  await View.DisplayPresentationViewAsync(displayInventoryView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
                   // The list is only reloaded when the editor reports a save, so cancelling keeps
                   // the current rows.
                   if (displayInventoryView.SavingResult == ViewResult.Yes) {

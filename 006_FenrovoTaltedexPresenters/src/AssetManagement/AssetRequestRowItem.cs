@@ -90,7 +90,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					// plural. For example, 3 becomes "3 " followed by the plural word.
 					if (pieces > 0)
 						return string.Format("{0} {1}", pieces,
-							pieces > 1 ? Properties.Resources.Assets_DecorationPlural : Properties.Resources.Assets_Decoration);
+							pieces > 1 ? Presenters.Properties.Resources.Assets_DecorationPlural : Presenters.Properties.Resources.Assets_Decoration);
 					else return string.Empty;
 				}
 				else return string.Empty;
@@ -120,7 +120,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					int pieces = (BusinessObject as InstallRequest).Detail.Products.Count;
 					if (pieces > 0)
 						return string.Format("{0} {1}", pieces,
-							pieces > 1 ? Properties.Resources.CommonTexts_ProductPlural : Properties.Resources.CommonTexts_Product);
+							pieces > 1 ? Presenters.Properties.Resources.CommonTexts_ProductPlural : Presenters.Properties.Resources.CommonTexts_Product);
 					else return string.Empty;
 				}
 				else return string.Empty;
@@ -216,7 +216,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				}
 				// This is returned when there is no detail record, no fridge type was chosen, or
 				// the request type is any other value.
-				return Properties.Resources.CommonTexts_NoneM;
+				return Presenters.Properties.Resources.CommonTexts_NoneM;
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					if (id != null)
 						return Business.Model.Common.CustomAttributeHierarchyItem.GetByID(id.Value,
 							CustomAttributeEntity.AssetHierarchy).Name;
-					else return Properties.Resources.CommonTexts_NoneM;
+					else return Presenters.Properties.Resources.CommonTexts_NoneM;
 				}
 				if (BusinessObject.RequestType == AssetRequestType.Malfunction)
 				{
@@ -340,11 +340,11 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 						return UninstallReasonInfo.GetByID(id).GetFriendlyName();
 					}
 					else
-						return Properties.Resources.CommonTexts_NoneF;
+						return Presenters.Properties.Resources.CommonTexts_NoneF;
 				}
 				// A Malfunction request with no service detail also reaches this point and gets
 				// the feminine "none" text.
-				return Properties.Resources.CommonTexts_NoneF;
+				return Presenters.Properties.Resources.CommonTexts_NoneF;
 			}
 		}
 
@@ -459,11 +459,11 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			{
 				if (BusinessObject.RequestType == AssetRequestType.Install ||
 				    BusinessObject.RequestType == AssetRequestType.Upgrade)
-				    return Properties.Resources.Assets_Brand;
+				    return Presenters.Properties.Resources.Assets_Brand;
 				else if (BusinessObject.RequestType == AssetRequestType.Malfunction)
-				    return Properties.Resources.Assets_MalfunctionType;
+				    return Presenters.Properties.Resources.Assets_MalfunctionType;
 				else if (BusinessObject.RequestType == AssetRequestType.Uninstall)
-				    return Properties.Resources.Assets_UninstallReason;
+				    return Presenters.Properties.Resources.Assets_UninstallReason;
 			    else return null;
 			}
 		}
@@ -479,10 +479,10 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					// returning null.
 					int? areaId = (BusinessObject as InstallRequest).Detail.InstallationAreaID;
 					if (areaId == null) return null;
-					return Properties.Resources.Assets_InstallationArea;
+					return Presenters.Properties.Resources.Assets_InstallationArea;
 				}
 				else if (BusinessObject.RequestType == AssetRequestType.Uninstall)
-				    return Properties.Resources.Assets_Condition;
+				    return Presenters.Properties.Resources.Assets_Condition;
 				else return null;
 			}
 		}
@@ -498,7 +498,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					// returning null.
 					TimePeriod? durationId = (BusinessObject as InstallRequest).Detail.InstallationPeriod;
 					if (durationId == null) return null;
-					return Properties.Resources.CommonTexts_Period;
+					return Presenters.Properties.Resources.CommonTexts_Period;
 				}
 				else return null;
 			}
@@ -520,17 +520,17 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 							UninstallRequest.GetByAssetRequestID(relocationNo.Value);
 						if (relocationRequest != null)
 						{
-							return Properties.Resources.Assets_RelocatedFrom;
+							return Presenters.Properties.Resources.Assets_RelocatedFrom;
 						}
 						else
-							return Properties.Resources.Assets_RelocationRequestNo;
+							return Presenters.Properties.Resources.Assets_RelocationRequestNo;
 					}
 				}
 				if (BusinessObject.RequestType == AssetRequestType.Uninstall)
 				{
 					// This is returned for every Uninstall request, even when RelocationInfo finds
 					// no linked install and returns null.
-					return Properties.Resources.Assets_RelocatedTo;
+					return Presenters.Properties.Resources.Assets_RelocatedTo;
 				}
 				return null;
 			}

@@ -69,7 +69,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 
 			// "Search" means "Go" in this case, for a simple reason: the filter must be applied 
 			// also when no filters are selected, in order to properly apply the category filter.  
-			View.SetSearchMode(SearchMode.Button, null);
+			View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), null);
 
 			// Add custom categories
 			AddDocumentsCategories();
@@ -226,7 +226,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					displayRequestView.AllowEdit = false;
 					displayRequestView.RequestType = documentItem.BusinessObject.RequestType;
 					(displayRequestView.Presenter as MakeNewInstallRequestPresenter)?.SetDatasource(documentItem.BusinessObject as InstallRequest);
-					await View.DisplayPresentationViewAsync(displayRequestView, PredefinedButtons.OK, PresentationMode.EditView);
+					await View.DisplayPresentationViewAsync(displayRequestView, PredefinedButtons.OK, PresentationMode.Default);
 				}
 
 			}
@@ -320,7 +320,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 							editRequestView.RequestType = rowItem.BusinessObject.RequestType;
 							(editRequestView.Presenter as MakeNewInstallRequestPresenter)?.SetDatasource(rowItem.BusinessObject as InstallRequest);
 							// The list reloads only on OK; Cancel leaves it as it was.
-							if (await View.DisplayPresentationViewAsync(editRequestView, PredefinedButtons.OKCancel, PresentationMode.EditView) == ViewResult.OK)
+							if (await View.DisplayPresentationViewAsync(editRequestView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default) == ViewResult.OK)
 							{
 								await LoadListDataAsync();
 							}
@@ -331,7 +331,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 						using (IMakeNewServiceRequestView editRequestView = GetView<IMakeNewServiceRequestView>())
 						{
 							(editRequestView.Presenter as MakeNewServiceRequestPresenter)?.SetDatasource(rowItem.BusinessObject as ServiceRequest);
-							if (await View.DisplayPresentationViewAsync(editRequestView, PredefinedButtons.OKCancel, PresentationMode.LookupView) == ViewResult.OK)
+							if (await View.DisplayPresentationViewAsync(editRequestView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default) == ViewResult.OK)
 							{
 								await LoadListDataAsync();
 							}
@@ -346,7 +346,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 							// Modify only when a customer is selected.
 							editRequestView.SelectedCustomerID = View.SelectedCustomer.ID;
 							(editRequestView.Presenter as MakeNewUninstallRequestPresenter)?.SetDatasource(rowItem.BusinessObject as UninstallRequest);
-							if (await View.DisplayPresentationViewAsync(editRequestView, PredefinedButtons.OKCancel, PresentationMode.LookupView) == ViewResult.OK)
+							if (await View.DisplayPresentationViewAsync(editRequestView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default) == ViewResult.OK)
 							{
 								await LoadListDataAsync();
 							}

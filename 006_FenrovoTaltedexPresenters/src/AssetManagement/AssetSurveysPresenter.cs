@@ -58,7 +58,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				sortingProperties,
 				new PropertySortDescriptor("FormattedSurveyDate", SortDirection.Descending));
 
-			View.SetSearchMode(SearchMode.Filter);
+			View.SetSearchMode(SearchMode.Simple);
 			AddDocumentsCategories();
 		}
 

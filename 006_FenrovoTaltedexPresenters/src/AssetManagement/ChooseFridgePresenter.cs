@@ -60,7 +60,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
             _filterData.FilterChanged += OnFilterDataChanged;
 
             View.FiltersDataSource = _filterData;
-            View.SetSearchMode(SearchMode.Local);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
 
             return base.OnBeginLoadViewDataAsync();
         }

@@ -65,7 +65,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
       View.AllowSort = true;
 
       // Search properties
-      View.SetSearchMode(SearchMode.Remote);
+      View.SetSearchMode(SearchMode.Simple);
 
       // Actions
       if (ApplicationContext.Current.CurrentVisit != null)
@@ -210,7 +210,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
               newInstallView.FridgeTypeID = null;
               newInstallView.HierarchyItemID = null;
               newInstallView.AllowEdit = true;
-              await View.DisplayPresentationViewAsync(newInstallView, PredefinedButtons.SaveCancel);
+              await View.DisplayPresentationViewAsync(newInstallView, (PredefinedButtons.Save | PredefinedButtons.Cancel));
             }
             break;
           }
@@ -224,7 +224,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
               newInstallView.FridgeTypeID = null;
               newInstallView.HierarchyItemID = null;
               newInstallView.AllowEdit = true;
-              await View.DisplayPresentationViewAsync(newInstallView, PredefinedButtons.SaveCancel);
+              await View.DisplayPresentationViewAsync(newInstallView, (PredefinedButtons.Save | PredefinedButtons.Cancel));
             }
             break;
           }
@@ -241,7 +241,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
               newInstallView.FridgeTypeID = rowItem.BusinessObject.FridgeType.ID;
               newInstallView.HierarchyItemID = rowItem.BusinessObject.HierarchyItemID;
               newInstallView.AllowEdit = true;
-              await View.DisplayPresentationViewAsync(newInstallView, PredefinedButtons.SaveCancel);
+              await View.DisplayPresentationViewAsync(newInstallView, (PredefinedButtons.Save | PredefinedButtons.Cancel));
             }
             break;
           }
@@ -251,7 +251,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
             {
               newServiceRequestView.SelectedCustomerID = View.SelectedCustomer.ID;
               newServiceRequestView.FridgeID = rowItem.ID;
-              await View.DisplayPresentationViewAsync(newServiceRequestView, PredefinedButtons.SaveCancel, PresentationMode.Edit);
+              await View.DisplayPresentationViewAsync(newServiceRequestView, (PredefinedButtons.Save | PredefinedButtons.Cancel), PresentationMode.Default);
             }
 
             break;
@@ -263,11 +263,11 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
               newUninstallRequestView.SelectedCustomerID = View.SelectedCustomer.ID;
               newUninstallRequestView.FridgeID = rowItem.ID;
               newUninstallRequestView.AllowUpdate = true;
-              await View.DisplayPresentationViewAsync(newUninstallRequestView, PredefinedButtons.SaveCancel, PresentationMode.Edit);
+              await View.DisplayPresentationViewAsync(newUninstallRequestView, (PredefinedButtons.Save | PredefinedButtons.Cancel), PresentationMode.Default);
               // The list is reloaded only after a saved uninstall request. The request can change
               // the fridge's under-processing state, and that state decides whether the uninstall
               // action is offered.
-              if (newUninstallRequestView.SavingResult == ViewResult.Saved)
+              if (newUninstallRequestView.SavingResult == ViewResult.OK)
               {
                 await LoadListDataAsync();
               }

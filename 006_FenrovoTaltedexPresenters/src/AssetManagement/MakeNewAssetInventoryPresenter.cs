@@ -108,7 +108,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
             // is then told once and not for each change.
             View.SuppressNavigationActionsChangeNotifications = true;
             View.AllowSort = isDetailsCategory;
-            View.SetSearchMode(isDetailsCategory ? SearchMode.AllowFilter : SearchMode.None);
+            View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
             View.SuppressNavigationActionsChangeNotifications = false;
         }
 
@@ -119,7 +119,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                 using (var view = GetView<IFridgeInfoView>())
                 {
                     view.SelectedFridgeID = fridge.ID;
-                    await View.DisplayPresentationViewAsync(view, PredefinedButtons.Ok);
+                    await View.DisplayPresentationViewAsync(view, PredefinedButtons.OK);
                 }
             }
         }

@@ -273,7 +273,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                 // Sorting and text search apply only to the products tab.
                 View.AllowSort = isDetailsCategory;
 
-                View.SetSearchMode(isDetailsCategory ? SearchMode.Text : SearchMode.None);
+                View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
             }
             View.SuppressNavigationActionsChangeNotifications = false;
         }

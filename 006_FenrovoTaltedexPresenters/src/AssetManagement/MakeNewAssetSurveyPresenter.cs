@@ -103,7 +103,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			View.SuppressNavigationActionsChangeNotifications = true;
 			View.AllowSort = isDetailsCategory;
-			View.SetSearchMode(isDetailsCategory ? SearchMode.MultiLine : SearchMode.None);
+			View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
 			View.SuppressNavigationActionsChangeNotifications = false;
 		}
 
@@ -129,8 +129,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					var presenter = (MakeNewAssetSurveyDetailPresenter)editSurveyDetailView.Presenter;
 					presenter.SetDatasource(surveyDetail, fridge.BusinessObject);
 
-					await View.DisplayPresentationViewAsync(editSurveyDetailView, View.AllowEdit ? PredefinedButtons.OkCancel : PredefinedButtons.Ok);
-					if (editSurveyDetailView.SavingResult == ViewResult.Ok)
+					await View.DisplayPresentationViewAsync(editSurveyDetailView, View.AllowEdit ? (PredefinedButtons.OK | PredefinedButtons.Cancel) : PredefinedButtons.OK);
+					if (editSurveyDetailView.SavingResult == ViewResult.OK)
 					{
 						surveyDetail = presenter.GetEditedDetail;
 						// The detail is looked up again after the dialog because the edited detail

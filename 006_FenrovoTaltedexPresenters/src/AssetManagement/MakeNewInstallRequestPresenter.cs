@@ -150,7 +150,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 
 			if(View.RequestType == AssetRequestType.Reclamation_PartsToRepairFridge)
 			{
-				View.AddHeaderPeriodItem(new DetailPeriodItemDescriptor(Resources.CommonTexts_Period, "InstallationPeriod", DateTimePickerStyle.StartDateEndDate)
+				View.AddHeaderPeriodItem(new DetailPeriodItemDescriptor(Resources.CommonTexts_Period, "InstallationPeriod", DateTimePickerStyle.Date)
 				{
 					AllowEmptyPeriod = true,
 					Mandatory = false,
@@ -160,7 +160,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			}
 			else
 			{
-				View.AddHeaderPeriodItem(new DetailPeriodItemDescriptor(Resources.CommonTexts_Period, "InstallationPeriod", DateTimePickerStyle.StartDateEndDate)
+				View.AddHeaderPeriodItem(new DetailPeriodItemDescriptor(Resources.CommonTexts_Period, "InstallationPeriod", DateTimePickerStyle.Date)
 				{
 					AllowEmptyPeriod = false,
 					Mandatory = true,
@@ -370,7 +370,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			View.SuppressNavigationActionsChangeNotifications = true;
 
 			View.AllowSort = isDetailsCategory;
-			View.SetSearchMode(isDetailsCategory ? SearchMode.MainSearch : SearchMode.None);
+			View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
 
 			View.SuppressNavigationActionsChangeNotifications = false;
 		}
@@ -873,7 +873,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				using (var fridgeInfoView = GetView<IFridgeInfoView>())
 				{
 					fridgeInfoView.SelectedFridgeID = _installRequestDetail.FridgeID.Value;
-					await View.DisplayPresentationViewAsync(fridgeInfoView, PredefinedButtons.Ok);
+					await View.DisplayPresentationViewAsync(fridgeInfoView, PredefinedButtons.OK);
 				}
 			}
 		}
@@ -894,7 +894,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 						(chooseFridgeView.Presenter as ChooseFridgePresenter).IncludeFridge(_initialFridge);
 					}
 				}
-				if (await View.DisplayPresentationViewAsync(chooseFridgeView, PredefinedButtons.SelectClear, PresentationMode.Modal) == ViewResult.OK)
+				if (await View.DisplayPresentationViewAsync(chooseFridgeView, (PredefinedButtons.Select | PredefinedButtons.Cancel), PresentationMode.Modal) == ViewResult.OK)
 				{
 					FridgeInfoRowItem selectedItem = chooseFridgeView.GetSelectedItems()?.FirstOrDefault() as FridgeInfoRowItem;
 					if(selectedItem != null) 
@@ -969,8 +969,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			using (var editAsetView = GetView<IEditAssetView>())
 			{
 				(editAsetView.Presenter as EditAssetPresenter).SetDatasource(rowItem);
-				await View.DisplayPresentationViewAsync(editAsetView, PredefinedButtons.OkCancel, PresentationMode.Modal);
-				if (editAsetView.SavingResult == ViewResult.Saved)
+				await View.DisplayPresentationViewAsync(editAsetView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal);
+				if (editAsetView.SavingResult == ViewResult.OK)
 				{
 					FridgeInfo warehouse = (editAsetView.Presenter as EditAssetPresenter).UpdatedFridge;
 					var warehouseDetail = View.GetHeaderItemProperties<DetailLinkItemDescriptor>("Warehouse");

@@ -399,7 +399,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                 // customer it is taken from.
                 chooseCustomersView.ExcludedCustomerID = this.View.SelectedCustomerID;
 
-                if (await View.DisplayPresentationViewAsync(chooseCustomersView, PredefinedButtons.OKCANCEL) == ViewResult.OK)
+                if (await View.DisplayPresentationViewAsync(chooseCustomersView, (PredefinedButtons.OK | PredefinedButtons.Cancel)) == ViewResult.OK)
                 {
                     var selectedCustomerIDs = chooseCustomersPresenter.SelectedCustomerIDs.ToList();
                     if(selectedCustomerIDs.Count > 0)
@@ -441,7 +441,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                     // The dialog only shows the fridge; its result is ignored.
                     fridgeInfoView.SelectedFridgeID = _uninstallRequest.Detail.FridgeID;
 
-                    await View.DisplayPresentationViewAsync(fridgeInfoView, PredefinedButtons.CANCEL);
+                    await View.DisplayPresentationViewAsync(fridgeInfoView, PredefinedButtons.Cancel);
                 }
             }
             finally
@@ -490,10 +490,10 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                 var presenter = (editAsetView.Presenter as EditAssetPresenter);
                 presenter.SetDatasource(fridgeRow);
 
-                await View.DisplayPresentationViewAsync(editAsetView, PredefinedButtons.SAVECANCEL, Fenrovo.CompactFramework.Presentation.PresentationMode.ReadOnly);
+                await View.DisplayPresentationViewAsync(editAsetView, (PredefinedButtons.Save | PredefinedButtons.Cancel), Fenrovo.CompactFramework.Presentation.PresentationMode.Default);
 
                 // Only a save updates the link; on cancel the warehouse text stays as it was.
-                if (editAsetView.SavingResult == ViewResult.Save)
+                if (editAsetView.SavingResult == ViewResult.OK)
                 {
                     // Get the updated fridge object
                     var fridge = (editAsetView.Presenter as EditAssetPresenter).UpdatedFridge;

@@ -30,7 +30,7 @@ namespace Fenrovo.Taltedex.Presenters.Campaigns
             // CampaignDetail is read here, so it must be set on the view before configuration.
             View.Subtitle = View.CampaignDetail.Description; 
             View.DelayLoad = false;
-            View.SetSearchMode(SearchMode.IncrementalFilter);
+            View.SetSearchMode(SearchMode.Simple);
         }
         #endregion
 

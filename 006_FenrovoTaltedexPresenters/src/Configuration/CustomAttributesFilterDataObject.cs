@@ -83,7 +83,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
                     if (filtersView != null)
                     {
                         var itemDescriptor = filtersView.GetFilterProperties<DetailLinkItemDescriptor>(attributeInfo.Name);
-                        itemDescriptor.Text = Properties.Resources.CommonTexts_All;
+                        itemDescriptor.Text = Presenters.Properties.Resources.CommonTexts_All;
                         filtersView.UpdateFilterProperties(itemDescriptor);
                     }
                 }
@@ -234,14 +234,14 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
                     return new DetailLinkItemDescriptor(attributeInfo.FilterText, attributeInfo.Name)
                     {
                         TextDetached = true,
-                        Text = Properties.Resources.CommonTexts_All,
+                        Text = Presenters.Properties.Resources.CommonTexts_All,
                         CommandName = "ShowCustomHierarchyCommand"
                     };
 
                 case CustomAttributeType.Combo:
                     return new DetailComboBoxItemDescriptor(attributeInfo.FilterText, attributeInfo.Name, "ID", "Name", null)
                     {
-                        EditorStyle = ComboBoxEditorStyle.StandardLight,
+                        EditorStyle = ComboBoxEditorStyle.Inline,
                         DataSource = CustomAttributeListItem.GetUsedItems(attributeInfo.ID, CustomAttributeEntity.Customer, true)
                     };
             }

@@ -48,7 +48,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
             // binds a stale object.
             DisposeHelper.DisposeAndNullify(ref _settingsData);
 
-            View.BeginUpdateSettings();
+            View.BeginUpdateSettings(true);
 
             View.AddSettingsCategory(Resources.Settings_CustomersCategory);
             // Each descriptor's second argument is the SettingsData property it binds to, so it
@@ -214,7 +214,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
             // Keeps the dialog from persisting settings itself; they are saved with the rest
             // through SaveDataAsync.
             view.ShouldLoadSaveSettings = false;
-            await View.DisplayPresentationViewAsync(view, PredefinedButtons.OK, PresentationMode.ViewEdit);
+            await View.DisplayPresentationViewAsync(view, PredefinedButtons.OK, PresentationMode.Default);
             // Copied back after the dialog closes, which marks SettingsData as changed when the
             // values differ.
             _settingsData.BluetoothName = view.BluetoothName;

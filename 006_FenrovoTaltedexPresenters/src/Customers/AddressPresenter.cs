@@ -52,7 +52,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 {
                     citiesView.SelectedEntryID = Entity.CityID;
                     citiesView.AllowAddNew = true;
-                    if (await View.DisplayPresentationViewAsync(citiesView, PredefinedButtons.OK) == ViewResult.Saved)
+                    if (await View.DisplayPresentationViewAsync(citiesView, PredefinedButtons.OK) == ViewResult.OK)
                     {
                         Entity.CityID = citiesView.SelectedEntryID.Value;
                     }

@@ -69,12 +69,12 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             _filterData.FilterChanged += OnFilterDataChanged;
 
             // Set search mode.
-            SearchMode modes = SearchMode.CanSearch;
+            SearchMode modes = SearchMode.Simple;
             // Filtering is offered only when dynamic filters exist; otherwise the view stays
             // search-only.
             if (_filterData.HasDynamicFilters)
             {
-                modes |= SearchMode.CanFilter;
+                modes |= SearchMode.Advanced;
                 _filterData.ConfigureTargetView();
                 View.FiltersDataSource = _filterData;
             }

@@ -330,7 +330,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                   ViewResult result = await View.DisplayPresentationViewAsync(visitDaysView,
                                                                               (visitDaysView.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Cancel,
-                                                                              customerHasCustomDays ? PresentationMode.LinkedList : PresentationMode.LinkedDetails);
+                                                                              customerHasCustomDays ? PresentationMode.Default : PresentationMode.Default);
                   if (visitDaysView.SavingResult == ViewResult.OK)
                   {
                      if (!customerHasCustomDays)

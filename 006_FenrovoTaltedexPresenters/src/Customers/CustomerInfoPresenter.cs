@@ -266,7 +266,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                     using (var view = GetView<IEditSyncTableView>())
                     {
-                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.Done | PredefinedButtons.Cancel, PresentationMode.Normal);
+                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.OK | PredefinedButtons.Cancel, PresentationMode.Normal);
                     }
                     break;
                 case NavigationActionCorruptDB:
@@ -440,7 +440,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                     using (var view = GetView<IMakeReceiptView>())
                     {
                         view.SelectedCustomer = View.SelectedCustomer;
-                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.Print, PresentationMode.Normal);
+                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.Custom, PresentationMode.Normal);
                         await View.ReloadDashboardItemsAsync("CreditInfo");
                     }
                     break;
@@ -721,7 +721,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                         {
                             ((MakeNewAssetInventoryPresenter)view.Presenter).SetDatasource(datasource);
                         }
-                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.Done, PresentationMode.Normal);
+                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.OK, PresentationMode.Normal);
                     }
                     break;
                 case "AssetInventories":
@@ -743,7 +743,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                         {
                             ((MakeNewAssetSurveyPresenter)view.Presenter).SetDatasource(datasource);
                         }
-                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.Done, PresentationMode.Normal);
+                        await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.OK, PresentationMode.Normal);
                     }
                     break;
                 case "AssetSurveys":
@@ -1371,7 +1371,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 view.Restrictions = restrictions;
 
                 await View.HideOverlayViewAsync();
-                await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.Done, PresentationMode.Normal);
+                await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.OK, PresentationMode.Normal);
                 await View.ReloadDashboardItemsAsync("Orders", "Stocks", "CreditInfo");
             }
         }
@@ -1447,7 +1447,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 view.Restrictions = restrictions;
 
                 await View.HideOverlayViewAsync();
-                await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.Done, PresentationMode.Normal);
+                await View.DisplayPresentationViewAsync(view, PredefinedButtons.Back | PredefinedButtons.OK, PresentationMode.Normal);
                 await View.ReloadDashboardItemsAsync("Sales", "Returns", "Stocks", "CreditInfo");
             }
         }

@@ -2,7 +2,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
-using Fenrovo.CompactFramework.BusinessObjects.Serialization;
 using Fenrovo.CompactFramework.Presentation;
 
 namespace Fenrovo.Taltedex.Presenters.Customers

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using Newtonsoft.Json;
 
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.BusinessObjects.Serialization;
+using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Geolocation;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Common;

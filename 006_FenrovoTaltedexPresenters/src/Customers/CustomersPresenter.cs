@@ -112,10 +112,10 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
             _filterData.FilterChanged += OnFilterDataChanged;
 
-            var searchMode = SearchMode.Lookup;
+            var searchMode = SearchMode.Simple;
             if (_filterData.HasDynamicFilters)
             {
-                searchMode |= SearchMode.Filter;
+                searchMode |= SearchMode.Advanced;
                 _filterData.ConfigureTargetView();
                 View.FiltersDataSource = _filterData;
             }
@@ -577,7 +577,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 using (var nextVisitView = GetView<INextVisitView>())
                 {
                     nextVisitView.CurrentVisit = ApplicationContext.Current.CurrentVisit;
-                    await View.DisplayPresentationViewAsync(nextVisitView, PredefinedButtons.SaveClose, PresentationMode.Edit);
+                    await View.DisplayPresentationViewAsync(nextVisitView, (PredefinedButtons.Save | PredefinedButtons.Close), PresentationMode.Default);
                 }
             }
 
@@ -667,7 +667,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 syncView.SyncOperation = operation;
                 syncView.AutoStartSync = true;
 
-                var presentationMode = PresentationMode.View;
+                var presentationMode = PresentationMode.Default;
                 await View.DisplayPresentationViewAsync(syncView, PredefinedButtons.Cancel, presentationMode);
             }
 
@@ -809,9 +809,9 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             {
                 chooseCustomersView.CurrentEmployee = View.CurrentEmployee;
                 chooseCustomersView.PlanningDay = _selectedDay;
-                chooseCustomersView.SelectionMode = SelectionMode.Multiselect;
+                chooseCustomersView.SelectionMode = SelectionMode.Multiple;
 
-                var result = await View.DisplayPresentationViewAsync(chooseCustomersView, PredefinedButtons.OkCancel);
+                var result = await View.DisplayPresentationViewAsync(chooseCustomersView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
                 if (result == ViewResult.OK)
                 {
                     CustomerRowItem firstSelectedItem = null;

@@ -107,7 +107,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 {
                     citiesView.SelectedEntryID = Entity.CityID;
                     citiesView.AllowAddNew = true;
-                    if (await View.DisplayPresentationViewAsync(citiesView, PredefinedButtons.OK) == ViewResult.Saved)
+                    if (await View.DisplayPresentationViewAsync(citiesView, PredefinedButtons.OK) == ViewResult.OK)
                     {
                         // The city changes only when the picker returns Saved, so cancelling keeps
                         // the current city.

@@ -157,7 +157,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                     (deliveryAddressView.Presenter as DeliveryAddressPresenter).SetEntityInstance(null);
                 }
                 // Read-only users get only OK, since there is nothing to confirm.
-                await View.DisplayPresentationViewAsync(deliveryAddressView, deliveryAddressView.AllowUpdate ? PredefinedButtons.OKCancel : PredefinedButtons.OK);
+                await View.DisplayPresentationViewAsync(deliveryAddressView, deliveryAddressView.AllowUpdate ? (PredefinedButtons.OK | PredefinedButtons.Cancel) : PredefinedButtons.OK);
 
                 // None is accepted too, so a dialog closed without an explicit result still
                 // applies the edited copy.

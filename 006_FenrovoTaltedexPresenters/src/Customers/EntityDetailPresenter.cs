@@ -240,11 +240,11 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 					comboItemDescriptor.DataSource = (IList)fieldInfo.Values;
 
 					// Fields marked as having large data use a searchable combo.
-					var comboStyle = fieldInfo.HasLargeData ? ComboBoxEditorStyle.Search : ComboBoxEditorStyle.Normal;
+					var comboStyle = fieldInfo.HasLargeData ? ComboBoxEditorStyle.List : ComboBoxEditorStyle.Inline;
 					// A hierarchy-entry attribute swaps the list for a custom picker. This style
 					// overrides the search style chosen above.
 					if (fieldInfo.AttributeID.HasValue && CustomAttributeInfo.GetByID(fieldInfo.AttributeID.Value) is var att && att != null && att.Type == CustomAttributeType.HierarchyEntry) {
-						comboStyle = ComboBoxEditorStyle.CustomEditor;
+						comboStyle = ComboBoxEditorStyle.Custom;
                         comboItemDescriptor.CustomEditorCommand = new RelayCommand<string>(async dataMember => await ShowCustomHierarchyAsync(dataMember));
 					}
 
@@ -334,18 +334,18 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 		private static TextInputType GetInputType(EditorType editorType) {
 			switch (editorType) {
 				case EditorType.Password:
-					return TextInputType.Password;
+					return TextInputType.Default;
 
 				case EditorType.Number:
 					return TextInputType.Number;
 
 				case EditorType.WholeNumber:
-					return TextInputType.WholeNumber;
+					return TextInputType.Number;
 
 				case EditorType.Decimal:
 					return TextInputType.Decimal;
 			}
-			return TextInputType.Normal;
+			return TextInputType.Default;
 		}
 
 		protected EntityFieldInfo GetEntityField(string dataMember) {
@@ -438,7 +438,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 // confirms with OK, so Cancel leaves the entity unchanged.
                 view.SelectedEntryID = Entity.GetPropertyValue<int?>(dataMember);
 
-                var result = await View.DisplayPresentationViewAsync(view, PredefinedButtons.OKCancel);
+                var result = await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel));
 
                 if (result == ViewResult.OK) {
                     Entity.SetPropertyValue(dataMember, view.SelectedEntryID);

@@ -31,7 +31,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
         public override void ConfigureView()
         {
             View.Title = Resources.Customers_ChooseOwner;
-            View.SetSearchMode(SearchMode.ContainsFilter, LocalSettings.Instance.SearchCustomersByAddress ? Resources.Customers_SearchByNameOrAddress : Resources.Customers_SearchByName);
+            View.SetSearchMode(SearchMode.Simple, LocalSettings.Instance.SearchCustomersByAddress ? Resources.Customers_SearchByNameOrAddress : Resources.Customers_SearchByName);
         }
 
         protected override Task OnBeginLoadViewDataAsync()

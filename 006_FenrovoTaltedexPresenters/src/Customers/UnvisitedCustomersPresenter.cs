@@ -59,7 +59,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             // gets it as its filter source afterwards.
             _filterData.SetTargetView(View);
             _filterData.FilterChanged += OnFilterDataChanged;
-            var searchMode = SearchMode.StartsWithFilter | SearchMode.ContainsListFilter;
+            var searchMode = SearchMode.Simple | SearchMode.Advanced;
 
             _filterData.ConfigureTargetView();
             View.FiltersDataSource = _filterData;

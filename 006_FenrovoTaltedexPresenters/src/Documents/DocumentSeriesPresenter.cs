@@ -76,7 +76,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
         {
             // With a print layout, auto search is disabled because ApplyFilterCore applies no
             // filter in that mode and the list is already narrowed by layout.
-            View.SetSearchMode(View.PrintLayout != null ? SearchMode.AutoSearchDisabled : SearchMode.Normal);
+            View.SetSearchMode(View.PrintLayout != null ? SearchMode.None : (SearchMode.Simple | SearchMode.Advanced));
 
             DetailComboBoxItemDescriptor documentTypeDescriptor = View.GetFilterProperties<DetailComboBoxItemDescriptor>(nameof(DocumentSeriesFilterData.DocumentTypeID));
             // Mail invoice types are always excluded; accounting document types are excluded too

@@ -88,11 +88,11 @@ namespace Fenrovo.Taltedex.Presenters.Documents
             // Detail search mode is used when filters exist, and inline search otherwise.
             if (_filterData.CountFilters > 0)
             {
-                View.SetSearchMode(SearchMode.detail, null);
+                View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), null);
             }
             else
             {
-                View.SetSearchMode(SearchMode.inline, null);
+                View.SetSearchMode(SearchMode.Simple, null);
             }
 
             // Documents are prepared for the selected customer, or with a null ID when no customer
@@ -364,7 +364,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
                 filter5Descriptor.DataSource = filter5Items;
                 View.UpdateFilterProperties(filter5Descriptor);
             }
-            View.SetSearchMode(SearchMode.detail, null);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), null);
             if (applyFilter)
             {
                 if (showNotifications)

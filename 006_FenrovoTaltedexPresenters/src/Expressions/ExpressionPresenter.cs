@@ -44,7 +44,7 @@ namespace Fenrovo.Taltedex.Presenters.Expressions
 
 			View.Subtitle = View.CurrentExpression?.Name;
 			View.DelayLoad = true;
-			View.SetSearchMode(Fenrovo.CompactFramework.Presentation.SearchMode.StartsWith);
+			View.SetSearchMode(Fenrovo.CompactFramework.Presentation.SearchMode.Simple);
 		}
 
 		protected override BusinessObjectConnector<ExpressionElement> CreateConnector()
@@ -65,11 +65,11 @@ namespace Fenrovo.Taltedex.Presenters.Expressions
 			switch (View.CurrentExpression.Type)
 			{
 				case ExpressionType.Products:
-					return Utilities.FormatCount(count, Resources.CommonTexts_Product, Resources.CommonTexts_ProductPlural, withGenitive: false);
+					return Utilities.FormatCount(count, Resources.CommonTexts_Product, Resources.CommonTexts_ProductPlural);
 				case ExpressionType.Customers:
-					return Utilities.FormatCount(count, Resources.CommonTexts_Customer, Resources.CommonTexts_CustomerPlural, withGenitive: false);
+					return Utilities.FormatCount(count, Resources.CommonTexts_Customer, Resources.CommonTexts_CustomerPlural);
 				case ExpressionType.Users:
-					return Utilities.FormatCount(count, Resources.CommonTexts_User, Resources.CommonTexts_UserPlural, withGenitive: false);
+					return Utilities.FormatCount(count, Resources.CommonTexts_User, Resources.CommonTexts_UserPlural);
 
 				default:
 					return base.FormatFooter(count);

@@ -536,7 +536,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
                             displayRequestView.AllowUpdate = false;
                             (displayRequestView.Presenter as MakeNewUninstallRequestPresenter)?.SetDatasource(request as UninstallRequest);
                             await View.DisplayPresentationViewAsync(displayRequestView, 
-                                PredefinedButtons.OK, PresentationMode.Edit);
+                                PredefinedButtons.OK, PresentationMode.Default);
                         }
                     }
                 }

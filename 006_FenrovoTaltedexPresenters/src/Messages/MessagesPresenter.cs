@@ -50,11 +50,11 @@ namespace Fenrovo.Taltedex.Presenters.Messages
 
 			View.AddNavigationActions(new[]
 			{
-				new NavigationAction(NavigationActionOnlyUnreadMessages, iconKey: "ActionOnlyUnreadMessages") { Visible = false },
-				new NavigationAction(NavigationActionNewMessage, iconKey: "ActionNewMessage") { AlwaysShown = true, Visible = false },
+				new NavigationAction(NavigationActionOnlyUnreadMessages, null, imageName: "ActionOnlyUnreadMessages") { Visible = false },
+				new NavigationAction(NavigationActionNewMessage, null, imageName: "ActionNewMessage") { AlwaysShown = true, Visible = false },
 				new NavigationAction(
 					NavigationActionSyncMessages, Resources.Messages_SyncMessages, 
-					iconKey: "ActionSyncMessages")
+					imageName: "ActionSyncMessages")
 				{Visible = false}
 			});
 		}
@@ -109,7 +109,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
 		protected override string FormatFooter(long count)
 		{
 			return Utilities.FormatCount(count, Resources.CommonTexts_Message,
-				Resources.CommonTexts_MessagePlural, withGenitive: false);
+				Resources.CommonTexts_MessagePlural);
 		}
 
 		public override async Task PerformActionAsync(NavigationAction action)
@@ -239,7 +239,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
 
 			if (Items == null ||
 				(View.VerifyReadMessages &&
-				 Items.GetByFilter().Count(p =>
+				 Items.Count(p =>
 					 p.BusinessObject.ToUserID == ApplicationContext.Current.CurrentEmployeeInfo.UserID &&
 					 !p.BusinessObject.ReadStatus) > 0))
 			{

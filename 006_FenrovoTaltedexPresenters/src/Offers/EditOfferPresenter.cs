@@ -79,7 +79,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 		{
 			View.SuppressNavigationActionsChangeNotifications = true;
 			View.AllowSort = isDetailsCategory;
-			View.SetSearchMode(isDetailsCategory ? SearchMode.Local : SearchMode.None);
+			View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
 			View.SuppressNavigationActionsChangeNotifications = false;
 		}
 
@@ -175,7 +175,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 				await View.DisplayPresentationViewAsync(editOfferDetailView,
 					PredefinedButtons.OK | PredefinedButtons.Cancel);
 
-				if (editOfferDetailView.SavingResult == ViewResult.Ok)
+				if (editOfferDetailView.SavingResult == ViewResult.OK)
 				{
 					detailItem.BusinessObject = _offerRowItem.BusinessObject.Details[index] = 
 						((EditOfferDetailPresenter)editOfferDetailView.Presenter).ModifiedDetail;

@@ -66,7 +66,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 				view.OfferID				= documentItem.ID;
 				view.AllowEdit				= allowEdit;
 		
-				await View.DisplayPresentationViewAsync(view, allowEdit ? PredefinedButtons.OKCancel : PredefinedButtons.OK);
+				await View.DisplayPresentationViewAsync(view, allowEdit ? (PredefinedButtons.OK | PredefinedButtons.Cancel) : PredefinedButtons.OK);
 
 				// Only after a save is the offer reloaded, so the row reflects the stored values.
 				if (view.SavingResult == ViewResult.OK)

@@ -357,7 +357,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 
         protected virtual string FormatFooter(long count)
         {
-            return FormattingHelper.FormatCount(count);
+            return FormattingHelper.FormatCount(count, Resources.CommonTexts_Detail, Resources.CommonTexts_DetailPlural);
         }
 
         protected bool IsFeatureLicensed(IApplicationFeature feature)

@@ -181,7 +181,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             derogationView.Derogation = _derogation;
 
             await View.HideOverlayViewAsync();
-            await View.DisplayPresentationViewAsync(derogationView, PredefinedButtons.OK_CANCEL);
+            await View.DisplayPresentationViewAsync(derogationView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
 
             if (derogationView.SavingResult == ViewResult.Yes)
             {
@@ -298,7 +298,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             markOutDiscountsView.MaxAllowedItems = _operationConfig.MaxDetailsCount;
             var markOutPresenter = ((MarkOutDiscountsPresenter) markOutDiscountsView.Presenter);
             markOutPresenter.SetHeaders(_mainHeader, _retailHeader);
-            var viewResult = await View.DisplayPresentationViewAsync(markOutDiscountsView, PredefinedButtons.OK_CANCEL);
+            var viewResult = await View.DisplayPresentationViewAsync(markOutDiscountsView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
             if (viewResult == ViewResult.OK)
             {
               _operationConfig.SelectedMarkOutEntities = markOutPresenter.GetSelectedMarkOutEntities();

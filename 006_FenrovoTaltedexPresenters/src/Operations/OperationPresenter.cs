@@ -261,7 +261,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         protected override void OnRefreshNavigationActions(string category, bool isDetailsCategory)
         {
             View.AllowSort = isDetailsCategory;
-            View.SetSearchMode(isDetailsCategory ? SearchMode.Full : SearchMode.None, null);
+            View.SetSearchMode(isDetailsCategory ? (SearchMode.Simple | SearchMode.Advanced) : SearchMode.None, null);
             View.GetNavigationAction(NavigationActionExchangeRates).Visible = _operationService.UseCurrencyPrices;
             View.GetNavigationAction(NavigationActionTargets).Visible = isDetailsCategory && ShouldDisplayTargets;
             View.GetNavigationAction(NavigationActionPackagings).Visible = isDetailsCategory && ShouldDisplayPackagings;

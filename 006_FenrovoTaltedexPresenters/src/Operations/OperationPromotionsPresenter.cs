@@ -109,7 +109,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         protected override void OnRefreshNavigationActions(string category, bool isDetailsCategory)
         {
             // The details tab searches, while other tabs filter the list in place.
-            View.SetSearchMode(isDetailsCategory ? SearchMode.Search : SearchMode.Filter, Resources.Promotions_SearchByNameOrCode);
+            View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.Simple, Resources.Promotions_SearchByNameOrCode);
         }
 
         public void SetPerformingTask(PerformOperationTask operationTask)
@@ -206,7 +206,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 
         protected override string FormatFooter(long count)
         {
-            return Utilities.FormatCount(count, Resources.CommonTexts_Promotion, Resources.CommonTexts_PromotionPlural, showTotalString: true);
+            return Utilities.FormatCount(count, Resources.CommonTexts_Promotion, Resources.CommonTexts_PromotionPlural);
         }
 
         private async Task ShowExpressionDetailsAsync(ExpressionInfo expression)
@@ -218,7 +218,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             using (var expressionView = this.GetView<IExpressionView>())
             {
                 expressionView.CurrentExpression = expression;
-                await this.View.DisplayPresentationViewAsync(expressionView, PredefinedButtons.Ok, PresentationMode.ReadOnly);
+                await this.View.DisplayPresentationViewAsync(expressionView, PredefinedButtons.OK, PresentationMode.Default);
             }
         }
 

@@ -607,7 +607,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
 
                 ((ProductBatchesPresenter)batchesView.Presenter).SetStockItem(productItem.BusinessObject.EmployeeStock.DeepClone(), productItem.MeasureUnitID);
                 await View.DisplayPresentationViewAsync(batchesView,
-                    promotionQuantity != null && promotionQuantity.Value > 0 ? PredefinedButtons.SaveOnly : PredefinedButtons.SaveCancel);
+                    promotionQuantity != null && promotionQuantity.Value > 0 ? PredefinedButtons.Save : (PredefinedButtons.Save | PredefinedButtons.Cancel));
 
                 // Check if edited stock was saved.
                 if (batchesView.SavingResult == ViewResult.Yes) {
@@ -653,7 +653,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                 presenter.SerialNumberValidator = ValidateSerialNumber;
                 presenter.QuantityValidator = ValidateQuantityAsync;
 
-                await View.DisplayPresentationViewAsync(seriesView, PredefinedButtons.SaveCancel);
+                await View.DisplayPresentationViewAsync(seriesView, (PredefinedButtons.Save | PredefinedButtons.Cancel));
 
                 // Check if edited product series were confirmed.
                 if (seriesView.SavingResult == ViewResult.Yes) {
@@ -1078,7 +1078,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                 }
 
                 if (dialogResult != null) {
-                    if (dialogResult.Value.DialogResult == ViewResult.Ok) {
+                    if (dialogResult.Value.DialogResult == ViewResult.OK) {
                         discountItem.SetEditedBonusValue(dialogResult.Value.InputText, Permissions.AllowDiscountsDerogation, out string wMessage);
                         if (!string.IsNullOrEmpty(wMessage)) {
                             await View.ShowNotificationAsync(wMessage);

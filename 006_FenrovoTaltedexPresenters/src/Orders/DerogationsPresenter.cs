@@ -39,7 +39,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
         {
             View.Title = Texts.Orders_DerogationRequests;
             // Hidden until loading finds at least one request still awaiting an answer.
-            View.AddNavigationActions(new[] { new NavigationAction(NavigationActionCheckStatus, imageName: "ActionSyncOnline") { Visible = false, AlwaysShown = true } });
+            View.AddNavigationActions(new[] { new NavigationAction(NavigationActionCheckStatus, null, imageName: "ActionSyncOnline") { Visible = false, AlwaysShown = true } });
             AddDocumentsCategories();
         }
 

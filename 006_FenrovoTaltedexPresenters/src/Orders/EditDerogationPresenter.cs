@@ -43,7 +43,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             if (CanSendDerogationRequest)
                 View.SavingConfirmationMessage = Texts.Operations_DerogationSendConfirmation;
 
-            View.AddNavigationActions(new[] { new NavigationAction(NavigationActionCheckStatus, imageName: "ActionSyncOnline") { Visible = false, AlwaysShown = true } });
+            View.AddNavigationActions(new[] { new NavigationAction(NavigationActionCheckStatus, null, imageName: "ActionSyncOnline") { Visible = false, AlwaysShown = true } });
 
             View.BeginUpdateLayout(false);
             View.AddLabelItem(new DetailItemDescriptor(Texts.CommonTexts_Customer) { Name = "CustomerInfo", ImageName = "CustomersPlaceholder" });

@@ -50,7 +50,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             // Non si chiede mai il salvataggio dei dati appena torna indietro poichè è una lista
             View.NeedsSavingConfirmation = false;
 
-            View.SelectionMode = SelectionMode.SelectionWithSetProperty;
+            View.SelectionMode = SelectionMode.Multiple;
 
             // Imposto le proprietà di ordinamento
             var sortingProperties = new List<PropertyNameInfo>

@@ -96,7 +96,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 			_filterData.FilterChanged += OnFilterDataChanged;
 			View.FiltersDataSource = _filterData;
 
-			View.SetSearchMode(SearchMode.Full);
+			View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
 
 			return base.OnBeginLoadViewDataAsync();
 		}
@@ -305,7 +305,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 			var orderActions = new NavigationGroup("OrderOptions");
 
 			//only other action-options than select available
-			if (View.SelectionMode != SelectionMode.MultipleSelection)
+			if (View.SelectionMode != SelectionMode.Multiple)
 			{
 				//can only delete or modify orders if not synced and not derogated (unfinished are always not synced)
 				if (!orderItem.IsSynchronized && !orderItem.HasDerogation && !orderItem.HasSubsequentDerogations)

@@ -123,7 +123,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 					((DeliveryAddressesPresenter)view.Presenter).SelectedAddressInfo = CurrentHeader.DeliveryAddress;
 
 					// The OK button appears only when updates are allowed.
-					await View.DisplayPresentationViewAsync(view, ((view.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Back), PresentationMode.Viewing);
+					await View.DisplayPresentationViewAsync(view, ((view.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Back), PresentationMode.Default);
 
 					DeliveryAddressesPresenter presenter = (DeliveryAddressesPresenter)view.Presenter;
 
@@ -266,7 +266,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 				((OrderProposalsPresenter)view.Presenter).SetPerformingTask(this._operationTask);
 
-				ViewResult result = await View.DisplayPresentationViewAsync(view, PredefinedButtons.OKCancel, PresentationMode.Viewing);
+				ViewResult result = await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 				// The dialog was handed this task, so the task is pointed back at this view
 				// whatever the dialog returned.
 				this._operationTask.SetCurrentView(this.View);
@@ -392,7 +392,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 				((UndeliveredProposalsPresenter)view.Presenter).SetPerformingTask(this._operationTask);
 
-				ViewResult result = await View.DisplayPresentationViewAsync(view, PredefinedButtons.OKCancel, PresentationMode.Viewing);
+				ViewResult result = await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 				this._operationTask.SetCurrentView(this.View);
 
 				if ((result == ViewResult.OK))
@@ -462,7 +462,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 			{
 				view.SelectedCustomerID = CurrentCustomer.ID;
 
-				await this.View.DisplayPresentationViewAsync(view, PredefinedButtons.Back, PresentationMode.Viewing);
+				await this.View.DisplayPresentationViewAsync(view, PredefinedButtons.Back, PresentationMode.Default);
 			}
 		}
 
@@ -474,7 +474,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 				{
 					view.SelectedCustomer = this.View.SelectedCustomer;
 
-					await this.View.DisplayPresentationViewAsync(view, PredefinedButtons.Back, PresentationMode.Viewing);
+					await this.View.DisplayPresentationViewAsync(view, PredefinedButtons.Back, PresentationMode.Default);
 				}
 			}
 			else

@@ -57,7 +57,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
             // Only active counties can be chosen for a new city.
             countyProperties.DataSource = County.GetByFilter(TaltedexBusinessObject<County>.ActiveObjectFilter);
             countyProperties.EditorStyle =
-                    ComboBoxEditorStyle.DropDownList;
+                    ComboBoxEditorStyle.List;
             countyProperties.EmptySelectionText = Resources.Cities_SelectCounty;
 
             View.UpdateItemProperties(countyProperties);

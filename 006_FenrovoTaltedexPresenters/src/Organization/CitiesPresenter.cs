@@ -111,11 +111,11 @@ namespace Fenrovo.Taltedex.Presenters.Organization
                         (int?) null : CurrentParentIDs[0];                    
 
                     await View.DisplayPresentationViewAsync(view, 
-                        PredefinedButtons.OKCancel, PresentationMode.Edit, null);                        
+                        (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default, null);                        
                     
                     // The new city becomes a leaf entry only if the dialog saved it; on cancel
                     // nothing is added.
-                    if (view.SavingResult == ViewResult.Saved)
+                    if (view.SavingResult == ViewResult.OK)
                     {
                         var city = ((AddCityPresenter)view.Presenter).City;
                         AddHierarchyEntryLeaf(CreateHierarchyEntry(city));                        

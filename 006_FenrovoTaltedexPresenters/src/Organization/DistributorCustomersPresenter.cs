@@ -95,7 +95,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
             View.AddFilter(new DetailCheckBoxItemDescriptor(Resources.DistributorCustomers_Mapped, "IsMapped"));
 
             View.FiltersDataSource = _filterData;
-            View.SetSearchMode(SearchMode.BarcodeAndTextSearch, LocalSettings.Instance.SearchCustomersByAddress ? Resources.Customers_SearchByNameOrAddress : Resources.Customers_SearchByName);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), LocalSettings.Instance.SearchCustomersByAddress ? Resources.Customers_SearchByNameOrAddress : Resources.Customers_SearchByName);
 
             // Selection from a previous load is dropped so stale IDs never reach SaveMappings.
             _selectedCustomerIDs.Clear();
@@ -305,7 +305,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
 
                 customerDetailView.Presenter.SetPrefilledCustomerInfo(distributorCustomer.Name, distributorCustomer.Address, distributorCustomer.City);
 
-                await View.DisplayPresentationViewAsync(customerDetailView, PredefinedButtons.SaveCancel, PresentationMode.Default, null);
+                await View.DisplayPresentationViewAsync(customerDetailView, (PredefinedButtons.Save | PredefinedButtons.Cancel), PresentationMode.Default, null);
 
                 // Mapping happens only after a confirmed save that yields a Customer. Cancel
                 // leaves the selection intact.
@@ -338,7 +338,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
                 // it.
                 chooseCustomersView.SelectionMode = SelectionMode.Single;
 
-                if (await View.DisplayPresentationViewAsync(chooseCustomersView, PredefinedButtons.OKCancel, PresentationMode.Default, null) == ViewResult.OK)
+                if (await View.DisplayPresentationViewAsync(chooseCustomersView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default, null) == ViewResult.OK)
                 {
                     var selectedCustomerIDs = chooseCustomersView.Presenter.SelectedCustomerIDs.ToList();
 

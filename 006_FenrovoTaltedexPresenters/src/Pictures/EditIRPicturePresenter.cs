@@ -173,7 +173,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
                      await View.DisplayPresentationViewAsync(pictureInfoView);
 
                      // A cancelled info view keeps the previous working copy.
-                     if (pictureInfoView.SavingResult == ViewResult.Ok)
+                     if (pictureInfoView.SavingResult == ViewResult.OK)
                      {
                         _pictureData = pictureInfoView.PictureData;
                      }

@@ -162,7 +162,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
                      await View.DisplayPresentationViewAsync(pictureInfoView);
 
                      // Cancel keeps the earlier working copy.
-                     if (pictureInfoView.SavingResult == ViewResult.Ok)
+                     if (pictureInfoView.SavingResult == ViewResult.OK)
                      {
                         _pictureData = pictureInfoView.PictureData;
                      }

@@ -328,7 +328,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
             {
                 ((ChooseQuestionnairesPresenter)chooseQuestionnairesView.Presenter).SetQuestionnaires(_irQuestionnaires);
 
-                var result = await View.DisplayPresentationViewAsync(chooseQuestionnairesView, PredefinedButtons.OKCancel, PresentationMode.Pooled);
+                var result = await View.DisplayPresentationViewAsync(chooseQuestionnairesView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
                 if (result == ViewResult.OK)
                 {
                     var selectedQuestionnaires = ((ChooseQuestionnairesPresenter) chooseQuestionnairesView.Presenter).SelectedQuestionnaires;

@@ -265,7 +265,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
                 // Only OK is handled; any other result leaves questionnaireIds empty.
                 if (ViewResult.OK == await base.View.DisplayPresentationViewAsync(
                     chooseView,
-                    PredefinedButtons.OKCancel,
+                    (PredefinedButtons.OK | PredefinedButtons.Cancel),
                     PresentationMode.Normal))
                 {
                     var questionnaires =

@@ -61,7 +61,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
                         using (var view = GetView<IAgendaView>())
                         {
                             view.CurrentVisit = ApplicationContext.Current.CurrentVisit;
-                            await View.DisplayPresentationViewAsync(view, PredefinedButtons.OK | PredefinedButtons.Cancel, PresentationMode.Edit);
+                            await View.DisplayPresentationViewAsync(view, PredefinedButtons.OK | PredefinedButtons.Cancel, PresentationMode.Default);
                             // Visibility is refreshed after the agenda dialog because the current
                             // visit can change while it is open.
                             RefreshNavigationActions();

@@ -48,7 +48,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         public override void ConfigureView()
         {             
             View.Title = Resources.Promotions_EditBonus;
-            View.SetSearchMode(SearchMode.StartsWith, Resources.Products_SearchByNameOrCode);
+            View.SetSearchMode(SearchMode.Simple, Resources.Products_SearchByNameOrCode);
             View.NeedsSavingConfirmation = false;
             ConfigureHeaderView();
             

@@ -49,7 +49,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         public override void ConfigureView()
         {
             this.View.Title = Resources.Promotions_EditCondition;
-            ((IBaseOperationView)this.View).SetSearchMode(SearchMode.AutoText, Resources.Products_SearchByNameOrCode);
+            ((IBaseOperationView)this.View).SetSearchMode(SearchMode.Simple, Resources.Products_SearchByNameOrCode);
             ConfigureHeaderView();
             ((ISortingView)this.View).AllowSort = true;
             ((ISortingView)this.View).SetSortingProperties(

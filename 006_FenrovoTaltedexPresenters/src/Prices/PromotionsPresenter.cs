@@ -36,7 +36,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         {
             View.Title = Resources.CommonTexts_PromotionPlural;
             View.Subtitle = View.SelectedCustomer?.Name;
-            View.SetSearchMode(SearchMode.Local, Resources.Promotions_SearchByNameOrCode);
+            View.SetSearchMode(SearchMode.Simple, Resources.Promotions_SearchByNameOrCode);
         }
 
         protected override BusinessObjectCollection<PromotionInfoRowItem> ProvideListItems()

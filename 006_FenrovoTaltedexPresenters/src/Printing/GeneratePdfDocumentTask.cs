@@ -106,7 +106,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     if (await ((IPresentationViewInvoker)base.View).DisplayPresentationViewAsync(
                             detailView,  
                             PredefinedButtons.OK | PredefinedButtons.Cancel, 
-                            PresentationMode.Edit, null) == ViewResult.OK)
+                            PresentationMode.Default, null) == ViewResult.OK)
                     {
                         // If the contact dialog is cancelled, the contact name stays empty. The
                         // footer then adds an extra empty line before the signature.
@@ -128,7 +128,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     if (await ((IPresentationViewInvoker)base.View).DisplayPresentationViewAsync(
                         signatureView,
                         PredefinedButtons.OK | PredefinedButtons.Cancel,
-                        PresentationMode.Edit, null) == ViewResult.OK)
+                        PresentationMode.Default, null) == ViewResult.OK)
                     {
                         _signaturePath = ((Documents.SignaturePresenter)signatureView.Presenter).SignaturePath;
                     }
@@ -549,7 +549,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                 if (item.PropertyName == "pdfDetailsSubtotalsTotalValue")
                 {
                     pdfDocument.DrawText(string.Empty, width, -1, false, HorizontalAlignment.Left, PdfTextStyle.Normal);
-                    pdfDocument.DrawLine();
+                    pdfDocument.DrawLine(-1);
                 }
 
                 //Label

@@ -14,7 +14,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
         /// <summary>
         /// DataMember always starts null; only the setter gives it a value.
         /// </summary>
-        public PdfItem(string propertyName, int position, string label, string fixedText)
+        public PdfItem(string propertyName, int position, string label, string fixedText = null)
         {
             _propertyName = propertyName;
             _position = position;

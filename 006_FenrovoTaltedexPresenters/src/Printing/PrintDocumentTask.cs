@@ -185,8 +185,8 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 				}
 				
 				if (await View.DisplayPresentationViewAsync(configurationView,
-					allowedButtons: PredefinedButtons.OkButton | PredefinedButtons.CancelButton)
-					== ViewResult.Ok)
+					PredefinedButtons.OK | PredefinedButtons.Cancel)
+					== ViewResult.OK)
 					return configurationView.PrintConfiguration;
 			}
 

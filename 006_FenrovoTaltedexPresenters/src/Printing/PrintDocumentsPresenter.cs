@@ -399,7 +399,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     // current time, down to the second.
                     connectionString = Path.Combine(Device.Current.ExternalStoragePath, string.Format("{0}_{1}.txt", docType.ToString(), DateTime.Now.ToString("yyyy.MM.dd_HH.mm.ss")));
 
-                    if (!await _permissionsService.TryAquirePermissionAsync(Permission.WriteExternalStorage))
+                    if (!await _permissionsService.TryAquirePermissionAsync(Permission.Storage))
                     {
                         errorMessage = "Storage permission denied.";
                     }

@@ -127,7 +127,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 			// Sorting and search follow the selected tab, turning on only for the details
 			// category.
 			View.AllowSort = isDetailsCategory;
-			View.SetSearchMode(isDetailsCategory ? SearchMode.SearchCategory : SearchMode.None, null);
+			View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None, null);
 			View.SuppressNavigationActionsChangeNotifications = false;
 		}
 

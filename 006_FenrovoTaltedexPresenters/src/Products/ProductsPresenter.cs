@@ -431,7 +431,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 				measureUnitsDescriptor.DataSource = measureUnits;
 				View.UpdateFilterProperties(measureUnitsDescriptor);
 			}
-			View.SetSearchMode(SearchMode.Products);
+			View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
 
 			if (applyFilter)
 			{

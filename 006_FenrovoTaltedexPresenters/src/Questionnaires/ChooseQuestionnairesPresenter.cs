@@ -31,7 +31,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
     {
       View.Title = Resources.CommonTexts_QuestionnairePlural;
       View.DelayLoad = false;
-      View.SetSearchMode(SearchMode.StartsWith, Resources.Customers_SearchByName);
+      View.SetSearchMode(SearchMode.Simple, Resources.Customers_SearchByName);
     }
 
     protected override Task OnBeginLoadViewDataAsync()

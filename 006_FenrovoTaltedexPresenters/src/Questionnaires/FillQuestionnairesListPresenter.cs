@@ -423,7 +423,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
         private async Task<bool> CheckTakeIRPhoto(QuestionnaireRowItem rowItem)
         {
             IReasonPhotoNotTakenView presentationView = GetView<IReasonPhotoNotTakenView>();
-            var result = await View.DisplayPresentationViewAsync(presentationView, PredefinedButtons.OKCancel, PresentationMode.ForEdit);
+            var result = await View.DisplayPresentationViewAsync(presentationView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
             if (result == ViewResult.OK)
             {
                 if (string.IsNullOrEmpty(ApplicationContext.Current.CurrentVisit.IRComment))
@@ -719,7 +719,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				view.QuestionnaireID = shelfSpaceResult.QuestionnaireID;
 				view.ValueAttributeID = 4;
 				view.ReportAttributeID = 5;
-				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.ReadOnly);
+				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.Default);
 			}
 		}
 
@@ -884,7 +884,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				view.History = false;
 				Log.Debug("DisplayQuestionnaire  " + rowItem?.Name);
 
-				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.ReadOnly);
+				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.Default);
 			}
 
 			bool isIRQuestionnaire = rowItem.CurrentQuestionnaireResult.Questionnaire.CanBeCompletedByIR();
@@ -934,7 +934,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				view.ReadOnly = true;
 				view.History = true;
 
-				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.ReadOnly);
+				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.Default);
 			}
 			_isDisplayedChildView = false;
 		}
@@ -955,7 +955,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				// History is false here, unlike in the single-questionnaire history view.
 				view.History = false;
 
-				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.ReadOnly);
+				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.Default);
 			}
 
 			_isDisplayedChildView = false;
@@ -994,7 +994,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				view.Title = questionnaires[0].ParentCategory.Name;
 				view.ReadOnly = false;
 				view.History = false;
-				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.ReadOnly);
+				await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.Default);
 			}
 
 			//Remove questionnaire results without answers
@@ -1040,7 +1040,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				visitAgenda.CurrentVisit = ApplicationContext.Current.CurrentVisit;
 				visitAgenda.Title = View.GetNavigationAction("VisitAgenda")?.Text;
 
-				await View.DisplayPresentationViewAsync(visitAgenda, PredefinedButtons.OK | PredefinedButtons.Close, PresentationMode.ForEdit);
+				await View.DisplayPresentationViewAsync(visitAgenda, PredefinedButtons.OK | PredefinedButtons.Close, PresentationMode.Default);
 			}
 		}
 
@@ -1216,7 +1216,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 					if (presenter != null)
 					{
 						presenter.SessionResult = sessionResult;
-						await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.ReadOnly);
+						await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.Default);
 
 						_questionnaireManager.ProcessIRSessionResult(ApplicationContext.Current.CurrentVisit, ApplicationContext.Current.CurrentEmployeeInfo, sessionResult, irQuestionnaireIDs);
 						UpdateIRQuestionnaireResult(irQuestionnaires);
@@ -1336,7 +1336,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 					if (presenter != null)
 					{
 						presenter.SessionResult = sessionResult;
-						await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.ReadOnly);
+						await View.DisplayPresentationViewAsync(view, PredefinedButtons.Close, PresentationMode.Default);
 
 						_questionnaireManager.ProcessIRSessionResult(ApplicationContext.Current.CurrentVisit, ApplicationContext.Current.CurrentEmployeeInfo, sessionResult, irQuestionnaireIDs);
 						UpdateIRQuestionnaireResult(irQuestionnaires);

@@ -543,7 +543,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 
 				await View.DisplayPresentationViewAsync(
 					pictureView,
-					PredefinedButtons.Ok);
+					PredefinedButtons.OK);
 			}
 		}
 

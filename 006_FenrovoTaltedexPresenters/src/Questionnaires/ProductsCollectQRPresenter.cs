@@ -266,7 +266,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 productView.CustomerID = customerId;
                 productView.ShouldDisplayDiscounts = false; // v tomto module nechceme zobrazovat zlavy
 
-                await View.DisplayPresentationViewAsync(productView, PredefinedButtons.OK, PresentationMode.View);
+                await View.DisplayPresentationViewAsync(productView, PredefinedButtons.OK, PresentationMode.Default);
             }
         }
 
@@ -280,7 +280,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 productView.IsReadOnly = View.IsReadOnly;
                 productView.IsHistory = View.IsHistory;
 
-                await View.DisplayPresentationViewAsync(productView, PredefinedButtons.OK, PresentationMode.View);
+                await View.DisplayPresentationViewAsync(productView, PredefinedButtons.OK, PresentationMode.Default);
 
                 // After editing, the row reloads its answers and refetches so that its completion
                 // state reflects the detail screen. In read-only mode nothing could have changed.
@@ -476,7 +476,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 View.UpdateFilterProperties(filter3Descriptor);
             }
 
-            View.SetSearchMode(SearchMode.Text | SearchMode.Filter);
+            View.SetSearchMode(SearchMode.Simple | SearchMode.Advanced);
 
             if (applyFilter)
             {
@@ -555,7 +555,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 };
                 picturesView.Title = View.GetNavigationAction("TakePictures")?.Text;
 
-                await View.DisplayPresentationViewAsync(picturesView, PredefinedButtons.OK, PresentationMode.View);
+                await View.DisplayPresentationViewAsync(picturesView, PredefinedButtons.OK, PresentationMode.Default);
             }
         }
 

@@ -94,7 +94,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 		{
 			// The search hint must match the filter: with no customer selected both customer and
 			// question names are searched.
-			View.SetSearchMode(SearchMode.Persistent, (View.SelectedCustomer == null) ? Resources.ProductInfo_SearchByCustomerAndInfo : Resources.ProductInfo_SearchByInfo);
+			View.SetSearchMode(SearchMode.Simple, (View.SelectedCustomer == null) ? Resources.ProductInfo_SearchByCustomerAndInfo : Resources.ProductInfo_SearchByInfo);
 			return base.OnBeginLoadViewDataAsync();
 		}
 

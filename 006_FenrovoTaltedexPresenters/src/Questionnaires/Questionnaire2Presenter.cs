@@ -274,7 +274,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                         // RefreshNavigationActions ties to the selected row.
                         imageView.PictureItem = new PictureInfoRowItem(SelectedGroupRowItem.BusinessObject.GetPictureInfo());
                         imageView.StorageOptions = SelectedGroupRowItem.BusinessObject.GetPictureStorage();
-                        await View.DisplayPresentationViewAsync(imageView, PredefinedButtons.Default);
+                        await View.DisplayPresentationViewAsync(imageView, PredefinedButtons.None);
                     }
                     break;
                 case NavigationActionIRPictures:
@@ -825,7 +825,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                         AllowTakePicture = !View.ReadOnly
                     };
 
-                    await View.DisplayPresentationViewAsync(view, PredefinedButtons.Default);
+                    await View.DisplayPresentationViewAsync(view, PredefinedButtons.None);
                 }
                 // Photo state is finalized and the action icon refreshed only in edit mode.
                 if (!View.ReadOnly)
@@ -883,7 +883,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     picturesView.PictureContextInfo = pictureContextInfo;
                     picturesView.SelectedQuestionnaireIDs = questionnaireIdList;
                     picturesView.IRQuestionnaireIDs = questionnaireIdList;
-                    await View.DisplayPresentationViewAsync(picturesView, PredefinedButtons.Default);
+                    await View.DisplayPresentationViewAsync(picturesView, PredefinedButtons.None);
 
                     // Recognition may have filled answers, so the group results are reloaded off
                     // the UI thread and the tree rebuilt.
@@ -1002,7 +1002,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                                 {
                                     presenter.SessionResult = result;
                                     
-                                    await View.DisplayPresentationViewAsync(productsView, PredefinedButtons.Default);                                    
+                                    await View.DisplayPresentationViewAsync(productsView, PredefinedButtons.None);                                    
 
                                     _questionnaireManager.ProcessIRSessionResult(
                                         ApplicationContext.Current.CurrentVisit,

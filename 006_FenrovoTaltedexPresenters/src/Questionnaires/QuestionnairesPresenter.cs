@@ -97,7 +97,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
         {
             // The search hint has to be set before the base load, and it must match the fields
             // that ApplyFilterCore searches for the same customer selection.
-            View.SetSearchMode(SearchMode.Filter, View.SelectedCustomer == null
+            View.SetSearchMode(SearchMode.Simple, View.SelectedCustomer == null
                 ? Resources.Questionnaires_SearchByQuestionnaireAndCustomer
                 : Resources.Questionnaires_SearchByQuestionnaire);
             await base.OnBeginLoadViewDataAsync();

@@ -84,7 +84,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 questionnaireView.TabGroupPathFromRoot = null;
                 questionnaireView.ReadOnly = false;
                 questionnaireView.History = false;
-                await this.View.DisplayPresentationViewAsync(questionnaireView, PredefinedButtons.SAVE_CANCEL, PresentationMode.EDIT);
+                await this.View.DisplayPresentationViewAsync(questionnaireView, (PredefinedButtons.Save | PredefinedButtons.Cancel), PresentationMode.Default);
                 // This runs after the edit view has been shown, and it runs whether the user saved
                 // or cancelled.
                 this._questionnaireManager.PrepareSummaryPhotoPresence(result);

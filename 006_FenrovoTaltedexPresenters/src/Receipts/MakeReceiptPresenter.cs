@@ -152,7 +152,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
             ((ISortingView)View).AllowSort = isDetailsCategory;
 
-            ((IBaseOperationView)View).SetSearchMode(isDetailsCategory ? (ShouldDisplayFilters ? SearchMode.Filters : SearchMode.SearchBar) : SearchMode.Hidden);
+            ((IBaseOperationView)View).SetSearchMode(isDetailsCategory ? (ShouldDisplayFilters ? (SearchMode.Simple | SearchMode.Advanced) : SearchMode.Simple) : SearchMode.None);
 
             ((IPresentationView)View).SuppressNavigationActionsChangeNotifications = false;
         }
@@ -368,13 +368,13 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             }
             
             if (spec != null)                
-                Items.ApplyFilter(spec);
+                ((BusinessObjectCollection<UnpaidDocumentRowItem>)Items).ApplyFilter(spec);
         }
 
 	    protected override string FormatFooter(long count)
 	    {
             return $"{Utilities.FormatCount(count, Resources.CommonTexts_UnpaidInvoice, Resources.CommonTexts_UnpaidInvoicePlural)}\n"
-                   + $"{Utilities.FormatLabelText(Resources.CommonTexts_TotalValue)}{Utilities.FormatCurrencyValue(Items.Sum(item => item.UnpaidValue), ApplicationContext.Current.DefaultCurrency)}";
+                   + $"{Utilities.FormatLabelText(Resources.CommonTexts_TotalValue)}{Utilities.FormatCurrencyValue(((BusinessObjectCollection<UnpaidDocumentRowItem>)Items).Sum(item => item.UnpaidValue), ApplicationContext.Current.DefaultCurrency)}";
 	    }
 
         protected override IDelayedEnumerator CreateDetailsEnumerator() => throw new NotSupportedException();
@@ -1200,7 +1200,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                         previewReceiptView.SelectedCustomer = new CustomerRowItem(CurrentCustomer);
                         ((PreviewReceiptPresenter)previewReceiptView.Presenter).SetReceiptData(_receipt, _selectedUnpaidDocuments);
 
-                        var result3 = await View.DisplayPresentationViewAsync(previewReceiptView, PredefinedButtons.ApplyChanges | PredefinedButtons.Cancel);
+                        var result3 = await View.DisplayPresentationViewAsync(previewReceiptView, PredefinedButtons.OK | PredefinedButtons.Cancel);
 
                         UpdateSelectedUnpaidDocuments();
 

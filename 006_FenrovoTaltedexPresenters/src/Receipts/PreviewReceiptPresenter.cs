@@ -98,7 +98,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             // Notifications are suppressed while the search mode changes so the view is not
             // refreshed for an intermediate state.
             this.View.SuppressNavigationActionsChangeNotifications = true;
-            this.View.SetSearchMode(isDetailsCategory ? SearchMode.Selector : SearchMode.None);
+            this.View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
             this.View.SuppressNavigationActionsChangeNotifications = false;
         }
 
@@ -210,7 +210,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             }
             if (filter != null)
             {
-                this.Items.ApplyFilter(filter);
+                ((BusinessObjectCollection<UnpaidDocumentRowItem>)this.Items).ApplyFilter(filter);
             }
         }
 

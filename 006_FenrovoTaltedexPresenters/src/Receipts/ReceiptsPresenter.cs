@@ -146,7 +146,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             _filterData.FilterChanged += OnFilterDataChanged;
 
             View.FiltersDataSource = _filterData;
-            View.SetSearchMode(SearchMode.StartsWith);
+            View.SetSearchMode(SearchMode.Simple);
             // The filters and search mode are set before the base load runs, which provides and
             // filters the items.
             return base.OnBeginLoadViewDataAsync();
@@ -583,7 +583,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
         /// </summary>
         private async void OnFilterDataChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (AquireViewLock(honorParentLock: true))
+            if (AquireViewLock(true))
             {
                 try
                 {

@@ -148,7 +148,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 			View.FiltersDataSource = _filterData;
 			View.FiltersTitle = Resources.UnpaidDocuments_FilterTitle;
 			View.SetSearchMode(
-				SearchMode.PartialMatch,
+				(SearchMode.Simple | SearchMode.Advanced),
 				LocalSettings.Instance.SearchCustomersByAddress
 					? Resources.Customers_SearchByNameOrAddress
 					: Resources.Customers_SearchByName);
@@ -568,7 +568,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 						(form.Presenter as UnpaidInvoiceReceiptsPresenter).SetUnpaidInvoiceReceipts(unpaidInvoiceReceipts);
 
 						await View.DisplayPresentationViewAsync(form, PredefinedButtons.OK,
-						                                          PresentationMode.Edit, null);
+						                                          PresentationMode.Default, null);
 					}
 				}
 			}

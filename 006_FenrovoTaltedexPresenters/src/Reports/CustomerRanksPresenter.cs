@@ -36,7 +36,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
 
             View.FiltersDataSource = _filterData;
             View.FiltersTitle = Resources.Customers_FiltersTitle;
-            View.SetSearchMode(SearchMode.LocalIndirect, Resources.Customers_SearchByName);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), Resources.Customers_SearchByName);
 
             return base.OnBeginLoadViewDataAsync();
         }

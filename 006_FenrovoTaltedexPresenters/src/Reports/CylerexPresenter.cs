@@ -31,7 +31,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
     {
       View.Title = "In store promotion";
       View.Subtitle = "Periodo: 01.10.2018 - 31.10.2018";
-      View.SetSearchMode(SearchMode.Ordinary);
+      View.SetSearchMode(SearchMode.Simple);
             
       View.AllowSort = true;
       View.SetSortingProperties(new System.Collections.Generic.List<PropertyNameInfo>

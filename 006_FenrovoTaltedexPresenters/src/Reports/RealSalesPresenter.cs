@@ -40,7 +40,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
 
             View.FiltersTitle = Resources.Products_FiltersTitle;
 
-            View.SetSearchMode(SearchMode.SearchAfterEveryKeyPress);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
 
             View.AllowSort = true;
             View.SetSortingProperties(new List<PropertyNameInfo>

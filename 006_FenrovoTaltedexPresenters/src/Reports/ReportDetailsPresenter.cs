@@ -44,7 +44,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
             this.View.FiltersTitle = Resources.Products_FiltersTitle;
 
             // Searching runs automatically after typing pauses, with no submit button.
-            this.View.SetSearchMode(SearchMode.DelayedAutoSearch_NoSubmit);
+            this.View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
             this.View.DelayLoad = false;
             this.View.NeedsSavingConfirmation = false;
 

@@ -92,7 +92,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
       _filterData.FilterChanged += OnFilterDataChanged;
       View.FiltersDataSource = _filterData;
 
-      View.SetSearchMode(SearchMode.Customer, LocalSettings.Instance.SearchCustomersByAddress ? Resources.Customers_SearchByNameOrAddress : Resources.Customers_SearchByName);
+      View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), LocalSettings.Instance.SearchCustomersByAddress ? Resources.Customers_SearchByNameOrAddress : Resources.Customers_SearchByName);
       return base.OnBeginLoadViewDataAsync();
     }
 

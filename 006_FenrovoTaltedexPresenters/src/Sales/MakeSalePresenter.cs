@@ -206,7 +206,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 				view.DisplaySaleReplaceMessage = OperationHasDetails;
 
 				((SaleProposalsPresenter)view.Presenter).SetPerformingTask(_operationTask);
-				ViewResult result = await View.DisplayPresentationViewAsync(view, PredefinedButtons.OKCancelHELP);
+				ViewResult result = await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel));
 				// Make this view current again after the proposal dialog closes.
 				_operationTask.SetCurrentView(View);
 				if (result == ViewResult.OK)

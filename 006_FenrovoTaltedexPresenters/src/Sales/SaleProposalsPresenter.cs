@@ -43,7 +43,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             View.Title = Resources.Operations_SaleProposal;
             View.AllowSort = true;
             View.NeedsSavingConfirmation = false;
-            View.SelectionMode = SelectionMode.MultipleItems;
+            View.SelectionMode = SelectionMode.Multiple;
 
             var propertiesInfo = new List<PropertyNameInfo>
             {

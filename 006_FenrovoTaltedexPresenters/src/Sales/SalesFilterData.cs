@@ -174,7 +174,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             saleTypesComboList.AddRange(SaleTypeInfo.GetAll(isReturn).Select(x => new NamedItem((int)x.ID, x.Name)));
             // ID 0 at the top means "All", matching the value that reset uses and that
             // GetFilterKey treats as no filter.
-            saleTypesComboList.Insert(0, new NamedItem(0, Properties.Resources.CommonTexts_All));
+            saleTypesComboList.Insert(0, new NamedItem(0, Presenters.Properties.Resources.CommonTexts_All));
 
             return saleTypesComboList;
         }
@@ -183,9 +183,9 @@ namespace Fenrovo.Taltedex.Presenters.Sales
         {
             var list = new List<NamedItem>();
             // 0 = all, 1 = finished, 2 = unfinished; other code depends on these exact values.
-            list.Add(new NamedItem(0, Properties.Resources.CommonTexts_All));
-            list.Add(new NamedItem(1, Properties.Resources.Operations_Finished));
-            list.Add(new NamedItem(2, Properties.Resources.Operations_Unfinished));
+            list.Add(new NamedItem(0, Presenters.Properties.Resources.CommonTexts_All));
+            list.Add(new NamedItem(1, Presenters.Properties.Resources.Operations_Finished));
+            list.Add(new NamedItem(2, Presenters.Properties.Resources.Operations_Unfinished));
 
             return list;
         }

@@ -19,7 +19,6 @@ namespace Fenrovo.Taltedex.Presenters.Sales
     using CompactFramework.Runtime;
     using CompactFramework.Utils;
     using Documents;
-    using Presentation;
     using Properties;
     using Printing;
     using Receipts;
@@ -138,7 +137,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             // per load.
             _filterData.FilterChanged += OnFilterDataChanged;
 
-            View.SetSearchMode(SearchMode.Client);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
             View.FiltersDataSource = _filterData;
 
             return base.OnBeginLoadViewDataAsync();
@@ -357,7 +356,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
         protected override NavigationGroup GetDocumentActions(SaleRowItem saleItem)
         {
             var optionsGroup = new NavigationGroup("SaleOptions");
-            if (View.SelectionMode != SelectionMode.MultipleSelection)
+            if (View.SelectionMode != SelectionMode.Multiple)
             {
                 if (saleItem.IsUnfinished)
                 {
@@ -923,8 +922,8 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                 // sale.
                 contactDetailsPresenter.WithoutSave = false;
 
-                var popupResult = await View.DisplayPresentationViewAsync(contactDetailsView, PredefinedButtons.OkCancel, PresentationMode.Modal);
-                if (popupResult != ViewResult.Ok)
+                var popupResult = await View.DisplayPresentationViewAsync(contactDetailsView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal);
+                if (popupResult != ViewResult.OK)
                 {
                     return;
                 }
@@ -938,7 +937,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             using (var contactSignatureView = GetView<ISignatureView>())
             {
                 contactSignatureView.Title = Resources.Signature_ContactSignature;
-                if (await View.DisplayPresentationViewAsync(contactSignatureView, PredefinedButtons.OkCancel, PresentationMode.Modal) != ViewResult.Ok)
+                if (await View.DisplayPresentationViewAsync(contactSignatureView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal) != ViewResult.OK)
                 {
                     // Memory is reclaimed on every exit after the signature views, including when
                     // the user cancels.
@@ -953,7 +952,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             using (var employeeSignatureView = GetView<ISignatureView>())
             {
                 employeeSignatureView.Title = Resources.Signature_EmployeeSignature;
-                if (await View.DisplayPresentationViewAsync(employeeSignatureView, PredefinedButtons.OkCancel, PresentationMode.Modal) != ViewResult.Ok)
+                if (await View.DisplayPresentationViewAsync(employeeSignatureView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal) != ViewResult.OK)
                 {
                     Device.Current.ReclaimMemory(true);
                     return;
@@ -1015,8 +1014,8 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                         contactDetailsPresenter.Sale = fakeSale;
                         contactDetailsPresenter.WithoutSave = true;
 
-                        var popupResult = await View.DisplayPresentationViewAsync(contactDetailsView, PredefinedButtons.OkCancel, PresentationMode.Modal);
-                        if (popupResult != ViewResult.Ok)
+                        var popupResult = await View.DisplayPresentationViewAsync(contactDetailsView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal);
+                        if (popupResult != ViewResult.OK)
                         {
                             return;
                         }
@@ -1029,7 +1028,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                     using (var contactSignatureView = GetView<ISignatureView>())
                     {
                         contactSignatureView.Title = Resources.Signature_ContactSignature;
-                        if (await View.DisplayPresentationViewAsync(contactSignatureView, PredefinedButtons.OkCancel, PresentationMode.Modal) != ViewResult.Ok)
+                        if (await View.DisplayPresentationViewAsync(contactSignatureView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal) != ViewResult.OK)
                         {
                             Device.Current.ReclaimMemory(true);
                             return;
@@ -1110,7 +1109,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             {
                 using (var contactDetailView = GetView<IContactDetailView>())
                 {
-                    if (await View.DisplayPresentationViewAsync(contactDetailView, PredefinedButtons.OkCancel, PresentationMode.Modal) == ViewResult.Ok)
+                    if (await View.DisplayPresentationViewAsync(contactDetailView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal) == ViewResult.OK)
                     {
                         contactName = ((ContactDetailPresenter)contactDetailView.Presenter).Response;
                     }
@@ -1129,7 +1128,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                 using (var signatureView = GetView<ISignatureView>())
                 {
                     signatureView.Title = Resources.Signature_ContactSignature;
-                    if (await View.DisplayPresentationViewAsync(signatureView, PredefinedButtons.OkCancel, PresentationMode.Modal) == ViewResult.Ok)
+                    if (await View.DisplayPresentationViewAsync(signatureView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal) == ViewResult.OK)
                     {
                         signaturePath = ((SignaturePresenter)signatureView.Presenter).SignaturePath;
                     }
@@ -1178,7 +1177,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             _pdfService.PrepareDocument(pdfDocument);
 
             var filePath = _operationService.DocumentManager.ProvideBeltazoLogoPath();
-            pdfDocument.DrawImage(filePath, -1, 80, HorizontalAlignment.Center, docNewPage: false);
+            pdfDocument.DrawImage(filePath, -1, 80, HorizontalAlignment.Center, false, false);
             pdfDocument.DrawEmptyLine();
             pdfDocument.DrawText(Resources.CustomPdf_Title.ToUpper(), -1, -1, false, HorizontalAlignment.Right, PdfTextStyle.Title);
             pdfDocument.DrawEmptyLine();
@@ -1203,7 +1202,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             var itemCollection = new BusinessObjectCollection<SaleDetailRowItem>(itemsList);
             itemCollection.ApplySort(new PropertySortDescriptor(nameof(SaleDetailRowItem.LineNo), SortDirection.Ascending));
 
-            pdfDocument.DrawTable(tableDescription, itemCollection, item => customSmallStyle.Name);
+            pdfDocument.DrawTable(tableDescription, itemCollection, item => customSmallStyle.Name, true, true);
             if (!string.IsNullOrEmpty(saleItem.Comment))
             {
                 pdfDocument.DrawText(string.Format(Resources.CustomPdf_Period, saleItem.Comment), -1, -1, false, HorizontalAlignment.Center, customNormalStyle);
@@ -1227,12 +1226,12 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             if (employeeSignaturePath != null)
                 pdfDocument.DrawImage(employeeSignaturePath, 80, 50, HorizontalAlignment.Center, true, string.IsNullOrEmpty(contactSignaturePath));
             if (contactSignaturePath != null)
-                pdfDocument.DrawImage(contactSignaturePath, 80, 50, HorizontalAlignment.Stretch);
+                pdfDocument.DrawImage(contactSignaturePath, 80, 50, HorizontalAlignment.Default, true, true);
             pdfDocument.DrawEmptyLine();
             pdfDocument.DrawText(Resources.CustomPdf_Distributor, -1, -1, false, HorizontalAlignment.Center, customNormalStyle);
 
             var stampFilePath = _operationService.DocumentManager.ProvideBeltazoStampPath();
-            pdfDocument.DrawImage(stampFilePath, 80, 80, HorizontalAlignment.Center, docNewPage: false);
+            pdfDocument.DrawImage(stampFilePath, 80, 80, HorizontalAlignment.Center, false, false);
             pdfDocument.DrawEmptyLine();
 
             return pdfDocument;
@@ -1256,7 +1255,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             pdfDocument.DrawText(Resources.CustomPdf_PhoneNumber + ": " + sale.ContactICNumber, -1, -1, false, HorizontalAlignment.Center, customNormalStyle);
             pdfDocument.DrawText(Resources.CustomPdf_Signature, 100, -1, false, HorizontalAlignment.Center, customNormalStyle);
             if (contactSignaturePath != null)
-                pdfDocument.DrawImage(contactSignaturePath, 80, 30, HorizontalAlignment.Left);
+                pdfDocument.DrawImage(contactSignaturePath, 80, 30, HorizontalAlignment.Left, true, true);
             pdfDocument.DrawEmptyLine();
             pdfDocument.DrawText(Resources.CustomPdf_GDPR_Paragraph2, -1, -1, false, HorizontalAlignment.Center, customNormalStyle);
             return pdfDocument;

@@ -44,7 +44,7 @@ namespace Fenrovo.Taltedex.Presenters.Security
                 // whitespace and password-based authentication is enabled.
                 View.RequestPasswordChange = string.IsNullOrEmpty(View.Password?.Trim())
                                              && ApplicationContext.Current.GetSetting("PasswordBasedAuthentication", false);
-                View.Result = ViewResult.Confirmed;
+                View.Result = ViewResult.OK;
             }
             else
             {

@@ -264,10 +264,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			View.AddNavigationActions(
 			new List<NavigationAction>()
 			{
-				new NavigationAction{
-					Name = NavigationActionStockProposal,
-					Text = Properties.Resources.StockDocuments_PreviewRequest,
-					ActionCommand = NavigationActionStockProposal,
+				new NavigationAction(NavigationActionStockProposal, Properties.Resources.StockDocuments_PreviewRequest)
+				{
 					AlwaysShown = true,
 					Visible = false
 				}
@@ -278,7 +276,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			View.SuppressNavigationActionsChangeNotifications = true;
 			View.AllowSort = isDetailsCategory;
-			View.SetSearchMode(isDetailsCategory ? SearchMode.Fluent : SearchMode.Manual);
+			View.SetSearchMode(isDetailsCategory ? (SearchMode.Simple | SearchMode.Advanced) : SearchMode.None);
 			// The proposal action is shown only for stock requests, and only when a first sale
 			// date exists in the history.
 			View.GetNavigationAction(NavigationActionStockProposal).Visible = (View.DocumentType == StockDocumentTypes.StockRequest)
@@ -293,7 +291,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 				using (IStockProposalView stockProposalView = GetView<IStockProposalView>())
 				{
 					await View.DisplayPresentationViewAsync(stockProposalView);
-					if (stockProposalView.SavingResult == ViewResult.Ok)
+					if (stockProposalView.SavingResult == ViewResult.OK)
 					{
                         // When the proposal is accepted, it is applied to the request and the list
                         // switches to show only the products on the document.
@@ -818,7 +816,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 					return ViewResult.Cancel;
 				}
 			}
-			return ViewResult.Ok;
+			return ViewResult.OK;
 		}
 
 		private bool CanUnloadReturns
@@ -951,7 +949,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 				(productBatchesView.Presenter as ProductBatchesPresenter).SetStockItem(CreateStockItem(productRowItem.BusinessObject, Options));
 				productBatchesView.Options = Options;
 				await View.DisplayPresentationViewAsync(productBatchesView);
-				if (productBatchesView.SavingResult == ViewResult.Ok)
+				if (productBatchesView.SavingResult == ViewResult.OK)
 				{
 					var stockItem = (productBatchesView.Presenter as ProductBatchesPresenter).StockItem;
 					productRowItem.BusinessObject = stockItem as EmployeeProductStock;

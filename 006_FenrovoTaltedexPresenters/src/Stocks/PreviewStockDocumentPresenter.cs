@@ -115,7 +115,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             View.AllowSort = isDetailsCategory;
 
             // atunci cand printam detaliile permitem cautarea
-            View.SetSearchMode(isDetailsCategory ? SearchMode.Immediate : SearchMode.None);
+            View.SetSearchMode(isDetailsCategory ? SearchMode.Simple : SearchMode.None);
 
             View.SuppressNavigationActionsChangeNotifications = false;
         }

@@ -457,8 +457,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
         private void UpdateBatchesFooter()
         {
             View.UpdateHeaderListFooter(Utilities.FormatCount(_batchItems.Count,
-                Properties.Resources.CommonTexts_Batch, Properties.Resources.CommonTexts_BatchPlural,
-                showZero: false));
+                Properties.Resources.CommonTexts_Batch, Properties.Resources.CommonTexts_BatchPlural));
         }
 
         public IStockItem StockItem => _stockItem;

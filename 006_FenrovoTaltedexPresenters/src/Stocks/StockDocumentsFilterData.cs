@@ -70,7 +70,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             // The All entry gets ID 0 so that picking it sets DocumentTypeID to 0, which the
             // filter key treats as no filter.
             if (documentType == Business.Model.StockDocumentTypes.All) { 
-                return (new Business.Model.NamedItem(0, "(" + Properties.Resources.CommonTexts_All + ")"));
+                return (new Business.Model.NamedItem(0, "(" + Presenters.Properties.Resources.CommonTexts_All + ")"));
             }
             else {
                 return (new Business.Model.NamedItem(Convert.ToInt32(documentType), 

@@ -76,7 +76,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
             View.DelayLoad = false;
             View.FiltersTitle = Resources.StockDocuments_FilterTitle;
-            View.SetSearchMode(SearchMode.SearchbarVisible);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
 
             View.AddNavigationActions(new[]
                                           {
@@ -287,11 +287,11 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             //we hide the searchbar in case filterable list is empty
             if (docTypes.IsNullOrEmpty())
             {
-                View.SetSearchMode(SearchMode.SearchbarHidden);
+                View.SetSearchMode(SearchMode.None);
             }
             else
             {
-                View.SetSearchMode(SearchMode.SearchbarVisible);
+                View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
             }
             View.UpdateOverlayView(Resources.StockDocuments_Loading);
             await View.HideOverlayViewAsync();
@@ -430,7 +430,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                             view.DocumentType = StockDocumentTypes.EmployeeStockRequest;
                             (view.Presenter as MakeStockDocumentPresenter)?.SetEditDocument(rowItem.BusinessObject);
                             await View.DisplayPresentationViewAsync(view,
-                                                                    PredefinedButtons.OKCancel);
+                                                                    (PredefinedButtons.OK | PredefinedButtons.Cancel));
                             // The list reloads only when the editor reports a saved result; if the
                             // agent cancels, the list stays as it is.
                             if (view.SavingResult == ViewResult.Yes)
@@ -467,7 +467,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                         {
                             view.DocumentType = StockDocumentTypes.InkStock;
                             await View.DisplayPresentationViewAsync(view,
-                                                                    PredefinedButtons.OKCancel);
+                                                                    (PredefinedButtons.OK | PredefinedButtons.Cancel));
                             if (view.SavingResult == ViewResult.Yes)
                             {
                                 await LoadListDataAsync();
@@ -482,7 +482,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     {
                         view.DocumentType = StockDocumentTypes.EmployeeStockAdjustment;
                         await View.DisplayPresentationViewAsync(view,
-                                                                PredefinedButtons.OKCancel);
+                                                                (PredefinedButtons.OK | PredefinedButtons.Cancel));
                         if (view.SavingResult == ViewResult.Yes)
                         {
                             await LoadListDataAsync();
@@ -496,7 +496,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     {
                         view.DocumentType = StockDocumentTypes.EmployeeStockRequest;
                         await View.DisplayPresentationViewAsync(view,
-                                                                PredefinedButtons.OKCancel);
+                                                                (PredefinedButtons.OK | PredefinedButtons.Cancel));
                         if (view.SavingResult == ViewResult.Yes)
                         {
                             await LoadListDataAsync();

@@ -15,7 +15,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
         /// kind.
         /// </summary>
         private TimePeriod _datePeriod = new TimePeriod(DateTime.Today, DateTime.Today,
-            TimePeriodKind.FutureDaysAndToday);
+            TimePeriodKind.Date);
 
         /// <summary>
         /// Holds the integer value of Business.Model.AggregateFunction so the combo box can bind to

@@ -34,7 +34,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			View.Title = Resources.StockRequest_ProposalTitle;
 			View.FiltersTitle = Resources.Products_FiltersTitle;
-			View.SetSearchMode(SearchMode.TextOnly);
+			View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced));
 			View.NeedsSavingConfirmation = true;
 			View.DelayLoad = false;
 		}
@@ -60,7 +60,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			// With no sales history the period starts today, so it spans only one day.
 			if (lastSaleDate == null)
 				lastSaleDate = DateTime.Today;
-			_filterData.DatePeriod = new TimePeriod(lastSaleDate.Value.Date, DateTime.Today, TimePeriodKind.From);
+			_filterData.DatePeriod = new TimePeriod(lastSaleDate.Value.Date, DateTime.Today, TimePeriodKind.Date);
 			_filterData.AggregateFunction = 2;
 
 			_filterData.SuppressChangeNotifications = false;

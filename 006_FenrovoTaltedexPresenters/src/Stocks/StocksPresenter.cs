@@ -42,7 +42,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
         {
             View.Title = Properties.Resources.CommonTexts_StockPlural;
             View.FiltersTitle = Properties.Resources.Products_FiltersTitle;
-            View.SetSearchMode(SearchMode.SearchAndCode, null);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), null);
             View.NeedsSavingConfirmation = false;
             View.DelayLoad = true;
 

@@ -23,7 +23,7 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
             View.Title = Prop.CommonTexts_EmployeePlural;
             View.Subtitle = Prop.Controls_ChooseEmployees;
             View.DelayLoad = false;
-            View.SetSearchMode(SearchMode.Filter, Prop.Customers_SearchByName);
+            View.SetSearchMode(SearchMode.Simple, Prop.Customers_SearchByName);
         }
         
         protected override Task OnBeginLoadViewDataAsync()

@@ -40,7 +40,7 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
         {
             View.Title = IsRunningOnPhone ? Resources.CommonTexts_ControlPlural : Resources.Controls_CurrentControls;
             View.DelayLoad = false;
-            View.SetSearchMode(SearchMode.OnPropertyName, Resources.Customers_SearchByName);
+            View.SetSearchMode(SearchMode.Simple, Resources.Customers_SearchByName);
             View.AllowSort = true;
             // Status and prepare date sort through EmployeeRowItem.GetCustomSortValue, so status
             // follows the enum order rather than the text, and the default sort is by status
@@ -224,7 +224,7 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
         /// </summary>
         private ValidationResult ValidateActiveControlsNumber()
         {
-            ValidationResult result = new ValidationResult { IsValid = true };
+            ValidationResult result = new ValidationResult(true);
             if (Items != null)
             {
                 int actualActiveControls = Items.Count(e => e.BusinessObject.ControlStatus != ControlStatus.None);
@@ -269,7 +269,7 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
             using (var employeesView = this.GetView<IChooseEmployeesView>())
             {
                 (employeesView.Presenter as ChooseEmployeesPresenter).SelectedEmployees = new BusinessObjectCollection<Employee>(selectedEmployees);
-                await View.DisplayPresentationViewAsync(employeesView, PredefinedButtons.OkCancel, PresentationMode.Normal);
+                await View.DisplayPresentationViewAsync(employeesView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Normal);
                 if (employeesView.SavingResult == ViewResult.Yes)
                 {
                     BusinessObjectCollection<Employee> employees = (employeesView.Presenter as ChooseEmployeesPresenter).SelectedEmployees;

@@ -53,7 +53,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
         public override void ConfigureView()
         {
             AddTabs();
-            View.SetSearchMode(SearchMode.ByCode, Resources.CommonTexts_Product);
+            View.SetSearchMode((SearchMode.Simple | SearchMode.Advanced), Resources.CommonTexts_Product);
             View.DelayLoadDetails = true;
             View.NeedsSavingConfirmation = false;
 
@@ -81,7 +81,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
         protected override void OnRefreshNavigationActions(string category, bool isDetailsCategory)
         {
             View.AllowSort = isDetailsCategory;
-            View.SetSearchMode(isDetailsCategory ? SearchMode.ByCode : SearchMode.None, Resources.CommonTexts_Product);
+            View.SetSearchMode(isDetailsCategory ? (SearchMode.Simple | SearchMode.Advanced) : SearchMode.None, Resources.CommonTexts_Product);
         }
         protected override void ConfigureHeaderView()
         {
@@ -324,7 +324,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             var view = GetView<IProductHistoryView>();
             view.CustomerID = View.SelectedCustomer.ID;
             view.ProductID = productID;
-            await View.DisplayPresentationViewAsync(view, PredefinedButtons.Ok);
+            await View.DisplayPresentationViewAsync(view, PredefinedButtons.OK);
         }
 
         public void SaveStock(SurveyProductRowItem selectedSurveyProduct)
@@ -363,7 +363,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
         public async Task HandleSurveyDataProductsFilterChangedAsync()
         {
             (View as IPresentationView).ShowOverlayView("Loading products...");
-            _filterData.Reset();
+            _filterData.ResetFilters();
             await LoadDetailsDataAsync();
             await (View as IPresentationView).HideOverlayViewAsync();
         }
@@ -377,7 +377,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
                 ConfigureProductsToolbar(false);
             }
 
-            _filterData.Reset();
+            _filterData.ResetFilters();
             _filterData.SuppressChangeNotifications = true;
             // SurveyID is reassigned with notifications off so Reset does not leave it cleared,
             // and no nested reload starts.

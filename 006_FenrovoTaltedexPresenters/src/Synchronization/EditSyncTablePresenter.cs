@@ -4,6 +4,7 @@ using CF = Fenrovo.CompactFramework;
 using MD = Fenrovo.Taltedex.Business;
 using System.ComponentModel;
 using Fenrovo.CompactFramework.BusinessObjects;
+using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Targets;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;

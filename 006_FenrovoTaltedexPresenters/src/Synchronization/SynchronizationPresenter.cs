@@ -181,11 +181,11 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
             {
                 syncProfilesView.SingleProfile = false;
                 syncProfilesView.ActivateAddMode = activateAddMode;
-                var predefinedButtons = PredefinedButtons.OKButton;
+                var predefinedButtons = PredefinedButtons.OK;
                 if (syncProfilesView.SingleProfile)
-                    predefinedButtons |= PredefinedButtons.DeleteButton;
+                    predefinedButtons |= PredefinedButtons.Custom;
 
-                await View.DisplayPresentationViewAsync(syncProfilesView, predefinedButtons, PresentationMode.Edit);
+                await View.DisplayPresentationViewAsync(syncProfilesView, predefinedButtons, PresentationMode.Default);
                 InitializeCurrentSyncProfile();
             }
         }
@@ -473,7 +473,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 {
                     var syncPasswordView = GetView<ISyncPasswordView>();
                     syncPasswordView.UserName = _currentSyncProfile.UserName;
-                    var result = await View.DisplayPresentationViewAsync(syncPasswordView, PredefinedButtons.OKCancelButtons, PresentationMode.Edit);
+                    var result = await View.DisplayPresentationViewAsync(syncPasswordView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
                     if (result == ViewResult.OK || result == ViewResult.Yes)
                     {
                         onlySyncPassword = syncPasswordView.Password;

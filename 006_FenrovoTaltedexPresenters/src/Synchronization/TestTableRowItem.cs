@@ -4,6 +4,7 @@ using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Common.Collections;
+using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Targets;
 using Fenrovo.Taltedex.Business.Services;
 
@@ -55,7 +56,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 if (BusinessObject.Name != value)
                 {
                     BusinessObject.Name = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(Name));
                 }
             }
         }
@@ -68,7 +69,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 if (BusinessObject.MainValue != value)
                 {
                     BusinessObject.MainValue = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(MainValue));
                 }
             }
         }
@@ -81,7 +82,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 if (BusinessObject.Number != value)
                 {
                     BusinessObject.Number = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(Number));
                 }
             }
         }
@@ -94,7 +95,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 if (_verified != value)
                 {
                     _verified = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(Verified));
                 }
             }
         }
@@ -107,7 +108,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 if (_visitValue != value)
                 {
                     _visitValue = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(VisitValue));
                 }
             }
         }
@@ -120,7 +121,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 if (_info != value)
                 {
                     _info = value;
-                    OnPropertyChanged();
+                    OnPropertyChanged(nameof(Info));
                 }
             }
         }

@@ -61,7 +61,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
                 }
             View.Subtitle = View.CurrentExpression?.Name;
             View.DelayLoad = false;
-            View.SetSearchMode(SearchMode.Visible, null);
+            View.SetSearchMode(SearchMode.Simple, null);
         }
 
         protected override async Task OnEndLoadViewDataAsync()

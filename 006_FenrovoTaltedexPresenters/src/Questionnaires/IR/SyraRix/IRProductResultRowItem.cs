@@ -62,7 +62,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.IR.SyraRix
                 if (BusinessObject.CountMapProducts>1)
                     return BusinessObject.MatchCode +"("+ BusinessObject.CountMapProducts+")" ;
                 else if (BusinessObject.TaltedexProductID!=null && !BusinessObject.Trained)
-                    return BusinessObject.MatchCode + "(" + Properties.Resources.IRSummaryResults_NotTrained + ")";
+                    return BusinessObject.MatchCode + "(" + Presenters.Properties.Resources.IRSummaryResults_NotTrained + ")";
                 else
                     return BusinessObject.MatchCode;
             } }
