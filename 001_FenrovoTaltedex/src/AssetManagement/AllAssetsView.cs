@@ -32,7 +32,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 		{
 			base.InitializeWidgets(view);
 
-			this.SelectionMode = SelectionMode.MultipleItems;
+			this.SelectionMode = SelectionMode.Multiple;
 			// disable default dividers in the list
 			this.ListView.HasDividers = false;
 			// and make the list pretty

@@ -3,13 +3,13 @@ using System.Threading.Tasks;
 using System.Collections.Generic;
 using Android.App;
 using Android.OS;
+using Environment = System.Environment;
 using Android.Views;
 using Android.Graphics;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Presenters.AssetManagement;
 using Fenrovo.Taltedex.Business.Model.AssetManagement;
-using Fenrovo.Taltedex.AssetManagement.Widgets;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Common;
 
@@ -37,18 +37,18 @@ namespace Fenrovo.Taltedex.AssetManagement
 		{
 			base.InitializeViews();
 			this.ButtonMoreWidget.SetVisible(true);
-			this.Info1Widget.SetVisible(true, hideIfDisabled: false);
-			this.Info2Widget.SetVisible(true, hideIfDisabled: false);
-			this.Info3Widget.SetVisible(true, hideIfDisabled: false);
-			this.SpaceRightWidget.SetVisible(true, hideIfDisabled: true);
-			this.IconSmallWidget.SetVisible(true, hideIfDisabled: true);
+			this.Info1Widget.SetVisible(true, changeLayout: false);
+			this.Info2Widget.SetVisible(true, changeLayout: false);
+			this.Info3Widget.SetVisible(true, changeLayout: false);
+			this.SpaceRightWidget.SetVisible(true, changeLayout: true);
+			this.IconSmallWidget.SetVisible(true, changeLayout: true);
 			this.IconWidget.SetVisible();
-			this.ButtonOptionsWidget.SetVisible(false, hideIfDisabled: true); // we don't have options to edit this info on this view
+			this.ButtonOptionsWidget.SetVisible(false, changeLayout: true); // we don't have options to edit this info on this view
 			// This row shows everything in the info widgets, so the properties panel stays hidden.
 			this.SetPropertiesPanelVisible(false);
 		}
 
-		protected override (string Caption, string Info, Color Color) GetDisplayPropertyInfo(FridgeInfoRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(FridgeInfoRowItem item, string dataMember)
 		{
 			// No display properties are provided, so this is never asked for a real value.
 			return (null, null, UIHelper.TextColor);
@@ -71,9 +71,9 @@ namespace Fenrovo.Taltedex.AssetManagement
 			this.IconSmallWidget.SetImageResource(Resource.Drawable.hand);
 			this.InfoSmallWidget.SetText(item.Status);
 
-			this.SetInfo(this.Info1Widget, Properties.Resources.Assets_Warehouse, item.Warehouse, color: UIHelper.PrimaryColor);
-			this.SetInfo(this.Info2Widget, Properties.Resources.Assets_InventoryNo, item.InventoryNo, color: UIHelper.PrimaryColor);
-			this.SetInfo(this.Info3Widget, Properties.Resources.Assets_InstallationDate, item.FormattedInstallationDate, color: UIHelper.PrimaryColor);
+			this.SetInfo(this.Info1Widget, Properties.Resources.Assets_Warehouse, item.Warehouse, textColor: UIHelper.PrimaryColor);
+			this.SetInfo(this.Info2Widget, Properties.Resources.Assets_InventoryNo, item.InventoryNo, textColor: UIHelper.PrimaryColor);
+			this.SetInfo(this.Info3Widget, Properties.Resources.Assets_InstallationDate, item.FormattedInstallationDate, textColor: UIHelper.PrimaryColor);
 		}
 
 		protected override async Task OnShowMoreInfoAsync(FridgeInfoRowItem item)
@@ -109,10 +109,10 @@ namespace Fenrovo.Taltedex.AssetManagement
 		{
 			base.InitializeViews();
 			// hide widgets we are not using
-			this.Info1Widget.SetVisible(false, hideIfDisabled: false);
-			this.Info2Widget.SetVisible(false, hideIfDisabled: false);
-			this.Info3Widget.SetVisible(false, hideIfDisabled: false);
-			this.SpaceRightWidget.SetVisible(true, hideIfDisabled: true);
+			this.Info1Widget.SetVisible(false, changeLayout: false);
+			this.Info2Widget.SetVisible(false, changeLayout: false);
+			this.Info3Widget.SetVisible(false, changeLayout: false);
+			this.SpaceRightWidget.SetVisible(true, changeLayout: true);
 			this.Divider1Widget.SetVisible(false);
 			this.InfoPanel.SetVisible(false);
 			this.CreatePropertiesPanel(0, 1, -1); // on phones there is not enough space to autmatically split lines of Comment field, so let's do it manually
@@ -123,7 +123,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 			return new string[] { "Comment" };
 		}
 
-		protected override (string Caption, string Info, Color Color) GetDisplayPropertyInfo(AssetInventoryRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(AssetInventoryRowItem item, string dataMember)
 		{
 			string caption = null, info = null;
 			Color color = UIHelper.TextColor;
@@ -155,10 +155,10 @@ namespace Fenrovo.Taltedex.AssetManagement
 			// set info on the right side panel
 			this._documentActions = this.Presenter?.ProvideDocumentActions(item);
 
-			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), hideIfDisabled: true);
+			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), changeLayout: true);
 
 			// More is always offered for inventories.
-			this.ButtonMoreWidget.SetVisible(true, hideIfDisabled: true);
+			this.ButtonMoreWidget.SetVisible(true, changeLayout: true);
 
 			this.UpdatePropertiesPanel(item);
 		}

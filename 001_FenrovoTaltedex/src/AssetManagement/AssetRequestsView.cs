@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
+using Environment = System.Environment;
 using Android.Views;
 using Android.Widget;
 using Android.Graphics;
@@ -43,12 +44,12 @@ namespace Fenrovo.Taltedex.AssetManagement
 		public override void InitializeViews()
 		{
 			base.InitializeViews();
-			this.Info1Widget.SetVisible(true, hideIfDisabled: false);
+			this.Info1Widget.SetVisible(true, changeLayout: false);
 			// On phones the serial number is folded into Info1 instead, so Info2 stays hidden
 			// there.
-			this.Info2Widget.SetVisible(!this.IsRenderedOnPhone, hideIfDisabled: true);
-			this.Info3Widget.SetVisible(true, hideIfDisabled: false);
-			this.SpaceRightWidget.SetVisible(false, hideIfDisabled: true);
+			this.Info2Widget.SetVisible(!this.IsRenderedOnPhone, changeLayout: true);
+			this.Info3Widget.SetVisible(true, changeLayout: false);
+			this.SpaceRightWidget.SetVisible(false, changeLayout: true);
 			this.CreatePropertiesPanel(0, 1, -1);
 		}
 
@@ -59,7 +60,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 			return new string[] { "Warehouse","OtherInfo","Detail", "ExtraDetail", "ExtraDetail2", "RelocationInfo" };
 		}
 
-		protected override (string Caption, string Info, Color Color) GetDisplayPropertyInfo(AssetRequestRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(AssetRequestRowItem item, string dataMember)
 		{
 			string caption = null, info = null;
 			Color color = UIHelper.TextColor;
@@ -116,16 +117,16 @@ namespace Fenrovo.Taltedex.AssetManagement
 			// Any request type not listed falls back to the generic fridge icon.
 			switch (item.BusinessObject.RequestType)
 			{
-				case AssetRequestType.Installation:
+				case AssetRequestType.FridgeInstall:
 					iconName = "FridgeInstallRequest";
 					break;
-				case AssetRequestType.Decoration:
+				case AssetRequestType.DecorationInstall:
 					iconName = "DecorInstallRequest";
 					break;
 				case AssetRequestType.Service:
 					iconName = "FridgeServiceRequest";
 					break;
-				case AssetRequestType.Removal:
+				case AssetRequestType.Uninstall:
 					iconName = "FridgeUninstallRequest";
 					break;
 				default:
@@ -167,14 +168,14 @@ namespace Fenrovo.Taltedex.AssetManagement
 			{
 				this.SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type,
 					string.IsNullOrEmpty(item.FridgeSerialNumber) ? item.FridgeType : (item.FridgeType + Environment.NewLine + "(" + item.FridgeSerialNumber + ")"),
-					color: UIHelper.PrimaryColor
+					textColor: UIHelper.PrimaryColor
 				);
 			}
 			else // while tablets have enough space 
 			{
-				this.SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type, item.FridgeType, color: UIHelper.PrimaryColor);
+				this.SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type, item.FridgeType, textColor: UIHelper.PrimaryColor);
 				if (!string.IsNullOrEmpty(item.FridgeSerialNumber))
-					this.SetInfo(this.Info2Widget, Properties.Resources.CommonTexts_Series, item.FridgeSerialNumber, color: UIHelper.PrimaryColor);
+					this.SetInfo(this.Info2Widget, Properties.Resources.CommonTexts_Series, item.FridgeSerialNumber, textColor: UIHelper.PrimaryColor);
 			}
 
 			// set info on the right side panel
@@ -182,10 +183,10 @@ namespace Fenrovo.Taltedex.AssetManagement
 
 			// Relies on the presenter returning an action list; hides the options button when it
 			// is empty.
-			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), hideIfDisabled: true);
+			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), changeLayout: true);
 
 			// The more button is shown only when there are decorations or products to list.
-			this.ButtonMoreWidget.SetVisible((item.HasDecorations || item.HasProducts), hideIfDisabled: true);
+			this.ButtonMoreWidget.SetVisible((item.HasDecorations || item.HasProducts), changeLayout: true);
 
 			this.UpdatePropertiesPanel(item);
 		}

@@ -54,7 +54,7 @@ namespace Fenrovo.Taltedex.AssetManagement
       return null;
     }
 
-    protected override (string label, string text, Color color) GetDisplayPropertyInfo(FridgeInfoRowItem item,
+    protected override (string, string, Color) GetDisplayPropertyInfo(FridgeInfoRowItem item,
       string dataMember)
     {
       return (null, null, UIHelper.TextColor);

@@ -10,7 +10,6 @@ using Fenrovo.Taltedex.Business.Model.AssetManagement;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.Taltedex.AssetManagement.Widgets;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 
@@ -37,11 +36,11 @@ namespace Fenrovo.Taltedex.AssetManagement
 		{
 			base.InitializeViews();
 			// hide widgets we are not using
-			this.Info1Widget.SetVisible(false, hideIfDisabled: false);
-			this.Info2Widget.SetVisible(false, hideIfDisabled: false);
-			this.Info3Widget.SetVisible(false, hideIfDisabled: false);
+			this.Info1Widget.SetVisible(false, changeLayout: false);
+			this.Info2Widget.SetVisible(false, changeLayout: false);
+			this.Info3Widget.SetVisible(false, changeLayout: false);
 			// The info column is unused, so the right spacer takes its place.
-			this.SpaceRightWidget.SetVisible(true, hideIfDisabled: true);
+			this.SpaceRightWidget.SetVisible(true, changeLayout: true);
 			this.Divider1Widget.SetVisible(false);
 			this.InfoPanel.SetVisible(false);
 			this.CreatePropertiesPanel(0, 1, -1); // on phones there is not enough space to autmatically split lines of Comment field, so let's do it manually
@@ -52,7 +51,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 			return new string[] { "Comment" };
 		}
 
-		protected override (string Caption, string Info, Color Color) GetDisplayPropertyInfo(AssetSurveyRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(AssetSurveyRowItem item, string dataMember)
 		{
 			string caption = null, info = null;
 			Color color = UIHelper.TextColor;
@@ -87,11 +86,11 @@ namespace Fenrovo.Taltedex.AssetManagement
 			// set info on the right side panel
 			this._documentActions = this.Presenter?.ProvideDocumentActions(item);
 
-			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), hideIfDisabled: true);
+			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), changeLayout: true);
 
 			// More is always offered, unlike requests, where it depends on decorations or
 			// products.
-			this.ButtonMoreWidget.SetVisible(true, hideIfDisabled: true);
+			this.ButtonMoreWidget.SetVisible(true, changeLayout: true);
 
 			this.UpdatePropertiesPanel(item);
 		}

@@ -1,4 +1,3 @@
-using Fenrovo.CompactFramework.UI.Presenters;
 using Fenrovo.Taltedex.Presenters.AssetManagement;
 using Fenrovo.Taltedex.Documents;
 

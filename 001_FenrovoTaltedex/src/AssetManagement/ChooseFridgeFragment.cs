@@ -10,13 +10,8 @@ using Android.Widget;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model.Common;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Operations;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.UI.Drawables;
-using Fenrovo.CompactFramework.BusinessObjects.Common;
-using Fenrovo.Taltedex.Presenters.Products.Filters;
-using Fenrovo.Taltedex.Presenters.Products.Sorting;
 using Fenrovo.Taltedex.Presenters.AssetManagement;
 
 namespace Fenrovo.Taltedex.AssetManagement

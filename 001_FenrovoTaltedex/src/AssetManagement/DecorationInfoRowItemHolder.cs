@@ -64,7 +64,7 @@ namespace Fenrovo.Taltedex.AssetManagement
     }
 
 
-    protected override (string label, string text, Color color) GetDisplayPropertyInfo(DecorationInfoRowItem item,
+    protected override (string, string, Color) GetDisplayPropertyInfo(DecorationInfoRowItem item,
       string dataMember)
     {
       return (null, null, UIHelper.TextColor);

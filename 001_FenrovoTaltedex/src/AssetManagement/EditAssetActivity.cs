@@ -5,7 +5,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Android.Runtime;
 using Android.Views;
 using Android.Webkit;
-using Fenrovo.CompactFramework.Presentation.Operations;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Model.Activities;
 

@@ -5,7 +5,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Android.OS;
 using Android.Widget;
 using Android.Graphics;
-using Fenrovo.CompactFramework.Common;
 using Fenrovo.Taltedex.Presenters.AssetManagement;
 
 namespace Fenrovo.Taltedex.AssetManagement

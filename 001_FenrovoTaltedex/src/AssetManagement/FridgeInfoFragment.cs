@@ -4,7 +4,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Presenters.AssetManagement;
-using Fenrovo.Taltedex.Presenters.Finders;
 
 namespace Fenrovo.Taltedex.AssetManagement
 {

@@ -56,7 +56,7 @@ namespace Fenrovo.Taltedex.AssetManagement
       };
     }
 
-    protected override (string label, string text, Color color) GetDisplayPropertyInfo(FridgeInfoRowItem item,
+    protected override (string, string, Color) GetDisplayPropertyInfo(FridgeInfoRowItem item,
       string dataMember)
     {
       string label = null;

@@ -6,7 +6,6 @@ using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters.AssetManagement;
 using Fenrovo.Taltedex.Presenters.Operations;
-using Fenrovo.Taltedex.Presenters.Finders;
 
 namespace Fenrovo.Taltedex.AssetManagement
 {
@@ -30,7 +29,7 @@ namespace Fenrovo.Taltedex.AssetManagement
       // Closing with the close button counts as cancel by default.
       CloseButtonDefaultViewResult = ViewResult.Cancel;
       // Read-only mode turns off selection, so no fridges can be checked.
-      DetailsListView.SelectionMode = AllowEdit ? SelectionMode.SelectMultiple : SelectionMode.NoSelection;
+      DetailsListView.SelectionMode = AllowEdit ? SelectionMode.Multiple : SelectionMode.None;
       DetailsListView.ConfigureCardsStyle();
     }
 

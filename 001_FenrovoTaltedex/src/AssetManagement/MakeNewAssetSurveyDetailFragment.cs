@@ -172,7 +172,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             // Custom close button action. This also means we have to handle search manually.
             // Search text can be retrieved from IMakeNewAssetSurveyDetailView.SearchBarText property.
             CloseButtonDefaultViewResult = ViewResult.Reset;
-            DetailsListView.SelectionMode = AllowEdit ? SelectionMode.ItemBased : SelectionMode.Disabled;
+            DetailsListView.SelectionMode = AllowEdit ? SelectionMode.Single : SelectionMode.None;
             DetailsListView.ConfigureCardsStyle();
         }
 
@@ -188,7 +188,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             // The title reflects the mode: in edit mode the list offers what can be chosen, in
             // read-only mode it shows what was chosen.
             HeaderListView.SetTitle(AllowEdit ? Resources.Assets_AvailableDecorations : Resources.Assets_SelectedDecorations);
-            HeaderListView.SelectionMode = AllowEdit ? SelectionMode.ItemBased : SelectionMode.Disabled;
+            HeaderListView.SelectionMode = AllowEdit ? SelectionMode.Single : SelectionMode.None;
             // Tapping anywhere on a row selects it, as long as SelectionMode allows it.
             HeaderListView.AllowRowClickSelection = true;
             HeaderListView.ConfigureCardsStyle();

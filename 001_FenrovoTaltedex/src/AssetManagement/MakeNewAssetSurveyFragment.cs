@@ -100,7 +100,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             // Search text can be retrieved from IMakeNewAssetSurveyView.SearchBarText property.
             CloseButtonDefaultViewResult = ViewResult.Reset;
             // In read-only mode row selection is disabled, so the list cannot be changed.
-            DetailsListView.SelectionMode = AllowEdit ? SelectionMode.ItemBased : SelectionMode.Disabled;
+            DetailsListView.SelectionMode = AllowEdit ? SelectionMode.Single : SelectionMode.None;
             DetailsListView.ConfigureCardsStyle();
         }
 

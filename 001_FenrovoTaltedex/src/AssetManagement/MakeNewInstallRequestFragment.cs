@@ -172,7 +172,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             // Custom close button action. This also means we have to handle search manually.
             // Search text can be retrieved from IMakeNewInstallRequestView.SearchBarText property.
             base.CloseButtonDefaultViewResult = ViewResult.Reset;
-            DetailsListView.SelectionMode = AllowEdit ? SelectionMode.ItemBased : SelectionMode.Disabled;
+            DetailsListView.SelectionMode = AllowEdit ? SelectionMode.Single : SelectionMode.None;
             DetailsListView.ConfigureCardsStyle();
         }
 
@@ -184,7 +184,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             base.InitializeHeaderLayoutWidgets();
             HeaderDetailView.Enabled = AllowEdit;
             HeaderListView.SetTitle(AllowEdit ? Resources.Assets_AvailableDecorations : Resources.Assets_SelectedDecorations);
-            HeaderListView.SelectionMode = AllowEdit ? SelectionMode.ItemBased : SelectionMode.Disabled;
+            HeaderListView.SelectionMode = AllowEdit ? SelectionMode.Single : SelectionMode.None;
             HeaderListView.ConfigureCardsStyle();
             HeaderListView.AllowRowClickSelection = true;
             HeaderFloatingButton.SetVisible(false);

@@ -6,7 +6,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Android.OS;
 using Android.Widget;
 using Android.Graphics;
-using Fenrovo.CompactFramework.Common;
 using Fenrovo.Taltedex.Presenters.AssetManagement;
 
 namespace Fenrovo.Taltedex.AssetManagement

@@ -470,14 +470,14 @@ namespace Fenrovo.Taltedex.Operations
 
 		public void SetSearchMode(SearchMode searchMode, string hint = null)
 		{
-			// SearchMode is treated as flags. TextSearch controls the search action's visibility
-			// and FilterSearch enables filtering, so both can be on at once.
+			// SearchMode is treated as flags. Simple (text search) controls the search action's visibility
+			// and Advanced (filter search) enables filtering, so both can be on at once.
 			_searchMode = searchMode;
 			// The null check covers a call before InitializeWidgets has created the action;
 			// _sortFilterHandler has no such check.
 			if(_searchAction != null)
-				_searchAction.Visible = (_searchMode & SearchMode.TextSearch) == SearchMode.TextSearch;
-			_sortFilterHandler.AllowFilter = (_searchMode & SearchMode.FilterSearch) == SearchMode.FilterSearch;
+				_searchAction.Visible = (_searchMode & SearchMode.Simple) == SearchMode.Simple;
+			_sortFilterHandler.AllowFilter = (_searchMode & SearchMode.Advanced) == SearchMode.Advanced;
 			SetSearchHint(hint);
 		}
 

@@ -10,6 +10,7 @@ using Android.Widget;
 
 using Android.Content;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Presenters.Prices;
 using Android.Views.InputMethods;
 using Android.Support.Design.Widget;
 using Android.Text;
@@ -161,7 +162,7 @@ namespace Fenrovo.Taltedex.Operations
                     _discountPercentEditLayout.HelperText = Config.HelperTextDiscountPercent;
 
                     _discountPercentEdit = rootView.FindViewById<TextInputEditText>(Resource.Id.etPercentageEdit);
-                    _discountPercentEdit.SetInputType(CompactFramework.Presentation.TextInputType.Numeric);
+                    _discountPercentEdit.SetInputType(CompactFramework.Presentation.TextInputType.Decimal);
                     _discountPercentEdit.SetSelectAllOnFocus(true);
 
                     _discountPercentEdit.SetNumericInput(true);
@@ -198,7 +199,7 @@ namespace Fenrovo.Taltedex.Operations
                     _priceEdit.FocusChange += OnPriceEdit_FocusChange;
                     _priceEdit.SetSelectAllOnFocus(true);
 
-                    _priceEdit.SetInputType(CompactFramework.Presentation.TextInputType.Numeric);
+                    _priceEdit.SetInputType(CompactFramework.Presentation.TextInputType.Decimal);
                     _priceEdit.SetNumericInput(true);
                     // The price field is filled from the initial percent.
                     UpdateDiscountedPrice(_discountPercentEdit.Text);

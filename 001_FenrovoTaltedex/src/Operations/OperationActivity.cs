@@ -8,7 +8,6 @@ using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Customers;
-using Fenrovo.Taltedex.Presenters.Lookups;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;

@@ -125,7 +125,7 @@ namespace Fenrovo.Taltedex.Operations
             SetLabelsTags(ref _retailLabels, OperationTypes.Retail);
             RegisterEvents(ref _retailLabels, OperationTypes.Retail);
 
-            _overallLabels.Add(OperationTypes.Overall.ToString(), FindViewById<TextView>(Resource.Id.OperationFooter_lblOverall));
+            _overallLabels.Add(OperationTypes.All.ToString(), FindViewById<TextView>(Resource.Id.OperationFooter_lblOverall));
             _overallLabels.Add("ValueWithoutDiscount", FindViewById<TextView>(Resource.Id.OperationFooter_lblOverallValueWithoutDiscount));
             _overallLabels.Add("DiscountValue", FindViewById<TextView>(Resource.Id.OperationFooter_lblOverallDiscountValue));
             _overallLabels.Add("Value", FindViewById<TextView>(Resource.Id.OperationFooter_lblOverallValue));
@@ -133,8 +133,8 @@ namespace Fenrovo.Taltedex.Operations
             _overallLabels.Add("TotalValue", FindViewById<TextView>(Resource.Id.OperationFooter_lblOverallTotalValue));
             _overallLabels.Add("Weight", FindViewById<TextView>(Resource.Id.OperationFooter_lblOverallWeight));
             _overallLabels.Add("Quantity", FindViewById<TextView>(Resource.Id.OperationFooter_lblOverallQuantity));
-            SetLabelsTags(ref _overallLabels, OperationTypes.Overall);
-            RegisterEvents(ref _overallLabels, OperationTypes.Overall);
+            SetLabelsTags(ref _overallLabels, OperationTypes.All);
+            RegisterEvents(ref _overallLabels, OperationTypes.All);
 
             _lblInitialCredit = FindViewById<TextView>(Resource.Id.OperationFooter_lblInitialCredit);
             // The credit labels use bare tags with no colon, which GetLabel and GetCaption check
@@ -182,7 +182,7 @@ namespace Fenrovo.Taltedex.Operations
                 UnregisterEvents(ref _retailLabels, OperationTypes.Retail);
                 DisposeLabels(ref _retailLabels);
 
-                UnregisterEvents(ref _overallLabels, OperationTypes.Overall);
+                UnregisterEvents(ref _overallLabels, OperationTypes.All);
                 DisposeLabels(ref _overallLabels);
 
                 if (_lblInitialCredit != null)
@@ -271,7 +271,7 @@ namespace Fenrovo.Taltedex.Operations
             {
                 _overallLabels["Quantity"].SetVisible(totals.ShouldDisplayQuantity);
             }
-            SetLabelValues(ref _overallLabels, totals, OperationTypes.Overall);
+            SetLabelValues(ref _overallLabels, totals, OperationTypes.All);
 
             _lblQuantity.Visibility = totals.ShouldDisplayQuantity ? ViewStates.Visible : ViewStates.Gone;
 
@@ -359,7 +359,7 @@ namespace Fenrovo.Taltedex.Operations
                             return lbl;
                         }
                         break;
-                    case OperationTypes.Overall:
+                    case OperationTypes.All:
                         if (_overallLabels.TryGetValue(key, out lbl))
                         {
                             return lbl;
@@ -432,7 +432,7 @@ namespace Fenrovo.Taltedex.Operations
                         case OperationTypes.Retail:
                             opTypeCaption = Properties.Resources.OperationView_Retail.ToLower();
                             break;
-                        case OperationTypes.Overall:
+                        case OperationTypes.All:
                             opTypeCaption = Properties.Resources.OperationView_Overall.ToLower();
                             break;
                     }

@@ -9,22 +9,15 @@ using Android.Views;
 using Android.Widget;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.Business.Strings;
-using Fenrovo.Taltedex.Presenters.Lookups;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Presenters.Prices;
 using Fenrovo.Taltedex.Properties;
-using Fenrovo.Taltedex.Reporting;
 using Fenrovo.CompactFramework.Logging;
-using Fenrovo.CompactFramework.Numerics;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Runtime;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Events;
-using Fenrovo.CompactFramework.UI.Layout;
-using Fenrovo.CompactFramework.UI.Reflection;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 
@@ -380,7 +373,7 @@ namespace Fenrovo.Taltedex.Operations
             var detailsFooter = (OperationFooter)DetailsListView.Footer;
             if (IsRunningOnPhone) {
                 int newLayoutId = 0;
-                if (totals.OperationTypes == OperationTypes.Exchange) {
+                if (totals.OperationTypes == OperationTypes.All) {
                     if (!detailsFooter.IsCondensed)
                         newLayoutId = Resource.Layout.ControlOperationFooter_Condensed;
                 }

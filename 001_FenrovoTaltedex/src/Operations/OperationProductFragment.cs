@@ -51,7 +51,7 @@ namespace Fenrovo.Taltedex.Operations
             HeaderDetailView.ItemValidating += OnHeaderDetailViewItemValidating;
 
             HeaderListView.SetTitle(Properties.Resources.OperationView_LineDiscounts);
-            HeaderListView.SelectionMode = CompactFramework.Presentation.SelectionMode.Multi;
+            HeaderListView.SelectionMode = CompactFramework.Presentation.SelectionMode.Multiple;
             HeaderListView.AllowRowClickSelection = false;
             HeaderListView.SetBackgroundColor(Android.Graphics.Color.White);
             HeaderListView.EmptyText = Properties.Resources.OperationView_LineDiscountsNotAvailable;

@@ -4,6 +4,7 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Presenters.Operations;
+using Fenrovo.Taltedex.Presenters.Prices;
 
 namespace Fenrovo.Taltedex.Operations
 {

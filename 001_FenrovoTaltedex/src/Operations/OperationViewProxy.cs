@@ -6,24 +6,15 @@ using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
 using Android.Support.V7.Widget.Helper;
 using Android.Views;
-using Com.Lilarcor.Cheeso;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.CompactFramework.UI.Behaviours;
-using Fenrovo.CompactFramework.UI.Controls.EditableControls;
-using Fenrovo.CompactFramework.UI.Controls.SwipeControls;
-using Fenrovo.CompactFramework.UI.Controls.SwipeControls.Impl;
-using Fenrovo.CompactFramework.UI.Extensions;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.CompactFramework.UI.Presenters;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Newtonsoft.Json.Bson;
-using Fenrovo.Core.Remoting;
-using Fenrovo.CompactFramework.Data;
 
 namespace Fenrovo.Taltedex.Operations
 {

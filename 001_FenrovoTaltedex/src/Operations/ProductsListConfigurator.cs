@@ -5,20 +5,11 @@ using Android.Support.V7.Widget.Helper;
 using Android.Views;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Controls.SwipeControls;
-using Fenrovo.CompactFramework.UI.Controls.SwipeControls.Impl;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Core;
-using Fenrovo.Core.Exceptions;
-using Fenrovo.CompactFramework.UI.Controls.EditableControls;
-using Fenrovo.CompactFramework.UI.Controls.Recycler;
-using Fenrovo.CompactFramework.UI.Controls.ViewHolders;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.CompactFramework.UI.Behaviours;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Core.Business;
 
 namespace Fenrovo.Taltedex.Operations
 {

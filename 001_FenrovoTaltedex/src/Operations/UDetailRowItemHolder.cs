@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.Taltedex.Business.Documents;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Operations;
@@ -114,7 +113,7 @@ namespace Fenrovo.Taltedex.Operations
 
 			return lst;
 		}
-		protected override (string label, string value, Color valueColor) GetDisplayPropertyInfo(UDetailRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(UDetailRowItem item, string dataMember)
 		{
 			string label = null;
 			string value = null;

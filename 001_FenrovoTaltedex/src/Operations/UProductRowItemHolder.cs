@@ -105,7 +105,7 @@ namespace Fenrovo.Taltedex.Operations
 
         #region CustomizableRowItemHolder Overrides
 
-        protected override (string LabelText, string DataText, Color LabelColor) GetDisplayPropertyInfo(UProductRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(UProductRowItem item, string dataMember)
         {
             string labelText = null, dataText = null;
             // Only members present in the presenter's property map get a label; others return null

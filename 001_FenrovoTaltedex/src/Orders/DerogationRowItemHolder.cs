@@ -35,7 +35,7 @@ namespace Fenrovo.Taltedex.Orders
 		protected override IList<string> ProvideDisplayProperties()
 			=> null;
 
-		protected override (string label, string text, Color color) GetDisplayPropertyInfo(DerogationRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(DerogationRowItem item, string dataMember)
 			=> (null, null, UIHelper.TextColor);
 
 		protected override void OnUpdate(DerogationRowItem item, bool isExpanded, string highlightedText)
@@ -48,10 +48,10 @@ namespace Fenrovo.Taltedex.Orders
 			// recycled row's icon.
 			switch (item.BusinessObject.DerogationStatus)
 			{
-				case DerogationStatus.Unassigned:
+				case DerogationStatus.Pending:
 					SetIcon(Resource.Drawable.DerogationUnassignedIcon, 1f, false);
 					break;
-				case DerogationStatus.Approved:
+				case DerogationStatus.Accepted:
 					SetIcon(Resource.Drawable.DerogationApprovedIcon, 1f, false);
 					break;
 				case DerogationStatus.Rejected:

@@ -4,7 +4,7 @@ using Fenrovo.CompactFramework.Runtime;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.Configuration;
+using Fenrovo.Taltedex.Presenters.Orders;
 
 namespace Fenrovo.Taltedex.Orders
 {

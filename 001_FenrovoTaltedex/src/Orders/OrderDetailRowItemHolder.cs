@@ -93,7 +93,7 @@ namespace Fenrovo.Taltedex.Orders
 			return list;
 		}
 
-		protected override (string label, string text, Color color) GetDisplayPropertyInfo(OrderDetailRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(OrderDetailRowItem item, string dataMember)
 		{
 			string caption = null;
 			string text = null;

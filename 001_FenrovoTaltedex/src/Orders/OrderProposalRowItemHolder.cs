@@ -72,7 +72,7 @@ namespace Fenrovo.Taltedex.Orders
 
             // A promotion row has at most one quantity editor, main taking precedence over retail,
             // and always one stock editor. With both flags on it still has 2 editors, not 3.
-            if (_orderProposalType == OrderProposalType.ProductPromotion)
+            if (_orderProposalType == OrderProposalType.ProductCounter)
             {
                 if (Presenter.ShouldDisplayMainQuantities) _editorsCount++;
                 else if (Presenter.ShouldDisplayRetailQuantities) _editorsCount++;
@@ -142,7 +142,7 @@ namespace Fenrovo.Taltedex.Orders
 
             // The indexes assigned here must follow the same precedence as the counting above, or
             // GetEditor would go past the panel's editors.
-            if (_orderProposalType == OrderProposalType.ProductPromotion)
+            if (_orderProposalType == OrderProposalType.ProductCounter)
             {
                 int editorIndex = 0;
                 if (Presenter.ShouldDisplayMainQuantities)
@@ -160,7 +160,7 @@ namespace Fenrovo.Taltedex.Orders
 
                 // The second condition always holds in this branch, so a promotion row always gets
                 // a stock editor, captioned as the current counter.
-                if (Presenter.ShouldDisplayCustomerStock || _orderProposalType == OrderProposalType.ProductPromotion)
+                if (Presenter.ShouldDisplayCustomerStock || _orderProposalType == OrderProposalType.ProductCounter)
                 {
                     EditorsPanel.GetEditor(editorIndex).Tag = Convert.ToInt32(QuantityEditorType.Stock);
                     EditorsPanel.SetEditorCaption(editorIndex, Fenrovo.Taltedex.Properties.Resources.OperationView_CurrentCounter);
@@ -245,6 +245,11 @@ namespace Fenrovo.Taltedex.Orders
         {
             // Null here, because the properties panel is hidden in InitializeViews.
             return null;
+        }
+
+        protected override (string, string, Color) GetDisplayPropertyInfo(OrderProposalRowItem item, string dataMember)
+        {
+            return (null, null, UIHelper.TextColor);
         }
 
         private NumberEditText GetEditor(QuantityEditorType editorType)

@@ -23,9 +23,9 @@ namespace Fenrovo.Taltedex.Orders
 		public bool DisplayOrderReplaceMessage { get; set; }
 
 		/// <summary>
-		/// Fixed to All because the proxy has no selected tab.
+		/// Fixed to None (no particular type) because the proxy has no selected tab.
 		/// </summary>
-		public OrderProposalType ProposalType => OrderProposalType.All;
+		public OrderProposalType ProposalType => OrderProposalType.None;
 		public IList<OrderProposalRowItem> SelectedProposals { get; internal set; }
 
 		public OrderProposalsViewProxy() : base(typeof(OrderProposalsActivity)) { }

@@ -209,8 +209,8 @@ namespace Fenrovo.Taltedex.Orders
 
 			Text1Widget.Text = item.Customer;
 
-			// The Unfinished category shows only the time; other categories show date and time.
-			StringBuilder text2SB = new StringBuilder((Presenter.View.SelectedCategory == DocumentsCategory.Unfinished ? item.FormattedOrderTime : item.FormattedOrderDateTime));
+			// The Today category shows only the time; other categories show date and time.
+			StringBuilder text2SB = new StringBuilder((Presenter.View.SelectedCategory == DocumentsCategory.Today ? item.FormattedOrderTime : item.FormattedOrderDateTime));
 
 			if (item.IsTakenByOtherEmployee)
 			{

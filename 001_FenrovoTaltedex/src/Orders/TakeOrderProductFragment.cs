@@ -8,25 +8,19 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Context;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.Taltedex.Business.Audits;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Orders;
 using Fenrovo.Taltedex.Business.Model.Products;
-using Fenrovo.Taltedex.Business.Model.Structure;
 using Fenrovo.Taltedex.Common;
-using Fenrovo.Taltedex.Context;
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Presenters.Orders;
 using Fenrovo.Taltedex.Presenters.Products;
 using Fenrovo.Taltedex.Properties;
-using Fenrovo.Taltedex.Widgets;
 
 namespace Fenrovo.Taltedex.Orders
 {

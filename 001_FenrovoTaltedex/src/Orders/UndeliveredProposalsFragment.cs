@@ -7,7 +7,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-using Fenrovo.CompactFramework.Core;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Presentation;
@@ -38,7 +37,7 @@ namespace Fenrovo.Taltedex.Orders
             base.InitializeWidgets(view);
 
             CloseButtonDefaultViewResult = ViewResult.Cancel;
-            SelectionMode = Fenrovo.CompactFramework.Presentation.SelectionMode.CheckBox;
+            SelectionMode = Fenrovo.CompactFramework.Presentation.SelectionMode.Multiple;
             ListView.HeaderVisible = true;
             ListView.SetHeaderLayoutId(Resource.Layout.undeliveredproposallistheaderview, true);
             ListView.ConfigureCardsStyle();

@@ -7,7 +7,6 @@ using Fenrovo.CompactFramework.Localization;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Resources;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Presenters.Pictures;
 using Fenrovo.CompactFramework.Presentation;

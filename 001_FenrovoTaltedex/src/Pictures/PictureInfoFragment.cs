@@ -53,7 +53,7 @@ namespace Fenrovo.Taltedex.Pictures
             IPictureInfoView myViewProxy = viewProxy as IPictureInfoView;
             // Edited picture data is copied back to the proxy only when the user saved, so a
             // cancel leaves the caller's data untouched.
-            if ((myViewProxy != null) && (myViewProxy.SavingResult == ViewResult.Save))
+            if ((myViewProxy != null) && (myViewProxy.SavingResult == ViewResult.OK))
             {
                 myViewProxy.PictureData = PictureData;
             }
@@ -90,7 +90,7 @@ namespace Fenrovo.Taltedex.Pictures
             // bug.
             switch ((PictureInfoCategory)TypeHelper.ConvertValue(tabInfo.Tag, typeof(PictureInfoCategory)))
             {
-            case PictureInfoCategory.Info:
+            case PictureInfoCategory.Comment:
                 return _detailView;
 
             case PictureInfoCategory.Tags:
@@ -114,10 +114,10 @@ namespace Fenrovo.Taltedex.Pictures
 
             // rebind comments panel
             var selectedTab = GetSelectedTab();
-            // Only the Info tab is rebound here; the tags list is rebound when its tab gets
+            // Only the Comment (info) tab is rebound here; the tags list is rebound when its tab gets
             // selected.
             if (selectedTab != null &&
-                (PictureInfoCategory)TypeHelper.ConvertValue(selectedTab.Tag, typeof(PictureInfoCategory)) == PictureInfoCategory.Info)
+                (PictureInfoCategory)TypeHelper.ConvertValue(selectedTab.Tag, typeof(PictureInfoCategory)) == PictureInfoCategory.Comment)
             {
                 _detailView.Rebind();
             }

@@ -3,6 +3,7 @@ using Android.Content.Res;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
+using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
 using System;

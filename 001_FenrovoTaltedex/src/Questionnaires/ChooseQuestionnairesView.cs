@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Java.Lang;
-using Fenrovo.CompactFramework.BusinessObjects.Filters;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
@@ -59,7 +58,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             base.InitializeWidgets(view);
 
             // Several questionnaires can be checked at once.
-            this.SelectionMode = SelectionMode.Multi;
+            this.SelectionMode = SelectionMode.Multiple;
 
             this.ListView.FooterVisible = true;
             this.ListView.HasDividers = true;

@@ -13,9 +13,8 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Business.Model.Organizations;
+using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
-using Fenrovo.Taltedex.Presenters.Common;
 using Fenrovo.Taltedex.Presenters.Questionnaires;
 using Fenrovo.Taltedex.Properties;
 

@@ -45,7 +45,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             AlignInfoPanelToLeftOfTextPanel();
         }
 
-        protected override (string DisplayText, string TranslatedPropertyName, Color DisplayColor) GetDisplayPropertyInfo(ProductInfoResultRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(ProductInfoResultRowItem item, string dataMember)
         {
             string displayText = string.Empty;
             string translatedPropertyName = string.Empty;

@@ -124,19 +124,19 @@ namespace Fenrovo.Taltedex.Questionnaires
             _answerClass = answerClass;
             switch ( answerClass.AnswerType )
             {
-                case AnswerTypes.RadiosVertical:
-                case AnswerTypes.ChecksVertical:
+                case AnswerTypes.Radio:
+                case AnswerTypes.Check:
                     CreateCompoundButtons ( false, GravityFlags.Center );
                 break;
 
 
-                case AnswerTypes.RadiosHorizontal:
-                case AnswerTypes.ChecksHorizontal:
+                case AnswerTypes.RadioText:
+                case AnswerTypes.CheckText:
                     CreateCompoundButtons ( true,GravityFlags.Left );
                 break;
 
-                case AnswerTypes.RadiosMulti:
-                case AnswerTypes.ChecksMulti:
+                case AnswerTypes.RadioTitle:
+                case AnswerTypes.CheckTitle:
                     // With column titles shown, the titles name the answers, so the buttons carry
                     // no labels.
                     if ( haveTitle )

@@ -1,5 +1,6 @@
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
+using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
 using Fenrovo.Taltedex.Presenters.Questionnaires;
 using System;
@@ -70,17 +71,17 @@ namespace Fenrovo.Taltedex.Questionnaires
             TabularDataRowInfo rowInfo = null;
             switch (answerClass.AnswerType)
             {
-                case AnswerTypes.String:
+                case AnswerTypes.Text:
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionTextRowItem, typeof(QuestionTextRowItemHolder2), 
                         (itemView) => new QuestionTextRowItemHolder2(itemView, questionOperation, answerClass.ID) { KeyboardHandler = _keyboardHandler });
                     break;
-                case AnswerTypes.BarcodeUpc:
-                case AnswerTypes.Barcode128:
-                case AnswerTypes.QrCode:
+                case AnswerTypes.Barcode:
+                case AnswerTypes.BarcodeIn:
+                case AnswerTypes.BarcodeOut:
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionBarcodeRowItem, typeof(QuestionBarcodeRowItemHolder),
                         (itemView) => new QuestionBarcodeRowItemHolder(itemView, questionOperation, answerClass.ID) { KeyboardHandler = _keyboardHandler });
                     break;
-                case AnswerTypes.Text:
+                case AnswerTypes.BigText:
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionTextRowItem, typeof(QuestionBigTextRowItemHolder),
                         (itemView) => new QuestionBigTextRowItemHolder(itemView, questionOperation, answerClass.ID) { KeyboardHandler = _keyboardHandler });
                     break;
@@ -88,7 +89,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionUpdownRowItem, typeof(QuestionIntegerUpDownRowItemHolder),
                         (itemView) => new QuestionIntegerUpDownRowItemHolder(itemView, questionOperation, answerClass.ID) { KeyboardHandler = _keyboardHandler });
                     break;
-                case AnswerTypes.Numeric:
+                case AnswerTypes.Real:
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionTextRowItem, typeof(QuestionNumericRowItemHolder),
                         (itemView) => new QuestionNumericRowItemHolder(itemView, questionOperation, answerClass.ID) { KeyboardHandler = _keyboardHandler });
                     break;
@@ -100,13 +101,16 @@ namespace Fenrovo.Taltedex.Questionnaires
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionDateRowItem, typeof(QuestionDateTimeRowItemHolder),
                         (itemView) => new QuestionDateTimeRowItemHolder(itemView, questionOperation, answerClass.ID, CompactFramework.Presentation.DateTimePickerStyle.Time) { KeyboardHandler = _keyboardHandler });
                     break;
-                case AnswerTypes.ComboBox:
+                case AnswerTypes.List:
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionComboRowItem, typeof(QuestionSpinnerRowItemHolder),
                             (itemView) => new QuestionSpinnerRowItemHolder(itemView, questionOperation, answerClass.ID) { KeyboardHandler = _keyboardHandler });
                     break;
-                case AnswerTypes.RadioButton:
-                case AnswerTypes.CheckBox:
-                case AnswerTypes.Toggle:
+                case AnswerTypes.Radio:
+                case AnswerTypes.RadioTitle:
+                case AnswerTypes.RadioText:
+                case AnswerTypes.Check:
+                case AnswerTypes.CheckTitle:
+                case AnswerTypes.CheckText:
                     // Choice-type answers also receive the list width, presumably to lay out their
                     // buttons.
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionCompoundButtonRowItem, 

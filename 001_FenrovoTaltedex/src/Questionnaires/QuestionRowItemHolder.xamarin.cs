@@ -12,6 +12,7 @@ using Android.Widget;
 using System;
 using System.Diagnostics;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
@@ -19,8 +20,6 @@ using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.Business.Services.Questionnaires;
-using Fenrovo.Taltedex.Business.State;
 using Fenrovo.Taltedex.Presenters.Questionnaires;
 
 namespace Fenrovo.Taltedex.Questionnaires

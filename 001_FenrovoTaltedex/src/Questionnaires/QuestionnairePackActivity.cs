@@ -25,11 +25,11 @@ namespace Fenrovo.Taltedex.Questionnaires
 				args = new Bundle();
 				if (p.SelectedCustomer != null)
 				{
-					args.PutString("SelectedCustomer", p.SelectedCustomer.SerializeObject());
+					args.PutString("SelectedCustomer", JsonHelper.SerializeObject(p.SelectedCustomer));
 				}
 				if (p.QuestionnaireResultsList != null)
 				{
-					args.PutString("QuestionnaireResultsList", p.QuestionnaireResultsList.SerializeList());
+					args.PutString("QuestionnaireResultsList", JsonHelper.SerializeList(p.QuestionnaireResultsList));
 				}
 				// The tab strings and path array are put even when null; the customer and results
 				// list are only added when present.

@@ -12,7 +12,6 @@ using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Android.Controls;
 using Fenrovo.Taltedex.Presenters.Questionnaires;
 
 using Fenrovo.CompactFramework.Logging;
@@ -24,7 +23,6 @@ using System.Linq;
 using Android.Support.V7.View;
 using Android.Graphics.Drawables;
 using Fenrovo.Taltedex.Properties;
-using Fenrovo.CompactFramework.Extensions;
 using Fenrovo.CompactFramework.BusinessObjects;
 using ActionMode = Android.Support.V7.View.ActionMode;
 
@@ -562,17 +560,17 @@ namespace Fenrovo.Taltedex.Questionnaires
             switch (action)
             {
 
-                case QuestionnaireActionTakePhoto.CanTake_MustTake_Valid:
+                case QuestionnaireActionTakePhoto.TakePhotoCompleted:
                     return Resource.Drawable.ic_photo_camera_check_24dp;
-                case QuestionnaireActionTakePhoto.MustTake_Valid:
+                case QuestionnaireActionTakePhoto.TakePhotoMandatoryCompleted:
                     return Resource.Drawable.ic_photo_camera_check_24dp_red;
-                case QuestionnaireActionTakePhoto.MustTake_Invalid:
+                case QuestionnaireActionTakePhoto.TakePhotoDisabled:
                     return Resource.Drawable.ic_photo_camera_check_24dp;
-                case QuestionnaireActionTakePhoto.MustTake:
+                case QuestionnaireActionTakePhoto.TakePhotoMandatory:
                     return Resource.Drawable.ic_photo_camera_24dp_red;
-                case QuestionnaireActionTakePhoto.CanTake_MustTake:
+                case QuestionnaireActionTakePhoto.TakePhotoMandatoryDisabled:
                     return Resource.Drawable.ic_photo_camera_24dp_red;
-                case QuestionnaireActionTakePhoto.CanTake_Valid:
+                case QuestionnaireActionTakePhoto.TakePhoto:
                     return Resource.Drawable.ic_photo_camera_24dp_orange;
             }
             return 0;

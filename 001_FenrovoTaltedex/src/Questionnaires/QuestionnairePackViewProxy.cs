@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Android.App;
 using Newtonsoft.Json;
-using Fenrovo.CompactFramework.Log;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;

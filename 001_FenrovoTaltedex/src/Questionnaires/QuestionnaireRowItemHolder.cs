@@ -91,7 +91,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             Text1Widget.SetHighlightedText(item.Name, highlightedText);
             
             Text2Widget.SetVisible(!string.IsNullOrEmpty(item.Comments));
-            Text2Widget.SetHighlightedText(item.Comments);
+            Text2Widget.SetHighlightedText(item.Comments, highlightedText);
             
             // The panel is hidden only when there is neither completion history nor control
             // history.

@@ -13,7 +13,7 @@ namespace Fenrovo.Taltedex.Questionnaires
         /// </summary>
         protected override void ConfigureActivity(Bundle savedInstanceState)
         {
-            EnableRotation();
+            EnableRotation(true);
             base.ConfigureActivity(savedInstanceState);
         }
     }

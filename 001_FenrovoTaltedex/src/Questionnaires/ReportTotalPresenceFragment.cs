@@ -10,13 +10,11 @@ using System.Threading.Tasks;
 using Fenrovo.CompactFramework.Serialization;
 using Android.Widget;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.Exceptions;
 using Android.Support.V4.Widget;
 using Fenrovo.Taltedex.Business.Model;
 using static Android.Views.ViewGroup;
 using Android.Support.Design.Widget;
 using Android.Support.V4.App;
-using Fenrovo.CompactFramework.Dependencies;
 
 namespace Fenrovo.Taltedex.Questionnaires
 {

@@ -12,13 +12,11 @@ using Fenrovo.CompactFramework.Serialization;
 using Android.Widget;
 using System.Linq;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.Exceptions;
 using Android.Support.V4.Widget;
 using Fenrovo.Taltedex.Business.Model;
 using static Android.Views.ViewGroup;
 using Android.Support.Design.Widget;
 using Android.Support.V4.App;
-using Fenrovo.CompactFramework.Dependencies;
 using Fenrovo.Taltedex.Presenters.Customers;
 
 namespace Fenrovo.Taltedex.Questionnaires

@@ -2,13 +2,9 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Views.InputMethods;
-using Fenrovo.CompactFramework.Net;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.CompactFramework.UI.Commands;
-using Fenrovo.CompactFramework.UI.Content;
 using Fenrovo.Taltedex.Presenters.Receipts;
-using Fenrovo.Taltedex.Presenters.Views;
 
 namespace Fenrovo.Taltedex.Receipts
 {

@@ -4,12 +4,9 @@ using Android.Views;
 using Android.Widget;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.CompactFramework.UI.Commands;
-using Fenrovo.CompactFramework.UI.Content;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Common;
-using Fenrovo.Taltedex.Common.Model;
 using Fenrovo.Taltedex.Presenters.Receipts;
 
 namespace Fenrovo.Taltedex.Receipts
@@ -31,7 +28,7 @@ namespace Fenrovo.Taltedex.Receipts
         {
             base.InitializeWidgets(view);
 
-            SelectionMode = SelectionMode.Disabled;
+            SelectionMode = SelectionMode.None;
             ListView.FooterVisible = true;
             ListView.HasDividers = true;
             ListView.HeaderVisible = false;

@@ -8,14 +8,9 @@ using Android.Text.Style;
 using Android.Text.Util;
 using Android.Views;
 using Android.Widget;
-using Fenrovo.CompactFramework.Synchronization.Model;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.CompactFramework.UI.Commands;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Dialogs;
-using Fenrovo.CompactFramework.UI.StockIcons;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Common.Model;
 using Fenrovo.Taltedex.Presenters.Receipts;
 
 namespace Fenrovo.Taltedex.Receipts

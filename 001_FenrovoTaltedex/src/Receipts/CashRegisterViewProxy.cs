@@ -1,7 +1,6 @@
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Common.Model;
 using Fenrovo.Taltedex.Presenters.Receipts;
 
 namespace Fenrovo.Taltedex.Receipts

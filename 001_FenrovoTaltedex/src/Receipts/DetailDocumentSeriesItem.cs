@@ -4,10 +4,8 @@ using Android.Widget;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI.Bindings;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.StockIcons;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Common.Model;
 using Fenrovo.Taltedex.Presenters.Receipts;
 
 namespace Fenrovo.Taltedex.Receipts

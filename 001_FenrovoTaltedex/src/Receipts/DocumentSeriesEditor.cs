@@ -636,7 +636,7 @@ namespace Fenrovo.Taltedex.Receipts
 			#region Prefix editor textbox
 			_txtPrefix = FindViewById<EditText>(Resource.Id.PrefixEditText);
 			_txtPrefix.SetHorizontalAlignment(Presentation.HorizontalAlignment.Left);
-			_txtPrefix.SetInputType(Presentation.TextInputType.Text);
+			_txtPrefix.SetInputType(Presentation.TextInputType.Default);
 			_txtPrefix.SetSelectAllOnFocus(true);
 			_txtPrefix.EditorAction += _txtEditor_EditorAction;
 			_txtPrefix.FocusChange += _txtEditor_FocusChange;
@@ -663,7 +663,7 @@ namespace Fenrovo.Taltedex.Receipts
 
 			_txtSuffix = FindViewById<EditText>(Resource.Id.SuffixEditText);
 			_txtSuffix.SetHorizontalAlignment(Presentation.HorizontalAlignment.Left);
-			_txtSuffix.SetInputType(Presentation.TextInputType.Text);
+			_txtSuffix.SetInputType(Presentation.TextInputType.Default);
 			_txtSuffix.SetSelectAllOnFocus(true);
 			_txtSuffix.EditorAction += _txtEditor_EditorAction;
 			_txtSuffix.FocusChange += _txtEditor_FocusChange;

@@ -35,7 +35,7 @@ namespace Fenrovo.Taltedex.Receipts
         {
             // A null bound value shows as an empty string. The editor is asked to raise its change
             // event, so the update flows back through OnDocumentSeriesEditorValueChanged.
-            View.SetValue(value?.ToString() ?? string.Empty, notify: true);
+            View.SetValue(value?.ToString() ?? string.Empty, suppressEvents: false);
         }
 
         private void OnDocumentSeriesEditorValueChanged(object sender, EventArgs e)

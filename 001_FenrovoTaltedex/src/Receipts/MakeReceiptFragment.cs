@@ -15,7 +15,6 @@ using Fenrovo.CompactFramework.Utils;
 
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters.Receipts;
-using Fenrovo.CompactFramework.UI.Controls.Fragments;
 using Fenrovo.Taltedex.Properties;
 
 namespace Fenrovo.Taltedex.Receipts

@@ -6,7 +6,6 @@ using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters.Receipts;
 
-using LSOD=Fenrovo.Libraries.DataManager.Model;
 
 namespace Fenrovo.Taltedex.Receipts
 {

@@ -8,7 +8,6 @@ using Fenrovo.CompactFramework.UI.Controls;
 
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters.Receipts;
-using Fenrovo.Taltedex.Receipts.Widgets;
 
 namespace Fenrovo.Taltedex.Receipts
 {

@@ -89,17 +89,17 @@ namespace Fenrovo.Taltedex.Receipts
             if (item.IsPackaging)
             {
                 IconWidget.SetImageResource(Resource.Drawable.ic_packaging);
-                InfoSmallWidget.SetText(AppStrings.UnpaidDocumentType_Packaging, updateVisibility:false);
+                InfoSmallWidget.SetText(AppStrings.UnpaidDocumentType_Packaging);
             }
             else if (item.IsSale)
             {
                 IconWidget.SetImageResource(Resource.Drawable.ic_sale_receipt);
-                InfoSmallWidget.SetText(AppStrings.UnpaidDocumentType_Sale, updateVisibility:false);
+                InfoSmallWidget.SetText(AppStrings.UnpaidDocumentType_Sale);
             }
             else
             {
                 IconWidget.SetImageResource(Resource.Drawable.ic_receipt_unpaid);
-                InfoSmallWidget.SetText(AppStrings.UnpaidDocumentType_UnpaidInvoice, updateVisibility: false);
+                InfoSmallWidget.SetText(AppStrings.UnpaidDocumentType_UnpaidInvoice);
             }
 
             SetInfo(Info1Widget, AppStrings.CommonTexts_TotalValue, item.FormattedTotalValue, UIHelper.PrimaryColor);
@@ -112,7 +112,7 @@ namespace Fenrovo.Taltedex.Receipts
                 $"{item.FormattedDueDate}{(IsRenderedOnPhone ? Environment.NewLine : " ")}({(item.OverdueDays > 0 ? "+" : "")}{(item.OverdueDays == 0 ? AppStrings.CommonTexts_Today : item.FormattedOverdueDays)})",
                 (item.OverdueDays > 0) ? UIHelper.WarningColor : UIHelper.TextColor);
            
-            InfoLargeWidget.SetText(item.ShouldDisplayUnconfirmed ? UIHelper.BuildLabelText(AppStrings.ReceiptsView_Unconfirmed, item.FormattedUnconfirmedValue, Environment.NewLine) : null, updateVisibility: true);
+            InfoLargeWidget.SetText(item.ShouldDisplayUnconfirmed ? UIHelper.BuildLabelText(AppStrings.ReceiptsView_Unconfirmed, item.FormattedUnconfirmedValue, Environment.NewLine) : null);
             // The unconfirmed amount is shown only while the row is expanded, so after rebinding
             // it matches the current panel state.
             InfoLargeWidget.SetVisible((item.ShouldDisplayUnconfirmed && (PropertiesPanel.Visibility == ViewStates.Visible)), true);
@@ -132,7 +132,7 @@ namespace Fenrovo.Taltedex.Receipts
         }
 
         /// <inheritdoc />
-        protected override (string Title, string Value, Color ValueColor) GetDisplayPropertyInfo(UnpaidDocumentRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(UnpaidDocumentRowItem item, string dataMember)
         {
             string text = null;
             string title = null;

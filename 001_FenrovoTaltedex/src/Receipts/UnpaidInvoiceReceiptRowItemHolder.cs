@@ -60,7 +60,7 @@ namespace Fenrovo.Taltedex.Receipts
             Text2Widget.SetHighlightedText(item.Series + " / " + item.FormattedReceiptDate, highlightedText);
             Text2Widget.SetTextColor(UIHelper.TextColor);
             IconWidget.SetImageResource(Resource.Drawable.ic_receipt_unpaid);
-            InfoSmallWidget.SetText(item.PaymentMode, updateVisibility: false);
+            InfoSmallWidget.SetText(item.PaymentMode);
 
             SetInfo(Info1Widget, AppStrings.CommonTexts_Value, item.FormattedValue, UIHelper.PrimaryColor);
             SetInfo(Info2Widget, AppStrings.CommonTexts_TotalValue, item.FormattedTotalValue, UIHelper.TextColor);
@@ -77,7 +77,7 @@ namespace Fenrovo.Taltedex.Receipts
 
 
         /// <inheritdoc />
-        protected override (string Title, string Value, Color ValueColor) GetDisplayPropertyInfo(UnpaidInvoiceReceiptRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(UnpaidInvoiceReceiptRowItem item, string dataMember)
         {
             // No detail properties exist for receipts, so every member maps to empty values.
             return (Title: null, Value: null, ValueColor: UIHelper.TextColor);

@@ -6,12 +6,10 @@ using Android.Views;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI.Controls;
 
-using Fenrovo.CompactFramework.Business.Model.Documents;
 
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Receipts;
 
-using LSOD=Fenrovo.Libraries.DataManager.Model;
 
 namespace Fenrovo.Taltedex.Receipts
 {

@@ -50,7 +50,7 @@ namespace Fenrovo.Taltedex.Receipts
         protected override void InitializeWidgets(View view)
         {
             base.InitializeWidgets(view);
-            SelectionMode = SelectionMode.MultipleWithSelectAll;
+            SelectionMode = SelectionMode.Multiple;
             ListView.FooterVisible = true;
             // The footer layout is set here so that UpdateFooterTotals can later cast
             // ListView.Footer to UnpaidInvoicesFooter.

@@ -10,7 +10,6 @@ using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Documents;
-using Fenrovo.Taltedex.Models;
 using Fenrovo.Taltedex.Presenters.Sales;
 using Fenrovo.Taltedex.Properties;
 using Fenrovo.CompactFramework.UI.Controls;
@@ -42,8 +41,8 @@ namespace Fenrovo.Taltedex.Sales
 
             // Forced visible here so the widgets exist in layout before OnUpdate toggles them per
             // item.
-            ViewExtensions.SetVisible(Text2Widget, true, force: true);
-            ViewExtensions.SetVisible(Info3Widget, true, force:true);
+            ViewExtensions.SetVisible(Text2Widget, true, changeLayout: true);
+            ViewExtensions.SetVisible(Info3Widget, true, changeLayout: true);
 
             CreatePropertiesPanel(0, 0);
         }
@@ -57,7 +56,7 @@ namespace Fenrovo.Taltedex.Sales
 
             Text1Widget.SetHighlightedText(item.Product, highlightedText);
             Text2Widget.SetVisible(!String.IsNullOrEmpty(item.Code), true);
-            Text2Widget.SetText(UIHelper.BuildLabelText(Resources.CommonTexts_Code, item.Code, " ", highlightedText), isHtml: true);
+            Text2Widget.SetText(UIHelper.BuildLabelText(Resources.CommonTexts_Code, item.Code, " ", highlightedText));
 
             InfoSmallWidget.Text = $"#{item.LineNo}";
 
@@ -72,7 +71,7 @@ namespace Fenrovo.Taltedex.Sales
             else if (item.HasDamagedInfo())
                 SetInfo(Info3Widget, Resources.CommonTexts_Damaged, item.FormattedDamaged, UIHelper.WarningColor);
             else
-                Info3Widget.SetVisible(false, force:IsRenderedOnPhone);
+                Info3Widget.SetVisible(false, changeLayout: IsRenderedOnPhone);
 
 
             UpdatePropertiesPanel(item);
@@ -90,17 +89,17 @@ namespace Fenrovo.Taltedex.Sales
         {
             IList<String> displayProperties = new List<string>();
 
-            displayProperties.Add(nameof(SaleDetailBO.Discount));
+            displayProperties.Add(nameof(SaleDetailRowItem.Discount));
 
             if (Presenter.ShouldDisplayPromotions)
-                displayProperties.Add(nameof(SaleDetailBO.Promotion));
+                displayProperties.Add(nameof(SaleDetailRowItem.Promotion));
 
-            displayProperties.Add(nameof(SaleDetailBO.FormattedPrice));
+            displayProperties.Add(nameof(SaleDetailRowItem.FormattedPrice));
             if (Presenter.ShouldDisplayPriceWithVAT)
-                displayProperties.Add(nameof(SaleDetailBO.FormattedPriceWithVAT));
+                displayProperties.Add(nameof(SaleDetailRowItem.FormattedPriceWithVAT));
 
-            displayProperties.Add(nameof(SaleDetailBO.FormattedValue));
-            displayProperties.Add(nameof(SaleDetailBO.FormattedVATValue));
+            displayProperties.Add(nameof(SaleDetailRowItem.FormattedValue));
+            displayProperties.Add(nameof(SaleDetailRowItem.FormattedVATValue));
 
             return displayProperties;
         }
@@ -108,36 +107,36 @@ namespace Fenrovo.Taltedex.Sales
         /// <summary>
         /// Unknown data members return a null caption and text with the default text colour.
         /// </summary>
-        protected override (String Caption, String Text, Color Color) GetDisplayPropertyInfo(SaleDetailRowItem item, String dataMember)
+        protected override (String, String, Color) GetDisplayPropertyInfo(SaleDetailRowItem item, String dataMember)
         {
             String caption = null, text = null;
             Color color = UIHelper.TextColor;
 
             switch (dataMember)
             {
-                case nameof(SaleDetailBO.Discount):
+                case nameof(SaleDetailRowItem.Discount):
                     caption = Resources.CommonTexts_Discount;
                     text = item.Discount;
 
                     color = UIHelper.SecondaryColor;
                     break;
-                case nameof(SaleDetailBO.Promotion):
+                case nameof(SaleDetailRowItem.Promotion):
                     caption = Resources.CommonTexts_Promotion;
                     text = item.Promotion;
                     break;
-                case nameof(SaleDetailBO.FormattedPrice):
+                case nameof(SaleDetailRowItem.FormattedPrice):
                     caption = Resources.CommonTexts_Price;
                     text = item.FormattedPrice;
                     break;
-                case nameof(SaleDetailBO.FormattedPriceWithVAT):
+                case nameof(SaleDetailRowItem.FormattedPriceWithVAT):
                     caption = Resources.CommonTexts_PriceWithVAT;
                     text = item.FormattedPriceWithVAT;
                     break;
-                case nameof(SaleDetailBO.FormattedValue):
+                case nameof(SaleDetailRowItem.FormattedValue):
                     caption = Resources.CommonTexts_Value;
                     text = item.FormattedValue;
                     break;
-                case nameof(SaleDetailBO.FormattedVATValue):
+                case nameof(SaleDetailRowItem.FormattedVATValue):
                     caption = Resources.CommonTexts_VATValue;
                     text = item.FormattedVATValue;
                     break;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Android.OS;
 
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.Taltedex.Models;
 using Fenrovo.Taltedex.Presenters.Sales;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Operations;
@@ -63,7 +62,7 @@ namespace Fenrovo.Taltedex.Sales
             // only one column, so nothing changes.
             if (!IsRunningOnPhone)
             {
-                var commentDetailItem = HeaderDetailView.Items[nameof(SaleBO.Comment)];
+                var commentDetailItem = HeaderDetailView.Items[nameof(SaleRowItem.Comment)];
                 if (commentDetailItem != null)
                     commentDetailItem.ColumnSpan = 2;
             }

@@ -46,16 +46,16 @@ namespace Fenrovo.Taltedex.Sales
         {
             base.InitializeViews();
 
-            Info1Widget.SetVisible(true, force: true);
-            Info2Widget.SetVisible(false, force: true);
-            Info3Widget.SetVisible(false, force: true);
+            Info1Widget.SetVisible(true, changeLayout: true);
+            Info2Widget.SetVisible(false, changeLayout: true);
+            Info3Widget.SetVisible(false, changeLayout: true);
 
             IconWidget.SetImageResource(Resource.Drawable.ApplicationIcon_UserProduct);
 
             SetCheckBoxVisible(Presenter.IsEditableCurrentProposalType);
 
-            ButtonMoreWidget.SetVisible(false, force:true);
-            ButtonOptionsWidget.SetVisible(false, force:true);
+            ButtonMoreWidget.SetVisible(false, changeLayout: true);
+            ButtonOptionsWidget.SetVisible(false, changeLayout: true);
 
             // Editor count drives panel creation, layout weights and the ValueChanged
             // subscriptions; Dispose relies on the same count to unsubscribe.
@@ -173,7 +173,7 @@ namespace Fenrovo.Taltedex.Sales
             Text1Widget.SetHighlightedText(item.Name, highlightedText);
             Text2Widget.SetVisible(!String.IsNullOrEmpty(item.Code), true);
             if (!String.IsNullOrEmpty(item.Code))
-                Text2Widget.SetText(UIHelper.BuildLabelText(Resources.CommonTexts_Code, item.Code, " ", highlightedText), isHtml: true);
+                Text2Widget.SetText(UIHelper.BuildLabelText(Resources.CommonTexts_Code, item.Code, " ", highlightedText));
 
             SetInfo(Info1Widget, Resources.OperationView_VanStock, 
                 item.FormattedVanStock, item.HasVanStock ? UIHelper.SecondaryColor : UIHelper.WarningColor);
@@ -186,7 +186,7 @@ namespace Fenrovo.Taltedex.Sales
             if (customerStockEditor != null)
             {
                 customerStockEditor.Enabled = Presenter.IsEditableCurrentProposalType;
-                customerStockEditor.SetValue(item.CustomerStock, force:true);
+                customerStockEditor.SetValue(item.CustomerStock, suppressEvents: true);
                 // Decimal places and display format follow the item's measure unit precision.
                 customerStockEditor.DecimalPlaces = (Int32)item.MeasureUnit.Precision;
                 customerStockEditor.DisplayFormat = Utilities.GetQuantityStringFormat(item.MeasureUnit);
@@ -195,7 +195,7 @@ namespace Fenrovo.Taltedex.Sales
 
         protected override System.Collections.Generic.IList<String> ProvideDisplayProperties() => null;
 
-        protected override (String Caption, String Text, Color Color) GetDisplayPropertyInfo(SaleProposalRowItem item, String dataMember) => default;
+        protected override (String, String, Color) GetDisplayPropertyInfo(SaleProposalRowItem item, String dataMember) => default;
 
         #endregion
 
@@ -215,7 +215,7 @@ namespace Fenrovo.Taltedex.Sales
             {
                 var enabled = Presenter.CanEditQuantity(saleProposalItem, isRetail);
                 
-                quantityEditor.SetValue(isRetail ? saleProposalItem.Quantity : saleProposalItem.Quantity, force:true);
+                quantityEditor.SetValue(isRetail ? saleProposalItem.Quantity : saleProposalItem.Quantity, suppressEvents: true);
                 quantityEditor.Enabled = enabled;
                 quantityEditor.SetTextColor(enabled ? UIHelper.TextColor : UIHelper.TextColorDisabled);
                 quantityEditor.DecimalPlaces = (Int32)saleProposalItem.MeasureUnit.Precision;

@@ -74,7 +74,7 @@ namespace Fenrovo.Taltedex.Sales
         {
             base.InitializeWidgets(view);
 
-            base.CloseButtonDefaultViewResult = ViewResult.Ok;
+            base.CloseButtonDefaultViewResult = ViewResult.OK;
 
             SelectionMode = SelectionMode.Multiple;
 

@@ -21,9 +21,9 @@ namespace Fenrovo.Taltedex.Sales
     public int DepotID { get; set; }
 
     /// <summary>
-    /// The proxy always reports the sale proposal type, regardless of AvailableProposalTypes.
+    /// The proxy always reports no particular proposal type (None), regardless of AvailableProposalTypes.
     /// </summary>
-    public SaleProposalType ProposalType { get { return SaleProposalType.Sale; } }
+    public SaleProposalType ProposalType { get { return SaleProposalType.None; } }
 
     public IList<SaleProposalRowItem> SelectedProposals { get; internal set; }
 

@@ -9,7 +9,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Common;
-using Fenrovo.Taltedex.Componencts.ClientReferences;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Sales;
 using Fenrovo.Taltedex.Presenters.Documents;
@@ -70,7 +69,7 @@ namespace Fenrovo.Taltedex.Sales
       return list;
     }
 
-    protected override (string name, string value, Color backgroundTint) GetDisplayPropertyInfo(SaleRowItem item,string dataMember)
+    protected override (string, string, Color) GetDisplayPropertyInfo(SaleRowItem item,string dataMember)
     {
       string name = null;
       string value = null;
@@ -124,8 +123,8 @@ namespace Fenrovo.Taltedex.Sales
       // Phones break the line between type/series and the date; wider screens keep one line
       // separated by " / ".
       sb.Append(IsRenderedOnPhone ? Environment.NewLine : " / ");
-      // The Delivered category shows only the time, other categories the full date and time.
-      sb.Append(Presenter.View.SelectedCategory == DocumentsCategory.Delivered ? item.FormattedSaleTime : item.FormattedSaleDateTime);
+      // The Today category shows only the time, other categories the full date and time.
+      sb.Append(Presenter.View.SelectedCategory == DocumentsCategory.Today ? item.FormattedSaleTime : item.FormattedSaleDateTime);
       if (item.IsMadeByOtherEmployee)
       {
         if (IsRenderedOnPhone)

@@ -1,4 +1,5 @@
 using Fenrovo.Taltedex.Operations;
+using Fenrovo.Taltedex.Presenters.Sales;
 
 namespace Fenrovo.Taltedex.Sales
 {

@@ -5,7 +5,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Sales;
-using Fenrovo.Taltedex.Presenters.MyEntity;
 
 namespace Fenrovo.Taltedex.Sales
 {

@@ -4,9 +4,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.EventHandling;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Common;
@@ -81,7 +79,7 @@ namespace Fenrovo.Taltedex.Stocks
             return null;
         }
 
-        protected override (string groupCaption, string PropertyValue, Color textColor) GetDisplayPropertyInfo(StockBatchInfoRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(StockBatchInfoRowItem item, string dataMember)
         {
             return (groupCaption: null, PropertyValue: null, textColor: UIHelper.TextColor);
         }

@@ -9,12 +9,9 @@ using Android.Views;
 using Android.Widget;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.EventHandling;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.Taltedex.Business.Services.IStocks;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Stocks;
@@ -136,7 +133,7 @@ namespace Fenrovo.Taltedex.Stocks
             base.Dispose(disposing);
         }
 
-        protected override (string groupCaption, string PropertyValue, Color textColor) GetDisplayPropertyInfo(StockBatchInfoRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(StockBatchInfoRowItem item, string dataMember)
         {
             return (groupCaption: null, PropertyValue: null, textColor: UIHelper.TextColor);
         }

@@ -10,7 +10,6 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Presenters.Stocks;
-using RS = Fenrovo.Taltedex.Business.Resources;
 
 namespace Fenrovo.Taltedex.Stocks
 {
@@ -51,9 +50,9 @@ namespace Fenrovo.Taltedex.Stocks
 			NumberEditText quantityEditor = EditorsPanel.GetEditor(0);
 			quantityEditor.SetKeyboardHandler(KeyboardHandler);
 			quantityEditor.Tag = Convert.ToInt32(QuantityEditorType.Quantity);
-			// On a transfer preview the two editors mean request and estimate instead of quantity
+			// On a stock request the two editors mean request and estimate instead of quantity
 			// and damaged.
-			EditorsPanel.SetEditorCaption(0, Presenter.View.DocumentType != StockDocumentTypes.PreviewTransferStockDocument ?
+			EditorsPanel.SetEditorCaption(0, Presenter.View.DocumentType != StockDocumentTypes.StockRequest ?
 				Properties.Resources.CommonTexts_Quantity : Properties.Resources.StocksView_Request);
 			// Negative entries are not allowed; the upper bound is int.MaxValue.
 			quantityEditor.SetRange(0, int.MaxValue);
@@ -63,7 +62,7 @@ namespace Fenrovo.Taltedex.Stocks
 			NumberEditText damagedEditor = EditorsPanel.GetEditor(1);
 			damagedEditor.SetKeyboardHandler(KeyboardHandler);
 			damagedEditor.Tag = Convert.ToInt32(QuantityEditorType.Damaged);
-			EditorsPanel.SetEditorCaption(1, Presenter.View.DocumentType != StockDocumentTypes.PreviewTransferStockDocument ?
+			EditorsPanel.SetEditorCaption(1, Presenter.View.DocumentType != StockDocumentTypes.StockRequest ?
 				Properties.Resources.CommonTexts_Damaged : Properties.Resources.StocksView_Estimate);
 			damagedEditor.SetRange(0, int.MaxValue);
 			damagedEditor.ValueChanged += OnNumberEditorValueChanged;
@@ -137,7 +136,7 @@ namespace Fenrovo.Taltedex.Stocks
 				Android.Widget.TextView quantityEditorInfo = GetEditorInfo(QuantityEditorType.Quantity);
 				if (quantityEditorInfo != null)
 				{
-					string stockInfo = UIHelper.BuildLabelText(
+					var stockInfo = UIHelper.BuildLabelText(
 						Properties.Resources.CommonTexts_Stock, UIHelper.TextColorDisabled,
 						item.FormattedQuantity, item.Quantity > 0 ? UIHelper.SecondaryColor : UIHelper.TextColorDisabled,
 						" ");
@@ -159,10 +158,10 @@ namespace Fenrovo.Taltedex.Stocks
 				Android.Widget.TextView damagedEditorInfo = GetEditorInfo(QuantityEditorType.Damaged);
 				if (damagedEditorInfo != null)
 				{
-					// A transfer preview has no damaged stock to show, so that info line is
+					// A stock request has no damaged stock to show, so that info line is
 					// hidden.
-					damagedEditorInfo.SetVisible(Presenter.View.DocumentType != StockDocumentTypes.PreviewTransferStockDocument);
-					string damagedInfo = UIHelper.BuildLabelText(
+					damagedEditorInfo.SetVisible(Presenter.View.DocumentType != StockDocumentTypes.StockRequest);
+					var damagedInfo = UIHelper.BuildLabelText(
 						Properties.Resources.CommonTexts_Damaged, UIHelper.TextColorDisabled, 
 						item.FormattedDamaged, item.Damaged > 0 ? UIHelper.WarningColor : UIHelper.TextColorDisabled,
 						" ");

@@ -9,19 +9,12 @@ using PresentationResources = Fenrovo.Taltedex.Properties.Resources;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Reporting;
 using AlertDialog = Android.Support.V7.App.AlertDialog;
 using Fenrovo.Taltedex.Presenters.Stocks;
 using Fenrovo.Taltedex.Business.Model.Stocks;
-using Fenrovo.CompactFramework.Presentation.Actions;
 using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Data;
-using Fenrovo.CompactFramework.Data;
-using Fenrovo.Taltedex.Model;
-using Fenrovo.Taltedex.Controls;
-using Fenrovo.CompactFramework.UI.Widget;
 
 namespace Fenrovo.Taltedex.Stocks
 {

@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
-using Fenrovo.Taltedex.Business.Repository;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Operations;
 using Fenrovo.Taltedex.Presenters;
@@ -35,7 +34,7 @@ namespace Fenrovo.Taltedex.Stocks
 				var type = makeStockDocumentViewProxy.DocumentType;
 				// The document type is stored as an int under DocumentTypeKey; only proxies of
 				// type MakeStockDocumentViewProxy add it.
-				result.PutInt(DocumentTypeKey, (int)makeStockDocumentViewProxy.DocumentType); ;
+				result.PutInt(MakeStockDocumentFragment.DocumentTypeKey, (int)makeStockDocumentViewProxy.DocumentType); ;
 			}
 			return result;
 		}

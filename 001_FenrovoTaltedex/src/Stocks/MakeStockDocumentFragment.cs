@@ -52,11 +52,11 @@ namespace Fenrovo.Taltedex.Stocks
             _onlyVAN = DetailsLayout.FindViewById<CheckBox>(Resource.Id.buttonOnlyVAN);
             // Each check box carries its own filter flag in Tag; the handler reads it back with
             // Convert.ToByte, so flag values must fit in a byte.
-            _onlyVAN.Tag = Convert.ToInt32(StockProductFilters.ProductsWithStockSettingsOnly);
+            _onlyVAN.Tag = Convert.ToInt32(StockProductFilters.Van);
             _onlyVAN.CheckedChange += OnFilterButtonCheckedChange;
 
             _onlyDocument = DetailsLayout.FindViewById<CheckBox>(Resource.Id.buttonOnlyDocument);
-            _onlyDocument.Tag = Convert.ToInt32(StockProductFilters.ProductsWithDocumentItemsOnly);
+            _onlyDocument.Tag = Convert.ToInt32(StockProductFilters.OnDocument);
             _onlyDocument.CheckedChange += OnFilterButtonCheckedChange;
         }
 
@@ -133,8 +133,8 @@ namespace Fenrovo.Taltedex.Stocks
             try
             {
                 _isToolbarRefreshing = true;
-                _onlyVAN.Checked = _productFilters.HasFlag(StockProductFilters.ProductsWithStockSettingsOnly);
-                _onlyDocument.Checked = _productFilters.HasFlag(StockProductFilters.ProductsWithDocumentItemsOnly);
+                _onlyVAN.Checked = _productFilters.HasFlag(StockProductFilters.Van);
+                _onlyDocument.Checked = _productFilters.HasFlag(StockProductFilters.OnDocument);
             }
             finally
             {
@@ -151,8 +151,8 @@ namespace Fenrovo.Taltedex.Stocks
         public void ConfigureFiltersToolbar(StockProductFilters availableFilters, StockProductFilters productFilters)
         {
             DetailsListView.HeaderVisible = availableFilters != StockProductFilters.None;
-            _onlyVAN.SetVisible(availableFilters.HasFlag(StockProductFilters.ProductsWithStockSettingsOnly));
-            _onlyDocument.SetVisible(availableFilters.HasFlag(StockProductFilters.ProductsWithDocumentItemsOnly));
+            _onlyVAN.SetVisible(availableFilters.HasFlag(StockProductFilters.Van));
+            _onlyDocument.SetVisible(availableFilters.HasFlag(StockProductFilters.OnDocument));
 
             ProductFilters = productFilters;
         }

@@ -60,11 +60,11 @@ namespace Fenrovo.Taltedex.Stocks
 
             HeaderDetailView.SetPagesHolder(TabLayout);
             // Two columns on tablets or in read-only mode, otherwise one.
-            HeaderDetailView.ColumnsCount = !IsRunningOnPhone || EditMode == BatchEditMode.ReadOnly ? 
+            HeaderDetailView.ColumnsCount = !IsRunningOnPhone || EditMode == BatchEditMode.None ? 
                                                                         (byte)2 : (byte)1;  // Для повторного использования списка
-            HeaderListView.HasDividers = EditMode == BatchEditMode.ReadOnly;
-            HeaderListView.SetListBackground(EditMode == BatchEditMode.ReadOnly ? Resource.Color.Gray_250 : Resource.Color.Gray_200);
-            if (EditMode != BatchEditMode.ReadOnly)
+            HeaderListView.HasDividers = EditMode == BatchEditMode.None;
+            HeaderListView.SetListBackground(EditMode == BatchEditMode.None ? Resource.Color.Gray_250 : Resource.Color.Gray_200);
+            if (EditMode != BatchEditMode.None)
             {
                 // Editable rows use card style; read-only rows use dividers instead.
                 HeaderListView.ConfigureCardsStyle();
@@ -86,7 +86,7 @@ namespace Fenrovo.Taltedex.Stocks
         public decimal? MinRQuantity { get; set; }
 
         /// <summary>
-        /// Chooses plain batch rows for ReadOnly and editable rows otherwise; the presenter is held
+        /// Chooses plain batch rows for None (no batch editing, read-only) and editable rows otherwise; the presenter is held
         /// weakly so the configurator does not keep it alive.
         /// </summary>
         internal class ProductBatchesListConfigurator : TabularDataControlConfigurator
@@ -104,7 +104,7 @@ namespace Fenrovo.Taltedex.Stocks
 
             protected override IList<TabularDataRowInfo> ProvideListRowsInfo()
             {
-                if (_editMode == BatchEditMode.ReadOnly)
+                if (_editMode == BatchEditMode.None)
                 {
                     return new[]
                     {

@@ -106,7 +106,7 @@ namespace Fenrovo.Taltedex.Stocks
 			base.Dispose(disposing);
 		}
 
-		protected override (string label, string value, Color valufColor) GetDisplayPropertyInfo(EmployeeProductStockRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(EmployeeProductStockRowItem item, string dataMember)
 		{
 			return (null, null, UIHelper.TextColor);
 		}
@@ -115,12 +115,12 @@ namespace Fenrovo.Taltedex.Stocks
 		{
 			// Inactive business objects show as unselected.
 			UpdateSelection(item, item.BusinessObject.IsActive);
-			SetIcon(item.ImagePath, Resource.Drawable.ic_product_16, propertyCenterVertical: false);
+			SetIcon(item.ImagePath, Resource.Drawable.ic_product_16);
 			Text1Widget.SetHighlightedText(item.ProductName, highlightedText);
 
 			if(!string.IsNullOrEmpty(item.ProductCode))
 			{
-				Text2Widget.SetText(UIHelper.BuildLabelText(Resources.CommonTexts_Code, item.ProductCode, " ", highlightedText),isLongText:true);
+				Text2Widget.SetText(UIHelper.BuildLabelText(Resources.CommonTexts_Code, item.ProductCode, " ", highlightedText));
 			}
 
 			// Both editors take the measure unit's precision and format, so a unit with precision
@@ -147,7 +147,7 @@ namespace Fenrovo.Taltedex.Stocks
 																UIHelper.TextColorDisabled,
 																item.FormattedQuantity,
 																(item.Quantity > 0) ? ((item.RQuantity > item.Quantity) ? UIHelper.PrimaryColor :
-																UIHelper.SecondaryColor) : UIHelper.TextColorDisabled, " "), isLongText: true);
+																UIHelper.SecondaryColor) : UIHelper.TextColorDisabled, " "));
 				}
 			}
 

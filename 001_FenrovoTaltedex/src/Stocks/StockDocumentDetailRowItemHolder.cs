@@ -9,7 +9,6 @@ using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Documents;
 using Fenrovo.Taltedex.Presenters.Stocks;
-using RS = Fenrovo.Taltedex.Business.Resources;
 
 namespace Fenrovo.Taltedex.Stocks
 {

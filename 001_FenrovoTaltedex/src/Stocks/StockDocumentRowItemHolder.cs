@@ -56,7 +56,7 @@ namespace Fenrovo.Taltedex.Stocks
 			return null;
 		}
 
-		protected override (string label, string value, Color valufColor) GetDisplayPropertyInfo(StockDocumentRowItem item, string dataMember)
+		protected override (string, string, Color) GetDisplayPropertyInfo(StockDocumentRowItem item, string dataMember)
 		{
 			return (null, null, UIHelper.TextColor);
 		}

@@ -1,20 +1,16 @@
 using Android.Views;
 using Android.OS;
 using Android.Widget;
-using Fenrovo.Taltedex.Extensions;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.BusinessObjects;
 using System.Collections.Generic;
-using Fenrovo.CompactFramework.Messaging;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Business.Model;
 using Android.Content;
-using Fenrovo.Taltedex.Business.Repository;
 using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Presenters.Stocks;
-using Fenrovo.Taltedex.Warehouses;
 using Fenrovo.Taltedex.Documents;
 
 namespace Fenrovo.Taltedex.Stocks

@@ -3,7 +3,6 @@ using Android.OS;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Properties;
-using Fenrovo.Utils;
 
 namespace Fenrovo.Taltedex.Stocks
 {

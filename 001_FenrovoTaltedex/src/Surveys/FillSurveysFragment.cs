@@ -13,7 +13,6 @@ using Fenrovo.CompactFramework.Serialization;
 using System.Text;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Core;
 using Fenrovo.Taltedex.Presenters;
 
 namespace Fenrovo.Taltedex.Surveys
@@ -63,19 +62,19 @@ namespace Fenrovo.Taltedex.Surveys
 			_btnUsed = DetailsLayout.FindViewById<ToggleButton>(Resource.Id.btnUsed);
 			// The tag stores the enum value as an int, so OnFilterButtonCheckedChange can turn the
 			// button back into its filter flag.
-			_btnUsed.Tag = Convert.ToInt32(SurveyProductFilters.Used);
+			_btnUsed.Tag = Convert.ToInt32(SurveyProductFilters.Completed);
 			_btnUsed.CheckedChange += OnFilterButtonCheckedChange;
 			_btnRecommended = DetailsLayout.FindViewById<ToggleButton>(Resource.Id.btnRecommended);
-			_btnRecommended.Tag = Convert.ToInt32(SurveyProductFilters.Recommend);
+			_btnRecommended.Tag = Convert.ToInt32(SurveyProductFilters.Recommended);
 			_btnRecommended.CheckedChange += OnFilterButtonCheckedChange;
 			_btnFocus = DetailsLayout.FindViewById<ToggleButton>(Resource.Id.btnFocus);
 			_btnFocus.Tag = Convert.ToInt32(SurveyProductFilters.Focus);
 			_btnFocus.CheckedChange += OnFilterButtonCheckedChange;
 			_btnShowPacks = DetailsLayout.FindViewById<ToggleButton>(Resource.Id.btnShowPacks);
-			_btnShowPacks.Tag = Convert.ToInt32(SurveyProductFilters.Pack);
+			_btnShowPacks.Tag = Convert.ToInt32(SurveyProductFilters.Packagings);
 			_btnShowPacks.CheckedChange += OnFilterButtonCheckedChange;
 			_btnOnlyERPPacks = DetailsLayout.FindViewById<ToggleButton>(Resource.Id.btnOnlyERPPacks);
-			_btnOnlyERPPacks.Tag = Convert.ToInt32(SurveyProductFilters.OnlyERPPacks);
+			_btnOnlyERPPacks.Tag = Convert.ToInt32(SurveyProductFilters.ERPPackagings);
 			_btnOnlyERPPacks.CheckedChange += OnFilterButtonCheckedChange;
 			// The Used filter is hidden while filling survey data for a visit.
 			_btnUsed.Visibility = (SurveyVisitInfo != null) ? ViewStates.Gone : ViewStates.Visible;
@@ -186,11 +185,11 @@ namespace Fenrovo.Taltedex.Surveys
 		/// </summary>
 		public void ConfigureFiltersToolbar(SurveyProductFilters availableFilters, SurveyProductFilters currentFilters, bool isRecommendedFilterReadonly)
 		{
-			_btnRecommended.SetVisible((availableFilters & SurveyProductFilters.Recommend) == SurveyProductFilters.Recommend);
+			_btnRecommended.SetVisible((availableFilters & SurveyProductFilters.Recommended) == SurveyProductFilters.Recommended);
 			_btnRecommended.Enabled = !isRecommendedFilterReadonly;
 			_btnFocus.SetVisible((availableFilters & SurveyProductFilters.Focus)== SurveyProductFilters.Focus);
-			_btnShowPacks.SetVisible((availableFilters & SurveyProductFilters.Pack) == SurveyProductFilters.Pack);
-			_btnOnlyERPPacks.SetVisible((availableFilters & SurveyProductFilters.OnlyERPPacks) == SurveyProductFilters.OnlyERPPacks);
+			_btnShowPacks.SetVisible((availableFilters & SurveyProductFilters.Packagings) == SurveyProductFilters.Packagings);
+			_btnOnlyERPPacks.SetVisible((availableFilters & SurveyProductFilters.ERPPackagings) == SurveyProductFilters.ERPPackagings);
 			// Replaces the filters without raising handlers, since RefreshToolbar holds the guard.
 			_surveyFilters = currentFilters;
 			RefreshToolbar();
@@ -209,11 +208,11 @@ namespace Fenrovo.Taltedex.Surveys
 			try
 			{
 				_isToolbarRefreshing = true;
-				_btnUsed.Checked = (_surveyFilters & SurveyProductFilters.Used) == SurveyProductFilters.Used;
-				_btnRecommended.Checked = (_surveyFilters & SurveyProductFilters.Recommend) == SurveyProductFilters.Recommend;
+				_btnUsed.Checked = (_surveyFilters & SurveyProductFilters.Completed) == SurveyProductFilters.Completed;
+				_btnRecommended.Checked = (_surveyFilters & SurveyProductFilters.Recommended) == SurveyProductFilters.Recommended;
 				_btnFocus.Checked = (_surveyFilters & SurveyProductFilters.Focus) == SurveyProductFilters.Focus;
-				_btnShowPacks.Checked = (_surveyFilters & SurveyProductFilters.Pack) == SurveyProductFilters.Pack;
-				_btnOnlyERPPacks.Checked = (_surveyFilters & SurveyProductFilters.OnlyERPPacks) == SurveyProductFilters.OnlyERPPacks;
+				_btnShowPacks.Checked = (_surveyFilters & SurveyProductFilters.Packagings) == SurveyProductFilters.Packagings;
+				_btnOnlyERPPacks.Checked = (_surveyFilters & SurveyProductFilters.ERPPackagings) == SurveyProductFilters.ERPPackagings;
 			}
 			finally
 			{

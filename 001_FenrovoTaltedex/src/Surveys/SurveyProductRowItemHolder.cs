@@ -153,7 +153,7 @@ namespace Fenrovo.Taltedex.Surveys
             base.Dispose(disposing);
         }
 
-        protected override (string Caption, string Text, Android.Graphics.Color TextColor) GetDisplayPropertyInfo(SurveyProductRowItem item, string dataMember)
+        protected override (string, string, Android.Graphics.Color) GetDisplayPropertyInfo(SurveyProductRowItem item, string dataMember)
         {
             string caption = null;
             string text = null;

@@ -25,7 +25,7 @@ namespace Fenrovo.Taltedex.Surveys
         {
         }
 
-        protected override (string Caption, string Text, Android.Graphics.Color TextColor) GetDisplayPropertyInfo(SurveyVisitInfoRowItem item, string dataMember)
+        protected override (string, string, Android.Graphics.Color) GetDisplayPropertyInfo(SurveyVisitInfoRowItem item, string dataMember)
         {
             string caption = string.Empty;
             string text = string.Empty;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Android.OS;
 using Android.Util;
 using Android.Views;
-using Xamarin.Android;
 using Fenrovo.Taltedex.Business.Model.Surveys;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;

@@ -1,6 +1,5 @@
 namespace Fenrovo.Taltedex.Questionnaires.DetailHistoryItems
 {
-    using Business.Extensions;
     using CompactFramework.Presentation;
     using CompactFramework.UI.Controls;
     using Presenters.Questionnaires.DetailHistoryItems;

@@ -1,6 +1,5 @@
 using System;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Nomenclators;
 using Fenrovo.Taltedex.Presenters.Questionnaires.DetailHistoryItems;
 
 namespace Fenrovo.Taltedex.Questionnaires.DetailHistoryItems

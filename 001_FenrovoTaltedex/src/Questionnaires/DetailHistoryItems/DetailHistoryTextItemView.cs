@@ -12,12 +12,7 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.UI.Controls;
-using Fenrovo.CompactFramework.UI.Forms;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Core;
-using Fenrovo.Taltedex.Presenters.UI.Controls.DetailItems;
-using Fenrovo.Taltedex.UI.Droid;
-using Fenrovo.Taltedex.UI.Droid.Localization;
 
 
 namespace Fenrovo.Taltedex.Questionnaires.DetailHistoryItems

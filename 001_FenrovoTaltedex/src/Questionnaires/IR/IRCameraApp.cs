@@ -8,10 +8,8 @@ using Android.Content;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Utils;
 
-using Fenrovo.CompactFramework.Extensions.Pictures;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 
-using Fenrovo.CompactFramework.Extensions.IR;
 using Fenrovo.Taltedex.Configuration;
 
 namespace Fenrovo.Taltedex.Questionnaires.IR
@@ -22,7 +20,7 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
     /// </summary>
     public class IRCameraApp
     {
-        protected Log Log;
+        protected ILog Log;
 
         protected readonly Fragment _fragment;
         protected TaskCompletionSource<string> _irCameraCompletionSource;
@@ -36,7 +34,7 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
 
         public IRCameraApp(Fragment fragment)
         {
-            Log = new Log(GetType());
+            Log = LogManager.GetLogger(GetType());
             _fragment = fragment;
         }
 

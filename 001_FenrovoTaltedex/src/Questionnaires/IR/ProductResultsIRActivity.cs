@@ -36,7 +36,7 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
         {
             // Called before the base setup so rotation is in effect when the activity is
             // configured.
-            EnableRotation();
+            EnableRotation(true);
 
             base.ConfigureActivity(savedInstanceState);
         }

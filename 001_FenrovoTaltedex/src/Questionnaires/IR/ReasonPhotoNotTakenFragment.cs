@@ -42,7 +42,7 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
             _commentLabel = view.FindViewById<TextView>(Resource.Id.labelComment);
             _commentEdit = view.FindViewById<EditText>(Resource.Id.textViewComment);
 
-            _commentEdit.SetInputType(TextInputType.SINGLE_LINE);
+            _commentEdit.SetInputType(TextInputType.Default);
             // Caps the reason at 255 characters.
             _commentEdit.SetMaxLength(255);
 

@@ -10,7 +10,6 @@ using Android.Content;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.IO;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Utils.Extensions;

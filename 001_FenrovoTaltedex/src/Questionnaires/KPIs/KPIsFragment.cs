@@ -10,6 +10,7 @@ using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Campaigns;
 using Fenrovo.Taltedex.Presenters.Questionnaires.KPIs;
+using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Properties;
 
@@ -44,7 +45,7 @@ namespace Fenrovo.Taltedex.Questionnaires.KPIs
                 // Disposing releases only the managed wrapper. The label view stays in the header.
                 using(var textViewLabel = ListView.Header.FindViewById<TextView>(Resource.Id.textView_Label))
                 {
-                    textViewLabel.Text = FormattingHelper.FormatLabelText(Properties.Resources.CommonTexts_Customer);
+                    textViewLabel.Text = Utilities.FormatLabelText(Properties.Resources.CommonTexts_Customer);
                 }
                 _customerSpinner = ListView.FindViewById<AppCompatSpinner>(Resource.Id.spinner);
                 _customerSpinner.ItemSelected += OnCustomerSpinner_ItemSelected;

@@ -35,7 +35,7 @@ namespace Fenrovo.Taltedex.Questionnaires.IR.SyraRix
         protected override void ConfigureActivity(Bundle savedInstanceState)
         {
             // Enabled before the base configuration runs.
-            EnableRotation();
+            EnableRotation(true);
 
             base.ConfigureActivity(savedInstanceState);
         }
