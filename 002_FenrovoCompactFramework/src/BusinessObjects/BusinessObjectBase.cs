@@ -1101,6 +1101,11 @@ namespace Fenrovo.CompactFramework.BusinessObjects
             return filterSpecification;
         }
 
+        /// <summary>
+        /// A filter no record satisfies, for a view that must show nothing.
+        /// </summary>
+        public static readonly IFilterSpecification<T> NoMatchingFilter = new NoMatchFilterSpecification<T>();
+
         #endregion IFilterSpecification
 
         #region IDataRecordObject

@@ -21,7 +21,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
 			return InnerList.FirstOrDefault(filterSpecification.IsSatisfiedBy);
 		}
 
-		public IEnumerable<T> GetByFilter(IFilterSpecification<T> filterSpecification)
+		public IEnumerable<T> GetByFilter(IFilterSpecification<T> filterSpecification = null)
 		{
 			if (filterSpecification != null)
 			{

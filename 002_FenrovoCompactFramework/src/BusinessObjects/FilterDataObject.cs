@@ -55,10 +55,25 @@ namespace Fenrovo.CompactFramework.BusinessObjects
         }
 
         /// <summary>
+        /// True while the list that uses these filters reloads. It is a plain flag and raises no
+        /// FilterChanged.
+        /// </summary>
+        public bool IsBusy { get; set; }
+
+        /// <summary>
         /// Puts every filter back to its default; listeners hear one FilterChanged at the end,
         /// and only if a value changed.
         /// </summary>
         public void ResetFilters()
+        {
+            Reset(true);
+        }
+
+        /// <summary>
+        /// Puts every filter back to its default. With notify, listeners hear one FilterChanged at
+        /// the end when a value changed; without, they hear nothing.
+        /// </summary>
+        public void Reset(bool notify)
         {
             _isResetting = true;
             _changedWhileResetting = false;
@@ -71,7 +86,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
                 _isResetting = false;
             }
 
-            if (_changedWhileResetting)
+            if (notify && _changedWhileResetting)
             {
                 OnFilterChanged(string.Empty);
             }

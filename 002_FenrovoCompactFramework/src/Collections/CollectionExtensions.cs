@@ -59,6 +59,71 @@ namespace Fenrovo.CompactFramework.Collections
         }
 
         /// <summary>
+        /// Adds the item unless the list holds it already. True when it was added.
+        /// </summary>
+        public static bool AddUnique<T>(this IList<T> list, T item)
+        {
+            Guard.ArgumentNull(list, nameof(list));
+            if (list.Contains(item))
+            {
+                return false;
+            }
+
+            list.Add(item);
+            return true;
+        }
+
+        /// <summary>
+        /// Adds each item the list does not hold yet, in their order.
+        /// </summary>
+        public static void AddRangeUnique<T>(this IList<T> list, IEnumerable<T> items)
+        {
+            Guard.ArgumentNull(list, nameof(list));
+            if (items == null)
+            {
+                return;
+            }
+
+            foreach (var item in items)
+            {
+                list.AddUnique(item);
+            }
+        }
+
+        /// <summary>
+        /// Removes the items that match. Returns how many were removed.
+        /// </summary>
+        public static int RemoveAll<T>(this IList<T> list, Predicate<T> match)
+        {
+            Guard.ArgumentNull(list, nameof(list));
+            Guard.ArgumentNull(match, nameof(match));
+            int removed = 0;
+            for (int i = list.Count - 1; i >= 0; i--)
+            {
+                if (match(list[i]))
+                {
+                    list.RemoveAt(i);
+                    removed++;
+                }
+            }
+
+            return removed;
+        }
+
+        /// <summary>
+        /// True when both hold the same distinct items, in any order; two nulls are equal.
+        /// </summary>
+        public static bool EqualsSet<T>(this IEnumerable<T> first, IEnumerable<T> second)
+        {
+            if (first == null || second == null)
+            {
+                return first == null && second == null;
+            }
+
+            return new HashSet<T>(first).SetEquals(second);
+        }
+
+        /// <summary>
         /// Copies the dictionary; values that can copy themselves are copied too. Null stays null.
         /// </summary>
         public static Dictionary<K, V> DeepClone<K, V>(this Dictionary<K, V> source)

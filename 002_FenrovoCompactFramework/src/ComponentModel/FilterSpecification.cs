@@ -95,6 +95,18 @@ namespace Fenrovo.CompactFramework.ComponentModel
     }
 
     /// <summary>
+    /// A filter no item satisfies; in SQL it is a condition that is never true.
+    /// </summary>
+    [Serializable]
+    public class NoMatchFilterSpecification<T> : FilterSpecification<T>
+    {
+        public override bool IsSatisfiedBy(T item)
+        {
+            return false;
+        }
+    }
+
+    /// <summary>
     /// A filter given as a predicate. It is checked in memory only and has no SQL form.
     /// </summary>
     [Serializable]

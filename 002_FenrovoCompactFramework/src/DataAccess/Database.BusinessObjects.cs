@@ -84,6 +84,9 @@ namespace Fenrovo.CompactFramework.DataAccess
       if (not != null)
         return "NOT (" + TranslateFilter(not.Inner, parameters) + ")";
 
+      if (filter is NoMatchFilterSpecification<T>)
+        return "1 = 0";
+
       var property = filter as BusinessObjectBase<T>.PropertyFilterSpecification;
       if (property != null)
         return TranslatePropertyFilter(property, parameters);

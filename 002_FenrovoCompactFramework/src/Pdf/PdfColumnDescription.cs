@@ -6,7 +6,7 @@ namespace Fenrovo.CompactFramework.Pdf
 	/// </summary>
 	public class PdfColumnDescription
 	{
-		public PdfColumnDescription( string dataMember, string caption, float width, bool isNumeric )
+		public PdfColumnDescription( string dataMember, string caption, float width, bool isNumeric = false )
 		{
 			DataMember = dataMember;
 			Caption = caption;

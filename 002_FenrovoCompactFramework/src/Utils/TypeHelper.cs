@@ -50,7 +50,7 @@ namespace Fenrovo.CompactFramework.Utils
 				CultureInfo.CurrentCulture.NumberFormat, out temp);
 		}
 
-		public static Boolean IsEmptyValue(Object value)
+		public static Boolean IsEmptyValue(this Object value)
 		{
 			if (value != null && value != System.DBNull.Value)
             {
