@@ -221,7 +221,7 @@ namespace Fenrovo.Taltedex.Business.Common
         /// <param name="includeName">Include sau nu denumirea unitatii de
         /// masura alocata la reprezentarea numerica</param>
         public static string FormatQuantityValue(this decimal value,
-            IMeasureUnitBO measureUnit, bool includeName)
+            IMeasureUnitBO measureUnit, bool includeName = true)
         {
             if (measureUnit == null)
             {

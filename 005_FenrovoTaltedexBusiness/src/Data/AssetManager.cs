@@ -20,7 +20,7 @@ namespace Fenrovo.Taltedex.Business.Data
         /// Asks the web service for fridges available to an employee, optionally limited to one
         /// fridge type.
         /// </summary>
-        public async Task<List<FridgeInfo>> GetAvailableFridgesAsync(int employeeID, int? fridgeType)
+        public async Task<List<FridgeInfo>> GetAvailableFridgesAsync(int employeeID, int? fridgeType = null)
         {
             try
             {
@@ -35,7 +35,7 @@ namespace Fenrovo.Taltedex.Business.Data
                 // set 15 s timeout for this task
                 var responseContent = await TaltedexWebService.Instance.ExecuteGetMethodAsync(
                     @"merchandising/assets/fridges", queryParams)
-                    .TimeoutAfter(TimeSpan.FromSeconds(15), throwOnTimeout: false);
+                    .TimeoutAfter(TimeSpan.FromSeconds(15), throwError: false);
                 if (!String.IsNullOrEmpty(responseContent))
                 {
                     return JsonConvert.DeserializeObject<List<FridgeInfo>>(responseContent);
@@ -61,7 +61,7 @@ namespace Fenrovo.Taltedex.Business.Data
                 // set 15 s timeout for this task
                 var responseContent = await TaltedexWebService.Instance.ExecuteGetMethodAsync(
                     $"merchandising/assets/fridges/{fridgeID}", null)
-                    .TimeoutAfter(TimeSpan.FromSeconds(15), throwOnTimeout: false);
+                    .TimeoutAfter(TimeSpan.FromSeconds(15), throwError: false);
                 if (!String.IsNullOrEmpty(responseContent))
                 {
                     return JsonConvert.DeserializeObject<FridgeInfo>(responseContent);

@@ -6,13 +6,11 @@ using System.Collections.Generic;
 using System.Globalization;
 
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Reflection;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.Security;
 using Fenrovo.CompactFramework.Synchronization;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.CompactFramework.Helpers;
 
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;

@@ -8,7 +8,6 @@ using System.Data.Common;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 

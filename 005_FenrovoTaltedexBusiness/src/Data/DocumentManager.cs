@@ -363,7 +363,7 @@ namespace Fenrovo.Taltedex.Business.Data
 		}
 
 		// document series management
-		public DocumentSeries GetActiveDocumentSeries(DocumentType documentType, int? printLayoutID)
+		public DocumentSeries GetActiveDocumentSeries(DocumentType documentType, int? printLayoutID = null)
 		{
 			DocumentTypeInfo info = DocumentTypeInfo.GetByDocumentType(documentType);
 			var commandText = new StringBuilder("SELECT [DocumentSeriesID] FROM [_ActiveSeries] WHERE [DocumentTypeID] = @documentTypeID");

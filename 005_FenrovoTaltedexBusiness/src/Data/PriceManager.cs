@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using System.Linq;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.Taltedex.Business.Common;

@@ -121,7 +121,7 @@ namespace Fenrovo.Taltedex.Business.Data
             UpdateVANProducts(true, true);
         }
 
-        public void PrepareUProducts(Operation operation, int depotID, int filter1ID, int filter2ID, int filter3ID, UHeader mainHeader, UHeader retailHeader, bool prepareProductsPerCustomers, bool preparePromotions)
+        public void PrepareUProducts(Operation operation, int depotID, int filter1ID, int filter2ID, int filter3ID, UHeader mainHeader, UHeader retailHeader, bool prepareProductsPerCustomers = false, bool preparePromotions = false)
         {
             PrepareUProducts(operation, depotID, filter1ID, filter2ID, filter3ID, mainHeader, retailHeader, prepareProductsPerCustomers, preparePromotions, true);
         }

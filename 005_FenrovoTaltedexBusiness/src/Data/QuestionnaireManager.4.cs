@@ -14,7 +14,6 @@ using Fenrovo.Taltedex.Business.Model.Questionnaires.KPIs;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Utils;
 
 

@@ -5,8 +5,6 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.CompactFramework.Data;
-using Fenrovo.CompactFramework.Model;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;

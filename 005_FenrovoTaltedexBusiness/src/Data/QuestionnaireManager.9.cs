@@ -12,7 +12,6 @@ using Fenrovo.Taltedex.Business.Model.Questionnaires;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.DataAccess;
-using Fenrovo.CompactFramework.Database;
 using System.Text;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
 

@@ -13,7 +13,6 @@ namespace Fenrovo.Taltedex.Business.Data
     using Fenrovo.CompactFramework.ComponentModel;
     using Fenrovo.CompactFramework.BusinessObjects;
     using Fenrovo.CompactFramework.Collections;
-    using Fenrovo.CompactFramework.Data;
     using Fenrovo.CompactFramework.Utils;
 
     using Fenrovo.Taltedex.Business.Common;

@@ -11,7 +11,7 @@ namespace Fenrovo.Taltedex.Business.Interfaces {
         /// <summary>
         /// Passing null for fridgeType applies no fridge type filter.
         /// </summary>
-        Task<List<FridgeInfo>> GetAvailableFridgesAsync(int employeeID, int? fridgeType);
+        Task<List<FridgeInfo>> GetAvailableFridgesAsync(int employeeID, int? fridgeType = null);
         Task<FridgeInfo> GetFridgeAsync(int fridgeID);
         Task<bool> UpdateFridgeReservationAsync(FridgeInfo fridgeInfo);
         Task<bool> UpdateFridgeWarehouseAsync(FridgeInfo fridgeInfo);

@@ -56,7 +56,7 @@ namespace Fenrovo.Taltedex.Business.Interfaces {
         /// <summary>
         /// printLayoutID is nullable, so the active series can be looked up without a print layout.
         /// </summary>
-        DocumentSeries GetActiveDocumentSeries(DocumentType documentType, int? printLayoutID);
+        DocumentSeries GetActiveDocumentSeries(DocumentType documentType, int? printLayoutID = null);
         IList<int> GetActiveDocumentSeriesIDs();
         void DeleteConsumedSeries(int documentSeriesID);
         void ActivateDocumentSeries(DocumentSeries documentSeries);

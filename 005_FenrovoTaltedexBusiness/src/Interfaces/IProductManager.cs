@@ -42,7 +42,7 @@ namespace Fenrovo.Taltedex.Business.Interfaces {
         /// Fills the working product list that GetUProducts reads, so it must run first. The flags
         /// turn on per-customer products and promotions.
         /// </summary>
-        void PrepareUProducts(Operation operation, int depotID, int filter1ID, int filter2ID, int filter3ID, UHeader mainHeader, UHeader retailHeader, bool prepareProductsPerCustomers, bool preparePromotions);
+        void PrepareUProducts(Operation operation, int depotID, int filter1ID, int filter2ID, int filter3ID, UHeader mainHeader, UHeader retailHeader, bool prepareProductsPerCustomers = false, bool preparePromotions = false);
         BusinessObjectConnector<UProduct> GetUProducts(UProductsFilterInfo filterInfo, PropertySortDescriptor sortDescriptor);
 
         bool VerifyBarcodesAvailability();

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.CompactFramework.Synchronization.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Business.Model.Activities
 {
@@ -74,7 +73,7 @@ namespace Fenrovo.Taltedex.Business.Model.Activities
                 {
                     // The period is cached, so any change to the start or end time must reset
                     // _period to Undefined.
-                    this._period = new TimePeriod(this._startTime, this._endTime, TimePeriodKind.StartAndEnd);
+                    this._period = new TimePeriod(this._startTime, this._endTime, TimePeriodKind.DateTime);
                 }
                 return this._period;
             }

@@ -5,8 +5,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Diagnostics;
-using Fenrovo.CompactFramework.Globalization;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Customers;

@@ -7,7 +7,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Geolocation;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;

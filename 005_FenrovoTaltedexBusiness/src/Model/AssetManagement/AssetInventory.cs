@@ -6,10 +6,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
     using System.Data;
     using System.Linq;
     using Fenrovo.CompactFramework.Collections;
-    using Fenrovo.CompactFramework.Collections.Generic;
     using Fenrovo.CompactFramework.ComponentModel;
-    using Fenrovo.CompactFramework.ComponentModel.Filters;
-    using Fenrovo.CompactFramework.ComponentModel.Sorting;
     using Fenrovo.CompactFramework.Serialization;
     using Fenrovo.CompactFramework.BusinessObjects;
     using Fenrovo.Taltedex.Business.Data;

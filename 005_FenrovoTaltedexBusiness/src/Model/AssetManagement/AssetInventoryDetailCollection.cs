@@ -3,8 +3,6 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
     using System.ComponentModel;
     using System.Linq;
     using Fenrovo.CompactFramework.Collections;
-    using Fenrovo.CompactFramework.Collections.Generic;
-    using Fenrovo.CompactFramework.Collections.Specialized;
     using Fenrovo.CompactFramework.Serialization;
     using Fenrovo.CompactFramework.BusinessObjects;
 

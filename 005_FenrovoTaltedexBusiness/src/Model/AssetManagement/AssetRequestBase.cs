@@ -3,8 +3,6 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
     using System;
     using System.Collections.Generic;
     using System.Data;
-    using Fenrovo.CompactFramework.Core;
-    using Fenrovo.CompactFramework.ComponentModel.Filters;
     using Fenrovo.Taltedex.Business.Data;
     using Fenrovo.CompactFramework.BusinessObjects;
 

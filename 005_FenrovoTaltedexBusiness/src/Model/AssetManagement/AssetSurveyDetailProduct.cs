@@ -5,9 +5,7 @@ using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.SmartDevice;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.CompactFramework.Globalization;
 using Fenrovo.Taltedex.Business.Model.Products;
 
 namespace Fenrovo.Taltedex.Business.Model.AssetManagement

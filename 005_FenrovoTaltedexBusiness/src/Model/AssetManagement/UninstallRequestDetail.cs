@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.CompactFramework.Synchronization.BusinessObjects;
 using Fenrovo.Taltedex.Business.Data;
 using System.Linq;
 

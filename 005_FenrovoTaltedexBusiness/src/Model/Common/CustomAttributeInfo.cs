@@ -316,7 +316,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 		public string FormatValue(object value, CurrencyInfo currencyInfo, IMeasureUnitBO measureUnit)
 		{
 			// Empty values give an empty string whatever the type.
-			if(value.IsEmptyValue())
+			if(TypeHelper.IsEmptyValue(value))
 			{
 				return string.Empty;
 			}
@@ -347,14 +347,14 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 			else if(Type == CustomAttributeType.Period)
 			{
 				// Any format other than Date or Time shows both day and time.
-				TimePeriodKind periodKind = TimePeriodKind.DayTime;
+				TimePeriodKind periodKind = TimePeriodKind.DateTime;
 				switch(Format)
 				{
 					case CustomAttributeFormat.Date:
-						periodKind = TimePeriodKind.DayOnly;
+						periodKind = TimePeriodKind.Date;
 						break;
 					case CustomAttributeFormat.Time:
-						periodKind = TimePeriodKind.TimeOnly;
+						periodKind = TimePeriodKind.Time;
 						break;
 				}
 

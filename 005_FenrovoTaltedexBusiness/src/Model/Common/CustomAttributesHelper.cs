@@ -5,8 +5,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Logging;
-using Fenrovo.CompactFramework.Services.Application;
-using Fenrovo.CompactFramework.Synchronization.Controller.Synchronization;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Model.Sales;
@@ -77,7 +75,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
             }
         }
 
-        public static void AddCustomAttributeProperties<T>(IList<CustomAttributeInfo> customAttributes, bool formatted) where T: BusinessObject<T>
+        public static void AddCustomAttributeProperties<T>(IList<CustomAttributeInfo> customAttributes, bool formatted = false) where T: BusinessObject<T>
         {
             Guard.ArgumentNull(customAttributes, "customAttributes");
 

@@ -1,8 +1,9 @@
 using System;
+using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 
 namespace Fenrovo.Taltedex.Business.Model.Common {
-    public interface ICustomAttributeValue : IChildBusinessObject, IValueComponent {
+    public interface ICustomAttributeValue : IChildBusinessObject, IValueComponent, IDeepCloneable {
         int EntityID { get; }
         int AttributeID { get; }
         /// <summary>

@@ -1065,7 +1065,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         {
             // Swapping null for an empty value, or the reverse, is treated as no change, so no
             // change events fire and the object is not marked dirty.
-            if (GetPropertyValue<V>(propertyName).IsEmptyValue() && proposedValue.IsEmptyValue())
+            if (TypeHelper.IsEmptyValue(GetPropertyValue<V>(propertyName)) && TypeHelper.IsEmptyValue(proposedValue))
             {
                 return (false);
             }

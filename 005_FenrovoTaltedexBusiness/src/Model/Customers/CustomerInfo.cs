@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Notifications;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Properties;
 

@@ -15,7 +15,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
     private readonly Dictionary<string, int[]> _dynamicFilters;
 
     public CustomersFilterInfo(string searchText, bool includeAddress,
-                               Dictionary<string, int[]> dynamicFilters, int? excludedID = null)
+                               Dictionary<string, int[]> dynamicFilters = null, int? excludedID = null)
     {
       SearchText = searchText;
       _includeAddress = includeAddress;

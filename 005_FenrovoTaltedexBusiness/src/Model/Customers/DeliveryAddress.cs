@@ -1,12 +1,12 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.Linq;
 using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
+using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
-using Fenrovo.CompactFramework.Extensions;
 using Fenrovo.CompactFramework.Geolocation;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;
@@ -22,7 +22,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
   /// to JSON for synchronisation. DeliveryInfo and LocationInfo are cached and cleared whenever a
   /// field they are built from changes.
   /// </summary>
-  public class DeliveryAddress: NamedBusinessObject<DeliveryAddress>, IChildBusinessObject<Customer>, IEntityBO
+  public class DeliveryAddress: NamedBusinessObject<DeliveryAddress>, IChildBusinessObject<Customer>, IEntityBO, IDatabaseObject
   {
     private int _customerID;
     private byte _position;

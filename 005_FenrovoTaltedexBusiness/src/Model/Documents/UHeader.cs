@@ -706,7 +706,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
         /// <summary>
         /// Calculeaza valorile in urma modificarilor.
         /// </summary>
-        public void Compute(bool forceRefresh)
+        public void Compute(bool forceRefresh = false)
         {
             if (forceRefresh)
                 Refresh();

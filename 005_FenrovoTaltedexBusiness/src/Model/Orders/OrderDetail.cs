@@ -13,7 +13,6 @@ using Fenrovo.Taltedex.Business.Model.Documents;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Model.Prices;
 using Fenrovo.Taltedex.Business.Data;
-using Fenrovo.CompactFramework.Data;
 
 namespace Fenrovo.Taltedex.Business.Model.Orders {
 
@@ -432,7 +431,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders {
 							? OrderDetailDiscountDetailLink.GetUnfinishedByUDetailID(ID)
 							: OrderDetailDiscountDetailLink.GetByOrderDetailID(ID);
 
-						_discountDetailLinks =	new OrderDetailDiscountDetailLinkCollection(this, links);
+						_discountDetailLinks =	new OrderDetailDiscountDetailLinkCollection(this, new BindingList<OrderDetailDiscountDetailLink>(links.ToList()));
 					}
 					else {
 						_discountDetailLinks = new OrderDetailDiscountDetailLinkCollection(this);
@@ -464,7 +463,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders {
 							? OrderDetailDiscountInfo.GetUnfinishedByUDetailID(ID)
 							: OrderDetailDiscountInfo.GetByOrderDetailID(ID);
 
-						_discountsInfo = new OrderDetailDiscountInfoCollection(this, links);
+						_discountsInfo = new OrderDetailDiscountInfoCollection(this, new BindingList<OrderDetailDiscountInfo>(links.ToList()));
 					}
 					else {
 						_discountsInfo = new OrderDetailDiscountInfoCollection(this);
@@ -591,7 +590,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders {
 							? OrderDetailMeasureUnitLink.GetUnfinishedByUDetailID(ID)
 							: OrderDetailMeasureUnitLink.GetByOrderDetailID(ID);
 
-						_measureUnitLinks = new OrderDetailMeasureUnitLinkCollection(this, links);
+						_measureUnitLinks = new OrderDetailMeasureUnitLinkCollection(this, new BindingList<OrderDetailMeasureUnitLink>(links.ToList()));
 					}
 					else {
 						_measureUnitLinks = new OrderDetailMeasureUnitLinkCollection(this);

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Extensions;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Properties;

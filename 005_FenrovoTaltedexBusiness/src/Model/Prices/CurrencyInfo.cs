@@ -9,7 +9,6 @@ using Fenrovo.CompactFramework;
 
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Windows.Forms;
 
 namespace Fenrovo.Taltedex.Business.Model.Prices
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Data.Common;
 using Newtonsoft.Json;
-using Fenrovo.CompactFramework.Caching;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Diagnostics.Debugging;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;

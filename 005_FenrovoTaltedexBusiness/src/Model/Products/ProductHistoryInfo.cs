@@ -5,7 +5,6 @@ using System.Data;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.InteropServices;
 
 namespace Fenrovo.Taltedex.Business.Model.Products {
 	public class ProductHistoryInfo: NamedBusinessObject<ProductHistoryInfo> {

@@ -24,7 +24,8 @@ namespace Fenrovo.Taltedex.Business.Model.Products
     [JsonObject]
     public class ProductInfo :
         NamedBusinessObject<ProductInfo>,
-        IProductBO
+        IProductBO,
+        ILazyObject
     {
         #region Start of member variables
 

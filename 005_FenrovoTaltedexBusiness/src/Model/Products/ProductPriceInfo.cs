@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Prices;

@@ -864,7 +864,7 @@ namespace Fenrovo.Taltedex.Business.Model.Products {
         /// Converts to any unit of this product. It returns zero when that unit is not defined for
         /// the product.
         /// </summary>
-        public decimal ConvertFromBasicQuantity(decimal basicQuantity, int measureUnitID, MathRounding rounding) {
+        public decimal ConvertFromBasicQuantity(decimal basicQuantity, int measureUnitID, MathRounding rounding = MathRounding.Default) {
             var productMeasureUnitInfo = ProductMeasureUnitInfoCache.Instance.GetProductMeasureUnit(ID, measureUnitID);
             if (productMeasureUnitInfo != null) {
                 return ProductMeasureUnitInfo.ConvertQuantity(basicQuantity, BaseMeasureUnit, productMeasureUnitInfo, rounding);

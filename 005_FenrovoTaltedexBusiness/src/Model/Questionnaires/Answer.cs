@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.ComponentModel;
 

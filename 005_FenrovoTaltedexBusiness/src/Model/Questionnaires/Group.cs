@@ -10,7 +10,6 @@ using Newtonsoft.Json;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Localization;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.Serialization;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;
 

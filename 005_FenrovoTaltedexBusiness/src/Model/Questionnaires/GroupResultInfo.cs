@@ -1,7 +1,6 @@
 using System.Data.Common;
 using System.Linq;
 
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
 

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data.DataHelper;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Properties;
 

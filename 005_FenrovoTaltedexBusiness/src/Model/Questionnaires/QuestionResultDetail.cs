@@ -7,8 +7,6 @@ using System.Linq;
 using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data.DataHelper;
-using Fenrovo.CompactFramework.Resources.Messages;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Properties;
 

@@ -5,7 +5,6 @@ using System.Text;
 using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.ComponentModel;

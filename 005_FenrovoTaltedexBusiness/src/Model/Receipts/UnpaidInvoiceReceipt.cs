@@ -200,7 +200,7 @@ namespace Fenrovo.Taltedex.Business.Model.Receipts
 			_totalValue = record.GetDecimal(7);
 		}
 
-		public static List<UnpaidInvoiceReceipt> GetList(IFilterSpecification<UnpaidInvoiceReceipt> filterSpecification)
+		public static List<UnpaidInvoiceReceipt> GetList(IFilterSpecification<UnpaidInvoiceReceipt> filterSpecification = null)
 		{
 			return GetList(filterSpecification, () => new UnpaidInvoiceReceipt(), () => GetSelectQuery());
 		}

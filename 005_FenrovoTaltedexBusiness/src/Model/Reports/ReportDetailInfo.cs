@@ -1,5 +1,4 @@
 using System.Data;
-using Fenrovo.CompactFramework.ComponentModel.Architecture;
 
 namespace Fenrovo.Taltedex.Business.Model.Reports
 {

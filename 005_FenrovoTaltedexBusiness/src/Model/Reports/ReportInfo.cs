@@ -1,6 +1,5 @@
 using System;
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.ComponentModel.Rule;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Properties;

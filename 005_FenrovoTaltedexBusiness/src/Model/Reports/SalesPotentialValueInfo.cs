@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.ComponentModel.Architecture;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Common;
 using Fenrovo.Taltedex.Business.Properties;

@@ -1642,7 +1642,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
             return id == null ? null : GetByID(id.Value);
         }
 
-        public static Sale SaveComplete(Sale instance, int? transactionID)
+        public static Sale SaveComplete(Sale instance, int? transactionID = null)
         {
             if (instance.State != ObjectState.Delete)
             {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.CompactFramework.Resources;
 
 namespace Fenrovo.Taltedex.Business.Model.Sales
 {

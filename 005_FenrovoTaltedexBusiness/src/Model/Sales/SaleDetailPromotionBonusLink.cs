@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Documents;
 

@@ -97,7 +97,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
 		/// excluded, the delivery-note ID is taken from ReturnType or SaleType depending on which
 		/// kind is being listed.
 		/// </summary>
-		public static List<SaleTypeInfo> GetAll(Boolean returns, Boolean includeDeliveryNotes)
+		public static List<SaleTypeInfo> GetAll(Boolean returns, Boolean includeDeliveryNotes = true)
 		{
 			IFilterSpecification<SaleTypeInfo> filter = PropertyEquals(IsReturnProperty, "Return", returns);
 			if (!includeDeliveryNotes)

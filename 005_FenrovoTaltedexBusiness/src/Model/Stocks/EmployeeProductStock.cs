@@ -373,7 +373,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
 		/// Updates only the named columns of this product's row; names that are not known
 		/// properties are skipped.
 		/// </summary>
-		public static void Save(EmployeeProductStock product, string[] propertyNames)
+		public static void Save(EmployeeProductStock product, params string[] propertyNames)
 		{
 			var parameters = new List<DbParameter> {DataContext.Database.CreateParameter("productID", DbType.Int32, product.ID)};
 			var sets = new List<string>();
@@ -386,7 +386,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
 					// Each property name is used both as the column name and as the parameter
 					// name, so they must match.
 					sets.Add(string.Format("[{0}] = @{0}", propertyName));
-					parameters.Add(DataContext.Database.CreateParameter(propertyName, descriptor.PropertyType.ToDbType(), product.GetPropertyValue(propertyName)));
+					parameters.Add(DataContext.Database.CreateParameter(propertyName, DbTypeConverter.ToDbType(descriptor.PropertyType), product.GetPropertyValue(propertyName)));
 				}
 			}
 

@@ -14,7 +14,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
     /// <summary>
     /// Clase de negocio base que representa un Stock de un empleado. Se encarga de agrupar los stocks por producto y su lote.
     /// </summary>
-    public class EmployeeStock : TaltedexBusinessObject<EmployeeStock>, IStockItem
+    public class EmployeeStock : TaltedexBusinessObject<EmployeeStock>, IStockItem, IDatabaseObject
     {
         #region [ Private fields ]
 

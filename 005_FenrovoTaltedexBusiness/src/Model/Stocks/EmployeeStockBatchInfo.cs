@@ -16,7 +16,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
     /// <summary>
     /// Información del lote de un stock, agrupado por producto, lote y fecha de caducidad
     /// </summary>
-    public class EmployeeStockBatchInfo : TaltedexBusinessObject<EmployeeStockBatchInfo>, IStockBatchInfo, IChildBusinessObject<EmployeeStock>
+    public class EmployeeStockBatchInfo : TaltedexBusinessObject<EmployeeStockBatchInfo>, IStockBatchInfo, IChildBusinessObject<EmployeeStock>, IDatabaseObject
     {
         #region [ Private fields ]
 

@@ -1,7 +1,6 @@
 using System;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Serialization;
 
 namespace Fenrovo.Taltedex.Business.Model.Stocks {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.Taltedex.Business.Data;
 using Taltedex = Fenrovo.Taltedex.Business.Model;
 namespace Fenrovo.Taltedex.Business.Model.Supervisors

@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Taltedex = Fenrovo.Taltedex.Business.Model;

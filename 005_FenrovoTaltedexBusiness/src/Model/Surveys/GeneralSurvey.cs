@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.BusinessObjects; using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Threading; using Fenrovo.CompactFramework;
+using Fenrovo.CompactFramework;
 
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Data;

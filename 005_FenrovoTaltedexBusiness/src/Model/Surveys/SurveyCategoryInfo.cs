@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Data;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using TaltedexSR = Fenrovo.Taltedex.Business.Properties.Resources;
 
 namespace Fenrovo.Taltedex.Business.Model.Surveys

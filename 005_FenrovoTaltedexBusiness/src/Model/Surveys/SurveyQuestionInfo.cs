@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using TaltedexSR = Fenrovo.Taltedex.Business.Properties.Resources;

@@ -1,7 +1,6 @@
 using System.Data;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Customers;

@@ -5,8 +5,6 @@ using System.IO;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Diagnostics;
-using Fenrovo.CompactFramework.Diagnostics.Debugging;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
