@@ -1,0 +1,216 @@
+// Stand-in for the Android host: resource ids <-> names, read from the app's Resource classes.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace Android.Hosting
+{
+    /// <summary>
+    /// Maps ids to (type, name) and back through the nested classes (Layout, Id, String …) of
+    /// the `Resource` classes of the app and of the assemblies it references (the app's first),
+    /// and of the framework's `Android.Resource`. Ids that layouts declare and no Resource class
+    /// names get fresh values.
+    /// </summary>
+    public static class ResourceTable
+    {
+        private static readonly object _lock = new object();
+        private static Dictionary<int, (string Type, string Name)> _byId;
+        private static Dictionary<(string Type, string Name), int> _byName;
+        private static Dictionary<(string Type, string Name), int> _frameworkByName;
+        private static Dictionary<string, int[]> _styleables;
+        private static int _nextDynamicId = 0x7f3f0000;
+
+        private static readonly Dictionary<string, string> _typeNames = new Dictionary<string, string>(StringComparer.Ordinal)
+        {
+            ["Animation"] = "anim", ["Animator"] = "animator", ["Array"] = "array", ["Attribute"] = "attr", ["Boolean"] = "bool",
+            ["Color"] = "color", ["Dimension"] = "dimen", ["Drawable"] = "drawable", ["Font"] = "font", ["Id"] = "id",
+            ["Integer"] = "integer", ["Interpolator"] = "interpolator", ["Layout"] = "layout", ["Menu"] = "menu",
+            ["Mipmap"] = "mipmap", ["Plurals"] = "plurals", ["Raw"] = "raw", ["String"] = "string", ["Style"] = "style",
+            ["Styleable"] = "styleable", ["Transition"] = "transition", ["Xml"] = "xml", ["Fraction"] = "fraction",
+        };
+
+        internal static void Reset()
+        {
+            lock (_lock)
+            {
+                _byId = null;
+                _byName = null;
+            }
+        }
+
+        private static void Ensure()
+        {
+            lock (_lock)
+            {
+                if (_byId != null)
+                {
+                    return;
+                }
+                var byId = new Dictionary<int, (string, string)>();
+                var byName = new Dictionary<(string, string), int>();
+                var styleables = new Dictionary<string, int[]>(StringComparer.Ordinal);
+                foreach (var asm in Device.AppAssemblies)
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = asm.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException ex)
+                    {
+                        types = ex.Types.Where(t => t != null).ToArray();
+                    }
+                    foreach (var resource in types.Where(t => t.Name == "Resource" && !t.IsNested))
+                    {
+                        Read(resource, byId, byName, styleables);
+                    }
+                }
+                var framework = new Dictionary<(string, string), int>();
+                var frameworkIds = new Dictionary<int, (string, string)>();
+                Read(typeof(Android.Resource), frameworkIds, framework, new Dictionary<string, int[]>());
+                foreach (var kv in frameworkIds)
+                {
+                    byId.TryAdd(kv.Key, ("android:" + kv.Value.Item1, kv.Value.Item2));
+                }
+                _byId = byId;
+                _byName = byName;
+                _frameworkByName = framework;
+                _styleables = styleables;
+            }
+        }
+
+        private static void Read(Type resource, Dictionary<int, (string, string)> byId, Dictionary<(string, string), int> byName, Dictionary<string, int[]> styleables)
+        {
+            foreach (var nested in resource.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!_typeNames.TryGetValue(nested.Name, out var type))
+                {
+                    type = nested.Name.ToLowerInvariant();
+                }
+                foreach (var field in nested.GetFields(BindingFlags.Public | BindingFlags.Static))
+                {
+                    object value;
+                    try
+                    {
+                        value = field.GetValue(null);
+                    }
+                    catch (Exception)
+                    {
+                        continue;
+                    }
+                    if (value is int id)
+                    {
+                        if (type == "styleable")
+                        {
+                            continue;
+                        }
+                        byId.TryAdd(id, (type, field.Name));
+                        byName.TryAdd((type, field.Name), id);
+                    }
+                    else if (value is int[] array && type == "styleable")
+                    {
+                        styleables.TryAdd(field.Name, array);
+                    }
+                }
+            }
+        }
+
+        /// <summary>The (type, name) of an id, e.g. ("layout", "main"); null when unknown.</summary>
+        public static (string Type, string Name)? Lookup(int id)
+        {
+            Ensure();
+            lock (_lock)
+            {
+                return _byId.TryGetValue(id, out var v) ? v : ((string, string)?)null;
+            }
+        }
+
+        public static string NameOf(int id) => Lookup(id)?.Name;
+
+        /// <summary>The id of a resource; names may use '.' where the Resource class has '_'. 0 when unknown.</summary>
+        public static int GetId(string type, string name, bool framework = false)
+        {
+            if (string.IsNullOrEmpty(name))
+            {
+                return 0;
+            }
+            Ensure();
+            var key = (type, name.Replace('.', '_').Replace('-', '_'));
+            lock (_lock)
+            {
+                if (!framework && _byName.TryGetValue(key, out var id))
+                {
+                    return id;
+                }
+                if (_frameworkByName.TryGetValue(key, out id))
+                {
+                    return id;
+                }
+                return 0;
+            }
+        }
+
+        /// <summary>The id of an `@+id/name` that no Resource class holds: a fresh value, kept for the run.</summary>
+        public static int GetOrAddId(string name)
+        {
+            var id = GetId("id", name);
+            if (id != 0)
+            {
+                return id;
+            }
+            lock (_lock)
+            {
+                id = ++_nextDynamicId;
+                _byId[id] = ("id", name);
+                _byName[("id", name)] = id;
+                return id;
+            }
+        }
+
+        /// <summary>A styleable's attribute array by its name (Resource.Styleable.NAME).</summary>
+        public static int[] GetStyleable(string name)
+        {
+            Ensure();
+            lock (_lock)
+            {
+                return _styleables.TryGetValue(name, out var v) ? v : null;
+            }
+        }
+
+        /// <summary>
+        /// Parses a reference: "@type/name", "@+id/name", "@android:type/name", "?attr/name", "@null".
+        /// </summary>
+        public static bool TryParseReference(string value, out string type, out string name, out bool framework)
+        {
+            type = name = null;
+            framework = false;
+            if (string.IsNullOrEmpty(value) || (value[0] != '@' && value[0] != '?') || value == "@null")
+            {
+                return false;
+            }
+            var body = value.Substring(1).TrimStart('+', '*');
+            if (body.StartsWith("android:", StringComparison.Ordinal))
+            {
+                framework = true;
+                body = body.Substring(8);
+            }
+            var slash = body.IndexOf('/');
+            if (slash < 0)
+            {
+                type = value[0] == '?' ? "attr" : null;
+                name = body;
+                return type != null;
+            }
+            type = body.Substring(0, slash);
+            name = body.Substring(slash + 1);
+            var colon = type.IndexOf(':');
+            if (colon >= 0)
+            {
+                framework = type.Substring(0, colon) == "android";
+                type = type.Substring(colon + 1);
+            }
+            return true;
+        }
+    }
+}
