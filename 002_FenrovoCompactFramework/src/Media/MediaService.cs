@@ -6,6 +6,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Fenrovo.CompactFramework.Runtime;
+using Permission = Fenrovo.CompactFramework.Runtime.Permission;
 
 namespace Fenrovo.CompactFramework.Media
 {
