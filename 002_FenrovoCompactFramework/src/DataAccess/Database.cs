@@ -1138,7 +1138,7 @@ namespace Fenrovo.CompactFramework.DataAccess
         throw new InvalidOperationException("There is no transaction available.");
     }
 
-    public void CreateTable(string tableName, TableColumn[] columns)
+    public void CreateTable(string tableName, params TableColumn[] columns)
     {
       CreateTable(tableName, columns, false);
     }

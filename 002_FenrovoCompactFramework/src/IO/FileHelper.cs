@@ -155,6 +155,20 @@ namespace Fenrovo.CompactFramework.IO
         }
 
         /// <summary>
+        /// The paths of the files in a folder whose names match the pattern (* and ?); none when
+        /// the folder is missing.
+        /// </summary>
+        public static IEnumerable<string> GetFiles(string folder, string searchPattern)
+        {
+            if (string.IsNullOrEmpty(folder) || !Directory.Exists(folder))
+            {
+                return Enumerable.Empty<string>();
+            }
+
+            return Directory.GetFiles(folder, string.IsNullOrEmpty(searchPattern) ? "*" : searchPattern);
+        }
+
+        /// <summary>
         /// True when the file exists and can be opened for reading and writing without others
         /// holding it.
         /// </summary>

@@ -70,6 +70,11 @@ namespace Fenrovo.CompactFramework.Serialization
 			}
 		}
 
+		public static void WritePropertyList<T>(this JsonTextWriter writer, string name, List<T> list)
+		{
+			writer.WritePropertyList(name, (IList<T>)list);
+		}
+
 		public static void WriteList<T>(this JsonTextWriter writer, IList<T> list)
 		{
 			writer.WriteList((IList)list, typeof(T));

@@ -513,12 +513,12 @@ namespace Fenrovo.CompactFramework.Utils
         }
       
 
-        public static String GetValuesList<T>(T[] values)
+        public static String GetValuesList<T>(params T[] values)
         {
             return GetValuesList(values, null);
         }
 
-        public static String GetValuesList<T>(T[] values, Object emptyValue)
+        public static String GetValuesList<T>(this T[] values, Object emptyValue)
         {
             if ((values == null) || (values.Length == 0))
             {

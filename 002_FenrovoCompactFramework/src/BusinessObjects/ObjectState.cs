@@ -1,4 +1,4 @@
-namespace Fenrovo.CompactFramework.ComponentModel
+namespace Fenrovo.CompactFramework.BusinessObjects
 {
     /// <summary>
     /// Where a record stands against its stored copy. The callers read the four states under
