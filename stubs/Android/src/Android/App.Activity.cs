@@ -318,8 +318,6 @@ namespace Android.App
 
         public ActionBar ActionBar => null;
 
-        public Android.App.FragmentManager FragmentManager { get; } = new Android.App.FragmentManager();
-
         public bool IsFinishing { get; private set; }
 
         public bool IsDestroyed => State == LifecycleState.Destroyed;
@@ -603,6 +601,10 @@ namespace Android.App
 
         public virtual bool OnContextItemSelected(IMenuItem item) => false;
 
+        public virtual void OnContextMenuClosed(IMenu menu)
+        {
+        }
+
         public void RegisterForContextMenu(View view)
         {
         }
@@ -760,8 +762,6 @@ namespace Android.App
         {
         }
 
-        public ActionMode StartActionMode(ActionMode.ICallback callback) => null;
-
         // ----- called by the activity manager
 
         internal void PerformCreate(Bundle savedInstanceState)
@@ -891,12 +891,4 @@ namespace Android.App
     {
     }
 
-    /// <summary>The framework's own fragment manager (the app uses the support library's).</summary>
-    public class FragmentManager : Java.Lang.Object
-    {
-    }
-
-    public class Fragment : Java.Lang.Object
-    {
-    }
 }

@@ -111,6 +111,20 @@ namespace Android.Content.PM
 
     public class ApplicationInfo : PackageItemInfo
     {
+        /// <summary>The app's label: the [Application] Label, else the app_name string.</summary>
+        public string LoadLabel(PackageManager pm)
+        {
+            var attr = Device.Application == null ? null : (Android.App.ApplicationAttribute)System.Attribute.GetCustomAttribute(Device.Application.GetType(), typeof(Android.App.ApplicationAttribute));
+            if (attr?.Label != null)
+            {
+                return Android.Views.Res.Text(attr.Label);
+            }
+            var id = ResourceTable.GetId("string", "app_name");
+            return id != 0 ? Android.Content.Res.Resources.System.GetString(id) : Device.PackageName;
+        }
+
+        public Java.Lang.ICharSequence LoadLabelFormatted(PackageManager pm) => new Java.Lang.String(LoadLabel(pm));
+
         public string DataDir => Device.AppFolder;
 
         public string SourceDir => Path.Combine(Device.AppFolder, "base.apk");

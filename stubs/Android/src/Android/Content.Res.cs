@@ -718,21 +718,21 @@ namespace Android.Content.Res
             return File.OpenRead(path);
         }
 
-        public Stream Open(string fileName, Access accessMode) => Open(fileName);
+        public Stream Open(string fileName, Android.Content.Res.Access accessMode) => Open(fileName);
 
         public string[] List(string path)
         {
             var dir = Root == null ? null : System.IO.Path.Combine(Root, path ?? string.Empty);
             return dir != null && Directory.Exists(dir) ? Directory.GetFileSystemEntries(dir).Select(System.IO.Path.GetFileName).ToArray() : new string[0];
         }
+    }
 
-        public enum Access
-        {
-            Unknown = 0,
-            Random = 1,
-            Streaming = 2,
-            Buffer = 3,
-        }
+    public enum Access
+    {
+        Unknown = 0,
+        Random = 1,
+        Streaming = 2,
+        Buffer = 3,
     }
 }
 

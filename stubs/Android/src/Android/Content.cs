@@ -490,6 +490,12 @@ namespace Android.Content
             return this;
         }
 
+        public void RemoveFlags(ActivityFlags flags) => Flags &= ~flags;
+
+        public Intent Selector { get; private set; }
+
+        public void SetSelector(Intent selector) => Selector = selector;
+
         public Intent SetPackage(string packageName)
         {
             Package = packageName;

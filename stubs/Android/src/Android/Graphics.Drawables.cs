@@ -290,6 +290,14 @@ namespace Android.Graphics.Drawables
         {
         }
 
+        public void SetLayerSize(int index, int w, int h)
+        {
+        }
+
+        public void SetLayerGravity(int index, int gravity)
+        {
+        }
+
         public override int IntrinsicWidth
         {
             get

@@ -551,6 +551,24 @@ namespace Android.Graphics
 
         public bool FilterBitmap { get; set; }
 
+        public bool UnderlineText
+        {
+            get => Flags.HasFlag(PaintFlags.UnderlineText);
+            set => Flags = value ? Flags | PaintFlags.UnderlineText : Flags & ~PaintFlags.UnderlineText;
+        }
+
+        public bool StrikeThruText
+        {
+            get => Flags.HasFlag(PaintFlags.StrikeThruText);
+            set => Flags = value ? Flags | PaintFlags.StrikeThruText : Flags & ~PaintFlags.StrikeThruText;
+        }
+
+        public bool FakeBoldText
+        {
+            get => Flags.HasFlag(PaintFlags.FakeBoldText);
+            set => Flags = value ? Flags | PaintFlags.FakeBoldText : Flags & ~PaintFlags.FakeBoldText;
+        }
+
         public bool Dither { get; set; }
 
         public ColorFilter ColorFilter { get; set; }

@@ -345,35 +345,9 @@ namespace Android.OS
         }
     }
 
-    public sealed class Message : Java.Lang.Object
-    {
-        public int What { get; set; }
-
-        public int Arg1 { get; set; }
-
-        public int Arg2 { get; set; }
-
-        public Java.Lang.Object Obj { get; set; }
-
-        public Bundle Data { get; set; } = new Bundle();
-
-        public Handler Target { get; set; }
-
-        public static Message Obtain() => new Message();
-
-        public static Message Obtain(Handler handler, int what)
-        {
-            return new Message { Target = handler, What = what };
-        }
-
-        public void SendToTarget() => Target?.SendMessage(this);
-    }
-
     /// <summary>Posts work to the main queue (all handlers here run on the UI thread).</summary>
     public class Handler : Java.Lang.Object
     {
-        private readonly Action<Message> _callback;
-
         public Handler()
         {
         }
@@ -382,15 +356,7 @@ namespace Android.OS
         {
         }
 
-        public Handler(Action<Message> handler)
-        {
-            _callback = handler;
-        }
 
-        public Handler(Looper looper, Action<Message> handler)
-        {
-            _callback = handler;
-        }
 
         public Handler(IntPtr handle, JniHandleOwnership transfer)
             : base(handle, transfer)
@@ -435,33 +401,14 @@ namespace Android.OS
 
         public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Device.Queue.Remove(token == null ? (object)this : token);
 
-        public void RemoveMessages(int what) => Device.Queue.Remove((this, what));
 
-        public bool SendMessage(Message msg)
-        {
-            msg.Target = this;
-            Device.Queue.Post(() => HandleMessage(msg), 0, (this, msg.What));
-            return true;
-        }
 
-        public bool SendEmptyMessage(int what) => SendMessage(new Message { What = what });
 
-        public bool SendMessageDelayed(Message msg, long delayMillis)
-        {
-            msg.Target = this;
-            Device.Queue.Post(() => HandleMessage(msg), delayMillis, (this, msg.What));
-            return true;
-        }
 
-        public bool SendEmptyMessageDelayed(int what, long delayMillis) => SendMessageDelayed(new Message { What = what }, delayMillis);
 
-        public Message ObtainMessage() => new Message { Target = this };
 
-        public Message ObtainMessage(int what) => new Message { Target = this, What = what };
 
-        public Message ObtainMessage(int what, Java.Lang.Object obj) => new Message { Target = this, What = what, Obj = obj };
 
-        public virtual void HandleMessage(Message msg) => _callback?.Invoke(msg);
     }
 
     /// <summary>Where the app's external and public folders live: under the device's data folder.</summary>

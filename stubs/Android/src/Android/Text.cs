@@ -642,14 +642,50 @@ namespace Android.Text.Style
         public TextAppearanceSpan(Android.Content.Context context, int appearance)
         {
             Appearance = appearance;
+            ReadAppearance(appearance);
         }
 
         public TextAppearanceSpan(Android.Content.Context context, int appearance, int colorList)
         {
             Appearance = appearance;
+            ReadAppearance(appearance);
+        }
+
+        public TextAppearanceSpan(string family, TypefaceStyle style, int size, Android.Content.Res.ColorStateList color, Android.Content.Res.ColorStateList linkColor)
+        {
+            Family = family;
+            TextStyle = style;
+            TextSize = size;
+            TextColor = color;
+            LinkTextColor = linkColor;
+        }
+
+        private void ReadAppearance(int style)
+        {
+            var name = Android.Hosting.ResourceTable.NameOf(style);
+            if (name == null)
+            {
+                return;
+            }
+            Family = Android.Content.Res.Resources.Theme.StyleItem(name, "fontFamily") ?? Android.Content.Res.Resources.Theme.StyleItem(name, "typeface");
+            var size = Android.Content.Res.Resources.Theme.StyleItem(name, "textSize");
+            TextSize = size == null ? -1 : (int)Android.Hosting.ResourceValues.ParseDimension(size);
+            var color = Android.Content.Res.Resources.Theme.StyleItem(name, "textColor");
+            TextColor = color == null ? null : Android.Content.Res.ColorStateList.ValueOf(new Color(Android.Hosting.ResourceValues.ParseColor(color)));
+            TextStyle = Android.Content.Res.Resources.Theme.StyleItem(name, "textStyle") == "bold" ? TypefaceStyle.Bold : TypefaceStyle.Normal;
         }
 
         public int Appearance { get; }
+
+        public string Family { get; private set; }
+
+        public TypefaceStyle TextStyle { get; private set; }
+
+        public int TextSize { get; private set; } = -1;
+
+        public Android.Content.Res.ColorStateList TextColor { get; private set; }
+
+        public Android.Content.Res.ColorStateList LinkTextColor { get; private set; }
     }
 
     public class SuperscriptSpan : MetricAffectingSpan

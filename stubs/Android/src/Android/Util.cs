@@ -18,35 +18,6 @@ namespace Android.Util
         Assert = 7,
     }
 
-    /// <summary>The log: lines go to logcat.txt in the device's data folder.</summary>
-    public static class Log
-    {
-        public static int Verbose(string tag, string msg) => Write("V", tag, msg);
-        public static int Verbose(string tag, string format, params object[] args) => Write("V", tag, Fmt(format, args));
-        public static int Debug(string tag, string msg) => Write("D", tag, msg);
-        public static int Debug(string tag, string format, params object[] args) => Write("D", tag, Fmt(format, args));
-        public static int Info(string tag, string msg) => Write("I", tag, msg);
-        public static int Info(string tag, string format, params object[] args) => Write("I", tag, Fmt(format, args));
-        public static int Warn(string tag, string msg) => Write("W", tag, msg);
-        public static int Warn(string tag, string format, params object[] args) => Write("W", tag, Fmt(format, args));
-        public static int Warn(string tag, Java.Lang.Throwable tr, string msg) => Write("W", tag, msg + "\n" + tr);
-        public static int Error(string tag, string msg) => Write("E", tag, msg);
-        public static int Error(string tag, string format, params object[] args) => Write("E", tag, Fmt(format, args));
-        public static int Error(string tag, Java.Lang.Throwable tr, string msg) => Write("E", tag, msg + "\n" + tr);
-        public static int Wtf(string tag, string msg) => Write("F", tag, msg);
-        public static int WriteLine(LogPriority priority, string tag, string msg) => Write(priority.ToString().Substring(0, 1), tag, msg);
-        public static bool IsLoggable(string tag, LogPriority level) => true;
-        public static string GetStackTraceString(Java.Lang.Throwable tr) => tr?.ToString();
-
-        private static string Fmt(string format, object[] args) => args == null || args.Length == 0 ? format : string.Format(CultureInfo.InvariantCulture, format, args);
-
-        private static int Write(string level, string tag, string msg)
-        {
-            Device.Log(level, tag, msg);
-            return msg?.Length ?? 0;
-        }
-    }
-
     /// <summary>The screen: a 1280x800 landscape tablet at mdpi.</summary>
     public class DisplayMetrics : Java.Lang.Object
     {

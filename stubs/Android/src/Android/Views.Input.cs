@@ -72,7 +72,7 @@ namespace Android.Views.InputMethods
         {
         }
 
-        public void ToggleSoftInputFromWindow(IBinder windowToken, ShowFlags showFlags, HideSoftInputFlags hideFlags)
+        public void ToggleSoftInputFromWindow(IBinder windowToken, ShowSoftInputFlags showFlags, HideSoftInputFlags hideFlags)
         {
         }
 

@@ -1129,43 +1129,6 @@ namespace Android.Views
         }
     }
 
-    // ----- action modes
-
-    public abstract class ActionMode : Java.Lang.Object
-    {
-        public abstract IMenu Menu { get; }
-
-        public abstract MenuInflater MenuInflater { get; }
-
-        public abstract Java.Lang.ICharSequence TitleFormatted { get; }
-
-        public abstract Java.Lang.ICharSequence SubtitleFormatted { get; }
-
-        public abstract View CustomView { get; set; }
-
-        public Java.Lang.Object Tag { get; set; }
-
-        public abstract void Finish();
-
-        public abstract void Invalidate();
-
-        public abstract void SetTitle(string title);
-
-        public abstract void SetTitle(int resId);
-
-        public abstract void SetSubtitle(string subtitle);
-
-        public abstract void SetSubtitle(int resId);
-
-        public interface ICallback : IJavaObject
-        {
-            bool OnActionItemClicked(ActionMode mode, IMenuItem item);
-            bool OnCreateActionMode(ActionMode mode, IMenu menu);
-            void OnDestroyActionMode(ActionMode mode);
-            bool OnPrepareActionMode(ActionMode mode, IMenu menu);
-        }
-    }
-
     // ----- input events
 
     public enum KeyEventActions
@@ -1641,6 +1604,7 @@ namespace Android.Views.Accessibility
         NotificationStateChanged = 64,
         ViewHoverEnter = 128,
         ViewHoverExit = 256,
+        WindowContentChanged = 2048,
         Announcement = 16384,
     }
 

@@ -227,7 +227,7 @@ namespace Android.Widget
 
         public void SetDropDownViewResource(int resource) => _dropDownResource = resource;
 
-        public Android.Content.Res.Resources.Theme DropDownViewTheme { get; set; }
+        public virtual Android.Content.Res.Resources.Theme DropDownViewTheme { get; set; }
 
         public override View GetView(int position, View convertView, ViewGroup parent) => CreateViewFromResource(position, convertView, parent, _resource);
 

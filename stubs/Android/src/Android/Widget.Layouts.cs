@@ -475,40 +475,6 @@ namespace Android.Widget
         }
     }
 
-    public class GridLayout : ViewGroup
-    {
-        public GridLayout(Context context)
-            : base(context)
-        {
-        }
-
-        public GridLayout(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-            ColumnCount = attrs.GetAttributeIntValue(null, "columnCount", 0);
-            RowCount = attrs.GetAttributeIntValue(null, "rowCount", 0);
-        }
-
-        protected GridLayout(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
-        {
-        }
-
-        public int ColumnCount { get; set; }
-
-        public int RowCount { get; set; }
-
-        public GridOrientation Orientation { get; set; }
-
-        public bool UseDefaultMargins { get; set; }
-
-        public enum GridOrientation
-        {
-            Horizontal = 0,
-            Vertical = 1,
-        }
-    }
-
     public class ScrollView : FrameLayout
     {
         public ScrollView(Context context)
@@ -1429,83 +1395,6 @@ namespace Android.Widget
             public int HourOfDay { get; }
 
             public int Minute { get; }
-        }
-    }
-
-    public class NumberPicker : LinearLayout
-    {
-        private int _value;
-        private IOnValueChangeListener _listener;
-
-        public NumberPicker(Context context)
-            : base(context)
-        {
-        }
-
-        public NumberPicker(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-
-        protected NumberPicker(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
-        {
-        }
-
-        public int MinValue { get; set; }
-
-        public int MaxValue { get; set; }
-
-        public bool WrapSelectorWheel { get; set; }
-
-        public string[] GetDisplayedValues() => _displayed;
-
-        public void SetDisplayedValues(string[] displayedValues) => _displayed = displayedValues;
-
-        private string[] _displayed;
-
-        public DescendantFocusability DescendantFocusabilityValue { get; set; }
-
-        public int Value
-        {
-            get => _value;
-            set
-            {
-                var v = System.Math.Max(MinValue, System.Math.Min(MaxValue, value));
-                if (v == _value)
-                {
-                    return;
-                }
-                var old = _value;
-                _value = v;
-                _listener?.OnValueChange(this, old, v);
-                ValueChanged?.Invoke(this, new ValueChangeEventArgs(this, old, v));
-            }
-        }
-
-        public void SetOnValueChangedListener(IOnValueChangeListener onValueChangedListener) => _listener = onValueChangedListener;
-
-        public event EventHandler<ValueChangeEventArgs> ValueChanged;
-
-        public interface IOnValueChangeListener : IJavaObject
-        {
-            void OnValueChange(NumberPicker picker, int oldVal, int newVal);
-        }
-
-        public class ValueChangeEventArgs : EventArgs
-        {
-            public ValueChangeEventArgs(NumberPicker picker, int oldVal, int newVal)
-            {
-                Picker = picker;
-                OldVal = oldVal;
-                NewVal = newVal;
-            }
-
-            public NumberPicker Picker { get; }
-
-            public int OldVal { get; }
-
-            public int NewVal { get; }
         }
     }
 

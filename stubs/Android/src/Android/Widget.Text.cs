@@ -417,6 +417,20 @@ namespace Android.Widget
         {
         }
 
+        public void SetWidth(int pixels)
+        {
+            var lp = LayoutParameters ?? new ViewGroup.LayoutParams(pixels, ViewGroup.LayoutParams.WrapContent);
+            lp.Width = pixels;
+            LayoutParameters = lp;
+        }
+
+        public void SetHeight(int pixels)
+        {
+            var lp = LayoutParameters ?? new ViewGroup.LayoutParams(ViewGroup.LayoutParams.WrapContent, pixels);
+            lp.Height = pixels;
+            LayoutParameters = lp;
+        }
+
         public void SetMinWidth(int minpixels)
         {
         }

@@ -183,6 +183,18 @@ namespace Java.IO
 
         public bool CanRead() => Exists();
 
+        public bool SetReadable(bool readable) => Exists();
+
+        public bool SetReadable(bool readable, bool ownerOnly) => Exists();
+
+        public bool SetWritable(bool writable) => Exists();
+
+        public bool SetWritable(bool writable, bool ownerOnly) => Exists();
+
+        public bool SetExecutable(bool executable) => Exists();
+
+        public bool SetExecutable(bool executable, bool ownerOnly) => Exists();
+
         public bool CanWrite() => Exists();
 
         public bool Mkdirs()

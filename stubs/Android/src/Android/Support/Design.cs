@@ -1154,7 +1154,7 @@ namespace Android.Support.Design.Widget
             set => Error = value?.ToString();
         }
 
-        public bool ErrorEnabled { get; set; }
+        public virtual bool ErrorEnabled { get; set; }
 
         public bool HintEnabled { get; set; } = true;
 

@@ -1252,7 +1252,7 @@ namespace Android.Support.V4.App
                 var fragment = SupportFragmentManager.FindByIndexDeep(index);
                 if (fragment == null)
                 {
-                    Android.Util.Log.Warn("FragmentActivity", $"Activity result no fragment exists for index: 0x{requestCode:x}");
+                    Device.Log("W", "FragmentActivity", $"Activity result no fragment exists for index: 0x{requestCode:x}");
                     return;
                 }
                 fragment.OnActivityResult(requestCode & 0xffff, resultCode, data);
@@ -1398,7 +1398,7 @@ namespace Android.Support.V4.App
             Theme = theme;
         }
 
-        public void Show(FragmentManager manager, string tag)
+        public virtual void Show(FragmentManager manager, string tag)
         {
             _dismissed = false;
             manager.BeginTransaction().Add(this, tag).Commit();
@@ -1523,34 +1523,6 @@ namespace Android.Support.V4.App
                 Dialog.Dismiss();
                 Dialog = null;
             }
-        }
-    }
-
-    public class ListFragment : Fragment
-    {
-        public Android.Widget.ListView ListView { get; private set; }
-
-        public Android.Widget.IListAdapter ListAdapter
-        {
-            get => ListView?.Adapter;
-            set
-            {
-                if (ListView != null)
-                {
-                    ListView.Adapter = value;
-                }
-            }
-        }
-
-        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
-        {
-            ListView = new Android.Widget.ListView(Activity) { Id = Android.Resource.Id.List };
-            ListView.ItemClick += (s, e) => OnListItemClick(ListView, e.View, e.Position, e.Id);
-            return ListView;
-        }
-
-        public virtual void OnListItemClick(Android.Widget.ListView l, View v, int position, long id)
-        {
         }
     }
 

@@ -183,34 +183,11 @@ namespace Android.Support.V4.Util
         public static int Hash(params object[] values) => values.Aggregate(17, (h, v) => h * 31 + (v?.GetHashCode() ?? 0));
     }
 
-    public class Pair : Java.Lang.Object
-    {
-        public Pair(Java.Lang.Object first, Java.Lang.Object second)
-        {
-            First = first;
-            Second = second;
-        }
-
-        public Java.Lang.Object First { get; }
-
-        public Java.Lang.Object Second { get; }
-
-        public static Pair Create(Java.Lang.Object a, Java.Lang.Object b) => new Pair(a, b);
-    }
 }
 
 namespace Android.Support.V4.View
 {
     using View = Android.Views.View;
-
-    public static class GravityCompat
-    {
-        public const int Start = 8388611;
-        public const int End = 8388613;
-        public const int RelativeHorizontalGravityMask = 8388615;
-
-        public static int GetAbsoluteGravity(int gravity, int layoutDirection) => gravity;
-    }
 
     public static class ViewCompat
     {
@@ -876,6 +853,15 @@ namespace Android.Support.V4.Widget
 {
     using View = Android.Views.View;
 
+    public static class GravityCompat
+    {
+        public const int Start = 8388611;
+        public const int End = 8388613;
+        public const int RelativeHorizontalGravityMask = 8388615;
+
+        public static int GetAbsoluteGravity(int gravity, int layoutDirection) => gravity;
+    }
+
     public static class TextViewCompat
     {
         public static void SetTextAppearance(Android.Widget.TextView textView, int resId) => textView.SetTextAppearance(resId);
@@ -980,7 +966,7 @@ namespace Android.Support.V4.Widget
             }
         }
 
-        public void OpenDrawer(View drawer) => OpenDrawer(global::Android.Support.V4.View.GravityCompat.Start);
+        public void OpenDrawer(View drawer) => OpenDrawer(GravityCompat.Start);
 
         public void CloseDrawer(int gravity) => CloseDrawer(gravity, true);
 
@@ -1067,7 +1053,7 @@ namespace Android.Support.V4.Widget
                 : base(c, attrs)
             {
                 var g = attrs.GetAttributeValue(null, "layout_gravity");
-                Gravity = g == null ? 0 : g.Contains("start") || g.Contains("left") ? global::Android.Support.V4.View.GravityCompat.Start : g.Contains("end") || g.Contains("right") ? global::Android.Support.V4.View.GravityCompat.End : 0;
+                Gravity = g == null ? 0 : g.Contains("start") || g.Contains("left") ? GravityCompat.Start : g.Contains("end") || g.Contains("right") ? GravityCompat.End : 0;
             }
 
             public int Gravity { get; set; }
