@@ -63,7 +63,7 @@ namespace Fenrovo.Taltedex
         /// Returns empty texts in black, because this row shows no display properties (see
         /// ProvideDisplayProperties).
         /// </summary>
-        protected override (string propertyName, string info, Color color) GetDisplayPropertyInfo(QuestionnaireResultRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(QuestionnaireResultRowItem item, string dataMember)
         {
             var description = string.Empty;
             var info = string.Empty;

@@ -7,10 +7,10 @@ namespace Fenrovo.Taltedex.Customers {
 /// Presenta y edita el detalle de un due±o de notificación.
 /// </summary>
 [Android.App.Activity()]
-public class OwnerDetailActivity : Fenrovo.Taltedex.Presentation.EntityDetailActivity<Fenrovo.Taltedex.Customers.OwnerDetailFragment> {
+public class OwnerDetailActivity : Fenrovo.Taltedex.Customers.EntityDetailActivity<Fenrovo.Taltedex.Customers.OwnerDetailFragment> {
 	#region Protected methods
 
-	protected override Android.OS.Bundle CreateEntityFragmentArguments(Fenrovo.Taltedex.Presentation.EntityDetailViewProxy entityDetailView) {
+	protected override Android.OS.Bundle CreateEntityFragmentArguments(Fenrovo.Taltedex.Customers.EntityDetailViewProxy entityDetailView) {
 		Android.OS.Bundle fragmentArgs = base.CreateEntityFragmentArguments(entityDetailView);
 
 		Fenrovo.Taltedex.Customers.OwnerDetailViewProxy viewProxy = entityDetailView as Fenrovo.Taltedex.Customers.OwnerDetailViewProxy;

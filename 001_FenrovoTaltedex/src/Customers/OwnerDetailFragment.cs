@@ -8,7 +8,7 @@ namespace Fenrovo.Taltedex.Customers {
 /// <summary>
 /// Presenta y edita el detalle de un due±o de notificación.
 /// </summary>
-public class OwnerDetailFragment : Fenrovo.Taltedex.Presentation.EntityDetailFragment<Fenrovo.Taltedex.Presenters.Customers.OwnerDetailPresenter>,
+public class OwnerDetailFragment : Fenrovo.Taltedex.Customers.EntityDetailFragment<Fenrovo.Taltedex.Presenters.Customers.OwnerDetailPresenter>,
 	Fenrovo.Taltedex.Presenters.Customers.IOwnerDetailView
 {
 	#region Constants

@@ -8,7 +8,7 @@ namespace Fenrovo.Taltedex.Customers {
 /// <summary>
 /// Representa un proxy de la vista del presentador OwnerDetailPresenter.
 /// </summary>
-public class OwnerDetailViewProxy : Fenrovo.Taltedex.Presentation.EntityDetailViewProxy,
+public class OwnerDetailViewProxy : Fenrovo.Taltedex.Customers.EntityDetailViewProxy,
 	Fenrovo.Taltedex.Presenters.Customers.IOwnerDetailView {
 	#region Constructors
 

@@ -86,7 +86,7 @@ namespace Fenrovo.Taltedex.Documents
             SetInfo(Info3Widget, FenrovoResources.CommonTexts_TotalValue, item.FormattedTotalValue, UIHelper.PrimaryColor);
         }
 
-        protected override (string displayName, string displayValue, Color displayColor) GetDisplayPropertyInfo(SaleDocumentRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(SaleDocumentRowItem item, string dataMember)
         {
             // No extra properties are shown, since ProvideDisplayProperties returns null and
             // PropertiesPanel stays hidden.

@@ -14,6 +14,7 @@ using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Messages;
 using Fenrovo.Taltedex.Presenters.Messages;
+using Message = Fenrovo.Taltedex.Business.Model.Messages.Message;
 
 namespace Fenrovo.Taltedex.Messages
 {

@@ -101,7 +101,7 @@ namespace Fenrovo.Taltedex.Offers
         /// <param name="item">Row item</param>
         /// <param name="dataMember">Data member</param>
         /// <returns>Display property info</returns>
-        protected override (string caption, string text, Color textColor) GetDisplayPropertyInfo(OfferRowItem item, string dataMember) 
+        protected override (string, string, Color) GetDisplayPropertyInfo(OfferRowItem item, string dataMember) 
         {
             // values
             string caption = null;

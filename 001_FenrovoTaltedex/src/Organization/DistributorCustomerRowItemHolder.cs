@@ -70,7 +70,7 @@ namespace Fenrovo.Taltedex.Organization
             return null;
         }
 
-        protected override (string Label, string Text, Android.Graphics.Color Color) GetDisplayPropertyInfo(DistributorCustomerRowItem item, string dataMember)
+        protected override (string, string, Android.Graphics.Color) GetDisplayPropertyInfo(DistributorCustomerRowItem item, string dataMember)
         {
             return (null, null, UIHelper.TextColor);
         }

@@ -24,7 +24,6 @@ using Android.Text;
 using Android.Widget;
 using Android.Gestures;
 using Task = System.Threading.Tasks.Task;
-using In = Fenrovo.CompactFramework.Presentation.IncludedIn;
 
 namespace Fenrovo.Taltedex.Prices
 {
@@ -133,7 +132,7 @@ namespace Fenrovo.Taltedex.Prices
 	/// Shown as a dialog; the OK button is used for back navigation.
 	/// Screen size and orientation changes are handled without recreating the activity.
 	/// </summary>
-	[Activity(Theme = "@style/Theme.Taltedex.Dialog", LabelFormatted = nameof(Resources.MarkOutDiscountsView_ViewTitle), ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
+	[Activity(Theme = "@style/Theme.Taltedex.Dialog", ConfigurationChanges = ConfigChanges.ScreenSize | ConfigChanges.Orientation)]
 	public class MarkOutDiscountsActivity : FragmentActivity<MarkOutDiscountsFragment>
 	{
 		public MarkOutDiscountsActivity()

@@ -16,6 +16,7 @@ using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Prices;
 using Fenrovo.Taltedex.Presenters.Prices;
 using Region = Fenrovo.CompactFramework.UI.Controls.Region;
+using NumberPicker = Fenrovo.CompactFramework.UI.Controls.NumberPicker;
 
 namespace Fenrovo.Taltedex.Prices
 {

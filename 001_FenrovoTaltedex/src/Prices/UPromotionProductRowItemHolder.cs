@@ -132,7 +132,7 @@ namespace Fenrovo.Taltedex.Prices
             return new[] { "TargetMeasureUnit", "FormattedOriginalQuantity", "FormattedStock" };
         }
 
-        protected override (string Value, string Label, Android.Graphics.Color Color) GetDisplayPropertyInfo(R item, string dataMember)
+        protected override (string, string, Android.Graphics.Color) GetDisplayPropertyInfo(R item, string dataMember)
         {
             return (null, null, UIHelper.TextColor);
         }

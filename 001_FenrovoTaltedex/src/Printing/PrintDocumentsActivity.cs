@@ -4,6 +4,7 @@ using Android.App;
 using Android.OS;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Serialization;
+using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model.Printing;
 using Fenrovo.Taltedex.Documents;
 

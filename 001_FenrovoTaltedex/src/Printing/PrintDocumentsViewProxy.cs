@@ -2,6 +2,7 @@
 
 using Fenrovo.Taltedex.Business.Model.Printing;
 using Fenrovo.Taltedex.Documents;
+using Fenrovo.Taltedex.Presenters.Printing;
 
 #endregion
 

@@ -93,7 +93,7 @@ namespace Fenrovo.Taltedex.Products
         /// Unknown data members get an empty label and value rather than an exception, so the panel
         /// shows an empty entry for them.
         /// </summary>
-        protected override (string label, string value, Color color) GetDisplayPropertyInfo(ProductPriceInfoRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(ProductPriceInfoRowItem item, string dataMember)
         {
             string label = string.Empty;
             string value = string.Empty;

@@ -53,7 +53,7 @@ namespace Fenrovo.Taltedex.Products
         /// InitializeViews.
         /// </summary>
         protected override IList<string> ProvideDisplayProperties() => null;
-        protected override (string label, string value, Color color) GetDisplayPropertyInfo(ProductSerialNumberRowItem item, string dataMember) => (null, null, UIHelper.TextColor);
+        protected override (string, string, Color) GetDisplayPropertyInfo(ProductSerialNumberRowItem item, string dataMember) => (null, null, UIHelper.TextColor);
 
         protected override async Task OnPerformMenuActionAsync(NavigationAction action, ProductSerialNumberRowItem item) => await Presenter.PerformActionAsync(action, item);
 

@@ -144,7 +144,7 @@ namespace Fenrovo.Taltedex.Supervisors
             return null;
         }
 
-        protected override (string groupCaption, string PropertyValue, Color textColor) GetDisplayPropertyInfo(EmployeeRowItem item, string dataMember)
+        protected override (string, string, Color) GetDisplayPropertyInfo(EmployeeRowItem item, string dataMember)
         {
             return (groupCaption: null, PropertyValue: null, textColor: UIHelper.TextColor);
         }
