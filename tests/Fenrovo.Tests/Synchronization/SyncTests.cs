@@ -43,6 +43,9 @@ INSERT INTO [_Visits] VALUES (1, '2024-05-06 08:00:00', 'first');
 
         public SyncTests()
         {
+            // The client's texts are the app's string resources, read by the Android stand-in.
+            if (Android.Hosting.Device.ResourcesFolder == null)
+                Android.Hosting.Device.ResourcesFolder = Path.Combine(RepositoryRoot(), "001_FenrovoTaltedex", "Resources");
             _dir = Path.Combine(Path.GetTempPath(), "fenrovo-sync-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(_dir);
         }
@@ -234,13 +237,18 @@ INSERT INTO [_Visits] VALUES (1, '2024-05-06 08:00:00', 'first');
             Assert.True(total > 0, "the served data has no rows");
         }
 
-        private static string FindServedData()
+        private static string RepositoryRoot()
         {
             DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "stubs", "SyncServer", "data")))
                 dir = dir.Parent;
             Assert.NotNull(dir);
-            return Path.Combine(dir.FullName, "stubs", "SyncServer", "data");
+            return dir.FullName;
+        }
+
+        private static string FindServedData()
+        {
+            return Path.Combine(RepositoryRoot(), "stubs", "SyncServer", "data");
         }
 
         [Fact]
