@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
+using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Data;
