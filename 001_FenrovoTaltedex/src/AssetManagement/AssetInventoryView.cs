@@ -71,9 +71,9 @@ namespace Fenrovo.Taltedex.AssetManagement
 			this.IconSmallWidget.SetImageResource(Resource.Drawable.hand);
 			this.InfoSmallWidget.SetText(item.Status);
 
-			this.SetInfo(this.Info1Widget, Properties.Resources.Assets_Warehouse, item.Warehouse, textColor: UIHelper.PrimaryColor);
-			this.SetInfo(this.Info2Widget, Properties.Resources.Assets_InventoryNo, item.InventoryNo, textColor: UIHelper.PrimaryColor);
-			this.SetInfo(this.Info3Widget, Properties.Resources.Assets_InstallationDate, item.FormattedInstallationDate, textColor: UIHelper.PrimaryColor);
+			SetInfo(this.Info1Widget, Properties.Resources.Assets_Warehouse, item.Warehouse, textColor: UIHelper.PrimaryColor);
+			SetInfo(this.Info2Widget, Properties.Resources.Assets_InventoryNo, item.InventoryNo, textColor: UIHelper.PrimaryColor);
+			SetInfo(this.Info3Widget, Properties.Resources.Assets_InstallationDate, item.FormattedInstallationDate, textColor: UIHelper.PrimaryColor);
 		}
 
 		protected override async Task OnShowMoreInfoAsync(FridgeInfoRowItem item)

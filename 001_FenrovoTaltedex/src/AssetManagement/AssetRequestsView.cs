@@ -166,16 +166,16 @@ namespace Fenrovo.Taltedex.AssetManagement
 			// on phones it's too crowded with a separate line for fridge serial number
 			if (this.IsRenderedOnPhone)
 			{
-				this.SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type,
+				SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type,
 					string.IsNullOrEmpty(item.FridgeSerialNumber) ? item.FridgeType : (item.FridgeType + Environment.NewLine + "(" + item.FridgeSerialNumber + ")"),
 					textColor: UIHelper.PrimaryColor
 				);
 			}
 			else // while tablets have enough space 
 			{
-				this.SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type, item.FridgeType, textColor: UIHelper.PrimaryColor);
+				SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type, item.FridgeType, textColor: UIHelper.PrimaryColor);
 				if (!string.IsNullOrEmpty(item.FridgeSerialNumber))
-					this.SetInfo(this.Info2Widget, Properties.Resources.CommonTexts_Series, item.FridgeSerialNumber, textColor: UIHelper.PrimaryColor);
+					SetInfo(this.Info2Widget, Properties.Resources.CommonTexts_Series, item.FridgeSerialNumber, textColor: UIHelper.PrimaryColor);
 			}
 
 			// set info on the right side panel

@@ -187,7 +187,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             HeaderListView.FooterVisible = true;
             // The title reflects the mode: in edit mode the list offers what can be chosen, in
             // read-only mode it shows what was chosen.
-            HeaderListView.SetTitle(AllowEdit ? Resources.Assets_AvailableDecorations : Resources.Assets_SelectedDecorations);
+            HeaderListView.SetTitle(AllowEdit ? Properties.Resources.Assets_AvailableDecorations : Properties.Resources.Assets_SelectedDecorations);
             HeaderListView.SelectionMode = AllowEdit ? SelectionMode.Single : SelectionMode.None;
             // Tapping anywhere on a row selects it, as long as SelectionMode allows it.
             HeaderListView.AllowRowClickSelection = true;

@@ -183,7 +183,7 @@ namespace Fenrovo.Taltedex.AssetManagement
         {
             base.InitializeHeaderLayoutWidgets();
             HeaderDetailView.Enabled = AllowEdit;
-            HeaderListView.SetTitle(AllowEdit ? Resources.Assets_AvailableDecorations : Resources.Assets_SelectedDecorations);
+            HeaderListView.SetTitle(AllowEdit ? Properties.Resources.Assets_AvailableDecorations : Properties.Resources.Assets_SelectedDecorations);
             HeaderListView.SelectionMode = AllowEdit ? SelectionMode.Single : SelectionMode.None;
             HeaderListView.ConfigureCardsStyle();
             HeaderListView.AllowRowClickSelection = true;

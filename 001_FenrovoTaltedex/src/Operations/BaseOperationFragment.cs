@@ -11,6 +11,7 @@ using Android.Support.V4.App;
 using Android.Util;
 using Android.Views;
 using ZXing.Mobile;
+using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.Commands;

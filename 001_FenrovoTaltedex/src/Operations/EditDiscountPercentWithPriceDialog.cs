@@ -165,7 +165,7 @@ namespace Fenrovo.Taltedex.Operations
                     _discountPercentEdit.SetInputType(CompactFramework.Presentation.TextInputType.Decimal);
                     _discountPercentEdit.SetSelectAllOnFocus(true);
 
-                    _discountPercentEdit.SetNumericInput(true);
+                    _discountPercentEdit.SetNumericInput(true, false);
                     // The percent field has no focus yet, so the handler attached next does not
                     // fire when this text is set.
                     _discountPercentEdit.Text = Config.ProposedPercent;
@@ -200,7 +200,7 @@ namespace Fenrovo.Taltedex.Operations
                     _priceEdit.SetSelectAllOnFocus(true);
 
                     _priceEdit.SetInputType(CompactFramework.Presentation.TextInputType.Decimal);
-                    _priceEdit.SetNumericInput(true);
+                    _priceEdit.SetNumericInput(true, false);
                     // The price field is filled from the initial percent.
                     UpdateDiscountedPrice(_discountPercentEdit.Text);
                 }

@@ -74,7 +74,7 @@ namespace Fenrovo.Taltedex.Operations
             // chosen layout defining the same ids.
             inflater.Inflate(_isCondensed ? Resource.Layout.OperationFooterCondensed : Resource.Layout.OperationFooter, this, true);
 
-            Orientation = Orientation.Vertical;
+            Orientation = Android.Widget.Orientation.Vertical;
 
             _isRunningOnPhone = Device.Current.Idiom == TargetIdiom.Phone;
 

@@ -11,6 +11,7 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Presenters.Prices;
+using Fenrovo.Taltedex.Prices;
 using Fenrovo.Taltedex.Properties;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Presentation;
@@ -76,7 +77,7 @@ namespace Fenrovo.Taltedex.Operations
         protected override void OnConfigureView()
         {
             base.OnConfigureView();
-            HeaderListView.SetTitle(Resources.OperationView_GlobalDiscounts);
+            HeaderListView.SetTitle(Properties.Resources.OperationView_GlobalDiscounts);
             HeaderListView.SelectionMode = SelectionMode.None;
             HeaderListView.AllowRowClickSelection = false;
         }
@@ -387,7 +388,7 @@ namespace Fenrovo.Taltedex.Operations
                     var isCollapsed=detailsFooter.IsCollapsed;
                     // Footer instance is replaced here, so the cast must be repeated before
                     // further use.
-                    DetailsListView.SetFooterLayoutId(newLayoutId, refresh: true);
+                    DetailsListView.SetFooterLayoutId(newLayoutId, inflate: true);
                     detailsFooter = (OperationFooter)DetailsListView.Footer;
                     detailsFooter.SetCounterText(counterText);
                     detailsFooter.ActiveTotalInfo = t1;

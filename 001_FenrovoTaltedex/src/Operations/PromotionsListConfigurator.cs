@@ -86,7 +86,7 @@ namespace Fenrovo.Taltedex.Operations
                 {
                     // The search text comes from the presenter's view, so the filter follows the
                     // search bar.
-                    return presenter.View.SearchBarText;
+                    return (presenter.View as IBaseOperationView)?.SearchBarText;
                 }
                 return null;
             }

@@ -83,7 +83,7 @@ namespace Fenrovo.Taltedex.Operations
 			UpdatePropertiesPanel(item);
 
 			InfoLargeWidget.SetVisible(!string.IsNullOrEmpty(item.BusinessObject.Comment));
-			SetProperty(InfoLargeWidget, Properties.Resources.CommonTexts_Comment, item.BusinessObject.Comment);
+			SetProperty(InfoLargeWidget, Properties.Resources.CommonTexts_Comment, item.BusinessObject.Comment, UIHelper.TextColor);
 		}
 
 		#endregion

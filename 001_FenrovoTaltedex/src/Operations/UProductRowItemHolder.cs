@@ -13,6 +13,7 @@ using Android.Views;
 using Fenrovo.Taltedex.Common;
 using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Business.Common;
+using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
@@ -243,6 +244,64 @@ namespace Fenrovo.Taltedex.Operations
                 editor.Tag = Convert.ToInt32(QuantityEditorType.Main);
             else if (Presenter.ShouldDisplayRetailQuantities)
                 editor.Tag = Convert.ToInt32(QuantityEditorType.Retail);
+        }
+
+        /// <summary>
+        /// The card layout: focus and recommended card backgrounds, one editor per quantity the
+        /// presenter shows (main, retail, damaged, customer stock, in that order, each tagged with
+        /// its QuantityEditorType), the price in Info1 and the properties panel.
+        /// </summary>
+        private void InitializeCardViews()
+        {
+            _focusCardDrawable = ImageHelper.CreateCardBackground(Android.App.Application.Context, Color.White, UIHelper.PrimaryColor, 4, 0);
+            _recommendedCardDrawable = ImageHelper.CreateCardBackground(Android.App.Application.Context, Color.White, UIHelper.SecondaryColor, 4, 0);
+
+            Info1Widget.SetVisible(true);
+            Info2Widget.SetVisible(false);
+            Info3Widget.SetVisible(false);
+
+            var editorTypes = new List<QuantityEditorType>();
+            if (Presenter.ShouldDisplayMainQuantities)
+                editorTypes.Add(QuantityEditorType.Main);
+            if (Presenter.ShouldDisplayRetailQuantities)
+                editorTypes.Add(QuantityEditorType.Retail);
+            if (Presenter.ShouldDisplayDamagedQuantities)
+                editorTypes.Add(QuantityEditorType.Damaged);
+            if (Presenter.ShouldDisplayCustomerStock)
+                editorTypes.Add(QuantityEditorType.Stock);
+
+            _editorsCount = editorTypes.Count;
+            CreateEditorsPanel(_editorsCount, _editorsCount);
+
+            for (int i = 0; i < _editorsCount; i++)
+            {
+                NumberEditText editor = EditorsPanel.GetEditor(i);
+                editor.Tag = Convert.ToInt32(editorTypes[i]);
+                editor.SetKeyboardHandler(KeyboardHandler);
+                editor.SetRange(0, int.MaxValue);
+                // An empty customer stock is saved as no value, so that editor may stay empty.
+                editor.AllowEmptyValue = editorTypes[i] == QuantityEditorType.Stock;
+                editor.Click += OnNumberEditorClick;
+                editor.ValueChanged += OnNumberEditorValueChanged;
+
+                switch (editorTypes[i])
+                {
+                    case QuantityEditorType.Main:
+                        EditorsPanel.SetEditorCaption(i, Presenter.ShouldDisplayRetailQuantities ? Properties.Resources.OperationView_MainQuantity : Properties.Resources.OperationView_Quantity);
+                        break;
+                    case QuantityEditorType.Retail:
+                        EditorsPanel.SetEditorCaption(i, Presenter.ShouldDisplayMainQuantities ? Properties.Resources.OperationView_RetailQuantity : Properties.Resources.OperationView_Quantity);
+                        break;
+                    case QuantityEditorType.Damaged:
+                        EditorsPanel.SetEditorCaption(i, Properties.Resources.CommonTexts_Damaged);
+                        break;
+                    case QuantityEditorType.Stock:
+                        EditorsPanel.SetEditorCaption(i, Properties.Resources.OperationView_CustomerStock);
+                        break;
+                }
+            }
+
+            CreatePropertiesPanel(0, 0);
         }
 
         private void UpdateBackground(UProductRowItem item)

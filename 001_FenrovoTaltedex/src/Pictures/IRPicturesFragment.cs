@@ -80,11 +80,11 @@ namespace Fenrovo.Taltedex.Pictures
         /// </summary>
         public override IList<TabularDataRowAction> GetRowActions(TabularDataRowInfo rowInfo)
         {
-            var uploadAction = new TabularDataRowAction("Upload", Resources.CommonTexts_Choose) { ImageName = "ActionShowImageLink", BackgroundColor = UIHelper.TernaryColor };
+            var uploadAction = new TabularDataRowAction("Upload", Properties.Resources.CommonTexts_Choose) { ImageName = "ActionShowImageLink", BackgroundColor = UIHelper.TernaryColor };
             // The action named "Send" is held in viewJsonAction and "Json" in responseAction; the
             // click handler dispatches on these names, so names and handler must change together.
-            var viewJsonAction = new TabularDataRowAction("Send", Resources.CommonTexts_Send) { ImageName = "ActionSyncOnline", BackgroundColor = UIHelper.SecondaryColorLight };
-            var responseAction = new TabularDataRowAction("Json", Resources.CommonTexts_Response) { ImageName = "ActionDownload", BackgroundColor = UIHelper.SecondaryColorLight };
+            var viewJsonAction = new TabularDataRowAction("Send", Properties.Resources.CommonTexts_Send) { ImageName = "ActionSyncOnline", BackgroundColor = UIHelper.SecondaryColorLight };
+            var responseAction = new TabularDataRowAction("Json", Properties.Resources.CommonTexts_Response) { ImageName = "ActionDownload", BackgroundColor = UIHelper.SecondaryColorLight };
             if (PictureContextInfo != null && PictureContextInfo.AllowTakePicture)
             {
                 return Presenter.AllowPictureUpload 

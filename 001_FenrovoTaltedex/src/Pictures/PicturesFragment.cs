@@ -90,7 +90,7 @@ namespace Fenrovo.Taltedex.Pictures
         /// </summary>
         public override IList<TabularDataRowAction> GetRowActions(TabularDataRowInfo rowInfo)
         {
-            var uploadAction = new TabularDataRowAction("Upload", Resources.CommonTexts_Choose) { ImageName = "ActionShowImageLink", BackgroundColor = UIHelper.TernaryColor };
+            var uploadAction = new TabularDataRowAction("Upload", Properties.Resources.CommonTexts_Choose) { ImageName = "ActionShowImageLink", BackgroundColor = UIHelper.TernaryColor };
             if (PictureContextInfo != null && PictureContextInfo.AllowTakePicture)
             {
                 return Presenter.AllowPictureUpload 

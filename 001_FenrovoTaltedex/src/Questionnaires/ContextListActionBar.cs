@@ -5,6 +5,7 @@ using Android.Support.V7.View;
 using Android.Views;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Java.Lang;
+using ActionMode = Android.Support.V7.View.ActionMode;
 
 namespace Fenrovo.Taltedex.Questionnaires
 {

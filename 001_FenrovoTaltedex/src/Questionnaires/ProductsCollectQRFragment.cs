@@ -50,7 +50,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             ListView.ConfigureListStyle();
 
             ListView.HeaderVisible = true;
-            ListView.SetHeaderLayoutId(Resource.Layout.view_tabular_products_collect_qr_header, hasOwnItemsTemplate: true);
+            ListView.SetHeaderLayoutId(Resource.Layout.view_tabular_products_collect_qr_header, inflate: true);
             ListView.RowClick += OnListView_RowClick;
             _btnUsed = ListView.Header.FindViewById<ToggleButton>(Resource.Id.used_btn);
             // Each filter button carries its flag value in Tag; the handler reads it back with
@@ -263,7 +263,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             }
             // When busy or the lock is taken, the toggle is pushed back to match the current
             // filters, so the click has no effect.
-            if (IsBusy || !AquireLock(exclusive: true))
+            if (IsBusy || !AquireLock(setBusy: true))
             {
                 RefreshToolbar(refreshFilters: true, refreshBarcode: false);
                 return;

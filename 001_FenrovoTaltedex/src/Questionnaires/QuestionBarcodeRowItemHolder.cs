@@ -124,10 +124,10 @@ namespace Fenrovo.Taltedex.Questionnaires
 
             if (_questionOperation.TryGetTarget(out var operation))
             {
-                // The scan starts only if the operation is a view presenter and the input lock is
-                // acquired. The finally block releases the lock even if the scan or the validation
+                // The scan starts only if the operation is a view presenter and the view lock is taken (without
+                // marking the view busy, as the scan waits on the user). The finally block releases the lock even if the scan or the validation
                 // throws.
-                if (operation is IViewPresenter viewPresenter && viewPresenter.AquireViewLock(forInput: true))
+                if (operation is IViewPresenter viewPresenter && viewPresenter.AquireViewLock(setBusy: false))
                 {
                     try
                     {

@@ -62,7 +62,7 @@ namespace Fenrovo.Taltedex.Questionnaires
         {
             if (disposing)
             {
-                IconWidget.ClearImageView();
+                UIHelper.ClearImageView(IconWidget);
 
                 IconWidget?.Dispose();
                 QuestionWidget?.Dispose();

@@ -880,8 +880,8 @@ namespace Fenrovo.Taltedex.Questionnaires
                 // Row tap leaves selection mode and opens the tapped pack as a tab page among its
                 // leaf group's packs.
                 await Presenter.ShowTabQuestionPacks(
-                    groupPack: sourceItem.LeafGroup,
-                    selectedQuestionPackMatchingCode: sourceItem.MatchingCode);
+                    leafGroupPack: sourceItem.LeafGroup,
+                    selectedQuestionPack: sourceItem.MatchingCode);
             }
         }
 
@@ -894,8 +894,8 @@ namespace Fenrovo.Taltedex.Questionnaires
             {
                 FinishActionMode();
                 await Presenter.ShowTabSubGroupPacks(
-                    groupPack: sourceItem.Parent,
-                    selectedSubgroupMatchingCode: sourceItem.MatchingCode);
+                    parentPackRowItem: sourceItem.Parent,
+                    matchingCode: sourceItem.MatchingCode);
             }
         }
 
@@ -949,7 +949,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                 .IndexOf(Presenter.SelectedTabGroupPack);
             var adapter = new GroupPackComboBoxAdapter(
               context: _spinnerGroupParents.Context,
-              values: tabParentGroupPack.GetSubQuestionnairePackGroupRowItem());
+              list: tabParentGroupPack.GetSubQuestionnairePackGroupRowItem());
 
             // The spinner stays invisible; it is used only for its drop-down, which PerformClick
             // opens.
@@ -1062,7 +1062,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             _viewPager.SetCurrentItem(index, false);
             _spinnerGroupPages.Adapter = new GroupPackComboBoxAdapter(
                context: _spinnerGroupPages.Context,
-               values: listSubgroups);
+               list: listSubgroups);
             // Enabled needs more than two pages here, while UpdateNavigationToolbar later enables
             // it for more than one.
             _spinnerGroupPages.Enabled = listSubgroups.Count > 2;
@@ -1098,7 +1098,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             _viewPager.SetCurrentItem(index, false);
             _spinnerGroupPages.Adapter = new QuestionPackComboBoxAdapter(
                context: _spinnerGroupPages.Context,
-               values: listQuestionPacks);
+               list: listQuestionPacks);
             _spinnerGroupPages.Enabled = listQuestionPacks.Count > 2;
             _spinnerGroupPages.SetSelection(index, false);
 
@@ -1122,8 +1122,8 @@ namespace Fenrovo.Taltedex.Questionnaires
             {
                 listView.Configurator = new QuestionListConfigurator(
                    questions: listQuestions,
-                   viewWidth: listView.MeasuredWidth,
-                   presenter: Presenter,
+                   widthList: listView.MeasuredWidth,
+                   questionOperation: Presenter,
                    keyboardHandler: KeyboardHandler);
                 listView.SetDataBinding(listQuestions);
 

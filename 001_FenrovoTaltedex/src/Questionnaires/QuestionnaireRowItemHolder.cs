@@ -79,7 +79,7 @@ namespace Fenrovo.Taltedex.Questionnaires
 
             // Cleared first so a recycled row never keeps the previous item's icon when the new
             // item has no image state.
-            IconWidget.ClearImageView();
+            UIHelper.ClearImageView(IconWidget);
 
             if (!string.IsNullOrEmpty(iconState))
             {

@@ -640,7 +640,7 @@ namespace Fenrovo.Taltedex.Receipts
 			_txtPrefix.SetSelectAllOnFocus(true);
 			_txtPrefix.EditorAction += _txtEditor_EditorAction;
 			_txtPrefix.FocusChange += _txtEditor_FocusChange;
-			_txtPrefixBinding = new EditTextTextBinding(_txtPrefix);
+			_txtPrefixBinding = new EditTextTextBinding(_txtPrefix, TextBindingType.FocusChange);
 			_txtPrefixBinding.RegisterEvents();
 			_txtPrefixBinding.ValueChanged += _txtPrefixBinding_ValueChanged;
 
@@ -653,7 +653,7 @@ namespace Fenrovo.Taltedex.Receipts
 			_txtNumber.SetSelectAllOnFocus(true);
 			_txtNumber.EditorAction += _txtEditor_EditorAction;
 			_txtNumber.FocusChange += _txtEditor_FocusChange;
-			_txtNumberBinding = new EditTextTextBinding(_txtNumber);
+			_txtNumberBinding = new EditTextTextBinding(_txtNumber, TextBindingType.FocusChange);
 			_txtNumberBinding.RegisterEvents();
 			_txtNumberBinding.ValueChanging += _numberEditorBinding_ValueChanging;
 			_txtNumberBinding.ValueChanged += _numberEditorBinding_ValueChanged;
@@ -667,7 +667,7 @@ namespace Fenrovo.Taltedex.Receipts
 			_txtSuffix.SetSelectAllOnFocus(true);
 			_txtSuffix.EditorAction += _txtEditor_EditorAction;
 			_txtSuffix.FocusChange += _txtEditor_FocusChange;
-			_txtSuffixBinding = new EditTextTextBinding(_txtSuffix);
+			_txtSuffixBinding = new EditTextTextBinding(_txtSuffix, TextBindingType.FocusChange);
 			_txtSuffixBinding.RegisterEvents();
 			_txtSuffixBinding.ValueChanged += _txtSuffixBinding_ValueChanged;
 			#endregion

@@ -61,7 +61,7 @@ namespace Fenrovo.Taltedex.Receipts
             // to null.
             if (DetailsListView.HeaderText != null)
             {
-                outState.PutString(nameof(WorkerFragment.HeaderText), DetailsListView.HeaderText);
+                outState.PutString(nameof(DetailsListView.HeaderText), DetailsListView.HeaderText);
             }
         }
 
@@ -69,7 +69,7 @@ namespace Fenrovo.Taltedex.Receipts
         {
             base.OnRestoreInstanceState(savedInstanceState);
 
-            DetailsListView.HeaderText = savedInstanceState.GetString(nameof(WorkerFragment.HeaderText), null);
+            DetailsListView.HeaderText = savedInstanceState.GetString(nameof(DetailsListView.HeaderText), null);
         }
 
         protected override ITabularDataControlConfigurator ProvideDetailsListConfigurator() => new UnpaidInvoicesConfigurator(this);
@@ -164,16 +164,16 @@ namespace Fenrovo.Taltedex.Receipts
         {
             TextView header = DetailsListView.Header as TextView;
 
-            header?.SetText(UIHelper.BuildLabelText(Resources.CommonTexts_TotalValue, UIHelper.TextColor, value, UIHelper.PrimaryColor, " "), true);
+            header?.SetText(UIHelper.BuildLabelText(Properties.Resources.CommonTexts_TotalValue, UIHelper.TextColor, value, UIHelper.PrimaryColor, " "), true);
 
             if (!string.IsNullOrEmpty(difference))
             {
-                header?.Append(UIHelper.BuildLabelText("\n" + Resources.ReceiptsView_Difference, UIHelper.TextColor, difference, UIHelper.SecondaryColor, " "));
+                header?.Append(UIHelper.BuildLabelText("\n" + Properties.Resources.ReceiptsView_Difference, UIHelper.TextColor, difference, UIHelper.SecondaryColor, " "));
             }
 
             if (!string.IsNullOrEmpty(overdueIndex))
             {
-                header?.Append(UIHelper.BuildLabelText("\n" + Resources.ReceiptsView_OverdueAverage, UIHelper.TextColor, overdueIndex, UIHelper.WarningColor, " "));
+                header?.Append(UIHelper.BuildLabelText("\n" + Properties.Resources.ReceiptsView_OverdueAverage, UIHelper.TextColor, overdueIndex, UIHelper.WarningColor, " "));
             }
         }
 
@@ -182,7 +182,7 @@ namespace Fenrovo.Taltedex.Receipts
         /// </summary>
         string ISupportCustomButton.CustomButtonText
         {
-            get => Resources.CommonTexts_Save;
+            get => Properties.Resources.CommonTexts_Save;
             set
             {
             }

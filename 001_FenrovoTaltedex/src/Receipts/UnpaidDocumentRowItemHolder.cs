@@ -196,7 +196,7 @@ namespace Fenrovo.Taltedex.Receipts
             {
                 // Errors are passed to the view instead of escaping the async void handler, where
                 // they would otherwise be unhandled.
-                await Presenter.View.HandleExceptionAsync(ex);
+                await ((Fenrovo.CompactFramework.Presentation.IPresentationView)Presenter.View).HandleExceptionAsync(ex);
             }
             finally
             {

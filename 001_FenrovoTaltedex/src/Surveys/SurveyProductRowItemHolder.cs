@@ -216,7 +216,7 @@ namespace Fenrovo.Taltedex.Surveys
             }
             else
             {
-                EditorsPanel.SetEditorVisible(0, item.BusinessObject.HasStockField);
+                EditorsPanel.SetEditorVisible(0, item.BusinessObject.HasStockField, true);
                 if (item.BusinessObject.HasStockField)
                 {
                     var editor = EditorsPanel.GetEditor(0);
@@ -225,7 +225,7 @@ namespace Fenrovo.Taltedex.Surveys
                     editor.DisplayFormat = Utilities.GetQuantityStringFormat(item.MeasureUnit);
                     editor.Value = item.Stock;
                 }
-                EditorsPanel.SetEditorVisible(1, item.BusinessObject.HasPriceField);
+                EditorsPanel.SetEditorVisible(1, item.BusinessObject.HasPriceField, true);
                 if (item.BusinessObject.HasPriceField)
                 {
                     var editor = EditorsPanel.GetEditor(1);

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Support.V4.App;
 using Android.Content;
+using Fragment = Android.Support.V4.App.Fragment;
 
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Utils;
