@@ -260,7 +260,7 @@ namespace Android.Content.Res
                 type = name.Substring(0, slash);
                 name = name.Substring(slash + 1);
             }
-            return ResourceTable.GetId(type, name, package == "android");
+            return ResourceTable.FindId(type, name, package == "android");
         }
 
         public Stream OpenRawResource(int id)

@@ -309,6 +309,7 @@ namespace Android.Views
             ("androidx.core.widget.", "android.support.v4.widget."),
             ("androidx.drawerlayout.widget.", "android.support.v4.widget."),
             ("androidx.swiperefreshlayout.widget.", "android.support.v4.widget."),
+            ("com.google.android.gms.maps.", "android.gms.maps."),
         };
 
         /// <summary>The view class of a layout tag: "TextView", "android.support.v7.widget.RecyclerView", "fenrovo.x.MyView" …</summary>

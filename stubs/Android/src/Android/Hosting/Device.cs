@@ -37,8 +37,18 @@ namespace Android.Hosting
             }
         }
 
+        private static string _resourcesFolder;
+
         /// <summary>The app's merged Resources folder (layout/, values/, drawable/ …).</summary>
-        public static string ResourcesFolder { get; set; }
+        public static string ResourcesFolder
+        {
+            get => _resourcesFolder;
+            set
+            {
+                _resourcesFolder = value == null ? null : System.IO.Path.GetFullPath(value);
+                ResourceValues.Reload();
+            }
+        }
 
         public static string PackageName { get; set; } = "com.fenrovo.app";
 

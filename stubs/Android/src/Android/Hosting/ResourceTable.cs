@@ -151,6 +151,56 @@ namespace Android.Hosting
             }
         }
 
+        private static readonly HashSet<string> _fileTypes = new HashSet<string>(StringComparer.Ordinal)
+        {
+            "drawable", "mipmap", "layout", "anim", "animator", "raw", "menu", "xml", "font", "interpolator", "transition",
+        };
+
+        /// <summary>
+        /// The id of a resource as a device finds it by name: the Resource classes' id (file-based
+        /// types ignoring case, as the build lowercases file names), else, for a resource that the
+        /// Resources folder has and no Resource class names, an id given to it for the run. 0 when missing.
+        /// </summary>
+        public static int FindId(string type, string name, bool framework = false)
+        {
+            var id = GetId(type, name, framework);
+            if (id != 0 || framework || string.IsNullOrEmpty(name) || string.IsNullOrEmpty(type))
+            {
+                return id;
+            }
+            Ensure();
+            var key = name.Replace('.', '_').Replace('-', '_');
+            lock (_lock)
+            {
+                if (_fileTypes.Contains(type))
+                {
+                    foreach (var kv in _byName)
+                    {
+                        if (kv.Key.Type == type && string.Equals(kv.Key.Name, key, StringComparison.OrdinalIgnoreCase))
+                        {
+                            return kv.Value;
+                        }
+                    }
+                }
+            }
+            bool exists = _fileTypes.Contains(type) ? ResourceValues.FindFile(type, name) != null : ResourceValues.Get(type, name) != null;
+            if (!exists)
+            {
+                return 0;
+            }
+            lock (_lock)
+            {
+                if (_byName.TryGetValue((type, key), out id))
+                {
+                    return id;
+                }
+                id = ++_nextDynamicId;
+                _byId[id] = (type, key);
+                _byName[(type, key)] = id;
+                return id;
+            }
+        }
+
         /// <summary>The id of an `@+id/name` that no Resource class holds: a fresh value, kept for the run.</summary>
         public static int GetOrAddId(string name)
         {

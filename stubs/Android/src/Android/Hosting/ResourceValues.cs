@@ -69,6 +69,7 @@ namespace Android.Hosting
             {
                 _values = null;
             }
+            ForgetFiles();
         }
 
         private static void Load(XDocument doc, Dictionary<(string, string), object> values)
@@ -448,31 +449,70 @@ namespace Android.Hosting
             return score;
         }
 
-        /// <summary>The file of a file resource (layout/NAME.xml, drawable/NAME.png …), best folder first.</summary>
+        private static readonly Dictionary<string, string[]> _listings = new Dictionary<string, string[]>();
+
+        private static string[] Files(string dir)
+        {
+            lock (_listings)
+            {
+                if (!_listings.TryGetValue(dir, out var files))
+                {
+                    files = Directory.GetFiles(dir);
+                    _listings[dir] = files;
+                }
+                return files;
+            }
+        }
+
+        private static string BareName(string file)
+        {
+            var n = System.IO.Path.GetFileName(file);
+            if (n.EndsWith(".9.png", StringComparison.OrdinalIgnoreCase))
+            {
+                return n.Substring(0, n.Length - 6);
+            }
+            var dot = n.IndexOf('.');
+            return dot < 0 ? n : n.Substring(0, dot);
+        }
+
+        /// <summary>
+        /// The file of a file resource (layout/NAME.xml, drawable/NAME.png …), best folder first;
+        /// names match ignoring case, as the build lowercases resource file names.
+        /// </summary>
         public static string FindFile(string kind, string name)
         {
-            var kinds = kind == "drawable" ? new[] { "drawable", "mipmap" } : new[] { kind };
+            if (string.IsNullOrEmpty(name))
+            {
+                return null;
+            }
+            var kinds = kind == "drawable" ? new[] { "drawable", "mipmap" } : kind == "mipmap" ? new[] { "mipmap", "drawable" } : new[] { kind };
             foreach (var k in kinds)
             {
                 foreach (var dir in Folders(k))
                 {
-                    var exact = System.IO.Path.Combine(dir, name + ".xml");
-                    if (kind == "layout" || kind == "menu" || kind == "xml")
+                    var files = Files(dir);
+                    var exact = files.FirstOrDefault(f => BareName(f) == name);
+                    if (exact != null)
                     {
-                        if (File.Exists(exact))
-                        {
-                            return exact;
-                        }
-                        continue;
+                        return exact;
                     }
-                    var match = Directory.GetFiles(dir, name + ".*").FirstOrDefault(f => System.IO.Path.GetFileNameWithoutExtension(f) == name || System.IO.Path.GetFileName(f) == name + ".9.png");
-                    if (match != null)
+                    var loose = files.FirstOrDefault(f => string.Equals(BareName(f), name, StringComparison.OrdinalIgnoreCase));
+                    if (loose != null)
                     {
-                        return match;
+                        return loose;
                     }
                 }
             }
             return null;
+        }
+
+        /// <summary>Forgets cached folder listings (a test changed the Resources folder).</summary>
+        public static void ForgetFiles()
+        {
+            lock (_listings)
+            {
+                _listings.Clear();
+            }
         }
     }
 }

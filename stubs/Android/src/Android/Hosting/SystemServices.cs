@@ -26,6 +26,8 @@ namespace Android.Hosting
                     return new Android.OS.PowerManager();
                 case Context.ClipboardService:
                     return ClipboardManager.Instance;
+                case Context.LocationService:
+                    return new Android.Locations.LocationManager();
                 case Context.NotificationService:
                     return new Android.App.NotificationManager();
                 default:
