@@ -150,7 +150,7 @@ namespace Fenrovo.Taltedex.Presenters
 					using (var messageView = GetView<IEditMessageView>())
 					{
 						messageView.Message = null;
-						messageView.Category = MessageCategories.Operational;
+						messageView.Category = MessageCategories.None;
 						await View.DisplayPresentationViewAsync(messageView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
 					}
 					break;
@@ -166,12 +166,12 @@ namespace Fenrovo.Taltedex.Presenters
 				case NavigationActionCloseDay:
 					// After a confirmed close, the menu is torn down and only the open-day action
 					// stays visible until a new day is opened.
-					var closeDayConfirmed = await DisplayOpenCloseDayView(OpenCloseDayAction.CloseDay, ApplicationContext.Current.CurrentEmployeeDay);
+					var closeDayConfirmed = await DisplayOpenCloseDayView(OpenCloseDayAction.Close, ApplicationContext.Current.CurrentEmployeeDay);
 					if (closeDayConfirmed)
 					{
 						Log.Info("Day closed... should reconfigure view.");
 						ClearNavigationItems();
-						PrepareNavigationActions(OpenCloseDayAction.OpenDay);
+						PrepareNavigationActions(OpenCloseDayAction.Open);
 					}
 					break;
 
@@ -385,7 +385,7 @@ namespace Fenrovo.Taltedex.Presenters
 				case "DocumentSeries":
 					using (var view = GetView<IDocumentSeriesView>())
 					{
-						view.DocumentType = DocumentType.OwnDocuments;
+						view.DocumentType = DocumentType.Unspecified;
 						view.PrintLayout = null;
 						view.MandatorySeriesActivation = false;
 						await View.DisplayPresentationViewAsync(view);
@@ -402,7 +402,7 @@ namespace Fenrovo.Taltedex.Presenters
 				case "StockDocuments":
 					using (var view = GetView<IStockDocumentsView>())
 					{
-						view.StockTypes = StockDocumentTypes.StockInput | StockDocumentTypes.StockOutput;
+						view.StockTypes = StockDocumentTypes.StockNote | StockDocumentTypes.UnloadingNote;
 						view.AllowStockOperations = true;
 						await View.DisplayPresentationViewAsync(view);
 					}
@@ -433,7 +433,7 @@ namespace Fenrovo.Taltedex.Presenters
 				case "ExchangeRates":
 					using (var view = GetView<IExchangeRatesView>())
 					{
-						view.ExchageRateContext = ExchageRateContext.Operational;
+						view.ExchageRateContext = ExchageRateContext.Bank;
 						await View.DisplayPresentationViewAsync(view, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default);
 					}
 					break;
@@ -533,13 +533,13 @@ namespace Fenrovo.Taltedex.Presenters
 			View.ClearNavigationGroups(refresh: true);
 			View.ClearDashboardItems();
 			await AddNavigationItemsAsync();
-			PrepareNavigationActions(OpenCloseDayAction.CloseDay);
+			PrepareNavigationActions(OpenCloseDayAction.Close);
 		}
 
 		public bool IsNeededSyncronization => !_configurationService.DatabaseManager.DatabaseExists();
 
 		public NavigationConfigurator NavigationConfigurator =>
-			_navigationConfigurator ?? (_navigationConfigurator = new NavigationConfigurator(_configurationService, NavigationContext.Employee));
+			_navigationConfigurator ?? (_navigationConfigurator = new NavigationConfigurator(_configurationService, NavigationContext.Main));
 
 		/// <summary>
 		/// The menu and dashboard are only built when no Login action exists, so a login-only
@@ -608,7 +608,7 @@ namespace Fenrovo.Taltedex.Presenters
 				if (!versionValidationResult.IsValid)
 				{
 					await View.ShowWarningAsync(versionValidationResult.Message);
-					PrepareNavigationActions(OpenCloseDayAction.ExitApplication);
+					PrepareNavigationActions(OpenCloseDayAction.None);
 					return;
 				}
 
@@ -641,7 +641,7 @@ namespace Fenrovo.Taltedex.Presenters
 			else
 			{
 				Log.Info("Database is not ready...");
-				PrepareNavigationActions(OpenCloseDayAction.ExitApplication);
+				PrepareNavigationActions(OpenCloseDayAction.None);
 			}
 		}
 
@@ -673,7 +673,7 @@ namespace Fenrovo.Taltedex.Presenters
 					{
 						if (!lastEmployeeDay.IsClosed())
 						{
-							goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.CloseDay, lastEmployeeDay); // Last day should be closed along game.
+							goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.Close, lastEmployeeDay); // Last day should be closed along game.
 						}
 					}
 
@@ -712,7 +712,7 @@ namespace Fenrovo.Taltedex.Presenters
 						{
 							await Task.Delay(250);
 						}
-						goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.OpenDay, null);
+						goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.Open, null);
 					}
 				}
 				else
@@ -721,17 +721,17 @@ namespace Fenrovo.Taltedex.Presenters
 					// stays true, so the menu is built right away.
 					if (lastEmployeeDay.IsWorkingDay() && lastEmployeeDay.IsClosed())
 					{
-						goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.ReopenDay, lastEmployeeDay);
+						goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.Reopen, lastEmployeeDay);
 					}
 					else if (!lastEmployeeDay.IsWorkingDay())
 					{
-						goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.OpenDay, lastEmployeeDay);
+						goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.Open, lastEmployeeDay);
 					}
 				}
 			}
 			else
 			{
-				goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.OpenDay, null);
+				goOn = await DisplayOpenCloseDayView(OpenCloseDayAction.Open, null);
 			}
 
 			// The menu, message check, exchange-rate check and unconfirmed-order check only run
@@ -739,14 +739,14 @@ namespace Fenrovo.Taltedex.Presenters
 			if (goOn)
 			{
 				await AddNavigationItemsAsync();
-				PrepareNavigationActions(OpenCloseDayAction.CloseDay); // Enable navigation actions
+				PrepareNavigationActions(OpenCloseDayAction.Close); // Enable navigation actions
 				await VerifyNewMessages();
 				await VerifyExchangeRates();
 				await new ValidateUnconfirmedOrdersTask(View, _operationService.OrderManager).ExecuteAsync();
 			}
 			else
 			{
-				PrepareNavigationActions(OpenCloseDayAction.OpenDay);
+				PrepareNavigationActions(OpenCloseDayAction.Open);
 			}
 		}
 
@@ -758,7 +758,7 @@ namespace Fenrovo.Taltedex.Presenters
 		/// </summary>
 		private async Task<bool> DisplayOpenCloseDayView(OpenCloseDayAction action, EmployeeDay employeeDay)
 		{
-			if (action == OpenCloseDayAction.OpenDay && ApplicationContext.Current.GetSetting("PasswordBasedAuthentication", false))
+			if (action == OpenCloseDayAction.Open && ApplicationContext.Current.GetSetting("PasswordBasedAuthentication", false))
 			{
 				bool goOn = true;
 				if (_appLastAuthentificated.HasValue)
@@ -785,7 +785,7 @@ namespace Fenrovo.Taltedex.Presenters
 				var goOn = await View.DisplayPresentationViewAsync(openCloseDayView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default) == ViewResult.OK;
 				// After a confirmed close, the cached current day is reset so later reads of
 				// CurrentEmployeeDay load the new state.
-				if (goOn && action == OpenCloseDayAction.CloseDay)
+				if (goOn && action == OpenCloseDayAction.Close)
 				{
 					ApplicationContext.Current.ResetCurrentEmployeeDay();
 				}
@@ -842,19 +842,19 @@ namespace Fenrovo.Taltedex.Presenters
 				View.SuppressNavigationActionsChangeNotifications = true;
 
 				var cashRegisterItem = View.GetNavigationAction(NavigationActionCashRegister);
-				cashRegisterItem.Visible = action == OpenCloseDayAction.CloseDay && _configurationService.Authorization.IsCashRegisterAvailable();
+				cashRegisterItem.Visible = action == OpenCloseDayAction.Close && _configurationService.Authorization.IsCashRegisterAvailable();
 
 				var syncPhotosItem = View.GetNavigationAction(NavigationActionSyncPictures);
-				syncPhotosItem.Visible = action == OpenCloseDayAction.CloseDay && _configurationService.Authorization.CanSyncPictures();
+				syncPhotosItem.Visible = action == OpenCloseDayAction.Close && _configurationService.Authorization.CanSyncPictures();
 
 				var messageItem = View.GetNavigationAction(NavigationActionNewMessage);
-				messageItem.Visible = action == OpenCloseDayAction.CloseDay && _configurationService.Authorization.CanSendMessages();
+				messageItem.Visible = action == OpenCloseDayAction.Close && _configurationService.Authorization.CanSendMessages();
 
 				var openDayItem = View.GetNavigationAction(NavigationActionOpenDay);
-				openDayItem.Visible = action == OpenCloseDayAction.OpenDay;
+				openDayItem.Visible = action == OpenCloseDayAction.Open;
 
 				var closeDayItem = View.GetNavigationAction(NavigationActionCloseDay);
-				closeDayItem.Visible = action == OpenCloseDayAction.CloseDay && _configurationService.Authorization.CanCloseWorkingDay();
+				closeDayItem.Visible = action == OpenCloseDayAction.Close && _configurationService.Authorization.CanCloseWorkingDay();
 
 				View.SuppressNavigationActionsChangeNotifications = false;
 			}

@@ -57,7 +57,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
                 {
                     // Entries from the mobile device show a fixed text instead of a customer or
                     // activity type.
-                    case ActivityInfoSource.MobileDevice:
+                    case ActivityInfoSource.None:
                         return Presenters.Properties.Resources.Activities_CreateOtherActivity;
                     default:
                         if(BusinessObject.CustomerID != null)
@@ -107,7 +107,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
             get
             {
                 // Mobile device entries have no period or duration shown.
-                var period = (Source != ActivityInfoSource.MobileDevice) ? BusinessObject.Period.ToString() : string.Empty;
+                var period = (Source != ActivityInfoSource.None) ? BusinessObject.Period.ToString() : string.Empty;
                 
                 return period;
             }
@@ -120,7 +120,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
         {
             get
             {
-                var duration = (Source != ActivityInfoSource.MobileDevice) ? Utilities.FormatTimelapse(BusinessObject.Period.Duration) : string.Empty;
+                var duration = (Source != ActivityInfoSource.None) ? Utilities.FormatTimelapse(BusinessObject.Period.Duration) : string.Empty;
 
                 return duration;
             }

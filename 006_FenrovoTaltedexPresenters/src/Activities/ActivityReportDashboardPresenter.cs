@@ -31,7 +31,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
             var dt = DateTime.Now;
             // SkipWhile only drops mobile device entries at the start of the timeline; later ones
             // stay and are counted as travel.
-            var items = activities.GetActivitiesTimeline(ApplicationContext.Current.CurrentEmployeeDay).SkipWhile(a => a.Source == ActivityInfoSource.MobileDevice).ToArray();
+            var items = activities.GetActivitiesTimeline(ApplicationContext.Current.CurrentEmployeeDay).SkipWhile(a => a.Source == ActivityInfoSource.None).ToArray();
 
             // Reset on every call so the totals do not grow across repeated chart refreshes.
             _visitsTime = _otherTime = _travelTime = 0;
@@ -43,10 +43,10 @@ namespace Fenrovo.Taltedex.Presenters.Activities
                     case ActivityInfoSource.Visit:
                         _visitsTime += duration;
                         break;
-                    case ActivityInfoSource.OtherActivityType:
+                    case ActivityInfoSource.Other:
                         _otherTime += duration;
                         break;
-                    case ActivityInfoSource.MobileDevice:
+                    case ActivityInfoSource.None:
                         // Add the activity to the travel time measurement if daily timeframe is already over
                         if (activityInfo.EndTime < dt)
                         {

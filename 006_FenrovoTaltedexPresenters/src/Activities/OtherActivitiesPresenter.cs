@@ -71,7 +71,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
             // Visits and billable elements are counted separately; rows of any other source (e.g.
             // None) add to neither count.
             int countVisits = Items.Count(x => x.Source == ActivityInfoSource.Visit);
-            int countActivities = Items.Count(x => x.Source == ActivityInfoSource.BillableElement);
+            int countActivities = Items.Count(x => x.Source == ActivityInfoSource.Other);
             if (countVisits == 0 && countActivities == 0)
             {
                 // With no visits and no activities the footer stays empty rather than showing zero
@@ -147,7 +147,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
         {
             // Only billable elements can be deleted; visits and other rows skip the confirmation
             // and are never passed to the manager.
-            bool delete = activityInfoItem.Source == ActivityInfoSource.BillableElement;
+            bool delete = activityInfoItem.Source == ActivityInfoSource.Other;
             if (delete)
             {
                 // Deletion proceeds only if the user answers the question with OK.

@@ -163,7 +163,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
             var caption = string.Empty;
             // Order and Sales both set takes precedence, so the combined text is shown instead of
             // either single one.
-            if ((reasonTypes & (ReasonTypes.Order | ReasonTypes.Sales)) == (ReasonTypes.Order | ReasonTypes.Sales))
+            if ((reasonTypes & (ReasonTypes.Order | ReasonTypes.Sale)) == (ReasonTypes.Order | ReasonTypes.Sale))
             {
                 text = Resources.Reasons_SelectOrderSaleMissingReason;
                 caption = Resources.Reasons_Caption;
@@ -173,7 +173,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
                 text = Resources.Reasons_SelectOrderMissingReason;
                 caption = Resources.Reasons_CaptionOrder;
             }
-            else if ((reasonTypes & ReasonTypes.Sales) == ReasonTypes.Sales)
+            else if ((reasonTypes & ReasonTypes.Sale) == ReasonTypes.Sale)
             {
                 text = Resources.Reasons_SelectSaleMissingReason;
                 caption = Resources.Reasons_CaptionSale;

@@ -70,8 +70,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			{
 				// Decorations exist only for Install and Upgrade requests. A missing detail record
 				// or a null list counts as zero, so this returns false instead of throwing.
-				return (BusinessObject.RequestType == AssetRequestType.Install ||
-				        BusinessObject.RequestType == AssetRequestType.Upgrade) &&
+				return (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				        BusinessObject.RequestType == AssetRequestType.FridgeSwap) &&
 				       (InstallRequestDetail.GetByID(BusinessObject.ID)?.Decorations?.Count ?? 0) > 0;
 			}
 		}
@@ -103,8 +103,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			{
 				// This follows the same rule as HasDecorations: only Install and Upgrade requests
 				// count, and a missing detail or list counts as zero.
-				return (BusinessObject.RequestType == AssetRequestType.Install ||
-				        BusinessObject.RequestType == AssetRequestType.Upgrade) &&
+				return (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				        BusinessObject.RequestType == AssetRequestType.FridgeSwap) &&
 				       (InstallRequestDetail.GetByID(BusinessObject.ID)?.Products?.Count ?? 0) > 0;
 			}
 		}
@@ -192,8 +192,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				// Install and Upgrade requests take the fridge type from the requested type on the
 				// install detail. Malfunction and Uninstall requests take it from the existing
 				// fridge.
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					var detail = InstallRequestDetail.GetByID(BusinessObject.ID);
 					if (detail != null)
@@ -202,7 +202,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 							return FridgeTypeInfo.GetByID(detail.FridgeTypeID.Value).GetFriendlyName();
 					}
 				}
-				if (BusinessObject.RequestType == AssetRequestType.Malfunction)
+				if (BusinessObject.RequestType == AssetRequestType.Service)
 				{
 					var detail = ServiceRequestDetail.GetByID(BusinessObject.ID);
 					if (detail != null)
@@ -226,8 +226,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			{
 				// Only Install and Upgrade requests may have no fridge assigned yet, because
 				// FridgeID is nullable there. A missing detail or fridge falls through to null.
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					var detail = InstallRequestDetail.GetByID(BusinessObject.ID);
 					if (detail != null)
@@ -240,7 +240,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					}
 				}
 
-				if (BusinessObject.RequestType == AssetRequestType.Malfunction)
+				if (BusinessObject.RequestType == AssetRequestType.Service)
 				{
 					var detail = ServiceRequestDetail.GetByID(BusinessObject.ID);
 					if (detail != null)
@@ -268,8 +268,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			{
 				// This uses the same lookup chain as FridgeSerialNumber but returns the name of
 				// the fridge's warehouse.
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					var detail = InstallRequestDetail.GetByID(BusinessObject.ID);
 					if (detail != null)
@@ -282,7 +282,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					}
 				}
 
-				if (BusinessObject.RequestType == AssetRequestType.Malfunction)
+				if (BusinessObject.RequestType == AssetRequestType.Service)
 				{
 					var detail = ServiceRequestDetail.GetByID(BusinessObject.ID);
 					if (detail != null)
@@ -311,18 +311,18 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				// The meaning depends on the type. Install and Upgrade show the hierarchy item,
 				// which DetailCaption labels as the brand. Malfunction shows the malfunction type,
 				// and Uninstall shows the uninstall reason.
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					// A missing detail record and a missing hierarchy item both give null here,
 					// and both show the masculine "none" text.
 					int? id = InstallRequestDetail.GetByID(BusinessObject.ID)?.HierarchyItemID;
 					if (id != null)
 						return Business.Model.Common.CustomAttributeHierarchyItem.GetByID(id.Value,
-							CustomAttributeEntity.AssetHierarchy).Name;
+							CustomAttributeEntity.Product).Name;
 					else return Presenters.Properties.Resources.CommonTexts_NoneM;
 				}
-				if (BusinessObject.RequestType == AssetRequestType.Malfunction)
+				if (BusinessObject.RequestType == AssetRequestType.Service)
 				{
 					var detail = ServiceRequestDetail.GetByID(BusinessObject.ID);
 					if (detail != null)
@@ -352,8 +352,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get
 			{
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					// A null result here makes ExtraDetailCaption return null as well, so the
 					// caption and the value stay hidden together.
@@ -376,8 +376,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get
 			{
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					// The period is shown with the enum's ToString, not a friendly name.
 					TimePeriod? id = InstallRequestDetail.GetByID(BusinessObject.ID)?.InstallationPeriod;
@@ -398,7 +398,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get
 			{
-				if (BusinessObject.RequestType == AssetRequestType.Install)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall)
 				{
 					return (BusinessObject as InstallRequest).Detail.RelocationNo;
 				}
@@ -410,7 +410,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get
 			{
-				if (BusinessObject.RequestType == AssetRequestType.Install)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall)
 				{
 					// RelocationNo is the AssetRequestID of the uninstall request that the fridge
 					// is moved from.
@@ -457,10 +457,10 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get
 			{
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				    return Presenters.Properties.Resources.Assets_Brand;
-				else if (BusinessObject.RequestType == AssetRequestType.Malfunction)
+				else if (BusinessObject.RequestType == AssetRequestType.Service)
 				    return Presenters.Properties.Resources.Assets_MalfunctionType;
 				else if (BusinessObject.RequestType == AssetRequestType.Uninstall)
 				    return Presenters.Properties.Resources.Assets_UninstallReason;
@@ -472,8 +472,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get
 			{
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					// The caption is hidden when no area is set, which matches ExtraDetail
 					// returning null.
@@ -491,8 +491,8 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get
 			{
-				if (BusinessObject.RequestType == AssetRequestType.Install ||
-				    BusinessObject.RequestType == AssetRequestType.Upgrade)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall ||
+				    BusinessObject.RequestType == AssetRequestType.FridgeSwap)
 				{
 					// The caption is hidden when no period is set, which matches ExtraDetail2
 					// returning null.
@@ -511,7 +511,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				// This repeats the lookup in RelocationInfo so the caption always matches the
 				// value it labels: "relocated from" for a found request, or "request number" for a
 				// bare number.
-				if (BusinessObject.RequestType == AssetRequestType.Install)
+				if (BusinessObject.RequestType == AssetRequestType.FridgeInstall)
 				{
 					int? relocationNo = (BusinessObject as InstallRequest).Detail.RelocationNo;
 					if (relocationNo != null)

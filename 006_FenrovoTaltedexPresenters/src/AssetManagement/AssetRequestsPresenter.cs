@@ -82,11 +82,11 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			requestTypes.AddRange(new[]
 				{
 					new NamedItem(-1,Resources.CommonTexts_All),
-					new NamedItem((int) AssetRequestType.Install, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Install),_assetName)),
+					new NamedItem((int) AssetRequestType.FridgeInstall, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.FridgeInstall),_assetName)),
 					new NamedItem((int) AssetRequestType.Uninstall, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Uninstall),_assetName)),
-					new NamedItem((int) AssetRequestType.Repair, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Repair),_assetName)),
-					new NamedItem((int) AssetRequestType.Collect,string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Collect),_assetName)),
-					new NamedItem((int) AssetRequestType.Move, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Move),_assetName))
+					new NamedItem((int) AssetRequestType.Service, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Service),_assetName)),
+					new NamedItem((int) AssetRequestType.Uninstall,string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Uninstall),_assetName)),
+					new NamedItem((int) AssetRequestType.Relocation, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Relocation),_assetName))
 				});
 
 			// A fresh filter object per load; OnUnloadData unsubscribes and disposes it, so the
@@ -147,7 +147,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				{
 					// A plain install request is an Install with no relocation number; installs
 					// that carry one belong to a relocation and are listed under Collect.
-					case (int) AssetRequestType.Install:
+					case (int) AssetRequestType.FridgeInstall:
 					{
 						specification = BusinessObject<AssetRequestRowItem>
 							.PropertyEquals(AssetRequestRowItem.AssetRequestTypeProperty, (AssetRequestType) _filterData.TypeID)
@@ -157,10 +157,10 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					// Collect is not stored as its own type: it matches Install requests that have
 					// a relocation number. Mapping Collect to the default case would match nothing
 					// of this shape.
-					case (int) AssetRequestType.Collect:
+					case (int) AssetRequestType.Uninstall:
 					{
 						specification = BusinessObject<AssetRequestRowItem>
-							.PropertyEquals(AssetRequestRowItem.AssetRequestTypeProperty, AssetRequestType.Install)
+							.PropertyEquals(AssetRequestRowItem.AssetRequestTypeProperty, AssetRequestType.FridgeInstall)
 							.And(BusinessObject<AssetRequestRowItem>.PropertyIsNotNull(AssetRequestRowItem.RelocationNoProperty));
 					}
 						break;
@@ -373,7 +373,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				{
 					if (!rowItem.BusinessObject.IsSynchronized)	// Don't allow changes to synchronized requests!
 					{
-						if (rowItem.BusinessObject.RequestType == AssetRequestType.Install)
+						if (rowItem.BusinessObject.RequestType == AssetRequestType.FridgeInstall)
 						{
 							// Don't allow changes to  requests that are part of a relocation process!
 							return (rowItem.BusinessObject as InstallRequest).Detail.RelocationNo == null;

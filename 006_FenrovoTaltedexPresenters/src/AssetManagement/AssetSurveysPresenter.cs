@@ -94,7 +94,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			IFilterSpecification<AssetSurveyRowItem> filter = null;
 			switch (View.SelectedCategory)
 			{
-				case DocumentsCategory.NoItemsFound:
+				case DocumentsCategory.None:
 					filter = BusinessObject<AssetSurveyRowItem>.NoMatchingFilter;
 					break;
 				case DocumentsCategory.Today:

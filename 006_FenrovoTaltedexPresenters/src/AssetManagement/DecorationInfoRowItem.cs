@@ -76,7 +76,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
         {
             get
             {
-                Business.Model.Common.CustomAttributeHierarchyItem hierarchyItem = Business.Model.Common.CustomAttributeHierarchyItem.GetByID(BusinessObject.HierarchyItemID, Business.Model.CustomAttributeEntity.Decoration);
+                Business.Model.Common.CustomAttributeHierarchyItem hierarchyItem = Business.Model.Common.CustomAttributeHierarchyItem.GetByID(BusinessObject.HierarchyItemID, Business.Model.CustomAttributeEntity.Product);
                 return hierarchyItem.GetFriendlyName();
             }
         }

@@ -228,7 +228,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
         {
           // The lookup may return null, and the null-conditional then makes the displayed name
           // null.
-          return CustomAttributeHierarchyItem.GetByID(base.BusinessObject.HierarchyItemID.Value, CustomAttributeEntity.WarehouseHierarchyItem)?.GetFriendlyName();
+          return CustomAttributeHierarchyItem.GetByID(base.BusinessObject.HierarchyItemID.Value, CustomAttributeEntity.Product)?.GetFriendlyName();
         }
 
         return null;

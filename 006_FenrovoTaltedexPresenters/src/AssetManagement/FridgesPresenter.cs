@@ -204,7 +204,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
             {
               // Update selected customer
               newInstallView.SelectedCustomer = View.SelectedCustomer;
-              newInstallView.RequestType = AssetRequestType.Asset;
+              newInstallView.RequestType = AssetRequestType.FridgeInstall;
               // Clearing these fields means a general request starts with no fridge type or brand
               // already chosen.
               newInstallView.FridgeTypeID = null;
@@ -220,7 +220,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
             {
               // Update selected customer
               newInstallView.SelectedCustomer = View.SelectedCustomer;
-              newInstallView.RequestType = AssetRequestType.Decoration;
+              newInstallView.RequestType = AssetRequestType.DecorationInstall;
               newInstallView.FridgeTypeID = null;
               newInstallView.HierarchyItemID = null;
               newInstallView.AllowEdit = true;
@@ -235,7 +235,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
             {
               // Update selected customer
               newInstallView.SelectedCustomer = View.SelectedCustomer;
-              newInstallView.RequestType = AssetRequestType.Decoration;
+              newInstallView.RequestType = AssetRequestType.DecorationInstall;
               // rowItem must not be null here; the decoration request is pre-filled with this
               // fridge's type and hierarchy item.
               newInstallView.FridgeTypeID = rowItem.BusinessObject.FridgeType.ID;

@@ -174,7 +174,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
             int level = assetManagementBrandLevel % 1000000 % 10;
 
             BindingList<CustomAttributeHierarchyItem> allBrands = CustomAttributeHierarchyItem.GetItems
-                (_attributeID, CustomAttributeEntity.ProductFridge, (byte)level, null, false, false);
+                (_attributeID, CustomAttributeEntity.Product, (byte)level, null, false, false);
 
             // Filter brands
             List<int> possibleBrands = _operationService.ProductManager.GetBrandsWithProducts(_attributeID);

@@ -99,7 +99,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		protected override void ConfigureHeaderView()
 		{
 			View.BeginUpdateHeaderLayout(true);
-			if (View.RequestType == AssetRequestType.NewInstall)
+			if (View.RequestType == AssetRequestType.FridgeInstall)
 			{
 				View.AddHeaderLinkItem(new DetailLinkItemDescriptor(_assetSgName, "FridgeID")
 				{
@@ -122,7 +122,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			View.AddHeaderComboBoxItem(new DetailComboBoxItemDescriptor(Resources.CommonTexts_Type, "FridgeTypeID",
 				"ID", "Name", null)
 				{
-					AllowEmptySelection = View.RequestType == AssetRequestType.Reclamation_PartsToRepairFridge && !View.FridgeTypeID.HasValue,
+					AllowEmptySelection = View.RequestType == AssetRequestType.Service && !View.FridgeTypeID.HasValue,
 					Mandatory = false,
 					EmptyItemText = Resources.CommonTexts_NoneM,
 					EmptySelectionText = Resources.CommonTexts_NoneM,
@@ -141,14 +141,14 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 
 			View.AddHeaderComboBoxItem(new DetailComboBoxItemDescriptor(Resources.Assets_InstallationArea, "InstallationAreaID", "ID", "Name", null)
 			{
-				Visible = View.RequestType == AssetRequestType.NewInstall,
+				Visible = View.RequestType == AssetRequestType.FridgeInstall,
 				Enabled = View.AllowEdit,
 				AllowEmptySelection = true,
 				EmptyItemText = Resources.CommonTexts_NoneF,
 				EmptySelectionText = Resources.CommonTexts_NoneF
 			});
 
-			if(View.RequestType == AssetRequestType.Reclamation_PartsToRepairFridge)
+			if(View.RequestType == AssetRequestType.Service)
 			{
 				View.AddHeaderPeriodItem(new DetailPeriodItemDescriptor(Resources.CommonTexts_Period, "InstallationPeriod", DateTimePickerStyle.Date)
 				{
@@ -239,11 +239,11 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			_attributeID = (settings % 1000000) / 10;
 			// The level is cast to byte below; a single digit always fits.
 			int level = (settings % 1000000) % 10;
-			_brands = CustomAttributeHierarchyItem.GetItems(_attributeID, CustomAttributeEntity.Dealer, (byte)level, null);
+			_brands = CustomAttributeHierarchyItem.GetItems(_attributeID, CustomAttributeEntity.Customer, (byte)level, null);
 
 			_installationType = ApplicationContext.Current.GetSetting<AssetQuickInstallationType>("AssetQuickInstallation");
 
-			if (View.RequestType == AssetRequestType.NewInstall && _installRequest != null)
+			if (View.RequestType == AssetRequestType.FridgeInstall && _installRequest != null)
 			{
 				if (_installRequest.Detail.FridgeID.HasValue)
 				{
@@ -298,7 +298,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				fridgeTypeIDItem.DataSource = _fridgeTypes;
 				// With quick installation enabled, a new install may leave the type empty until a
 				// unit is chosen.
-				if (View.RequestType == AssetRequestType.NewInstall && _installationType != AssetQuickInstallationType.None)
+				if (View.RequestType == AssetRequestType.FridgeInstall && _installationType != AssetQuickInstallationType.None)
 				{
 					fridgeTypeIDItem.AllowEmptySelection = true;
 				}
@@ -320,7 +320,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			var fridgeDetail = View.GetHeaderItemProperties<DetailLinkItemDescriptor>("FridgeID");
 			if (fridgeDetail != null)
 			{
-                fridgeDetail.Visible = View.RequestType == AssetRequestType.NewInstall &&
+                fridgeDetail.Visible = View.RequestType == AssetRequestType.FridgeInstall &&
 					_installationType != AssetQuickInstallationType.None;
 				fridgeDetail.Mandatory = _installationType == AssetQuickInstallationType.Mandatory;				
                 if(_initialFridge != null) 
@@ -343,7 +343,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			{
 				// The warehouse link appears only for a unit reserved when the screen opened;
 				// choosing a unit later updates it in DisplayChooseFridgeViewAsync.
-				warehouseDetail.Visible = View.RequestType == AssetRequestType.NewInstall &&
+				warehouseDetail.Visible = View.RequestType == AssetRequestType.FridgeInstall &&
 					_installationType != AssetQuickInstallationType.None && _initialFridge != null;
 				if(_initialFridge != null) 
 				{
@@ -406,7 +406,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			View.SelectTab(0);
 			// Parts-to-repair requests never show products. A read-only request with no products
 			// drops the tab too.
-			if (View.RequestType == AssetRequestType.Reclamation_PartsToRepairFridge || (!View.AllowEdit && _availableProducts.Count == 0))
+			if (View.RequestType == AssetRequestType.Service || (!View.AllowEdit && _availableProducts.Count == 0))
 			{
 				View.RemoveProductsTab();
 			}
@@ -514,7 +514,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			ValidationResult result = await base.ValidateDataAsync();
 			if (result.IsValid)
 			{
-				if (View.RequestType == AssetRequestType.NewInstall)
+				if (View.RequestType == AssetRequestType.FridgeInstall)
 				{
 					if (!_installRequestDetail.FridgeTypeID.HasValue)
 					{
@@ -529,7 +529,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					result.Message = string.Format(Resources.ValidationMessages_MandatoryField, Resources.Assets_Brand);
 					return result;
 				}
-				if (_installRequest.RequestType == AssetRequestType.NewInstall)
+				if (_installRequest.RequestType == AssetRequestType.FridgeInstall)
 				{
 					if (!_installRequestDetail.InstallationPeriod.HasValue)
 					{
@@ -538,7 +538,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 						return result;
 					}
 				}
-				if(View.RequestType == AssetRequestType.NewInstall && _installationType == AssetQuickInstallationType.Mandatory)
+				if(View.RequestType == AssetRequestType.FridgeInstall && _installationType == AssetQuickInstallationType.Mandatory)
 				{
 					if(!_installRequestDetail.FridgeID.HasValue)
 					{
@@ -555,7 +555,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					result.Message = Resources.Assets_DecorationSelectWarning;
 					return result;
 				}
-				if (_installRequest.RequestType == AssetRequestType.NewInstall)
+				if (_installRequest.RequestType == AssetRequestType.FridgeInstall)
 				{
 					if (!_availableProducts.Any(p => p.Selected))
 					{
@@ -564,7 +564,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 						return result;
 					}
 				}
-				if (View.RequestType == AssetRequestType.NewInstall && _installationType != AssetQuickInstallationType.None)
+				if (View.RequestType == AssetRequestType.FridgeInstall && _installationType != AssetQuickInstallationType.None)
 				{
 					if(_installRequestDetail.FridgeID.HasValue)
 					{
@@ -777,10 +777,10 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				// requests, and new installs without quick installation, default to the first
 				// type. A new install with quick installation starts with no type, so the type can
 				// come from the unit picked later.
-				_installRequestDetail.FridgeTypeID = View.RequestType == AssetRequestType.Reclamation_PartsToRepairFridge ? View.FridgeTypeID :
-					(View.RequestType != AssetRequestType.NewInstall || _installationType == AssetQuickInstallationType.None ? _fridgeTypes.FirstOrDefault()?.ID : null);
+				_installRequestDetail.FridgeTypeID = View.RequestType == AssetRequestType.Service ? View.FridgeTypeID :
+					(View.RequestType != AssetRequestType.FridgeInstall || _installationType == AssetQuickInstallationType.None ? _fridgeTypes.FirstOrDefault()?.ID : null);
 				_installRequestDetail.HierarchyItemID = View.HierarchyItemID;
-				if (_installRequest.RequestType == AssetRequestType.NewInstall)
+				if (_installRequest.RequestType == AssetRequestType.FridgeInstall)
 				{
 					_installRequestDetail.InstallationPeriod = 
 						new TimePeriod(DateTime.Now, DateTime.Now.AddMonths(1));

@@ -140,7 +140,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
                     if (result == ViewResult.Yes)
                         await Task.Run(() =>
                         {
-                            _printingService.Initialize(selectedDeviceAddress, Business.Model.PrintMode.PrintOnly);
+                            _printingService.Initialize(selectedDeviceAddress, Business.Model.PrintMode.Bluetooth);
                             isSucces = _printingService.TestPage(View.MobilePrinterID);
                         });
                 }

@@ -78,7 +78,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
             foreach (var attributeInfo in _filterAttributes)
             {
                 UpdateDynamicFilterValue(attributeInfo, 0);
-                if (attributeInfo.Type == CustomAttributeType.Tree)
+                if (attributeInfo.Type == CustomAttributeType.Hierarchy)
                 {
                     if (filtersView != null)
                     {
@@ -100,7 +100,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
             if (!String.IsNullOrEmpty(propertyName) && !IsEdit)
             {
                 var attribute = CustomAttributeInfo.GetByPropertyName(propertyName);
-                if (attribute != null && attribute.Type == CustomAttributeType.Combo)
+                if (attribute != null && attribute.Type == CustomAttributeType.List)
                 {
                     var value = GetPropertyValue<int>(propertyName);
                     if (value == 0)
@@ -230,7 +230,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
         {
             switch (attributeInfo.Type)
             {
-                case CustomAttributeType.Tree:
+                case CustomAttributeType.Hierarchy:
                     return new DetailLinkItemDescriptor(attributeInfo.FilterText, attributeInfo.Name)
                     {
                         TextDetached = true,
@@ -238,7 +238,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
                         CommandName = "ShowCustomHierarchyCommand"
                     };
 
-                case CustomAttributeType.Combo:
+                case CustomAttributeType.List:
                     return new DetailComboBoxItemDescriptor(attributeInfo.FilterText, attributeInfo.Name, "ID", "Name", null)
                     {
                         EditorStyle = ComboBoxEditorStyle.Inline,
@@ -262,7 +262,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
                     values[i + 1] = otherValues[i];
 
             UpdateCache(ref _filterValues, attributeInfo.Name, values);
-            if (attributeInfo.Type == CustomAttributeType.Tree)
+            if (attributeInfo.Type == CustomAttributeType.Hierarchy)
             {
                 UpdateCache(ref _parentValues, attributeInfo.Name, parentValues);
                 SetPropertyValue(attributeInfo.Name, value, true);
@@ -281,7 +281,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
         /// </summary>
         private int[] GetParentValues(CustomAttributeInfo attributeInfo)
         {
-            if (attributeInfo.Type != CustomAttributeType.Tree || _parentValues.ContainsKey(attributeInfo.Name) != true)
+            if (attributeInfo.Type != CustomAttributeType.Hierarchy || _parentValues.ContainsKey(attributeInfo.Name) != true)
                 return null;
             IList<int> values = _parentValues[attributeInfo.Name];
             return values.IsNullOrEmpty() ? null : values.ToArray();
@@ -300,7 +300,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
             try
             {
                 var attributeInfo = CustomAttributeInfo.GetByPropertyName(dataMember);
-                if (attributeInfo == null || attributeInfo.Type != CustomAttributeType.Tree)
+                if (attributeInfo == null || attributeInfo.Type != CustomAttributeType.Hierarchy)
                     return;
 
                 using (ICustomAttributeHierarchyView hierarchyView = DependencyProvider.GetDependency<ICustomAttributeHierarchyView>())

@@ -89,8 +89,8 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                   if (TypeHelper.IsEmptyValue(fInfo.DefaultValue) && fInfo.AttributeID.HasValue)
                   {
                      CustomAttributeInfo dataTypeInfo = CustomAttributeInfo.GetByID(fInfo.AttributeID.Value);
-                     if (dataTypeInfo.Type == CustomAttributeType.ComboBox ||
-                      dataTypeInfo.Type == CustomAttributeType.RadioButton)
+                     if (dataTypeInfo.Type == CustomAttributeType.List ||
+                      dataTypeInfo.Type == CustomAttributeType.Hierarchy)
                      {
                         var caValue = Entity.GetPropertyValue(fInfo.DataMember) as ICustomAttributeValue;
                         if (caValue != null && dataTypeInfo.UnspecifiedID == (int)caValue.Value)
@@ -381,7 +381,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             string value = code.Trim();
 
             //Verify for RO*
-            if (ApplicationContext.Current.DefaultCountry == Country.RO)
+            if (ApplicationContext.Current.DefaultCountry == Country.Romania)
             {
                if (string.Compare(value, "RO", StringComparison.OrdinalIgnoreCase) == 0)
                {

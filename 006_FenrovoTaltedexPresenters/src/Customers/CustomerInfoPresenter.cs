@@ -113,7 +113,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             // Shown only during a visit, and only when next-visit planning is set to happen per
             // visit.
             View.GetNavigationAction(NavigationActionNextVisit).Visible = ApplicationContext.Current.CurrentVisit is null == false &&
-                ApplicationContext.Current.GetSetting<PlanNextVisit>(Settings.PlanNextVisit) == PlanNextVisit.ForVisit;
+                ApplicationContext.Current.GetSetting<PlanNextVisit>(Settings.PlanNextVisit) == PlanNextVisit.Option;
 
             // The agenda belongs to the current visit, so it is offered only while a visit is
             // open.
@@ -299,7 +299,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 else
                 {
                     // Se tem apresentações pendentes, só se consegue fazer coleta de dados de produtos
-                    var requiredOperations = MerchandisingOperations.DataCollection | MerchandisingOperations.Presentation;
+                    var requiredOperations = MerchandisingOperations.Questionnaires | MerchandisingOperations.Surveys;
 
                     // For questionnaires, presentations are still required only when data
                     // collection is already satisfied. When it is not, nothing is required, so the
@@ -307,15 +307,15 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                     if (item.Name == "FillQuestionnaires")
                     {
                         // Se consegue fazer dados de produtos, não verifica isso ...
-                        if (_operationService.CheckMerchandisingOperations(ApplicationContext.Current.CurrentVisit, MerchandisingOperations.DataCollection, MerchandisingImportance.Mandatory).IsValid)
-                            requiredOperations &= ~MerchandisingOperations.DataCollection;
+                        if (_operationService.CheckMerchandisingOperations(ApplicationContext.Current.CurrentVisit, MerchandisingOperations.Questionnaires, MerchandisingImportance.Mandatory).IsValid)
+                            requiredOperations &= ~MerchandisingOperations.Questionnaires;
                         else
                             requiredOperations = MerchandisingOperations.None;
                     }
                     else if (item.Name == "FillSurveys")
                     {
                         //... e nem verifica se conseguiu fazer pesquisas.
-                        requiredOperations &= ~MerchandisingOperations.Presentation;
+                        requiredOperations &= ~MerchandisingOperations.Surveys;
                     }
 
                     // When nothing is required, result still holds the time check, which was
@@ -956,7 +956,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                 // Se a ordem é normal ou devolução, ou a ordem não é normal mas o cliente já tem uma normal pendente, valida a Exceção de Limite de Crédito Total
                 if ((operation == Operation.Order && !main && ApplicationContext.Current.GetSetting<bool>(Settings.ExplicitRetailOrder, false) || operation == Operation.Return))
-                    blockedExceptionsMask &= ~(OperationExceptionsMask.CreditLimitTotal);
+                    blockedExceptionsMask &= ~(OperationExceptionsMask.CreditLimit);
 
                 // Se a única exceção é ReturnDays (não merece derrogação) ou MinSales (vai derivar em exceção para Credit/Stock maior), ou ignora exceção de crédito total, segue o fluxo normal
                 if (blockedExceptionsMask == OperationExceptionsMask.None)
@@ -966,7 +966,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 {
                     case Operation.Order:
 
-                        if (blockedExceptionsMask.HasFlag(OperationExceptionsMask.CreditLimitTotal))
+                        if (blockedExceptionsMask.HasFlag(OperationExceptionsMask.CreditLimit))
                             blockedMessage = Resources.Operations_CustomerExtendedBlockedForOrder;
                         else
                             blockedMessage = Resources.Operations_CustomerBlockedForOrder;
@@ -1004,7 +1004,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                     case Operation.Sale:
 
-                        if (blockedExceptionsMask.HasFlag(OperationExceptionsMask.CreditLimitTotal))
+                        if (blockedExceptionsMask.HasFlag(OperationExceptionsMask.CreditLimit))
                             blockedMessage = Resources.Operations_CustomerExtendedBlockedForSale;
                         else
                             blockedMessage = Resources.Operations_CustomerBlockedForSale;
@@ -1293,7 +1293,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                         // The short pause leaves time for the feedback dialog to close before the
                         // next message appears.
-                        if ((lastDerogation.DerogationStatus == DerogationStatus.Rejected) || (derogationMode == OrderDerogationMode.WithoutValidation))
+                        if ((lastDerogation.DerogationStatus == DerogationStatus.Rejected) || (derogationMode == OrderDerogationMode.After))
                         {
                             // Dá tempo para exibição da mensagem
                             await Task.Delay(250);
@@ -1302,9 +1302,9 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                     // In validated mode, an authorized derogation, or a pending one within the
                     // limit, is reused. Its ID replaces the new request and the order proceeds.
-                    if ((lastDerogation.DerogationStatus == DerogationStatus.Authorized) || ((lastDerogation.DerogationStatus == DerogationStatus.Pending) && allowedPending))
+                    if ((lastDerogation.DerogationStatus == DerogationStatus.Accepted) || ((lastDerogation.DerogationStatus == DerogationStatus.Pending) && allowedPending))
                     {
-                        if (derogationMode == OrderDerogationMode.WithValidation)
+                        if (derogationMode == OrderDerogationMode.Before)
                         {
                             restrictions.Derogation = null;
                             restrictions.CurrentDerogationID = lastDerogation.ID;
@@ -1327,7 +1327,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                         // Only saving in mode without validation lets the order proceed with the
                         // edited derogation. In validated mode, saving files the request and the
                         // order waits.
-                        if (derogationView.SavingResult == ViewResult.Yes && derogationMode == OrderDerogationMode.WithoutValidation)
+                        if (derogationView.SavingResult == ViewResult.Yes && derogationMode == OrderDerogationMode.After)
                         {
                             restrictions.Derogation = ((EditDerogationPresenter)derogationView.Presenter).EditedDerogation;
                             return true;
@@ -1427,7 +1427,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 {
                     using (var stockDocumentsView = GetView<IStockDocumentsView>())
                     {
-                        stockDocumentsView.StockTypes = StockDocumentTypes.Out;
+                        stockDocumentsView.StockTypes = StockDocumentTypes.UnloadingNote;
                         stockDocumentsView.AllowStockOperations = false;
 
                         await View.HideOverlayViewAsync();

@@ -54,23 +54,23 @@ namespace Fenrovo.Taltedex.Presenters.Customers
     /// </summary>
     public int PlanningPosition => _planningInfo?.Position ?? -1;
 
-    public bool IsExplicitlyPlanned => (_planningInfo?.VisitedMask & VisitedMask.IsExplicitlyPlanned) == VisitedMask.IsExplicitlyPlanned;
+    public bool IsExplicitlyPlanned => (_planningInfo?.VisitedMask & VisitedMask.ExplicitNextVisit) == VisitedMask.ExplicitNextVisit;
 
     /// <summary>
     /// When a supervisor plan exists, its mask decides the visited flag; otherwise the employee
     /// plan's mask does.
     /// </summary>
-    public bool IsVisited => ((_supervisorPlanningInfo ?? _planningInfo)?.VisitedMask & VisitedMask.IsVisited) == VisitedMask.IsVisited;
+    public bool IsVisited => ((_supervisorPlanningInfo ?? _planningInfo)?.VisitedMask & VisitedMask.Visited) == VisitedMask.Visited;
 
     /// <summary>
     /// Contravisit and employee-visit flags apply only in supervisor mode, and they read the
     /// employee's own mask, not the supervisor's.
     /// </summary>
     public bool IsContravisited =>
-      _supervisorPlanningInfo != null && (_planningInfo?.VisitedMask & VisitedMask.IsContravisited) == VisitedMask.IsContravisited;
+      _supervisorPlanningInfo != null && (_planningInfo?.VisitedMask & VisitedMask.SupervisorVisit) == VisitedMask.SupervisorVisit;
 
     public bool IsEmployeeVisited => _supervisorPlanningInfo != null &&
-      (_planningInfo?.VisitedMask & VisitedMask.IsVisited) == VisitedMask.IsVisited;
+      (_planningInfo?.VisitedMask & VisitedMask.Visited) == VisitedMask.Visited;
 
     public string LastVisitBy => _lastVisitInfo?.EmployeeName;
 
@@ -174,7 +174,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
     public static void AddCustomAttributeProperties()
     {
-      var attributeDescriptors = CustomAttributeInfo.GetFiltersAttributes(CustomAttributeEntity.Customers);
+      var attributeDescriptors = CustomAttributeInfo.GetFiltersAttributes(CustomAttributeEntity.Customer);
       CustomAttributesHelper.AddCustomAttributeProperties<CustomerRowItem>(attributeDescriptors, false);
     }
 

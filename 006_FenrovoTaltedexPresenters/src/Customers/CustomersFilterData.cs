@@ -11,7 +11,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
     #region ctor
 
     public CustomersFilterData()
-      : base(CustomAttributeEntity.Customers)
+      : base(CustomAttributeEntity.Customer)
     {
     }
 

@@ -38,7 +38,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
         // and last digit 1 (Integer); a last digit of 0 means String.
         _attributeId = _customerImages % 1000000 / 10;
         var sourceType = Convert.ToByte(_customerImages % 10);
-        _sourceType = Convert.ToByte(sourceType == 0 ? CustomAttributeType.String : CustomAttributeType.Integer);
+        _sourceType = Convert.ToByte(sourceType == 0 ? CustomAttributeType.Text : CustomAttributeType.Integer);
       }
     }
 
@@ -54,7 +54,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
       string result = null;
       if (ImagesSource.TryGetValue(customerId, out var imageId))
       {
-        result = _pictureManager.GetThumbnailPath(ThumbnailType.Attribute, _sourceType, imageId);
+        result = _pictureManager.GetThumbnailPath(ThumbnailType.Customer, _sourceType, imageId);
       }
       return result;
     }

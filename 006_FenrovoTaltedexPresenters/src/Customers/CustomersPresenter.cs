@@ -504,7 +504,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             
             if (isUnplanned)
             {
-                mask |= VisitedMask.Unplanned;
+                mask |= VisitedMask.UnplannedVisit;
             }
             
             // In control context the supervisor's own planning gets the Visited/Unplanned bits,
@@ -513,14 +513,14 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             {
                 // create control activity planning info if it does not exists
                 var controlActivityPlanningInfo = CustomerPlanningInfo.GetOrCreatePlanningInfo(customerItem.ID, Convert.ToByte(_selectedDay.ID),
-                    ApplicationContext.Current.CurrentPlanningID, ApplicationContext.Current.CurrentEmployeeInfo.ID, VisitedMask.Application, true);
+                    ApplicationContext.Current.CurrentPlanningID, ApplicationContext.Current.CurrentEmployeeInfo.ID, VisitedMask.UnplannedCustomerSelected, true);
 
                 controlActivityPlanningInfo.VisitedMask |= mask;
 
                 // Uses the rep's planning id (CurrentPlanningID), not the supervisor's, so the
                 // Control flag lands on the planning being inspected.
                 var customerPlanningInfo = CustomerPlanningInfo.GetPlanningInfo(customerItem.ID, Convert.ToByte(_selectedDay.ID), CurrentPlanningID);
-                customerPlanningInfo.VisitedMask |= VisitedMask.Control; // indicate that this customer has been planned for control
+                customerPlanningInfo.VisitedMask |= VisitedMask.SupervisorVisit; // indicate that this customer has been planned for control
                 customerPlanningInfo = CustomerPlanningInfo.Save(customerPlanningInfo);
 
                 customerItem.SetPlanningInfo(customerPlanningInfo, controlActivityPlanningInfo);
@@ -547,7 +547,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             using (var customerView = GetView<ICustomerInfoView>())
             {
                 customerView.SelectedCustomer = customerItem;
-                customerView.NavigationContext = NavigationContext.SalesVisit;
+                customerView.NavigationContext = NavigationContext.Visit;
                 customerView.DefaultNavigationItemName = IsControlContext || Business.Common.TaltedexClients.IsFenrevan ? "FillQuestionnaires" : "SalesPotential";
                 customerView.CurrentEmployeeID = View.CurrentEmployee.ID;
                 await View.DisplayPresentationViewAsync(customerView, PredefinedButtons.Close);
@@ -572,7 +572,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             bool shouldReloadCustomers = forceReload;
             // Next-visit planning is shown only to the rep, never in control context, and before
             // EndCurrentVisit so CurrentVisit is still set.
-            if (!IsControlContext && ApplicationContext.Current.GetSetting<PlanNextVisit>("PlanNextVisit", false) == PlanNextVisit.AfterVisit)
+            if (!IsControlContext && ApplicationContext.Current.GetSetting<PlanNextVisit>("PlanNextVisit", false) == PlanNextVisit.EndOfVisit)
             {
                 using (var nextVisitView = GetView<INextVisitView>())
                 {
@@ -727,7 +727,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                             // A new customer is planned for the selected day under the logged-in
                             // employee's planning and marked PlannedActive, so it shows on this
                             // day's list.
-                            var planningInfo = CustomerPlanningInfo.GetOrCreatePlanningInfo(customer.ID, Convert.ToByte(_selectedDay.ID), ApplicationContext.Current.CurrentPlanningID, ApplicationContext.Current.CurrentEmployeeInfo.ID, VisitedMask.PlannedActive, true);
+                            var planningInfo = CustomerPlanningInfo.GetOrCreatePlanningInfo(customer.ID, Convert.ToByte(_selectedDay.ID), ApplicationContext.Current.CurrentPlanningID, ApplicationContext.Current.CurrentEmployeeInfo.ID, VisitedMask.SelectedForVisit, true);
                             customerItem.SetPlanningInfo(planningInfo, null);
                             customerItem.ImagePath = _operationService.PictureManager.GetThumbnailPath(customer);
                             Items.Add(customerItem);
@@ -825,8 +825,8 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                         // Picked customers are added to the selected day's planning (the rep's in
                         // control context) and marked Application. In control context the
                         // supervisor's planning gets an entry too.
-                        CustomerPlanningInfo planningInfo = CustomerPlanningInfo.GetOrCreatePlanningInfo(id, Convert.ToByte(_selectedDay.ID), CurrentPlanningID, View.CurrentEmployee.ID, VisitedMask.Application, true);
-                        CustomerPlanningInfo? controlPlanningInfo = !IsControlContext ? null : CustomerPlanningInfo.GetOrCreatePlanningInfo(id, Convert.ToByte(_selectedDay.ID), ApplicationContext.Current.CurrentPlanningID, ApplicationContext.Current.CurrentEmployeeInfo.ID, VisitedMask.Application, true);
+                        CustomerPlanningInfo planningInfo = CustomerPlanningInfo.GetOrCreatePlanningInfo(id, Convert.ToByte(_selectedDay.ID), CurrentPlanningID, View.CurrentEmployee.ID, VisitedMask.UnplannedCustomerSelected, true);
+                        CustomerPlanningInfo? controlPlanningInfo = !IsControlContext ? null : CustomerPlanningInfo.GetOrCreatePlanningInfo(id, Convert.ToByte(_selectedDay.ID), ApplicationContext.Current.CurrentPlanningID, ApplicationContext.Current.CurrentEmployeeInfo.ID, VisitedMask.UnplannedCustomerSelected, true);
                         item.SetPlanningInfo(planningInfo, controlPlanningInfo);
                         item.ImagePath = _operationService.PictureManager.GetThumbnailPath(item.BusinessObject);
                         item.HasOffers = _customersWithOffers != null && _customersWithOffers.Contains(id);
@@ -875,7 +875,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             if (_configurationService.IsGpsUsable)
             {
                 var trackingMode = ApplicationContext.Current.GetSetting<GpsTrackingMode>("GPSTracking", false);
-                if (trackingMode != GpsTrackingMode.Off)
+                if (trackingMode != GpsTrackingMode.None)
                 {
                     await PermissionsService.Current.TryAquirePermissionAsync(Permission.Location);
 
@@ -889,7 +889,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                     else if (!customerItem.HasEmptyGpsInfo) // skip for customers with empty gps info
                     {
                         var validationMode = ApplicationContext.Current.GetSetting<GpsVisitValidationMode>("GPSVisitValidation", false);
-                        if (validationMode != GpsVisitValidationMode.Off)
+                        if (validationMode != GpsVisitValidationMode.None)
                         {
                             GpsPosition? currentPosition = null;
 
@@ -903,7 +903,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                             if (isValid)
                             {
-                                View.UpdateOverlayView(trackingMode == GpsTrackingMode.OnlyStopPosition ? Resources.CommonTexts_PleaseWait : Resources.Geolocation_DiscoveringCurrentLocation);
+                                View.UpdateOverlayView(trackingMode == GpsTrackingMode.Silent ? Resources.CommonTexts_PleaseWait : Resources.Geolocation_DiscoveringCurrentLocation);
                                 currentPosition = await DiscoverCurrentPosition();
                                 await View.HideOverlayViewAsync();
 
@@ -917,10 +917,10 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                                     {
                                         switch (validationMode)
                                         {
-                                            case GpsVisitValidationMode.Warn:
+                                            case GpsVisitValidationMode.Warning:
                                                 await View.ShowWarningAsync(string.Format(Resources.Customers_GpsVisitValidationWarning, Utilities.FormatDistance(distance), Utilities.FormatDistance(GpsMaxDistance)));
                                                 break;
-                                            case GpsVisitValidationMode.Strict:
+                                            case GpsVisitValidationMode.Error:
                                                 await View.ShowWarningAsync(string.Format(Resources.Customers_GpsVisitValidationError, Utilities.FormatDistance(distance), Utilities.FormatDistance(GpsMaxDistance)), Resources.Geolocation_Block);
                                                 isValid = false;
                                                 break;
@@ -999,7 +999,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             if (_configurationService.IsGpsUsable)
             {
                 var trackingMode = ApplicationContext.Current.GetSetting<GpsTrackingMode>("GPSTracking", false);
-                if (trackingMode != GpsTrackingMode.Off) // Any tracking mode can be selected
+                if (trackingMode != GpsTrackingMode.None) // Any tracking mode can be selected
                 {
                     if (_geolocationService.IsAvailable && _geolocationService.IsEnabled)
                     {
@@ -1041,7 +1041,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
             if (customerItem.CurrentVisitPosition is not null && customerItem.CurrentVisitPosition.IsValid)
             {
-                if (ApplicationContext.Current.GetSetting<GpsVisitValidationMode>("GPSVisitValidation", false) != GpsVisitValidationMode.Off)
+                if (ApplicationContext.Current.GetSetting<GpsVisitValidationMode>("GPSVisitValidation", false) != GpsVisitValidationMode.None)
                 {
                     // Distance is only rechecked for positions that were not validated at start,
                     // such as ones from tracking, and only when the customer has coordinates.
@@ -1058,7 +1058,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 // Update position info
                 var hasValidAccuracy = customerItem.CurrentVisitPosition.ValidateAccuracy(GpsMaxDistance);
 
-                if (trackingMode == GpsTrackingMode.Full)
+                if (trackingMode == GpsTrackingMode.Notify)
                 {
                     // Display gps info
                     var geolocationInfo = new GeolocationInfoRowItem(GeolocationInfo.CreateFrom(customerItem.CurrentVisitPosition));
@@ -1078,7 +1078,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                     _activityService.ActivityManager.UpdateLastVisitLocation(customerItem.ID, customerItem.CurrentVisitPosition);
                 }
             }
-            else if (trackingMode == GpsTrackingMode.Full)
+            else if (trackingMode == GpsTrackingMode.Notify)
             {
                 await View.ShowInfoAsync(Resources.Customers_VisitGpsInfoNotRead);
             }

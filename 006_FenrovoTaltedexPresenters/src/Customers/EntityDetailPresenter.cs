@@ -204,10 +204,10 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 			Log.Info("Adding item for {0}", fieldInfo.DataMember);
 
 			switch (fieldInfo.EditorType) {
-				case EditorType.TextBox:
-				case EditorType.Password:
-				case EditorType.Number:
-				case EditorType.Decimal:
+				case EditorType.Text:
+				case EditorType.Phone:
+				case EditorType.Numeric:
+				case EditorType.Email:
 					var textItemDescriptor = CreateItemDescriptor<DetailTextItemDescriptor>(fieldInfo);
 					// A MaxLength that is not configured is passed as -1.
 					textItemDescriptor.MaxLength = fieldInfo.MaxLength ?? -1;
@@ -215,7 +215,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 					View.AddTextItem(textItemDescriptor);
 					break;
 
-				case EditorType.WholeNumber:
+				case EditorType.Form:
 				case EditorType.Percent:
 					var numericItemDescriptor = CreateItemDescriptor<DetailNumericItemDescriptor>(fieldInfo);
 					numericItemDescriptor.DecimalPlaces = fieldInfo.DecimalPlaces;
@@ -243,7 +243,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 					var comboStyle = fieldInfo.HasLargeData ? ComboBoxEditorStyle.List : ComboBoxEditorStyle.Inline;
 					// A hierarchy-entry attribute swaps the list for a custom picker. This style
 					// overrides the search style chosen above.
-					if (fieldInfo.AttributeID.HasValue && CustomAttributeInfo.GetByID(fieldInfo.AttributeID.Value) is var att && att != null && att.Type == CustomAttributeType.HierarchyEntry) {
+					if (fieldInfo.AttributeID.HasValue && CustomAttributeInfo.GetByID(fieldInfo.AttributeID.Value) is var att && att != null && att.Type == CustomAttributeType.Hierarchy) {
 						comboStyle = ComboBoxEditorStyle.Custom;
                         comboItemDescriptor.CustomEditorCommand = new RelayCommand<string>(async dataMember => await ShowCustomHierarchyAsync(dataMember));
 					}
@@ -273,7 +273,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 					View.AddDateTimeItem(dateTimeItemDescriptor);
 					break;
 
-				case EditorType.Period:
+				case EditorType.DatePeriod:
 				case EditorType.TimePeriod:
 				case EditorType.DateTimePeriod:
 					var periodItemDescriptor = CreateItemDescriptor<DetailPeriodItemDescriptor>(fieldInfo);
@@ -283,7 +283,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 					View.AddPeriodItem(periodItemDescriptor);
 					break;
 
-				case EditorType.ShowLink:
+				case EditorType.Url:
 					var linkItemDescriptor = CreateItemDescriptor<DetailLinkItemDescriptor>(fieldInfo);
 					linkItemDescriptor.CommandName = "ShowLinkedEntity";
 					View.AddLinkItem(linkItemDescriptor);
@@ -305,7 +305,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 		private static DateTimePickerStyle GetDateTimePickerStyle(EditorType editorType) {
 			switch (editorType) {
 				case EditorType.Date:
-				case EditorType.Period:
+				case EditorType.DatePeriod:
 					return DateTimePickerStyle.Date;
 
 				case EditorType.Time:
@@ -333,16 +333,16 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
 		private static TextInputType GetInputType(EditorType editorType) {
 			switch (editorType) {
-				case EditorType.Password:
+				case EditorType.Phone:
 					return TextInputType.Default;
 
-				case EditorType.Number:
+				case EditorType.Numeric:
 					return TextInputType.Number;
 
-				case EditorType.WholeNumber:
+				case EditorType.Form:
 					return TextInputType.Number;
 
-				case EditorType.Decimal:
+				case EditorType.Email:
 					return TextInputType.Decimal;
 			}
 			return TextInputType.Default;
@@ -428,7 +428,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
         protected async Task ShowCustomHierarchyAsync(string dataMember) {
             CustomAttributeInfo attributeInfo = CustomAttributeInfo.GetByPropertyName(dataMember);
-            if (attributeInfo == null || attributeInfo.Type != CustomAttributeType.HierarchyEntry) {
+            if (attributeInfo == null || attributeInfo.Type != CustomAttributeType.Hierarchy) {
                 return;
             }
             using (ICustomAttributeHierarchyView view = GetView<ICustomAttributeHierarchyView>()) {

@@ -58,7 +58,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers {
               if (attributeId != null) {
                 attributeId = customerDetailField.AttributeID;
                 var attribute = CustomAttributeInfo.GetByID(attributeId.Value);
-                if (attribute.Type == CustomAttributeType.Checkbox || attribute.Type == CustomAttributeType.Select) {
+                if (attribute.Type == CustomAttributeType.Boolean || attribute.Type == CustomAttributeType.List) {
                   var customAttributeValue = Entity.GetPropertyValue(customerDetailField.DataMember) as ICustomAttributeValue;
                   if (customAttributeValue != null) {
                     attributeId = attribute.UnspecifiedID;

@@ -21,7 +21,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
     #region ctor
 
     public UnvisitedCustomersFilterData()
-      : base(CustomAttributeEntity.Customers)
+      : base(CustomAttributeEntity.Customer)
     {
       _fromDate = GetInitFromDate();
     }

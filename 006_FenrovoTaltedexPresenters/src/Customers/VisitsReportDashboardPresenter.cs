@@ -28,8 +28,8 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             var planningManager = GetService<IPlanningManager>();          
             var planningId = ApplicationContext.Current.CurrentPlanningID;
             var dayId = DateTimeUtils.GetDayID(DateTime.Today.DayOfWeek);
-            var plannedCount = planningManager.GetPlanningItemsCount(planningId, dayId, VisitedMask.Planned);
-            _plannedVisitedCount = planningManager.GetPlanningItemsCount(planningId, dayId, VisitedMask.Planned | VisitedMask.PresenceRegistered);
+            var plannedCount = planningManager.GetPlanningItemsCount(planningId, dayId, VisitedMask.SelectedForVisit);
+            _plannedVisitedCount = planningManager.GetPlanningItemsCount(planningId, dayId, VisitedMask.SelectedForVisit | VisitedMask.Visited);
             // Planned visited is counted with both the Planned and PresenceRegistered flags, so
             // planned not visited is the remainder, for example 10 planned with 4 visited leaves
             // 6.
@@ -38,7 +38,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             var extraCount = totalCount - plannedCount;
             // Visits registered overall minus planned visited gives extra visited, for example 7
             // registered minus 4 planned gives 3 extra visited.
-            _extraVisitedCount = planningManager.GetPlanningItemsCount(planningId, dayId, VisitedMask.PresenceRegistered) - _plannedVisitedCount;
+            _extraVisitedCount = planningManager.GetPlanningItemsCount(planningId, dayId, VisitedMask.Visited) - _plannedVisitedCount;
             // Extra visits are those in the day total but not planned, for example 12 total minus
             // 10 planned gives 2 extra.
             _extraNotVisitedCount = extraCount - _extraVisitedCount;

@@ -64,7 +64,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
             _filterData.FilterChanged += OnFilterDataChanged;
             View.FiltersDataSource = _filterData;
 
-            if (View.DocumentType != DocumentType.None)
+            if (View.DocumentType != DocumentType.Unspecified)
             {
                 View.Title = Resources.DocumentSeries_ActivateSeries;
             }
@@ -81,11 +81,11 @@ namespace Fenrovo.Taltedex.Presenters.Documents
             DetailComboBoxItemDescriptor documentTypeDescriptor = View.GetFilterProperties<DetailComboBoxItemDescriptor>(nameof(DocumentSeriesFilterData.DocumentTypeID));
             // Mail invoice types are always excluded; accounting document types are excluded too
             // when the van sales module is not licensed.
-            DocumentTypeProperties excludedProperties = DocumentTypeProperties.MailInvoice;
+            DocumentTypeProperties excludedProperties = DocumentTypeProperties.UsedForReceipts;
 
             if (!_configurationService.Licensing.IsModuleLicensed(ApplicationModule<VanSalesModule>.Instance))
             {
-                excludedProperties |= DocumentTypeProperties.AccountingDocument;
+                excludedProperties |= DocumentTypeProperties.HasSeries;
             }
 
             List<DocumentTypeInfo> documentTypes = DocumentTypeInfo.GetList(
@@ -97,7 +97,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
 
             // With no preset type the first type in the sorted list is chosen, or 0 when the list
             // is empty; a preset type is forced and its combo is hidden so it cannot be changed.
-            if (View.DocumentType == DocumentType.None)
+            if (View.DocumentType == DocumentType.Unspecified)
             {
                 _filterData.DocumentTypeID = documentTypes.FirstOrDefault()?.ID ?? 0;
                 documentTypeDescriptor.Visible = true;
@@ -179,7 +179,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
             // Mandatory activation is checked only in activation mode and only when the base
             // validation already passed; the message names the layout if there is one, otherwise
             // the document type.
-            if (result.IsValid && View.MandatorySeriesActivation && View.DocumentType != DocumentType.None)
+            if (result.IsValid && View.MandatorySeriesActivation && View.DocumentType != DocumentType.Unspecified)
             {
                 if (!_documentManager.HasActiveDocumentSeries(View.DocumentType, View.PrintLayout?.ID))
                 {
@@ -194,7 +194,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
 
         public override bool IsDataChanged()
         {
-            return View.DocumentType != DocumentType.None;
+            return View.DocumentType != DocumentType.Unspecified;
         }
 
         protected override void ApplyFilterCore()

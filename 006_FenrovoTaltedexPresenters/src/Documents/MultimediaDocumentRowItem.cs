@@ -130,7 +130,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
             get
             {
                 // Outside a visit this is always false, whatever the mask says.
-                return ApplicationContext.Current.CurrentVisit != null && BusinessObject.PropertiesMask.HasFlag(MultimediaPropertiesMask.IsMandatory);
+                return ApplicationContext.Current.CurrentVisit != null && BusinessObject.PropertiesMask.HasFlag(MultimediaPropertiesMask.Mandatory);
             }
         }
 
@@ -139,7 +139,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
             get
             {
                 // Same visit rule as IsMandatory: without a current visit, nothing counts.
-                return ApplicationContext.Current.CurrentVisit != null && BusinessObject.PropertiesMask.HasFlag(MultimediaPropertiesMask.IsCountable);
+                return ApplicationContext.Current.CurrentVisit != null && BusinessObject.PropertiesMask.HasFlag(MultimediaPropertiesMask.Countable);
             }
         }
     }

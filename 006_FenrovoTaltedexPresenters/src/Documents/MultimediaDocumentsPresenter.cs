@@ -556,7 +556,7 @@ namespace Fenrovo.Taltedex.Presenters.Documents
                 // Only presentable documents ask the user and open in presentation mode. A
                 // document that is not presentable still gets its link saved with a start time
                 // when opened during a visit, but no end time is written.
-                if (rowItem.BusinessObject.PropertiesMask.HasFlag(MultimediaPropertiesMask.Presentable))
+                if (rowItem.BusinessObject.PropertiesMask.HasFlag(MultimediaPropertiesMask.Mandatory))
                 {
                     presentMultimediaFile = true;
                     // The document was already presented in this visit. Answering No keeps the

@@ -197,7 +197,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
 
             // Only new messages and replies get a fresh timestamp; saving an existing message
             // keeps its original date.
-            if (View.Category == MessageCategories.New || _replyMode)
+            if (View.Category == MessageCategories.None || _replyMode)
             {
                 message.Date = DateTime.Now;
             }
@@ -277,13 +277,13 @@ namespace Fenrovo.Taltedex.Presenters.Messages
         {
             switch (View.Category)
             {
-                case MessageCategories.New:
+                case MessageCategories.None:
                     View.Title = Resources.Messages_NewMessage;
                     break;
                 case MessageCategories.Inbox:
                     View.Title = Resources.Messages_ReceivedMessage;
                     break;
-                case MessageCategories.Outbox:
+                case MessageCategories.Sent:
                     View.Title = Resources.Messages_SentMessage;
                     break;
             }
@@ -293,7 +293,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
         {
             // Only drafts need the prompt: a reply in progress or a message in the New category.
             // Read-only inbox and outbox views do not.
-            View.NeedsSavingConfirmation = _replyMode || View.Category == MessageCategories.New;
+            View.NeedsSavingConfirmation = _replyMode || View.Category == MessageCategories.None;
             View.BeginUpdateLayout(false);
 
             var senderItem = View.GetItemProperties<DetailItemDescriptor>(nameof(Message.Sender));
@@ -306,7 +306,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
 
             switch (category)
             {
-                case MessageCategories.New:
+                case MessageCategories.None:
                     senderItem.Visible = false;
                     toUserIDItem.Visible = true;
                     toUserIDItem.DataSource = UserInfo.GetMessageReceivers();
@@ -343,7 +343,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
                     GetNavigationAction(SendAction).Visible = false;
                     break;
 
-                case MessageCategories.Outbox:
+                case MessageCategories.Sent:
                     senderItem.Visible = false;
                     toUserIDItem.Visible = true;
                     // The receiver list holds only the one fixed recipient, so the disabled combo
@@ -452,7 +452,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
                 View.Title = Resources.Messages_ReplyMessage;
                 // The reply is laid out as an editable outbox item; forReply=true enables the
                 // fields and, with _replyMode set, shows the Send action.
-                UpdateItems(MessageCategories.Outbox, true);
+                UpdateItems(MessageCategories.Sent, true);
 
                 View.DataSource = _messageReply;
                 _messageReply.PropertyChanged += OnMessagePropertyChanged;

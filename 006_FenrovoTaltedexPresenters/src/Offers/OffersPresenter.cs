@@ -99,7 +99,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 
 			switch (View.SelectedCategory)
 			{
-				case DocumentsCategory.Unspecified:
+				case DocumentsCategory.None:
 					// An unspecified category shows no rows rather than all rows.
 					filter = OfferRowItem.NoMatchingFilter;
 					break;

@@ -51,10 +51,10 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         /// </summary>
         public bool ShouldSplitByPaymentTerm =>
             ApplicationContext.Current.GetSetting<PaymentTermSplitOption>(
-                _operation == Operation.Order ? "OrderPaymentTermSplit" : "SalePaymentTermSplit") == PaymentTermSplitOption.SplitByPaymentTerm;
+                _operation == Operation.Order ? "OrderPaymentTermSplit" : "SalePaymentTermSplit") == PaymentTermSplitOption.Yes;
         public bool UseMaxPaymentTerm =>
             ApplicationContext.Current.GetSetting<PaymentTermSplitOption>(
-                _operation == Operation.Order ? "OrderPaymentTermSplit" : "SalePaymentTermSplit") == PaymentTermSplitOption.MaxGroups;
+                _operation == Operation.Order ? "OrderPaymentTermSplit" : "SalePaymentTermSplit") == PaymentTermSplitOption.NoUseMax;
 
         /// <summary>
         /// Item splitting applies only to orders; every other operation gets None.

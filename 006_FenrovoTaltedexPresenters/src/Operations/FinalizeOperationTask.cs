@@ -110,11 +110,11 @@ namespace Fenrovo.Taltedex.Presenters.Operations
           // An extracted invoice is printed only for non-return invoices or dispatch notes with a
           // payment term of zero days. The payment mode must also be a receipt that creates cash
           // in the register.
-          if (saleType != null && !saleType.IsReturn && ( saleType.DocumentType == DocumentType.Invoice || saleType.DocumentType == DocumentType.DispatchNote ) && 
+          if (saleType != null && !saleType.IsReturn && ( saleType.DocumentType == DocumentType.Invoice || saleType.DocumentType == DocumentType.Note ) && 
             CurrentHeader.PaymentTerm == 0)
           {
             PaymentModeInfo paymentModeInfo = PaymentModeInfo.GetByID(CurrentHeader.PaymentModeID);
-            printExtractedInvoice = paymentModeInfo != null && paymentModeInfo.DocumentType == DocumentType.Receipt && paymentModeInfo.PropertiesMask.HasFlag(PaymentModeProperties.CreateCashInCashRegister);
+            printExtractedInvoice = paymentModeInfo != null && paymentModeInfo.DocumentType == DocumentType.Receipt && paymentModeInfo.PropertiesMask.HasFlag(PaymentModeProperties.Cash);
           }
           // The task is built lazily and cached, so the same instance later holds PrintedDocuments
           // for the receipt step.
@@ -172,7 +172,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 
       if (_derogation != null)
       {
-        if (_derogation.HasExceptions(DerogationType.CreditLimit) || _derogation.HasExceptions(DerogationType.NearExpiration))
+        if (_derogation.HasExceptions(DerogationType.CreditController) || _derogation.HasExceptions(DerogationType.PaymentTerm))
         {
           using (IEditDerogationView derogationView = GetView<IEditDerogationView>())
           {

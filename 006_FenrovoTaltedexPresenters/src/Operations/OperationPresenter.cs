@@ -106,7 +106,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 
         private void ConfigureProductsToolbar()
         {
-            UProductFilters availableFilters = UProductFilters.OperationProducts | UProductFilters.RecommendedProducts | UProductFilters.AssortmentProducts;
+            UProductFilters availableFilters = UProductFilters.Used | UProductFilters.Recommended | UProductFilters.Focus;
             UProductFilters selectedFilters = UProductFilters.None;
             bool useOnlyRecommended = false;
             if (ShouldDisplayRecommendedProducts)
@@ -117,16 +117,16 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 // products.
                 if (useOnlyRecommended || AddNewMode && LocalSettings.Instance.UseRecommendedProducts)
                 {
-                    selectedFilters |= UProductFilters.RecommendedProducts;
+                    selectedFilters |= UProductFilters.Recommended;
                 }
             }
             else
             {
-                availableFilters &= ~(UProductFilters.RecommendedProducts | UProductFilters.AssortmentProducts);
+                availableFilters &= ~(UProductFilters.Recommended | UProductFilters.Focus);
             }
             if (!AddNewMode)
             {
-                selectedFilters |= UProductFilters.OperationProducts;
+                selectedFilters |= UProductFilters.Used;
             }
             View.ConfigureFiltersToolbar(availableFilters, selectedFilters, useOnlyRecommended, _operationService.UseProductsBarcodes);
         }
@@ -148,7 +148,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 
         protected bool ShouldDisplayPackagings
         {
-            get { return _operationService.ConfigurationService.IsNavigationItemAccessible(NavigationActionPackagings, NavigationContext.Operation, CurrentCustomer.ID); }
+            get { return _operationService.ConfigurationService.IsNavigationItemAccessible(NavigationActionPackagings, NavigationContext.Visit, CurrentCustomer.ID); }
         }
 
         public bool ShouldDisplayCustomerStock
@@ -156,7 +156,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             get
             {
                 return _operationTask.Permissions.CanGatherCustomerStock
-                    && (ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation", false) & StockCheckMode.CustomerStock) == StockCheckMode.CustomerStock;
+                    && (ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation", false) & StockCheckMode.List) == StockCheckMode.List;
             }
         }
 
@@ -278,7 +278,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 case NavigationActionExchangeRates:
                     using (IExchangeRatesView exchangeRatesView = GetView<IExchangeRatesView>())
                     {
-                        exchangeRatesView.ExchageRateContext = ExchageRateContext.Operation;
+                        exchangeRatesView.ExchageRateContext = ExchageRateContext.Bank;
                         exchangeRatesView.DefaultEntityID = CurrentHeader.BankID;
                         await View.DisplayPresentationViewAsync(exchangeRatesView, PredefinedButtons.Back, PresentationMode.Default, null);
                     }
@@ -498,7 +498,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             _paymentModes = PaymentModeInfo.GetList(PaymentModeInfo.ActiveObjectFilter, new PropertySortDescriptor("Name", SortDirection.Ascending));
             _banks = BankInfo.GetList(BankInfo.ActiveObjectFilter, new PropertySortDescriptor("Code", SortDirection.Ascending));
             _depots = DepotInfo.GetList(
-                DepotInfo.ActiveObjectFilter.And(DepotInfo.PropertyMatchMask("PropertiesMask", DepotProperties.Sale)),
+                DepotInfo.ActiveObjectFilter.And(DepotInfo.PropertyMatchMask("PropertiesMask", DepotProperties.HasPrices)),
                 new PropertySortDescriptor("Name", SortDirection.Ascending));
             _discounts = _operationService.PriceManager.GetCurrentDiscounts();
         }
@@ -726,7 +726,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 case "DeliveryDate":
                     // The payment-day term counts from the delivery date, so it is recalculated
                     // when that date changes.
-                    if (header.PaymentTypeID == (int)PaymentTypes.PaymentDay)
+                    if (header.PaymentTypeID == (int)PaymentTypes.PreferredDay)
                     {
                         InitializePaymentTerm(ref header);
                     }
@@ -792,15 +792,15 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             if (!(View.GetHeaderItemProperties<DetailComboBoxItemDescriptor>("PaymentTypeID")?.DataSource as List<PaymentTypeInfo>).IsNullOrEmpty())
             {
                 PaymentTypes allowedTypes = View.Restrictions.PaymentTypes;
-                PaymentTypes paymentType = PaymentTypes.Cash;
+                PaymentTypes paymentType = PaymentTypes.DownPayment;
                 // Default payment type priority: payment day if allowed, otherwise credit if a
                 // positive term can be found (customer term, then owner term, then the
                 // DefaultPaymentTerm setting), otherwise cash.
-                if ((allowedTypes & PaymentTypes.PaymentDay) == PaymentTypes.PaymentDay)
+                if ((allowedTypes & PaymentTypes.PreferredDay) == PaymentTypes.PreferredDay)
                 {
-                    paymentType = PaymentTypes.PaymentDay;
+                    paymentType = PaymentTypes.PreferredDay;
                 }
-                else if ((allowedTypes & PaymentTypes.Credit) == PaymentTypes.Credit)
+                else if ((allowedTypes & PaymentTypes.Term) == PaymentTypes.Term)
                 {
                     int paymentTerm = 0;
                     int? customerTerm = CurrentCustomer.PaymentTerm;
@@ -829,7 +829,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                     }
                     if (paymentTerm > 0)
                     {
-                        paymentType = PaymentTypes.Credit;
+                        paymentType = PaymentTypes.Term;
                     }
                 }
                 // When the chosen type is not among the allowed flags, the first allowed flag is
@@ -850,7 +850,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             if (descriptor != null)
             {
                 List<PaymentTypeInfo> paymentTypes = descriptor.DataSource as List<PaymentTypeInfo>;
-                PaymentTypeInfo paymentDayType = paymentTypes != null ? paymentTypes.FirstOrDefault(x => x.ID == (int)PaymentTypes.PaymentDay) : null;
+                PaymentTypeInfo paymentDayType = paymentTypes != null ? paymentTypes.FirstOrDefault(x => x.ID == (int)PaymentTypes.PreferredDay) : null;
                 if (paymentDayType != null)
                 {
                     // Uses the same payment-day rule as InitializePaymentTerm, here only to show
@@ -870,7 +870,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                     {
                         paymentDate = DateTimeUtils.GetNextDay(startDate, CurrentCustomer.PaymentDay, CurrentCustomer.PaymentTerm.GetValueOrDefault());
                     }
-                    string name = TypeHelper.GetEnumFriendlyName(typeof(PaymentTypes), PaymentTypes.PaymentDay) + " (" + Utilities.FormatShortDate(paymentDate, false, false) + ")";
+                    string name = TypeHelper.GetEnumFriendlyName(typeof(PaymentTypes), PaymentTypes.PreferredDay) + " (" + Utilities.FormatShortDate(paymentDate, false, false) + ")";
                     // The data source is replaced with a new list only when the name actually
                     // changes, so the combo box rebinds and shows the new date without needless
                     // refreshes.
@@ -903,13 +903,13 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         {
             switch ((PaymentTypes)header.PaymentTypeID)
             {
-                case PaymentTypes.Cash:
+                case PaymentTypes.DownPayment:
                     header.PaymentTerm = 0;
                     break;
                 case PaymentTypes.Advance:
                     header.PaymentTerm = -1;
                     break;
-                case PaymentTypes.Credit:
+                case PaymentTypes.Term:
                     header.PaymentTerm = -1000;
                     break;
                 case PaymentTypes.CustomerTerm:
@@ -927,7 +927,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                         ? CurrentCustomer.PaymentTerm.GetValueOrDefault(0)
                         : Math.Min(ApplicationContext.Current.GetSetting<int>("MaxPaymentTerm", false), CurrentCustomer.PaymentTerm.GetValueOrDefault(0)));
                     break;
-                case PaymentTypes.PaymentDay:
+                case PaymentTypes.PreferredDay:
                     {
                         DateTime startDate = header.Date.Date;
                         DateTime paymentDate;
@@ -954,7 +954,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                         break;
                     }
             }
-            header.ExceptionsMask &= ~OperationExceptionsMask.PaymentTerm;
+            header.ExceptionsMask &= ~OperationExceptionsMask.PaymentTermDerogation;
         }
 
         private void RefreshPaymentTerm()
@@ -967,15 +967,15 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 // credit hide the field, and derived terms are shown read-only.
                 switch ((PaymentTypes)CurrentHeader.PaymentTypeID)
                 {
-                    case PaymentTypes.Cash:
-                    case PaymentTypes.Credit:
+                    case PaymentTypes.DownPayment:
+                    case PaymentTypes.Term:
                         descriptor.MinValue = -1000;
                         descriptor.MaxValue = 1000;
                         descriptor.Visible = false;
                         break;
                     case PaymentTypes.CustomerTerm:
                     case PaymentTypes.OwnerTerm:
-                    case PaymentTypes.PaymentDay:
+                    case PaymentTypes.PreferredDay:
                         descriptor.MinValue = -1000;
                         descriptor.MaxValue = 1000;
                         descriptor.Visible = true;
@@ -1008,10 +1008,10 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                     List<PaymentModeInfo> paymentModes = _paymentModes;
                     // A cash sale offers only payment modes flagged for cash payment that produce
                     // a receipt. Other payment types get the full active list.
-                    if (header.PaymentTypeID == (int)PaymentTypes.Cash)
+                    if (header.PaymentTypeID == (int)PaymentTypes.DownPayment)
                     {
                         paymentModes = _paymentModes
-                            .Where(p => p.PropertiesMask.HasFlag(PaymentModeProperties.CashPayment) && p.DocumentType == DocumentType.Receipt)
+                            .Where(p => p.PropertiesMask.HasFlag(PaymentModeProperties.Cash) && p.DocumentType == DocumentType.Receipt)
                             .ToList();
                     }
                     // The data source is replaced only when the count differs. Two different lists
@@ -1038,7 +1038,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 // customer's term, or left at the setting if the customer has none. The result is
                 // never negative.
                 if (_operationTask.Permissions.AllowPaymentTermDerogation
-                    && ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.Limited)
+                    && ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.Before)
                 {
                     maxPaymentTerm = Math.Min(CurrentCustomer.PaymentTerm.GetValueOrDefault(maxPaymentTerm), maxPaymentTerm);
                 }
@@ -1088,11 +1088,11 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 {
                     if (derogation.HasExceptions(DerogationType.PaymentTerm))
                     {
-                        header.ExceptionsMask |= OperationExceptionsMask.PaymentTerm;
+                        header.ExceptionsMask |= OperationExceptionsMask.PaymentTermDerogation;
                     }
                     else
                     {
-                        header.ExceptionsMask &= ~OperationExceptionsMask.PaymentTerm;
+                        header.ExceptionsMask &= ~OperationExceptionsMask.PaymentTermDerogation;
                     }
                 }
                 header.UpdatePaymentTerms();
@@ -1213,8 +1213,8 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 UProduct.ExchangeRatesRepository = new ExchangeRatesRepository(_operationService.PriceManager, CurrentHeader.BankID, CurrentHeader.Date)
                 {
                     DefaultPickMode = CurrentHeader.SaleTypeID == 0
-                        ? ExchangeRatesRepository.ExchangeRatePickMode.Sell
-                        : ExchangeRatesRepository.ExchangeRatePickMode.Buy
+                        ? ExchangeRatesRepository.ExchangeRatePickMode.LastAvailable
+                        : ExchangeRatesRepository.ExchangeRatePickMode.ByProvidedDate
                 };
                 if (recompute)
                 {
@@ -1759,7 +1759,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             List<ProductFilterItem> filter1Items = null;
             List<ProductFilterItem> filter2Items = null;
             List<ProductFilterItem> filter3Items = null;
-            ProductFilterProperties properties = Operation == Operation.Sale ? ProductFilterProperties.EmployeeStock : ProductFilterProperties.Default;
+            ProductFilterProperties properties = Operation == Operation.Sale ? ProductFilterProperties.VAN : ProductFilterProperties.Normal;
             if (showNotifications)
             {
                 View.UpdateOverlayView(Resources.CommonTexts_LoadingFilters);

@@ -177,7 +177,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 			var showPriceMode = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice");
             // When the setting asks to show prices with VAT, only the VAT-inclusive price is
             // editable; otherwise only the net price is.
-            bool showWithVAT = (showPriceMode == ShowPriceMode.WithVAT || showPriceMode == ShowPriceMode.OnlyWithVAT);
+            bool showWithVAT = (showPriceMode == ShowPriceMode.CurrencyWithVAT || showPriceMode == ShowPriceMode.DefaultCurrencyWithVAT);
             
             var cpItem = new DetailNumericItemDescriptor(Resources.Operations_CurrencyPrice, "CurrencyPrice")
 			{
@@ -404,14 +404,14 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 string imageName = null;
                 switch (current.Type)
                 {
-                    case CustomAttributeType.ComboBoxNumeric:
-                    case CustomAttributeType.ComboBoxText:
+                    case CustomAttributeType.List:
+                    case CustomAttributeType.Hierarchy:
                         imageName = "DetailComboBoxItem";
                         break;
-					case CustomAttributeType.TrueFalse:
+					case CustomAttributeType.Boolean:
                         imageName = "DetailCheckBoxItem";
                         break;
-					case CustomAttributeType.DateTime:
+					case CustomAttributeType.Date:
                         imageName = "DetailDateTimeItem";
                         break;
 					case CustomAttributeType.Period:
@@ -420,8 +420,8 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 					case CustomAttributeType.Text:
                         imageName = "DetailTextItem";
                         break;
-					case CustomAttributeType.Numeric:
-					case CustomAttributeType.Price:
+					case CustomAttributeType.Integer:
+					case CustomAttributeType.Decimal:
                         imageName = "DetailNumericItem";
                         break;
                 }
@@ -436,7 +436,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 
         protected void AddCustomAttributes()
         {
-		    var productCustomAttributes = CustomAttributeInfo.GetByEntity(CustomAttributeEntity.Products);
+		    var productCustomAttributes = CustomAttributeInfo.GetByEntity(CustomAttributeEntity.Product);
 		    if (productCustomAttributes.Count > 0)
 		    {
 				View.AddHeaderSeparatorItem(new DetailSeparatorItemDescriptor(Resources.Operations_Attributes) { Name = SeparatorAttributes, Collapsible = true });
@@ -464,7 +464,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 				// StockCheckInOperation is a flag setting. The customer stock row needs the
 				// Customer bit set and permission to gather customer stock.
 				return _operationTask.Permissions.CanGatherCustomerStock &&
-                    (ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation") & StockCheckMode.Customer) == StockCheckMode.Customer;
+                    (ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation") & StockCheckMode.Detail) == StockCheckMode.Detail;
 			}
 		}
 

@@ -300,7 +300,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             get
             {
                 var showPriceSetting = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice", false);
-                return showPriceSetting == ShowPriceMode.WithVAT || showPriceSetting == ShowPriceMode.BothWithAndWithoutVAT;
+                return showPriceSetting == ShowPriceMode.CurrencyWithVAT || showPriceSetting == ShowPriceMode.DefaultCurrencyWithVAT;
             }
         }
 

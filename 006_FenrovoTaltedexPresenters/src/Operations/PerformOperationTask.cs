@@ -158,7 +158,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                         (Operation == Operation.Order && ApplicationContext.Current.GetSetting<bool>("OrderBasedOnStock")),
                     AllowDiscountsDerogation = Operation == Operation.Order &&
                         _operationService.CanDerogateOrder(ApplicationContext.Current.CurrentVisit.Customer) &&
-                        ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation") == OrderDerogationMode.Discount,
+                        ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation") == OrderDerogationMode.After,
                     AllowPaymentTermDerogation = Operation == Operation.Order &&
                         _operationService.CanDerogateOrder(ApplicationContext.Current.CurrentVisit.Customer) &&
                         ApplicationContext.Current.GetSetting<bool>("PaymentTermDerogation")
@@ -354,7 +354,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
         ///   <c>true</c> if product currency price is valid; otherwise, <c>false</c>.
         /// </returns>
         public bool IsProductCurrencyPriceValid(UProductRowItem productItem) {
-            return ApplicationContext.Current.GetSetting<PriceValidationLevel>("PriceValidationLevel") == PriceValidationLevel.NoCheck ||
+            return ApplicationContext.Current.GetSetting<PriceValidationLevel>("PriceValidationLevel") == PriceValidationLevel.None ||
                 (productItem.BusinessObject.CurrencyMinPrice <= productItem.CurrencyPrice && productItem.BusinessObject.CurrencyMinPrice <= productItem.BusinessObject.DiscountedCurrencyPrice);
         }
 
@@ -537,7 +537,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
         ///   <c>true</c> if product has valid price; otherwise, <c>false</c>.
         /// </returns>
         public bool HasValidPrice(UProductRowItem productItem) {
-            return ApplicationContext.Current.GetSetting<PriceValidationLevel>("PriceValidationLevel") == PriceValidationLevel.NoCheck ||
+            return ApplicationContext.Current.GetSetting<PriceValidationLevel>("PriceValidationLevel") == PriceValidationLevel.None ||
                 productItem.CurrencyPrice >= productItem.BusinessObject.CurrencyMinPrice;
         }
 
@@ -593,10 +593,10 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
             using (IProductBatchesView batchesView = GetView<IProductBatchesView>()) {
                 // Setup the editing mode.
                 bool ret = (Operation == Operation.Return);
-                batchesView.EditMode = ret ? BatchEditMode.EditEmployeeDamaged : BatchEditMode.EditEmployeeRQuantity;
+                batchesView.EditMode = ret ? BatchEditMode.Return : BatchEditMode.Sale;
                 batchesView.ShowDamagedQuantity = ret;
                 batchesView.ShowAvailableQuantity = !ret;
-                batchesView.Options = StockUnloadOptions.Delta | StockUnloadOptions.Actual;
+                batchesView.Options = StockUnloadOptions.OnlyReturns | StockUnloadOptions.WithoutReturns;
 
                 // Consider promotions with bonuses on the same product.
                 UDetail uDetail = CurrentHeader.Details.FirstOrDefault(d => d.Product.Equals(productItem.BusinessObject));
@@ -853,7 +853,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
 
                 // Apply price validation
                 PriceValidationLevel priceValidationLevel = ApplicationContext.Current.GetSetting<PriceValidationLevel>("PriceValidationLevel");
-                if (priceValidationLevel != PriceValidationLevel.NoCheck) {
+                if (priceValidationLevel != PriceValidationLevel.None) {
                     if (header.Details.Any(d => !d.ValidateCurrencyPrice())) {
                         // In error mode, lines priced below the minimum are reset. In warning mode
                         // they are kept and only a warning is shown.
@@ -892,7 +892,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
 
                 // Apply price validation
                 PriceValidationLevel priceValidationLevel = ApplicationContext.Current.GetSetting<PriceValidationLevel>("PriceValidationLevel");
-                if (priceValidationLevel != PriceValidationLevel.NoCheck && currentDetail != null && !currentDetail.ValidateCurrencyPrice()) {
+                if (priceValidationLevel != PriceValidationLevel.None && currentDetail != null && !currentDetail.ValidateCurrencyPrice()) {
                     if (priceValidationLevel == PriceValidationLevel.Error) {
                         header.Reset(currentDetail, true);
                         currentDetail = null;
@@ -1600,7 +1600,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
             PriceValidationLevel validationLevel = ApplicationContext.Current
                 .GetSetting<PriceValidationLevel>("PriceValidationLevel");
 
-            if (validationLevel == PriceValidationLevel.NoCheck) {
+            if (validationLevel == PriceValidationLevel.None) {
                 return;
             }
 
@@ -1627,11 +1627,11 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                             // the user will be asked again on the next validation.
                             switch (result) {
                                 case ViewResult.No:
-                                    confirmation = ApplyDiscountsConfirmation.RemoveDiscounts;
+                                    confirmation = ApplyDiscountsConfirmation.Yes;
                                     break;
 
                                 case ViewResult.Yes:
-                                    confirmation = ApplyDiscountsConfirmation.KeepDiscounts;
+                                    confirmation = ApplyDiscountsConfirmation.No;
                                     break;
                             }
                             break;
@@ -1642,11 +1642,11 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                                     invalidDetail.Product.Name,
                                     operation));
 
-                            confirmation = ApplyDiscountsConfirmation.RemoveDiscounts;
+                            confirmation = ApplyDiscountsConfirmation.Yes;
                             break;
                     }
 
-                    if (confirmation == ApplyDiscountsConfirmation.RemoveDiscounts) {
+                    if (confirmation == ApplyDiscountsConfirmation.Yes) {
                         invalidDetail.RemoveAppliedDiscounts();
                     }
 
@@ -1692,14 +1692,14 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
             // still has one.
             if (_derogation != null && Permissions.AllowDiscountsDerogation) {
                 if (header.HasDerogatedDiscounts) {
-                    _derogation.SetExceptions(DerogationType.Discount, 0);
-                    header.ExceptionsMask |= OperationExceptionsMask.Discounted;
+                    _derogation.SetExceptions(DerogationType.Discounts, 0);
+                    header.ExceptionsMask |= OperationExceptionsMask.DiscountsDerogation;
                 }
                 else {
-                    header.ExceptionsMask &= ~OperationExceptionsMask.Discounted;
+                    header.ExceptionsMask &= ~OperationExceptionsMask.DiscountsDerogation;
                     if ((header.Main && (_retailHeader == null || !_retailHeader.HasDerogatedDiscounts)) ||
                         (!header.Main && (_mainHeader == null || !_mainHeader.HasDerogatedDiscounts))) {
-                        _derogation.ClearExceptions(DerogationType.Discount);
+                        _derogation.ClearExceptions(DerogationType.Discounts);
                     }
                 }
             }
@@ -2375,7 +2375,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                         origCounter = Math.Max(origCounter, bonusLink.Counter);
 
                         PromotionBonusInfo bonusInfo = promotionItem.BusinessObject.GetBonusInfo(bonusLink.PromotionBonusID);
-                        if (bonusInfo.BonusType == PromotionBonusType.Free) {
+                        if (bonusInfo.BonusType == PromotionBonusType.Quantity) {
                             origQuantity += bonusLink.Quantity;
                         }
                         else {
@@ -2388,7 +2388,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                             shouldUpdateQuantity = hasCondition;
                         }
 
-                        if (bonusInfo.BonusType == PromotionBonusType.Free) {
+                        if (bonusInfo.BonusType == PromotionBonusType.Quantity) {
                             newQuantity += bonusLink.Quantity;
                         }
                         else if (bonusInfo.BonusType == PromotionBonusType.Value) {
@@ -2510,7 +2510,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                                     bonusLink.MarkOut, bonusLink.Counter));
                                 break;
 
-                            case PromotionBonusType.Free:
+                            case PromotionBonusType.Quantity:
                                 bonusLink.Percent = bonusLink.Quantity / quantity;
                                 break;
                         }

@@ -118,7 +118,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
       {
         ShowPriceMode mode = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice", false);
         // Both VAT and BothPrices count as showing prices with VAT.
-        return (mode == ShowPriceMode.VAT || mode == ShowPriceMode.BothPrices);
+        return (mode == ShowPriceMode.DefaultCurrencyWithVAT || mode == ShowPriceMode.CurrencyWithVAT);
       }
     }
 
@@ -402,7 +402,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
       // ClientCurrency and BothPrices both switch to the line's own currency and CurrencyPrice;
       // any other mode uses the default currency and Price. FormatPrice repeats this choice so the
       // formatting currency matches the computed amount.
-      bool useClientCurrency = (mode == ShowPriceMode.ClientCurrency || mode == ShowPriceMode.BothPrices);
+      bool useClientCurrency = (mode == ShowPriceMode.Currency || mode == ShowPriceMode.CurrencyWithVAT);
 
       CurrencyInfo priceCurrency = (useClientCurrency ? CurrencyInfo.GetByID(this.BusinessObject.CurrencyID) : ApplicationContext.Current.DefaultCurrency);
       decimal price = (useClientCurrency ? this.BusinessObject.CurrencyPrice : this.BusinessObject.Price);
@@ -422,7 +422,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
     string FormatPrice(bool basicPrice, bool withVAT)
     {
       ShowPriceMode mode = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice", false);
-      bool useClientCurrency = (mode == ShowPriceMode.ClientCurrency || mode == ShowPriceMode.BothPrices);
+      bool useClientCurrency = (mode == ShowPriceMode.Currency || mode == ShowPriceMode.CurrencyWithVAT);
 
       CurrencyInfo priceCurrency = (useClientCurrency ? CurrencyInfo.GetByID(this.BusinessObject.CurrencyID) : ApplicationContext.Current.DefaultCurrency);
 

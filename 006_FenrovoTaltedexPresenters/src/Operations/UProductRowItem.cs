@@ -524,21 +524,21 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             bool useDiscount = ApplicationContext.Current.GetSetting<bool>("ShowDiscountedPrice");
             switch (showPriceMode)
             {
-                case ShowPriceMode.PriceOfferWithoutVAT:
+                case ShowPriceMode.Currency:
                     // Offer modes show the price in the line's own currency. Base modes fall back
                     // to the default-currency argument of FormatCurrencyValue.
                     return FormatCurrencyValue(useDiscount ? (main ? BusinessObject.DiscountedCurrencyPricePerMeasureUnit : 
                                                                      BusinessObject.RetailDiscountedCurrencyPricePerMeasureUnit) : 
                                                              BusinessObject.CurrencyPricePerMeasureUnit, false);
-                case ShowPriceMode.PriceOfferVatIncluded:
+                case ShowPriceMode.CurrencyWithVAT:
                     return FormatCurrencyValue(useDiscount ? (main ? BusinessObject.DiscountedCurrencyPricePerMeasureUnitWithVAT : 
                                                                      BusinessObject.RetailDiscountedCurrencyPricePerMeasureUnitWithVAT) : 
                                                              BusinessObject.CurrencyPricePerMeasureUnitWithVAT, false);
-                case ShowPriceMode.BasePriceWithoutVAT:
+                case ShowPriceMode.DefaultCurrency:
                     return FormatCurrencyValue(useDiscount ? (main ? BusinessObject.DiscountedPricePerMeasureUnit : 
                                                                      BusinessObject.RetailDiscountedPricePerMeasureUnit) : 
                                                              BusinessObject.PricePerMeasureUnit);
-                case ShowPriceMode.BasePriceVatIncluded:
+                case ShowPriceMode.DefaultCurrencyWithVAT:
                     return FormatCurrencyValue(useDiscount ? (main ? BusinessObject.DiscountedPricePerMeasureUnitWithVAT : 
                                                                      BusinessObject.RetailDiscountedPricePerMeasureUnitWithVAT) : 
                                                              BusinessObject.PricePerMeasureUnitWithVAT);

@@ -153,7 +153,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
         private IEnumerable<DerogationRowItem> GetPendingDerogations()
         {
-            return Items.GetByFilter(new ExpressionFilterSpecification<DerogationRowItem>(x => x.BusinessObject.DerogationStatus == Business.Model.DerogationStatus.Requested));
+            return Items.GetByFilter(new ExpressionFilterSpecification<DerogationRowItem>(x => x.BusinessObject.DerogationStatus == Business.Model.DerogationStatus.Pending));
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
         {
             // Only in Embedded mode is the request saved; in other modes saving just reports
             // success without persisting anything.
-            if (ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.Embedded)
+            if (ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.Before)
             {
                 // Replaced by the object SaveComplete returns, so EditedDerogation hands back the
                 // saved instance.
@@ -147,7 +147,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
         /// <summary>
         /// Sending needs an editable view and the Embedded derogation mode.
         /// </summary>
-        private Boolean CanSendDerogationRequest => View.AllowUpdate && ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.Embedded;
+        private Boolean CanSendDerogationRequest => View.AllowUpdate && ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.Before;
 
         private void UpdateItems()
         {
@@ -169,12 +169,12 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             // read-only.
             requestDateItem.Visible = !View.AllowUpdate;
             // While editing, the status is hidden for a request still in the Requested state.
-            derogationStatusItem.Visible = !View.AllowUpdate || _derogation.DerogationStatus != DerogationStatus.Requested;
+            derogationStatusItem.Visible = !View.AllowUpdate || _derogation.DerogationStatus != DerogationStatus.Pending;
             if (derogationStatusItem.Visible)
             {
                 switch (_derogation.DerogationStatus)
                 {
-                    case DerogationStatus.Requested:
+                    case DerogationStatus.Pending:
                         derogationStatusItem.ImageName = "OperationDerogationPending";
                         derogationStatusItem.TextColor = UXColor.Black;
                         break;
@@ -193,11 +193,11 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
             // Reason and comment can only change while editing and before the request has been
             // answered.
-            derogationReasonItem.Enabled = commentItem.Enabled = View.AllowUpdate && _derogation.DerogationStatus == DerogationStatus.Requested;
+            derogationReasonItem.Enabled = commentItem.Enabled = View.AllowUpdate && _derogation.DerogationStatus == DerogationStatus.Pending;
             // Feedback appears only when the request has been answered and the answer carries
             // text.
-            feedbackItem.Visible = _derogation.DerogationStatus != DerogationStatus.Requested && !String.IsNullOrEmpty(_derogation.Feedback);
-            sendItem.Visible = _derogation.DerogationStatus == DerogationStatus.Requested && CanSendDerogationRequest;
+            feedbackItem.Visible = _derogation.DerogationStatus != DerogationStatus.Pending && !String.IsNullOrEmpty(_derogation.Feedback);
+            sendItem.Visible = _derogation.DerogationStatus == DerogationStatus.Pending && CanSendDerogationRequest;
 
             View.UpdateItemProperties(customerItem);
             View.UpdateItemProperties(requestDateItem);
@@ -210,7 +210,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
             // The online check is offered only in read-only mode for a request still waiting for
             // an answer.
-            View.GetNavigationAction(NavigationActionCheckStatus).Visible = _derogation.DerogationStatus == DerogationStatus.Requested && !View.AllowUpdate;
+            View.GetNavigationAction(NavigationActionCheckStatus).Visible = _derogation.DerogationStatus == DerogationStatus.Pending && !View.AllowUpdate;
         }
     }
 }

@@ -175,7 +175,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             // The setting is read on every call, so a change in the price mode shows on the next
             // refresh without rebuilding rows.
             var showPrice = ApplicationContext.Current.GetSetting<ShowPriceMode>( "ShowPrice", false );
-            var useCurrency = showPrice == ShowPriceMode.CurrencyPrice || showPrice == ShowPriceMode.DocumentPrice;
+            var useCurrency = showPrice == ShowPriceMode.Currency || showPrice == ShowPriceMode.CurrencyWithVAT;
 
             // Currency and document modes use the line's own currency and currency price; any
             // other mode uses the default currency and the plain price. The same choice is made
@@ -199,7 +199,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
         private string FormatPrice( bool basicPrice, bool withVAT, bool discounted = false )
         {
             var showPrice = ApplicationContext.Current.GetSetting<ShowPriceMode>( "ShowPrice", false );
-            var useCurrency = showPrice == ShowPriceMode.CurrencyPrice || showPrice == ShowPriceMode.DocumentPrice; 
+            var useCurrency = showPrice == ShowPriceMode.Currency || showPrice == ShowPriceMode.CurrencyWithVAT; 
             var curr = useCurrency ? CurrencyInfo.GetByID( BusinessObject.CurrencyID ) : ApplicationContext.Current.DefaultCurrency;
 
             if ( discounted )

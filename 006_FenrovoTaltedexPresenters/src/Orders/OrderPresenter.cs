@@ -176,7 +176,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
                 var showPriceMode = Business.Common.ApplicationContext.Current.GetSetting<Business.Model.ShowPriceMode>("ShowPrice", false);
                 // Prices include VAT for the AsProfileChoice and Full modes; any other "ShowPrice"
                 // value shows them without VAT.
-                return showPriceMode == Business.Model.ShowPriceMode.AsProfileChoice || showPriceMode == Business.Model.ShowPriceMode.Full;
+                return showPriceMode == Business.Model.ShowPriceMode.CurrencyWithVAT || showPriceMode == Business.Model.ShowPriceMode.DefaultCurrencyWithVAT;
             }
         }
 
@@ -236,7 +236,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             }
             // A marked-out discount whose percent, value and quantity are all zero shows "see next
             // line" instead of zero figures; a missing quantity counts as zero.
-            if (discountInfo.MarkOut == Business.Model.DiscountMarkOutMode.Enabled && discountInfo.Percent == 0.0M && discountInfo.Value == 0.0M && discountInfo.Quantity.GetValueOrDefault() == 0.0M)
+            if (discountInfo.MarkOut == Business.Model.DiscountMarkOutMode.Rebate && discountInfo.Percent == 0.0M && discountInfo.Value == 0.0M && discountInfo.Quantity.GetValueOrDefault() == 0.0M)
             {
                 builder.AppendFormat(", {0}", Texts.Operations_SeeNextLine);
             }

@@ -137,10 +137,10 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             var productsSortOrder = Business.Common.ApplicationContext.Current.GetSetting<ProductsSortOrder>("ProductsSortOrder", false);
             switch (productsSortOrder)
             {
-                case ProductsSortOrder.Name:
+                case ProductsSortOrder.ByName:
                     propertyName = "Name";
                     break;
-                case ProductsSortOrder.Code:
+                case ProductsSortOrder.BySortCode:
                     propertyName = "Code";
                     break;
             }

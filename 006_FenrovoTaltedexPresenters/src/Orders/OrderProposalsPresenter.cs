@@ -203,7 +203,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             return validateResult;
         }
 
-        public bool ShouldDisplayCustomerStock => _operationTask.Permissions.CanGatherCustomerStock && ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation", false).HasFlag(StockCheckMode.OrderProposal);
+        public bool ShouldDisplayCustomerStock => _operationTask.Permissions.CanGatherCustomerStock && ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation", false).HasFlag(StockCheckMode.List);
 
         public bool ShouldDisplayMainQuantities => _operationTask.Permissions.ShouldDisplayMainQuantities;
 
@@ -213,7 +213,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
         /// Editing is allowed on the tab whose selection was kept, or on any tab while nothing is
         /// kept (Undefined); once one type is kept, the other tabs are read-only.
         /// </summary>
-        public bool IsEditableCurrentProposalType => _savedProposalType == View.ProposalType || _savedProposalType == OrderProposalType.Undefined;
+        public bool IsEditableCurrentProposalType => _savedProposalType == View.ProposalType || _savedProposalType == OrderProposalType.None;
 
         public bool SaveCurrentProposalType()
         {
@@ -245,7 +245,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
             // Salvataggio della lista vuota quindi non considero il tipo della proposta
             _savedWorkProposal = null;
-            _savedProposalType = OrderProposalType.Undefined;
+            _savedProposalType = OrderProposalType.None;
             return false;
         }
 
@@ -269,7 +269,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
             // Proposals of type QuantityLessThanApproved never allow quantity edits, whatever the
             // permissions.
-            if (orderProposalItem.BusinessObject.ProposalType == OrderProposalType.QuantityLessThanApproved)
+            if (orderProposalItem.BusinessObject.ProposalType == OrderProposalType.None)
             {
                 return false;
             }

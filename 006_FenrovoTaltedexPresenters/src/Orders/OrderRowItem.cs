@@ -193,7 +193,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders {
 		public bool HasDerogation { get { return BusinessObject.DerogationID.HasValue; } }
 
 		public bool HasPendingDerogation {
-			get { return HasDerogation && BusinessObject.Derogation.DerogationStatus == DerogationStatus.Requested; }
+			get { return HasDerogation && BusinessObject.Derogation.DerogationStatus == DerogationStatus.Pending; }
 		}
 
 		public bool HasSubsequentDerogations { get; internal set; }

@@ -592,7 +592,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 		private async Task ModifyOrderAsync(OrderRowItem orderItem)
 		{
 			var headerID = orderItem.BusinessObject.UHeaderID.Value;
-			var validationResult = _operationService.CanPerformOperation(Operation.TakeOrder, orderItem.IsRetail ? OperationTypes.Retail : OperationTypes.Default, ApplicationContext.Current.CurrentVisit.ID, headerID, View.SelectedCustomer.BusinessObject, orderItem.BusinessObject.GetValueThatAffectsCredit());
+			var validationResult = _operationService.CanPerformOperation(Operation.Order, orderItem.IsRetail ? OperationTypes.Retail : OperationTypes.Main, ApplicationContext.Current.CurrentVisit.ID, headerID, View.SelectedCustomer.BusinessObject, orderItem.BusinessObject.GetValueThatAffectsCredit());
 			// With no exception, a message is only a warning and the modification still proceeds.
 			if (validationResult.ExceptionsMask == OperationExceptionsMask.None)
 			{
@@ -601,7 +601,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 					await View.ShowWarningAsync(validationResult.Message);
 				}
 			}
-			else if (validationResult.ExceptionsMask == OperationExceptionsMask.CreditExcessException)
+			else if (validationResult.ExceptionsMask == OperationExceptionsMask.CreditUnavailable)
 			{
 				var question = validationResult.Message + Environment.NewLine + Properties.Resources.Operations_OrderDerogationQuestion;
 				if (await View.ShowYesNoQuestionAsync(question) == ViewResult.No)
@@ -632,7 +632,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 						// Only in Sneakily mode does the edited derogation go into the order and
 						// the order can still be modified; in any other mode a saved request stops
 						// the modification.
-						if (ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.Sneakily)
+						if (ApplicationContext.Current.GetSetting<OrderDerogationMode>("OrderDerogation", false) == OrderDerogationMode.After)
 						{
 							validationResult.Derogation = ((EditDerogationPresenter)derogationView.Presenter).EditedDerogation;
 						}
@@ -661,7 +661,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 				takeOrderView.SelectedCustomer = View.SelectedCustomer;
 				takeOrderView.HeaderID = headerID;
 				takeOrderView.OperationCode = orderItem.IsRetail ? "TakeRetailOrder" : "TakeOrder";
-				takeOrderView.AllowedOperationTypes = orderItem.IsRetail ? OperationTypes.Retail : OperationTypes.Default;
+				takeOrderView.AllowedOperationTypes = orderItem.IsRetail ? OperationTypes.Retail : OperationTypes.Main;
 				takeOrderView.Restrictions = validationResult;
 				await View.DisplayPresentationViewAsync(takeOrderView, PredefinedButtons.Back | PredefinedButtons.Save);
 				if (takeOrderView.SavingResult == ViewResult.Yes)
@@ -983,7 +983,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 		private async Task<IPdfDocument> GeneratePdfDocument(OrderRowItem orderItem)
 		{
 			var fileName = GenerateFileName(orderItem, NavigationActionExportToPdf);
-			return await new GeneratePdfDocumentTask(View, _pdfService, _operationService, fileName, Operation.TakeOrder, orderItem).ExecAsync();
+			return await new GeneratePdfDocumentTask(View, _pdfService, _operationService, fileName, Operation.Order, orderItem).ExecAsync();
 		}
 
 		private bool VerifySetting(string propertyName)

@@ -117,7 +117,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 					view.Title = Resources.Customer_AddressInfo;
 					view.AllowAddNew = true;
 					view.AllowUpdate = true;
-					view.MetadataType = EntityMetadataType.Order;
+					view.MetadataType = EntityMetadataType.Customer;
 					view.Customer = customer;
 					view.ShouldSaveDataChanges = true;
 					((DeliveryAddressesPresenter)view.Presenter).SelectedAddressInfo = CurrentHeader.DeliveryAddress;
@@ -298,8 +298,8 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 						switch (proposalType)
 						{
 							case OrderProposalType.LastOrder:
-							case OrderProposalType.MinOrder:
-							case OrderProposalType.AverageOrder:
+							case OrderProposalType.LastWeekOrder:
+							case OrderProposalType.AverageSales:
 
 								foreach (OrderProposalRowItem orderProposal in orderProposals)
 								{
@@ -321,7 +321,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 								}
 								break;
 
-							case OrderProposalType.RecommendedOrder:
+							case OrderProposalType.ProductCounter:
 
 								foreach (OrderProposalRowItem orderProposal in orderProposals)
 								{
@@ -359,7 +359,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 						RestoreFilters();
 
-						this.View.ProductFilters = UProductFilters.ProposedQuantities;
+						this.View.ProductFilters = UProductFilters.Used;
 
 						await this.PrepareDetailsDataAsync();
 						await this.LoadDetailsDataAsync();
@@ -430,7 +430,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 						RestoreFilters();
 
-						this.View.ProductFilters = UProductFilters.ProposedQuantities;
+						this.View.ProductFilters = UProductFilters.Used;
 
 						await this.PrepareDetailsDataAsync();
 						await this.LoadDetailsDataAsync();
@@ -639,7 +639,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 			// The distributor depot is looked up by either the header's depot or the customer's
 			// depot, depending on the setting. A customer without a depot uses 0. When nothing
 			// matches, DistributorDepotID becomes null.
-			int depotID = (ApplicationContext.Current.GetSetting<Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn>("DistributorDepotBasedOn", false) == Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn.CurrentDepot ? header.DepotID : CurrentCustomer.DepotID.GetValueOrDefault());
+			int depotID = (ApplicationContext.Current.GetSetting<Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn>("DistributorDepotBasedOn", false) == Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn.Order ? header.DepotID : CurrentCustomer.DepotID.GetValueOrDefault());
 
 			DistributorDepotInfo distributorDepot = (from x in _distributorDepots
 													 where x.DepotID == depotID
@@ -654,7 +654,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 			if (descriptor != null)
 			{
-				int depotID = (ApplicationContext.Current.GetSetting<Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn>("DistributorDepotBasedOn", false) == Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn.CurrentDepot ? CurrentHeader.DepotID : CurrentCustomer.DepotID.GetValueOrDefault());
+				int depotID = (ApplicationContext.Current.GetSetting<Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn>("DistributorDepotBasedOn", false) == Fenrovo.Taltedex.Business.Model.DistributorDepotBasedOn.Order ? CurrentHeader.DepotID : CurrentCustomer.DepotID.GetValueOrDefault());
 
 				descriptor.DataSource = (from x in _distributorDepots
 										 where x.DepotID == depotID
@@ -755,7 +755,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 					// The distributor is re-derived on a depot change only when it is based on the
 					// current depot. A customer-based distributor does not depend on the header
 					// depot.
-					if (_operationService.UseDistributors && IsWorkingHeader(header) && ApplicationContext.Current.GetSetting<DistributorDepotBasedOn>("DistributorDepotBasedOn", false) == DistributorDepotBasedOn.CurrentDepot)
+					if (_operationService.UseDistributors && IsWorkingHeader(header) && ApplicationContext.Current.GetSetting<DistributorDepotBasedOn>("DistributorDepotBasedOn", false) == DistributorDepotBasedOn.Order)
 					{
 						InitializeDistributor(ref header);
 						RefreshDistributors();

@@ -189,10 +189,10 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 			switch (ApplicationContext.Current.GetSetting<ProductsSortOrder>("ProductsSortOrder"))
 			{
-				case ProductsSortOrder.Name:
+				case ProductsSortOrder.ByName:
 					propertyName = "Name";
 					break;
-				case ProductsSortOrder.Code:
+				case ProductsSortOrder.BySortCode:
 					propertyName = "Code";
 					break;
 			}
@@ -306,7 +306,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 		{
 			// Customer stock is shown only when the permission is granted and the stock-check
 			// setting includes the adding-products flag.
-			get { return _operationTask.Permissions.CanGatherCustomerStock && ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation").HasFlag(StockCheckMode.CheckStockWhileAddingProducts); }
+			get { return _operationTask.Permissions.CanGatherCustomerStock && ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation").HasFlag(StockCheckMode.List); }
 		}
 
 		public bool ShouldDisplayMainQuantities

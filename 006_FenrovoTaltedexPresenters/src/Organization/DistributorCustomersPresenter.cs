@@ -299,7 +299,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
             {
                 // The new customer is assigned to the current employee before the add form opens.
                 Customer.EmployeeID = ApplicationContext.Current.CurrentEmployeeInfo.ID;
-                customerDetailView.MetadataType = Business.Model.EntityMetadataType.Add;
+                customerDetailView.MetadataType = Business.Model.EntityMetadataType.Customer;
                 customerDetailView.AllowAddNew = true;
                 customerDetailView.AllowUpdate = true;
 

@@ -361,7 +361,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 		private decimal GetEditableBonusValue()
 		{
 			decimal bonusValue = BonusValue;
-			if (_appliedDiscountDetail.BonusType == DiscountBonusType.RelativeDiscount)
+			if (_appliedDiscountDetail.BonusType == DiscountBonusType.Percent)
 			{
 				bonusValue *= 100;
 			}
@@ -412,7 +412,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 			{
 				// Converts the entered percent back to a fraction for relative discounts, e.g. 3.5
 				// becomes 0.035, before it is checked against the limits.
-				decimal enteredBonus = convertedValue.Value/ (_appliedDiscountDetail.BonusType == DiscountBonusType.RelativeDiscount ? 100 : 1);
+				decimal enteredBonus = convertedValue.Value/ (_appliedDiscountDetail.BonusType == DiscountBonusType.Percent ? 100 : 1);
 				var result = ValidateBonusValue(enteredBonus, considerDerogationLimit);
 				if (result.IsValid)
 				{
@@ -439,7 +439,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 				? (decimal?)null
 				: _appliedDiscountDetail.LastBonus.Value * _appliedDiscountResult.Counter;
 
-			if (_appliedDiscountDetail.BonusType == DiscountBonusType.RelativeDiscount)
+			if (_appliedDiscountDetail.BonusType == DiscountBonusType.Percent)
 			{
 				// For relative discounts every limit is capped by MaxDiscountPercent.
 				minDiscount = Math.Min(minDiscount, _appliedDiscountDetail.MaxDiscountPercent);
@@ -462,7 +462,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 				? (decimal?)null
 				: _appliedDiscountDetail.LastBonus.Value * _appliedDiscountResult.Counter;
 
-			if (_appliedDiscountDetail.BonusType == DiscountBonusType.RelativeDiscount)
+			if (_appliedDiscountDetail.BonusType == DiscountBonusType.Percent)
 			{
 				minDiscount = Math.Min(minDiscount, _appliedDiscountDetail.MaxDiscountPercent);
 				maxDiscount = Math.Min(maxDiscount, _appliedDiscountDetail.MaxDiscountPercent);
@@ -477,7 +477,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 			if ((bonusValue < minDiscount) || (bonusValue > (lastDiscount ?? maxDiscount)))
 			{
 				result.IsValid = false;
-				if (_appliedDiscountDetail.BonusType == DiscountBonusType.RelativeDiscount)
+				if (_appliedDiscountDetail.BonusType == DiscountBonusType.Percent)
 				{
 					result.Message = lastDiscount == null
 						? string.Format(Resources.Discounts_InvalidBonusLimits,
@@ -514,7 +514,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 			{
 				// Only the first detail is used, and only when its bonus is relative.
 				DiscountDetailInfo discount = BusinessObject.Details.FirstOrDefault();
-				if ((discount != null) && (discount.BonusType == DiscountBonusType.RelativeDiscount))
+				if ((discount != null) && (discount.BonusType == DiscountBonusType.Percent))
 				{
 					result = discount.Bonus;
 				}

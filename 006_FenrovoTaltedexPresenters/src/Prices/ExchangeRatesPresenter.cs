@@ -38,7 +38,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
             View.NeedsSavingConfirmation = false;
             // In currency context the list rows are banks, otherwise currencies, so the title
             // names the opposite entity of the filter.
-            View.SetHeaderListTitle(View.ExchageRateContext == ExchageRateContext.CurrencyContext
+            View.SetHeaderListTitle(View.ExchageRateContext == ExchageRateContext.Currency
                 ? Resources.CommonTexts_BankPlural
                 : Resources.CommonTexts_CurrencyPlural);
 
@@ -100,7 +100,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
             if (banksDescriptor != null)
             {
                 banksDescriptor.DataSource = _banks;
-                banksDescriptor.Visible = View.ExchageRateContext == ExchageRateContext.BankContext;
+                banksDescriptor.Visible = View.ExchageRateContext == ExchageRateContext.Bank;
                 View.UpdateHeaderItemProperties(banksDescriptor);
             }
 
@@ -108,7 +108,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
             if (currenciesDescriptor != null)
             {
                 currenciesDescriptor.DataSource = _currencies;
-                currenciesDescriptor.Visible = View.ExchageRateContext == ExchageRateContext.CurrencyContext;
+                currenciesDescriptor.Visible = View.ExchageRateContext == ExchageRateContext.Currency;
                 View.UpdateHeaderItemProperties(currenciesDescriptor);
             }
 
@@ -122,10 +122,10 @@ namespace Fenrovo.Taltedex.Presenters.Prices
             {
                 switch (View.ExchageRateContext)
                 {
-                    case ExchageRateContext.BankContext:
+                    case ExchageRateContext.Bank:
                         _filterData.BankID = View.DefaultEntityID.Value;
                         break;
-                    case ExchageRateContext.CurrencyContext:
+                    case ExchageRateContext.Currency:
                         _filterData.CurrencyID = View.DefaultEntityID.Value;
                         break;
                 }
@@ -194,10 +194,10 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 
             switch (View.ExchageRateContext)
             {
-                case ExchageRateContext.CurrencyContext:
+                case ExchageRateContext.Currency:
                     exchangeRates = ExchangeRateInfo.GetByDateAndCurrency(inputDate, _filterData.CurrencyID);
                     break;
-                case ExchageRateContext.BankContext:
+                case ExchageRateContext.Bank:
                     exchangeRates = ExchangeRateInfo.GetByDateAndBank(inputDate, _filterData.BankID);
                     break;
 
@@ -214,12 +214,12 @@ namespace Fenrovo.Taltedex.Presenters.Prices
                     // lists loaded in PrepareHeaderData.
                     switch (View.ExchageRateContext)
                     {
-                        case ExchageRateContext.BankContext:
+                        case ExchageRateContext.Bank:
                             var currency = _currencies.Find(x => x.ID == exchangeRate.CurrencyID);
                             rowItem.DisplayName = currency.Code;
                             rowItem.Description = currency.Name;
                             break;
-                        case ExchageRateContext.CurrencyContext:
+                        case ExchageRateContext.Currency:
                             var bank = _banks.Find(x => x.ID == exchangeRate.BankID);
                             rowItem.DisplayName = bank.Code;
                             rowItem.Description = bank.Name;

@@ -538,7 +538,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
                         if (conditionProduct != null)
                         {
                             bonusProduct.ConditionQuantity = conditionProduct.ConvertQuantity(bonusProduct.MeasureUnitID);
-                            if (bonusInfo.BonusType != PromotionBonusType.GuaranteedDiscount)
+                            if (bonusInfo.BonusType != PromotionBonusType.Percent)
                             {
                                 bonusProduct.Quantity = Math.Max(bonusProduct.Quantity, bonusProduct.ConditionQuantity);
                             }
@@ -689,7 +689,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         /// </summary>
         public void ResetCounter()
         {
-            this.UpdateStock(this.Counter, StockUpdateMode.Remove);
+            this.UpdateStock(this.Counter, StockUpdateMode.Down);
             _previousCounter = 0;
             _counter = 1;
             UpdateConfigurationsCounter();
@@ -705,11 +705,11 @@ namespace Fenrovo.Taltedex.Presenters.Prices
             {
                 if (_previousCounter < Counter)
                 {
-                    UpdateStock(Counter - _previousCounter.Value, StockUpdateMode.Add);
+                    UpdateStock(Counter - _previousCounter.Value, StockUpdateMode.Up);
                 }
                 else if (_previousCounter > Counter)
                 {
-                    UpdateStock(_previousCounter.Value - Counter, StockUpdateMode.Remove);
+                    UpdateStock(_previousCounter.Value - Counter, StockUpdateMode.Down);
                 }
             }
             _previousCounter = null;
@@ -724,10 +724,10 @@ namespace Fenrovo.Taltedex.Presenters.Prices
             {
                 switch (updateMode)
                 {
-                    case StockUpdateMode.Add:
+                    case StockUpdateMode.Up:
                         Pending += quantity;
                         break;
-                    case StockUpdateMode.Remove:
+                    case StockUpdateMode.Down:
                         Pending -= quantity;
                         break;
                     default:

@@ -50,15 +50,15 @@ namespace Fenrovo.Taltedex.Presenters.Prices
             // With neither right, every row keeps its initial counters.
             if (_configurationService.Authorization.CanTakeOrders())
             {
-                UpdateCounters(ref appliedCountersByOperation, _priceManager.GetAppliedPromotionsCount(Operation.TakingOrder, DateTime.Today));
-                UpdateCounters(ref pendingCountersByOperation, _priceManager.GetPendingPromotionsCount(Operation.TakingOrder, DateTime.Today));
-                UpdateCounters(ref pendingCountersByStock, _priceManager.GetPendingPromotionsCount(Operation.TakingOrder));
+                UpdateCounters(ref appliedCountersByOperation, _priceManager.GetAppliedPromotionsCount(Operation.Order, DateTime.Today));
+                UpdateCounters(ref pendingCountersByOperation, _priceManager.GetPendingPromotionsCount(Operation.Order, DateTime.Today));
+                UpdateCounters(ref pendingCountersByStock, _priceManager.GetPendingPromotionsCount(Operation.Order));
             }
             if (_configurationService.Authorization.CanMakeSales())
             {
-                UpdateCounters(ref appliedCountersByOperation, _priceManager.GetAppliedPromotionsCount(Operation.MakingSale, DateTime.Today));
-                UpdateCounters(ref pendingCountersByOperation, _priceManager.GetPendingPromotionsCount(Operation.MakingSale, DateTime.Today));
-                UpdateCounters(ref pendingCountersByStock, _priceManager.GetPendingPromotionsCount(Operation.MakingSale));
+                UpdateCounters(ref appliedCountersByOperation, _priceManager.GetAppliedPromotionsCount(Operation.Sale, DateTime.Today));
+                UpdateCounters(ref pendingCountersByOperation, _priceManager.GetPendingPromotionsCount(Operation.Sale, DateTime.Today));
+                UpdateCounters(ref pendingCountersByStock, _priceManager.GetPendingPromotionsCount(Operation.Sale));
             }
             var promotionItems = new List<PromotionInfoRowItem>();
             // The flag only tells the manager whether a customer is selected. The customer itself

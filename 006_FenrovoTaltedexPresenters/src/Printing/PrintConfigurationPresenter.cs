@@ -78,7 +78,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
             View.AddSeparatorItem(new DetailSeparatorItemDescriptor(Res.Printing_Delegate)
             {
-                Name = PrintConfigurationInfo.Section.Delegate.ToString()
+                Name = PrintConfigurationInfo.Section.EmployeeInfo.ToString()
             });
             View.AddTextItem(new DetailTextItemDescriptor(Res.CommonTexts_Name, "Delegate", 50));
             View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_PersonalCode, "PersonalCode", 13));
@@ -88,14 +88,14 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
             View.AddSeparatorItem(new DetailSeparatorItemDescriptor(Res.Printing_Shipping)
             {
-                Name = PrintConfigurationInfo.Section.Shipping.ToString()
+                Name = PrintConfigurationInfo.Section.TransportInfo.ToString()
             });
             View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_Vehicle, "Vehicle", 30));
             View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_RegistrationNo, "RegistrationNo", 10));
 
             View.AddSeparatorItem(new DetailSeparatorItemDescriptor(Res.Printing_Contact)
             {
-                Name = PrintConfigurationInfo.Section.ThirdParty.ToString()
+                Name = PrintConfigurationInfo.Section.ContactInfo.ToString()
             });
             View.AddTextItem(new DetailTextItemDescriptor(Res.CommonTexts_Name, "ContactName", 50));
             View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_PersonalCode, "ContactPersonalCode", 13));
@@ -186,7 +186,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
             // Transport documents carry no number series. This flag decides whether the series
             // item is shown at all.
-            _printConfiguration.HasSeries = View.DocumentType != DocumentType.TransportDocument;
+            _printConfiguration.HasSeries = View.DocumentType != DocumentType.Note;
 
             if (_printConfiguration.PrintLayoutID == 0)
                 _printConfiguration.PrintLayoutID = _printLayouts[0].ID;
@@ -404,9 +404,9 @@ namespace Fenrovo.Taltedex.Presenters.Printing
             descriptor.MaxValue = _printConfiguration.CopiesMaxValue;
             View.UpdateItemProperties(descriptor);
             _printConfiguration.Copies = printTemplate.Copies;
-            UpdateSectionVisibility(PrintConfigurationInfo.Section.Delegate, printTemplate.ID);
-            UpdateSectionVisibility(PrintConfigurationInfo.Section.Shipping, printTemplate.ID);
-            UpdateSectionVisibility(PrintConfigurationInfo.Section.ThirdParty, printTemplate.ID);
+            UpdateSectionVisibility(PrintConfigurationInfo.Section.EmployeeInfo, printTemplate.ID);
+            UpdateSectionVisibility(PrintConfigurationInfo.Section.TransportInfo, printTemplate.ID);
+            UpdateSectionVisibility(PrintConfigurationInfo.Section.ContactInfo, printTemplate.ID);
         }
 
         /// <summary>

@@ -105,13 +105,13 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                 case PrintDocumentsAction.Print:
                     {
                         var status = rowItem.BusinessObject.Status;
-                        return status == DocumentStatus.Edited || status == DocumentStatus.Issued;
+                        return status == DocumentStatus.Waiting || status == DocumentStatus.Confirmed;
                     }
 
                 case PrintDocumentsAction.Reprint:
                     {
                         var status = rowItem.BusinessObject.Status;
-                        return status == DocumentStatus.Printed || status == DocumentStatus.Reprinted;
+                        return status == DocumentStatus.Printed || status == DocumentStatus.Printed;
                     }
 
                 default:

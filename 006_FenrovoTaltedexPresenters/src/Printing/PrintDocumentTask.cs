@@ -112,7 +112,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
 			// Get the list of documents linked (logically) to the printed documents
 			List<PrintDocument> linkedDocuments = PrintedDocuments
-				.Where(p => (p.LinkedDocument != null) && (p.LinkedDocument.Status == DocumentStatus.Logic))
+				.Where(p => (p.LinkedDocument != null) && (p.LinkedDocument.Status == DocumentStatus.Loaded))
 				.Select(p => new PrintDocument(p.LinkedDocument))
 				.ToList();
 			// Only linked documents whose status is Logic are printed afterwards; other linked
@@ -167,7 +167,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 				configurationView.PrintConfiguration = _document?.ProvidePrintConfiguration();
 				
 				// receipts for entire series?
-				if ((_printOperation == PrintOperation.PrintSell) && (_documentProvider != null))
+				if ((_printOperation == PrintOperation.SaleInvoice) && (_documentProvider != null))
 				{
 					// Use printlayout and copies of first entry as default for each series entry
 					var firstDocument = _documentProvider.GetPrintDocuments().FirstOrDefault();

@@ -100,7 +100,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
             get
             {
                 return Device.Current.Platform == TargetPlatform.Android &&
-                    ApplicationContext.Current.GetSetting<PrintMode>("PrintMode") == PrintMode.BluetoothPrinter;
+                    ApplicationContext.Current.GetSetting<PrintMode>("PrintMode") == PrintMode.Bluetooth;
             }
         }
 
@@ -241,7 +241,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
             bool isValid = true;
 
             _linkedDocumentSeries = null;
-            if (documentItem.BusinessObject.LinkedDocumentType != DocumentType.None)
+            if (documentItem.BusinessObject.LinkedDocumentType != DocumentType.Unspecified)
             {
                 // Note series are looked up without a print layout; other linked types use the
                 // configured layout.
@@ -299,7 +299,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
         /// </summary>
         private void PrepareDocumentPrinting(PrintDocumentRowItem documentItem, bool reprint, ref bool isPrintingLinkedDocument)
         {
-            if (documentItem.BusinessObject.LinkedDocumentType != DocumentType.None)
+            if (documentItem.BusinessObject.LinkedDocumentType != DocumentType.Unspecified)
             {
                 isPrintingLinkedDocument = documentItem.BusinessObject.LinkedDocumentType == View.PrintConfiguration.PrintTemplate.FindLinkedDocument(documentItem.BusinessObject.DocumentType);
             }
@@ -336,7 +336,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
             // Runs for first prints too, so the row shows Reprinted before the later commit sets
             // it to Printed.
-            documentItem.Update(DocumentStatus.Reprinted);
+            documentItem.Update(DocumentStatus.Printed);
 
             // Save QRCode if sale 
             var sale = documentItem.BusinessObject.InnerDocument as Sale;
@@ -394,7 +394,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
             PrintMode printMode = ApplicationContext.Current.GetSetting<PrintMode>("PrintMode");
             switch (printMode)
             {
-                case PrintMode.File:
+                case PrintMode.TextFile:
                     // File mode writes to a new text file named after the document type and the
                     // current time, down to the second.
                     connectionString = Path.Combine(Device.Current.ExternalStoragePath, string.Format("{0}_{1}.txt", docType.ToString(), DateTime.Now.ToString("yyyy.MM.dd_HH.mm.ss")));
@@ -406,7 +406,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
                     break;
 
-                case PrintMode.BluetoothPrinter:
+                case PrintMode.Bluetooth:
                     string bluetoothAddress = LocalSettings.Instance.BluetoothAddress;
 
                     if (string.IsNullOrEmpty(bluetoothAddress))

@@ -51,7 +51,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
             // of the row's life.
             if (_customAttributesRepository == null)
             {
-                _customAttributesRepository = new CustomAttributesRepository(ID, CustomAttributeEntity.ProductPriceInfo);
+                _customAttributesRepository = new CustomAttributesRepository(ID, CustomAttributeEntity.Product);
             }
             CustomAttributeInfo attr = CustomAttributeInfo.GetByPropertyName(propertyName);
             // Names that match no custom attribute yield null, so the property stays unresolved.
@@ -147,12 +147,12 @@ namespace Fenrovo.Taltedex.Presenters.Products
 
                 CurrencyInfo displayCurrency = CurrencyInfo.GetByID(BusinessObject.CurrencyID);
                 decimal displayPrice = MathHelper.Round(BusinessObject.CurrencyPrice, displayCurrency.Precision);
-                if (showPriceMode == ShowPriceMode.InitialWithVAT || showPriceMode == ShowPriceMode.ConvertedWithVAT)
+                if (showPriceMode == ShowPriceMode.DefaultCurrencyWithVAT || showPriceMode == ShowPriceMode.CurrencyWithVAT)
                 {
                     // VAT is a fraction, not a percentage: 0.2 means 20%.
                     displayPrice = MathHelper.Round(displayPrice * (1 + BusinessObject.VAT), displayCurrency.Precision);
                 }
-                if (showPriceMode == ShowPriceMode.Converted || showPriceMode == ShowPriceMode.ConvertedWithVAT)
+                if (showPriceMode == ShowPriceMode.Currency || showPriceMode == ShowPriceMode.CurrencyWithVAT)
                 {
                     // Without a repository the price stays in its own currency even in a converted
                     // mode.
@@ -182,7 +182,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
             get
             {
                 ShowPriceMode showPriceMode = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice", false);
-                if (showPriceMode == ShowPriceMode.Converted || showPriceMode == ShowPriceMode.ConvertedWithVAT)
+                if (showPriceMode == ShowPriceMode.Currency || showPriceMode == ShowPriceMode.CurrencyWithVAT)
                 {
                     if (ExchangeRatesRepository != null)
                     {
@@ -268,7 +268,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 
         public static void AddCustomAttributeProperties()
         {
-            CustomAttributesHelper.AddCustomAttributeProperties<ProductPriceInfoRowItem>(CustomAttributeInfo.GetColumnsAttributes(CustomAttributeEntity.ProductPriceInfo), false);
+            CustomAttributesHelper.AddCustomAttributeProperties<ProductPriceInfoRowItem>(CustomAttributeInfo.GetColumnsAttributes(CustomAttributeEntity.Product), false);
         }
 
         public static void RemoveCustomAttributeProperties()

@@ -78,7 +78,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 		{
 			// All recommended-product filter buttons show only when a customer is selected and
 			// assortments are licensed. Otherwise the mask clears them all.
-			var visibilityMask = UProductFilters.PrincipalOnly | UProductFilters.Principal | UProductFilters.Products;
+			var visibilityMask = UProductFilters.Recommended | UProductFilters.Focus | UProductFilters.Mandatory;
 			var checkedMask = UProductFilters.None;
 			var recommendedProductCheckboxChecked = false;
 
@@ -94,7 +94,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 			}
 			else
 			{
-				visibilityMask &= ~(UProductFilters.PrincipalOnly | UProductFilters.Principal | UProductFilters.Products);
+				visibilityMask &= ~(UProductFilters.Recommended | UProductFilters.Focus | UProductFilters.Mandatory);
 			}
 			View.ConfigureFiltersToolbar(visibilityMask, checkedMask, recommendedProductCheckboxChecked, _operationService.UseProductsBarcodes);
 		}
@@ -325,7 +325,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 			List<ProductFilterItem> filter2Items = null;
 			List<ProductFilterItem> filter3Items = null;
 			List<NamedItem> measureUnits = null;
-			var productProperties = ProductFilterProperties.Active;
+			var productProperties = ProductFilterProperties.Normal;
 			// Change notifications stay off while the IDs are corrected below. Otherwise each
 			// assignment would raise FilterChanged and start a nested reload of the same cascade
 			// from OnFilterDataChanged.
@@ -338,10 +338,10 @@ namespace Fenrovo.Taltedex.Presenters.Products
 				// the parent IDs.
 				if (fromFilterNo == 0) //load depots
 				{
-					var depotProperties = DepotProperties.Warehouse;
+					var depotProperties = DepotProperties.IsAssigned;
 					if (ApplicationContext.Current.GetSetting("UseEmployeeDepot", false))
 					{
-						depotProperties = DepotProperties.Employee;
+						depotProperties = DepotProperties.IsEmployeeDefault;
 					}
 					// Depots are fetched once per data load and cached here; OnUnloadData clears
 					// the cache, so a later load reads them again.

@@ -4445,5 +4445,245 @@ namespace Fenrovo.Taltedex.Presenters.Properties
                 return ResourceManager.GetString("Product_DetailsTitle", _resourceCulture);
 			}
 		}
+
+		public static string Activities_AgendaCaption
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_AgendaCaption", _resourceCulture);
+			}
+		}
+
+		public static string Activities_CurrentAgenda
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_CurrentAgenda", _resourceCulture);
+			}
+		}
+
+		public static string Activities_InvalidNextVisitDate
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_InvalidNextVisitDate", _resourceCulture);
+			}
+		}
+
+		public static string Activities_MandatoryAnswer
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_MandatoryAnswer", _resourceCulture);
+			}
+		}
+
+		public static string Activities_NewActivity
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_NewActivity", _resourceCulture);
+			}
+		}
+
+		public static string Activities_NextVisitCaption
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_NextVisitCaption", _resourceCulture);
+			}
+		}
+
+		public static string Activities_SelectActivityType
+		{
+			get
+			{
+                return ResourceManager.GetString("Activities_SelectActivityType", _resourceCulture);
+			}
+		}
+
+		public static string AgendaCategory_Current
+		{
+			get
+			{
+                return ResourceManager.GetString("AgendaCategory_Current", _resourceCulture);
+			}
+		}
+
+		public static string AgendaCategory_History
+		{
+			get
+			{
+                return ResourceManager.GetString("AgendaCategory_History", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Duration
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Duration", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_EmployeePlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_EmployeePlural", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Feedback
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Feedback", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Percent
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Percent", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_Request
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_Request", _resourceCulture);
+			}
+		}
+
+		public static string CommonTexts_RequestPlural
+		{
+			get
+			{
+                return ResourceManager.GetString("CommonTexts_RequestPlural", _resourceCulture);
+			}
+		}
+
+		public static string Printing_ICSerial
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_ICSerial", _resourceCulture);
+			}
+		}
+
+		public static string Printing_PersonalCode
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_PersonalCode", _resourceCulture);
+			}
+		}
+
+		public static string Printing_PrintLayout
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_PrintLayout", _resourceCulture);
+			}
+		}
+
+		public static string Printing_PrintTemplate
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_PrintTemplate", _resourceCulture);
+			}
+		}
+
+		public static string Printing_Printing
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_Printing", _resourceCulture);
+			}
+		}
+
+		public static string Printing_RegistrationNo
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_RegistrationNo", _resourceCulture);
+			}
+		}
+
+		public static string Printing_Shipping
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_Shipping", _resourceCulture);
+			}
+		}
+
+		public static string Printing_Vehicle
+		{
+			get
+			{
+                return ResourceManager.GetString("Printing_Vehicle", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_CancelConfirmation
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_CancelConfirmation", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_CannotPrintDocumentType
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_CannotPrintDocumentType", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_ConfirmReprintReceipt
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_ConfirmReprintReceipt", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_CreditRestrictionsViolated
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_CreditRestrictionsViolated", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_EmptySelectionWarning
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_EmptySelectionWarning", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_ExcludeInvalidated
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_ExcludeInvalidated", _resourceCulture);
+			}
+		}
+
+		public static string Receipts_NoPermissionForCancelPrintedReceipts
+		{
+			get
+			{
+                return ResourceManager.GetString("Receipts_NoPermissionForCancelPrintedReceipts", _resourceCulture);
+			}
+		}
 	}
 }

@@ -127,7 +127,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 			else
 			{
 				View.ShowSingleTab = true;
-				View.AddTab(new TabInfo(ControlTypes.Questionnaires.ToString(), Resources.Questionnaires_TabControl, null, -1) { Tag = ControlTypes.Questionnaires });
+				View.AddTab(new TabInfo(ControlTypes.Control.ToString(), Resources.Questionnaires_TabControl, null, -1) { Tag = ControlTypes.Control });
 				View.AddTab(new TabInfo(ControlTypes.Coaching.ToString(), Resources.Questionnaires_TabCoaching, null, -1) { Tag = ControlTypes.Coaching });
 				View.AddTab(new TabInfo(ControlTypes.Monitoring.ToString(), Resources.Questionnaires_TabMonitoring, null, -1) { Tag = ControlTypes.Monitoring });
 			}
@@ -143,7 +143,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 			_control = IsSupervisorVisit ? Control.GetByEmployeeIDAndStatus(View.CurrentEmployeeID, 3) : null;
 
 			// Setup navigation actions
-			NavigationConfigurator navigationConfigurator = new NavigationConfigurator(_configurationService, NavigationContext.CustomerOperation, View.SelectedCustomer.ID);
+			NavigationConfigurator navigationConfigurator = new NavigationConfigurator(_configurationService, NavigationContext.Customer, View.SelectedCustomer.ID);
 			string[] actions;
 			if (TaltedexClients.IsFenrevan)
 			{
@@ -276,15 +276,15 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
 					if (QuestionnaireOperation.IsSyraRixrCamera())
 					{
-						rowItem.HasIrPicturesTaken = questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled) & hasIRComment;
+						rowItem.HasIrPicturesTaken = questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IR) & hasIRComment;
 					}
 					else if (QuestionnaireOperation.IsFenroVoCamera())
 					{
-						rowItem.HasIrPicturesTaken = questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)
+						rowItem.HasIrPicturesTaken = questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IR)
 							&& PictureResultInfo.GetCountIRPerVisitAndQuestionnaire(visit.ID, rowItem.ID) > 0;
 					}
 
-					if (questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled))
+					if (questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IR))
 					{
 						rowItem.IsAllQuestionsFromIRTrained = _questionnaireManager.IsAllQuestionsFromIRTrained(questionnaire.ID);
 					}
@@ -745,7 +745,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				switch (action)
 				{
 					case "Presentations":
-						return _configurationService.Authorization.CanShowPresentations(NavigationContext.CustomerOperation);
+						return _configurationService.Authorization.CanShowPresentations(NavigationContext.Customer);
 					case "VisitAgenda":
 					case "Products":
 					case "Campaigns":
@@ -789,7 +789,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				if (rowItem.BusinessObject.PreserveAnswers)
 				{
 					bool hasIRComment = false;
-					if (QuestionnaireOperation.IsSyraRixrCamera() && ((int)(rowItem.BusinessObject.PropertiesMask) & (int)QuestionnaireProperties.IRPhotoEnabled) == (int)QuestionnaireProperties.IRPhotoEnabled)
+					if (QuestionnaireOperation.IsSyraRixrCamera() && ((int)(rowItem.BusinessObject.PropertiesMask) & (int)QuestionnaireProperties.IR) == (int)QuestionnaireProperties.IR)
 					{
 						if (visit != null)
 						{
@@ -799,7 +799,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 						}
 					}
 
-					if (IsSupervisorVisit && rowItem.ControlType == ControlTypes.Questionnaires)
+					if (IsSupervisorVisit && rowItem.ControlType == ControlTypes.Control)
 					{
 						_questionnaireManager.CopyQuestionnaireResults(rowItem.HistoryControlledQuestionnaireResult, rowItem.CurrentQuestionnaireResult, hasIRComment);
 					}
@@ -1108,7 +1108,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
 			// The IR questionnaire IDs are taken before the session, and every later update uses
 			// this same set.
-			List<QuestionnaireRowItem> irQuestionnaires = this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)).ToList();
+			List<QuestionnaireRowItem> irQuestionnaires = this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)).ToList();
 			List<int> irQuestionnaireIDs = irQuestionnaires.Select(p => p.ID).ToList();
 
 			Customer customer = View.SelectedCustomer.BusinessObject;
@@ -1146,7 +1146,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 						await View.ShowWarningAsync("Pozele facute au fost sterse");
 					}
 
-					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)))
+					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)))
 					{
 						item.HasIrPicturesTaken = false;
 					}
@@ -1172,14 +1172,14 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				}
 				if (sessionResult.PhotoCount > 0)
 				{
-					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)))
+					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)))
 					{
 						item.HasIrPicturesTaken = true;
 					}
 				}
 				else
 				{
-					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)))
+					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)))
 					{
 						item.HasIrPicturesTaken = false;
 					}
@@ -1247,7 +1247,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 			if (visit == null)
 				return;
 
-			List<QuestionnaireRowItem> irQuestionnaires = this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)).ToList();
+			List<QuestionnaireRowItem> irQuestionnaires = this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)).ToList();
 			List<int> irQuestionnaireIDs = irQuestionnaires.Select(p => p.ID).ToList();
 
 			Customer customer = View.SelectedCustomer.BusinessObject;
@@ -1277,7 +1277,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				}
 				if (sessionResult.SceneCount == 0)
 				{
-					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)))
+					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)))
 					{
 						item.HasIrPicturesTaken = false;
 					}
@@ -1299,14 +1299,14 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				}
 				if (sessionResult.SceneCount > 0)
 				{
-					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)))
+					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)))
 					{
 						item.HasIrPicturesTaken = true;
 					}
 				}
 				else
 				{
-					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)))
+					foreach (var item in this.Items.Where(p => p.BusinessObject != null && p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR)))
 					{
 						item.HasIrPicturesTaken = false;
 					}
@@ -1391,7 +1391,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 					controlResultDetail.ControlType = rowItem.ControlType;
 					controlResultDetail.SetParent(controlResult);
 
-					if (controlResultDetail.ControlType == ControlTypes.Questionnaires)
+					if (controlResultDetail.ControlType == ControlTypes.Control)
 					{
 						// Questionnaire control rows always have a controlled history result,
 						// since ProvideListItems only adds them when one is found.
@@ -1489,7 +1489,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 			{
 				// The action shows only when it is available and some row has IR enabled. Any
 				// camera other than SyraRix hides it again.
-				viewAction.Visible = IsAvailableAction("TakeIRPictures") && Items?.Any(q => q.PropertiesMask.HasFlag(QuestionnaireProperties.IRPhotoEnabled)) == true;
+				viewAction.Visible = IsAvailableAction("TakeIRPictures") && Items?.Any(q => q.PropertiesMask.HasFlag(QuestionnaireProperties.IR)) == true;
 				if (viewAction.Visible && !QuestionnaireOperation.IsSyraRixrCamera())
 				{
 					viewAction.Visible = false;

@@ -273,7 +273,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 				var answerClass = questionItem.BusinessObject.AnswerClass;
 
 				switch (answerClass.AnswerType) {
-					case AnswerTypes.Comment:
+					case AnswerTypes.BigText:
 						View.AddCustomItem(
 							new DetailHistoryTextItemDescriptor(
 								question.Name,
@@ -286,10 +286,10 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 							});
 						break;
 
-					case AnswerTypes.ShortText:
-					case AnswerTypes.EanCode:
+					case AnswerTypes.Text:
+					case AnswerTypes.BarcodeIn:
 					case AnswerTypes.Barcode:
-					case AnswerTypes.ExtendedText:
+					case AnswerTypes.BarcodeOut:
 						View.AddCustomItem(
 							new DetailHistoryTextItemDescriptor(
 								question.Name,
@@ -302,7 +302,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 
 					// Zero decimals and int.MaxValue keep integer answers within the int range; an
 					// empty value is allowed so a question can stay unanswered.
-					case AnswerTypes.IntegerNumber:
+					case AnswerTypes.Integer:
 						View.AddCustomItem(
 							new DetailHistoryNumericItemDescriptor(
 								question.Name,
@@ -317,7 +317,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 
 					// Two decimals with a maximum of 21474836.47 gives 2147483647 hundredths, the
 					// largest int value.
-					case AnswerTypes.WholeNumber:
+					case AnswerTypes.Real:
 						View.AddCustomItem(
 							new DetailHistoryNumericItemDescriptor(
 								question.Name,
@@ -330,7 +330,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 							});
 						break;
 
-					case AnswerTypes.DateOnly:
+					case AnswerTypes.Date:
 						View.AddCustomItem(
 							new DetailHistoryDateTimeItemDescriptor(
 								question.Name,
@@ -342,7 +342,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 							});
 						break;
 
-					case AnswerTypes.TimeOnly:
+					case AnswerTypes.Time:
 						View.AddCustomItem(
 							new DetailHistoryDateTimeItemDescriptor(
 								question.Name,
@@ -354,7 +354,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 							});
 						break;
 
-					case AnswerTypes.SingleChoice:
+					case AnswerTypes.List:
 						View.AddCustomItem(
 							new DetailHistoryComboBoxItemDescriptor(
 								question.Name,
@@ -369,9 +369,9 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 							});
 						break;
 
-					case AnswerTypes.CheckBox:
-					case AnswerTypes.RadioButton:
-					case AnswerTypes.ToggleButton:
+					case AnswerTypes.Radio:
+					case AnswerTypes.RadioTitle:
+					case AnswerTypes.RadioText:
 						View.AddCustomItem(
 							new DetailHistoryChoiceItemDescriptor(question.Name, dataMember) {
 								MultipleChoices = false,
@@ -382,8 +382,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 						break;
 
 					case AnswerTypes.MultipleChoice:
-					case AnswerTypes.CheckList:
-					case AnswerTypes.OptionButtons:
+					case AnswerTypes.Check:
+					case AnswerTypes.CheckTitle:
 						View.AddCustomItem(
 							new DetailHistoryChoiceItemDescriptor(question.Name, dataMember) {
 								MultipleChoices = true,
@@ -494,17 +494,17 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 
 				foreach (var attribute in customAttributes) {
 					switch (attribute.Type) {
-						case CustomAttributeType.String:
-						case CustomAttributeType.Memo:
-						case CustomAttributeType.Lookup:
-						case CustomAttributeType.LookupList:
+						case CustomAttributeType.Text:
+						case CustomAttributeType.Period:
+						case CustomAttributeType.List:
+						case CustomAttributeType.Hierarchy:
 							View.AddLabelItem(
 								new DetailItemDescriptor(
 									attribute.ColumnText,
 									attribute.Name));
 							break;
 
-						case CustomAttributeType.Double:
+						case CustomAttributeType.Decimal:
 							View.AddLabelItem(
 								new DetailItemDescriptor(
 									attribute.ColumnText,
@@ -512,7 +512,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
 							break;
 
 						case CustomAttributeType.Boolean:
-						case CustomAttributeType.Enumeration:
+						case CustomAttributeType.Integer:
 							View.AddLabelItem(
 								new DetailItemDescriptor(
 									attribute.ColumnText,

@@ -503,14 +503,14 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
             // Assortment filtering and barcode search start enabled and are removed when
             // assortments are not licensed for a selected customer, or when the view is read-only.
             // Filtering to new or missing products is offered only in collection mode.
-            var productFilters = UProductFilters.ShowOnlyAssortment | UProductFilters.SearchBarcode;
+            var productFilters = UProductFilters.Recommended | UProductFilters.Focus;
             UProductFilters productFiltersLocked = 0;
 
             // User can exclude already collected products
 
             if (View.ProductInfoResultIDs == null)
             {
-                productFilters |= UProductFilters.OnlyNewProducts | UProductFilters.OnlyMissingProducts;
+                productFilters |= UProductFilters.Used | UProductFilters.Mandatory;
             }
 
             bool assortmentLocked = false;
@@ -519,7 +519,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
             if (ShouldDisplayRecommendedProducts == false)
             {
                 // Remove assortment filtering and barcode search
-                productFilters &= ~(UProductFilters.ShowOnlyAssortment | UProductFilters.SearchBarcode);
+                productFilters &= ~(UProductFilters.Recommended | UProductFilters.Focus);
             }
             else
             {
@@ -529,15 +529,15 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
                 if (assortmentLocked || LocalSettings.Instance.UseRecommendedProducts)
                 {
-                    productFiltersLocked |= UProductFilters.ShowRecommendedProducts;
+                    productFiltersLocked |= UProductFilters.Recommended;
                 }
             }
 
             if (View.IsReadOnly)
             {
                 // Remove editing functions
-                productFilters &= ~(UProductFilters.ShowOnlyAssortment | UProductFilters.SearchBarcode);
-                productFiltersLocked &= ~(UProductFilters.ShowOnlyAssortment | UProductFilters.SearchBarcode);
+                productFilters &= ~(UProductFilters.Recommended | UProductFilters.Focus);
+                productFiltersLocked &= ~(UProductFilters.Recommended | UProductFilters.Focus);
             }
 
             View.ConfigureFiltersToolbar(productFilters, productFiltersLocked, assortmentLocked, _operationService.UseProductsBarcodes);

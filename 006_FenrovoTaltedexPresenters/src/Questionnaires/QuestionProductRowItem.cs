@@ -78,30 +78,30 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 // Unlisted answer kinds fall back to string.
                 switch (AnswerType)
                 {
-                    case AnswerTypes.String:
-                    case AnswerTypes.PrintableString:
-                    case AnswerTypes.Scale:
-                    case AnswerTypes.HorizontalScale:
-                    case AnswerTypes.Slider:
+                    case AnswerTypes.Text:
+                    case AnswerTypes.BigText:
+                    case AnswerTypes.Barcode:
+                    case AnswerTypes.BarcodeIn:
+                    case AnswerTypes.BarcodeOut:
                         return typeof(string);
                     case AnswerTypes.Integer:
                         // Integer answers use a nullable decimal, the same as fixed point, so an
                         // empty answer can stay null.
                         return typeof(decimal?);
-                    case AnswerTypes.FixedPointReal:
+                    case AnswerTypes.Real:
                         return typeof(decimal?);
                     case AnswerTypes.Date:
-                    case AnswerTypes.Timestamp:
+                    case AnswerTypes.Time:
                         return typeof(DateTime);
-                    case AnswerTypes.ChoiceInteger:
+                    case AnswerTypes.List:
                         return typeof(int);
-                    case AnswerTypes.Enumerated:
-                    case AnswerTypes.MultipleEnumerated:
-                    case AnswerTypes.ClassificationByRadio:
+                    case AnswerTypes.Check:
+                    case AnswerTypes.CheckTitle:
+                    case AnswerTypes.CheckText:
                         return typeof(CheckedValues);
-                    case AnswerTypes.ClassificationByChecking:
-                    case AnswerTypes.Pick:
-                    case AnswerTypes.PickEnumerated:
+                    case AnswerTypes.Radio:
+                    case AnswerTypes.RadioTitle:
+                    case AnswerTypes.RadioText:
                         return typeof(CheckedValues);
                     default:
                         return typeof(string);

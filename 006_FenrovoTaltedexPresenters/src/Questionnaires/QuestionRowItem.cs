@@ -239,13 +239,13 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
             bool valid = true;
             switch (this.Question.AnswerClass.AnswerType)
             {
-                case AnswerTypes.SelectableCheckbox:
-                case AnswerTypes.SelectableSelector:
-                case AnswerTypes.SelectableRadioButton:
-                case AnswerTypes.SelectableDropDown:
-                case AnswerTypes.SelectableMultiItem:
-                case AnswerTypes.SelectableMultiDropDown:
-                case AnswerTypes.SelectableMultiCheckbox:
+                case AnswerTypes.RadioText:
+                case AnswerTypes.RadioTitle:
+                case AnswerTypes.Radio:
+                case AnswerTypes.List:
+                case AnswerTypes.CheckTitle:
+                case AnswerTypes.CheckText:
+                case AnswerTypes.Check:
                     valid = this.AnswerResponse != null;
                     break;
                 default:
@@ -446,14 +446,14 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 case AnswerTypes.Text:
                 case AnswerTypes.BigText:
                 case AnswerTypes.Barcode:
-                case AnswerTypes.Cycle:
-                case AnswerTypes.Photo:
+                case AnswerTypes.Gauge:
+                case AnswerTypes.PictureChoice:
                     r = response;
                     break;
                 case AnswerTypes.Time:
                     r = response;
                     break;
-                case AnswerTypes.Decimal:
+                case AnswerTypes.Real:
                     try
                     {
                         if (!String.IsNullOrEmpty(response))
@@ -515,7 +515,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     // then scaled to hundredths, so 3.456 becomes "346".
                     r = Math.Round(value, 0).ToString("#0.");
                     break;
-                case AnswerTypes.Decimal:
+                case AnswerTypes.Real:
                     r = (100 * Math.Round(value, 2)).ToString("#0.");
                     break;
             }
@@ -573,8 +573,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     case AnswerTypes.Text:
                     case AnswerTypes.BigText:
                     case AnswerTypes.Barcode:
-                    case AnswerTypes.Cycle:
-                    case AnswerTypes.Photo:
+                    case AnswerTypes.Gauge:
+                    case AnswerTypes.PictureChoice:
                         displayValue = response;
                         break;
                     case AnswerTypes.Integer:
@@ -584,7 +584,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                             displayValue = i.Value.ToString();
                         }
                         break;
-                    case AnswerTypes.Decimal:
+                    case AnswerTypes.Real:
                         decimal? d = ParseDecimalResponse(response);
                         if (d.HasValue)
                         {
@@ -615,19 +615,19 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                             displayValue = Resources.CommonTexts_NoneF;
                         }
                         break;
-                    case AnswerTypes.SelectableCheckbox:
-                    case AnswerTypes.SelectableSelector:
-                    case AnswerTypes.SelectableRadioButton:
-                    case AnswerTypes.SelectableDropDown:
+                    case AnswerTypes.RadioText:
+                    case AnswerTypes.RadioTitle:
+                    case AnswerTypes.Radio:
+                    case AnswerTypes.List:
                         Answer answerS = this.AnswerResponse;
                         if (answerS != null)
                         {
                             displayValue = answerS.Name;
                         }
                         break;
-                    case AnswerTypes.SelectableMultiItem:
-                    case AnswerTypes.SelectableMultiCheckbox:
-                    case AnswerTypes.SelectableMultiDropDown:
+                    case AnswerTypes.CheckTitle:
+                    case AnswerTypes.Check:
+                    case AnswerTypes.CheckText:
                         var answer = this.ListAnswersResponse;
                         if (answer != null && answer.Count >= 1)
                         {
@@ -661,14 +661,14 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 switch (this.Question.AnswerClass.AnswerType)
                 {
                     case AnswerTypes.Text:
-                    case AnswerTypes.Decimal:
+                    case AnswerTypes.Real:
                     case AnswerTypes.Integer:
                     case AnswerTypes.Time:
                     case AnswerTypes.Date:
                     case AnswerTypes.Barcode:
                     case AnswerTypes.BigText:
-                    case AnswerTypes.Cycle:
-                    case AnswerTypes.Photo:
+                    case AnswerTypes.Gauge:
+                    case AnswerTypes.PictureChoice:
                         value = this.Question.AnswerClass.DefaultAnswer.Name;
                         break;
                     default:
@@ -781,9 +781,9 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 this._questionResults = value;
                 switch (this.Question.AnswerClass.AnswerType)
                 {
-                    case AnswerTypes.SelectableMultiItem:
-                    case AnswerTypes.SelectableMultiCheckbox:
-                    case AnswerTypes.SelectableMultiDropDown:
+                    case AnswerTypes.CheckTitle:
+                    case AnswerTypes.Check:
+                    case AnswerTypes.CheckText:
                         break;
                     default:
                         this._dbResponse = QuestionResponse;

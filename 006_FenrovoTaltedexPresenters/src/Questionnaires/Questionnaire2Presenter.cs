@@ -1096,7 +1096,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
             switch (question.Question.AnswerClass.AnswerType)
             {
                 case AnswerTypes.Integer:
-                case AnswerTypes.Decimal:
+                case AnswerTypes.Real:
                     {
                         string s = Convert.ToString(response);
                         // An empty value is valid, so clearing a numeric answer is allowed.

@@ -133,7 +133,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
                 if (!FilterGroupWithResponse || (groupResultInfo != null && groupResultInfo.Responses != 0)) {
                     var groupRowItem = new GroupRowItem(parentRowItem, group, groupResultInfo);
                     if (group.HasThumbnail) {
-                        groupRowItem.ImagePath = _pictureManager.GetThumbnailPath(ThumbnailType.QuestionnaireGroup, group.SourceType.Value, group.SourceID.Value);
+                        groupRowItem.ImagePath = _pictureManager.GetThumbnailPath(ThumbnailType.Product, group.SourceType.Value, group.SourceID.Value);
                     }
                     else {
                         groupRowItem.ImagePath = null;
@@ -175,7 +175,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
                     if (filterQuestionWithResponse && questionRowItem.HasResponse() == false) { continue; }
 
                     if (questionRowItem.BusinessObject.SourceType.HasValue && questionRowItem.BusinessObject.SourceID.HasValue) {
-                        questionRowItem.ImagePath = _pictureManager.GetThumbnailPath(ThumbnailType.QuestionnaireGroup,
+                        questionRowItem.ImagePath = _pictureManager.GetThumbnailPath(ThumbnailType.Product,
                             questionRowItem.BusinessObject.SourceType.Value, questionRowItem.BusinessObject.SourceID.Value);
                     }
                     else {
@@ -209,8 +209,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
         public bool IsResponseGenerateDelete(QuestionRowItem question, string response, int indexQuestionResult) {
             if (string.IsNullOrEmpty(response) == false) { return false; }
 
-            if (question.Question.AnswerClass.AnswerType == AnswerTypes.MultiList || question.Question.AnswerClass.AnswerType == AnswerTypes.CheckBox ||
-                question.Question.AnswerClass.AnswerType == AnswerTypes.MultiMatrix) {
+            if (question.Question.AnswerClass.AnswerType == AnswerTypes.Check || question.Question.AnswerClass.AnswerType == AnswerTypes.CheckTitle ||
+                question.Question.AnswerClass.AnswerType == AnswerTypes.CheckText) {
                 var listQuestionResult = question.Group.GetQuestionResponse(question.Question);
                 int countNotNull = 0;
                 int countNotNullTmp = countNotNull;
@@ -241,16 +241,16 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
                 rowItem.Group.SaveQuestionResponse(question, listQuestionResult);
             }
 
-            bool enumeratedAnswerType = question.AnswerClass.AnswerType == AnswerTypes.MultiList ||
-                                        question.AnswerClass.AnswerType == AnswerTypes.CheckBox ||
-                                        question.AnswerClass.AnswerType == AnswerTypes.MultiMatrix;
+            bool enumeratedAnswerType = question.AnswerClass.AnswerType == AnswerTypes.Check ||
+                                        question.AnswerClass.AnswerType == AnswerTypes.CheckTitle ||
+                                        question.AnswerClass.AnswerType == AnswerTypes.CheckText;
 
             // Only single-choice List and Matrix answers are marked deleted when emptied. Other
             // types keep an empty answer row.
-            bool deleteResponse = string.IsNullOrEmpty(response) && (question.AnswerClass.AnswerType == AnswerTypes.Matrix || question.AnswerClass.AnswerType == AnswerTypes.List);
+            bool deleteResponse = string.IsNullOrEmpty(response) && (question.AnswerClass.AnswerType == AnswerTypes.Radio || question.AnswerClass.AnswerType == AnswerTypes.List);
 
             string detailResponse = String.Empty;
-            if (question.AnswerClass.AnswerType == AnswerTypes.FreeText) {
+            if (question.AnswerClass.AnswerType == AnswerTypes.BigText) {
                 // Long free text is kept in two forms. The answer row holds 57 characters plus
                 // "...", which is 60 in all. The full text goes in a detail record, capped at 500.
                 // Example: 120 characters give a 60-character answer and a 120-character detail.
@@ -353,7 +353,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
             }
             
             rowItem.QuestionResults = listQuestionResult;
-            if (question.AnswerClass.AnswerType == AnswerTypes.FreeText) {
+            if (question.AnswerClass.AnswerType == AnswerTypes.BigText) {
                 // The detail record is tied to the first live answer.
                 QuestionResult questionResult = listQuestionResult.FirstOrDefault(p => !p.Delete);
                 if (questionResult != null) {
@@ -463,7 +463,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires {
                         q.Response = string.Empty;
                         q.Delete = true;
 
-                        if (rowItem.Question.AnswerClass.AnswerType == AnswerTypes.FreeText) {
+                        if (rowItem.Question.AnswerClass.AnswerType == AnswerTypes.BigText) {
                             var detail = QuestionResultDetail.GetByQuestionResultID(q.ID);
                             if (detail != null) {
                                 // A free-text detail on a negative answer ID is deleted. Otherwise

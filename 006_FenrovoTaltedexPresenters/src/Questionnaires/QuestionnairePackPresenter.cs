@@ -348,7 +348,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     if (groupRowItem1.BusinessObject.HasThumbnail)
                     {
                         groupRowItem1.ImagePath = _pictureManager.GetThumbnailPath(
-                          ThumbnailType.SmallThumbnail,
+                          ThumbnailType.Product,
                           groupRowItem1.BusinessObject.SourceType.Value,
                           groupRowItem1.BusinessObject.SourceID.Value);
                     }
@@ -399,7 +399,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 if (_configurationService.Authorization.CanTakeIRPictures())
                 {
                     return View.QuestionnaireResultsList.Any(p =>
-                      p.Questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IRShelfSpace));
+                      p.Questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.HasIRPictures));
                 }
             }
             return false;
@@ -484,7 +484,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     return;
                 }
 
-                List<int> idsLn = View.QuestionnaireResultsList.Where(p => p.Questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.IRShelfSpace))
+                List<int> idsLn = View.QuestionnaireResultsList.Where(p => p.Questionnaire.PropertiesMask.HasFlag(QuestionnaireProperties.HasIRPictures))
                     .Select(p => p.QuestionnaireID).ToList();
                 if (!idsLn.IsNullOrEmpty())
                 {
@@ -1216,8 +1216,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
             switch (selectedAnswerType)
             {
-                case AnswerTypes.QRCode:
-                case AnswerTypes.Url:
+                case AnswerTypes.BarcodeIn:
+                case AnswerTypes.BarcodeOut:
                     string qrCode = Convert.ToString(response);
 
                     if (!string.IsNullOrEmpty(qrCode))

@@ -111,10 +111,10 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 {
                     if (BusinessObject.IsMonitoring) return ControlTypes.Monitoring;
                     if (BusinessObject.IsCoaching) return ControlTypes.Coaching;
-                    if (BusinessObject.IsControling) return ControlTypes.Controlling;
+                    if (BusinessObject.IsControling) return ControlTypes.Control;
                 }
 
-                return ControlTypes.Questionnaire;
+                return ControlTypes.None;
             }
         }
 
@@ -136,23 +136,23 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     short cntIsActiveIfAccept = 0;
                     foreach (QuestionnaireRowItem item in _categoryItem.Questionnaires)
                     {
-                        if ((item.PropertiesMask & QuestionnaireProperties.IsInternal) == QuestionnaireProperties.IsInternal)
+                        if ((item.PropertiesMask & QuestionnaireProperties.Controling) == QuestionnaireProperties.Controling)
                         {
                             cntIsInternal += 1;
                         }
-                        if ((item.PropertiesMask & QuestionnaireProperties.IsExclusive) == QuestionnaireProperties.IsExclusive)
+                        if ((item.PropertiesMask & QuestionnaireProperties.OnlyOnceCompleted) == QuestionnaireProperties.OnlyOnceCompleted)
                         {
                             cntIsExclusive += 1;
                         }
-                        if ((item.PropertiesMask & QuestionnaireProperties.IsActiveIfAccept) == QuestionnaireProperties.IsActiveIfAccept)
+                        if ((item.PropertiesMask & QuestionnaireProperties.Assigned) == QuestionnaireProperties.Assigned)
                         {
                             cntIsActiveIfAccept += 1;
                         }
                     }
                     QuestionnaireProperties categoryProperty = QuestionnaireProperties.None;
-                    if (cntIsInternal >= 2) categoryProperty |= QuestionnaireProperties.IsInternal;
-                    if (cntIsExclusive >= 2) categoryProperty |= QuestionnaireProperties.IsExclusive;
-                    if (cntIsActiveIfAccept >= 2) categoryProperty |= QuestionnaireProperties.IsActiveIfAccept;
+                    if (cntIsInternal >= 2) categoryProperty |= QuestionnaireProperties.Controling;
+                    if (cntIsExclusive >= 2) categoryProperty |= QuestionnaireProperties.OnlyOnceCompleted;
+                    if (cntIsActiveIfAccept >= 2) categoryProperty |= QuestionnaireProperties.Assigned;
 
                     return categoryProperty;
                 }
@@ -515,10 +515,10 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 {
                     // The category is IR when any one of its questionnaires has automated analysis
                     // enabled.
-                    return _categoryItem.Questionnaires.Any(p => p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.EnabledAutomatedAnalysis));
+                    return _categoryItem.Questionnaires.Any(p => p.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR));
                 }
 
-                return this.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.EnabledAutomatedAnalysis);
+                return this.BusinessObject.PropertiesMask.HasFlag(QuestionnaireProperties.IR);
             }
         }
         public bool HasIrPicturesTaken

@@ -145,7 +145,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
         {
             // Counts are saved before printing so the printed report matches what is stored.
             await SaveDataAsync();
-            CashRegisterReport report = new CashRegisterReport {Status = DocumentStatus.Valid, PrintDate = DateTime.Now};
+            CashRegisterReport report = new CashRegisterReport {Status = DocumentStatus.Confirmed, PrintDate = DateTime.Now};
             // Only banknotes with a positive count appear on the report.
             var items = Items.Where(p => p.Number > 0).Select(p => p.BusinessObject).ToList();
             report.SetCashItemCollection(new BusinessObjectCollection<CashRegisterItem>(items));

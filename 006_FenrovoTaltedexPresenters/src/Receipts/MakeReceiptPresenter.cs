@@ -234,7 +234,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             for (var index = 0; index < _paymentModes.Count; index++)
             {
                 var paymentMode = _paymentModes[index];
-                if (paymentMode.DocumentType == DocumentType.None) continue;
+                if (paymentMode.DocumentType == DocumentType.Unspecified) continue;
 
                 var documentTypeInfo = DocumentTypeInfo.GetByDocumentType(paymentMode.DocumentType);
                 // Modes are dropped when their document type is not used for receipts, or when
@@ -246,11 +246,11 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                 }
             }
 
-            var receiptTypes = ReceiptTypes.AdvanceReceipt | ReceiptTypes.UnpaidInvoicePartialPayment | ReceiptTypes.NormalReceipt;
+            var receiptTypes = ReceiptTypes.Advance | ReceiptTypes.Value | ReceiptTypes.Invoices;
 
             // A receipt started from a single sale cannot be an advance.
             if (!_operationService.ConfigurationService.Authorization.CanMakeAdvanceReceipts() || (View.SaleID != null))
-                receiptTypes &= ~ReceiptTypes.AdvanceReceipt;
+                receiptTypes &= ~ReceiptTypes.Advance;
 
             _receiptTypes = ReceiptTypeInfo.GetReceiptTypes(receiptTypes);
 
@@ -401,7 +401,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             // E considerata modificarea in momentul in care documentul e de avans
             // sau cind sint documente selectate la stingere
 
-			return _receipt.HasChanges() && (_receipt.ReceiptTypeID == (int)ReceiptTypes.AdvanceReceipt || _selectedUnpaidDocuments?.Count > 0);
+			return _receipt.HasChanges() && (_receipt.ReceiptTypeID == (int)ReceiptTypes.Advance || _selectedUnpaidDocuments?.Count > 0);
 		}
 
         public override async Task<ValidationResult> ValidateDataAsync()
@@ -442,7 +442,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                 return seriesResult;
             
 
-            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.UnpaidInvoicePartialPayment)
+            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Value)
 			{
                 // A partial payment must be spread in full: the typed value must equal the total
                 // taken from the selected documents.
@@ -588,11 +588,11 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
             _receipt.CustomerID = CurrentCustomer.ID;
 			// The new receipt starts as canceled. Status is not changed in the code here.
-			_receipt.Status = DocumentStatus.Canceled;
+			_receipt.Status = DocumentStatus.Invalidated;
 			_receipt.IssueDate = null;
 			_receipt.DueDate = DateTime.Now;
 			_receipt.ReceiptDate = DateTime.Now;
-            _receipt.ReceiptTypeID = (int)ReceiptTypes.NormalReceipt;
+            _receipt.ReceiptTypeID = (int)ReceiptTypes.Invoices;
             _receipt.VisitID = ApplicationContext.Current.CurrentVisit.ID;
 
 
@@ -625,7 +625,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
 			// The value can be typed only for non-normal receipt types; a normal receipt's value
 			// comes from the selection.
-			RefreshHeaderItemProperties("Value", _receipt.ReceiptTypeID != (int)ReceiptTypes.NormalReceipt, true);
+			RefreshHeaderItemProperties("Value", _receipt.ReceiptTypeID != (int)ReceiptTypes.Invoices, true);
 
 			// Subscribed after the defaults are set so the initial assignments do not trigger the
 			// handlers.
@@ -756,7 +756,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 				if (_receipt.PaymentMode?.IsMandatoryDueDate == true)
 					valueLeft = RecomputeOverdueIndex();
 
-			View.UpdateDetailsHeader(_receipt.FormattedTotalValue, _receipt.ReceiptTypeID == (int)ReceiptTypes.UnpaidInvoicePartialPayment ? Utilities.FormatCurrencyValue(_receipt.Value - _cumulus, ApplicationContext.Current.DefaultCurrency) : null, valueLeft);
+			View.UpdateDetailsHeader(_receipt.FormattedTotalValue, _receipt.ReceiptTypeID == (int)ReceiptTypes.Value ? Utilities.FormatCurrencyValue(_receipt.Value - _cumulus, ApplicationContext.Current.DefaultCurrency) : null, valueLeft);
         }
 
         #endregion
@@ -816,7 +816,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                     // "Value" branch and resets the selections.
                     _receipt.Value = 0.0M;
 
-                    RefreshHeaderItemProperties("Value", _receipt.ReceiptTypeID != (int)ReceiptTypes.NormalReceipt, true);
+                    RefreshHeaderItemProperties("Value", _receipt.ReceiptTypeID != (int)ReceiptTypes.Invoices, true);
                         
                     break;
 
@@ -870,7 +870,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
 			// Daca e incasare cu dovada, fara valoare, se actualizeaza cu valoarea resurselor
 
-            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.NormalReceipt)
+            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Invoices)
                 _receipt.Value = _cumulus;
 
             // Se reactualizeaza detailsHeader-ul
@@ -996,7 +996,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
             // Verificarile ce tin de incasarea in limita documentului sint in cazul dovezii de incasare
 
-            if (CashPaymentModeSelected && _receipt.ReceiptTypeID != (int)ReceiptTypes.NormalReceipt)
+            if (CashPaymentModeSelected && _receipt.ReceiptTypeID != (int)ReceiptTypes.Invoices)
                 if (_receipt.Value > RemainingAllowedCashValue)
                 {
                     await View.ShowNotificationAsync(string.Format(Resources.ReceiptValidation_MaximumCashAllowed, Utilities.FormatCurrencyValue(RemainingAllowedCashValue, ApplicationContext.Current.DefaultCurrency)));
@@ -1017,7 +1017,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
 			// O selectie nu este posibila in cazul documentului de avans
 
-			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.AdvanceReceipt)
+			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Advance)
 			{
 				currentDocumentRowItem.Selected = false;
 				return;
@@ -1025,7 +1025,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
 			// Daca nu e setata valoarea pentru incasarea partiala nu se realizeaza nimic
 
-			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.UnpaidInvoicePartialPayment)
+			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Value)
 			{
 				if (_receipt.Value == 0.0M)
 				{
@@ -1067,9 +1067,9 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
             var maximumAllowedValue = decimal.MaxValue;
 
-            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.UnpaidInvoicePartialPayment)
+            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Value)
 		        maximumAllowedValue = _receipt.Value;
-            else if (CashPaymentModeSelected && _receipt.ReceiptTypeID == (int)ReceiptTypes.NormalReceipt)
+            else if (CashPaymentModeSelected && _receipt.ReceiptTypeID == (int)ReceiptTypes.Invoices)
                 maximumAllowedValue = RemainingAllowedCashValue;
 
             // When the cap is already reached nothing is taken and the row is refused. A zero or
@@ -1085,7 +1085,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             // Trimmed to what is left. Example: cap 300, _cumulus 250, chosen 120 gives 50.
             if (_cumulus + chosenValue > maximumAllowedValue)
             {
-                await View.ShowNotificationAsync(CashPaymentModeSelected && _receipt.ReceiptTypeID == (int)ReceiptTypes.NormalReceipt ? Resources.ReceiptValidation_MaximumCashValueReached : Resources.ReceiptValidation_ValueReached);
+                await View.ShowNotificationAsync(CashPaymentModeSelected && _receipt.ReceiptTypeID == (int)ReceiptTypes.Invoices ? Resources.ReceiptValidation_MaximumCashValueReached : Resources.ReceiptValidation_ValueReached);
                 chosenValue = maximumAllowedValue - _cumulus;
             }
 
@@ -1170,7 +1170,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             // A normal receipt has no typed amount, its value follows the selection total. A zero
             // value is left alone, since setting it to zero again would trigger ResetReceipt
             // through OnReceiptPropertyChanged.
-            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.NormalReceipt)
+            if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Invoices)
             {
                 if (_receipt.Value != 0.0M)
                     _receipt.Value = _cumulus;
@@ -1179,7 +1179,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
         public async Task<ViewResult> DemandReceiptConfirmationAsync()
 		{
-			if (_receipt.ReceiptTypeID != (int)ReceiptTypes.AdvanceReceipt)
+			if (_receipt.ReceiptTypeID != (int)ReceiptTypes.Advance)
 			{
                 // Se verifica daca sint documente selectate
 
@@ -1256,7 +1256,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
 		private void PerformDocumentItemDeselection(UnpaidDocumentRowItem currentDocumentRowItem)
 		{
-			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.AdvanceReceipt)
+			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Advance)
 			{
 				currentDocumentRowItem.Selected = false;
                 return;
@@ -1335,10 +1335,10 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 			// Suma in sine de incasat, e fixata ori in valoarea documentului (cazul incasarii partiale), ori in valoarea resurselor, atunci
 			// cind nu e acoperita
 
-			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.UnpaidInvoicePartialPayment)
+			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Value)
 				availableValue = _receipt.Value;
 
-			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.NormalReceipt)
+			if (_receipt.ReceiptTypeID == (int)ReceiptTypes.Invoices)
 				availableValue = CashPaymentModeSelected ? RemainingAllowedCashValue : decimal.MaxValue;
 
 			if (_cumulus < availableValue)
@@ -1347,7 +1347,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 				{
 					// Ajustarea: se va muri in limita diferentei,deci se scoate din _valueToAdd diferenta disponibil + cumulus calculat
 
-					View.ShowNotificationAsync((_receipt.ReceiptTypeID == (int)ReceiptTypes.NormalReceipt && CashPaymentModeSelected) ? Resources.ReceiptValidation_MaximumCashValueReached : Resources.ReceiptValidation_ValueReached).Wait();
+					View.ShowNotificationAsync((_receipt.ReceiptTypeID == (int)ReceiptTypes.Invoices && CashPaymentModeSelected) ? Resources.ReceiptValidation_MaximumCashValueReached : Resources.ReceiptValidation_ValueReached).Wait();
 					return availableValue - _cumulus;
 				}
 
@@ -1469,7 +1469,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
         /// <summary>
         /// A screen opened for a single document, or an advance receipt, does not allow selection.
         /// </summary>
-        public bool ShouldAllowSelection => (_receipt?.ReceiptTypeID != (int)ReceiptTypes.AdvanceReceipt) && (_unpaidDocument?.InnerDocument == null);
+        public bool ShouldAllowSelection => (_receipt?.ReceiptTypeID != (int)ReceiptTypes.Advance) && (_unpaidDocument?.InnerDocument == null);
 
         #endregion
 

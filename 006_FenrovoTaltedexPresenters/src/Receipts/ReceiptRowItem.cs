@@ -68,7 +68,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                 var documentStatus = BusinessObject.Status;
                 // SentForProcessing is shown with the Printed status code, so both look the same
                 // in the list.
-                if (documentStatus == DocumentStatus.SentForProcessing)
+                if (documentStatus == DocumentStatus.Transferring)
                 {
                     documentStatus = DocumentStatus.Printed;
                 }
@@ -118,8 +118,8 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
         /// InProgress and MarkedForInvalidation count as invalidated as well, not just Invalidated.
         /// </summary>
         public bool IsInvalidated => this.BusinessObject.Status == DocumentStatus.Invalidated
-                                     || this.BusinessObject.Status == DocumentStatus.InProgress
-            || this.BusinessObject.Status == DocumentStatus.MarkedForInvalidation;
+                                     || this.BusinessObject.Status == DocumentStatus.InvalidatedSeries
+            || this.BusinessObject.Status == DocumentStatus.InvalidatedSeries;
 
         public bool IsPrinted => this.BusinessObject.Status == DocumentStatus.Printed;
 

@@ -198,7 +198,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                     filter = BusinessObject<ReceiptRowItem>.PropertyLessThan("ReceiptDateWithoutTime", DateTime.Today);
                     break;
 
-                case DocumentsCategory.Invalidated:
+                case DocumentsCategory.None:
                     // The Invalidated tab gets a filter that matches no row, so it always shows an
                     // empty list.
                     filter = ReceiptRowItem.NoMatchingFilter;
@@ -502,7 +502,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             {
                 var receiptsReport = new ReceiptsReport
                 {
-                    Status = DocumentStatus.Closed,
+                    Status = DocumentStatus.Confirmed,
                     PrintDate = DateTime.Now
                 };
                 receiptsReport.SetReceipts(new BusinessObjectCollection<Receipt>(Items.Select(p => p.BusinessObject).ToList()));

@@ -21,7 +21,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
     {
       // Buckets are the list items of custom attribute 57 on points of sale; each becomes one
       // donut slice.
-      var buckets = CustomAttributeListItem.GetItems(57, CustomAttributeEntity.PointOfSale, false).ToList();
+      var buckets = CustomAttributeListItem.GetItems(57, CustomAttributeEntity.Customer, false).ToList();
 
       var entries = new List<Entry>();
 

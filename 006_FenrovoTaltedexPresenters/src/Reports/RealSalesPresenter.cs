@@ -134,8 +134,8 @@ namespace Fenrovo.Taltedex.Presenters.Reports
             var filter2Items = (List<ProductFilterItem>)null;
             var filter3Items = (List<ProductFilterItem>)null;
 
-            var properties = ProductFilterProperties.ReportableProduct | ProductFilterProperties.PoolProduct |
-                            ProductFilterProperties.Uncategorized;
+            var properties = ProductFilterProperties.Normal | ProductFilterProperties.Packagings |
+                            ProductFilterProperties.Discounts;
 
             if (showNotifications)
                 View.UpdateOverlayView("Loading filters");

@@ -55,7 +55,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
         /// <summary>
         /// Pool products show no weight.
         /// </summary>
-        public string FormattedWeight => ProductType != ProductType.Pool
+        public string FormattedWeight => ProductType != ProductType.Package
             ? Utilities.FormatQuantityValue(Weight, MeasureUnitInfo.GetWeightMeasureUnit())
             : string.Empty;
 

@@ -27,19 +27,19 @@ namespace Fenrovo.Taltedex.Presenters.Reports
       // the chart.
       if (authorizationService.CanMakeReceipts())
       {
-        categories.Add(ReportCategory.Receipt);
+        categories.Add(ReportCategory.Receipts);
       }
       if (authorizationService.CanTakeOrders()) 
       {
-        categories.Add(ReportCategory.Order);
+        categories.Add(ReportCategory.Orders);
       }
       if (authorizationService.CanMakeSales())
       {
-        categories.Add(ReportCategory.Sale);
+        categories.Add(ReportCategory.Sales);
       }
       if (authorizationService.CanMakeReturns())
       {
-        categories.Add(ReportCategory.Return);
+        categories.Add(ReportCategory.Returns);
       }
       
       // Start and end are both now, so the chart covers only the current day; the true argument is
@@ -49,8 +49,8 @@ namespace Fenrovo.Taltedex.Presenters.Reports
       _entries = new List<Entry>();
       // A category that is missing from the result, or that has no quantity entry, is skipped
       // instead of drawn as zero.
-      var totalReceipts = totals.FirstOrDefault(r => r.Category == ReportCategory.Receipt)
-        ?.GetReportInfo(ReportType.ReceiptsTotalQty);
+      var totalReceipts = totals.FirstOrDefault(r => r.Category == ReportCategory.Receipts)
+        ?.GetReportInfo(ReportType.ReceiptsTotalValue);
       if (totalReceipts != null)
       {
         // The chart takes float values; the formatted DisplayValue is used as the visible label so
@@ -62,8 +62,8 @@ namespace Fenrovo.Taltedex.Presenters.Reports
           Color = SKColor.Parse("#607D8B")
         });
       }
-      var totalOrders = totals.FirstOrDefault(r => r.Category == ReportCategory.Order)
-        ?.GetReportInfo(ReportType.OrdersTotalQty);
+      var totalOrders = totals.FirstOrDefault(r => r.Category == ReportCategory.Orders)
+        ?.GetReportInfo(ReportType.OrdersValue);
       if (totalOrders != null)
       {
         _entries.Add(new Entry(Convert.ToSingle(totalOrders.Value))
@@ -74,8 +74,8 @@ namespace Fenrovo.Taltedex.Presenters.Reports
         });
       }
 
-      var totalSales = totals.FirstOrDefault(r => r.Category == ReportCategory.Sale)
-        ?.GetReportInfo(ReportType.SalesTotalQty);
+      var totalSales = totals.FirstOrDefault(r => r.Category == ReportCategory.Sales)
+        ?.GetReportInfo(ReportType.SalesValue);
       if (totalSales != null)
       {
         _entries.Add(new Entry(Convert.ToSingle(totalSales.Value))
@@ -86,8 +86,8 @@ namespace Fenrovo.Taltedex.Presenters.Reports
         });
       }
 
-      var totalReturns = totals.FirstOrDefault(r => r.Category == ReportCategory.Return)
-        ?.GetReportInfo(ReportType.ReturnsTotalQty);
+      var totalReturns = totals.FirstOrDefault(r => r.Category == ReportCategory.Returns)
+        ?.GetReportInfo(ReportType.ReturnsValue);
       if (totalReturns != null)
       {
         _entries.Add(new Entry(Convert.ToSingle(totalReturns.Value))

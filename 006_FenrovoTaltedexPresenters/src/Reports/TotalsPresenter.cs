@@ -51,21 +51,21 @@ namespace Fenrovo.Taltedex.Presenters.Reports
         // chart does not include it.
         categories.AddRange(new[]
         {
-          ReportCategory.Order,
-          ReportCategory.Precustomer
+          ReportCategory.Orders,
+          ReportCategory.DeliveredOrders
         });
       }
       if (_authorizationService.CanMakeSales())
       {
-        categories.AddRange(new[] { ReportCategory.Sale });
+        categories.AddRange(new[] { ReportCategory.Sales });
       }
       if (_authorizationService.CanMakeReturns())
       {
-        categories.AddRange(new[] { ReportCategory.Return });
+        categories.AddRange(new[] { ReportCategory.Returns });
       }
       if (_authorizationService.CanMakeReceipts())
       {
-        categories.AddRange(new[] { ReportCategory.Receipt });
+        categories.AddRange(new[] { ReportCategory.Receipts });
       }
 
       // _filterData is set in OnBeginLoadViewDataAsync, which must run before the list is loaded.

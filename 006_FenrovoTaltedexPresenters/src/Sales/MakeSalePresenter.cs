@@ -42,7 +42,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 		{
 			get
 			{
-				return (View.IsReturn ? Operation.Back : Operation.Sale);
+				return (View.IsReturn ? Operation.Return : Operation.Sale);
 			}
 		}
 
@@ -55,7 +55,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 					// The two enums have no common type, so the ternary boxes both to object
 					// before Convert.ToByte. Delivery-note types are used only when the customer
 					// has the UseDeliveryNotes flag and the authorization allows delivering goods.
-					return Convert.ToByte(!View.IsReturn ? (object)SaleType.DeliveryBill : ReturnType.GeneralReturn);
+					return Convert.ToByte(!View.IsReturn ? (object)SaleType.DeliveryNote : ReturnType.DeliveryNote);
 				}
 				return Convert.ToByte(!View.IsReturn ? (object)SaleType.Invoice : ReturnType.Invoice);
 			}
@@ -242,15 +242,15 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 								{
 									switch (saleProposalType)
 									{
-										case SaleProposalType.Lack:
-										case SaleProposalType.Age:
-										case SaleProposalType.Distance:
+										case SaleProposalType.AverageSales:
+										case SaleProposalType.LastSale:
+										case SaleProposalType.LastWeekSale:
 											// Suggest the shortfall: proposed 10, customer stock 4
 											// gives 6 basic units before unit conversion. It is
 											// never negative.
 											quantity = product.ConvertFromBasicQuantity(Math.Max(0, saleProposal.Quantity - customerStock));
 											break;
-										case SaleProposalType.Offer:
+										case SaleProposalType.ProductCounter:
 											// Offer is the reverse: stock 12, proposed 5 gives 7.
 											// Other proposal types leave the quantity at 0.
 											quantity = product.ConvertFromBasicQuantity(Math.Max(0, customerStock - saleProposal.Quantity));
@@ -302,7 +302,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 						// and the list is reloaded showing in-stock products.
 						await _operationTask.GenerateUHeadersAsync(proposedProducts, true);
 						RestoreFilters();
-						View.ProductFilters = UProductFilters.InStock;
+						View.ProductFilters = UProductFilters.Used;
 						await PrepareDetailsDataAsync();
 						await LoadDetailsDataAsync();
 						RefreshDepots(false);
@@ -406,13 +406,13 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 		private ValidationResult ValidateMaxValueGenerateReceipts(ValidationResult prevResult)
 		{
 			ValidationResult result = prevResult;
-			if (result.IsValid && (CurrentHeader.PaymentTerm == 0) && (CurrentHeader.SaleType.IsReturn == false) && (CurrentHeader.SaleType.DocumentType == DocumentType.Sale))
+			if (result.IsValid && (CurrentHeader.PaymentTerm == 0) && (CurrentHeader.SaleType.IsReturn == false) && (CurrentHeader.SaleType.DocumentType == DocumentType.Invoice))
 			{
 				PaymentModeInfo paymentMode = PaymentModeInfo.GetByID(CurrentHeader.PaymentModeID);
 
 				if (paymentMode != null)
 				{
-					if ((paymentMode.PropertiesMask.HasFlag(PaymentModeProperties.GenerateReceipt)) && (paymentMode.DocumentType == DocumentType.Receipt))
+					if ((paymentMode.PropertiesMask.HasFlag(PaymentModeProperties.Cash)) && (paymentMode.DocumentType == DocumentType.Receipt))
 					{
 						bool applyForNaturalPerson = false;
 

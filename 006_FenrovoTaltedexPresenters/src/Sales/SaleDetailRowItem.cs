@@ -309,7 +309,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             var showPrice = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice");
             // Both local-currency modes show the operation currency and its CurrencyPrice; every
             // other mode shows Price in the default currency.
-            var showOperationCurrency = (showPrice == ShowPriceMode.LocalAndSystemCurrency || showPrice == ShowPriceMode.LocalCurrency);
+            var showOperationCurrency = (showPrice == ShowPriceMode.CurrencyWithVAT || showPrice == ShowPriceMode.Currency);
             var currency = showOperationCurrency ? CurrencyInfo.GetByID(BusinessObject.CurrencyID) : ApplicationContext.Current.DefaultCurrency;
             var price = showOperationCurrency ? BusinessObject.CurrencyPrice : BusinessObject.Price;
 
@@ -329,7 +329,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             // The currency choice must stay in step with ComputePrice, so that the symbol matches
             // the amount.
             var showPrice = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice");
-            var currency = ((showPrice == ShowPriceMode.LocalAndSystemCurrency) || (showPrice == ShowPriceMode.LocalCurrency))
+            var currency = ((showPrice == ShowPriceMode.CurrencyWithVAT) || (showPrice == ShowPriceMode.Currency))
                                ? CurrencyInfo.GetByID(BusinessObject.CurrencyID)
                                : ApplicationContext.Current.DefaultCurrency;
 

@@ -175,8 +175,8 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             get
             {
                 var showPrice = ApplicationContext.Current.GetSetting<ShowPriceMode>("ShowPrice");
-                return showPrice == ShowPriceMode.LocalAndSystemCurrency || 
-                       showPrice == ShowPriceMode.SystemCurrencyWithVAT;
+                return showPrice == ShowPriceMode.CurrencyWithVAT || 
+                       showPrice == ShowPriceMode.DefaultCurrencyWithVAT;
             }
         }
 

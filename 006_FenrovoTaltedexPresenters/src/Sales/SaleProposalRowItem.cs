@@ -148,11 +148,11 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             var productsSortOrder = ApplicationContext.Current.GetSetting<ProductsSortOrder>("ProductsSortOrder");
             switch (productsSortOrder)
             {
-                case ProductsSortOrder.Name:
+                case ProductsSortOrder.ByName:
                     sortProperty = nameof(Name);
                     break;
 
-                case ProductsSortOrder.Code:
+                case ProductsSortOrder.BySortCode:
                     sortProperty = nameof(Code);
                     break;
             }

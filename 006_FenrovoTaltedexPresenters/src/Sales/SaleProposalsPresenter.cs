@@ -150,7 +150,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 
         #region Properties
 
-        public bool ShouldDisplayCustomerStock => _operationTask.Permissions.CanGatherCustomerStock && ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation", false).HasFlag(StockCheckMode.Sensor);
+        public bool ShouldDisplayCustomerStock => _operationTask.Permissions.CanGatherCustomerStock && ApplicationContext.Current.GetSetting<StockCheckMode>("StockCheckInOperation", false).HasFlag(StockCheckMode.List);
         public bool ShouldDisplayMainQuantities => _operationTask.Permissions.ShouldDisplayMainQuantities;
         public bool ShouldDisplayRetailQuantities => _operationTask.Permissions.ShouldDisplayRetailQuantities;
         /// <summary>

@@ -635,8 +635,8 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             // CurrentVisit and SelectedCustomer without a null check.
             var headerID = saleItem.BusinessObject.UHeaderID.Value;
             var validationResult = _operationService.CanPerformOperation(
-                View.DisplayReturns ? Operation.Returns : Operation.Sales,
-                OperationTypes.Modify,
+                View.DisplayReturns ? Operation.Return : Operation.Sale,
+                OperationTypes.All,
                 ApplicationContext.Current.CurrentVisit.ID,
                 headerID,
                 View.SelectedCustomer.BusinessObject,
@@ -656,7 +656,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                     makeSaleView.HeaderID = headerID;
                     makeSaleView.IsReturn = View.DisplayReturns;
                     makeSaleView.OperationCode = View.DisplayReturns ? "MakeReturn" : "MakeSale";
-                    makeSaleView.AllowedOperationTypes = OperationTypes.Modify;
+                    makeSaleView.AllowedOperationTypes = OperationTypes.All;
                     makeSaleView.Restrictions = validationResult;
 
                     await View.DisplayPresentationViewAsync(makeSaleView, PredefinedButtons.Save | PredefinedButtons.Close);
@@ -1162,7 +1162,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
         private async Task<IPdfDocument> GeneratePdfDocument(SaleRowItem saleItem)
         {
             var pdfName = $"{Resources.CommonTexts_Invoice}{saleItem.Series}{saleItem.OrdinalNo}.pdf";
-            return await new GeneratePdfDocumentTask(View, _pdfService, _operationService, pdfName, Operation.Sales, saleItem).ExecAsync();
+            return await new GeneratePdfDocumentTask(View, _pdfService, _operationService, pdfName, Operation.Sale, saleItem).ExecAsync();
         }
 
         private IPdfDocument GeneratePdfDocument(SaleRowItem saleItem, string contactSignaturePath, string employeeSignaturePath)

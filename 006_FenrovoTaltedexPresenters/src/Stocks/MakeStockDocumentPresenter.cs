@@ -54,8 +54,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			{
 				// Quantities are always editable except in unloading, where they can only be
 				// edited for ZeroUnloading. The other unload types take the whole stock.
-				return View.DocumentType != StockDocumentTypes.Unloading
-					|| (_unloadingNote?.Type == (int)StockUnloadType.ZeroUnloading);
+				return View.DocumentType != StockDocumentTypes.UnloadingNote
+					|| (_unloadingNote?.Type == (int)StockUnloadType.Partial);
 			}
 		}
 		public bool AllowDamagedEdit
@@ -64,8 +64,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			{
 				// Damaged counts follow the same unloading rule and are never editable on stock
 				// requests.
-				return (View.DocumentType == StockDocumentTypes.Unloading)
-					? (_unloadingNote?.Type == (int)StockUnloadType.ZeroUnloading)
+				return (View.DocumentType == StockDocumentTypes.UnloadingNote)
+					? (_unloadingNote?.Type == (int)StockUnloadType.Partial)
 					: (View.DocumentType != StockDocumentTypes.StockRequest);
 			}
 		}
@@ -79,7 +79,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			// Titulo
 			switch (View.DocumentType)
 			{
-				case StockDocumentTypes.Unloading: View.Title = Properties.Resources.StockDocuments_NewStockUnload; break;
+				case StockDocumentTypes.UnloadingNote: View.Title = Properties.Resources.StockDocuments_NewStockUnload; break;
 				case StockDocumentTypes.StockAdjustment: View.Title = Properties.Resources.StockDocuments_NewStockAdjustment; break;
 				case StockDocumentTypes.StockRequest: View.Title = Properties.Resources.StockDocuments_NewStockRequest; break;
 			}
@@ -130,7 +130,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			}
 
 			// Tipo de inventario
-			if (View.DocumentType == StockDocumentTypes.Unloading)
+			if (View.DocumentType == StockDocumentTypes.UnloadingNote)
 			{
 				View.AddHeaderComboBoxItem(new DetailComboBoxItemDescriptor(Properties.Resources.StockDocuments_UnloadType, nameof(UnloadingNote.Type), nameof(NamedItem.ID), nameof(NamedItem.Name)));
 			}
@@ -169,15 +169,15 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 			switch (View.DocumentType)
 			{
-				case StockDocumentTypes.Unloading:
+				case StockDocumentTypes.UnloadingNote:
 					// The fifth argument, the in-stock restriction, is true only for full or
 					// partial unloading. ZeroUnloading and a note not yet created use false.
-					_operationService.StockManager.PrepareEmployeeProductsStock(_filterData.Filter1ID, _filterData.Filter2ID, _filterData.Filter3ID, _filterData.MeasureUnitID, true, _unloadingNote != null && (_unloadingNote.Type == (int)StockUnloadType.Unloading || _unloadingNote.Type == (int)StockUnloadType.PartialUnloading), Options);
+					_operationService.StockManager.PrepareEmployeeProductsStock(_filterData.Filter1ID, _filterData.Filter2ID, _filterData.Filter3ID, _filterData.MeasureUnitID, true, _unloadingNote != null && (_unloadingNote.Type == (int)StockUnloadType.Return || _unloadingNote.Type == (int)StockUnloadType.Total), Options);
 					if (_unloadingNote != null && _unloadingNote.Details.Count > 0)
 					{
 						// Only ZeroUnloading has user-entered rows to merge back into the stock
 						// list. The other unload types rebuild their details from stock.
-						if (_unloadingNote.Type == (int)StockUnloadType.ZeroUnloading)
+						if (_unloadingNote.Type == (int)StockUnloadType.Partial)
 						{
 							_operationService.StockManager.UpdateEmployeeProductsStock(_unloadingNote);
 						}
@@ -223,22 +223,22 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 		protected override void PrepareHeaderData()
 		{
-			if (View.DocumentType == StockDocumentTypes.Unloading)
+			if (View.DocumentType == StockDocumentTypes.UnloadingNote)
 			{
 				// Especificar los tipos de inventario disponibles para efectuar
 				_unloadTypes = new BindingList<NamedItem>
 				{
-					new NamedItem((int)StockUnloadType.ZeroUnloading, TypeHelper.GetEnumFriendlyName(typeof(StockUnloadType), StockUnloadType.ZeroUnloading))
+					new NamedItem((int)StockUnloadType.Partial, TypeHelper.GetEnumFriendlyName(typeof(StockUnloadType), StockUnloadType.Partial))
 				};
 
 				// The full Unloading type is offered only when returns unloading is enabled and
 				// there is returns stock to unload.
 				if (CanUnloadReturns && !_operationService.StockManager.IsReturnsStockEmpty())
 				{
-					_unloadTypes.Add(new NamedItem((int)StockUnloadType.Unloading, TypeHelper.GetEnumFriendlyName(typeof(StockUnloadType), StockUnloadType.Unloading)));
+					_unloadTypes.Add(new NamedItem((int)StockUnloadType.Return, TypeHelper.GetEnumFriendlyName(typeof(StockUnloadType), StockUnloadType.Return)));
 				}
 
-				_unloadTypes.Add(new NamedItem((int)StockUnloadType.PartialUnloading, TypeHelper.GetEnumFriendlyName(typeof(StockUnloadType), StockUnloadType.PartialUnloading)));
+				_unloadTypes.Add(new NamedItem((int)StockUnloadType.Total, TypeHelper.GetEnumFriendlyName(typeof(StockUnloadType), StockUnloadType.Total)));
 			}
 
 			base.PrepareHeaderData();
@@ -246,7 +246,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 		protected override void SetHeaderDataSources()
 		{
-			if (View.DocumentType == StockDocumentTypes.Unloading)
+			if (View.DocumentType == StockDocumentTypes.UnloadingNote)
 			{
 				var itemDescriptor = View.GetHeaderItemProperties<DetailComboBoxItemDescriptor>(nameof(UnloadingNote.Type));
 				if (itemDescriptor != null)
@@ -343,7 +343,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
             switch(View.DocumentType)
             {
-                case StockDocumentTypes.Unloading: View.SetHeaderDataSource(_unloadingNote); break;
+                case StockDocumentTypes.UnloadingNote: View.SetHeaderDataSource(_unloadingNote); break;
                 case StockDocumentTypes.StockAdjustment: View.SetHeaderDataSource(_stockAdjustment); break;
                 case StockDocumentTypes.StockRequest: View.SetHeaderDataSource(_stockRequest); break;
             }
@@ -365,7 +365,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 			switch (View.DocumentType)
 			{
-                case StockDocumentTypes.Unloading: View.SetHeaderDataSource(_unloadingNote); break;
+                case StockDocumentTypes.UnloadingNote: View.SetHeaderDataSource(_unloadingNote); break;
                 case StockDocumentTypes.StockAdjustment: View.SetHeaderDataSource(_stockAdjustment); break;
                 case StockDocumentTypes.StockRequest: View.SetHeaderDataSource(_stockRequest); break;
             }
@@ -413,7 +413,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		// Detectar cambios en el documento
 		public override bool IsDataChanged()
 		{
-			if (View.DocumentType == StockDocumentTypes.Unloading)
+			if (View.DocumentType == StockDocumentTypes.UnloadingNote)
 			{
 				return _unloadingNote != null && _unloadingNote.HasChanges();
 			}
@@ -437,7 +437,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 			switch (View.DocumentType)
 			{
-				case StockDocumentTypes.Unloading:
+				case StockDocumentTypes.UnloadingNote:
 					if (_unloadingNote.HasErrors)
 					{
 						result.IsValid = false;
@@ -488,7 +488,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             // true for any existing document of the current type, even one with no details.
             base.SaveDataAsync();
 
-            if ((View.DocumentType == StockDocumentTypes.Unloading) && (_unloadingNote != null))
+            if ((View.DocumentType == StockDocumentTypes.UnloadingNote) && (_unloadingNote != null))
             {
                 if (_unloadingNote.Details.Count > 0)
                 {
@@ -602,8 +602,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			// While the in-stock filter is active the filters list all items. Otherwise they list
 			// only enabled items.
 			var properties = (_filterData.UseOnlyInStockFilter && _filterData.OnlyInStock)
-				? ProductFilterProperties.All
-				: ProductFilterProperties.Enabled;
+				? ProductFilterProperties.None
+				: ProductFilterProperties.Normal;
 
 			if (showNotifications)
 				View.UpdateOverlayView("Loading filters");
@@ -751,8 +751,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			_filterData.SuppressChangeNotifications = true;
 			// Both flags are set with notifications suppressed, so there is exactly one full
 			// reload afterwards instead of one per flag.
-			_filterData.OnlyInStock = (productFilters & StockProductFilters.OnlyInStock) == StockProductFilters.OnlyInStock;
-			_filterData.OnlyOnDocument = (productFilters & StockProductFilters.OnlyOnDocument) == StockProductFilters.OnlyOnDocument;
+			_filterData.OnlyInStock = (productFilters & StockProductFilters.Van) == StockProductFilters.Van;
+			_filterData.OnlyOnDocument = (productFilters & StockProductFilters.OnDocument) == StockProductFilters.OnDocument;
             _filterData.SuppressChangeNotifications = false;
 			await LoadFiltersDataAsync(1, true, true);
 		}
@@ -761,31 +761,31 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			// A toolbar flag is removed from the mask when its filter is unused for this document
 			// type. The value carries only the flags that are both enabled and set.
-			var mask = (StockProductFilters.OnlyInStock | StockProductFilters.OnlyOnDocument);
+			var mask = (StockProductFilters.Van | StockProductFilters.OnDocument);
 			var value = StockProductFilters.None;
 
 			if (_filterData.UseOnlyInStockFilter)
 			{
 				if (_filterData.OnlyInStock)
 				{
-					value = value | StockProductFilters.OnlyInStock;
+					value = value | StockProductFilters.Van;
 				}
 			}
 			else
 			{
-				mask = mask & ~StockProductFilters.OnlyInStock;
+				mask = mask & ~StockProductFilters.Van;
 			}
 
 			if (_filterData.UseOnlyOnDocumentFilter)
 			{
 				if (_filterData.OnlyOnDocument)
 				{
-					value = value | StockProductFilters.OnlyOnDocument;
+					value = value | StockProductFilters.OnDocument;
 				}
 			}
 			else
 			{
-				mask = mask & ~StockProductFilters.OnlyOnDocument;
+				mask = mask & ~StockProductFilters.OnDocument;
 			}
 
 			View.ConfigureFiltersToolbar(mask, value);
@@ -795,8 +795,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			get
 			{
-				return _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Sales, OperationTypes.Sales)
-					 + _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Refund, OperationTypes.Sales);
+				return _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Sale, OperationTypes.All)
+					 + _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Return, OperationTypes.All);
 			}
 		}
 
@@ -804,9 +804,9 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			// Unloading while sales or refunds are unfinished needs confirmation. Partial
 			// unloading is refused outright and returns Cancel.
-			if ((View.DocumentType == StockDocumentTypes.Unloading) && (_unloadingNote != null) && (PendingSales > 0))
+			if ((View.DocumentType == StockDocumentTypes.UnloadingNote) && (_unloadingNote != null) && (PendingSales > 0))
 			{
-				if (_unloadingNote.Type != (int)StockUnloadType.PartialUnloading)
+				if (_unloadingNote.Type != (int)StockUnloadType.Total)
 				{
 					return await View.ShowYesNoQuestionAsync(Properties.Resources.StockDocuments_PendingSalesWarning);
 				}
@@ -823,7 +823,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			get
 			{
-				return (View.DocumentType == StockDocumentTypes.Unloading) && ApplicationContext.Current.GetSetting("UnloadReturns", false);
+				return (View.DocumentType == StockDocumentTypes.UnloadingNote) && ApplicationContext.Current.GetSetting("UnloadReturns", false);
 			}
 		}
 
@@ -852,7 +852,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 					// For unloading with returns allowed, a full Unloading covers only returns
 					// stock and any other type covers non-returns. Without the setting, all stock
 					// is covered. AND with All keeps just that selection.
-					case StockDocumentTypes.Unloading: return StockUnloadOptions.All & (CanUnloadReturns ? (_unloadingNote?.Type == (int)StockUnloadType.Unloading ? StockUnloadOptions.Returns : StockUnloadOptions.NonReturns) : StockUnloadOptions.All);
+					case StockDocumentTypes.UnloadingNote: return StockUnloadOptions.All & (CanUnloadReturns ? (_unloadingNote?.Type == (int)StockUnloadType.Return ? StockUnloadOptions.OnlyReturns : StockUnloadOptions.WithoutReturns) : StockUnloadOptions.All);
 					case StockDocumentTypes.StockAdjustment: return StockUnloadOptions.All;
 					// Stock requests use no unload options.
 					default: return StockUnloadOptions.None;
@@ -935,9 +935,9 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			using (var productBatchesView = GetView<IProductBatchesView>())
 			{
-				if (View.DocumentType == StockDocumentTypes.Unloading)
+				if (View.DocumentType == StockDocumentTypes.UnloadingNote)
 				{
-					productBatchesView.EditMode = ((_unloadingNote.Type != (int)StockUnloadType.ZeroUnloading) ? BatchEditMode.None : BatchEditMode.Unloading);
+					productBatchesView.EditMode = ((_unloadingNote.Type != (int)StockUnloadType.Partial) ? BatchEditMode.None : BatchEditMode.StockUnload);
 				}
 				if (View.DocumentType == StockDocumentTypes.StockAdjustment)
 				{
@@ -975,12 +975,12 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 		private void UpdateCurrentItem(EmployeeProductStock productItem)
 		{
-			if (View.DocumentType == StockDocumentTypes.Unloading)
+			if (View.DocumentType == StockDocumentTypes.UnloadingNote)
 			{
 				// Any manual edit to an unloading row forces the note back to ZeroUnloading. The
 				// other types only allow quantity edits on ZeroUnloading, so editing switches the
 				// mode.
-				_unloadingNote.Type = (int)StockUnloadType.ZeroUnloading;
+				_unloadingNote.Type = (int)StockUnloadType.Partial;
 				_unloadingNote.Update(productItem, Options);
 			}
 			if (View.DocumentType == StockDocumentTypes.StockAdjustment)
@@ -997,7 +997,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		private IStockItem CreateStockItem(EmployeeProductStock productItem, StockUnloadOptions options)
 		{
             var stockItem = productItem.DeepClone();
-            if (View.DocumentType == StockDocumentTypes.Unloading)
+            if (View.DocumentType == StockDocumentTypes.UnloadingNote)
 			{
 				var document = _unloadingNote.Details.GetByProductID(stockItem.ProductID);
 				if (document != null)
@@ -1053,7 +1053,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			{
 				switch (View.DocumentType)
 				{
-					case StockDocumentTypes.Unloading: return true;
+					case StockDocumentTypes.UnloadingNote: return true;
 					default: return false;
 				}
 			}
@@ -1068,13 +1068,13 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 					_stockAdjustment.Date = DateTime.Now;
 					_stockAdjustment.EmployeeDayID = ApplicationContext.Current.CurrentEmployeeDay.ID;
 					break;
-				case StockDocumentTypes.Unloading:
+				case StockDocumentTypes.UnloadingNote:
 					_unloadingNote = UnloadingNote.CreateNew();
 					// New unloading notes start as ZeroUnloading, which matches the first entry
 					// offered in the unload types list.
-					_unloadingNote.Type = (int)StockUnloadType.ZeroUnloading;
+					_unloadingNote.Type = (int)StockUnloadType.Partial;
 					_unloadingNote.Date = DateTime.Now;
-					_unloadingNote.Status = DocumentStatus.PrintPending;
+					_unloadingNote.Status = DocumentStatus.Printing;
 					_unloadingNote.PrintDate = null;
 					_unloadingNote.PrintTemplateID = null;
 					_unloadingNote.EmployeeDayID = ApplicationContext.Current.CurrentEmployeeDay.ID;
@@ -1114,9 +1114,9 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			// Partial unloading is replaced by a full Unloading while returns can be unloaded and
 			// returns stock is not empty, and the user is warned. The replacement is written into
 			// ProposedValue before the change is applied.
-			if (e.PropertyName == nameof(UnloadingNote.Type) && (((int)e.ProposedValue == (int)StockUnloadType.PartialUnloading) && CanUnloadReturns && !_operationService.StockManager.IsReturnsStockEmpty()))
+			if (e.PropertyName == nameof(UnloadingNote.Type) && (((int)e.ProposedValue == (int)StockUnloadType.Total) && CanUnloadReturns && !_operationService.StockManager.IsReturnsStockEmpty()))
 			{
-				e.ProposedValue = StockUnloadType.Unloading;
+				e.ProposedValue = StockUnloadType.Return;
 				await View.ShowWarningAsync(Properties.Resources.StockDocuments_Warning);
 			}
 		}
@@ -1136,8 +1136,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 					await LoadDetailsDataAsync();
 					switch (stockUnloadType)
 					{
-						case StockUnloadType.Unloading:
-						case StockUnloadType.PartialUnloading:
+						case StockUnloadType.Return:
+						case StockUnloadType.Total:
 							// Full and partial unloading take everything on hand: each batch's
 							// requested quantity and damaged count are set to its stock, and every
 							// product is added to the note.

@@ -29,7 +29,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
         public override void ConfigureView()
         {
             // definirea titlului
-            if (this._stockDocument.BusinessObject.DocumentType == StockDocumentTypes.Request)
+            if (this._stockDocument.BusinessObject.DocumentType == StockDocumentTypes.StockRequest)
                 View.Title = Properties.Resources.StockRequestDetails_Title;
             else
                 View.Title = Properties.Resources.StockDocumentDetails_Title;
@@ -56,7 +56,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
             // Receipts carry no damaged quantity, so sorting by it is offered for every other
             // document type.
-            if (_stockDocument.BusinessObject.DocumentType != StockDocumentTypes.Receipt)
+            if (_stockDocument.BusinessObject.DocumentType != StockDocumentTypes.StockNote)
             {
                 sortingProperties.Add(new PropertyNameInfo("FormattedDamaged", Properties.Resources.Operations_Damaged));
             }
@@ -78,24 +78,24 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             View.AddHeaderLabelItem(new DetailTextItemDescriptor(Properties.Resources.CommonTexts_Series, "Series")
             {
                 ImageName = "ReceiptsSerial",
-                Visible = _stockDocument.BusinessObject.DocumentType == StockDocumentTypes.Receipt,
+                Visible = _stockDocument.BusinessObject.DocumentType == StockDocumentTypes.StockNote,
             });
 
             // Status is meaningful only for receipts and unloading notes.
             View.AddHeaderLabelItem(new DetailTextItemDescriptor(Properties.Resources.CommonTexts_Status, "DocumentStatus")
             {
                 ImageName = "ReceiptsDueDate",
-                Visible = (_stockDocument.BusinessObject.DocumentType == StockDocumentTypes.Receipt) || (_stockDocument.BusinessObject.DocumentType == StockDocumentTypes.Unloading)
+                Visible = (_stockDocument.BusinessObject.DocumentType == StockDocumentTypes.StockNote) || (_stockDocument.BusinessObject.DocumentType == StockDocumentTypes.UnloadingNote)
             });
 
             // Receipts label this field as details, the other types as a comment; requests hide
             // it.
-            View.AddHeaderLabelItem(new DetailTextItemDescriptor((_stockDocument.BusinessObject.DocumentType == StockDocumentTypes.Receipt) ?
+            View.AddHeaderLabelItem(new DetailTextItemDescriptor((_stockDocument.BusinessObject.DocumentType == StockDocumentTypes.StockNote) ?
                 Properties.Resources.Operations_Details :
                 Properties.Resources.CommonTexts_Comment, "Details")
             {
                 ImageName = "OperationComment",
-                Visible = _stockDocument.BusinessObject.DocumentType != StockDocumentTypes.Request,
+                Visible = _stockDocument.BusinessObject.DocumentType != StockDocumentTypes.StockRequest,
             });
 
             View.EndUpdateHeaderLayout(false);
@@ -156,7 +156,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             {
                 // Requests skip batch preparation, so for them the list stays as the previous load
                 // left it, empty on first load, and no row offers the batches view.
-                if (_stockDocument.BusinessObject.DocumentType != StockDocumentTypes.Request)
+                if (_stockDocument.BusinessObject.DocumentType != StockDocumentTypes.StockRequest)
                     _productsWithBatches = _operationService.StockManager.PrepareProductsWithBatches(StockUnloadOptions.None);
 
                 foreach (var document in this._stockDocument.BusinessObject.GetDetails().ToList())
@@ -265,7 +265,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 ((view as IView).Presenter as ProductBatchesPresenter)
                     .SetStockItem(stockItem);
 
-                view.Options = StockUnloadOptions.Basic;
+                view.Options = StockUnloadOptions.All;
 
                 // Awaiting keeps the view alive until the user presses OK; disposing earlier would
                 // tear it down while shown.
@@ -299,8 +299,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 switch (_stockDocument.BusinessObject.DocumentType)
                 {
                     // Unloading starts from Basic and only changes when returns may be unloaded.
-                    case StockDocumentTypes.Unloading:
-                        StockUnloadOptions options = StockUnloadOptions.Basic;
+                    case StockDocumentTypes.UnloadingNote:
+                        StockUnloadOptions options = StockUnloadOptions.All;
                         // Returns handling needs both an unloading document and the UnloadReturns
                         // setting, which defaults to false.
                         if (CanUnloadReturns)
@@ -308,13 +308,13 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                             // A normal unloading note forces a stock check; any other note type,
                             // or a missing inner document, counts as returns.
                             options = (((UnloadingNote)_stockDocument.BusinessObject.InnerDocument)?.Type == UnloadingNoteTypes.Normal) ?
-                                StockUnloadOptions.ForceStockCheck : StockUnloadOptions.Returns;
+                                StockUnloadOptions.WithoutReturns : StockUnloadOptions.OnlyReturns;
                         }
 
                         return options;
 
-                    case StockDocumentTypes.Inventorying:
-                        return StockUnloadOptions.Basic;
+                    case StockDocumentTypes.StockAdjustment:
+                        return StockUnloadOptions.All;
 
                     // Receipts, requests and any other type get no unload options.
                     default:
@@ -327,7 +327,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
         {
             get
             {
-                return this._stockDocument.BusinessObject.DocumentType == StockDocumentTypes.Unloading &&
+                return this._stockDocument.BusinessObject.DocumentType == StockDocumentTypes.UnloadingNote &&
                     ApplicationContext.Current.GetSetting("UnloadReturns", false);
             }
         }

@@ -158,12 +158,12 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 		public Boolean IsInvalidated
 		{
-			get { return BusinessObject.Status == Business.Model.DocumentStatus.CancelledSignatureRequested || BusinessObject.Status == Business.Model.DocumentStatus.Cancelled || BusinessObject.Status == Business.Model.DocumentStatus.SuspendedSignatureRequested; }
+			get { return BusinessObject.Status == Business.Model.DocumentStatus.Invalidated || BusinessObject.Status == Business.Model.DocumentStatus.Invalidated || BusinessObject.Status == Business.Model.DocumentStatus.InvalidatedSeries; }
 		}
 
 		public Boolean IsPrinted
 		{
-			get { return BusinessObject.Status == Business.Model.DocumentStatus.PrintedSignatureRequested || BusinessObject.Status == Business.Model.DocumentStatus.SignatureRequested; }
+			get { return BusinessObject.Status == Business.Model.DocumentStatus.Printed || BusinessObject.Status == Business.Model.DocumentStatus.Printed; }
 		}
 	}
 }

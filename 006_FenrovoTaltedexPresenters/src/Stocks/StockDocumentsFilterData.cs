@@ -57,10 +57,10 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             return (new List<Business.Model.NamedItem>()
             { 
                 CreateItem(Business.Model.StockDocumentTypes.All),
-                CreateItem(Business.Model.StockDocumentTypes.GoodsReceipt), 
-                CreateItem(Business.Model.StockDocumentTypes.SeasonGoodsReceipt),
-                CreateItem(Business.Model.StockDocumentTypes.GoodsIssue),
-                CreateItem(Business.Model.StockDocumentTypes.StackTaking)
+                CreateItem(Business.Model.StockDocumentTypes.StockNote), 
+                CreateItem(Business.Model.StockDocumentTypes.StockRequest),
+                CreateItem(Business.Model.StockDocumentTypes.UnloadingNote),
+                CreateItem(Business.Model.StockDocumentTypes.StockAdjustment)
             });
         }
 

@@ -262,7 +262,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                                    docTypes = StockDocumentsFilterData.GetStockDocumentTypes();
                                    if (!CanMakeStockAdjustment)
                                    {
-                                       var entry = docTypes.FirstOrDefault(p => p.ID == (int) StockDocumentTypes.EmployeeStockAdjustment);
+                                       var entry = docTypes.FirstOrDefault(p => p.ID == (int) StockDocumentTypes.StockAdjustment);
                                        if (entry != null)
                                        {
                                            docTypes.Remove(entry);
@@ -270,7 +270,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                                    }
                                    if (!CanMakeStockRequest)
                                    {
-                                       var entry = docTypes.FirstOrDefault(p => p.ID == (int) StockDocumentTypes.EmployeeStockRequest);
+                                       var entry = docTypes.FirstOrDefault(p => p.ID == (int) StockDocumentTypes.StockRequest);
                                        if (entry != null)
                                        {
                                            docTypes.Remove(entry);
@@ -343,7 +343,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             // Counts stock notes that have not been loaded yet; the bulk load action only pays off
             // when more than one is pending, so the count must exceed 1, and a null Items list
             // yields false.
-            get { return Items == null ? false : Items.Count(item => item.BusinessObject.DocumentType == StockDocumentTypes.InkStockNote 
+            get { return Items == null ? false : Items.Count(item => item.BusinessObject.DocumentType == StockDocumentTypes.StockNote 
                                                                      && !((StockNote) item.BusinessObject.InnerDocument).IsLoaded) > 1; }
         }
 
@@ -372,7 +372,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                         // All stock notes in the list are passed, including ones already loaded,
                         // because this selection does not check IsLoaded; it also only sees notes
                         // that passed the current filter and the View.StockTypes mask.
-                        _stockManager.LoadStock(Items.Where(item => item.BusinessObject.DocumentType == StockDocumentTypes.InkStockNote)
+                        _stockManager.LoadStock(Items.Where(item => item.BusinessObject.DocumentType == StockDocumentTypes.StockNote)
                                                       .Select(item => (StockNote) item.BusinessObject.InnerDocument)
                                                       .ToArray());
                         await LoadListDataAsync();
@@ -394,13 +394,13 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     string text = null;
                     switch (rowItem.BusinessObject.DocumentType)
                     {
-                        case StockDocumentTypes.InkStock:
+                        case StockDocumentTypes.StockNote:
 
                             text = Resources.StockDocuments_ConfirmDeleteStockDocument;
 
                             actionDelete = () => _stockManager.DeleteUnloadingNote((UnloadingNote)rowItem.BusinessObject.InnerDocument);
                             break;
-                        case StockDocumentTypes.EmployeeStockRequest:
+                        case StockDocumentTypes.StockRequest:
 
                             text = Resources.StockDocuments_ConfirmDeleteStockRequest;
 
@@ -423,11 +423,11 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
                     // Editing is implemented only for stock requests, which matches what
                     // IsActionSupported offers.
-                    if (rowItem.BusinessObject.DocumentType == StockDocumentTypes.EmployeeStockRequest)
+                    if (rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockRequest)
                     {
                         using (var view = GetView<IMakeStockDocumentView>())
                         {
-                            view.DocumentType = StockDocumentTypes.EmployeeStockRequest;
+                            view.DocumentType = StockDocumentTypes.StockRequest;
                             (view.Presenter as MakeStockDocumentPresenter)?.SetEditDocument(rowItem.BusinessObject);
                             await View.DisplayPresentationViewAsync(view,
                                                                     (PredefinedButtons.OK | PredefinedButtons.Cancel));
@@ -465,7 +465,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     {
                         using (var view = GetView<IMakeStockDocumentView>())
                         {
-                            view.DocumentType = StockDocumentTypes.InkStock;
+                            view.DocumentType = StockDocumentTypes.StockNote;
                             await View.DisplayPresentationViewAsync(view,
                                                                     (PredefinedButtons.OK | PredefinedButtons.Cancel));
                             if (view.SavingResult == ViewResult.Yes)
@@ -480,7 +480,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
                     using (var view = GetView<IMakeStockDocumentView>())
                     {
-                        view.DocumentType = StockDocumentTypes.EmployeeStockAdjustment;
+                        view.DocumentType = StockDocumentTypes.StockAdjustment;
                         await View.DisplayPresentationViewAsync(view,
                                                                 (PredefinedButtons.OK | PredefinedButtons.Cancel));
                         if (view.SavingResult == ViewResult.Yes)
@@ -494,7 +494,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
                     using (var view = GetView<IMakeStockDocumentView>())
                     {
-                        view.DocumentType = StockDocumentTypes.EmployeeStockRequest;
+                        view.DocumentType = StockDocumentTypes.StockRequest;
                         await View.DisplayPresentationViewAsync(view,
                                                                 (PredefinedButtons.OK | PredefinedButtons.Cancel));
                         if (view.SavingResult == ViewResult.Yes)
@@ -530,35 +530,35 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 case LoadDocumentAction:
                     // A stock note can be loaded only while it has no EmployeeDayID; the
                     // one-at-a-time load path relies on this check, not on IsLoaded.
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.InkStockNote && 
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote && 
                            !rowItem.BusinessObject.EmployeeDayID.HasValue;
                 case CancelDocumentAction:
                     // Cancel applies to unsynchronized unloading notes whose notes are loaded in
                     // full or in part; a note with nothing loaded is deleted instead.
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.InkStock &&
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote &&
                            !rowItem.IsSynchronized &&
-                           (rowItem.BusinessObject.Status == DocumentStatus.AllNotesLoaded ||
-                            rowItem.BusinessObject.Status == DocumentStatus.SomeNotesLoaded);
+                           (rowItem.BusinessObject.Status == DocumentStatus.Loaded ||
+                            rowItem.BusinessObject.Status == DocumentStatus.Transferring);
                 case DeleteDocumentAction:
                     // Operator precedence matters here: && binds tighter than ||, so an unloading
                     // note must be unsynchronized and not loaded, while a stock request only needs
                     // to be unsynchronized.
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.InkStock && 
-                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.NotLoaded ||
-                           rowItem.BusinessObject.DocumentType == StockDocumentTypes.EmployeeStockRequest && !rowItem.IsSynchronized;
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote && 
+                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.Waiting ||
+                           rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockRequest && !rowItem.IsSynchronized;
                 case EditDocumentAction:
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.EmployeeStockRequest && !rowItem.IsSynchronized;
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockRequest && !rowItem.IsSynchronized;
                 case PrintDocumentAction:
                     // Print and reprint split by status: print covers not loaded or partly loaded,
                     // reprint covers fully loaded, so at most one of the two is offered for a
                     // given note.
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.InkStock &&
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote &&
                            !rowItem.IsSynchronized &&
-                           (rowItem.BusinessObject.Status == DocumentStatus.NotLoaded ||
-                            rowItem.BusinessObject.Status == DocumentStatus.SomeNotesLoaded);
+                           (rowItem.BusinessObject.Status == DocumentStatus.Waiting ||
+                            rowItem.BusinessObject.Status == DocumentStatus.Transferring);
                 case ReprintDocumentAction:
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.InkStock &&
-                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.AllNotesLoaded;
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote &&
+                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.Loaded;
                 default:
                     return false;
             }

@@ -102,10 +102,10 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             return new List<NamedItem>
             {
                 CreateItem(Business.Model.AggregateFunction.Max),
-                CreateItem(Business.Model.AggregateFunction.MaxForCalculatedQuantity),
-                CreateItem(Business.Model.AggregateFunction.MaxForRequestedQuantity),
-                CreateItem(Business.Model.AggregateFunction.MinForCalculatedQuantity),
-                CreateItem(Business.Model.AggregateFunction.MinForRequestedQuantity)
+                CreateItem(Business.Model.AggregateFunction.Count),
+                CreateItem(Business.Model.AggregateFunction.Sum),
+                CreateItem(Business.Model.AggregateFunction.Min),
+                CreateItem(Business.Model.AggregateFunction.Avg)
             };
         }
 

@@ -184,7 +184,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             List<ProductFilterItem> filter3Items = null;
             List<NamedItem> muFilterItems = null;
 
-            var properties = ProductFilterProperties.InStock;
+            var properties = ProductFilterProperties.VAN;
             if (showNotifications)
             {
                 View.UpdateOverlayView($"Loading filters");
@@ -452,7 +452,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
         {
             var document = new EmployeeStockPrintDocument
             {
-                Status = DocumentStatus.Validated,
+                Status = DocumentStatus.Confirmed,
                 PrintDate = System.DateTime.Now,
                 FiltersDescription = BuildFiltersDescription()
             };

@@ -172,7 +172,7 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
                     // CanEnterControl; any other status just falls through to the reload.
                     switch (rowItem.BusinessObject.ControlStatus)
                     {
-                        case ControlStatus.NotStarted:
+                        case ControlStatus.Ready:
                             if (await View.ShowYesNoQuestionAsync(Resources.Controls_EnterControlConfirmation) == ViewResult.Yes)
                             {
                                 // StartControl runs on a worker thread so the UI stays responsive,
@@ -181,7 +181,7 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
                                 await DisplayCustomersAsync(rowItem);
                             }
                             break;
-                        case ControlStatus.InProgress:
+                        case ControlStatus.Started:
                             await DisplayCustomersAsync(rowItem);
                             break;
                         case ControlStatus.Suspended:
@@ -204,12 +204,12 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
                         // Takes the first InProgress or Suspended control of this employee; if
                         // none is found, nothing is saved or reloaded.
                         var controlToFinish = Control.GetList(Control.PropertyEquals("EmployeeID", rowItem.ID)
-                            .And(Control.PropertyIn("ControlStatusID", new[] { (int)ControlStatus.InProgress,
+                            .And(Control.PropertyIn("ControlStatusID", new[] { (int)ControlStatus.Started,
                                                                                 (int)ControlStatus.Suspended })))
                                 .FirstOrDefault();
                         if (controlToFinish != null)
                         {
-                            controlToFinish.ControlStatusID = (int)ControlStatus.Done;
+                            controlToFinish.ControlStatusID = (int)ControlStatus.Finished;
                             await Task.Run(() => Control.Save(controlToFinish));
                             await LoadListDataAsync();
                         }

@@ -141,15 +141,15 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
 
         public bool CanEnterControl
         {
-            get { return BusinessObject.ControlStatus == ControlStatus.NotStarted ||
+            get { return BusinessObject.ControlStatus == ControlStatus.Ready ||
                          BusinessObject.ControlStatus == ControlStatus.Suspended || 
-                         BusinessObject.ControlStatus == ControlStatus.InProgress; }
+                         BusinessObject.ControlStatus == ControlStatus.Started; }
         }
 
         public bool CanFinishControl
         {
             get { return BusinessObject.ControlStatus == ControlStatus.Suspended ||
-                         BusinessObject.ControlStatus == ControlStatus.InProgress; }
+                         BusinessObject.ControlStatus == ControlStatus.Started; }
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
         {
             // The filter snapshot is kept so a later toggle of the packagings switch can be
             // compared against what the current list was built with.
-            _filterInfo = new SurveysFilterInfo(View.SearchBarText, View.SurveyFilters, SurveyOperations.StockSurvey | SurveyOperations.PriceSurvey);
+            _filterInfo = new SurveysFilterInfo(View.SearchBarText, View.SurveyFilters, SurveyOperations.Stock | SurveyOperations.Price);
             return _operationService.ProductManager.GetSurveyProducts(_filterInfo, View.SortDescriptor);
         }
         protected override string FormatFooter(long count)
@@ -104,7 +104,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
         {
             base.PrepareDetailsData();
 
-            var isPackagings = View.SurveyFilters.HasFlag(SurveyProductFilters.IsPackagings);
+            var isPackagings = View.SurveyFilters.HasFlag(SurveyProductFilters.Packagings);
             if (View.SurveyVisitInfo != null)
                 _operationService.ProductManager.PrepareSurveyProducts(View.SurveyVisitInfo, _filterData.Filter1ID, _filterData.Filter2ID, _filterData.Filter3ID);
             else
@@ -151,11 +151,11 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             _filterData.SuppressChangeNotifications = true;
             var surveyMask = SurveyOperations.None;
             if (ApplicationContext.Current.GetSetting<bool>("StockSurveys", false))
-                surveyMask |= SurveyOperations.StockSurvey;
+                surveyMask |= SurveyOperations.Stock;
             if (ApplicationContext.Current.GetSetting<bool>("PriceSurveys", false))
-                surveyMask |= SurveyOperations.PriceSurvey;
+                surveyMask |= SurveyOperations.Price;
             if (ApplicationContext.Current.GetSetting<int>("PackagingSurveys", false) != 0)
-                surveyMask |= SurveyOperations.PackagingSurvey;
+                surveyMask |= SurveyOperations.Packaging;
             // A survey is kept only when its PropertiesMask shares at least one bit with the
             // enabled survey kinds; with no kind enabled the mask is zero and the list stays empty
             // apart from the combined entry.
@@ -195,14 +195,14 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             }
             else
             {
-                var supportedFilters = SurveyProductFilters.SearchBar 
-                    | SurveyProductFilters.CustomerFilter
-                    | SurveyProductFilters.ProductFilters;
-                var initialFilters = SurveyProductFilters.SearchBar;
+                var supportedFilters = SurveyProductFilters.Completed 
+                    | SurveyProductFilters.Recommended
+                    | SurveyProductFilters.Focus;
+                var initialFilters = SurveyProductFilters.Completed;
                 var useOnlyRecommendedProducts = false;
 
                 if (!ShouldDisplayRecommendedProducts)
-                    supportedFilters &= ~(SurveyProductFilters.CustomerFilter | SurveyProductFilters.ProductFilters);
+                    supportedFilters &= ~(SurveyProductFilters.Recommended | SurveyProductFilters.Focus);
 
                 View.ConfigureFiltersToolbar(supportedFilters, initialFilters, useOnlyRecommendedProducts);
 
@@ -241,7 +241,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             // Adding the packagings flag into the key keeps product and packaging results cached
             // apart even when the other filters match.
             int key = _filterData.GetFilterKey();
-            if (View.SurveyFilters.HasFlag(SurveyProductFilters.IsPackagings))
+            if (View.SurveyFilters.HasFlag(SurveyProductFilters.Packagings))
                 return HashHelper.GetHashCode(key, 13); // 13: packagings
             return key;
         }
@@ -272,7 +272,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             var result = await base.ValidateDataAsync();
             // Any mandatory or priority question left unanswered in the visit fails validation
             // before the per-survey checks run.
-            if (result.IsValid && _operationService.SurveyManager.GetVisitUncompletedSurveyQuestions(MerchandisingImportance.Mandatory, MerchandisingImportance.Priority) > 0)
+            if (result.IsValid && _operationService.SurveyManager.GetVisitUncompletedSurveyQuestions(MerchandisingImportance.Mandatory, MerchandisingImportance.Prioritary) > 0)
                 result = new ValidationResult(false, Resources.CustomerInfoView_IncompleteSurveyOperation_Mandatory);
 
             if (result.IsValid)
@@ -280,9 +280,9 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
                 // Each non-regular survey must have every available operation apart from
                 // GeneralSurvey completed; any difference between the two masks counts as
                 // incomplete.
-                foreach (var item in _allSurveys.Where(p => p.Importance != MerchandisingImportance.Regular))
+                foreach (var item in _allSurveys.Where(p => p.Importance != MerchandisingImportance.Optional))
                 {
-                    var mask = ~SurveyOperations.GeneralSurvey & item.GetAvailableOperations();
+                    var mask = ~SurveyOperations.General & item.GetAvailableOperations();
                     var result2 = _operationService.SurveyManager.VerifyVisitCompletedSurvey(item);
                     if (mask != result2)
                     {
@@ -303,7 +303,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             }
             else
             {
-                if (View.SurveyVisitInfo.SurveyOperations == SurveyOperations.GeneralSurvey)
+                if (View.SurveyVisitInfo.SurveyOperations == SurveyOperations.General)
                     View.AddHeaderTab(Resources.Surveys_TabQuestions);
                 else
                     View.AddDetailsTab(Resources.Surveys_TabProducts);
@@ -338,7 +338,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
 
             // Stock for products and for packagings goes to separate survey stores, chosen by the
             // product type of the row.
-            if (selectedSurveyProduct.BusinessObject.ProductType == ProductType.Product)
+            if (selectedSurveyProduct.BusinessObject.ProductType == ProductType.Vandable)
             {
                 StockSurvey.SaveStock(visitID, selectedSurveyProduct.ID, selectedSurveyProduct.Stock);
             }
@@ -371,8 +371,8 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
         {
             (View as IPresentationView).ShowOverlayView("Loading products...");
             // configure filter toolbar switches
-            if ((_selectedSurvey.PackagingSurvey == PackagingSurveyTypes.ReunionMode)
-                && (View.SurveyFilters.HasFlag(SurveyProductFilters.IsPackagings) != _filterInfo.SurveyFilters.HasFlag(SurveyProductFilters.IsPackagings)))
+            if ((_selectedSurvey.PackagingSurvey == PackagingSurveyTypes.ERPStock)
+                && (View.SurveyFilters.HasFlag(SurveyProductFilters.Packagings) != _filterInfo.SurveyFilters.HasFlag(SurveyProductFilters.Packagings)))
             {
                 ConfigureProductsToolbar(false);
             }
@@ -389,11 +389,11 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
 
         private void ConfigureProductsToolbar(bool firstLoad = false)
         {
-            var supportedFilters = SurveyProductFilters.SearchBar
-                | SurveyProductFilters.CustomerFilter
-                | SurveyProductFilters.ProductFilters
-                | SurveyProductFilters.IsPackagings
-                | SurveyProductFilters.IsReunions;
+            var supportedFilters = SurveyProductFilters.Completed
+                | SurveyProductFilters.Recommended
+                | SurveyProductFilters.Focus
+                | SurveyProductFilters.Packagings
+                | SurveyProductFilters.ERPPackagings;
             var initialFilters = View.SurveyFilters;
             var useOnlyRecommendedProducts = false;
 
@@ -405,26 +405,26 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
                 // On first load the customer filter starts on if recommended products are forced
                 // or turned on in local settings.
                 if (firstLoad && (useOnlyRecommendedProducts || LocalSettings.Instance.UseRecommendedProducts))
-                    initialFilters |= SurveyProductFilters.CustomerFilter;
+                    initialFilters |= SurveyProductFilters.Recommended;
             }
             else
-                supportedFilters &= ~(SurveyProductFilters.CustomerFilter | SurveyProductFilters.ProductFilters);
+                supportedFilters &= ~(SurveyProductFilters.Recommended | SurveyProductFilters.Focus);
 
             // A survey with neither price nor stock can only be filled by packaging, so packaging
             // mode is forced on.
             if (!_selectedSurvey.IsPriceSurvey && !_selectedSurvey.IsStockSurvey)
-                initialFilters |= SurveyProductFilters.IsPackagings;
+                initialFilters |= SurveyProductFilters.Packagings;
 
-            var hasPackagingEntryMode = initialFilters.HasFlag(SurveyProductFilters.IsPackagings)
-                && (_selectedSurvey.PackagingSurvey != PackagingSurveyTypes.Disabled);
+            var hasPackagingEntryMode = initialFilters.HasFlag(SurveyProductFilters.Packagings)
+                && (_selectedSurvey.PackagingSurvey != PackagingSurveyTypes.None);
 
-            if (_selectedSurvey.PackagingSurvey == PackagingSurveyTypes.Disabled)
-                supportedFilters &= ~SurveyProductFilters.IsPackagings;
+            if (_selectedSurvey.PackagingSurvey == PackagingSurveyTypes.None)
+                supportedFilters &= ~SurveyProductFilters.Packagings;
 
             // The reunions switch is offered only when packaging mode is active and the survey
             // uses reunion mode.
-            if (!hasPackagingEntryMode || _selectedSurvey.PackagingSurvey != PackagingSurveyTypes.ReunionMode)
-                supportedFilters &= ~SurveyProductFilters.IsReunions;
+            if (!hasPackagingEntryMode || _selectedSurvey.PackagingSurvey != PackagingSurveyTypes.ERPStock)
+                supportedFilters &= ~SurveyProductFilters.ERPPackagings;
 
             if (firstLoad)
             {
@@ -444,8 +444,8 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
                 // and search shown so that products already entered outside it stay reachable.
                 if (hasCompleted)
                 {
-                    initialFilters &= ~SurveyProductFilters.CustomerFilter;
-                    initialFilters |= SurveyProductFilters.SearchBar;
+                    initialFilters &= ~SurveyProductFilters.Recommended;
+                    initialFilters |= SurveyProductFilters.Completed;
                 }
                 else
                 {
@@ -455,8 +455,8 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
                     {
                         if (PackagingSurvey.GetCountCompleted(visitID, _selectedSurvey) > 0)
                         {
-                            initialFilters |= SurveyProductFilters.SearchBar;
-                            initialFilters |= SurveyProductFilters.IsPackagings;
+                            initialFilters |= SurveyProductFilters.Completed;
+                            initialFilters |= SurveyProductFilters.Packagings;
                         }
                     }
                 }
@@ -506,11 +506,11 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
                 var placeHolder = "SurveyPlaceHolder";
                 if (sq.Importance == MerchandisingImportance.Mandatory)
                     placeHolder = "SurveyMandatoryPlaceHolder";
-                if (sq.Importance == MerchandisingImportance.Priority)
+                if (sq.Importance == MerchandisingImportance.Prioritary)
                     placeHolder = "SurveyPriorityPlaceHolder";
                 switch (sq.AnswerType)
                 {
-                    case AnswerType.YesNo:
+                    case AnswerType.CheckBox:
                         var yesNoItem = new DetailCheckBoxItemDescriptor(displayName, descriptorName) { ImageName = placeHolder, Enabled = isItemEnabled };
                         View.AddHeaderCheckBoxItem(yesNoItem);
                         _bindValueAnswers.AddDynamicProperty(descriptorName, typeof(bool?), null, sq.GetAnswerValue());
@@ -548,10 +548,10 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             _bindValueAnswers.PropertyChanged += OnQuestionAnswers_PropertyChanged;
             View.SetHeaderDataSource(_bindValueAnswers);
             // enforce previous answers for mandatory questions if not present
-            foreach (var q in _surveyQuestions.Where(p => p.AnswerType == AnswerType.YesNo))
+            foreach (var q in _surveyQuestions.Where(p => p.AnswerType == AnswerType.CheckBox))
             {
                 if (q.Importance == MerchandisingImportance.Mandatory
-                    || q.Importance == MerchandisingImportance.Priority)
+                    || q.Importance == MerchandisingImportance.Prioritary)
                 {
                     if (String.IsNullOrEmpty(q.Answer))
                     {
@@ -602,9 +602,9 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             var filter3Descriptor = View.GetFilterProperties<DetailComboBoxItemDescriptor>("Filter3ID");
             List<ProductFilterItem> filter1Items = null, filter2Items = null, filter3Items = null;
             // adjust for packagings, products or reunions
-            var isPackagings = View.SurveyFilters.HasFlag(SurveyProductFilters.IsPackagings);
+            var isPackagings = View.SurveyFilters.HasFlag(SurveyProductFilters.Packagings);
             // Packaging mode lists reunion-type products for the filter hierarchy.
-            ProductType productType = isPackagings ? ProductType.Reunion : ProductType.Product;
+            ProductType productType = isPackagings ? ProductType.Package : ProductType.Vandable;
             if (showNotifications)
                 (View as IPresentationView).UpdateOverlayView("Loading filters");
             _filterData.SuppressChangeNotifications = true;

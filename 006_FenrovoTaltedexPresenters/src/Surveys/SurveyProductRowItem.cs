@@ -281,7 +281,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
     public static void AddCustomAttributeProperties()
     {
       CustomAttributesHelper.AddCustomAttributeProperties<SurveyProductRowItem>(
-        CustomAttributeInfo.GetColumnsAttributes(CustomAttributeEntity.SurveyProduct), false);
+        CustomAttributeInfo.GetColumnsAttributes(CustomAttributeEntity.Product), false);
     }
 
     public static void RemoveCustomAttributeProperties()
@@ -294,7 +294,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
       // The repository is created on the first lazy read and reused for all attributes of this
       // row.
       if (this._customAttributesRepository == null)
-        this._customAttributesRepository = new CustomAttributesRepository(ID, CustomAttributeEntity.SurveyProduct);
+        this._customAttributesRepository = new CustomAttributesRepository(ID, CustomAttributeEntity.Product);
 
       CustomAttributeInfo attributeInfo = CustomAttributeInfo.GetByPropertyName(propertyName);
       if (attributeInfo != null)

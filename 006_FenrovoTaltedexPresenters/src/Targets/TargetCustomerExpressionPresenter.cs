@@ -45,17 +45,17 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             if (View.CurrentExpression != null)
                 switch (View.CurrentExpression.Type)
                 {
-                    case ExpressionType.Product:
+                    case ExpressionType.Products:
                         View.Title = Resources.Expressions_ProductsSet;
                         _thumbnailType = ThumbnailType.Product;
                         break;
-                    case ExpressionType.Customer:
+                    case ExpressionType.Customers:
                         View.Title = Resources.Expressions_CustomersSet;
                         _thumbnailType = ThumbnailType.Customer;
                         break;
                     // User expressions keep the default thumbnail type, so UpdateImagePath sets no
                     // image for them.
-                    case ExpressionType.User:
+                    case ExpressionType.Users:
                         View.Title = Resources.Expressions_UsersSet;
                         break;
                 }
@@ -163,13 +163,13 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             // CurrentExpression must be non-null here, unlike in ConfigureView.
             switch (View.CurrentExpression.Type)
             {
-                case ExpressionType.Product:
+                case ExpressionType.Products:
                     return Utilities.FormatCount(count, Resources.CommonTexts_Product,
                         Resources.CommonTexts_ProductPlural, false);
-                case ExpressionType.Customer:
+                case ExpressionType.Customers:
                     return Utilities.FormatCount(count, Resources.CommonTexts_Customer,
                         Resources.CommonTexts_CustomerPlural, false);
-                case ExpressionType.User:
+                case ExpressionType.Users:
                     return Utilities.FormatCount(count, Resources.CommonTexts_User,
                         Resources.CommonTexts_UserPlural, false);
                 default:

@@ -64,7 +64,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             View.AddTab(new TabInfo(TabTargets.Chart.ToString(), Resources.Targets_Chart));
             // TargetRowItem must be set before the view is configured, because it is dereferenced
             // here without a null check.
-            if (TargetRowItem.BusinessObject.Type != TargetType.Target)
+            if (TargetRowItem.BusinessObject.Type != TargetType.SalesPerCustomer)
                 View.AddTab(new TabInfo(TabTargets.Top.ToString(), Resources.Targets_Top));
         }
 
@@ -122,7 +122,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             else
                 View.SetChartValues(-1M);
 
-            if (TargetRowItem.BusinessObject.Type != TargetType.Target)
+            if (TargetRowItem.BusinessObject.Type != TargetType.SalesPerCustomer)
                 LoadTop();
 
             View.SelectTab(0);
@@ -143,15 +143,15 @@ namespace Fenrovo.Taltedex.Presenters.Targets
         private void UpdateDetailsVisibility(TargetType type)
         {
             View.BeginUpdateTargetDetailsLayout();
-            View.SetTargetDetailsItemVisible("RankNo", type != TargetType.Target);
-            View.SetTargetDetailsItemVisible("CustomerExpressionName", type != TargetType.Target);
-            View.SetTargetDetailsItemVisible("FormattedDailyTarget", type != TargetType.Target);
-            View.SetTargetDetailsItemVisible("FormattedDailyAchieved", type != TargetType.Target);
+            View.SetTargetDetailsItemVisible("RankNo", type != TargetType.SalesPerCustomer);
+            View.SetTargetDetailsItemVisible("CustomerExpressionName", type != TargetType.SalesPerCustomer);
+            View.SetTargetDetailsItemVisible("FormattedDailyTarget", type != TargetType.SalesPerCustomer);
+            View.SetTargetDetailsItemVisible("FormattedDailyAchieved", type != TargetType.SalesPerCustomer);
             // The daily percentage is shown only for Daily targets. The sold-products and
             // missing-days rows are shown only for NoActivityInProduct.
-            View.SetTargetDetailsItemVisible("FormattedDailyAchievedPercent", type == TargetType.Daily);
-            View.SetTargetDetailsItemVisible("ProductsSoldInfo", type == TargetType.NoActivityInProduct);
-            View.SetTargetDetailsItemVisible("MissingSalesDays", type == TargetType.NoActivityInProduct);
+            View.SetTargetDetailsItemVisible("FormattedDailyAchievedPercent", type == TargetType.SalesPerAgent);
+            View.SetTargetDetailsItemVisible("ProductsSoldInfo", type == TargetType.CustomerNumberPerEmployee);
+            View.SetTargetDetailsItemVisible("MissingSalesDays", type == TargetType.CustomerNumberPerEmployee);
             View.EndUpdateTargetDetailsLayout(false);
         }
 
@@ -172,7 +172,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             {
                 // Only NoActivityInProduct targets open the filterable customer list with status
                 // colours. Other target types open the plain expression view with no colours.
-                if (TargetRowItem.BusinessObject.Type == TargetType.NoActivityInProduct)
+                if (TargetRowItem.BusinessObject.Type == TargetType.CustomerNumberPerEmployee)
                 {
                     if(_colorCustomers== null)
                         BuildCustomersColor();
@@ -201,7 +201,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
                 Func<ExpressionElementRowItem, UXColor> colorResolver = null;
                 // Product colours are applied only when the view is tied to one customer. Without
                 // a customer, the plain view opens with no colours.
-                if (TargetRowItem.BusinessObject.Type == TargetType.NoActivityInProduct)
+                if (TargetRowItem.BusinessObject.Type == TargetType.CustomerNumberPerEmployee)
                     if (View.CustomerID != null)
                     {
                         if (_colorProducts == null)

@@ -357,7 +357,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             this.ProductsSold = null;
             switch (this.BusinessObject.Type)
             {
-                case TargetType.Target1:
+                case TargetType.SalesPerAgent:
                     _dailyAchieved = (decimal)TargetInfo.GetDailyAchieved1(this.ID);
                     // Today's achieved value is added only when no days have passed since the
                     // server date, since before that the server-side daily figure is assumed
@@ -365,7 +365,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
                     if (dayPassedAfterServerDate == 0)
                         _dailyAchieved += this.BusinessObject.TodayAchieved;
                     break;
-                case TargetType.Target3:
+                case TargetType.CustomerNumberPerEmployee:
                     _dailyAchieved = 0;
                     var productsInfo = TargetInfo.GetCountProducts3(this.ID);
                     // For Target3 the daily achieved value is a count of customers: those whose
@@ -416,7 +416,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
 
             // A completed Target1 shows 0% daily rather than "-", even though its daily target is
             // 0.
-            if(BusinessObject.Type == TargetType.Target1 && this.BusinessObject.Target <= this.BusinessObject.Achieved)
+            if(BusinessObject.Type == TargetType.SalesPerAgent && this.BusinessObject.Target <= this.BusinessObject.Achieved)
                 _dailyAchievedPercent = 0;
         }
         #endregion
@@ -428,7 +428,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
         {
             // Target3 values are counts, rounded to whole numbers and suffixed with "#", and skip
             // the unit and currency formatting.
-            if (BusinessObject.Type == TargetType.Target3)
+            if (BusinessObject.Type == TargetType.CustomerNumberPerEmployee)
                 return $"{Math.Round(targetValue , 0)} #";
 
             if (_measureUnit != null)

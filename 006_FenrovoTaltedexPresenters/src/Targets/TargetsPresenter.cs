@@ -107,7 +107,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             {
                 var targets =
                     TargetInfo.GetByFilter(
-                        TargetInfo.PropertyNotEquals("Type", Convert.ToByte(TargetType.Target2)).
+                        TargetInfo.PropertyNotEquals("Type", Convert.ToByte(TargetType.SalesPerCustomer)).
                         And(TargetInfo.PropertyLessOrEqualThan("StartDate", DateTime.Today)).
                         And(TargetInfo.PropertyGreaterOrEqualThan("EndDate", DateTime.Today))
                         );

@@ -225,7 +225,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.IR
             {
                 int productId = item.BusinessObject.TaltedexProductID.Value;
                 item.ProductInfo = ProductInfo.GetByID(productId);
-                item.ImagePath = _pictureManager.GetThumbnailPath(ThumbnailType.Product170x120, 0, productId);
+                item.ImagePath = _pictureManager.GetThumbnailPath(ThumbnailType.Product, 0, productId);
 
                 string affectedQuestionnaires = string.Empty;
                 for (int idx = 0; idx < _questionnairesMap2Questions.Length; idx++)

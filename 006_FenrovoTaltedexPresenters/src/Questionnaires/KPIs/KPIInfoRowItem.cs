@@ -117,8 +117,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.KPIs
                 switch (this.BusinessObject.Type)
                 {
                     case KPIType.Percent: return Utilities.FormatPercentValue((decimal)this.BusinessObject.Target.Value, 2, true);
-                    case KPIType.Quantity: return Utilities.FormatDecimalValue((decimal)this.BusinessObject.Target.Value, 0);
-                    case KPIType.Price: return Utilities.FormatDecimalValue((decimal)this.BusinessObject.Target.Value, 2);
+                    case KPIType.Integer: return Utilities.FormatDecimalValue((decimal)this.BusinessObject.Target.Value, 0);
+                    case KPIType.Real: return Utilities.FormatDecimalValue((decimal)this.BusinessObject.Target.Value, 2);
                     default: return string.Empty;
                 }
             }
@@ -133,8 +133,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.KPIs
                 switch (this.BusinessObject.Type)
                 {
                     case KPIType.Percent: return Utilities.FormatPercentValue(ValueAchieved.Value, 2, true);
-                    case KPIType.Quantity: return Utilities.FormatDecimalValue(ValueAchieved.Value, 0);
-                    case KPIType.Price: return Utilities.FormatDecimalValue(ValueAchieved.Value, 2);
+                    case KPIType.Integer: return Utilities.FormatDecimalValue(ValueAchieved.Value, 0);
+                    case KPIType.Real: return Utilities.FormatDecimalValue(ValueAchieved.Value, 2);
                     default: return string.Empty;
                 }
             }
