@@ -272,7 +272,7 @@ namespace Fenrovo.CompactFramework.UI
         /// <summary>
         /// Results go only to PermissionsService; the base implementation is not called.
         /// </summary>
-        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
             PermissionsService.Current.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }

@@ -8,7 +8,7 @@ namespace Fenrovo.CompactFramework.UI {
 	/// nested classes). Its own layouts, styles, dimensions and styleables are in Resources/.
 	/// </summary>
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
-	public partial class Resource {
+	internal partial class Resource {
 		
 		static Resource() {
 			global::Android.Runtime.ResourceIdManager.UpdateIdValues();
