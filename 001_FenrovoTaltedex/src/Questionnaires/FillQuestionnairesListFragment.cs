@@ -140,7 +140,7 @@ namespace Fenrovo.Taltedex.Questionnaires
 
 	    public void RefreshList()
 	    {
-		    var adapter = ListView.FindViewById<RecyclerView>(Resource.Id.list)?.GetAdapter();
+		    var adapter = ListView.FindViewById<RecyclerView>(Resource.Id.recyclerView)?.GetAdapter();
 		    adapter?.NotifyDataSetChanged();
 		}
 

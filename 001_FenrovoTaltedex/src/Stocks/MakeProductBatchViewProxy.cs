@@ -4,7 +4,6 @@ using Android.Graphics;
 using Android.OS;
 using Android.Widget;
 using Android.Runtime;
-using CompactFrameworkResources = Fenrovo.CompactFramework.Properties.Resources;
 using PresentationResources = Fenrovo.Taltedex.Properties.Resources;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.UI;
