@@ -395,7 +395,8 @@ namespace Android.Views
             _traversalScheduled = false;
         }
 
-        internal static void Collect(View v, List<View> into)
+        /// <summary>The view and all its descendants, in tree order.</summary>
+        public static void Collect(View v, List<View> into)
         {
             into.Add(v);
             if (v is ViewGroup g)

@@ -397,6 +397,9 @@ namespace Android.Widget
         /// <summary>Positions of the rows made, in the order of the children.</summary>
         internal readonly List<int> RowPositions = new List<int>();
 
+        /// <summary>The adapter position of each row made, in child order (-1 for headers and footers).</summary>
+        public IReadOnlyList<int> RowAdapterPositions => RowPositions;
+
         public IAdapter RawAdapter
         {
             get => _adapter;
@@ -414,7 +417,8 @@ namespace Android.Widget
         {
         }
 
-        internal void DataChanged()
+        /// <summary>Remakes the rows in the next layout pass (the adapter's data changed, or the window of rows moved).</summary>
+        public void DataChanged()
         {
             _dataChanged = true;
             RequestLayout();

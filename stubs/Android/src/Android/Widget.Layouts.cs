@@ -1166,7 +1166,8 @@ namespace Android.Widget
 
         private Window _host;
 
-        internal Window HostWindow => _host;
+        /// <summary>The window holding the content view while shown (the host lists its views).</summary>
+        public Window HostWindow => _host;
 
         public void Update()
         {

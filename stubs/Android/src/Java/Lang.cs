@@ -179,6 +179,8 @@ namespace Java.Lang
 
         public bool IsEmpty => _value.Length == 0;
 
+        public override object ToManaged() => _value;
+
         public override string ToString() => _value;
 
         public override bool Equals(object obj) => obj is String s ? s._value == _value : obj is string str && str == _value;
@@ -216,6 +218,7 @@ namespace Java.Lang
         public override int IntValue() => _value;
         public override long LongValue() => _value;
         public override double DoubleValue() => _value;
+        public override object ToManaged() => _value;
         public int CompareTo(Object o) => _value.CompareTo(((Number)o).IntValue());
         public static Integer ValueOf(int value) => new Integer(value);
         public static int ParseInt(string value) => int.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
@@ -240,6 +243,7 @@ namespace Java.Lang
         public override int IntValue() => (int)_value;
         public override long LongValue() => _value;
         public override double DoubleValue() => _value;
+        public override object ToManaged() => _value;
         public int CompareTo(Object o) => _value.CompareTo(((Number)o).LongValue());
         public static Long ValueOf(long value) => new Long(value);
         public override string ToString() => _value.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -259,6 +263,7 @@ namespace Java.Lang
         public override int IntValue() => (int)_value;
         public override long LongValue() => (long)_value;
         public override double DoubleValue() => _value;
+        public override object ToManaged() => _value;
         public int CompareTo(Object o) => _value.CompareTo(((Number)o).DoubleValue());
         public static Double ValueOf(double value) => new Double(value);
         public override string ToString() => _value.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -279,6 +284,7 @@ namespace Java.Lang
         public override long LongValue() => (long)_value;
         public override double DoubleValue() => _value;
         public override float FloatValue() => _value;
+        public override object ToManaged() => _value;
         public int CompareTo(Object o) => _value.CompareTo(((Number)o).FloatValue());
         public override string ToString() => _value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public override bool Equals(object obj) => obj is Float f && f._value.Equals(_value);
@@ -297,6 +303,7 @@ namespace Java.Lang
         }
 
         public bool BooleanValue() => _value;
+        public override object ToManaged() => _value;
         public int CompareTo(Object o) => _value.CompareTo(((Boolean)o)._value);
         public static Boolean ValueOf(bool value) => value ? True : False;
         public override string ToString() => _value ? "true" : "false";

@@ -1,0 +1,1060 @@
+// Stand-in for the Android host: starts the app as the launcher does, then runs typed commands (screen, click, type, pick, back, open, menu …).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
+using System.Runtime.Loader;
+using System.Text;
+using System.Xml.Linq;
+using Android.App;
+using Android.Content;
+using Android.Hosting;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.Host
+{
+    /// <summary>
+    /// The headless device's launcher and its keyboard: loads the app assembly, creates the
+    /// [Application] and calls OnCreate, starts the MainLauncher activity, then runs commands.
+    /// Every command pumps the UI queue until the app is quiet and returns what it did or shows.
+    /// Tests drive the same class (Start, then the command methods or Execute).
+    /// </summary>
+    public sealed class AppHost
+    {
+        private int _toastsShown;
+        private int _crashesShown;
+        private int _eventsShown;
+
+        private AppHost(Assembly app)
+        {
+            App = app;
+        }
+
+        public Assembly App { get; }
+
+        public static string Usage =>
+            "usage: Android.Host [APP.dll] [--data FOLDER] [--resources FOLDER] [--camera PICTURE] [--file FILE] [--gps LAT,LON] [--bluetooth OUTFILE] [--rows N]\n" +
+            "  APP.dll     the app assembly (default: 001_FenrovoTaltedex's build output, found from here upwards)\n" +
+            "  --data      the device's data folder (app files, databases, preferences, sdcard); default a temp folder\n" +
+            "  --resources the app's merged Resources folder (default: Resources next to APP.dll)\n" +
+            "  --camera    a picture the camera 'takes'; --file a file the user 'picks'; --gps a position; --bluetooth a file a paired printer writes to\n" +
+            "  --rows      how many list rows are made at a time (default 50)";
+
+        public static string CommandsHelp =>
+            "commands (one a line):\n" +
+            "  screen                      the current screen: activity, dialog, views (ids, texts), list rows, menu, new toasts\n" +
+            "  click ID|TEXT               tap a view by id name or by its text (dialog buttons, tabs, list rows, snackbar actions too)\n" +
+            "  type ID TEXT                type TEXT into an edit field (replacing its text)\n" +
+            "  pick ID ROW                 pick row ROW (0-based) of a list, spinner, pager, tab bar or radio group\n" +
+            "  check ID [on|off]           set (or toggle) a check box / switch\n" +
+            "  ime ID [done|next|go|search|send]  press the keyboard's action key in an edit field\n" +
+            "  scroll ID FIRSTROW          move a list's window of rows\n" +
+            "  menu ITEM                   pick an item (title or id) of the open popup/action menu or the options menu; 'menu' alone lists it; 'menu home' is the up button\n" +
+            "  back                        the back key\n" +
+            "  open ACTIVITY key=value...  start an activity by class name with extras\n" +
+            "  sign ID                     draw a signature stroke on a signature pad\n" +
+            "  wait [SECONDS]              let the app work (until no progress dialog shows, or SECONDS)\n" +
+            "  log [N]                     the last N lines of the device log\n" +
+            "  quit";
+
+        public static int Run(string[] args)
+        {
+            string app = null, data = null, resources = null;
+            var inputs = new Dictionary<string, string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                string Next() => i + 1 < args.Length ? args[++i] : throw new InputError("missing value after " + args[i]);
+                switch (args[i])
+                {
+                    case "--data": data = Next(); break;
+                    case "--resources": resources = Next(); break;
+                    case "--camera": inputs["camera"] = Path.GetFullPath(Next()); break;
+                    case "--file": inputs["file"] = Path.GetFullPath(Next()); break;
+                    case "--gps": inputs["gps"] = Next(); break;
+                    case "--bluetooth": inputs["bluetooth"] = Path.GetFullPath(Next()); break;
+                    case "--rows": AdapterView.MaxRows = Android.Support.V7.Widget.RecyclerView.MaxRows = int.Parse(Next(), CultureInfo.InvariantCulture); break;
+                    case "-h":
+                    case "--help":
+                        Console.WriteLine(Usage);
+                        Console.WriteLine(CommandsHelp);
+                        return 0;
+                    default: app = args[i]; break;
+                }
+            }
+            AppHost host;
+            try
+            {
+                host = Start(app, data, resources, inputs);
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("cannot start: " + ex.Message);
+                Console.Error.WriteLine(Usage);
+                return 2;
+            }
+            Console.WriteLine($"data folder: {Device.DataFolder}");
+            Console.WriteLine(host.Screen());
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0)
+                {
+                    continue;
+                }
+                if (line == "quit" || line == "exit")
+                {
+                    break;
+                }
+                Console.WriteLine(host.Execute(line));
+            }
+            host.Quit();
+            return 0;
+        }
+
+        /// <summary>Finds 001's build output from the current folder or the host's, upwards.</summary>
+        public static string FindDefaultApp()
+        {
+            foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+            {
+                for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+                {
+                    var part = Path.Combine(dir.FullName, "001_FenrovoTaltedex", "bin");
+                    if (Directory.Exists(part))
+                    {
+                        var found = Directory.GetFiles(part, "Fenrovo.Taltedex.dll", SearchOption.AllDirectories)
+                            .OrderBy(f => f.Contains("Debug") ? 0 : 1).ThenByDescending(File.GetLastWriteTimeUtc).FirstOrDefault();
+                        if (found != null)
+                        {
+                            return found;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Starts the app on the calling thread (which becomes the UI thread).</summary>
+        public static AppHost Start(string appAssemblyPath = null, string dataFolder = null, string resourcesFolder = null, IDictionary<string, string> inputs = null)
+        {
+            appAssemblyPath = appAssemblyPath ?? FindDefaultApp() ?? throw new FileNotFoundException("no app assembly given and no 001_FenrovoTaltedex build output found");
+            appAssemblyPath = Path.GetFullPath(appAssemblyPath);
+            if (!File.Exists(appAssemblyPath))
+            {
+                throw new FileNotFoundException("app assembly not found", appAssemblyPath);
+            }
+            var appDir = Path.GetDirectoryName(appAssemblyPath);
+            InstallResolvers(appDir);
+            if (dataFolder != null)
+            {
+                Device.DataFolder = dataFolder;
+            }
+            Device.ResourcesFolder = resourcesFolder ?? Path.Combine(appDir, "Resources");
+            if (inputs != null)
+            {
+                foreach (var kv in inputs)
+                {
+                    Device.Inputs[kv.Key] = kv.Value;
+                }
+            }
+            ReadManifest(Path.Combine(appDir, "AndroidManifest.xml"));
+            Device.Queue.Attach();
+            var app = Assembly.LoadFrom(appAssemblyPath);
+            Device.RegisterAppAssembly(app);
+            var host = new AppHost(app);
+            var appType = FindTypes(app, typeof(Application)).FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null);
+            Device.Queue.Run(() => ActivityManager.CreateApplication(appType));
+            var launcher = FindTypes(app, typeof(Activity)).FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            if (launcher == null)
+            {
+                throw new InputError("the app has no [Activity(MainLauncher = true)]");
+            }
+            var intent = new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).SetComponent(new ComponentName(Android.App.Application.Context, launcher));
+            ActivityManager.Launch(launcher, intent);
+            Device.Pump();
+            return host;
+        }
+
+        private static IEnumerable<Type> FindTypes(Assembly asm, Type baseType)
+        {
+            Type[] types;
+            try
+            {
+                types = asm.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                types = ex.Types.Where(t => t != null).ToArray();
+            }
+            return types.Where(t => t.IsClass && !t.IsAbstract && baseType.IsAssignableFrom(t));
+        }
+
+        private static bool _resolversInstalled;
+
+        /// <summary>The app's other assemblies and native libraries come from the app's folder.</summary>
+        private static void InstallResolvers(string appDir)
+        {
+            if (_resolversInstalled)
+            {
+                return;
+            }
+            _resolversInstalled = true;
+            AssemblyLoadContext.Default.Resolving += (ctx, name) =>
+            {
+                var path = Path.Combine(appDir, name.Name + ".dll");
+                return File.Exists(path) ? ctx.LoadFromAssemblyPath(path) : null;
+            };
+            AssemblyLoadContext.Default.ResolvingUnmanagedDll += (asm, name) =>
+            {
+                var rid = RuntimeInformation.ProcessArchitecture switch
+                {
+                    Architecture.Arm64 => "linux-arm64",
+                    Architecture.Arm => "linux-arm",
+                    Architecture.X86 => "linux-x86",
+                    _ => "linux-x64",
+                };
+                foreach (var candidate in new[] { name, "lib" + name + ".so", name + ".so" })
+                {
+                    foreach (var dir in new[] { appDir, Path.Combine(appDir, "runtimes", rid, "native") })
+                    {
+                        var path = Path.Combine(dir, candidate);
+                        if (File.Exists(path))
+                        {
+                            return NativeLibrary.Load(path);
+                        }
+                    }
+                }
+                return IntPtr.Zero;
+            };
+        }
+
+        private static void ReadManifest(string path)
+        {
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            try
+            {
+                var root = XDocument.Load(path).Root;
+                XNamespace android = "http://schemas.android.com/apk/res/android";
+                Device.PackageName = (string)root.Attribute("package") ?? Device.PackageName;
+                Device.VersionName = (string)root.Attribute(android + "versionName") ?? Device.VersionName;
+                if (int.TryParse((string)root.Attribute(android + "versionCode"), out var code))
+                {
+                    Device.VersionCode = code;
+                }
+            }
+            catch (Exception ex)
+            {
+                Device.Log("W", "Host", "cannot read the manifest: " + ex.Message);
+            }
+        }
+
+        // ----- commands
+
+        /// <summary>Runs one typed command line and returns its answer.</summary>
+        public string Execute(string line)
+        {
+            var words = Split(line);
+            if (words.Count == 0)
+            {
+                return string.Empty;
+            }
+            var args = words.Skip(1).ToList();
+            try
+            {
+                switch (words[0].ToLowerInvariant())
+                {
+                    case "screen": return Screen();
+                    case "click": return Click(string.Join(" ", args));
+                    case "type": return args.Count < 1 ? "type ID TEXT" : Type(args[0], string.Join(" ", args.Skip(1)));
+                    case "pick": return args.Count < 2 ? "pick ID ROW" : Pick(args[0], int.Parse(args[1], CultureInfo.InvariantCulture));
+                    case "check": return args.Count < 1 ? "check ID [on|off]" : Check(args[0], args.Count > 1 ? args[1] : null);
+                    case "ime": return args.Count < 1 ? "ime ID [action]" : Ime(args[0], args.Count > 1 ? args[1] : "done");
+                    case "scroll": return args.Count < 2 ? "scroll ID FIRSTROW" : Scroll(args[0], int.Parse(args[1], CultureInfo.InvariantCulture));
+                    case "menu": return Menu(string.Join(" ", args));
+                    case "back": return Back();
+                    case "open": return args.Count < 1 ? "open ACTIVITY key=value..." : Open(args[0], args.Skip(1).Select(a => a.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : string.Empty));
+                    case "sign": return args.Count < 1 ? "sign ID" : Sign(args[0]);
+                    case "wait": return Wait(args.Count > 0 ? double.Parse(args[0], CultureInfo.InvariantCulture) : 60);
+                    case "log": return Log(args.Count > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 40);
+                    case "help": return CommandsHelp;
+                    default: return "unknown command '" + words[0] + "'\n" + CommandsHelp;
+                }
+            }
+            catch (Exception ex)
+            {
+                return "error: " + ex.Message;
+            }
+        }
+
+        private static List<string> Split(string line)
+        {
+            var words = new List<string>();
+            var sb = new StringBuilder();
+            bool quoted = false;
+            foreach (var c in line)
+            {
+                if (c == '"')
+                {
+                    quoted = !quoted;
+                    continue;
+                }
+                if (char.IsWhiteSpace(c) && !quoted)
+                {
+                    if (sb.Length > 0)
+                    {
+                        words.Add(sb.ToString());
+                        sb.Clear();
+                    }
+                    continue;
+                }
+                sb.Append(c);
+            }
+            if (sb.Length > 0)
+            {
+                words.Add(sb.ToString());
+            }
+            return words;
+        }
+
+        /// <summary>Runs an action on the UI thread as a user input, then lets the app settle.</summary>
+        private string Act(Func<string> action)
+        {
+            string result;
+            try
+            {
+                result = action();
+            }
+            catch (InputError ex)
+            {
+                return "error: " + ex.Message + News();
+            }
+            catch (Exception ex)
+            {
+                Device.ReportCrash(ex);
+                result = "the app crashed";
+            }
+            Device.Pump();
+            return (result ?? string.Empty) + News();
+        }
+
+        /// <summary>The command cannot be done on this screen (no such view, disabled, out of range).</summary>
+        private sealed class InputError : Exception
+        {
+            public InputError(string message)
+                : base(message)
+            {
+            }
+        }
+
+        /// <summary>Toasts, crashes and device events since the last answer.</summary>
+        private string News()
+        {
+            var sb = new StringBuilder();
+            lock (Device.Toasts)
+            {
+                for (; _toastsShown < Device.Toasts.Count; _toastsShown++)
+                {
+                    sb.Append("\n  toast: ").Append(Device.Toasts[_toastsShown]);
+                }
+            }
+            for (; _eventsShown < Device.Events.Count; _eventsShown++)
+            {
+                sb.Append("\n  event: ").Append(Device.Events[_eventsShown]);
+            }
+            for (; _crashesShown < Device.Crashes.Count; _crashesShown++)
+            {
+                var ex = Device.Crashes[_crashesShown];
+                sb.Append("\n  CRASH: ").Append(ex.GetType().Name).Append(": ").Append(ex.Message);
+                var frame = ex.StackTrace?.Split('\n').FirstOrDefault(l => l.Contains("Fenrovo"));
+                if (frame != null)
+                {
+                    sb.Append("\n    ").Append(frame.Trim());
+                }
+            }
+            return sb.ToString();
+        }
+
+        public string Screen()
+        {
+            Device.Pump();
+            var sb = new StringBuilder();
+            var top = ActivityManager.Top;
+            if (top == null)
+            {
+                sb.Append("(no activity: the app has finished)");
+                return sb.ToString() + News();
+            }
+            sb.Append("activity: ").Append(top.GetType().FullName);
+            var title = (top as Android.Support.V7.App.AppCompatActivity)?.SupportActionBar?.Title ?? top.Title;
+            if (!string.IsNullOrEmpty(title))
+            {
+                sb.Append("  \"").Append(title).Append('"');
+            }
+            var subtitle = (top as Android.Support.V7.App.AppCompatActivity)?.SupportActionBar?.Subtitle;
+            if (!string.IsNullOrEmpty(subtitle))
+            {
+                sb.Append(" / \"").Append(subtitle).Append('"');
+            }
+            sb.Append("  (stack: ").Append(string.Join(" > ", ActivityManager.Stack.Select(a => a.GetType().Name))).Append(')');
+            sb.AppendLine();
+            Describe(top.Window.DecorView, sb, 1);
+            var menu = top.OptionsMenu.Flatten().ToList();
+            if (menu.Count > 0)
+            {
+                sb.Append("menu: ").AppendLine(string.Join(", ", menu.Select(MenuText)));
+            }
+            foreach (var popup in PopupWindow.ShowingWindows.ToList())
+            {
+                sb.AppendLine("popup window:");
+                if (popup.HostWindow != null)
+                {
+                    Describe(popup.HostWindow.DecorView, sb, 1);
+                }
+            }
+            if (PopupMenu.Showing != null)
+            {
+                sb.Append("popup menu: ").AppendLine(string.Join(", ", ((MenuImpl)PopupMenu.Showing.Menu).Flatten().Select(MenuText)));
+            }
+            if (top is Android.Support.V7.App.AppCompatActivity ac && ac.CurrentActionMode != null)
+            {
+                sb.Append("action mode \"").Append(ac.CurrentActionMode.Title).Append("\": ")
+                    .AppendLine(string.Join(", ", ((MenuImpl)ac.CurrentActionMode.Menu).Flatten().Select(MenuText)));
+            }
+            foreach (var dialog in Dialog.OpenDialogs.Where(d => d.IsShowing))
+            {
+                sb.Append("dialog: ").Append(dialog.GetType().Name).Append(" \"").Append(dialog.Describe()).AppendLine("\"");
+                Describe(dialog.Window.DecorView, sb, 1);
+            }
+            var snack = Android.Support.Design.Widget.Snackbar.Last;
+            if (snack != null && snack.IsShown)
+            {
+                sb.Append("snackbar: \"").Append(snack.Text).Append('"');
+                if (snack.ActionText != null)
+                {
+                    sb.Append(" [").Append(snack.ActionText).Append(']');
+                }
+                sb.AppendLine();
+            }
+            return sb.ToString().TrimEnd() + News();
+        }
+
+        private static string MenuText(MenuItemImpl item)
+        {
+            var id = item.ItemId > 0 ? ResourceTable.NameOf(item.ItemId) : null;
+            var text = item.Title ?? id ?? "(item)";
+            if (id != null && id != text)
+            {
+                text += " [" + id + "]";
+            }
+            if (!item.IsEnabled)
+            {
+                text += " (disabled)";
+            }
+            if (item.IsCheckable)
+            {
+                text += item.IsChecked ? " (on)" : " (off)";
+            }
+            return text;
+        }
+
+        private static string Name(View v) => v.Id > 0 && v.Id != Android.Resource.Id.Content ? ResourceTable.NameOf(v.Id) : null;
+
+        private void Describe(View v, StringBuilder sb, int depth)
+        {
+            if (v == null || v.Visibility != ViewStates.Visible)
+            {
+                return;
+            }
+            var indent = new string(' ', depth * 2);
+            var line = Line(v);
+            if (line != null)
+            {
+                sb.Append(indent).AppendLine(line);
+            }
+            var childDepth = line != null ? depth + 1 : depth;
+            switch (v)
+            {
+                case Android.Support.V7.Widget.RecyclerView rv:
+                    var count = rv.GetAdapter()?.ItemCount ?? 0;
+                    sb.Append(indent).Append("  rows ").Append(rv.BoundHolders.Count == 0 ? "0" : $"{rv.FirstRow}-{rv.FirstRow + rv.BoundHolders.Count - 1}").Append(" of ").Append(count).AppendLine(":");
+                    foreach (var h in rv.BoundHolders)
+                    {
+                        sb.Append(indent).Append("  row ").Append(h.AdapterPosition).Append(": ").Append(HostText.Of(h.ItemView));
+                        AppendRowControls(h.ItemView, sb);
+                        sb.AppendLine();
+                    }
+                    return;
+                case Spinner sp:
+                    var texts = sp.DropDownTexts();
+                    sb.Append(indent).Append("  choices: ").AppendLine(string.Join(" | ", texts.Select((t, i) => (i == sp.SelectedItemPosition ? "*" : string.Empty) + i + ":" + t)));
+                    return;
+                case AdapterView av:
+                    sb.Append(indent).Append("  rows of ").Append(av.Count).AppendLine(":");
+                    for (int i = 0; i < av.ChildCount; i++)
+                    {
+                        var pos = i < av.RowAdapterPositions.Count ? av.RowAdapterPositions[i] : -1;
+                        sb.Append(indent).Append("  row ").Append(pos).Append(": ").Append(HostText.Of(av.GetChildAt(i)));
+                        if (av is AbsListView lv && lv.ChoiceMode != ChoiceMode.None && pos >= 0)
+                        {
+                            sb.Append(lv.IsItemChecked(pos) ? " (checked)" : string.Empty);
+                        }
+                        AppendRowControls(av.GetChildAt(i), sb);
+                        sb.AppendLine();
+                    }
+                    return;
+                case Android.Support.V4.View.ViewPager pager:
+                    sb.Append(indent).Append("  page ").Append(pager.CurrentItem).Append(" of ").Append(pager.Adapter?.Count ?? 0).AppendLine(":");
+                    Describe(pager.CurrentPageView, sb, childDepth + 1);
+                    return;
+                case Android.Support.Design.Widget.TabLayout tabs:
+                    var list = Enumerable.Range(0, tabs.TabCount).Select(i => tabs.GetTabAt(i)).Select(t => (t.IsSelected ? "*" : string.Empty) + t.Position + ":" + (string.IsNullOrEmpty(t.Text) ? HostText.Of(t.CustomView) : t.Text));
+                    sb.Append(indent).Append("  tabs: ").AppendLine(string.Join(" | ", list));
+                    return;
+                case Android.Support.V7.Widget.Toolbar _:
+                    return;
+            }
+            if (v is ViewGroup g)
+            {
+                foreach (var c in g.Children.ToList())
+                {
+                    Describe(c, sb, childDepth);
+                }
+            }
+        }
+
+        /// <summary>A row's own controls (buttons, check boxes, fields) by id, after its text: "  [btnDelete] [chkDone on]".</summary>
+        private static void AppendRowControls(View row, StringBuilder sb)
+        {
+            if (!(row is ViewGroup g))
+            {
+                return;
+            }
+            foreach (var c in Visible(g).Where(c => c != row && (c is Button || c is ImageButton || c is CompoundButton || c is EditText || c is Spinner)))
+            {
+                var name = Name(c);
+                if (name == null)
+                {
+                    continue;
+                }
+                sb.Append("  [").Append(name);
+                if (c is CompoundButton cb)
+                {
+                    sb.Append(cb.Checked ? " on" : " off");
+                }
+                if (!c.Enabled)
+                {
+                    sb.Append(" disabled");
+                }
+                sb.Append(']');
+            }
+        }
+
+        /// <summary>One line for a view worth showing (it has an id, a text, or reacts to clicks); null otherwise.</summary>
+        private static string Line(View v)
+        {
+            var name = Name(v);
+            var type = v.GetType().Name;
+            string text = null;
+            var flags = new List<string>();
+            switch (v)
+            {
+                case EditText e:
+                    text = e.DisplayedText;
+                    if (string.IsNullOrEmpty(text) && e.Hint != null)
+                    {
+                        flags.Add("hint: " + e.Hint);
+                    }
+                    if (e.Error != null)
+                    {
+                        flags.Add("error: " + e.Error);
+                    }
+                    break;
+                case CompoundButton cb:
+                    text = cb.Text;
+                    flags.Add(cb.Checked ? "on" : "off");
+                    break;
+                case TextView t:
+                    text = t.DisplayedText;
+                    if (t.Error != null)
+                    {
+                        flags.Add("error: " + t.Error);
+                    }
+                    break;
+                case ImageView iv:
+                    if (iv.Drawable?.ResourceName != null && (name != null || v.HasOnClickListeners))
+                    {
+                        flags.Add("image " + iv.Drawable.ResourceName);
+                    }
+                    break;
+                case ProgressBar pb:
+                    flags.Add(pb.Indeterminate ? "busy" : $"{pb.Progress}/{pb.Max}");
+                    break;
+                case Android.Support.Design.Widget.TextInputLayout til:
+                    if (til.Error != null)
+                    {
+                        flags.Add("error: " + til.Error);
+                    }
+                    break;
+                case Android.Gms.Maps.MapView map:
+                    flags.Add("markers: " + string.Join("; ", map.Map.Markers.Select(m => (m.Title ?? "marker") + " @ " + m.Position)));
+                    break;
+                case Xamarin.Controls.SignaturePadView pad:
+                    flags.Add(pad.IsBlank ? "blank" : "signed");
+                    break;
+            }
+            if (!v.Enabled)
+            {
+                flags.Add("disabled");
+            }
+            if (v.HasOnClickListeners && !(v is Button) && !(v is EditText))
+            {
+                flags.Add("clickable");
+            }
+            if (v.IsFocused)
+            {
+                flags.Add("focused");
+            }
+            if (name == null && string.IsNullOrEmpty(text) && flags.Count == 0 && !(v is AdapterView) && !(v is Android.Support.V7.Widget.RecyclerView) && !(v is Android.Support.V4.View.ViewPager) && !(v is Android.Support.Design.Widget.TabLayout))
+            {
+                return null;
+            }
+            var sb = new StringBuilder();
+            sb.Append(name != null ? "[" + name + "] " : string.Empty).Append(type);
+            if (!string.IsNullOrEmpty(text))
+            {
+                sb.Append(" \"").Append(text.Replace("\n", "\\n")).Append('"');
+            }
+            if (flags.Count > 0)
+            {
+                sb.Append(" (").Append(string.Join(", ", flags)).Append(')');
+            }
+            return sb.ToString();
+        }
+
+        private static IEnumerable<View> AllViews(View root)
+        {
+            var list = new List<View>();
+            if (root != null)
+            {
+                Window.Collect(root, list);
+            }
+            return list;
+        }
+
+        /// <summary>The views the user can reach now: the top dialog's, else popups', else the activity's (visible ones).</summary>
+        private static IEnumerable<View> Reachable()
+        {
+            var dialog = Dialog.Top;
+            if (dialog != null)
+            {
+                return Visible(dialog.Window.DecorView);
+            }
+            var popup = PopupWindow.ShowingWindows.LastOrDefault();
+            var views = new List<View>();
+            if (popup?.HostWindow != null)
+            {
+                views.AddRange(Visible(popup.HostWindow.DecorView));
+            }
+            var top = ActivityManager.Top;
+            if (top != null)
+            {
+                views.AddRange(Visible(top.Window.DecorView));
+            }
+            return views;
+        }
+
+        private static IEnumerable<View> Visible(View root)
+        {
+            var list = new List<View>();
+            void Walk(View v)
+            {
+                if (v.Visibility != ViewStates.Visible)
+                {
+                    return;
+                }
+                list.Add(v);
+                if (v is Android.Support.V4.View.ViewPager pager)
+                {
+                    var page = pager.CurrentPageView;
+                    if (page != null)
+                    {
+                        Walk(page);
+                    }
+                    return;
+                }
+                if (v is ViewGroup g)
+                {
+                    foreach (var c in g.Children.ToList())
+                    {
+                        Walk(c);
+                    }
+                }
+            }
+            Walk(root);
+            return list;
+        }
+
+        /// <summary>A view by id name (exact), else by its text (exact, then contained), ignoring case.</summary>
+        private static View Find(string what, Func<View, bool> filter = null)
+        {
+            filter = filter ?? (v => true);
+            var views = Reachable().Where(filter).ToList();
+            var byId = views.FirstOrDefault(v => string.Equals(Name(v), what, StringComparison.OrdinalIgnoreCase));
+            if (byId != null)
+            {
+                return byId;
+            }
+            var byText = views.FirstOrDefault(v => string.Equals(TextOf(v), what, StringComparison.OrdinalIgnoreCase))
+                ?? views.FirstOrDefault(v => !string.IsNullOrEmpty(TextOf(v)) && TextOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0);
+            return byText;
+        }
+
+        private static string TextOf(View v) => v switch
+        {
+            TextView t => t.DisplayedText,
+            _ => null,
+        };
+
+        public string Click(string what) => Act(() =>
+        {
+            var snack = Android.Support.Design.Widget.Snackbar.Last;
+            if (snack != null && snack.IsShown && string.Equals(snack.ActionText, what, StringComparison.OrdinalIgnoreCase))
+            {
+                snack.PerformAction();
+                return "clicked snackbar action " + what;
+            }
+            if (string.Equals(what, "up", StringComparison.OrdinalIgnoreCase) || string.Equals(what, "home", StringComparison.OrdinalIgnoreCase))
+            {
+                return MenuNow("home");
+            }
+            var view = Find(what) ?? throw new InputError($"no view '{what}' on the screen");
+            return ClickView(view);
+        });
+
+        private static string ClickView(View view)
+        {
+            if (!view.Enabled)
+            {
+                throw new InputError($"{Describe(view)} is disabled");
+            }
+            // a view inside a list row: the nearest view that reacts, else the row itself
+            for (var v = view; v != null; v = v.Parent as View)
+            {
+                if (v.Parent is AdapterView av && !(av is Spinner))
+                {
+                    var pos = av.GetPositionForView(v);
+                    if (v != view && view.HasOnClickListeners)
+                    {
+                        break;
+                    }
+                    av.PerformItemClick(v, pos, av.GetItemIdAtPosition(pos));
+                    return $"clicked row {pos} of {Describe(av)}";
+                }
+                if (v.HasOnClickListeners || v.Clickable && v is CompoundButton || v is Spinner)
+                {
+                    if (v is Spinner)
+                    {
+                        return Describe(v) + " opens its choices: use 'pick' with a row";
+                    }
+                    if (v.FocusableInTouchMode)
+                    {
+                        v.RequestFocus();
+                    }
+                    v.PerformClick();
+                    return "clicked " + Describe(v);
+                }
+            }
+            // nothing listens: as a tap, it only focuses (edit fields) or does nothing
+            if (view.FocusableInTouchMode)
+            {
+                view.RequestFocus();
+                return "focused " + Describe(view);
+            }
+            view.PerformClick();
+            return "clicked " + Describe(view) + " (nothing listens to it)";
+        }
+
+        private static string Describe(View v) => (Name(v) != null ? "[" + Name(v) + "] " : string.Empty) + v.GetType().Name + (TextOf(v) is string t && t.Length > 0 ? " \"" + t + "\"" : string.Empty);
+
+        public string Type(string id, string text) => Act(() =>
+        {
+            var view = Find(id, v => v is EditText) ?? Find(id) ?? throw new InputError($"no view '{id}' on the screen");
+            var edit = view as EditText ?? AllViews(view).OfType<EditText>().FirstOrDefault() ?? throw new InputError($"{Describe(view)} is not an edit field");
+            edit.TypeText(text, true);
+            return $"typed into {Describe(edit)}";
+        });
+
+        public string Ime(string id, string action) => Act(() =>
+        {
+            var edit = Find(id, v => v is TextView) as TextView ?? throw new InputError($"no text view '{id}' on the screen");
+            var code = action.ToLowerInvariant() switch
+            {
+                "next" => Android.Views.InputMethods.ImeAction.Next,
+                "go" => Android.Views.InputMethods.ImeAction.Go,
+                "search" => Android.Views.InputMethods.ImeAction.Search,
+                "send" => Android.Views.InputMethods.ImeAction.Send,
+                "previous" => Android.Views.InputMethods.ImeAction.Previous,
+                _ => Android.Views.InputMethods.ImeAction.Done,
+            };
+            edit.OnEditorAction(code);
+            return $"pressed {action} in {Describe(edit)}";
+        });
+
+        public string Check(string id, string state) => Act(() =>
+        {
+            var cb = Find(id, v => v is CompoundButton || v is CheckedTextView) ?? throw new InputError($"no check box '{id}' on the screen");
+            if (!cb.Enabled)
+            {
+                throw new InputError($"{Describe(cb)} is disabled");
+            }
+            var want = state == null ? (bool?)null : state == "on" || state == "true" || state == "1";
+            if (cb is CompoundButton c)
+            {
+                if (want == null || c.Checked != want)
+                {
+                    c.PerformClick();
+                }
+                return $"{Describe(c)} is {(c.Checked ? "on" : "off")}";
+            }
+            var ctv = (CheckedTextView)cb;
+            ctv.Checked = want ?? !ctv.Checked;
+            ctv.PerformClick();
+            return $"{Describe(ctv)} is {(ctv.Checked ? "on" : "off")}";
+        });
+
+        public string Pick(string id, int row) => Act(() =>
+        {
+            var view = Find(id, v => v is AdapterView || v is Android.Support.V7.Widget.RecyclerView || v is Android.Support.V4.View.ViewPager || v is Android.Support.Design.Widget.TabLayout || v is RadioGroup)
+                ?? throw new InputError($"no list '{id}' on the screen");
+            switch (view)
+            {
+                case Spinner sp:
+                    if (!sp.Enabled)
+                    {
+                        throw new InputError($"{Describe(sp)} is disabled");
+                    }
+                    if (row < 0 || row >= sp.Count)
+                    {
+                        throw new InputError($"{Describe(sp)} has {sp.Count} choices");
+                    }
+                    sp.SetSelection(row);
+                    return $"picked {row} in {Describe(sp)}";
+                case AdapterView av:
+                    if (row < 0 || row >= av.Count)
+                    {
+                        throw new InputError($"{Describe(av)} has {av.Count} rows");
+                    }
+                    var rowView = av.GetViewForPosition(row);
+                    av.PerformItemClick(rowView, row, av.GetItemIdAtPosition(row));
+                    return $"picked row {row} of {Describe(av)}";
+                case Android.Support.V7.Widget.RecyclerView rv:
+                    var holder = rv.FindViewHolderForAdapterPosition(row);
+                    if (holder == null)
+                    {
+                        var count = rv.GetAdapter()?.ItemCount ?? 0;
+                        if (row < 0 || row >= count)
+                        {
+                            throw new InputError($"{Describe(rv)} has {count} rows");
+                        }
+                        rv.ScrollRows(row);
+                        rv.OnLayoutPass();
+                        holder = rv.FindViewHolderForAdapterPosition(row) ?? throw new InputError("row not bound");
+                    }
+                    return ClickView(holder.ItemView).Replace("clicked", "picked row " + row + ":");
+                case Android.Support.V4.View.ViewPager pager:
+                    pager.SetCurrentItem(row, false);
+                    return $"page {pager.CurrentItem} of {Describe(pager)}";
+                case Android.Support.Design.Widget.TabLayout tabs:
+                    (tabs.GetTabAt(row) ?? throw new InputError($"{tabs.TabCount} tabs")).Select();
+                    return $"tab {row} of {Describe(tabs)}";
+                case RadioGroup rg:
+                    var radios = AllViews(rg).OfType<RadioButton>().ToList();
+                    var rb = row >= 0 && row < radios.Count ? radios[row] : throw new InputError($"{radios.Count} choices");
+                    rb.PerformClick();
+                    return $"picked {Describe(rb)}";
+            }
+            return "cannot pick in " + Describe(view);
+        });
+
+        public string Scroll(string id, int firstRow) => Act(() =>
+        {
+            var view = Find(id, v => v is AdapterView || v is Android.Support.V7.Widget.RecyclerView) ?? throw new InputError($"no list '{id}' on the screen");
+            if (view is Android.Support.V7.Widget.RecyclerView rv)
+            {
+                rv.ScrollRows(firstRow);
+            }
+            else if (view is AdapterView av)
+            {
+                av.FirstRow = firstRow;
+                av.DataChanged();
+            }
+            return "scrolled " + Describe(view);
+        });
+
+        public string Menu(string item) => Act(() => MenuNow(item));
+
+        private static string MenuNow(string item)
+        {
+            var top = ActivityManager.Top ?? throw new InputError("no activity");
+            MenuImpl menu;
+            Func<IMenuItem, bool> perform;
+            var popup = PopupMenu.Showing;
+            var mode = (top as Android.Support.V7.App.AppCompatActivity)?.CurrentActionMode;
+            if (popup != null)
+            {
+                menu = (MenuImpl)popup.Menu;
+                perform = popup.PerformItemClick;
+            }
+            else if (mode != null)
+            {
+                menu = (MenuImpl)mode.Menu;
+                perform = mode.PerformItemClick;
+            }
+            else
+            {
+                menu = top.OptionsMenu;
+                perform = top.PerformOptionsItemSelected;
+            }
+            if (string.IsNullOrEmpty(item))
+            {
+                return "menu: " + string.Join(", ", menu.Flatten().Select(MenuText));
+            }
+            if (string.Equals(item, "home", StringComparison.OrdinalIgnoreCase) || string.Equals(item, "up", StringComparison.OrdinalIgnoreCase))
+            {
+                var toolbar = AllViews(top.Window.DecorView).OfType<Android.Support.V7.Widget.Toolbar>().FirstOrDefault(t => t.HasNavigationClickHandlers);
+                if (toolbar != null)
+                {
+                    toolbar.PerformNavigationClick();
+                    return "tapped the navigation button";
+                }
+                var home = new MenuImpl(top).Add(0, Android.Resource.Id.Home, 0, "home");
+                return top.PerformOptionsItemSelected(home) ? "tapped home (up)" : "home (up) did nothing";
+            }
+            var found = menu.Flatten().FirstOrDefault(i => string.Equals(i.Title, item, StringComparison.OrdinalIgnoreCase)
+                    || (i.ItemId > 0 && string.Equals(ResourceTable.NameOf(i.ItemId), item, StringComparison.OrdinalIgnoreCase)))
+                ?? menu.Flatten().FirstOrDefault(i => i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0)
+                ?? throw new InputError($"no menu item '{item}' (menu: {string.Join(", ", menu.Flatten().Select(MenuText))})");
+            if (!found.IsEnabled)
+            {
+                throw new InputError($"menu item '{found.Title}' is disabled");
+            }
+            if (found.ActionView != null && found.HasSubMenu == false && (found.ShowAsAction & ShowAsAction.CollapseActionView) != 0)
+            {
+                found.ExpandActionView();
+                return $"expanded '{found.Title}'";
+            }
+            var handled = perform(found);
+            return $"picked menu '{found.Title}'" + (handled ? string.Empty : " (nothing handled it)");
+        }
+
+        public string Back() => Act(() =>
+        {
+            ActivityManager.Back();
+            return "back";
+        });
+
+        public string Open(string activity, IDictionary<string, string> extras) => Act(() =>
+        {
+            var type = ActivityManager.FindActivityType(activity) ?? throw new InputError($"no activity class '{activity}' in the app");
+            var intent = new Intent(Android.App.Application.Context, type);
+            foreach (var kv in extras ?? new Dictionary<string, string>())
+            {
+                if (int.TryParse(kv.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i))
+                {
+                    intent.PutExtra(kv.Key, i);
+                }
+                else if (long.TryParse(kv.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var l))
+                {
+                    intent.PutExtra(kv.Key, l);
+                }
+                else if (bool.TryParse(kv.Value, out var b))
+                {
+                    intent.PutExtra(kv.Key, b);
+                }
+                else if (double.TryParse(kv.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d) && kv.Value.Contains('.'))
+                {
+                    intent.PutExtra(kv.Key, d);
+                }
+                else
+                {
+                    intent.PutExtra(kv.Key, kv.Value);
+                }
+            }
+            var from = ActivityManager.Top;
+            if (from != null)
+            {
+                from.StartActivity(intent);
+            }
+            else
+            {
+                ActivityManager.Launch(type, intent);
+            }
+            return "opened " + type.FullName;
+        });
+
+        public string Sign(string id) => Act(() =>
+        {
+            var pad = Find(id, v => v is Xamarin.Controls.SignaturePadView) as Xamarin.Controls.SignaturePadView ?? throw new InputError($"no signature pad '{id}' on the screen");
+            var w = Math.Max(200, pad.Width);
+            var h = Math.Max(100, pad.Height);
+            var points = Enumerable.Range(0, 40).Select(i => new Android.Graphics.PointF(w * 0.1f + i * w * 0.02f, h * 0.5f + (float)Math.Sin(i / 3.0) * h * 0.2f));
+            pad.AddStroke(points);
+            return "signed " + Describe(pad);
+        });
+
+        /// <summary>Lets the app work: pumps until no progress dialog shows, or for the given seconds.</summary>
+        public string Wait(double seconds)
+        {
+            var until = DateTime.UtcNow.AddSeconds(seconds);
+            do
+            {
+                Device.Pump(Math.Max(0.1, Math.Min(2, (until - DateTime.UtcNow).TotalSeconds)));
+            }
+            while (Device.IsBusy && DateTime.UtcNow < until);
+            return (Device.IsBusy ? "still busy" : "idle") + News();
+        }
+
+        public string Log(int lines)
+        {
+            var path = Path.Combine(Device.DataFolder, "logcat.txt");
+            if (!File.Exists(path))
+            {
+                return "(no log)";
+            }
+            using (var fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            using (var reader = new StreamReader(fs))
+            {
+                var all = reader.ReadToEnd().Split('\n');
+                return string.Join("\n", all.Skip(Math.Max(0, all.Length - lines - 1)));
+            }
+        }
+
+        /// <summary>Ends the app as the system does when its task is removed.</summary>
+        public void Quit()
+        {
+            try
+            {
+                Device.Queue.Run(() =>
+                {
+                    foreach (var a in ActivityManager.Stack.Reverse().ToList())
+                    {
+                        a.Finish();
+                    }
+                });
+                Device.Pump(5);
+                Device.Application?.OnTerminate();
+            }
+            catch (Exception ex)
+            {
+                Device.Log("W", "Host", "quit: " + ex.Message);
+            }
+        }
+    }
+}
