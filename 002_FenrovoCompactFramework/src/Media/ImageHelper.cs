@@ -186,10 +186,10 @@ namespace Fenrovo.CompactFramework.Media {
 
 			return drawable;
 		}
-		public static Drawable TintDrawable(Context context, string drawableName, Color tintColor) {
+		public static Drawable TintDrawable(this Context context, string drawableName, Color tintColor) {
 			return TintDrawable(context, ResourceHelper.GetDrawableID(drawableName, context, true), tintColor);
 		}
-		public static Drawable TintDrawable(Context context, int drawableId, Color tintColor) {
+		public static Drawable TintDrawable(this Context context, int drawableId, Color tintColor) {
 			if (drawableId == 0) {
 				return null;
 			}

@@ -13,6 +13,23 @@ namespace Fenrovo.CompactFramework.Presentation {
         Ignore,
 
         Yes,
-        No
+        No,
+
+        /// <summary>
+        /// Confirmed, and another one is to be added.
+        /// </summary>
+        OK_Add,
+        /// <summary>
+        /// Confirmed, and the result is to be printed.
+        /// </summary>
+        OK_Print,
+        /// <summary>
+        /// The view was put back to its start.
+        /// </summary>
+        Reset,
+        /// <summary>
+        /// Closed from a view that offers OK and Cancel.
+        /// </summary>
+        OkCancel
     }
 }

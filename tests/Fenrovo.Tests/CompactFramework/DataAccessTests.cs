@@ -8,6 +8,7 @@ using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.DataAccess;
+using Fenrovo.CompactFramework.Utils;
 using Xunit;
 
 namespace Fenrovo.Tests.CompactFramework
@@ -383,6 +384,19 @@ namespace Fenrovo.Tests.CompactFramework
             list.RejectChanges();
             // A record added and rejected never existed.
             Assert.Equal(2, list.Count);
+        }
+
+        [Fact]
+        public void QuantityExpressionsFollowArithmeticRules()
+        {
+            Assert.Equal(14m, MathExpression.Compute("2+3*4"));
+            Assert.Equal(20m, MathExpression.Compute("(2+3)*4="));
+            Assert.Equal(1.25m, MathExpression.Compute("2,5 / 2"));
+            Assert.Equal(-3m, MathExpression.Compute("-(1.5*2)"));
+            Assert.Throws<FormatException>(() => MathExpression.Compute("2+"));
+            Assert.Throws<FormatException>(() => MathExpression.Compute("(2+3"));
+            Assert.Throws<FormatException>(() => MathExpression.Compute("1.2.3"));
+            Assert.Throws<DivideByZeroException>(() => MathExpression.Compute("1/(2-2)"));
         }
 
         /// <summary>
