@@ -131,14 +131,14 @@ namespace Fenrovo.CompactFramework.UI.Controls
             return Task.CompletedTask;
         }
 
-        protected void SetIcon(string iconName, float alpha = 1f)
+        protected void SetIcon(string iconName, float alpha = 1f, bool circle = false)
         {
             if (_imgIcon == null)
                 return;
             if (_currentIconName != iconName)
             {
                 _currentIconName = iconName;
-                _imgIcon.SetIcon(iconName, alpha);
+                _imgIcon.SetIcon(iconName, alpha, circle);
             }
             else
             {
@@ -146,12 +146,20 @@ namespace Fenrovo.CompactFramework.UI.Controls
             }
         }
 
-        protected void SetIcon(string iconPath, int placeholderIconId, float alpha = 1f)
+        protected void SetIcon(int iconId, float alpha = 1f, bool circle = false)
+        {
+            if (_imgIcon == null)
+                return;
+            _currentIconName = null;
+            _imgIcon.SetIcon(iconId, alpha, circle);
+        }
+
+        protected void SetIcon(string iconPath, int placeholderIconId, float alpha = 1f, bool circle = false)
         {
             if (_imgIcon == null)
                 return;
             _currentIconName = iconPath;
-            _imgIcon.SetIcon(iconPath, placeholderIconId, alpha);
+            _imgIcon.SetIcon(iconPath, placeholderIconId, alpha, circle);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 using Android.Content;
 using Android.Runtime;
@@ -41,6 +42,24 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         protected override int DefaultFooterLayoutId => Resource.Layout.DataListViewFooter;
 
+        /// <summary>
+        /// Rows shown as separate cards: no dividers, the list padded by the default padding.
+        /// </summary>
+        public void ConfigureCardsStyle()
+        {
+            HasDividers = false;
+            SetListDefaultPadding();
+        }
+
+        /// <summary>
+        /// Rows shown as a plain list: dividers between rows, no padding around the list.
+        /// </summary>
+        public void ConfigureListStyle()
+        {
+            HasDividers = true;
+            SetListPadding(0);
+        }
+
         protected override TabularDataControlAdapter CreateDataAdapter(object dataSource, ITabularDataControlConfigurator configurator)
         {
             if (dataSource is IDelayedEnumerator enumerator)
@@ -48,6 +67,24 @@ namespace Fenrovo.CompactFramework.UI.Controls
             if (dataSource is IList list)
                 return new DataListViewAdapter(configurator, list);
             return null;
+        }
+    }
+
+    /// <summary>
+    /// The configurator a DataListView is given when a screen supplies none of its own: every row
+    /// is the item's text (DataListTextRow).
+    /// </summary>
+    public class DataListViewDefaultConfigurator : TabularDataControlConfigurator
+    {
+        protected override IList<TabularDataRowInfo> ProvideListRowsInfo()
+        {
+            return new[]
+            {
+                new TabularDataRowInfo(
+                    Resource.Layout.DataListTextRow,
+                    typeof(DataListRowTextHolder),
+                    itemView => new DataListRowTextHolder(itemView))
+            };
         }
     }
 

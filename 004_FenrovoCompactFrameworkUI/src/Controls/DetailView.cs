@@ -27,6 +27,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
         private TabLayout _pagesHolder;
         private KeyboardHandler _keyboardHandler;
         private GridLayoutManager _layoutManager;
+        private int _initializationLevel;
+        private readonly HashSet<DetailItem> _validatingItems = new HashSet<DetailItem>();
 
         protected DetailView(IntPtr javaReference, JniHandleOwnership transfer)
             : base(javaReference, transfer)
@@ -89,6 +91,12 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         public event EventHandler LayoutChanged;
 
+        /// <summary>
+        /// Raised when any item validates a value being entered; handlers may replace the value,
+        /// cancel it or defer the decision, as with the item's own Validating event.
+        /// </summary>
+        public event EventHandler<DetailItemValidatingEventArgs> ItemValidating;
+
         #endregion
 
         #region IDataBoundControl Members
@@ -146,6 +154,29 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 finally
                 {
                     IsBindingInProgress = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Display settings (icons, appearances) set between BeginInit and EndInit are applied to
+        /// the item views together at EndInit.
+        /// </summary>
+        public void BeginInit()
+        {
+            _initializationLevel++;
+        }
+
+        public void EndInit()
+        {
+            if (_initializationLevel > 0)
+                _initializationLevel--;
+            if (_initializationLevel == 0)
+            {
+                foreach (var item in Items)
+                {
+                    item.ItemView?.UpdateWidgets(DetailItem.ImageNameProperty);
+                    item.ItemView?.UpdateWidgets(DetailItem.CaptionTextAppearanceProperty);
                 }
             }
         }
@@ -354,8 +385,24 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         private void OnItemsCollectionChanged(object sender, EventArgs e)
         {
+            // Every item in the collection reports its validation through ItemValidating.
+            foreach (var item in _validatingItems.Where(x => !Items.Contains(x)).ToList())
+            {
+                item.Validating -= OnItemValidating;
+                _validatingItems.Remove(item);
+            }
+            foreach (var item in Items)
+            {
+                if (_validatingItems.Add(item))
+                    item.Validating += OnItemValidating;
+            }
             RefreshPages();
             RefreshLayout();
+        }
+
+        private void OnItemValidating(object sender, DetailItemValidatingEventArgs e)
+        {
+            ItemValidating?.Invoke(this, e);
         }
 
         private void OnPagesHolderTabSelected(object sender, TabLayout.TabSelectedEventArgs e)
@@ -374,6 +421,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
             if (disposing)
             {
                 Items.CollectionChanged -= OnItemsCollectionChanged;
+                foreach (var item in _validatingItems)
+                    item.Validating -= OnItemValidating;
+                _validatingItems.Clear();
                 if (_pagesHolder != null)
                     _pagesHolder.TabSelected -= OnPagesHolderTabSelected;
             }
