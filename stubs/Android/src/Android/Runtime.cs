@@ -62,10 +62,8 @@ namespace Android.Runtime
 
     public static class ResourceIdManager
     {
-        /// <summary>The app's ids are constants already: nothing to update.</summary>
-        public static void UpdateIdValues()
-        {
-        }
+        /// <summary>Gives the libraries' Resource ids the app's values (see ResourceTable.UpdateLibraryIds).</summary>
+        public static void UpdateIdValues() => Android.Hosting.ResourceTable.UpdateLibraryIds();
     }
 
     public static class Extensions

@@ -1306,6 +1306,10 @@ namespace Android.Views
 
         public int HistorySize => 0;
 
+        public float GetX() => X;
+
+        public float GetY() => Y;
+
         public float GetX(int pointerIndex) => X;
 
         public float GetY(int pointerIndex) => Y;

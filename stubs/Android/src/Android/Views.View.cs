@@ -630,6 +630,14 @@ namespace Android.Views
         {
         }
 
+        public virtual void InvalidateDrawable(Drawable drawable)
+        {
+        }
+
+        public void DrawableHotspotChanged(float x, float y)
+        {
+        }
+
         public void PostInvalidateOnAnimation()
         {
         }

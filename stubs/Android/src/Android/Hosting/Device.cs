@@ -79,6 +79,16 @@ namespace Android.Hosting
 
         public static void RegisterAppAssembly(Assembly assembly)
         {
+            var first = _appAssemblies.Count == 0;
+            AddAssembly(assembly);
+            if (first && _appAssemblies.Count > 0)
+            {
+                ResourceTable.UpdateLibraryIds();
+            }
+        }
+
+        private static void AddAssembly(Assembly assembly)
+        {
             if (assembly == null || _appAssemblies.Contains(assembly))
             {
                 return;
@@ -92,7 +102,7 @@ namespace Android.Hosting
                 }
                 try
                 {
-                    RegisterAppAssembly(Assembly.Load(name));
+                    AddAssembly(Assembly.Load(name));
                 }
                 catch (Exception)
                 {

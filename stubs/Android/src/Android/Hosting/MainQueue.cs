@@ -195,7 +195,13 @@ namespace Android.Hosting
         {
             ThreadPool.GetAvailableThreads(out var workers, out var io);
             ThreadPool.GetMaxThreads(out var maxWorkers, out var maxIo);
-            return workers < maxWorkers || ThreadPool.PendingWorkItemCount > 0;
+            var busy = maxWorkers - workers;
+            if (Thread.CurrentThread.IsThreadPoolThread)
+            {
+                // the pumping thread itself (a test runner's) is not background work
+                busy--;
+            }
+            return busy > 0 || ThreadPool.PendingWorkItemCount > 0;
         }
     }
 

@@ -30,6 +30,89 @@ namespace Android.Hosting
             ["Styleable"] = "styleable", ["Transition"] = "transition", ["Xml"] = "xml", ["Fraction"] = "fraction",
         };
 
+        private static bool _updating;
+
+        /// <summary>
+        /// What the build does for library Resource classes: their (static, writable) ids take the
+        /// app's values where the names match, so a library's Resource.String.X is the app's id.
+        /// Styleable arrays are remapped attribute by attribute.
+        /// </summary>
+        public static void UpdateLibraryIds()
+        {
+            var assemblies = Device.AppAssemblies;
+            if (assemblies.Count < 2 || _updating)
+            {
+                return;
+            }
+            _updating = true;
+            try
+            {
+                var app = assemblies[0];
+                var appIds = new Dictionary<(string, string), int>();
+                foreach (var resource in ResourceClasses(app))
+                {
+                    Read(resource, new Dictionary<int, (string, string)>(), appIds, new Dictionary<string, int[]>());
+                }
+                foreach (var asm in assemblies.Skip(1))
+                {
+                    foreach (var resource in ResourceClasses(asm))
+                    {
+                        var oldAttrNames = new Dictionary<int, string>();
+                        var attr = resource.GetNestedType("Attribute", BindingFlags.Public | BindingFlags.NonPublic);
+                        if (attr != null)
+                        {
+                            foreach (var f in attr.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
+                            {
+                                oldAttrNames[(int)f.GetValue(null)] = f.Name;
+                            }
+                        }
+                        foreach (var nested in resource.GetNestedTypes(BindingFlags.Public | BindingFlags.NonPublic))
+                        {
+                            if (!_typeNames.TryGetValue(nested.Name, out var type))
+                            {
+                                type = nested.Name.ToLowerInvariant();
+                            }
+                            foreach (var f in nested.GetFields(BindingFlags.Public | BindingFlags.Static))
+                            {
+                                if (f.IsLiteral || f.IsInitOnly)
+                                {
+                                    continue;
+                                }
+                                if (f.FieldType == typeof(int) && type != "styleable" && appIds.TryGetValue((type, f.Name), out var id))
+                                {
+                                    f.SetValue(null, id);
+                                }
+                                else if (f.FieldType == typeof(int[]) && type == "styleable" && f.GetValue(null) is int[] array)
+                                {
+                                    var mapped = array.Select(old => oldAttrNames.TryGetValue(old, out var name) && appIds.TryGetValue(("attr", name), out var id2) ? id2 : old).ToArray();
+                                    f.SetValue(null, mapped);
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                _updating = false;
+            }
+            Reset();
+        }
+
+        private static IEnumerable<Type> ResourceClasses(Assembly asm)
+        {
+            Type[] types;
+            try
+            {
+                types = asm.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                types = ex.Types.Where(t => t != null).ToArray();
+            }
+            return types.Where(t => t.Name == "Resource" && !t.IsNested);
+        }
+
         internal static void Reset()
         {
             lock (_lock)
