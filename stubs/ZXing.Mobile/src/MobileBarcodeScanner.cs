@@ -1,7 +1,7 @@
 // Stand-in for ZXing.Mobile.MobileBarcodeScanner (ZXing.Net.Mobile's camera scanner). The headless
 // host has no camera: Scan answers as a device without one (null), unless the person running the
-// app names an image file in the environment variable ZXING_SCAN_FILE; then ZXing.Net decodes the
-// barcode in that picture.
+// app named a picture as the device's "barcode" input (Android.Host --barcode PICTURE); then
+// ZXing.Net decodes the barcode in that picture.
 using System;
 using System.IO;
 using System.Threading.Tasks;
@@ -13,8 +13,8 @@ namespace ZXing.Mobile
     {
         public Task<Result> Scan()
         {
-            var path = Environment.GetEnvironmentVariable("ZXING_SCAN_FILE");
-            if (string.IsNullOrEmpty(path) || !File.Exists(path))
+            string path;
+            if (!Android.Hosting.Device.Inputs.TryGetValue("barcode", out path) || !File.Exists(path))
                 return Task.FromResult<Result>(null);
 
             using (var bitmap = SKBitmap.Decode(path))
