@@ -518,7 +518,7 @@ namespace Fenrovo.CompactFramework.Utils
             return GetValuesList(values, null);
         }
 
-        public static String GetValuesList<T>(this T[] values, Object emptyValue)
+        public static String GetValuesList<T>(this T[] values, Object emptyValue = null)
         {
             if ((values == null) || (values.Length == 0))
             {
