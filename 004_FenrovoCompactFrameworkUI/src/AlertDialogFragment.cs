@@ -244,7 +244,6 @@ namespace Fenrovo.CompactFramework.UI
 
                 switch (_defaultButton.Value)
                 {
-                    case PredefinedButtons.Accept:
                     case PredefinedButtons.OK:
                         button = alertDialog.GetButton((int)DialogButtonType.Positive);
                         break;

@@ -608,9 +608,9 @@ namespace Fenrovo.CompactFramework.UI
         {
             Guard.ArgumentNull(view, "view");
 
-            // A view that is not a proxy is not displayed and completes at once with Error.
+            // A view that is not a proxy is not displayed and completes at once with Abort.
             if (!(view is IPresentationViewProxy viewProxy))
-                return Task.FromResult(ViewResult.Error);
+                return Task.FromResult(ViewResult.Abort);
 
             var completionSource = new TaskCompletionSource<ViewResult>();
             // The task completes once the repository sets the pending result, including when the

@@ -301,7 +301,7 @@ namespace Fenrovo.CompactFramework.UI
             outState.PutString(nameof(SavingConfirmationMessage), SavingConfirmationMessage);
             // Navigation actions are saved as JSON and added again on restore, which also attaches
             // change handlers to them.
-            outState.PutString(nameof(_navigationActions), JsonHelper.SerializeList(_navigationActions.Values.ToList()));
+            outState.PutString(nameof(_navigationActions), JsonHelper.SerializeList<NavigationAction>(_navigationActions.Values.ToList()));
         }
 
         protected virtual void OnRestoreInstanceState(Bundle savedInstanceState)
@@ -837,9 +837,8 @@ namespace Fenrovo.CompactFramework.UI
             switch (viewResult)
             {
                 case ViewResult.OK:
-                case ViewResult.Save:
                 case ViewResult.Yes:
-                    // Only OK, Save and Yes count as Ok for Android; every other result is
+                    // Only OK and Yes count as Ok for Android; every other result is
                     // Canceled.
                     return global::Android.App.Result.Ok;
             }

@@ -238,13 +238,13 @@ namespace Fenrovo.CompactFramework.UI
 
 				// Each sort option's ID is its index in _sortProperties, so SortPropertyID maps
 				// back by position. Reordering the list changes which property an ID selects.
-				List<NamedObject> sortProperties = new List<NamedObject>();
+				List<NamedObject> sortOptions = new List<NamedObject>();
 
 				if (!_sortProperties.IsNullOrEmpty())
 				{
-					sortProperties.AddRange(_sortProperties.Select((t, i) => new NamedObject(i, t.FriendlyName)));
+					sortOptions.AddRange(_sortProperties.Select((t, i) => new NamedObject(i, t.FriendlyName)));
 				}
-				DetailComboBoxItemDescriptor sortBy = new DetailComboBoxItemDescriptor(Properties.Resources.Sorting_SortBy, SortPropertyIDProperty, "ID", "Name", sortProperties)
+				DetailComboBoxItemDescriptor sortBy = new DetailComboBoxItemDescriptor(Properties.Resources.Sorting_SortBy, SortPropertyIDProperty, "ID", "Name", sortOptions)
 				{
 					AllowEmptySelection = _defaultSortDescriptor == null
 				};
@@ -300,7 +300,7 @@ namespace Fenrovo.CompactFramework.UI
 				return await invoker.DisplayPresentationViewAsync(view, buttons, PresentationMode.Popover, popoverAction);
 			}
 			// Without an invoking target, the view is reported as canceled.
-			return ViewResult.Canceled;
+			return ViewResult.Cancel;
 		}
 
 		#endregion

@@ -59,8 +59,8 @@ namespace Fenrovo.CompactFramework.UI
             };
             // Both actions start hidden. SetSearchMode shows search, and the sort/filter handler
             // controls the filter action.
-            _searchAction = new NavigationAction(SearchAction, ActionName: "ActionSearch") { AlwaysShown = true, Visible = false };
-            _filterAction = new NavigationAction(FilterAction, ActionName: "ActionFilter") { AlwaysShown = true, Visible = false };
+            _searchAction = new NavigationAction(SearchAction, null, null, "ActionSearch") { AlwaysShown = true, Visible = false };
+            _filterAction = new NavigationAction(FilterAction, null, null, "ActionFilter") { AlwaysShown = true, Visible = false };
             _sortFilterHandler = new SortFilterHandler(this, _filterAction, Presenter);
         }
 
@@ -334,10 +334,11 @@ namespace Fenrovo.CompactFramework.UI
             // _sortFilterHandler on the next line has no such check.
             if (_searchAction != null)
             {
-                // Search and Filter are flags, so a mode can turn on both, either or neither.
-                _searchAction.Visible = (_searchMode & SearchMode.Search) == SearchMode.Search;
+                // Simple (search) and Advanced (filter) are flags, so a mode can turn on both, either or
+                // neither.
+                _searchAction.Visible = (_searchMode & SearchMode.Simple) == SearchMode.Simple;
             }
-            _sortFilterHandler.AllowFilter = (_searchMode & SearchMode.Filter) == SearchMode.Filter;
+            _sortFilterHandler.AllowFilter = (_searchMode & SearchMode.Advanced) == SearchMode.Advanced;
             SetSearchHint(hint);
         }
 

@@ -98,12 +98,12 @@ namespace Fenrovo.CompactFramework.UI
 
 		Task<ViewResult> IPresentationViewInvoker.DisplayPresentationViewAsync(IPresentationView view)
 		{
-			return Task.FromResult(ViewResult.Unknown);
+			return Task.FromResult(ViewResult.None);
 		}
 
 		Task<ViewResult> IPresentationViewInvoker.DisplayPresentationViewAsync(IPresentationView view, PredefinedButtons buttons, PresentationMode mode, NavigationAction popoverAction)
 		{
-			return Task.FromResult(ViewResult.Unknown);
+			return Task.FromResult(ViewResult.None);
 		}
 
 		Task IDialogService.ShowInfoAsync(string text, string title)
@@ -128,17 +128,17 @@ namespace Fenrovo.CompactFramework.UI
 
 		Task<ViewResult> IDialogService.ShowYesNoQuestionAsync(string text, string title)
 		{
-			return Task.FromResult(ViewResult.Unknown);
+			return Task.FromResult(ViewResult.None);
 		}
 
 		Task<ViewResult> IDialogService.ShowYesNoCancelQuestionAsync(string text, string title)
 		{
-			return Task.FromResult(ViewResult.Unknown);
+			return Task.FromResult(ViewResult.None);
 		}
 
 		Task<ViewResult> IDialogService.ShowAlertDialogAsync(AlertDialogOptions options)
 		{
-			return Task.FromResult(ViewResult.Unknown);
+			return Task.FromResult(ViewResult.None);
 		}
 
 		Task<InputDialogResult> IDialogService.ShowInputDialogAsync(InputDialogOptions options)
@@ -184,8 +184,8 @@ namespace Fenrovo.CompactFramework.UI
 			// The assembly-qualified name is stored so that Type.GetType can resolve the type
 			// again when read back.
 			writer.WritePropertyValue(nameof(ViewType), ViewType.AssemblyQualifiedName, (string)null);
-			writer.WritePropertyValue(nameof(Result), Result, ViewResult.Unknown);
-			writer.WritePropertyValue(nameof(SavingResult), SavingResult, ViewResult.Unknown);
+			writer.WritePropertyValue(nameof(Result), Result, ViewResult.None);
+			writer.WritePropertyValue(nameof(SavingResult), SavingResult, ViewResult.None);
 		}
 
 		/// <summary>

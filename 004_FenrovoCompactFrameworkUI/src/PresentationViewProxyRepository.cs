@@ -122,9 +122,9 @@ namespace Fenrovo.CompactFramework.UI
 		{
 			var viewProxy = GetViewProxy(requestCode);
 
-			// Nothing is committed while the result is still Unknown, so the proxy stays
+			// Nothing is committed while the result is still None, so the proxy stays
 			// registered until a real result has been set.
-			if (viewProxy != null && viewProxy.Result != ViewResult.Unknown)
+			if (viewProxy != null && viewProxy.Result != ViewResult.None)
 			{
 				var tcs = GetCompletionSource(requestCode);
 

@@ -214,7 +214,7 @@ namespace Fenrovo.CompactFramework.UI
                 case TextInputType.Email:
                     inputType = Android.Text.InputTypes.TextVariationEmailAddress;
                     break;
-                case TextInputType.WebAddress:
+                case TextInputType.Url:
                     inputType = Android.Text.InputTypes.TextVariationUri;
                     break;
                 default:
@@ -236,7 +236,7 @@ namespace Fenrovo.CompactFramework.UI
             textView.InputType = inputType;
         }
 
-        public static void SetNumericInput(this TextView textView, bool allowDecimals, bool allowNegative)
+        public static void SetNumericInput(this TextView textView, bool allowDecimals, bool allowNegative = false)
         {
             // Stops the full-screen extract editor in landscape. The key listener limits which
             // characters are accepted: digits, and optionally a decimal separator and a minus
@@ -432,7 +432,7 @@ namespace Fenrovo.CompactFramework.UI
         public static void SetIcon(this ImageView imageView, string iconName, float alpha = 1, bool circle = false)
         {
             // An empty name maps to id 0, which clears the image.
-            var iconId = string.IsNullOrEmpty(iconName) ? 0 : ResourceHelper.GetDrawableID(iconName, true);
+            var iconId = string.IsNullOrEmpty(iconName) ? 0 : ResourceHelper.GetDrawableID(iconName, imageView.Context, true);
             SetIcon(imageView, iconId, alpha, circle);
         }
 

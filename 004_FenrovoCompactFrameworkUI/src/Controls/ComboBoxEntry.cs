@@ -8,12 +8,12 @@ namespace Fenrovo.CompactFramework.UI.Controls
     {
         public ComboBoxEntry(int id, string name, bool active)
         {
-            ID = id;
+            Id = id;
             Name = name;
             Active = active;
         }
 
-        public int ID { get; }
+        public int Id { get; }
 
         public string Name { get; }
 

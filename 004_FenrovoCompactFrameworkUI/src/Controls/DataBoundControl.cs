@@ -41,6 +41,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
             OnInitialize(attrs, defStyle);
         }
 
+        protected Logging.ILog Log => Logging.LogManager.GetLogger(GetType());
+
         /// <summary>
         /// The layout inflated as the control's content; 0 inflates nothing.
         /// </summary>

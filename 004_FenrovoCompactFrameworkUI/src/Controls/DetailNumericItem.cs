@@ -271,8 +271,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
       // Computed from DecimalPlaces, so the setter below ignores what is assigned.
       get
       {
-        // for integer numbers we want to use just NumberRounded input type, for floating point numbers we must use RealNumber input type.
-        return (DecimalPlaces > 0 ? TextInputType.RealNumber : TextInputType.NumberRounded);
+        // for integer numbers we want to use just Number input type, for floating point numbers we must use Decimal input type.
+        return (DecimalPlaces > 0 ? TextInputType.Decimal : TextInputType.Number);
       }
 
       set { }

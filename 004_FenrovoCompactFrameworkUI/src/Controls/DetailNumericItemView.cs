@@ -53,7 +53,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 				// A range change can move MinValue across zero, so the sign permission is
 				// recomputed. For example, a range of -5..10 allows a minus sign and 0..10 does
 				// not.
-				case nameof(DetailNumericItem.Range):
+				case DetailNumericItem.RangeProperty:
 				case nameof(DetailNumericItem.DecimalPlaces):
 					EditTextWidget.SetNumericInput(detail.DecimalPlaces > 0, detail.MinValue < 0);
 					break;

@@ -192,7 +192,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
         {
             get
             {
-                if (TextAlignment != HorizontalAlignment.Unspecified)
+                if (TextAlignment != HorizontalAlignment.Default)
                     return TextAlignment;
                 else
                     return HorizontalAlignment.Left;
@@ -315,11 +315,11 @@ namespace Fenrovo.CompactFramework.UI.Controls
         }
 
         /// <summary>
-        /// True only for Integer and Decimal input types.
+        /// True only for Number and Decimal input types.
         /// </summary>
         public bool HasNumericInput()
         {
-            return InputType == TextInputType.Integer || InputType == TextInputType.Decimal;
+            return InputType == TextInputType.Number || InputType == TextInputType.Decimal;
         }
 
         /// <summary>

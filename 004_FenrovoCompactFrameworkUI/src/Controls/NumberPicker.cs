@@ -86,7 +86,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 			_txtEditor.SetSelectAllOnFocus(true);
 			_txtEditor.EditorAction += _txtEditor_EditorAction;
 			_txtEditor.FocusChange += _txtEditor_FocusChange;
-			_editorBinding = new EditTextTextBinding(_txtEditor);
+			_editorBinding = new EditTextTextBinding(_txtEditor, TextBindingType.FocusChange);
 			_editorBinding.RegisterEvents();
 			_editorBinding.ValueChanging += _editorBinding_ValueChanging;
 			_editorBinding.ValueChanged += _editorBinding_ValueChanged;

@@ -201,7 +201,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 			switch (PickerStyle)
 			{
 				case DateTimePickerStyle.DateTime:
-					return TimePeriodKind.DateAndTime;
+					return TimePeriodKind.DateTime;
 				case DateTimePickerStyle.Date:
 					return TimePeriodKind.Date;
 				case DateTimePickerStyle.Time:

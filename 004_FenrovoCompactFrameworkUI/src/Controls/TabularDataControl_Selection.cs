@@ -80,7 +80,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 				if (!args.Cancel)
 				{
 					selectableObject.Selected = !selectableObject.Selected;
-					if (selectableObject.Selected && SelectionMode == SelectionMode.SingleSelection)
+					if (selectableObject.Selected && SelectionMode == SelectionMode.Single)
 					{
 						if (GetSelectedItems()
 								?.FirstOrDefault(x => !x.Equals(selectableObject))
