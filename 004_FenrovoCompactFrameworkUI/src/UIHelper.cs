@@ -233,7 +233,7 @@ namespace Fenrovo.CompactFramework.UI
             }
         }
 
-        public static void ClearImageView(ImageView imageView)
+        public static void ClearImageView(this ImageView imageView)
         {
             Android.Graphics.Drawables.Drawable drawable = imageView?.Drawable;
             if (drawable != null)

@@ -85,7 +85,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
         /// positions are bound.
         /// </summary>
         protected TabularDataControlAdapter(ITabularDataControlConfigurator configurator, IDelayedEnumerator enumerator)
-            : this(configurator, null)
+            : this(configurator, (IList)null)
         {
             Guard.ArgumentNull(enumerator, nameof(enumerator));
 
