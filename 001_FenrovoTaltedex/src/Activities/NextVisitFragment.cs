@@ -78,7 +78,7 @@ namespace Fenrovo.Taltedex.Activities
         protected override void InitializeWidgets(View view)
         {
             _allowNextVisitLabel = view.FindViewById<TextView>(Resource.Id.nextVisitView_AllowNextVisitLabel);
-            _allowNextVisitLabel.Text = Resources.NextVisitView_PlanNextVisit;
+            _allowNextVisitLabel.Text = Properties.Resources.NextVisitView_PlanNextVisit;
 
             _allowNextVisitSwitch = view.FindViewById<SwitchCompat>(Resource.Id.nextVisitView_AllowNextVisitSwitch);
             // Unsubscribed in OnDestroyView before the switch is disposed.
@@ -144,7 +144,7 @@ namespace Fenrovo.Taltedex.Activities
         {
             if (checkedChangeEventArgs.IsChecked)
             {
-                _allowNextVisitSwitch.Text = Resources.NextVisitView_PlanNextVisitOnDescription;
+                _allowNextVisitSwitch.Text = Properties.Resources.NextVisitView_PlanNextVisitOnDescription;
                 _datePicker.Visibility = ViewStates.Visible;
                 // Restores the picker to the remembered date when planning is turned back on.
                 if (_proposedDate.HasValue)
@@ -154,7 +154,7 @@ namespace Fenrovo.Taltedex.Activities
             }
             else
             {
-                _allowNextVisitSwitch.Text = Resources.NextVisitView_PlanNextVisitOffDescription;
+                _allowNextVisitSwitch.Text = Properties.Resources.NextVisitView_PlanNextVisitOffDescription;
                 _datePicker.Visibility = ViewStates.Gone;
             }
         }
@@ -174,13 +174,13 @@ namespace Fenrovo.Taltedex.Activities
                 // Changing Checked also raises the CheckedChange handler, which sets the same text
                 // and visibility.
                 _allowNextVisitSwitch.Checked = false;
-                _allowNextVisitSwitch.Text = Resources.NextVisitView_PlanNextVisitOffDescription;
+                _allowNextVisitSwitch.Text = Properties.Resources.NextVisitView_PlanNextVisitOffDescription;
                 _datePicker.Visibility = ViewStates.Gone;
             }
             else
             {
                 _allowNextVisitSwitch.Checked = true;
-                _allowNextVisitSwitch.Text = Resources.NextVisitView_PlanNextVisitOnDescription;
+                _allowNextVisitSwitch.Text = Properties.Resources.NextVisitView_PlanNextVisitOnDescription;
                 _datePicker.Visibility = ViewStates.Visible;
                 _datePicker.DateTime = _proposedDate.Value;
             }

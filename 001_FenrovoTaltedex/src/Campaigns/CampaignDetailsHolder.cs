@@ -86,7 +86,7 @@ namespace Fenrovo.Taltedex.Campaigns
 
             // Waits for any other view action to finish, so taps do not open several product
             // dialogs at once.
-            if (!presenter.AquireViewLock(waitForUnlock: true))
+            if (!presenter.AquireViewLock(true))
                 return;
 
             try

@@ -62,7 +62,7 @@ namespace Fenrovo.Taltedex.Common
             : base(itemView)
         {
             _presenterRef = new WeakReference<P>(presenter);
-            PropertySeparator = Environment.NewLine;
+            PropertySeparator = System.Environment.NewLine;
         }
 
         public override void InitializeViews()

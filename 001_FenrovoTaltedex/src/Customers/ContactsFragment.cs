@@ -43,8 +43,8 @@ namespace Fenrovo.Taltedex.Customers
             DetailView.SetFooterLayoutId(Resource.Layout.PreviousNextContactFooter);
 
             _navigationButtons = (NavigationButtonsPanel)DetailView.Footer;
-            _navigationButtons.SetBackButtonText(Resources.CustomersView_PreviousContact, false);
-            _navigationButtons.SetForwardButtonText(Resources.CustomersView_NextContact, false);
+            _navigationButtons.SetBackButtonText(Properties.Resources.CustomersView_PreviousContact, false);
+            _navigationButtons.SetForwardButtonText(Properties.Resources.CustomersView_NextContact, false);
 
             // Handlers attached here are detached in OnDestroyView so a recreated view does not
             // leave the panel holding this fragment.

@@ -92,7 +92,7 @@ namespace Fenrovo.Taltedex.Customers
 
 			// Ends the visit only when the screen returns from the info view and the last action
 			// was a visit start.
-			if ((this.DisplayedViewProxyType == typeof(CustomerInfoViewProxy)) && (_lastActionKey == CustomerRowItemActionHolder.Keys.PerformVisit))
+			if ((this.DisplayedViewProxyType == typeof(CustomerInfoViewProxy)) && (_lastActionKey == CustomerRowItemActionHolder.PerformVisitCellKey))
 			{
 				await this.Presenter.EndVisitAsync(_lastCustomerId);
 			}
@@ -119,19 +119,19 @@ namespace Fenrovo.Taltedex.Customers
 		{
 			var keys = new List<string>();
 
-			keys.Add(CustomerRowItemActionHolder.Keys.PerformVisit);
+			keys.Add(CustomerRowItemActionHolder.PerformVisitCellKey);
 
 			if (this.Presenter.CanViewCustomerDetails)
 			{
-				keys.Add(CustomerRowItemActionHolder.Keys.CustomerDetails);
+				keys.Add(CustomerRowItemActionHolder.CustomerDetailsCellKey);
 			}
 
 			if (this.Presenter.CanViewCustomerGpsInfo)
 			{
-				keys.Add(CustomerRowItemActionHolder.Keys.ReadGps);
+				keys.Add(CustomerRowItemActionHolder.ReadGpsCellKey);
 			}
 
-			keys.Add(CustomerRowItemActionHolder.Keys.MoreInfo);
+			keys.Add(CustomerRowItemActionHolder.MoreInfoCellKey);
 
 			return keys;
 		}
@@ -166,16 +166,16 @@ namespace Fenrovo.Taltedex.Customers
 				_lastCustomerId = rowItem.ID;
 				switch (_lastActionKey)
 				{
-					case CustomerRowItemActionHolder.Keys.PerformVisit:
+					case CustomerRowItemActionHolder.PerformVisitCellKey:
 						await this.Presenter.PerformVisitAsync(rowItem);
 						break;
-					case CustomerRowItemActionHolder.Keys.CustomerDetails:
+					case CustomerRowItemActionHolder.CustomerDetailsCellKey:
 						await this.Presenter.ShowCustomerDetailsAsync(rowItem);
 						break;
-					case CustomerRowItemActionHolder.Keys.ReadGps:
+					case CustomerRowItemActionHolder.ReadGpsCellKey:
 						await this.Presenter.ShowGpsInfoAsync(rowItem);
 						break;
-					case CustomerRowItemActionHolder.Keys.MoreInfo:
+					case CustomerRowItemActionHolder.MoreInfoCellKey:
 						await this.Presenter.ShowCustomerInfoAsync(rowItem);
 						break;
 				}

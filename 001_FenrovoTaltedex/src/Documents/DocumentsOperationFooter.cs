@@ -42,7 +42,7 @@ namespace Fenrovo.Taltedex.Documents
         public DocumentsOperationFooter(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
             ((LayoutInflater)Context.GetSystemService(Context.LayoutInflaterService)).Inflate(Resource.Layout.DocumentsOperationFooterLayout, this, true);
-            Orientation = Orientation.Vertical;
+            Orientation = Android.Widget.Orientation.Vertical;
             _lblCounter = FindViewById<TextView>(Resource.Id.TextPlaceholder1);
             // The value goes in placeholder 3 and the weight in placeholder 2; the IDs do not
             // follow display order.

@@ -50,7 +50,7 @@ namespace Fenrovo.Taltedex.Offers
         {
             // Property values in the detail panel are separated by line breaks, so each one sits
             // on its own line.
-            PropertySeparator = Environment.NewLine;
+            PropertySeparator = System.Environment.NewLine;
         }
 
         #endregion

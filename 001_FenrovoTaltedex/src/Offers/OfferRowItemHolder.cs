@@ -161,7 +161,7 @@ namespace Fenrovo.Taltedex.Offers
             SetStatus(item.OfferStatus, item.CanBeModified ? UIHelper.PrimaryColor : item.OfferStatusID == 13 ? UIHelper.SecondaryColor : UIHelper.WarningColor);
 
             // value
-            SetInfo(Info1Widget, Resources.CommonTexts_TotalValue, item.FormattedValue);
+            SetInfo(Info1Widget, Resources.CommonTexts_TotalValue, item.FormattedValue, UIHelper.TextColor);
 
             // properties panel
             UpdatePropertiesPanel(item);

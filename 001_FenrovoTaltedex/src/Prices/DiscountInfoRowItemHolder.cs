@@ -334,7 +334,7 @@ namespace Fenrovo.Taltedex.Prices
         {
             // Takes the view lock so that a second tap cannot open another bonus editor while one
             // is running; the lock is released in finally on every path that took it.
-            if (!Presenter.AquireViewLock(asyncLock: true))
+            if (!Presenter.AquireViewLock(true))
             {
                 return;
             }

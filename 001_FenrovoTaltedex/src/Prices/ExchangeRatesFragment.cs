@@ -2,6 +2,7 @@ namespace Fenrovo.Taltedex.Prices
 {
     using Fenrovo.CompactFramework;
     using Fenrovo.CompactFramework.Presentation;
+    using Fenrovo.CompactFramework.UI;
     using Fenrovo.CompactFramework.UI.Controls;
     using Fenrovo.Taltedex.Business.Model;
     using Fenrovo.Taltedex.Operations;

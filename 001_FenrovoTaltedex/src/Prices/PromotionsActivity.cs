@@ -24,7 +24,7 @@ namespace Fenrovo.Taltedex.Prices
             if (viewProxy is PromotionsViewProxy proxy)
             {
                 result = new Bundle();
-                result.PutInt(PromotionsFragment.SelectionModeKey, Convert.ToInt32(proxy.SelectionMode));
+                result.PutInt(PromotionsViewProxy.SelectionModeKey, Convert.ToInt32(proxy.SelectionMode));
                 if (proxy.SelectedCustomer != null) result.PutString(PromotionsViewProxy.SelectedCustomerKey, JsonHelper.SerializeObject(proxy.SelectedCustomer));
             }
             return result;

@@ -29,7 +29,7 @@ namespace Fenrovo.Taltedex.Prices
         /// </summary>
         protected override void InitializeFromArguments(Bundle args)
         {
-            SelectionMode = (SelectionMode)args.GetInt(SelectionModeKey, (int)SelectionMode.None);
+            SelectionMode = (SelectionMode)args.GetInt(PromotionsViewProxy.SelectionModeKey, (int)SelectionMode.None);
 
             SelectedCustomer = JsonHelper.DeserializeObject<CustomerRowItem>(args.GetString(PromotionsViewProxy.SelectedCustomerKey));
         }

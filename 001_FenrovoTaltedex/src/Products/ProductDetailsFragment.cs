@@ -8,6 +8,7 @@ using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Operations;
+using Fenrovo.Taltedex.Prices;
 using Fenrovo.Taltedex.Presenters.Products;
 
 namespace Fenrovo.Taltedex.Products

@@ -1,5 +1,6 @@
 using Android.OS;
 
+using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Presenters.Products;
 using Fenrovo.CompactFramework.Presentation;

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
+using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.Taltedex.Operations;

@@ -37,11 +37,11 @@ namespace Fenrovo.Taltedex.Security
 
          this._layoutUser = view.FindViewById<CustomTextInputLayout>(Resource.Id.login_layout_user);
          this._txtUser = view.FindViewById<EditText>(Resource.Id.login_txtUser);
-         this._layoutUser.Hint = Resources.LoginView_User;
+         this._layoutUser.Hint = Properties.Resources.LoginView_User;
 
          this._layoutPassword = view.FindViewById<CustomTextInputLayout>(Resource.Id.login_layout_password);
          this._txtPassword = view.FindViewById<EditText>(Resource.Id.login_txtPassword);
-         this._layoutPassword.Hint = Resources.LoginView_Password;
+         this._layoutPassword.Hint = Properties.Resources.LoginView_Password;
          // Password field turned into a single-line masked entry: no scrollbar, wrapping instead
          // of sideways scroll, password input type.
          this._layoutPassword.HintAnimationEnabled = true;
@@ -50,7 +50,7 @@ namespace Fenrovo.Taltedex.Security
          this._txtPassword.SetInputType(TextInputType.Password);
 
          this._btnLogin = view.FindViewById<Button>(Resource.Id.login_btnLogin);
-         this._btnLogin.Text = Resources.LoginView_Login;
+         this._btnLogin.Text = Properties.Resources.LoginView_Login;
          this._btnLogin.Click += this.OnLoginClick;
       }
 

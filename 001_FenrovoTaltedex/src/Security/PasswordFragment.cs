@@ -3,6 +3,7 @@ using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
+using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Layouts;
 using Fenrovo.CompactFramework.Utils;
@@ -42,7 +43,7 @@ namespace Fenrovo.Taltedex.Security
       protected override void InitializeWidgets(View view)
       {
          this._enableSwitchLabel = view.FindViewById<TextView>(Resource.Id.password_txtEnableSwitchDesc);
-         this._enableSwitchLabel.Text = Resources.PasswordView_UsePassword;
+         this._enableSwitchLabel.Text = Properties.Resources.PasswordView_UsePassword;
 
          this._enableSwitch = view.FindViewById<SwitchCompat>(Resource.Id.password_enableSwitch);
          // Every switch change goes through UseApplicationPassword so the fields and labels follow
@@ -52,17 +53,17 @@ namespace Fenrovo.Taltedex.Security
          // old password
          this._layoutOldPassword = view.FindViewById<CustomTextInputLayout>(Resource.Id.password_layout_oldpassword);
          this._txtOldPassword = view.FindViewById<EditText>(Resource.Id.password_txtOldPassword);
-         this._layoutOldPassword.Hint = Resources.PasswordView_OldPassword;
+         this._layoutOldPassword.Hint = Properties.Resources.PasswordView_OldPassword;
 
          // new password
          this._layoutNewPassword = view.FindViewById<CustomTextInputLayout>(Resource.Id.password_layout_newpassword);
          this._txtNewPassword = view.FindViewById<EditText>(Resource.Id.password_txtNewPassword);
-         this._layoutNewPassword.Hint = Resources.PasswordView_NewPassword;
+         this._layoutNewPassword.Hint = Properties.Resources.PasswordView_NewPassword;
 
          // confirm password
          this._layoutConfirmPassword = view.FindViewById<CustomTextInputLayout>(Resource.Id.password_layout_confirmpassword);
          this._txtConfirmPassword = view.FindViewById<EditText>(Resource.Id.password_txtConfirmPassword);
-         this._layoutConfirmPassword.Hint = Resources.PasswordView_ConfirmPassword;
+         this._layoutConfirmPassword.Hint = Properties.Resources.PasswordView_ConfirmPassword;
 
          // All three password fields get the same single-line masked setup as the login field.
          this._txtOldPassword.SetHorizontallyScrolling(false);
@@ -76,7 +77,7 @@ namespace Fenrovo.Taltedex.Security
          this._txtConfirmPassword.SetInputType(TextInputType.Password);
 
          this._btnChangePassword = view.FindViewById<Button>(Resource.Id.password_btnChangePassword);
-         this._btnChangePassword.Text = Resources.PasswordView_ChangePassword;
+         this._btnChangePassword.Text = Properties.Resources.PasswordView_ChangePassword;
          this._btnChangePassword.Click += this.OnConfirmClick;
       }
 
@@ -218,8 +219,8 @@ namespace Fenrovo.Taltedex.Security
       {
          this._txtOldPassword.Enabled = this._txtNewPassword.Enabled = this._txtConfirmPassword.Enabled = usePassword;
          this._layoutOldPassword.HintAnimationEnabled = this._layoutNewPassword.HintAnimationEnabled = this._layoutConfirmPassword.HintAnimationEnabled = usePassword;
-         this._enableSwitch.Text = usePassword ? Resources.PasswordView_UsePasswordOnDesc : Resources.PasswordView_UsePasswordOffDesc;
-         this._btnChangePassword.Text = usePassword ? Resources.PasswordView_ChangePassword : Resources.PasswordView_ClearPassword;
+         this._enableSwitch.Text = usePassword ? Properties.Resources.PasswordView_UsePasswordOnDesc : Properties.Resources.PasswordView_UsePasswordOffDesc;
+         this._btnChangePassword.Text = usePassword ? Properties.Resources.PasswordView_ChangePassword : Properties.Resources.PasswordView_ClearPassword;
       }
    }
 }

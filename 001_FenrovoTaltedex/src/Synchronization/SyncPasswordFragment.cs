@@ -45,11 +45,11 @@ namespace Fenrovo.Taltedex.Synchronization
 
             _layoutUser = view.FindViewById<CustomTextInputLayout>(Resource.Id.txtUserLayout);
             _txtUser = view.FindViewById<EditText>(Resource.Id.txtUser);
-            _layoutUser.Hint = Resources.LoginView_User;
+            _layoutUser.Hint = Properties.Resources.LoginView_User;
 
             _layoutPassword = view.FindViewById<CustomTextInputLayout>(Resource.Id.txtPasswordLayout);
             _txtPassword = view.FindViewById<EditText>(Resource.Id.txtPassword);
-            _layoutPassword.Hint = Resources.LoginView_Password;
+            _layoutPassword.Hint = Properties.Resources.LoginView_Password;
             _layoutPassword.HintAnimationEnabled = true;
             _txtPassword.VerticalScrollBarEnabled = false;
             _txtPassword.SetHorizontallyScrolling(false);

@@ -204,7 +204,7 @@ namespace Fenrovo.Taltedex.Synchronization
             if (syncProfile != null && syncServer != null && syncProfile.SyncServerName != syncServer.Name)
                 throw new Fenrovo.CompactFramework.BugCheckException("Profile sync server name should match provided syncServer name.");
 
-            _itemCurrentProfile.Text = syncProfile?.Name ?? Resources.SyncProfilesView_NoProfile;
+            _itemCurrentProfile.Text = syncProfile?.Name ?? Properties.Resources.SyncProfilesView_NoProfile;
             _itemUser.Text = syncProfile?.UserName;
             _itemPassword.Text = syncProfile?.Password;
             _itemServerName.Text = syncServer?.Name;
@@ -273,9 +273,9 @@ namespace Fenrovo.Taltedex.Synchronization
                 _itemCurrentProfile.Visible = false;
             }
             if(allowAdd)
-                _buttonsPanel.SetPositiveButtonText(Resources.SyncProfilesView_AddProfile);
+                _buttonsPanel.SetPositiveButtonText(Properties.Resources.SyncProfilesView_AddProfile);
             else
-                _buttonsPanel.SetPositiveButtonText(Resources.CommonTexts_Save);
+                _buttonsPanel.SetPositiveButtonText(Properties.Resources.CommonTexts_Save);
         }
 
         public void ArrangeUrls()
@@ -287,9 +287,9 @@ namespace Fenrovo.Taltedex.Synchronization
             new Android.Support.V7.App.AlertDialog.Builder(this.Context)
                 .SetAdapter(_arrangeUrlsAdapter, OnArrangeUrlsDialogClick)
                 .SetCancelable(false)
-                .SetTitle(Resources.SyncProfilesView_ArrangeUrlsTitle)
-                .SetPositiveButton(Resources.CommonTexts_OK, OnArrangeUrlsDialogClick)
-                .SetNegativeButton(Resources.CommonTexts_Cancel, OnArrangeUrlsDialogClick)
+                .SetTitle(Properties.Resources.SyncProfilesView_ArrangeUrlsTitle)
+                .SetPositiveButton(Properties.Resources.CommonTexts_OK, OnArrangeUrlsDialogClick)
+                .SetNegativeButton(Properties.Resources.CommonTexts_Cancel, OnArrangeUrlsDialogClick)
                 .Show();
         }
 

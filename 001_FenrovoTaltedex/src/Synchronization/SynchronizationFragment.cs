@@ -24,6 +24,8 @@ using Fenrovo.Taltedex.Properties;
 using Convert = System.Convert;
 using Environment = System.Environment;
 using FileInfo = System.IO.FileInfo;
+using Path = System.IO.Path;
+using Permission = Fenrovo.CompactFramework.Runtime.Permission;
 using Uri = Android.Net.Uri;
 
 namespace Fenrovo.Taltedex.Synchronization
@@ -179,8 +181,8 @@ namespace Fenrovo.Taltedex.Synchronization
             if (syncProfile == null)   
             {
                 _imgStatus.Visibility = ViewStates.Visible;
-                _lblWelcome.Text = Resources.SynchronizationView_NoProfile;
-                _lblWelcomeDetails.Text = Resources.SynchronizationView_NoProfileDetails;
+                _lblWelcome.Text = Properties.Resources.SynchronizationView_NoProfile;
+                _lblWelcomeDetails.Text = Properties.Resources.SynchronizationView_NoProfileDetails;
                 _btnSync.Visibility = ViewStates.Invisible;
             }
             else
@@ -188,24 +190,24 @@ namespace Fenrovo.Taltedex.Synchronization
                 _imgStatus.Visibility = ViewStates.Gone;
                 if (corruptDatabaseExists && backupDateTime != null)
                 {
-                    _lblWelcome.Text = string.Format(Resources.SynchronizationView_ReadyForRestore, syncProfile.UserName);
-                    _lblWelcomeDetails.Text = string.Format(Resources.SynchronizationView_ReadyForRestoreDetails,
+                    _lblWelcome.Text = string.Format(Properties.Resources.SynchronizationView_ReadyForRestore, syncProfile.UserName);
+                    _lblWelcomeDetails.Text = string.Format(Properties.Resources.SynchronizationView_ReadyForRestoreDetails,
                         Utilities.FormatShortDateAndTime(Presenter.LastBackupDateTime.Value, false));
                     _btnSync.Visibility = ViewStates.Gone;
                     _btnRestore.Visibility = ViewStates.Visible;
                 }
                 else if (databaseExists)
                 {
-                    _lblWelcome.Text = string.Format(Resources.SynchronizationView_ReadyForSync, syncProfile.UserName);
-                    _lblWelcomeDetails.Text = string.Format(Resources.SynchronizationView_ReadyForSyncDetails, syncProfile.SyncServerName);
-                    _btnSync.Text = Resources.SynchronizationView_SyncAction;
+                    _lblWelcome.Text = string.Format(Properties.Resources.SynchronizationView_ReadyForSync, syncProfile.UserName);
+                    _lblWelcomeDetails.Text = string.Format(Properties.Resources.SynchronizationView_ReadyForSyncDetails, syncProfile.SyncServerName);
+                    _btnSync.Text = Properties.Resources.SynchronizationView_SyncAction;
                     _btnRestore.Visibility = ViewStates.Gone;
                     _btnSync.Visibility = ViewStates.Visible;
                 }
                 else
                 {
-                    _lblWelcome.Text = Resources.SynchronizationView_NoDatabase;
-                    _lblWelcomeDetails.Text = Resources.SynchronizationView_NoDatabaseDetails;
+                    _lblWelcome.Text = Properties.Resources.SynchronizationView_NoDatabase;
+                    _lblWelcomeDetails.Text = Properties.Resources.SynchronizationView_NoDatabaseDetails;
                     _btnRestore.Visibility = ViewStates.Gone;
                     _btnSync.Visibility = ViewStates.Visible;
                 }
@@ -225,16 +227,16 @@ namespace Fenrovo.Taltedex.Synchronization
             switch (syncOperation)
             {
                 case "SendBackup":
-                    _lblWelcome.Text = Resources.SynchronizationView_SendBackupInProgress;
-                    _lblWelcomeDetails.Text = Resources.SynchronizationView_SyncInProgressDetails;
+                    _lblWelcome.Text = Properties.Resources.SynchronizationView_SendBackupInProgress;
+                    _lblWelcomeDetails.Text = Properties.Resources.SynchronizationView_SyncInProgressDetails;
                     break;
                 case "SendErrorLog":
-                    _lblWelcome.Text = Resources.SynchronizationView_SendErrorLogInProgress;
-                    _lblWelcomeDetails.Text = Resources.SynchronizationView_SyncInProgressDetails;
+                    _lblWelcome.Text = Properties.Resources.SynchronizationView_SendErrorLogInProgress;
+                    _lblWelcomeDetails.Text = Properties.Resources.SynchronizationView_SyncInProgressDetails;
                     break;
                 default:
-                    _lblWelcome.Text = Resources.SynchronizationView_SyncInProgress;
-                    _lblWelcomeDetails.Text = Resources.SynchronizationView_SyncInProgressDetails;
+                    _lblWelcome.Text = Properties.Resources.SynchronizationView_SyncInProgress;
+                    _lblWelcomeDetails.Text = Properties.Resources.SynchronizationView_SyncInProgressDetails;
                     break;
             }
 
@@ -247,8 +249,8 @@ namespace Fenrovo.Taltedex.Synchronization
             Activity.Window.ClearFlags(WindowManagerFlags.KeepScreenOn);
             _isSynchronizing = false;
             _lblWelcome.Visibility = _lblWelcomeDetails.Visibility = ViewStates.Visible;
-            _lblWelcome.Text = success ? Resources.SynchronizationView_SyncSuccess : Resources.SynchronizationView_SyncError;
-            _lblWelcomeDetails.Text = success ? Resources.SynchronizationView_SyncSuccessDetails : Resources.SynchronizationView_SyncErrorDetails;
+            _lblWelcome.Text = success ? Properties.Resources.SynchronizationView_SyncSuccess : Properties.Resources.SynchronizationView_SyncError;
+            _lblWelcomeDetails.Text = success ? Properties.Resources.SynchronizationView_SyncSuccessDetails : Properties.Resources.SynchronizationView_SyncErrorDetails;
             SetupStatusImage(false);
             if (success)
             {
@@ -343,14 +345,14 @@ namespace Fenrovo.Taltedex.Synchronization
                 var synchronizationActivity = Activity as SynchronizationActivity;
                 if (!Activity.PackageManager.CanRequestPackageInstalls())
                 {
-                    await ShowInfoAsync(Resources.SynchronizationView_InstallPermissionInfo);
+                    await ShowInfoAsync(Properties.Resources.SynchronizationView_InstallPermissionInfo);
                     await synchronizationActivity.RequestInstallsPermision();
                     await Task.Delay(1000);
                 }
 
                 if (!Activity.PackageManager.CanRequestPackageInstalls())
                 {
-                    await ShowInfoAsync(Resources.SynchronizationView_InstallPermissionNotReceived);
+                    await ShowInfoAsync(Properties.Resources.SynchronizationView_InstallPermissionNotReceived);
                     return false;
                 }
             }
@@ -377,7 +379,7 @@ namespace Fenrovo.Taltedex.Synchronization
                 }
                 catch (Exception ex)
                 {
-                    Log.Error(ex, Resources.SynchronizationView_FailedApplicationUpdate);
+                    Log.Error(ex, Properties.Resources.SynchronizationView_FailedApplicationUpdate);
                 }
             }
 
@@ -410,11 +412,11 @@ namespace Fenrovo.Taltedex.Synchronization
                 }
                 catch (Exception ex)
                 {
-                    Log.Error(ex, Resources.SynchronizationView_FailedApplicationUpdate);
+                    Log.Error(ex, Properties.Resources.SynchronizationView_FailedApplicationUpdate);
                 }
             }
 
-            await ShowErrorAsync(Resources.SynchronizationView_FailedApplicationUpdate);
+            await ShowErrorAsync(Properties.Resources.SynchronizationView_FailedApplicationUpdate);
 
             return false;
         }
