@@ -59,6 +59,21 @@ namespace Fenrovo.CompactFramework.Collections
         }
 
         /// <summary>
+        /// The element at the index, when the index is inside the list.
+        /// </summary>
+        public static bool TryGetElement<T>(this IList<T> list, int index, out T element)
+        {
+            if (list != null && index >= 0 && index < list.Count)
+            {
+                element = list[index];
+                return true;
+            }
+
+            element = default(T);
+            return false;
+        }
+
+        /// <summary>
         /// Adds the item unless the list holds it already. True when it was added.
         /// </summary>
         public static bool AddUnique<T>(this IList<T> list, T item)

@@ -13,18 +13,24 @@ namespace Fenrovo.CompactFramework.Localization
         private const string ColorType = "color";
 
         /// <summary>
-        /// The id of the drawable with that name. Image names may be written in any case;
-        /// lowerCase looks them up in lower case, as Android names its resources. 0 when there is
-        /// none.
+        /// The id of the drawable with that name. Image names may be written in any case: they are
+        /// looked up in lower case, as Android names its resources. 0 when there is none, unless
+        /// throwOnFail asks for an exception then.
         /// </summary>
-        public static int GetDrawableID(string name, Context context, bool lowerCase = false)
+        public static int GetDrawableID(string name, Context context, bool throwOnFail = false)
         {
-            return GetID(lowerCase && name != null ? name.ToLowerInvariant() : name, DrawableType, context);
+            int id = GetID(name?.ToLowerInvariant(), DrawableType, context);
+            if (id == 0 && throwOnFail)
+            {
+                throw new global::Android.Content.Res.Resources.NotFoundException("No drawable named " + name);
+            }
+
+            return id;
         }
 
-        public static Drawable GetDrawable(string name, Context context, bool lowerCase = false)
+        public static Drawable GetDrawable(string name, Context context, bool throwOnFail = false)
         {
-            int id = GetDrawableID(name, context, lowerCase);
+            int id = GetDrawableID(name, context, throwOnFail);
             return id == 0 ? null : context.GetDrawable(id);
         }
 

@@ -16,7 +16,7 @@ namespace Fenrovo.CompactFramework.Serialization
 		private static readonly ExecutionWatcher _watcher = new ExecutionWatcher(Log);
 
 		#region Serialization
-		public static string SerializeObject<T>(T instance)
+		public static string SerializeObject<T>(this T instance)
 		{
 			var serializable = instance as IJsonSerializable;
 			if (serializable == null) return null;
@@ -28,7 +28,7 @@ namespace Fenrovo.CompactFramework.Serialization
 			}
 		}
 
-		public static T DeserializeObject<T>(string jsonText)
+		public static T DeserializeObject<T>(this string jsonText)
 		{
 			if (string.IsNullOrEmpty(jsonText) || !typeof(IJsonSerializable).IsAssignableFrom(typeof(T))) return default(T);
 			var instance = Reflect.CreateInstance<T>();
@@ -38,7 +38,7 @@ namespace Fenrovo.CompactFramework.Serialization
 			return instance;
 		}
 
-		public static string SerializeCustomObject<T>(T instance)
+		public static string SerializeCustomObject<T>(this T instance)
 		{
 			var serializable = instance as IJsonSerializable;
 			if (serializable == null) return null;
@@ -50,7 +50,7 @@ namespace Fenrovo.CompactFramework.Serialization
 			}
 		}
 
-		public static T DeserializeCustomObject<T>(string jsonText)
+		public static T DeserializeCustomObject<T>(this string jsonText)
 		{
 			if (string.IsNullOrEmpty(jsonText)) return default(T);
 			T instance;
@@ -60,7 +60,7 @@ namespace Fenrovo.CompactFramework.Serialization
 			return instance;
 		}
 
-		public static string SerializeList(IList list)
+		public static string SerializeList(this IList list)
 		{
 			if (list == null) return null;
 			using (var sw = new StringWriter())
@@ -71,14 +71,14 @@ namespace Fenrovo.CompactFramework.Serialization
 			}
 		}
 
-		public static IList DeserializeList(string jsonText)
+		public static IList DeserializeList(this string jsonText)
 		{
 			using (var sr = new StringReader(jsonText))
 			using (JsonTextReader jsr = new JsonTextReader(sr))
 				return jsr.ReadList();
 		}
 
-		public static string SerializeList<T>(IList<T> list)
+		public static string SerializeList<T>(this IList<T> list)
 		{
 			using (var sw = new StringWriter())
 			{
@@ -88,14 +88,14 @@ namespace Fenrovo.CompactFramework.Serialization
 			}
 		}
 
-		public static IList<T> DeserializeList<T>(string jsonText)
+		public static IList<T> DeserializeList<T>(this string jsonText)
 		{
 			using (var sr = new StringReader(jsonText))
 			using (JsonTextReader jsr = new JsonTextReader(sr))
 				return jsr.ReadList<T>();
 		}
 
-		public static string SerializeCustomObjectsList<T>(IList<T> list)
+		public static string SerializeCustomObjectsList<T>(this IList<T> list)
 		{
 			using (var sw = new StringWriter())
 			{
@@ -105,7 +105,7 @@ namespace Fenrovo.CompactFramework.Serialization
 			}
 		}
 
-		public static IList<T> DeserializeCustomObjectsList<T>(string jsonText)
+		public static IList<T> DeserializeCustomObjectsList<T>(this string jsonText)
 		{
 			if (string.IsNullOrEmpty(jsonText)) return null;
 			using (var sr = new StringReader(jsonText))
@@ -113,7 +113,7 @@ namespace Fenrovo.CompactFramework.Serialization
 				return jsr.ReadCustomObjectsList<T>();
 		}
 
-		public static string SerializeDictionary<K, V>(Dictionary<K, V> dictionary)
+		public static string SerializeDictionary<K, V>(this Dictionary<K, V> dictionary)
 		{
 			using (var sw = new StringWriter())
 			{
@@ -123,11 +123,19 @@ namespace Fenrovo.CompactFramework.Serialization
 			}
 		}
 
-		public static Dictionary<K, V> DeserializeDictionary<K, V>(string jsonText)
+		public static Dictionary<K, V> DeserializeDictionary<K, V>(this string jsonText)
 		{
 			using (var sr = new StringReader(jsonText))
 			using (JsonTextReader jsr = new JsonTextReader(sr))
 				return jsr.ReadDictionary<K, V>();
+		}
+
+		/// <summary>
+		/// A List is both an IList and an IList of T; this overload settles which one is meant.
+		/// </summary>
+		public static string SerializeList<T>(this List<T> list)
+		{
+			return SerializeList((IList<T>)list);
 		}
 
 		public static string SerializeUTCDateTime(DateTime dateTime)

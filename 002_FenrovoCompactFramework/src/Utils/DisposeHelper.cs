@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace Fenrovo.CompactFramework.Utils
 {
@@ -13,6 +14,25 @@ namespace Fenrovo.CompactFramework.Utils
             T current = instance;
             instance = null;
             (current as IDisposable)?.Dispose();
+        }
+
+        /// <summary>
+        /// Disposes every item held in the field, if any, and clears the field.
+        /// </summary>
+        public static void DisposeAndNullify<T>(ref IEnumerable<T> items)
+            where T : class
+        {
+            IEnumerable<T> current = items;
+            items = null;
+            if (current == null)
+            {
+                return;
+            }
+
+            foreach (var item in current)
+            {
+                (item as IDisposable)?.Dispose();
+            }
         }
     }
 }

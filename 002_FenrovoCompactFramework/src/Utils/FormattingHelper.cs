@@ -26,6 +26,21 @@ namespace Fenrovo.CompactFramework.Utils
         }
 
         /// <summary>
+        /// A label ready to stand before its value: "Name" gives "Name: ", "Name:" stays "Name:".
+        /// An empty text gives an empty label.
+        /// </summary>
+        public static string FormatLabelText(string text)
+        {
+            if (string.IsNullOrEmpty(text))
+            {
+                return string.Empty;
+            }
+
+            string label = text.TrimEnd();
+            return label.EndsWith(":") ? label : label + ": ";
+        }
+
+        /// <summary>
         /// A .NET format string for numbers with the given decimals: "#,##0.00" or "0.##" and the
         /// like. alwaysShowDecimals writes trailing zeros.
         /// </summary>

@@ -33,10 +33,21 @@ namespace Fenrovo.CompactFramework.UI.Bindings {
     /// </summary>
     public class BindingValueChangedEventArgs : EventArgs {
 
-        public BindingValueChangedEventArgs(object newValue) {
+        public BindingValueChangedEventArgs(object newValue)
+            : this(newValue, false) {
+        }
+
+        public BindingValueChangedEventArgs(object newValue, bool isProposedValueChanged) {
             NewValue = newValue;
+            IsProposedValueChanged = isProposedValueChanged;
         }
 
         public object NewValue { get; private set; }
+
+        /// <summary>
+        /// True when a listener replaced the value that was typed, so the target must show the
+        /// replacement.
+        /// </summary>
+        public bool IsProposedValueChanged { get; private set; }
     }
 }
