@@ -3,7 +3,7 @@ using MXA = Fenrovo.Taltedex.Business.Common.ApplicationContext;
 using PXR = Fenrovo.Taltedex.Presenters.Properties.Resources;
 using MXC = Fenrovo.Taltedex.Business.Model.Customers;
 using MXO = Fenrovo.Taltedex.Business.Model.Organization;
-using MXU = Fenrovo.Taltedex.Business.Model.Users;
+using Fenrovo.Taltedex.Business.Model;
 using PXT = Fenrovo.Taltedex.Presenters;
 using MXT = Fenrovo.Taltedex.Business.Model.Activities;
 
@@ -14,6 +14,7 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model.Activities;
+using Fenrovo.CompactFramework.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Presenters.Activities
 {
@@ -124,7 +125,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 		public override bool IsDataChanged()
 		{
-			return _otherActivity.State != EditStatus.NotEdited;
+			return _otherActivity.State != ObjectState.Unchanged;
 		}
 
 		public override Task<bool> SaveDataAsync()

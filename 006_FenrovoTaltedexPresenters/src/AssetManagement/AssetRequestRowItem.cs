@@ -57,6 +57,12 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 
 		public const string RelocationInfoProperty = "RelocationInfo";
 
+		public const string AssetRequestTypeProperty = "AssetRequestType";
+
+		public const string RelocationNoProperty = "RelocationNo";
+
+		public const string FridgeSerialNumberProperty = "FridgeSerialNumber";
+
 		public bool IsSynchronized
 		{
 			get { return BusinessObject.IsSynchronized; }

@@ -108,7 +108,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
       // Dispose fridge data
       if (_fridgeInfo != null)
       {
-        Utils.DisposeHelper.DisposeAndNullify(ref _fridgeInfo);
+        CompactFramework.Utils.DisposeHelper.DisposeAndNullify(ref _fridgeInfo);
       }
     }
   }

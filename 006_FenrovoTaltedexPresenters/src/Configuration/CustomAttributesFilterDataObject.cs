@@ -267,7 +267,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
                 UpdateCache(ref _parentValues, attributeInfo.Name, parentValues);
                 SetPropertyValue(attributeInfo.Name, value, true);
                 if (!IsEdit)
-                    NotifyFilterChanged(attributeInfo.Name);
+                    OnFilterChanged(attributeInfo.Name);
             }
             else
             {

@@ -10,6 +10,7 @@ using Fenrovo.Taltedex.Business.Model.Configuration;
 using Fenrovo.Taltedex.Business.Model.Printing;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Properties;
+using Fenrovo.CompactFramework.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Presenters.Configuration
 {
@@ -179,7 +180,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
         /// </summary>
         public override bool IsDataChanged()
         {
-            return _settingsData != null && _settingsData.State != BusinessObjectState.Unchanged;
+            return _settingsData != null && _settingsData.State != ObjectState.Unchanged;
         }
 
         /// <summary>

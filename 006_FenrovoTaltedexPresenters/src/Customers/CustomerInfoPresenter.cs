@@ -113,7 +113,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             // Shown only during a visit, and only when next-visit planning is set to happen per
             // visit.
             View.GetNavigationAction(NavigationActionNextVisit).Visible = ApplicationContext.Current.CurrentVisit is null == false &&
-                ApplicationContext.Current.GetSetting<PlanNextVisit>(Settings.PlanNextVisit) == PlanNextVisit.Option;
+                ApplicationContext.Current.GetSetting<PlanNextVisit>(SettingNames.PlanNextVisit) == PlanNextVisit.Option;
 
             // The agenda belongs to the current visit, so it is offered only while a visit is
             // open.
@@ -199,7 +199,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 // Valida se consegue mudar de contexto e se verificarão pendências.
                 if (View.GetNavigationItem("Presentations") is not null
                 && !ApplicationContext.Current.CurrentVisit.HasPresentations
-                && ApplicationContext.Current.GetSetting<bool>(Settings.PresentationsAreMandatory, false))
+                && ApplicationContext.Current.GetSetting<bool>(SettingNames.PresentationsAreMandatory, false))
                 {
                     result.IsValid = false;
                     result.Message = Resources.Customers_MultimediaDocumentsNotPresented;

@@ -41,7 +41,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 		#region Public Overrides
 
 		public override void ConfigureView() {
-			RegisterCommand("ShowLinkedEntity", new RelayCommandAsync<string>(ShowLinkedEntityAsync));
+			RegisterCommand("ShowLinkedEntity", new RelayCommand<string>(async dataMember => await ShowLinkedEntityAsync(dataMember)));
 		}
 
 		public override void RebindData() {
@@ -233,8 +233,8 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
 				case EditorType.ComboBox:
 					var comboItemDescriptor = CreateItemDescriptor<DetailComboBoxItemDescriptor>(fieldInfo);
-			        comboItemDescriptor.ValueMember = nameof(KeyValueInfo<int>.ID);
-			        comboItemDescriptor.DisplayMember = nameof(KeyValueInfo<int>.Name);
+			        comboItemDescriptor.ValueMember = nameof(EntityFieldLinkData.ID);
+			        comboItemDescriptor.DisplayMember = nameof(EntityFieldLinkData.Name);
 					// The combo binds to KeyValueInfo entries, using ID as the value and Name as
 					// the text.
 					comboItemDescriptor.DataSource = (IList)fieldInfo.Values;

@@ -41,6 +41,9 @@ namespace Fenrovo.Taltedex.Presenters.Customers {
     #endregion
     #region Properties
 
+    public const string NameProperty = "Name";
+    public const string AddressInfoProperty = "AddressInfo";
+
     public string Name {
       get { return BusinessObject.Name; }
     } // Name

@@ -55,13 +55,13 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             // empty match set.
             if (!string.IsNullOrEmpty(View.SearchBarText))
             {
-                var filterSpecification = PropertyFilteredBy(OwnerInfoRowItem.NameProperty, View.SearchBarText);
+                var filterSpecification = BusinessObjectBase<OwnerInfoRowItem>.PropertyFilteredBy(OwnerInfoRowItem.NameProperty, View.SearchBarText);
 
                 // With address search on, an owner matches when either its name or its address
                 // info contains the text.
                 if (LocalSettings.Instance.SearchCustomersByAddress)
                 {
-                    filterSpecification = filterSpecification.Or(PropertyFilteredBy(OwnerInfoRowItem.AddressInfoProperty,
+                    filterSpecification = filterSpecification.Or(BusinessObjectBase<OwnerInfoRowItem>.PropertyFilteredBy(OwnerInfoRowItem.AddressInfoProperty,
                         View.SearchBarText));
                 }
 

@@ -16,6 +16,7 @@ using Fenrovo.Taltedex.Presenters.AssetManagement;
 using Fenrovo.Taltedex.Presenters.Orders;
 using Fenrovo.Taltedex.Presenters.Pictures;
 using Fenrovo.Taltedex.Presenters.Properties;
+using Fenrovo.CompactFramework.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Presenters.Messages
 {
@@ -320,7 +321,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
                         contextItem.Visible = contextItem.Enabled = false;
                     }
                     btnReplyItem.Visible = false;
-                    GetNavigationAction(SendAction).Visible = true;
+                    View.GetNavigationAction(SendAction).Visible = true;
                     break;
 
                 case MessageCategories.Inbox:
@@ -340,7 +341,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
                     // received message can be answered.
                     btnReplyItem.Visible = _message.UserID != 6;
                     btnReplyItem.Caption = Resources.Messages_Reply;
-                    GetNavigationAction(SendAction).Visible = false;
+                    View.GetNavigationAction(SendAction).Visible = false;
                     break;
 
                 case MessageCategories.Sent:
@@ -366,7 +367,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
                     btnReplyItem.Caption = _replyMode ? Resources.CommonTexts_Cancel : Resources.Messages_Reply;
                     // Send is shown only while actually writing a reply, never for a plain sent
                     // message.
-                    GetNavigationAction(SendAction).Visible = forReply && _replyMode;
+                    View.GetNavigationAction(SendAction).Visible = forReply && _replyMode;
                     break;
             }
 

@@ -68,8 +68,8 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 		protected override Task OnBeginLoadViewDataAsync()
 		{
 			var allFeedbacks = OfferFeedbackOption.GetAll();
-			_priceFeedbackOptions = allFeedbacks.Where(fo => (fo.PropertiesMask & OfferFeedbackTypes.Price) == OfferFeedbackTypes.Price).ToList();
-			_deliveryFeedbackOptions = allFeedbacks.Where(fo => (fo.PropertiesMask & OfferFeedbackTypes.Delivery) == OfferFeedbackTypes.Delivery).ToList();
+			_priceFeedbackOptions = allFeedbacks.Where(fo => (fo.PropertiesMask & OfferFeedbackProperties.PriceFeedback) == OfferFeedbackProperties.PriceFeedback).ToList();
+			_deliveryFeedbackOptions = allFeedbacks.Where(fo => (fo.PropertiesMask & OfferFeedbackProperties.DeliveryFeedback) == OfferFeedbackProperties.DeliveryFeedback).ToList();
 			return base.OnBeginLoadViewDataAsync();
 		}
 

@@ -485,7 +485,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 			await Task.Run(() => PrepareHeaderData());
 
 			View.Subtitle = _productItem.Name;
-			GetNavigationAction(NavigationActionProductHistory).Visible = !((IOperationProductView)View).ShowOnlyDiscounts && _operationTask.IsProductHistoryAvailable(_productItem.ID);
+			View.GetNavigationAction(NavigationActionProductHistory).Visible = !((IOperationProductView)View).ShowOnlyDiscounts && _operationTask.IsProductHistoryAvailable(_productItem.ID);
 
 			View.BeginUpdateHeaderLayout(false);
 			SetHeaderDataSources();

@@ -10,6 +10,7 @@ using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Orders;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Properties;
+using Fenrovo.CompactFramework.BusinessObjects;
 using Texts = Fenrovo.Taltedex.Presenters.Properties.Resources;
 
 namespace Fenrovo.Taltedex.Presenters.Orders

@@ -188,7 +188,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders {
 		/// <summary>
 		/// 	Gets a value indicating if the order has exceptions.
 		/// </summary>
-		public bool HasExceptions { get { return BusinessObject.ExceptionsMask != OrderExceptionsMask.None; } }
+		public bool HasExceptions { get { return BusinessObject.ExceptionsMask != OperationExceptionsMask.None; } }
 
 		public bool HasDerogation { get { return BusinessObject.DerogationID.HasValue; } }
 

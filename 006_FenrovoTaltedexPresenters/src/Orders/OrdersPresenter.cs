@@ -220,17 +220,17 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 			switch (View.SelectedCategory)
 			{
 				case DocumentsCategory.Today:
-					filter = PropertyEquals("OrderDateWithoutTime", DateTime.Today);
+					filter = BusinessObjectBase<OrderRowItem>.PropertyEquals("OrderDateWithoutTime", DateTime.Today);
 					break;
 				case DocumentsCategory.History:
-					filter = PropertyLessThan("OrderDateWithoutTime", DateTime.Today);
+					filter = BusinessObjectBase<OrderRowItem>.PropertyLessThan("OrderDateWithoutTime", DateTime.Today);
 					break;
 			}
 
 			//filter according to view state
 			if (!View.ShowSynchronizedOrders)
 			{
-				var isSynchronizedFilter = PropertyEquals("IsSynchronized", false);
+				var isSynchronizedFilter = BusinessObjectBase<OrderRowItem>.PropertyEquals("IsSynchronized", false);
 				// Each condition is AND-ed onto whatever filter exists so far; a null filter means
 				// no restriction, including for the All category, which has no case in the switch.
 				filter = filter == null ? isSynchronizedFilter : filter.And(isSynchronizedFilter);
@@ -240,17 +240,17 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 				// Applied only when exactly one or neither kind is shown. With only retail shown,
 				// the filter keeps IsRetail true; otherwise it keeps IsRetail false, so hiding
 				// both still shows main orders.
-				var isRetailOrderFilter = PropertyEquals("IsRetail", !View.ShowMainOrders && View.ShowRetailOrders);
+				var isRetailOrderFilter = BusinessObjectBase<OrderRowItem>.PropertyEquals("IsRetail", !View.ShowMainOrders && View.ShowRetailOrders);
 				filter = filter == null ? isRetailOrderFilter : filter.And(isRetailOrderFilter);
 			}
 			if (View.ShowOnlyUnconfirmedOrders)
 			{
-				var unfinishedFilter = PropertyEquals("IsUnfinished", true);
+				var unfinishedFilter = BusinessObjectBase<OrderRowItem>.PropertyEquals("IsUnfinished", true);
 				filter = filter == null ? unfinishedFilter : filter.And(unfinishedFilter);
 			}
 			if (View.ExcludeDerogationRelatedOrders)
 			{
-				var derogationFilter = PropertyEquals("HasSubsequentDerogations", false).And(PropertyEquals("HasDerogation", false));
+				var derogationFilter = BusinessObjectBase<OrderRowItem>.PropertyEquals("HasSubsequentDerogations", false).And(BusinessObjectBase<OrderRowItem>.PropertyEquals("HasDerogation", false));
 				filter = filter == null ? derogationFilter : filter.And(derogationFilter);
 			}
 
@@ -259,13 +259,13 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 			{
 				// Both ends of the period are inclusive and are compared against the date without
 				// time, so an order late on the end date still matches.
-				var datePeriodFilter = PropertyGreaterOrEqualThan("OrderDateWithoutTime", _filterData.DatePeriod.Value.Start).And(PropertyLessOrEqualThan("OrderDateWithoutTime", _filterData.DatePeriod.Value.End));
+				var datePeriodFilter = BusinessObjectBase<OrderRowItem>.PropertyGreaterOrEqualThan("OrderDateWithoutTime", _filterData.DatePeriod.Value.Start).And(BusinessObjectBase<OrderRowItem>.PropertyLessOrEqualThan("OrderDateWithoutTime", _filterData.DatePeriod.Value.End));
 				filter = filter == null ? datePeriodFilter : filter.And(datePeriodFilter);
 			}
 			// -1 stands for no employee selected and leaves the employee unrestricted.
 			if (_filterData.EmployeeID != -1)
 			{
-				var employeeFilter = PropertyEquals("EmployeeID", _filterData.EmployeeID);
+				var employeeFilter = BusinessObjectBase<OrderRowItem>.PropertyEquals("EmployeeID", _filterData.EmployeeID);
 				filter = filter == null ? employeeFilter : filter.And(employeeFilter);
 			}
 

@@ -12,6 +12,7 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Organization;
+using Fenrovo.Taltedex.Business.Model;
 
 namespace Fenrovo.Taltedex.Presenters.Organization
 {

@@ -8,6 +8,7 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Documents;
 using Fenrovo.Taltedex.Business.Model.Prices;
 using Fenrovo.Taltedex.Business.Services;
@@ -130,6 +131,26 @@ namespace Fenrovo.Taltedex.Presenters.Prices
                 validationResult = ValidateExpectedDetailsCount(_retailHeader);
             }
             return validationResult;
+        }
+
+        /// <summary>
+        /// A grouped discount product adds one line to its header, so the header's lines plus its
+        /// grouped discount products must stay within MaxAllowedItems (no limit when 0 or less).
+        /// </summary>
+        private ValidationResult ValidateExpectedDetailsCount(UHeader header)
+        {
+            var isExtended = header == _retailHeader;
+            var expectedCount = header.Details.Count
+                                + _discountProducts.Count(p => p.Grouped && p.IsExtended == isExtended);
+            if (View.MaxAllowedItems <= 0 || expectedCount <= View.MaxAllowedItems)
+                return new ValidationResult(true);
+
+            string message;
+            if (View.Operation == Operation.Order)
+                message = isExtended ? Resources.MarkOutDiscounts_RetailOrderItemsExceeded : Resources.MarkOutDiscounts_MainOrderItemsExceeded;
+            else
+                message = Resources.MarkOutDiscounts_SaleItemsExceeded;
+            return new ValidationResult(false, string.Format(message, View.MaxAllowedItems));
         }
 
         #region External property(ies)

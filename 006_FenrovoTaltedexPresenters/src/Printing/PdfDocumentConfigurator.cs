@@ -3,6 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
+using Fenrovo.Taltedex.Business.Model.Customers;
+using Fenrovo.Taltedex.Business.Model.Orders;
+using Fenrovo.Taltedex.Business.Model.Organization;
+using Fenrovo.Taltedex.Business.Model.Sales;
+using Fenrovo.Taltedex.Presenters.Orders;
+using Fenrovo.Taltedex.Presenters.Sales;
 using Fenrovo.Taltedex.Presenters.Properties;
 
 namespace Fenrovo.Taltedex.Presenters.Printing
@@ -971,7 +977,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         new PdfItem(Date, 3, Resources.CommonTexts_Date) { DataMember = nameof(Sale.FormattedSaleDateTime) },
                     },
                     null, false));   
-                pdfNodeAreas.Add(new PdfArea(CustomerArea, nameof(Business.Model.Customer), 
+                pdfNodeAreas.Add(new PdfArea(CustomerArea, nameof(Business.Model.Customers.Customer), 
                     new Tuple<int, int>(1, 1), new List<PdfItem>()
                     {
                         new PdfItem(CustomerAreaName, 1, Resources.CommonTexts_Customer) { DataMember = nameof(Customer.Name) },

@@ -164,7 +164,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 			// The count and quantity checks also count as changes, so a list loaded with fewer or
 			// more serial numbers than the quantity is treated as unsaved even if no row was
 			// touched.
-			return _serialNumbers?.Any(d => d.State != BusinessObjectState.None) == true || _serialNumbers.Count != Quantity || (decimal)Quantity != Product.Quantity;
+			return _serialNumbers?.Any(d => d.State != ObjectState.None) == true || _serialNumbers.Count != Quantity || (decimal)Quantity != Product.Quantity;
 		}
 
 		public override async Task<ValidationResult> ValidateDataAsync()

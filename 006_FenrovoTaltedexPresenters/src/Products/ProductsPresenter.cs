@@ -266,7 +266,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
 
 		public async Task NavigateToProductImageAsync(ProductPriceInfoRowItem productItem)
 		{
-			var currentProduct = new ProductInfoRowItem(ProductInfo.GetByID(productItem.ID));
+			var currentProduct = new Questionnaires.ProductCollectQRRowItem(ProductInfo.GetByID(productItem.ID));
 			var links = ProductLinkInfo.GetByProductID(productItem.ID);
 			currentProduct.AddLinkProperties(links);
 			// The picture view opens only when the product has an image link.

@@ -302,7 +302,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 			{
 				// Don't show groups with a single questionnaire
 				foreach (var group in dataSource.Cast<QuestionnaireRowItem>().Where(item => item.BusinessObject.CategoryID != null)
-					.GroupBy(item => new DoublePair<int, ControlTypes>(item.BusinessObject.CategoryID.Value, item.ControlType)))
+					.GroupBy(item => new Pair<int, ControlTypes>(item.BusinessObject.CategoryID.Value, item.ControlType)))
 				{
 					if (group.Count() < 2)
 						continue;

@@ -412,17 +412,17 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 if (_infoGroup.MustTakePictures > _infoGroup.TakenMustPictures)
                 {
                     // Obligatoriu de facut poza iar nu sunt poze
-                    return nameof(Images.QuestionnaireInfoPhotoMandatory);
+                    return ImageNames.QuestionnaireInfoPhotoMandatory;
                 }
-                return nameof(Images.QuestionnaireInfoPhotoMandatoryTaken);
+                return ImageNames.QuestionnaireInfoPhotoMandatoryTaken;
             }
             else if (_infoGroup.CanTakePictures > 0)
             {
                 if (_infoGroup.TakenPictures > 0)
                 {
-                    return nameof(Images.QuestionnaireInfoPhotoTaken);
+                    return ImageNames.QuestionnaireInfoPhotoTaken;
                 }
-                return nameof(Images.QuestionnaireInfoPhoto);
+                return ImageNames.QuestionnaireInfoPhoto;
             }
             return null;
         }

@@ -22,6 +22,7 @@ using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.Runtime;
 using Fenrovo.CompactFramework.Scanning;
 using Fenrovo.Taltedex.Business;
+using Fenrovo.Taltedex.Business.Model;
 
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires

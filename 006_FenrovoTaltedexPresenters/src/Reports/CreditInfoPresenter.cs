@@ -51,7 +51,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
         {
             View.Title = Resources.NavigationItem_CreditInfo;
 
-            RegisterCommand(ShowDocumentsCommand, new RelayCommandAsync<String>(ShowDocumentsViewAsync));
+            RegisterCommand(ShowDocumentsCommand, new RelayCommand<String>(async dataMember => await ShowDocumentsViewAsync(dataMember)));
         }
 
         public override void RebindData()

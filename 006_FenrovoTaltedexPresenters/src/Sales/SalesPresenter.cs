@@ -407,7 +407,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                         // The QR code is prepared before the property check, because the
                         // ViewQRCode action is shown only when the sale then has that property.
                         _operationService.SaleManager.PrepareQRCode(saleItem.BusinessObject);
-                        if (saleItem.BusinessObject.HasProperty(nameof(Sale.PrintQRCode)))
+                        if (saleItem.BusinessObject.HasProperty("PrintQRCode"))
                         {
                             optionsGroup.Items.Add(new NavigationAction(NavigationActionViewQRCode, Resources.CommonActions_ViewQRCode));
                         }
@@ -535,9 +535,9 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                         await ExportSaleToPdfAsync(saleItem);
                     break;
                 case NavigationActionViewQRCode:
-                    if (saleItem.BusinessObject.HasProperty(nameof(Sale.PrintQRCode)))
+                    if (saleItem.BusinessObject.HasProperty("PrintQRCode"))
                     {
-                        await base.View.ShowQRCode(saleItem.BusinessObject.GetPropertyValue<string>(nameof(Sale.PrintQRCode)));
+                        await base.View.ShowQRCode(saleItem.BusinessObject.GetPropertyValue<string>("PrintQRCode"));
                     }
                     break;
             }

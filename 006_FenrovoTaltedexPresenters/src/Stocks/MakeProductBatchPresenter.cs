@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.CustomControls;
+using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Sales;
@@ -34,23 +34,23 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             View.Title = Resources.CommonTexts_Batch;
             View.NeedsSavingConfirmation = true;
             var itemDescriptor = new DetailTextItemDescriptor(Resources.CommonTexts_Batch, 
-                StockBatchInfo.BatchProperty, 25) { Mandatory = true };
+                EmployeeStockBatchInfo.BatchProperty, 25) { Mandatory = true };
             View.AddTextItem(itemDescriptor);
             var dateTimeItem = new DetailDateTimeItemDescriptor(Resources.StockDocuments_ExpirationDate, 
-                StockBatchInfo.ExpirationDateProperty, DateTimePickerStyle.LargeDate) 
+                EmployeeStockBatchInfo.ExpirationDateProperty, DateTimePickerStyle.LargeDate) 
             { 
                 AllowEmptyDate = true, EmptyDateText = Resources.CommonTexts_NoneF ,
                 Enabled = true
             };
             View.AddDateTimeItem(dateTimeItem);
-            var itemDescriptor2 = new DetailNumericItemDescriptor(Resources.Operations_Quantity, StockBatchInfo.RQuantityProperty, 0)
+            var itemDescriptor2 = new DetailNumericItemDescriptor(Resources.Operations_Quantity, EmployeeStockBatchInfo.RQuantityProperty, 0)
                 {
                     DecimalPlaces = (int)MeasureUnit.Precision,
                     DisplayFormat = Utilities.GetQuantityStringFormat(MeasureUnit),
                     ImageName = "OperationQuantity"
                 };
             View.AddNumericItem(itemDescriptor2);
-            var itemDescriptor3 = new DetailNumericItemDescriptor(Resources.Operations_Damaged, StockBatchInfo.RDamagedProperty, 0)
+            var itemDescriptor3 = new DetailNumericItemDescriptor(Resources.Operations_Damaged, EmployeeStockBatchInfo.RDamagedProperty, 0)
             {
                 DecimalPlaces = (int)MeasureUnit.Precision,
                 DisplayFormat = Utilities.GetQuantityStringFormat(MeasureUnit),
@@ -165,10 +165,10 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
         {
             switch (e.PropertyName)
             {
-                case StockBatchInfo.RQuantityProperty:
+                case EmployeeStockBatchInfo.RQuantityProperty:
                     if (_dataSource.RDamaged > _dataSource.RQuantity) _dataSource.RDamaged = _dataSource.RQuantity;
                     break;
-                case StockBatchInfo.RDamagedProperty:
+                case EmployeeStockBatchInfo.RDamagedProperty:
                     if (_dataSource.RDamaged > _dataSource.RQuantity) _dataSource.RQuantity = _dataSource.RDamaged;
                     break;
             }

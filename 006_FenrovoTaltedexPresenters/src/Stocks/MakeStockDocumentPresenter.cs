@@ -99,7 +99,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
 			View.SetSortingProperties(new List<PropertyNameInfo>()
 			{
-				new PropertyNameInfo(nameof(EmployeeProductStockRowItem.Code), Properties.Resources.CommonTexts_Code),
+				new PropertyNameInfo(nameof(EmployeeProductStockRowItem.ProductCode), Properties.Resources.CommonTexts_Code),
 				new PropertyNameInfo(nameof(EmployeeProductStockRowItem.ProductName), Properties.Resources.CommonTexts_Name),
 				new PropertyNameInfo(nameof(EmployeeProductStockRowItem.Quantity), Properties.Resources.Operations_Quantity),
 				new PropertyNameInfo(nameof(EmployeeProductStockRowItem.Damaged), Properties.Resources.Operations_Damaged)
@@ -121,7 +121,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			// Comentario
 			if (View.DocumentType != StockDocumentTypes.StockRequest)
 			{
-				View.AddHeaderTextItem(new DetailTextItemDescriptor(Properties.Resources.CommonTexts_Comment, nameof(StockDocument.Comment))
+				View.AddHeaderTextItem(new DetailTextItemDescriptor(Properties.Resources.CommonTexts_Comment, nameof(StockAdjustment.Comment))
 				{
 					ImageName = "ReceiptsSerial",
 					MaxLength = 255,

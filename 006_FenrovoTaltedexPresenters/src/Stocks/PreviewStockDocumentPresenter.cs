@@ -307,7 +307,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                         {
                             // A normal unloading note forces a stock check; any other note type,
                             // or a missing inner document, counts as returns.
-                            options = (((UnloadingNote)_stockDocument.BusinessObject.InnerDocument)?.Type == UnloadingNoteTypes.Normal) ?
+                            options = (((UnloadingNote)_stockDocument.BusinessObject.InnerDocument)?.Type == (int)StockUnloadType.Partial) ?
                                 StockUnloadOptions.WithoutReturns : StockUnloadOptions.OnlyReturns;
                         }
 

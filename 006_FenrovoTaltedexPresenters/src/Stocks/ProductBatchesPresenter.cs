@@ -192,7 +192,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             {
                 return false;
             }
-            return _stockItem.State != BusinessObjectState.Clean;
+            return _stockItem.State != ObjectState.Clean;
         }
 
         protected override void OnUnloadData()

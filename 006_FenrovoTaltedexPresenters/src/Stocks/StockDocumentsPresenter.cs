@@ -152,7 +152,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
             // Each document kind is fetched only when its flag is set in View.StockTypes; every
             // source ends up wrapped as a StockDocument row in one list.
-            if ((View.StockTypes & StockTypes.InkStockNote) == StockTypes.InkStockNote)
+            if ((View.StockTypes & StockDocumentTypes.StockNote) == StockDocumentTypes.StockNote)
             {
                 foreach (StockNote note in StockNote.GetAll())
                     documents.Add(new StockDocumentRowItem(new StockDocument(note)));

@@ -87,8 +87,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             // AggregateFunction and shows its name.
             var warehousesDescriptor = new DetailComboBoxItemDescriptor(Resources.StockRequest_FilterAggregate,
                 AggregateFunctionProperty,
-                NamedItem.IDPropertyName,
-                NamedItem.NamePropertyName)
+                NamedItem.IDProperty,
+                NamedItem.NameProperty)
             { DataSource = GetAggregateFunctions() };
 
             filtersView.AddFilter(warehousesDescriptor);

@@ -117,7 +117,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			{
 				filterSpecs =
 					BusinessObjectBase<EmployeeProductStockRowItem>.PropertyFilteredBy(EmployeeProductStockRowItem.ProductNameProperty, View.SearchBarText)
-					.Or(BusinessObjectBase<EmployeeProductStockRowItem>.PropertyFilteredBy(EmployeeProductStockRowItem.ProductCodeProperty, View.SearchBarText));
+					.Or(BusinessObjectBase<EmployeeProductStockRowItem>.PropertyFilteredBy(EmployeeProductStockRowItem.CodeProperty, View.SearchBarText));
 			}
 			if (filterSpecs != null)
 				Items.ApplyFilter(filterSpecs);
@@ -127,7 +127,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			// Any row whose state is not Original counts as unsaved, which drives the saving
 			// confirmation.
-			return Items.Any(p => p.State != RowItemState.Original);
+			return Items.Any(p => p.State != ObjectState.Original);
 		}
 
 		public override Task<bool> SaveDataAsync()

@@ -334,7 +334,7 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
         {
             // Read from the application settings on each use, so a changed setting takes effect at
             // the next check.
-            get { return ApplicationContext.Current.GetSetting<int>(ApplicationSettingsKeys.MaxActiveControls.ToString()); }
+            get { return ApplicationContext.Current.GetSetting<int>(SettingNames.MaxActiveControls); }
         }
 
         private Employee CurrentEmployee
