@@ -628,7 +628,7 @@ namespace Android.Content.Res
                 }
                 if (type != "attr")
                 {
-                    return type == "id" ? ResourceTable.GetOrAddId(name) : ResourceTable.GetId(type, name, framework);
+                    return type == "id" ? ResourceTable.GetOrAddId(name) : ResourceTable.FindId(type, name, framework);
                 }
                 v = Resources.AppTheme.FindAttribute(name);
             }

@@ -247,7 +247,7 @@ namespace Android.Util
             {
                 return defaultValue;
             }
-            var id = type == "id" ? ResourceTable.GetOrAddId(name) : ResourceTable.GetId(type, name, framework);
+            var id = type == "id" ? ResourceTable.GetOrAddId(name) : ResourceTable.FindId(type, name, framework);
             return id == 0 ? defaultValue : id;
         }
 

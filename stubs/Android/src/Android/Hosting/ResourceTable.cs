@@ -196,6 +196,42 @@ namespace Android.Hosting
                         styleables.TryAdd(field.Name, array);
                     }
                 }
+                if (type == "styleable")
+                {
+                    NameStyleableAttributes(nested, byId);
+                }
+            }
+        }
+
+        /// <summary>
+        /// A styleable's index constants (Styleable.View_attrName = i) name the attribute at index
+        /// i of the array, which is how framework attributes (android_textSize …) get their names.
+        /// </summary>
+        private static void NameStyleableAttributes(Type styleable, Dictionary<int, (string, string)> byId)
+        {
+            var fields = styleable.GetFields(BindingFlags.Public | BindingFlags.Static);
+            var arrays = fields.Where(f => f.FieldType == typeof(int[])).ToDictionary(f => f.Name, f => f.GetValue(null) as int[]);
+            foreach (var f in fields.Where(f => f.FieldType == typeof(int)))
+            {
+                var owner = arrays.Keys.Where(k => f.Name.StartsWith(k + "_", StringComparison.Ordinal)).OrderByDescending(k => k.Length).FirstOrDefault();
+                if (owner == null || arrays[owner] == null)
+                {
+                    continue;
+                }
+                int index;
+                try
+                {
+                    index = (int)f.GetValue(null);
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
+                var array = arrays[owner];
+                if (index >= 0 && index < array.Length)
+                {
+                    byId.TryAdd(array[index], ("attr", f.Name.Substring(owner.Length + 1)));
+                }
             }
         }
 

@@ -1266,7 +1266,20 @@ namespace Android.Support.V4.App
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);
         }
 
-        internal override void AfterCreate(Bundle savedInstanceState) => SupportFragmentManager.DispatchState(FragmentState.Created);
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            // as on a device: fragments committed from here on are created at once
+            SupportFragmentManager.DispatchState(FragmentState.Created);
+        }
+
+        internal override void AfterCreate(Bundle savedInstanceState)
+        {
+            if (SupportFragmentManager.CurrentState < FragmentState.Created)
+            {
+                SupportFragmentManager.DispatchState(FragmentState.Created);
+            }
+        }
 
         internal override void AfterStart()
         {
