@@ -110,7 +110,7 @@ namespace Fenrovo.CompactFramework.Media {
 		/// The result takes the size of the first bitmap. The second bitmap is drawn on top at the
 		/// origin, and any part beyond the first bitmap's bounds is clipped.
 		/// </summary>
-		internal static Bitmap CreateMergedBitmap(Bitmap bitmap1, Bitmap bitmap2) {
+		public static Bitmap CreateMergedBitmap(Bitmap bitmap1, Bitmap bitmap2) {
 			Bitmap result = Bitmap.CreateBitmap(bitmap1.Width, bitmap1.Height, Bitmap.Config.Argb8888);
 			using(Canvas canvas = new Canvas(result)) {
 				canvas.DrawBitmap(bitmap1, 0, 0, null);
@@ -142,7 +142,7 @@ namespace Fenrovo.CompactFramework.Media {
 				return CreateRoundedDrawable(context, bitmap);
 			}
 		}
-		internal static RoundedBitmapDrawable CreateRoundedDrawable(Context context, Bitmap bitmap) {
+		public static RoundedBitmapDrawable CreateRoundedDrawable(Context context, Bitmap bitmap) {
 			RoundedBitmapDrawable roundedDrawable = RoundedBitmapDrawableFactory.Create(context.Resources, bitmap);
 			roundedDrawable.Circular = true;
 			return roundedDrawable;

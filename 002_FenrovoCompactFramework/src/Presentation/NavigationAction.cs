@@ -5,6 +5,11 @@ namespace Fenrovo.CompactFramework.Presentation
 {
   public class NavigationAction : NavigationItem
   {
+    /// <summary>
+    /// The action that opens the item it is offered for.
+    /// </summary>
+    public static readonly NavigationAction Open = new NavigationAction("Open", "Open");
+
     protected NavigationAction()
     {
     }

@@ -131,6 +131,33 @@ namespace Fenrovo.CompactFramework.Presentation
             }
         }
 
+        /// <summary>
+        /// What choosing the item does: the item itself when it is an action, else an action of
+        /// the same name, text, description and image.
+        /// </summary>
+        public NavigationAction Action
+        {
+            get
+            {
+                var action = this as NavigationAction;
+                if (action != null)
+                {
+                    return action;
+                }
+
+                if (_action == null || _action.Name != Name)
+                {
+                    _action = Name == NavigationAction.Open.Name
+                        ? NavigationAction.Open
+                        : new NavigationAction(Name, Text, Description, ImageName);
+                }
+
+                return _action;
+            }
+        }
+
+        private NavigationAction _action;
+
         public bool Equals(NavigationItem other)
         {
             if (other == null)

@@ -6,7 +6,7 @@ namespace Fenrovo.CompactFramework.Presentation
     /// <summary>
     /// This class implements the IPresentationViewResolver interface.
     /// </summary>
-    internal class PresentationViewResolver : DependencyProvider, IPresentationViewResolver
+    public class PresentationViewResolver : DependencyProvider, IPresentationViewResolver
     {
         #region Private Properties
 

@@ -6,7 +6,15 @@ namespace Fenrovo.CompactFramework.Presentation {
     public enum SelectionMode {
         None,
         Single,
-        Multiple
+        Multiple,
+        NoSelection = None,
+        Disabled = None,
+        SingleSelection = Single,
+        OptionalSingle = Single,
+        MultipleSelection = Multiple,
+        MultiSelection = Multiple,
+        Extended = Multiple,
+        Toggle = Multiple
     }
     
 }

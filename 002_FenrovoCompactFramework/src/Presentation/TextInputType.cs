@@ -9,7 +9,16 @@ namespace Fenrovo.CompactFramework.Presentation {
         Decimal,
         Phone,
         Email,
-        Url
+        Url,
+        /// <summary>
+        /// Text that is not shown as typed.
+        /// </summary>
+        Password,
+        Text = Default,
+        Integer = Number,
+        NumberRounded = Number,
+        RealNumber = Decimal,
+        WebAddress = Url
     }
 
 }

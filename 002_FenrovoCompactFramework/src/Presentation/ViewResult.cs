@@ -30,6 +30,9 @@ namespace Fenrovo.CompactFramework.Presentation {
         /// <summary>
         /// Closed from a view that offers OK and Cancel.
         /// </summary>
-        OkCancel
+        OkCancel,
+
+        Completed = OK,
+        DialogCancel = Cancel
     }
 }
