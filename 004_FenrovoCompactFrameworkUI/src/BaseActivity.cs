@@ -499,7 +499,7 @@ namespace Fenrovo.CompactFramework.UI
             return false;
         }
 
-        protected void EnableRotation(bool enabled)
+        protected void EnableRotation(bool enabled = true)
         {
             // On O and later, dialog-style screens never change orientation here.
             if (Build.VERSION.SdkInt >= BuildVersionCodes.O && (_mode != PresentationMode.FullScreen || _parentMode != PresentationMode.FullScreen))

@@ -1055,6 +1055,20 @@ namespace Fenrovo.CompactFramework.UI
             _toolbarBackground.SetScaleType(scaleType);
             _toolbarBackground.SetImageResource(drawableId);
         }
+
+        /// <summary>
+        /// The image keeps its proportions inside the toolbar background and is placed by gravity
+        /// (for example a logo at the end).
+        /// </summary>
+        protected void SetToolbarBackground(int drawableId, GravityFlags gravityFlags)
+        {
+            SetToolbarBackground(drawableId, ImageView.ScaleType.CenterInside);
+            if (_toolbarBackground.LayoutParameters is CollapsingToolbarLayout.LayoutParams layoutParams)
+            {
+                layoutParams.Gravity = gravityFlags;
+                _toolbarBackground.LayoutParameters = layoutParams;
+            }
+        }
         #endregion
 
         #region appbar handlers

@@ -87,7 +87,7 @@ namespace Fenrovo.CompactFramework.UI
             return active ? TextColor : InactiveColor;
         }
 
-        public static UColor GetNativeColor(UXColor uxColor)
+        public static UColor GetNativeColor(this UXColor uxColor)
         {
             // Only red, green and blue are carried over, so the result is always fully opaque.
             return new UColor(uxColor.R, uxColor.G, uxColor.B);

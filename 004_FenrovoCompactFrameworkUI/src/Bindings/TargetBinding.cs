@@ -38,14 +38,12 @@ namespace Fenrovo.CompactFramework.UI.Bindings
         }
 
         /// <summary>
-        /// Reports the accepted value; when a listener replaced the edited value (updateTarget),
-        /// the widget is given the replacement.
+        /// Reports the accepted value; isProposedValueChanged tells the listeners that a
+        /// ValueChanging handler replaced the edited value, so they can show the replacement.
         /// </summary>
-        protected virtual void OnValueChanged(object value, bool updateTarget)
+        protected virtual void OnValueChanged(object value, bool isProposedValueChanged)
         {
-            ValueChanged?.Invoke(this, new BindingValueChangedEventArgs(value));
-            if (updateTarget)
-                UpdateTarget(value);
+            ValueChanged?.Invoke(this, new BindingValueChangedEventArgs(value, isProposedValueChanged));
         }
 
         public void Dispose()

@@ -26,8 +26,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
         private TextView _lblInfo1;
         private TextView _lblInfo2;
         private TextView _lblInfo3;
-        private ViewGroup _pnlText;
-        private ViewGroup _pnlInfo;
+        private LinearLayout _pnlText;
+        private LinearLayout _pnlInfo;
         private string _currentIconName;
         private bool _isUpdatingSelection;
 
@@ -51,8 +51,13 @@ namespace Fenrovo.CompactFramework.UI.Controls
         public TextView Info1Widget => _lblInfo1;
         public TextView Info2Widget => _lblInfo2;
         public TextView Info3Widget => _lblInfo3;
-        public ViewGroup TextPanel => _pnlText;
-        public ViewGroup InfoPanel => _pnlInfo;
+        public LinearLayout TextPanel => _pnlText;
+        public LinearLayout InfoPanel => _pnlInfo;
+
+        /// <summary>
+        /// The row item the holder was last bound to.
+        /// </summary>
+        public R Item => BindedItem as R;
 
         public override int DividerMarginLeft => _pnlText?.Left ?? _lblText1?.Left ?? 0;
 
@@ -66,8 +71,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
             _lblInfo1 = ItemView.FindViewById<TextView>(Resource.Id.list_row_info1);
             _lblInfo2 = ItemView.FindViewById<TextView>(Resource.Id.list_row_info2);
             _lblInfo3 = ItemView.FindViewById<TextView>(Resource.Id.list_row_info3);
-            _pnlText = ItemView.FindViewById<ViewGroup>(Resource.Id.textPanel);
-            _pnlInfo = ItemView.FindViewById<ViewGroup>(Resource.Id.infoPanel);
+            _pnlText = ItemView.FindViewById<LinearLayout>(Resource.Id.textPanel);
+            _pnlInfo = ItemView.FindViewById<LinearLayout>(Resource.Id.infoPanel);
 
             if (_chkSelection != null)
                 _chkSelection.CheckedChange += OnCheckBoxCheckedChange;
@@ -122,6 +127,24 @@ namespace Fenrovo.CompactFramework.UI.Controls
         }
 
         /// <summary>
+        /// Shows the check box ticked or not for any selectable object.
+        /// </summary>
+        protected void UpdateSelection(ISelectableObject item, bool isChecked)
+        {
+            if (_chkSelection == null)
+                return;
+            _isUpdatingSelection = true;
+            try
+            {
+                _chkSelection.Checked = isChecked;
+            }
+            finally
+            {
+                _isUpdatingSelection = false;
+            }
+        }
+
+        /// <summary>
         /// Called when the user ticks or unticks the row; tells the list, which toggles the item's
         /// selection.
         /// </summary>
@@ -131,14 +154,20 @@ namespace Fenrovo.CompactFramework.UI.Controls
             return Task.CompletedTask;
         }
 
-        protected void SetIcon(string iconName, float alpha = 1f, bool circle = false)
+        /// <summary>
+        /// Shows the named icon; asTransparent draws it at half the given opacity, showInContainer
+        /// inside a round container.
+        /// </summary>
+        protected void SetIcon(string iconName, float alpha = 1f, bool circle = false, bool asTransparent = false, bool showInContainer = false)
         {
             if (_imgIcon == null)
                 return;
+            if (asTransparent)
+                alpha /= 2;
             if (_currentIconName != iconName)
             {
                 _currentIconName = iconName;
-                _imgIcon.SetIcon(iconName, alpha, circle);
+                _imgIcon.SetIcon(iconName, alpha, circle || showInContainer);
             }
             else
             {
@@ -154,12 +183,23 @@ namespace Fenrovo.CompactFramework.UI.Controls
             _imgIcon.SetIcon(iconId, alpha, circle);
         }
 
-        protected void SetIcon(string iconPath, int placeholderIconId, float alpha = 1f, bool circle = false)
+        protected void SetIcon(string iconPath, int placeholderIconId, float alpha = 1f, bool circle = false, bool showInContainer = false)
         {
             if (_imgIcon == null)
                 return;
             _currentIconName = iconPath;
-            _imgIcon.SetIcon(iconPath, placeholderIconId, alpha, circle);
+            _imgIcon.SetIcon(iconPath, placeholderIconId, alpha, circle || showInContainer);
+        }
+
+        /// <summary>
+        /// Shows the image of the file, or the placeholder, under the named mask (none when null).
+        /// </summary>
+        protected void SetMaskedIcon(string iconPath, string maskName, int placeholderIconId, float alpha = 1f)
+        {
+            if (_imgIcon == null)
+                return;
+            _currentIconName = null;
+            _imgIcon.SetMaskedIcon(iconPath, maskName, placeholderIconId, alpha);
         }
 
         /// <summary>

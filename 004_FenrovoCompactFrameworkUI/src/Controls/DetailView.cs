@@ -7,6 +7,8 @@ using Android.Runtime;
 using Android.Support.Design.Widget;
 using Android.Support.V7.Widget;
 using Android.Util;
+using Android.Views;
+using Android.Widget;
 
 using Fenrovo.CompactFramework.ComponentModel.Commands;
 using Fenrovo.CompactFramework.Presentation;
@@ -28,6 +30,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
         private KeyboardHandler _keyboardHandler;
         private GridLayoutManager _layoutManager;
         private int _initializationLevel;
+        private View _footer;
         private readonly HashSet<DetailItem> _validatingItems = new HashSet<DetailItem>();
 
         protected DetailView(IntPtr javaReference, JniHandleOwnership transfer)
@@ -191,6 +194,39 @@ namespace Fenrovo.CompactFramework.UI.Controls
             if (_updateLayoutLevel > 0)
                 _updateLayoutLevel--;
             RefreshLayout();
+        }
+
+        /// <summary>
+        /// The view inflated by SetFooterLayoutId, shown under the form.
+        /// </summary>
+        public View Footer => _footer;
+
+        /// <summary>
+        /// Inflates the layout as the form's footer, in place of a previous one. The footer goes
+        /// into the form's parent right after the form (at its bottom when the parent is a
+        /// FrameLayout), since the rows of the form itself are its items.
+        /// </summary>
+        public void SetFooterLayoutId(int layoutId)
+        {
+            if (_footer != null)
+            {
+                (_footer.Parent as ViewGroup)?.RemoveView(_footer);
+                _footer = null;
+            }
+            if (layoutId <= 0)
+                return;
+
+            var parent = Parent as ViewGroup;
+            _footer = LayoutInflater.From(Context).Inflate(layoutId, parent, false);
+            if (parent is FrameLayout)
+            {
+                parent.AddView(_footer, new FrameLayout.LayoutParams(
+                    ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent, GravityFlags.Bottom));
+            }
+            else
+            {
+                parent?.AddView(_footer, parent.IndexOfChild(this) + 1);
+            }
         }
 
         public void SetPagesHolder(TabLayout pagesHolder)
