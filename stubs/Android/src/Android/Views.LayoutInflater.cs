@@ -379,6 +379,18 @@ namespace Android.Views
                     break;
                 }
             }
+            if (!name.Contains('.'))
+            {
+                // short names the framework lacks here are the support library's (GridLayout …)
+                foreach (var ns in new[] { "Android.Support.V7.Widget.", "Android.Support.V4.Widget.", "Android.Support.Design.Widget." })
+                {
+                    var t = typeof(LayoutInflater).Assembly.GetType(ns + name);
+                    if (t != null && typeof(View).IsAssignableFrom(t))
+                    {
+                        return t;
+                    }
+                }
+            }
             var key = name.Replace('$', '.').ToLowerInvariant();
             if (map.TryGetValue(key, out var type))
             {
