@@ -383,7 +383,7 @@ namespace Fenrovo.Taltedex.Synchronization
                 }
             }
 
-            if (await PermissionsService.Current.TryAquirePermissionAsync(Permission.WriteStorage))
+            if (await PermissionsService.Current.TryAquirePermissionAsync(Permission.Storage))
             {
                 try
                 {
