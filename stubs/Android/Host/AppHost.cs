@@ -37,11 +37,12 @@ namespace Android.Host
         public Assembly App { get; }
 
         public static string Usage =>
-            "usage: Android.Host [APP.dll] [--data FOLDER] [--resources FOLDER] [--camera PICTURE] [--file FILE] [--gps LAT,LON] [--bluetooth OUTFILE] [--rows N]\n" +
+            "usage: Android.Host [APP.dll] [--data FOLDER] [--resources FOLDER] [--camera PICTURE] [--file FILE] [--gps LAT,LON] [--bluetooth OUTFILE] [--barcode PICTURE] [--rows N]\n" +
             "  APP.dll     the app assembly (default: 001_FenrovoTaltedex's build output, found from here upwards)\n" +
             "  --data      the device's data folder (app files, databases, preferences, sdcard); default a temp folder\n" +
             "  --resources the app's merged Resources folder (default: Resources next to APP.dll)\n" +
-            "  --camera    a picture the camera 'takes'; --file a file the user 'picks'; --gps a position; --bluetooth a file a paired printer writes to\n" +
+            "  --camera    a picture the camera 'takes'; --file a file the user 'picks'; --gps a position; --bluetooth a file a paired printer writes to;\n" +
+            "              --barcode a picture the barcode scanner reads\n" +
             "  --rows      how many list rows are made at a time (default 50)";
 
         public static string CommandsHelp =>
@@ -76,6 +77,7 @@ namespace Android.Host
                     case "--file": inputs["file"] = Path.GetFullPath(Next()); break;
                     case "--gps": inputs["gps"] = Next(); break;
                     case "--bluetooth": inputs["bluetooth"] = Path.GetFullPath(Next()); break;
+                    case "--barcode": inputs["barcode"] = Path.GetFullPath(Next()); break;
                     case "--rows": AdapterView.MaxRows = Android.Support.V7.Widget.RecyclerView.MaxRows = int.Parse(Next(), CultureInfo.InvariantCulture); break;
                     case "-h":
                     case "--help":
