@@ -101,11 +101,11 @@ namespace Fenrovo.Taltedex.Targets
 
       switch (selectedTab)
       {
-        case TT.TabTargets.TargetDetails:
+        case TT.TabTargets.Details:
           return this.CreateTabDetailsView();
-        case TT.TabTargets.TargetChart:
+        case TT.TabTargets.Chart:
           return this.CreateTabChartView();
-        case TT.TabTargets.TargetTop:
+        case TT.TabTargets.Top:
           return this.CreateTabTopView();
       }
       return null;
