@@ -244,7 +244,7 @@ namespace Fenrovo.CompactFramework.UI
             // With no filter source, the sorting placeholder is used, so the dialog still gets an
             // object that can hold sort fields.
             IFilterDataObject dataSource = FiltersDataSource ?? _sortingDataSource;
-            if (dataSource is IBusinessObject bo && AllowSort)
+            if (dataSource is IDynamicObject bo && AllowSort)
             {
                 // Sort fields are added only once, so values the user already picked are not
                 // overwritten on later calls.

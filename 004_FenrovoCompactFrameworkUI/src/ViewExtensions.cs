@@ -217,6 +217,9 @@ namespace Fenrovo.CompactFramework.UI
                 case TextInputType.Url:
                     inputType = Android.Text.InputTypes.TextVariationUri;
                     break;
+                case TextInputType.Password:
+                    inputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword;
+                    break;
                 default:
                     inputType = Android.Text.InputTypes.ClassText;
                     break;
