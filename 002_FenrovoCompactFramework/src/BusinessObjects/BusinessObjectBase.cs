@@ -364,7 +364,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
 
         #region IDataErrorInfo & INotifyDataErrorInfo
 
-        string IDataErrorInfo.Error
+        public string Error
         {
             get { return this.GetPropertyError(null); }
         }

@@ -12,7 +12,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
     /// show its first rows before the rest are read. The number of rows is counted once, before
     /// the first row is read. The reader opens on the first MoveNext; Reset starts the query over.
     /// </summary>
-    public class BusinessObjectConnector<T> : IDelayedEnumerator<T>, IEnumerator<T>
+    public class BusinessObjectConnector<T> : IDelayedEnumerator<T>, IEnumerator<T>, IEnumerable<T>
         where T : class, IDataRecordObject
     {
         private readonly Database _database;
@@ -101,6 +101,19 @@ namespace Fenrovo.CompactFramework.BusinessObjects
             this._current = null;
             this._finished = false;
             this._expectedRows = null;
+        }
+
+        /// <summary>
+        /// A connector is read once: foreach walks its rows and disposes it at the end.
+        /// </summary>
+        public IEnumerator<T> GetEnumerator()
+        {
+            return this;
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return this;
         }
 
         public T GetNextItem()

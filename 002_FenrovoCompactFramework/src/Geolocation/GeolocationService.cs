@@ -71,14 +71,14 @@ namespace Fenrovo.CompactFramework.Geolocation
         {
             if (!await PermissionsService.Current.TryAquirePermissionAsync(Permission.Location))
             {
-                throw new GeolocationException("Location is not allowed.");
+                throw new GeolocationException(GeolocationError.Unauthorized, "Location is not allowed.");
             }
 
             var manager = Manager;
             var providers = manager == null ? new List<string>() : GetEnabledProviders(manager);
             if (providers.Count == 0)
             {
-                throw new GeolocationException("No location provider is switched on.");
+                throw new GeolocationException(GeolocationError.PositionUnavailable, "No location provider is switched on.");
             }
 
             var completion = new TaskCompletionSource<GpsPosition>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -137,20 +137,20 @@ namespace Fenrovo.CompactFramework.Geolocation
                 return ToPosition(lastKnown);
             }
 
-            throw new GeolocationException("No position was received in time.");
+            throw new GeolocationException(GeolocationError.PositionUnavailable, "No position was received in time.");
         }
 
         public async Task StartListeningAsync(int minTime, double minDistance, bool includeHeading = false)
         {
             if (!await PermissionsService.Current.TryAquirePermissionAsync(Permission.Location))
             {
-                throw new GeolocationException("Location is not allowed.");
+                throw new GeolocationException(GeolocationError.Unauthorized, "Location is not allowed.");
             }
 
             var manager = Manager;
             if (manager == null)
             {
-                throw new GeolocationException("The device has no location service.");
+                throw new GeolocationException(GeolocationError.PositionUnavailable, "The device has no location service.");
             }
 
             lock (_lockObject)

@@ -59,6 +59,15 @@ namespace Fenrovo.CompactFramework.Geolocation
 
         public GeolocationProvider Provider { get; set; }
 
+        /// <summary>
+        /// A fix without a known accuracy passes; otherwise its accuracy must be below the desired
+        /// one (50 accepts 49.9, not 50).
+        /// </summary>
+        public bool ValidateAccuracy(double desiredAccuracy)
+        {
+            return double.IsNaN(Accuracy) || Accuracy < desiredAccuracy;
+        }
+
         public override string ToString()
         {
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1} ±{2}m ({3}, {4:u})", Latitude, Longitude, Accuracy, Provider, TimeStamp);
@@ -77,18 +86,31 @@ namespace Fenrovo.CompactFramework.Geolocation
     }
 
     /// <summary>
+    /// Why no position could be had.
+    /// </summary>
+    public enum GeolocationError
+    {
+        /// <summary>
+        /// No position source is switched on, or none gave a fix in time.
+        /// </summary>
+        PositionUnavailable,
+        /// <summary>
+        /// The user did not allow the application to read the position.
+        /// </summary>
+        Unauthorized
+    }
+
+    /// <summary>
     /// Raised when no position can be had: no source, no permission, or no fix in time.
     /// </summary>
     public class GeolocationException : Exception
     {
-        public GeolocationException(string message)
+        public GeolocationException(GeolocationError error, string message)
             : base(message)
         {
+            Error = error;
         }
 
-        public GeolocationException(string message, Exception innerException)
-            : base(message, innerException)
-        {
-        }
+        public GeolocationError Error { get; private set; }
     }
 }
