@@ -15,6 +15,7 @@ namespace Fenrovo.Taltedex.Presenters
         StockDocuments,
         Stocks,
         Totals,
+        Cylerex,
         Messages
     }
 }

@@ -243,6 +243,9 @@ namespace Fenrovo.Taltedex.Presenters
             container.Register(c => new Questionnaires.IR.SyraRix.IRSummaryResultsPresenter(c.Resolve<IOperationService>()));
             container.Register(c => new Questionnaires.IR.ProductResultsIRPresenter(c.Resolve<IOperationService>()));
             container.Register(c => new Questionnaires.IR.ReasonPhotoNotTakenPresenter());
+            container.Register(c => new Questionnaires.IR.ReportsIRPresenter());
+            container.Register(c => new Questionnaires.ReportTotalPresencePresenter());
+            container.Register(c => new Questionnaires.SummaryPhotoPresencePresenter(c.Resolve<IQuestionnaireManager>()));
             
             // KPI, share-of-shelf and visit-summary screens depend only on IQuestionnaireManager.
             container.Register(c => new Questionnaires.KPIs.KPIsPresenter(c.Resolve<IQuestionnaireManager>()));

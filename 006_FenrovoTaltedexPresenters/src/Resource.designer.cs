@@ -3,7 +3,7 @@
 namespace Fenrovo.Taltedex.Presenters
 {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
-    public class Resource {
+    internal class Resource {
         
         static Resource() {
             global::Android.Runtime.ResourceIdManager.UpdateIdValues();

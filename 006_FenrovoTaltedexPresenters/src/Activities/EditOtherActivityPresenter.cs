@@ -57,7 +57,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 		protected override Task OnLoadDataAsync() // Overrides EntityListPresenter method
 		{
-            View.Title = View.ActivityInfo.Source == ActivityInfoSource.New ? PXR.Activities_NewActivity : PXR.CommonTexts_Activity;
+            View.Title = View.ActivityInfo.Source == ActivityInfoSource.None ? PXR.Activities_NewActivity : PXR.CommonTexts_Activity;
 
 			View.BeginUpdateLayout();
 

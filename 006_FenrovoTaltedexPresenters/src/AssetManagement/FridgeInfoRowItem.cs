@@ -202,7 +202,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 
     public string FormattedMonthlyTarget
     {
-      get { return Utilities.FormatDecimalValue(base.BusinessObject.MonthlyTarget); }
+      get { return Utilities.FormatDecimalValue(base.BusinessObject.MonthlyTarget, 2); }
     }
 
     public string FormattedInstallationDate

@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.Taltedex.Business.Api;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
 

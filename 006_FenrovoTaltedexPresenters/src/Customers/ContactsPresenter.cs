@@ -7,7 +7,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
-using Fenrovo.Taltedex.Business.Presentation.Common;
 using Fenrovo.Taltedex.Presenters.Properties;
 
 namespace Fenrovo.Taltedex.Presenters.Customers

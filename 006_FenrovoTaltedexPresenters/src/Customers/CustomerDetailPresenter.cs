@@ -6,7 +6,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Repository;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;

@@ -5,12 +5,9 @@ using System.Threading.Tasks;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Connectivity;
-using Fenrovo.CompactFramework.Drawing;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.InputSupport;
 using Fenrovo.CompactFramework.Runtime;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.CompactFramework.Utils.IO;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Activities;
@@ -213,7 +210,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
             // The agenda rule is checked only when the setting is on. A null or empty agenda both
             // fail.
-            if (result.IsValid && ApplicationContext.Current.GetSetting<bool>(Settings.AgendaIsMandatory, false) && string.IsNullOrEmpty(ApplicationContext.Current.CurrentVisit.Agenda))
+            if (result.IsValid && ApplicationContext.Current.GetSetting<bool>(SettingNames.AgendaIsMandatory, false) && string.IsNullOrEmpty(ApplicationContext.Current.CurrentVisit.Agenda))
             {
                 result.IsValid = false;
                 result.Message = Resources.Visit_MandatoryNote;
@@ -225,7 +222,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             {
                 // A value of 0 or less turns the rule off. Example: a minimum of 3 with 2 pictures
                 // taken fails, and the message carries the 3.
-                var minPicturesPerVisit = ApplicationContext.Current.GetSetting<int>(Settings.MinPicturesPerVisit);
+                var minPicturesPerVisit = ApplicationContext.Current.GetSetting<int>(SettingNames.MinPicturesPerVisit);
                 if (minPicturesPerVisit > 0 && ApplicationContext.Current.CurrentVisit.Pictures < minPicturesPerVisit)
                 {
                     result.IsValid = false;
@@ -345,7 +342,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                     // A setting of 0 or less means no limit. The block applies once the count
                     // reaches the maximum. Example: with a maximum of 5, the fifth unsynchronized
                     // order already blocks a sixth.
-                    var maxUnsyncOrders = ApplicationContext.Current.GetSetting<int>(Settings.MaxUnsyncOrders);
+                    var maxUnsyncOrders = ApplicationContext.Current.GetSetting<int>(SettingNames.MaxUnsyncOrders);
                     if (maxUnsyncOrders > 0 && maxUnsyncOrders <= _operationService.OrderManager.GetUnsynchronizedOrdersCount())
                     {
                         await View.ShowWarningAsync(Resources.Synchronization_NeedSyncOrders);
@@ -354,7 +351,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 }
                 else if (item.Name == "MakeSale")
                 {
-                    var maxUnsyncSales = ApplicationContext.Current.GetSetting<int>(Settings.MaxUnsyncSales);
+                    var maxUnsyncSales = ApplicationContext.Current.GetSetting<int>(SettingNames.MaxUnsyncSales);
                     if (maxUnsyncSales > 0 && maxUnsyncSales <= _operationService.SaleManager.GetUnsynchronizedSalesCount())
                     {
                         await View.ShowWarningAsync(Resources.Synchronization_NeedSyncSales);
@@ -363,7 +360,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 }
                 else if (item.Name == "MakeReceipt")
                 {
-                    var maxUnsyncReceipts = ApplicationContext.Current.GetSetting<int>(Settings.MaxUnsyncReceipts);
+                    var maxUnsyncReceipts = ApplicationContext.Current.GetSetting<int>(SettingNames.MaxUnsyncReceipts);
                     if (maxUnsyncReceipts > 0 && maxUnsyncReceipts <= _operationService.ReceiptManager.GetUnsynchronizedReceipsCount())
                     {
                         await View.ShowWarningAsync(Resources.Synchronization_NeedSyncReceipts);
@@ -450,7 +447,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                     // separate retail-order entry and the employee may take retail orders.
                     var allowedOperationTypes = OperationTypes.Main;
 
-                    if (!ApplicationContext.Current.GetSetting<bool>(Settings.ExplicitRetailOrder, false)
+                    if (!ApplicationContext.Current.GetSetting<bool>(SettingNames.ExplicitRetailOrder, false)
                     && _configurationService.Authorization.CanTakeRetailOrders())
                         allowedOperationTypes |= OperationTypes.Retail;
 
@@ -955,7 +952,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 var blockedExceptionsMask = customer.GetIsBlockedExceptions();
 
                 // Se a ordem é normal ou devolução, ou a ordem não é normal mas o cliente já tem uma normal pendente, valida a Exceção de Limite de Crédito Total
-                if ((operation == Operation.Order && !main && ApplicationContext.Current.GetSetting<bool>(Settings.ExplicitRetailOrder, false) || operation == Operation.Return))
+                if ((operation == Operation.Order && !main && ApplicationContext.Current.GetSetting<bool>(SettingNames.ExplicitRetailOrder, false) || operation == Operation.Return))
                     blockedExceptionsMask &= ~(OperationExceptionsMask.CreditLimit);
 
                 // Se a única exceção é ReturnDays (não merece derrogação) ou MinSales (vai derivar em exceção para Credit/Stock maior), ou ignora exceção de crédito total, segue o fluxo normal
@@ -988,7 +985,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                                 ignoreTotalCreditLimit = true;
                             }
                         }
-                        else if (ApplicationContext.Current.GetSetting<bool>(Settings.OrderInFullLockMode, false))
+                        else if (ApplicationContext.Current.GetSetting<bool>(SettingNames.OrderInFullLockMode, false))
                             derogationQuestionMessage = Resources.Operations_OrderInFullLockQuestion;
 
                         if (!string.IsNullOrEmpty(derogationQuestionMessage))
@@ -1105,7 +1102,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 var uHeader = UHeader.GetByID(headerID);
                 // Applies only when the device hides out-of-stock products by employee stock
                 // rather than total stock, and the order already holds such products.
-                if (LocalSettings.Instance.HideProductsWithoutStock && !ApplicationContext.Current.GetSetting<bool>(Settings.HideProductsBasedOnTotalStock, false) && uHeader.ProductsWithoutStock)
+                if (LocalSettings.Instance.HideProductsWithoutStock && !ApplicationContext.Current.GetSetting<bool>(SettingNames.HideProductsBasedOnTotalStock, false) && uHeader.ProductsWithoutStock)
                 {
                     result.IsValid = false;
                     result.Message = string.Format(Resources.Operations_CannotModifyOrder_ProductsWithoutStock, Resources.Settings_HideProductsWithoutStock);
@@ -1221,7 +1218,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                         message = null;
                     }
                 }
-                else if (ApplicationContext.Current.GetSetting<bool>(Settings.OrderInFullLockMode, false))
+                else if (ApplicationContext.Current.GetSetting<bool>(SettingNames.OrderInFullLockMode, false))
                 {
                     message = restrictions.Message + Environment.NewLine + Resources.Operations_OrderInFullLockQuestion;
                 }
@@ -1261,14 +1258,14 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             // stopped.
             if (canDerogateOrder)
             {
-                var derogationMode = ApplicationContext.Current.GetSetting<OrderDerogationMode>(Settings.OrderDerogation);
+                var derogationMode = ApplicationContext.Current.GetSetting<OrderDerogationMode>(SettingNames.OrderDerogation);
                 var allowedPending = await _operationService.PendingDerogationsAllowed(customer.ID, ApplicationContext.Current.CurrentVisit.ID);
 
                 // The pending-derogation limit is checked before a first derogation is requested.
                 // The warning shows the configured maximum.
                 if (lastDerogation is null && !allowedPending)
                 {
-                    await View.ShowWarningAsync(string.Format(Resources.Operations_DerogationRequestInPending, ApplicationContext.Current.GetSetting<int>(Settings.MaxDerogations)));
+                    await View.ShowWarningAsync(string.Format(Resources.Operations_DerogationRequestInPending, ApplicationContext.Current.GetSetting<int>(SettingNames.MaxDerogations)));
                     return false;
                 }
 
@@ -1276,7 +1273,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 {
                     if (lastDerogation.DerogationStatus == DerogationStatus.Pending && !allowedPending)
                     {
-                        await View.ShowWarningAsync(string.Format(Resources.Operations_DerogationRequestInPending, ApplicationContext.Current.GetSetting<int>(Settings.MaxDerogations)));
+                        await View.ShowWarningAsync(string.Format(Resources.Operations_DerogationRequestInPending, ApplicationContext.Current.GetSetting<int>(SettingNames.MaxDerogations)));
                         return false;
                     }
 
@@ -1357,7 +1354,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
         {
             // When enabled, depot stock is refreshed online before the order editor opens, so
             // availability is current.
-            if (ApplicationContext.Current.GetSetting<bool>(Settings.OnlineStockUpdateOnOrder, false))
+            if (ApplicationContext.Current.GetSetting<bool>(SettingNames.OnlineStockUpdateOnOrder, false))
             {
                 await UpdateStockAsync();
             }

@@ -714,7 +714,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 if (customerDetailView.SavingResult == ViewResult.Yes)
                 {
                     var customerDetailPresenter = (CustomerDetailPresenter)customerDetailView.Presenter;
-                    var customer = customerDetailPresenter.Entity as Customer;
+                    var customer = ((IEntityDetailPresenter)customerDetailPresenter).Entity as Customer;
 
                     //Customer was inserted
                     if (customerItem == null)

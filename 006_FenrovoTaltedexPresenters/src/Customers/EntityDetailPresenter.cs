@@ -25,7 +25,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 	/// configuration are replaced together in SetEntityAsync, so the two always describe the same
 	/// record.
 	/// </summary>
-	public abstract class EntityDetailPresenter<V, T> : DetailPresenter<V>, IEntityDetailPresenter where V : class, IEntityDetailView where T : class, IEntityBO
+	public abstract class EntityDetailPresenter<V, T> : DetailPresenter<V>, IEntityDetailPresenter where V : class, IEntityDetailView where T : class, IEntityBO, System.ComponentModel.INotifyPropertyChanged
     {
 		private T _entity;
 		private EntityInfo _entityInfo;

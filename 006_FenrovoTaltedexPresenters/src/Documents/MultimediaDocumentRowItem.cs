@@ -1,6 +1,5 @@
 using System;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Exceptions;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;

@@ -3,7 +3,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Business.Model.Other;
 
 namespace Fenrovo.Taltedex.Presenters.Documents
 {

@@ -1,5 +1,4 @@
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.ComponentModel.Design;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Common;

@@ -33,7 +33,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
 
 		public string FormattedDate
 		{
-			get { return Business.Common.Utilities.FormatShortDate(BusinessObject.Date, true, alwaysShowYear: true); }
+			get { return Business.Common.Utilities.FormatShortDate(BusinessObject.Date, true, friendlyName: false); }
 		}
 
 		public string FormattedTime

@@ -22,7 +22,7 @@ namespace Fenrovo.Taltedex.Presenters.Messages
 		{
 			base.BindData();
 
-			View.SetInfo(Resources.Messages_NewMessagePlural, UXColor.Black, _count.ToString(),
+			((INavigationItemDashboardView)View).SetInfo(Resources.Messages_NewMessagePlural, UXColor.Black, _count.ToString(),
 				_count == 0 ? UXColor.LightGray : UXColor.SecondaryColor);
 		}
 	}

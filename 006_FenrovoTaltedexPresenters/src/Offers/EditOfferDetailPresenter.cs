@@ -5,12 +5,10 @@ using System.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.Taltedex.Business.Model.Offers;
-using Fenrovo.CompactFramework.Mvp.UI;
-using Fenrovo.CompactFramework.Mvp.Presentation;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.CompactFramework.Platform;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
+using Fenrovo.Taltedex.Business.Model;
 
 namespace Fenrovo.Taltedex.Presenters.Offers
 {

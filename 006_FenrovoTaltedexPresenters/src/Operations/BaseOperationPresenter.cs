@@ -13,7 +13,6 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Printing;
 using Fenrovo.Taltedex.Business.Services;
-using Fenrovo.Taltedex.Business.Services.Extensions;
 using Fenrovo.Taltedex.Presenters.Properties;
 
 namespace Fenrovo.Taltedex.Presenters.Operations
@@ -57,12 +56,12 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 _operation == Operation.Order ? "OrderPaymentTermSplit" : "SalePaymentTermSplit") == PaymentTermSplitOption.NoUseMax;
 
         /// <summary>
-        /// Item splitting applies only to orders; every other operation gets None.
+        /// Item splitting applies only to orders; every other operation gets Default (0, no splitting).
         /// </summary>
         public SplitItemsType SplitItemsType =>
             _operation == Operation.Order
                 ? ApplicationContext.Current.GetSetting<SplitItemsType>("SplittingItems")
-                : SplitItemsType.None;
+                : SplitItemsType.Default;
 
         public SortItemsMode SortItemsMode
             => ApplicationContext.Current.GetSetting<SortItemsMode>("SortItems");

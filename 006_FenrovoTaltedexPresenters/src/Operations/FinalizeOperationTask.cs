@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.Printing;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Documents;
 using Fenrovo.Taltedex.Business.Model.Orders;

@@ -14,7 +14,6 @@ using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Scanning;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Business.Collections;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Activities;

@@ -16,8 +16,6 @@ using Fenrovo.Taltedex.Presenters.Expressions;
 using Fenrovo.Taltedex.Presenters.Prices;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.Data;
-using Fenrovo.CompactFramework.Data.Common;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.Commands;
 using Fenrovo.CompactFramework.Utils;

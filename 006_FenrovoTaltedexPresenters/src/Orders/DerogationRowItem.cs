@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Fenrovo.CompactFramework.Interfaces;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Customers;

@@ -62,7 +62,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             Int32? customerID = View.SelectedCustomer?.ID;
             // A selected customer narrows the list to that customer's requests; with none selected
             // every request is shown.
-            Derogation[] derogationsList = customerID != null ? Derogation.GetByCustomerID(customerID.Value) : Derogation.GetAll();
+            List<Derogation> derogationsList = customerID != null ? Derogation.GetByCustomerID(customerID.Value) : Derogation.GetAll();
 
             BusinessObjectCollection<DerogationRowItem> items = CreateBusinessObjectCollection(derogationsList, d => new DerogationRowItem(d));
             // Newest requests come first.

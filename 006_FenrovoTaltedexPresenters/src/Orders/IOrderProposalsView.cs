@@ -7,7 +7,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
     /// <summary>
     /// List of order proposals, filtered by ProposalType from AvailableProposalTypes.
     /// </summary>
-    public interface IOrderProposalsView : IListView
+    public interface IOrderProposalsView : IListView, ITabView
     {
         #region Proprietati
 

@@ -1,5 +1,4 @@
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.Presenters;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Operations;
 

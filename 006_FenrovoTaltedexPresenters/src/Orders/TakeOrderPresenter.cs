@@ -21,7 +21,6 @@ using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.CompactFramework.Scanning;
-using Fenrovo.Taltedex.Business.Manager;
 using Fenrovo.Taltedex.Presenters.Documents;
 
 namespace Fenrovo.Taltedex.Presenters.Orders

@@ -1,6 +1,5 @@
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
-using Fenrovo.Taltedex.Business.Model.Operations;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Operations;

@@ -1,4 +1,3 @@
-using Fenrovo.Taltedex.Business.Model.Operations;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Operations;
 

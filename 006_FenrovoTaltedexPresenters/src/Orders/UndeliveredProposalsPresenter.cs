@@ -13,7 +13,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Services.Communication;
 using Fenrovo.CompactFramework.Utils;
 using System.Threading.Tasks;
 
@@ -260,10 +259,10 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 		protected override BusinessObjectCollection<UndeliveredProposalRowItem> ProvideListItems()
 		{
-			IEnumerable<UndeliveredProposalInfo> undeliveredProposals = _operationService.OrderManager.GetOrderUndeliveredProposals
+			IList<UndeliveredProposalInfo> undeliveredProposals = _operationService.OrderManager.GetOrderUndeliveredProposals
 				(View.CustomerID, View.DepotID, LocalSettings.Instance.HideProductsWithoutStock);
 
-			return CreateBusinessObjectCollection<UndeliveredProposalInfo, UndeliveredProposalRowItem>(undeliveredProposals, delegate(UndeliveredProposalInfo x)
+			return CreateBusinessObjectCollection(undeliveredProposals, delegate(UndeliveredProposalInfo x)
 			{
 				var item = new UndeliveredProposalRowItem(x);
 				// Customer stock comes from the running operation task, keyed by the proposal ID.

@@ -85,7 +85,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
 
         public override bool IsDataChanged()
         {
-            return _city != null && _city.State != CompactFramework.BusinessObjects.BusinessObjectState.Original;
+            return _city != null && _city.State != CompactFramework.BusinessObjects.ObjectState.Unchanged;
         }
 
         public override Task<bool> SaveDataAsync()                        

@@ -1,4 +1,3 @@
-using Fenrovo.CompactFramework.Business;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Utils;
 

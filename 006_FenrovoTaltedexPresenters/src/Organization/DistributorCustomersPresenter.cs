@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.CompactFramework.Interfaces;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
@@ -303,7 +302,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
                 customerDetailView.AllowAddNew = true;
                 customerDetailView.AllowUpdate = true;
 
-                customerDetailView.Presenter.SetPrefilledCustomerInfo(distributorCustomer.Name, distributorCustomer.Address, distributorCustomer.City);
+                ((CustomerDetailPresenter)customerDetailView.Presenter).SetPrefilledCustomerInfo(distributorCustomer.Name, distributorCustomer.Address, distributorCustomer.City);
 
                 await View.DisplayPresentationViewAsync(customerDetailView, (PredefinedButtons.Save | PredefinedButtons.Cancel), PresentationMode.Default, null);
 
@@ -311,7 +310,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
                 // leaves the selection intact.
                 if (customerDetailView.SavingResult == ViewResult.Yes)
                 {
-                    var customer = customerDetailView.Presenter.Entity as Customer;
+                    var customer = ((IEntityDetailPresenter)customerDetailView.Presenter).Entity as Customer;
                     if (customer != null)
                     {
                         // All selected IDs are mapped, but the action guarantees only one is
@@ -340,7 +339,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
 
                 if (await View.DisplayPresentationViewAsync(chooseCustomersView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Default, null) == ViewResult.OK)
                 {
-                    var selectedCustomerIDs = chooseCustomersView.Presenter.SelectedCustomerIDs.ToList();
+                    var selectedCustomerIDs = ((ChooseCustomersPresenter)chooseCustomersView.Presenter).SelectedCustomerIDs.ToList();
 
                     // OK with nothing chosen maps nothing and shows a notice, keeping the
                     // distributor selection.

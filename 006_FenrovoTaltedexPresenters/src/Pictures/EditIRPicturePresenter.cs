@@ -1,8 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Fenrovo.CompactFramework.Assertions;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.CompactFramework.Forms;
 using Fenrovo.CompactFramework.Media;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Interfaces;

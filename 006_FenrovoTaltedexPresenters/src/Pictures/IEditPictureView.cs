@@ -1,4 +1,3 @@
-using Fenrovo.CompactFramework.Media.Controls;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 

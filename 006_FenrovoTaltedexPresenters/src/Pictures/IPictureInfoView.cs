@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Fenrovo.CompactFramework.Media.Controls;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 

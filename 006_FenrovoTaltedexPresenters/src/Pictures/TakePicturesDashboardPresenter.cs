@@ -34,7 +34,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
 
             // The view shows the count as "taken/max", for example "3/10" for three photos out of
             // ten allowed.
-            View.SetInfo(null, string.Format("{0}/{1}", _currentCounter, _maxCounter));
+            ((INavigationItemDashboardView)View).SetInfo(null, string.Format("{0}/{1}", _currentCounter, _maxCounter));
         }
 
     }

@@ -1,6 +1,5 @@
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.Printing;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Documents;
 using Fenrovo.Taltedex.Business.Model.Orders;
@@ -12,8 +11,6 @@ using System;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Presenters.Properties;
 
-using Fenrovo.Taltedex.Business.Model.Acquisitions;
-using Fenrovo.Taltedex.Business.Model.Stock;
 
 using Newtonsoft.Json;
 

@@ -15,6 +15,16 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         bool AllowEdit { get; }
 
         /// <summary>
+        /// Locks the view while a row acts on the holder; false when the view is already locked.
+        /// </summary>
+        bool AquireViewLock(bool setBusy = true);
+
+        /// <summary>
+        /// Releases the lock taken by AquireViewLock.
+        /// </summary>
+        void ReleaseViewLock();
+
+        /// <summary>
         /// Efectul de a-l deschide lateral.
         /// </summary>
         Task ShowPromotionConditionAsync(PromotionInfoRowItem promotionItem, PromotionConditionInfo conditionInfo);

@@ -170,7 +170,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
                 // the first display is already sorted.
                 _promotionProducts.ApplySort(View.SortDescriptor);
             });
-            View.SetDetailsData(_promotionProducts);                          
+            View.SetDetailsDataBinding(_promotionProducts);
             #endregion
             
             // Validates once after loading, so a bonus that is already fulfilled reports it

@@ -7,7 +7,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Pdf;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Securables;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Services;

@@ -635,12 +635,12 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         label = Resources.CommonTexts_Number;
                         break;
                     case Series:
-                        dataMember = nameof(Order.Series);
+                        dataMember = nameof(Sale.Series);
                         // Orders get no default label for Series.
                         label = _documentType == Operation.Order ? null : Resources.CommonTexts_Series;
                         break;
                     case Date:
-                        dataMember = _documentType == Operation.Order ? nameof(Order.FormattedOrderDateTime) : nameof(Sale.FormattedSaleDateTime);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderRowItem.FormattedOrderDateTime) : nameof(SaleRowItem.FormattedSaleDateTime);
                         label = Resources.CommonTexts_Date;
                         break;
 
@@ -695,20 +695,20 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         break;
 
                     case DocumentAreaBank:
-                        dataMember = _documentType == Operation.Order ? nameof(Order.Bank) : nameof(Sale.Bank);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderRowItem.Bank) : nameof(SaleRowItem.Bank);
                         label = Resources.CommonTexts_Bank;
                         break;
                     case DocumentAreaDepot:
-                        dataMember = _documentType == Operation.Order ? nameof(Order.Depot) : nameof(Sale.Depot);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderRowItem.Depot) : nameof(SaleRowItem.Depot);
                         label = Resources.CommonTexts_Depot;
                         break;
                     case DocumentAreaDistributorDepot:
                         // Sale documents use the Order member names here as well.
-                        dataMember = nameof(Order.Distributor);
+                        dataMember = nameof(OrderRowItem.Distributor);
                         label = Resources.Operations_DistributorDepot;
                         break;
                     case DocumentAreaOperator:
-                        dataMember = nameof(Order.Operator);
+                        dataMember = nameof(OrderRowItem.Operator);
                         label = Resources.Operations_Operator;
                         break;
                     case DocumentAreaPaymentTerm:
@@ -716,7 +716,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         label = Resources.Operations_PaymentTerm;
                         break;
                     case DocumentAreaWeight:
-                        dataMember = _documentType == Operation.Order ? nameof(Order.FormattedWeight) : nameof(Sale.FormattedWeight);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderRowItem.FormattedWeight) : nameof(SaleRowItem.FormattedWeight);
                         label = Resources.CommonTexts_Weight;
                         break;
                     case DocumentAreaDeliveryAddress:  
@@ -735,11 +735,11 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         label = Resources.CommonTexts_Product;
                         break;
                     case DetailsCode:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.Code) : nameof(SaleDetail.Code);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.Code) : nameof(SaleDetailRowItem.Code);
                         label = Resources.CommonTexts_Code;
                         break;
                     case DetailsPrice:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.FormattedPrice) : nameof(SaleDetail.FormattedPrice);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.FormattedPrice) : nameof(SaleDetailRowItem.FormattedPrice);
                         label = Resources.CommonTexts_Price;
                         break;
                     case DetailsDiscount:
@@ -747,44 +747,44 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         label = Resources.CommonTexts_Discount;
                         break;
                     case DetailsDiscountedPrice:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.FormattedDiscountedPrice) : nameof(SaleDetail.FormattedPrice);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.FormattedDiscountedPrice) : nameof(SaleDetailRowItem.FormattedPrice);
                         label = Resources.CommonTexts_Price;
                         break;
                     case DetailsQuantity:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.Quantity) : nameof(SaleDetail.FormattedQuantity);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.Quantity) : nameof(SaleDetailRowItem.FormattedQuantity);
                         label = Resources.Operations_Quantity;
                         break;
                     case DetailsMeasureUnit:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.MeasureUnit) : nameof(SaleDetail.MeasureUnit);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.MeasureUnit) : nameof(SaleDetail.MeasureUnit);
                         label = Resources.CommonTexts_MeasureUnit;
                         break;
                     case DetailsFormattedQuantity:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.FormattedQuantity) : nameof(SaleDetail.FormattedQuantity);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.FormattedQuantity) : nameof(SaleDetailRowItem.FormattedQuantity);
                         label = Resources.Operations_Quantity;
                         break;
                     case DetailsValue:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.FormattedValue) : nameof(SaleDetail.FormattedValue);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.FormattedValue) : nameof(SaleDetailRowItem.FormattedValue);
                         label = Resources.CommonTexts_Value;
                         break;
                     case DetailsVATValue:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.FormattedVATValue) : nameof(SaleDetail.FormattedVATValue);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.FormattedVATValue) : nameof(SaleDetailRowItem.FormattedVATValue);
                         label = Resources.CommonTexts_VATValue;
                         break;
                     case DetailsTotalValue:
-                        dataMember = _documentType == Operation.Order ? nameof(OrderDetail.FormattedTotalValue) : nameof(SaleDetail.FormattedTotalValue);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderDetailRowItem.FormattedTotalValue) : nameof(SaleDetailRowItem.FormattedTotalValue);
                         label = Resources.CommonTexts_TotalValue;
                         break;
 
                     case SubtotalsValue:
-                        dataMember = _documentType == Operation.Order ? nameof(Order.FormattedValue) : nameof(Sale.FormattedValue);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderRowItem.FormattedValue) : nameof(SaleRowItem.FormattedValue);
                         label = Resources.CommonTexts_Value;
                         break;
                     case SubtotalsVATValue:
-                        dataMember = _documentType == Operation.Order ? nameof(Order.FormattedVATValue) : nameof(Sale.FormattedVATValue);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderRowItem.FormattedVATValue) : nameof(SaleRowItem.FormattedVATValue);
                         label = Resources.CommonTexts_VATValue;
                         break;
                     case SubtotalsTotalValue:
-                        dataMember = _documentType == Operation.Order ? nameof(Order.FormattedTotalValue) : nameof(Sale.FormattedTotalValue);
+                        dataMember = _documentType == Operation.Order ? nameof(OrderRowItem.FormattedTotalValue) : nameof(SaleRowItem.FormattedTotalValue);
                         label = Resources.CommonTexts_TotalValue;
                         break;
 
@@ -914,7 +914,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         new PdfItem(Title, 0, null, Resources.CommonTexts_Order.ToUpper()),
                         new PdfItem(Number, 1, Resources.CommonTexts_Number) { DataMember = nameof(Order.ID) },
                         new PdfItem(Series, 2, Resources.CommonTexts_Status, Resources.Operations_Unfinished),
-                        new PdfItem(Date, 3, Resources.CommonTexts_Date) { DataMember = nameof(Order.FormattedOrderDateTime) },
+                        new PdfItem(Date, 3, Resources.CommonTexts_Date) { DataMember = nameof(OrderRowItem.FormattedOrderDateTime) },
                     },
                     null, false));
                 // Orders have no supplier or employee area by default. Custom ones are appended by
@@ -942,19 +942,19 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     {
                         new PdfItem(DetailsLineNo, 1, "#") { DataMember = nameof(OrderDetail.LineNo) },
                         new PdfItem(DetailsProduct, 2, Resources.CommonTexts_Product) { DataMember = nameof(OrderDetail.Product) },
-                        new PdfItem(DetailsPrice, 3, Resources.CommonTexts_Price) { DataMember = nameof(OrderDetail.FormattedPrice) },
-                        new PdfItem(DetailsQuantity, 4, Resources.Operations_Quantity) { DataMember = nameof(OrderDetail.FormattedQuantity) },
+                        new PdfItem(DetailsPrice, 3, Resources.CommonTexts_Price) { DataMember = nameof(OrderDetailRowItem.FormattedPrice) },
+                        new PdfItem(DetailsQuantity, 4, Resources.Operations_Quantity) { DataMember = nameof(OrderDetailRowItem.FormattedQuantity) },
                         new PdfItem(DetailsDiscount, 5, Resources.CommonTexts_Discount) { DataMember = nameof(OrderDetail.Discount) },
-                        new PdfItem(DetailsValue, 6, Resources.CommonTexts_Value) { DataMember = nameof(OrderDetail.FormattedValue) },
-                        new PdfItem(DetailsVATValue, 7, Resources.CommonTexts_VATValue) { DataMember = nameof(OrderDetail.FormattedVATValue) },
+                        new PdfItem(DetailsValue, 6, Resources.CommonTexts_Value) { DataMember = nameof(OrderDetailRowItem.FormattedValue) },
+                        new PdfItem(DetailsVATValue, 7, Resources.CommonTexts_VATValue) { DataMember = nameof(OrderDetailRowItem.FormattedVATValue) },
                     },
                     null, true));
                 pdfNodeAreas.Add(new PdfArea(SubtotalsArea, nameof(OrderRowItem),
                     new Tuple<int, int>(0, 0), new List<PdfItem>()
                     {
-                        new PdfItem(SubtotalsValue, 1, Resources.CommonTexts_Value) { DataMember = nameof(Order.FormattedValue) },
-                        new PdfItem(SubtotalsVATValue, 2, Resources.CommonTexts_VATValue) { DataMember = nameof(Order.FormattedVATValue) },
-                        new PdfItem(SubtotalsTotalValue, 3, Resources.CommonTexts_TotalValue) { DataMember = nameof(Order.FormattedTotalValue) },
+                        new PdfItem(SubtotalsValue, 1, Resources.CommonTexts_Value) { DataMember = nameof(OrderRowItem.FormattedValue) },
+                        new PdfItem(SubtotalsVATValue, 2, Resources.CommonTexts_VATValue) { DataMember = nameof(OrderRowItem.FormattedVATValue) },
+                        new PdfItem(SubtotalsTotalValue, 3, Resources.CommonTexts_TotalValue) { DataMember = nameof(OrderRowItem.FormattedTotalValue) },
                     },
                     null, false));
                 pdfNodeAreas.Add(new PdfArea(FooterArea, nameof(OrderRowItem),
@@ -972,9 +972,9 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     {
                         new PdfItem(Header, 0, null, GetSpecificProperty(HeaderImage)),
                         new PdfItem(Title, 0, null, Resources.CommonTexts_Invoice.ToUpper()),
-                        new PdfItem(Number, 1, Resources.CommonTexts_Number) { DataMember = nameof(Sale.OrdinalNo) },
+                        new PdfItem(Number, 1, Resources.CommonTexts_Number) { DataMember = nameof(SaleRowItem.OrdinalNo) },
                         new PdfItem(Series, 2, Resources.CommonTexts_Series) { DataMember = nameof(Sale.Series) },
-                        new PdfItem(Date, 3, Resources.CommonTexts_Date) { DataMember = nameof(Sale.FormattedSaleDateTime) },
+                        new PdfItem(Date, 3, Resources.CommonTexts_Date) { DataMember = nameof(SaleRowItem.FormattedSaleDateTime) },
                     },
                     null, false));   
                 pdfNodeAreas.Add(new PdfArea(CustomerArea, nameof(Business.Model.Customers.Customer), 
@@ -995,19 +995,19 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     {
                         new PdfItem(DetailsLineNo, 1, "#") { DataMember = nameof(SaleDetail.LineNo) },
                         new PdfItem(DetailsProduct, 2, Resources.CommonTexts_Product) { DataMember = nameof(SaleDetail.Product) },
-                        new PdfItem(DetailsPrice, 3, Resources.CommonTexts_Price) { DataMember = nameof(SaleDetail.FormattedPrice) },
-                        new PdfItem(DetailsQuantity, 4, Resources.Operations_Quantity) { DataMember = nameof(SaleDetail.FormattedQuantity) },
+                        new PdfItem(DetailsPrice, 3, Resources.CommonTexts_Price) { DataMember = nameof(SaleDetailRowItem.FormattedPrice) },
+                        new PdfItem(DetailsQuantity, 4, Resources.Operations_Quantity) { DataMember = nameof(SaleDetailRowItem.FormattedQuantity) },
                         new PdfItem(DetailsDiscount, 5, Resources.CommonTexts_Discount) { DataMember = nameof(SaleDetail.Discount) },
-                        new PdfItem(DetailsValue, 6, Resources.CommonTexts_Value) { DataMember = nameof(SaleDetail.FormattedValue) },
-                        new PdfItem(DetailsVATValue, 7, Resources.CommonTexts_VATValue) { DataMember = nameof(SaleDetail.FormattedVATValue) },
+                        new PdfItem(DetailsValue, 6, Resources.CommonTexts_Value) { DataMember = nameof(SaleDetailRowItem.FormattedValue) },
+                        new PdfItem(DetailsVATValue, 7, Resources.CommonTexts_VATValue) { DataMember = nameof(SaleDetailRowItem.FormattedVATValue) },
                     },
                     null, true));
                 pdfNodeAreas.Add(new PdfArea(SubtotalsArea, nameof(SaleRowItem), 
                     new Tuple<int, int>(0, 0), new List<PdfItem>()
                     {
-                        new PdfItem(SubtotalsValue, 1, Resources.CommonTexts_Value) { DataMember = nameof(Sale.FormattedValue) },
-                        new PdfItem(SubtotalsVATValue, 2, Resources.CommonTexts_VATValue) { DataMember = nameof(Sale.FormattedVATValue) },
-                        new PdfItem(SubtotalsTotalValue, 3, Resources.CommonTexts_TotalValue) { DataMember = nameof(Sale.FormattedTotalValue) },
+                        new PdfItem(SubtotalsValue, 1, Resources.CommonTexts_Value) { DataMember = nameof(SaleRowItem.FormattedValue) },
+                        new PdfItem(SubtotalsVATValue, 2, Resources.CommonTexts_VATValue) { DataMember = nameof(SaleRowItem.FormattedVATValue) },
+                        new PdfItem(SubtotalsTotalValue, 3, Resources.CommonTexts_TotalValue) { DataMember = nameof(SaleRowItem.FormattedTotalValue) },
                     },
                     null, false));
                 pdfNodeAreas.Add(new PdfArea(FooterArea, nameof(SaleRowItem),

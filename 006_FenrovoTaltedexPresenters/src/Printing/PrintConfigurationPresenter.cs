@@ -13,8 +13,6 @@ using Fenrovo.Taltedex.Presenters.Receipts;
 using System.Collections.Generic;
 using Res = Fenrovo.Taltedex.Presenters.Properties.Resources;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Model.Objects;
-using Fenrovo.Taltedex.Business.Extensions;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 

@@ -179,7 +179,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 					// before the dialog opens.
 					if (configurationView.PrintConfiguration.PrintLayoutID == 0)
 					{
-						await View.ShowWarningAsync(Resources.Receipts_NoPrintLayoutOnSeries);
+						await View.ShowWarningAsync(Presenters.Properties.Resources.Receipts_NoPrintLayoutOnSeries);
 						return null;
 					}
 				}

@@ -1,4 +1,3 @@
-using Fenrovo.CompactFramework.DataBinding;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;

@@ -29,10 +29,8 @@ using Fenrovo.Taltedex.Presenters.Configuration;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Properties;
 using QuestionnaireResult = Fenrovo.Taltedex.Business.Model.Questionnaires.QuestionnaireResult;
-using QuestionnaireClass = Fenrovo.Taltedex.Business.Model.Questionnaires.QuestionnaireClass;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR.SyraRix;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
-using Fenrovo.Taltedex.Business.Model.Questionnaires.IR.Mapper;
 using Fenrovo.Taltedex.Presenters.Questionnaires.IR.SyraRix;
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires
@@ -307,7 +305,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 					if (group.Count() < 2)
 						continue;
 
-					dataSource.Add(new QuestionnaireRowItem(group.Key.Value, group));
+					dataSource.Add(new QuestionnaireRowItem(group.Key.First, group));
 				}
 			}
 			else

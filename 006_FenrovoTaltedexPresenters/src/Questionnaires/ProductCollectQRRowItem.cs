@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
@@ -10,7 +9,6 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Common;
 using Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Model.Products;
-using Fenrovo.Taltedex.Business.Model.Queries;
 using Fenrovo.Taltedex.Presenters.Properties;
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires

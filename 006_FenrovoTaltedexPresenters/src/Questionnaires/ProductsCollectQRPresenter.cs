@@ -11,7 +11,6 @@ using Fenrovo.CompactFramework.Scanning;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
-using Fenrovo.Taltedex.Business.Licensing;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 using Fenrovo.Taltedex.Business.Model.Products;

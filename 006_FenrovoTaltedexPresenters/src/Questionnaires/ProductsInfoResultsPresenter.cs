@@ -7,7 +7,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
-using Fenrovo.Taltedex.Business.Model.Queries;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Documents;
 using Fenrovo.Taltedex.Presenters.Properties;
@@ -150,7 +149,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 			}
 			else
 			{
-				infoResults = ProductInfoResult.GetList(filter: null, sortDescriptors: ProductInfoResult.SortByCustomerIDAndResultDate());
+				infoResults = ProductInfoResult.GetList(filterSpecification: null, sortDescriptors: ProductInfoResult.SortByCustomerIDAndResultDate());
 			}
 
 			ProductInfoResult infoResultLast = null;

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fenrovo.CompactFramework.Collections;
-using Fenrovo.CompactFramework.Extensions;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
-using Fenrovo.Taltedex.Business.Model.Master;
-using Fenrovo.Taltedex.Business.Model.Presenters.Questionnaire;
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires
 {

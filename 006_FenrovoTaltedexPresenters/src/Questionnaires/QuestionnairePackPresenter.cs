@@ -3,35 +3,27 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using Fenrovo.CompactFramework.BusinessObjects.Criteria;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.Commands;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.Logging;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.CompactFramework.Presentation.Services;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Activities;
 using Fenrovo.Taltedex.Business.Model.Customers;
-using Fenrovo.Taltedex.Business.Model.Parameters;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
-using Fenrovo.Taltedex.Business.Model.Workspaces;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Activities;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Pictures;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.CompactFramework.Utils.Extensions;
-using Fenrovo.Taltedex.Business.Model.Employees;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Scanning;
-using Fenrovo.Diagnostics;
-using Fenrovo.Taltedex.Business.Model.ExternalConnections;
-using Fenrovo.Taltedex.Business.Model.Logistics;
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires
 {

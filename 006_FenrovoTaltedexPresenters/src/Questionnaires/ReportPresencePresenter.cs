@@ -1,13 +1,10 @@
 using System;
 
 using Fenrovo.CompactFramework.BusinessObjects;
-using Fenrovo.CompactFramework.Data;
-using Fenrovo.CompactFramework.Enumeration;
 using Fenrovo.CompactFramework.Presentation;
 
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
-using Fenrovo.Taltedex.Business.Service.Server;
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires
 {

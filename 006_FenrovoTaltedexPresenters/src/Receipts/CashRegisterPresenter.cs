@@ -6,8 +6,6 @@ using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Security;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.Security;
-using Fenrovo.Taltedex.Business.DataAccess;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Printing;

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Serialization;
-using Fenrovo.Taltedex.Business.DataAccess;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Receipts;
 

@@ -6,8 +6,6 @@ using System.Threading.Tasks;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.ClientServices;
-using Fenrovo.Taltedex.Business.Content.Messages;
 using Fenrovo.Taltedex.Business.Data;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Documents;
@@ -18,14 +16,10 @@ using Fenrovo.Taltedex.Presenters.Operations;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.Commands;
-using Fenrovo.Taltedex.Business.Value;
 using Fenrovo.Taltedex.Presenters.Sales;
 using Fenrovo.CompactFramework;
-using Fenrovo.CompactFramework.Communication.Client;
 using TypeHelper = Fenrovo.CompactFramework.Utils.TypeHelper;
 using Fenrovo.CompactFramework.DataAccess;
-using Fenrovo.Taltedex.Business.Content.Operations;
-using Fenrovo.Taltedex.Business.Messages;
 using Fenrovo.Taltedex.Business.Model.Printing;
 
 namespace Fenrovo.Taltedex.Presenters.Receipts

@@ -8,11 +8,8 @@ using Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Model.Receipts;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Presenters.Properties;
-using Fenrovo.Taltedex.Business.Model.Situations;
 using Fenrovo.Taltedex.Business.Model.Documents;
 using System.ComponentModel;
-using Fenrovo.CompactFramework.CommonServices;
-using Fenrovo.Taltedex.Business.Messages;
 using Fenrovo.Taltedex.Business.Model.Printing;
 
 namespace Fenrovo.Taltedex.Presenters.Receipts

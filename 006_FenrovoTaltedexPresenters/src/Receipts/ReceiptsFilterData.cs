@@ -22,13 +22,13 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
             if (DatePeriod != null)
             {
-                key = HashHelper.GetHashCode<TimePeriod?>(DatePeriod);
+                key = HashHelper.GetHashCode(DatePeriod);
             }
 
             // ExcludeInvalidated only changes the key when it differs from its default of true.
             if (ExcludeInvalidated != true)
             {
-                key = key.GetHashCode<int, bool>(ExcludeInvalidated);
+                key = HashHelper.GetHashCode(key, ExcludeInvalidated);
             }
 
             return key;

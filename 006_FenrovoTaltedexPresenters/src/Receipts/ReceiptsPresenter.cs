@@ -565,7 +565,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                         Recipients = new[] { View.SelectedCustomer.BusinessObject.Address.Email },
                         Subject = TaltedexResources.CommonTexts_ReceiptPlural + "_" + View.SelectedCustomer.Name,
                         Body = TaltedexResources.Operations_AutomaticMailBody,
-                        Attachment = document
+                        Attachment = new List<string> { document.FilePath }
                     };
                     _mailService.SendMail(mailInfo, View);
                 }

@@ -411,7 +411,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 					Recipients = new[] { View.SelectedCustomer.BusinessObject.Address.Email },
 					Subject = Resources.CommonTexts_UnpaidInvoicePlural + "_" + View.SelectedCustomer.Name,
 					Body = Resources.Operations_AutomaticMailBody,
-					Attachment = document
+					Attachment = new List<string> { document.FilePath }
 				};
 
 				_mailService.SendMail(mailInfo, View, false);

@@ -60,7 +60,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
     {
       base.BindData();
 
-      View.SetInfo(Resources.CreditInfo_Available, Utilities.FormatCreditValue(_availableCredit));
+      ((INavigationItemDashboardView)View).SetInfo(Resources.CreditInfo_Available, Utilities.FormatCreditValue(_availableCredit));
     }
 
     private decimal _availableCredit;

@@ -148,7 +148,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
             {
                 if (fromFilterNo == 1)
                 {
-                    filter1Items = _productManager.GetFilter1Items(properties);
+                    filter1Items = _productManager.GetFilter1Items(properties, null);
 
                     // If the stored ID is not in the new list, the first item is taken. An empty
                     // list throws here.

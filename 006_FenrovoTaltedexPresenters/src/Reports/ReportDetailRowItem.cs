@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.Cache;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Model.Reports;

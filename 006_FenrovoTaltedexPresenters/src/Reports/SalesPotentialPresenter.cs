@@ -8,8 +8,6 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model.Common;
-using Fenrovo.Taltedex.Business.Model.Dashboards;
-using Fenrovo.Taltedex.Business.Model.Dashboards.Gauges;
 using Fenrovo.Taltedex.Business.Model.Reports;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Documents;

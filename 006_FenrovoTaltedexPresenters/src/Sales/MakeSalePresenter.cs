@@ -12,14 +12,10 @@ using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Documents;
-using Fenrovo.Taltedex.Business.Model.Policies;
 using Fenrovo.Taltedex.Business.Model.Products;
-using Fenrovo.Taltedex.Business.Model.Promotions;
 using Fenrovo.Taltedex.Business.Model.Receipts;
 using Fenrovo.Taltedex.Business.Model.Sales;
-using Fenrovo.Taltedex.Business.Domain.Sales;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.Printing;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.Taltedex.Presenters.Operations;
 

@@ -1,8 +1,6 @@
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Business.Model.Promotions;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.Printing;
 using Fenrovo.Taltedex.Presenters.Properties;
 using Fenrovo.Taltedex.Presenters.Operations;
 

@@ -10,7 +10,6 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Model;
-using Fenrovo.Taltedex.Business.Model.Criteria;
 using Fenrovo.Taltedex.Business.Model.Reports;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Operations;

@@ -183,7 +183,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
         /// </summary>
         public string FormattedProductsCount
         {
-            get { return this.BusinessObject.ProductsCount.FormatCount(Resources.CommonTexts_Product, Resources.CommonTexts_ProductPlural); }
+            get { return Utilities.FormatCount(this.BusinessObject.ProductsCount, Resources.CommonTexts_Product, Resources.CommonTexts_ProductPlural); }
         }
         /// <summary>
         /// Formatted sale weight

@@ -37,7 +37,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
         {
             base.BindData();
 
-            NavigationItem navItem = View.NavigationItem;
+            NavigationItem navItem = ((INavigationItemDashboardView)View).NavigationItem;
 
             View.SetDescription(navItem.Description);
             View.SetIcon(navItem.ImageName);

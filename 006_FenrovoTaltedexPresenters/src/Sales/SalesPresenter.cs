@@ -10,7 +10,6 @@ namespace Fenrovo.Taltedex.Presenters.Sales
     using CompactFramework.Collections;
     using CompactFramework.ComponentModel;
     using CompactFramework.Connectivity;
-    using CompactFramework.Converters;
     using CompactFramework.IO;
     using CompactFramework.Licensing;
     using CompactFramework.Mailing;
@@ -550,7 +549,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                 var selectedItems = Items.Where(x => x.Selected).ToList();
                 // When anything is selected, totals cover only the selected rows. The count and
                 // footer always use all rows.
-                var itemsEvaluated = selectedItems.Count > 0 ? selectedItems : Items;
+                IList<SaleRowItem> itemsEvaluated = selectedItems.Count > 0 ? selectedItems : Items;
                 var totals = GetFormattedTotals(itemsEvaluated);
                 View.UpdateTotals(selectedItems.Count, Items.Count, FormatFooter(Items.Count), totals.Item1, totals.Item2);
             }
@@ -972,7 +971,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                     Recipients = new[] { customer.Address.Email },
                     Subject = "PVPP " + saleItem.Customer,
                     Body = Resources.Operations_AutomaticMailBody,
-                    Attachment = pdfDocument
+                    Attachment = new List<string> { pdfDocument.FilePath }
                 };
 
                 _mailService.SendMail(mailInfo, View, false);
@@ -1191,7 +1190,7 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 
             var tableDescription = new PdfTableDescription();
             tableDescription.AddColumnDescription(new PdfColumnDescription(nameof(SaleDetailRowItem.FormattedQuantity), Resources.Operations_Quantity, 65f, true));
-            tableDescription.AddColumnDescription(new PdfColumnDescription(nameof(SaleDetailRowItem.Product), Resources.CommonTexts_Product));
+            tableDescription.AddColumnDescription(new PdfColumnDescription(nameof(SaleDetailRowItem.Product), Resources.CommonTexts_Product, -1));
 
 
             BindingList<SaleDetailRowItem> itemsList = new BindingList<SaleDetailRowItem>();

@@ -5,7 +5,6 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.Taltedex.Business.Reports;
 using Fenrovo.CompactFramework.Utils;
 namespace Fenrovo.Taltedex.Presenters.Stocks
 {

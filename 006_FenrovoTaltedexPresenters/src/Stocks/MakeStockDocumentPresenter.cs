@@ -8,7 +8,6 @@ using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Media.Thumbnails;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Activities;
 using Fenrovo.Taltedex.Business.Model.Organization;
@@ -618,7 +617,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 				// falls back to the first item, so each list must be non-empty.
 				if (fromFilterNo == 1)
 				{
-					filter1Items = _operationService.ProductManager.GetFilter1Items(properties);
+					filter1Items = _operationService.ProductManager.GetFilter1Items(properties, null);
 					if (filter1Items.All(item => item.ID != _filterData.Filter1ID))
 					{
 						_filterData.Filter1ID = filter1Items[0].ID;
@@ -795,8 +794,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 		{
 			get
 			{
-				return _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Sale, OperationTypes.All)
-					 + _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Return, OperationTypes.All);
+				return _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Sale, OperationTypes.All, null)
+					 + _operationService.DocumentManager.GetUnfinishedDocumentsCount(Operation.Return, OperationTypes.All, null);
 			}
 		}
 

@@ -1,7 +1,6 @@
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Core;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model;

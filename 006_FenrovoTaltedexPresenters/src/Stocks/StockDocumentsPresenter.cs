@@ -158,7 +158,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     documents.Add(new StockDocumentRowItem(new StockDocument(note)));
             }
 
-            if ((View.StockTypes & StockTypes.InkStock) == StockTypes.InkStock)
+            if ((View.StockTypes & StockDocumentTypes.UnloadingNote) == StockDocumentTypes.UnloadingNote)
             {
                 foreach (UnloadingNote note in UnloadingNote.GetAll())
                     documents.Add(new StockDocumentRowItem(new StockDocument(note)));
@@ -166,14 +166,14 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 
             // Adjustments and requests are left out completely when the agent lacks the matching
             // permission, even when the view's StockTypes mask includes them.
-            if ((View.StockTypes & StockTypes.EmployeeStockAdjustment) == StockTypes.EmployeeStockAdjustment
+            if ((View.StockTypes & StockDocumentTypes.StockAdjustment) == StockDocumentTypes.StockAdjustment
                 && CanMakeStockAdjustment)
             {
                 foreach (StockAdjustment request in StockAdjustment.GetAll())
                     documents.Add(new StockDocumentRowItem(new StockDocument(request)));
             }
 
-            if ((View.StockTypes & StockTypes.EmployeeStockRequest) == StockTypes.EmployeeStockRequest
+            if ((View.StockTypes & StockDocumentTypes.StockRequest) == StockDocumentTypes.StockRequest
                 && CanMakeStockRequest)
             {
                 foreach (StockRequest request in StockRequest.GetAll())

@@ -197,7 +197,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             {
                 if (fromFilterNo == 1)
                 {
-                    filter1Items = _operationService.ProductManager.GetFilter1Items(properties);
+                    filter1Items = _operationService.ProductManager.GetFilter1Items(properties, null);
                     // If the current selection is not in the new list, the first item is taken;
                     // each list must hold at least one item, as [0] on an empty list throws.
                     if (filter1Items.All(item => item.ID != _filterData.Filter1ID))
@@ -210,7 +210,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 {
                     if (fromFilterNo == 1 || fromFilterNo == 2)
                     {
-                        filter2Items = _operationService.ProductManager.GetFilter2Items(properties, filter1Id: _filterData.Filter1ID);
+                        filter2Items = _operationService.ProductManager.GetFilter2Items(properties, null, _filterData.Filter1ID);
                         if (filter2Items.All(item => item.ID != _filterData.Filter2ID))
                         {
                             _filterData.Filter2ID = filter2Items[0].ID;
@@ -222,8 +222,8 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 {
                     if (fromFilterNo == 1 || fromFilterNo == 2 || fromFilterNo == 3)
                     {
-                        filter3Items = _operationService.ProductManager.GetFilter3Items(properties,
-                            filter1Id: _filterData.Filter1ID, filter2Id: _filterData.Filter2ID);
+                        filter3Items = _operationService.ProductManager.GetFilter3Items(properties, null,
+                            _filterData.Filter1ID, _filterData.Filter2ID);
                         if (filter3Items.All(item => item.ID != _filterData.Filter3ID))
                         {
                             _filterData.Filter3ID = filter3Items[0].ID;

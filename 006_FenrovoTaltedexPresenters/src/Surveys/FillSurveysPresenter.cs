@@ -272,7 +272,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             var result = await base.ValidateDataAsync();
             // Any mandatory or priority question left unanswered in the visit fails validation
             // before the per-survey checks run.
-            if (result.IsValid && _operationService.SurveyManager.GetVisitUncompletedSurveyQuestions(MerchandisingImportance.Mandatory, MerchandisingImportance.Prioritary) > 0)
+            if (result.IsValid && _operationService.SurveyManager.GetVisitUncompletedSurveyQuestions(new[] { MerchandisingImportance.Mandatory, MerchandisingImportance.Prioritary }) > 0)
                 result = new ValidationResult(false, Resources.CustomerInfoView_IncompleteSurveyOperation_Mandatory);
 
             if (result.IsValid)

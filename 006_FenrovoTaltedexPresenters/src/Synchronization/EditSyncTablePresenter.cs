@@ -8,7 +8,6 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Targets;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
-using Fenrovo.Taltedex.Business.Interfaces.Services;
 using Fenrovo.Taltedex.Business.Model.Activities;
 
 namespace Fenrovo.Taltedex.Presenters.Synchronization

@@ -1,9 +1,7 @@
 using System;
 using Fenrovo.CompactFramework.ComponentModel;
-using Fenrovo.CompactFramework.Data;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
-using Fenrovo.Taltedex.Business.Common.Collections;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Targets;
 using Fenrovo.Taltedex.Business.Services;

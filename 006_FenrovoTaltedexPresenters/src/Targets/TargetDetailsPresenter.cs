@@ -60,12 +60,12 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             else
                 View.Subtitle = TargetRowItem?.Name;
 
-            View.AddTab(new TabInfo(TabTargets.Details.ToString(), Resources.Targets_Details));
-            View.AddTab(new TabInfo(TabTargets.Chart.ToString(), Resources.Targets_Chart));
+            View.AddTab(new TabInfo(nameof(TabTargets.Details), Resources.Targets_Details));
+            View.AddTab(new TabInfo(nameof(TabTargets.Chart), Resources.Targets_Chart));
             // TargetRowItem must be set before the view is configured, because it is dereferenced
             // here without a null check.
             if (TargetRowItem.BusinessObject.Type != TargetType.SalesPerCustomer)
-                View.AddTab(new TabInfo(TabTargets.Top.ToString(), Resources.Targets_Top));
+                View.AddTab(new TabInfo(nameof(TabTargets.Top), Resources.Targets_Top));
         }
 
         protected override async Task OnBeginLoadViewDataAsync()

@@ -1,13 +1,16 @@
 using System.Threading.Tasks;
+using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
 
 namespace Fenrovo.Taltedex.Presenters.Questionnaires.IR
 {
     /// <summary>
-    /// Presenter for the IR presence report view. Every lifecycle hook is a pass-through, and data
-    /// loading completes immediately with no work.
+    /// Presenter for the IR report list (IReportsIRView, rows ShareOfShelfInfoRowItem). Every
+    /// lifecycle hook is a pass-through, and data loading completes immediately with no work, so
+    /// the list stays empty.
     /// </summary>
-    public class ReportsIRPresenter : ViewPresenter<IReportPresenceView>
+    public class ReportsIRPresenter : ListPresenter<ShareOfShelfInfo, ShareOfShelfInfoRowItem, IReportsIRView>
     {
         public override void ConfigureView()
         {
@@ -27,10 +30,11 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.IR
             return base.OnEndLoadViewDataAsync();
         }
 
-        protected override Task OnLoadDataAsync()
+        protected override BusinessObjectCollection<ShareOfShelfInfoRowItem> ProvideListItems()
         {
-            // Returns an already completed task, so the load step finishes at once.
-            return Task.CompletedTask;
+            // Nothing is loaded (the load step finishes at once), so the list is empty rather
+            // than null.
+            return new BusinessObjectCollection<ShareOfShelfInfoRowItem>(new System.Collections.Generic.List<ShareOfShelfInfoRowItem>());
         }
     }
 }
