@@ -141,7 +141,7 @@ namespace Fenrovo.Taltedex.Business.Data
             {
                 query.AppendFormat(
                     "SELECT [_Products].[ID], [_Products].[Code], [_Products].[Name], @measureUnitID, " +
-                    "{0} * [_ProductMeasureUnitLinks].[ToUpper] / [_ProductMeasureUnitLinks].[FromBase], {1}, {2}, {0} * COALESCE([_Products].[Weight], 0), [_Products].[ProductType] " +
+                    "{0} * 1.0 * [_ProductMeasureUnitLinks].[ToUpper] / [_ProductMeasureUnitLinks].[FromBase], {1}, {2}, {0} * COALESCE([_Products].[Weight], 0), [_Products].[ProductType] " +
                     "FROM [{3}] INNER JOIN [_Products] ON [_Products].[ID] = [{3}].[ProductID] " +
                     "INNER JOIN [_ProductMeasureUnitLinks] ON [_ProductMeasureUnitLinks].[ProductID] = [_Products].[ID] AND [_ProductMeasureUnitLinks].[MeasureUnitID] = @measureUnitID",
                     quantity, valueNoVAT, valueWithVAT, table);

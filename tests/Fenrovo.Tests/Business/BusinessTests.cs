@@ -1,0 +1,355 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Fenrovo.CompactFramework.BusinessObjects;
+using Fenrovo.CompactFramework.ComponentModel;
+using Fenrovo.CompactFramework.ComponentModel.IoC;
+using Fenrovo.CompactFramework.Funq;
+using Fenrovo.CompactFramework.Licensing;
+using Fenrovo.CompactFramework.Security;
+using Fenrovo.CompactFramework.Synchronization;
+using Fenrovo.Taltedex.Business;
+using Fenrovo.Taltedex.Business.Common;
+using Fenrovo.Taltedex.Business.Interfaces;
+using Fenrovo.Taltedex.Business.Model;
+using Fenrovo.Taltedex.Business.Model.Customers;
+using Fenrovo.Taltedex.Business.Model.Documents;
+using Fenrovo.Taltedex.Business.Model.Products;
+using Fenrovo.Taltedex.Business.Model.Reports;
+using Microsoft.Data.Sqlite;
+using SyncServer;
+using Xunit;
+
+namespace Fenrovo.Tests.Business
+{
+    /// <summary>
+    /// A device database made the way the app makes it: the sync server stand-in serves its
+    /// sample data (stubs/SyncServer/data), part 003's client syncs it into the current profile's
+    /// Data.db, and part 005's DatabaseManager adds its local tables. Part 005 is set up as the
+    /// app sets it up (BusinessRuntimeModule in a Funq container).
+    /// </summary>
+    public sealed class SyncedDatabase : IDisposable
+    {
+        public const int EmployeeID = 1;
+
+        private readonly HiveSyncServer _server;
+
+        public string Folder { get; }
+
+        public string DatabasePath { get; }
+
+        public Container Container { get; }
+
+        public SyncedDatabase()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "fenrovo-business-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            // 005 keeps its profiles under the local application data folder.
+            Directory.CreateDirectory(Path.Combine(Folder, "appdata"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "appdata"));
+            if (Android.Hosting.Device.ResourcesFolder == null)
+                Android.Hosting.Device.ResourcesFolder = Path.Combine(RepositoryRoot(), "001_FenrovoTaltedex", "Resources");
+
+            string data = Path.Combine(Folder, "served");
+            Directory.CreateDirectory(data);
+            foreach (string file in Directory.GetFiles(Path.Combine(RepositoryRoot(), "stubs", "SyncServer", "data"), "*.sql"))
+                File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+            File.WriteAllText(Path.Combine(data, "zz_test_user.sql"),
+                "CREATE TABLE IF NOT EXISTS SyncServer_Users (UserName TEXT PRIMARY KEY, Password TEXT NOT NULL);" +
+                "INSERT OR REPLACE INTO SyncServer_Users VALUES ('tester', 'secret');");
+            _server = new HiveSyncServer(data, Path.Combine(Folder, "store.db"), false);
+            _server.Start(0);
+
+            Container = new Container();
+            DependencyProvider.SetDependencyResolver(Container);
+            BusinessRuntimeModule.Instance.Configure(Container);
+
+            var server = new SyncServerInfo("stand-in") { Urls = new List<string> { _server.Url } };
+            var profile = new SyncProfileInfo { SyncServerName = server.Name, UserName = "tester" };
+            LocalSettings.Instance.SyncServers.Add(server);
+            LocalSettings.Instance.SyncProfiles.Add(profile);
+            LocalSettings.Instance.CurrentSyncProfile = profile.Name;
+
+            var databaseManager = Container.Resolve<IDatabaseManager>();
+            DatabasePath = databaseManager.GetDatabaseLocation(profile, false);
+            var config = new NexusConfiguration
+            {
+                SyncUrl = _server.Url,
+                UserName = "tester",
+                Password = "1" + CryptEngine.GetMD5Hash("secret"),
+                DatabaseLocation = DatabasePath,
+                ReceiveFilesFolder = Path.Combine(Folder, "files"),
+                IsRequiredSQLConnection = true,
+                UseCompresion = true,
+                ApplicationName = "Taltedex",
+                ApplicationVersion = "1.0"
+            };
+            Directory.CreateDirectory(config.ReceiveFilesFolder);
+            var notifier = new Notifier();
+            Assert.True(new NexusService().SynchronizeData(config, notifier, null), string.Join(Environment.NewLine, notifier.Errors));
+
+            databaseManager.Connect();
+            databaseManager.EnsureDatabaseIntegrity();
+        }
+
+        private class Notifier : INexusNotifier
+        {
+            public readonly List<string> Errors = new List<string>();
+
+            public void NotifyProgress(string message, int now, int total)
+            {
+            }
+
+            public void NotifyStatus(string info)
+            {
+            }
+
+            public void NotifyError(string error, Exception exception)
+            {
+                Errors.Add(error + " " + exception);
+            }
+
+            public void LogMessage(string message, bool logInErrorFile)
+            {
+            }
+        }
+
+        public T Resolve<T>()
+        {
+            return Container.Resolve<T>();
+        }
+
+        public void Execute(string sql)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + DatabasePath + ";Pooling=False"))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
+        public List<object[]> Query(string sql)
+        {
+            var rows = new List<object[]>();
+            using (var connection = new SqliteConnection("Data Source=" + DatabasePath + ";Pooling=False"))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    using (SqliteDataReader reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            var row = new object[reader.FieldCount];
+                            reader.GetValues(row);
+                            rows.Add(row);
+                        }
+                    }
+                }
+            }
+            return rows;
+        }
+
+        public void Dispose()
+        {
+            Resolve<IDatabaseManager>().Disconnect();
+            _server.Dispose();
+            SqliteConnection.ClearAllPools();
+            try
+            {
+                Directory.Delete(Folder, true);
+            }
+            catch (IOException)
+            {
+            }
+        }
+
+        private static string RepositoryRoot()
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "stubs", "SyncServer", "data")))
+                dir = dir.Parent;
+            Assert.NotNull(dir);
+            return dir.FullName;
+        }
+    }
+
+    /// <summary>
+    /// Part 005's managers and rules on a synced database.
+    /// </summary>
+    public class BusinessTests : IClassFixture<SyncedDatabase>
+    {
+        private readonly SyncedDatabase _db;
+
+        public BusinessTests(SyncedDatabase db)
+        {
+            _db = db;
+        }
+
+        private static List<T> ReadAll<T>(BusinessObjectConnector<T> connector) where T : class, IDataRecordObject
+        {
+            var items = new List<T>();
+            using (connector)
+            {
+                while (connector.MoveNext())
+                    items.Add(connector.Current);
+            }
+            return items;
+        }
+
+        [Fact]
+        public void TheCustomersListIsTheAgentsCustomersByName()
+        {
+            List<CustomerInfo> customers = ReadAll(_db.Resolve<ICustomerManager>().GetAllCustomers(SyncedDatabase.EmployeeID, null, null));
+
+            List<string> expected = _db.Query(
+                "SELECT [_Customers].[Name] FROM [_Customers] INNER JOIN [_CustomerEmployeeLinks] ON [_CustomerEmployeeLinks].[CustomerID] = [_Customers].[ID] " +
+                "WHERE [_CustomerEmployeeLinks].[EmployeeID] = " + SyncedDatabase.EmployeeID)
+                .Select(row => (string)row[0]).OrderBy(name => name, StringComparer.Ordinal).ToList();
+            Assert.NotEmpty(expected);
+            Assert.Equal(expected, customers.Select(c => c.Name).ToList());
+
+            List<CustomerInfo> found = ReadAll(_db.Resolve<ICustomerManager>().GetAllCustomers(
+                SyncedDatabase.EmployeeID, new CustomersFilterInfo(expected[0].Substring(0, 4), false), null));
+            Assert.Contains(found, c => c.Name == expected[0]);
+            Assert.All(found, c => Assert.Contains(expected[0].Substring(0, 4).ToLowerInvariant(), c.Name.ToLowerInvariant()));
+        }
+
+        [Fact]
+        public void WithoutALicenceKeyOnlyTheModuleWithoutBitsPasses()
+        {
+            Assert.Empty(_db.Query("SELECT [Value] FROM [_hhcParameters] WHERE [Property] = 'LKey'"));
+            var licensing = _db.Resolve<ILicensingService>();
+
+            // Sales carries no module bit, so the module passes; its features need their bits.
+            Assert.True(licensing.IsModuleLicensed(SalesModule.Instance));
+            Assert.False(licensing.IsFeatureLicensed(SalesModule.TargetsFeature));
+            Assert.False(licensing.IsFeatureLicensed(SalesModule.PromotionsFeature));
+            // A feature of a module that is not licensed is refused as well.
+            Assert.False(licensing.IsModuleLicensed(PreSalesModule.Instance));
+            Assert.False(licensing.IsFeatureLicensed(PreSalesModule.OffersFeature));
+            Assert.Throws<ArgumentNullException>(() => licensing.IsFeatureLicensed(null));
+        }
+
+        [Fact]
+        public void TotalsCountTheirDaysAndLeaveInvalidatedDocumentsOutOnRequest()
+        {
+            string today = DateTime.Today.ToString("yyyy-MM-dd") + " 10:00:00";
+            string lastMonth = DateTime.Today.AddMonths(-1).ToString("yyyy-MM-dd") + " 10:00:00";
+            _db.Execute(
+                "DELETE FROM [_Orders]; DELETE FROM [_Sales]; DELETE FROM [_Receipts];" +
+                "INSERT INTO [_Orders] ([ID], [CustomerID], [OrderDate], [Value], [VATValue], [Weight], [DeliveredValue], [DeliveredTotalValue], [DeliveredWeight]) VALUES " +
+                $"(9001, 101, '{today}', 100, 22, 5, 40, 48.8, 2), (9002, 101, '{lastMonth}', 70, 15.4, 3, 0, 0, 0);" +
+                "INSERT INTO [_Sales] ([ID], [CustomerID], [SaleDate], [SaleTypeID], [DocumentStatusID], [Value], [VATValue], [Weight]) VALUES " +
+                $"(9101, 101, '{today}', 1, 10, 50, 11, 1), (9102, 101, '{today}', 2, 15, 30, 6.6, 1), (9103, 102, '{today}', 4, 10, -20, -4.4, 0.5);" +
+                "INSERT INTO [_Receipts] ([ID], [CustomerID], [ReceiptDate], [PaymentModeID], [Value], [DocumentStatusID]) VALUES " +
+                $"(9201, 101, '{today}', 1, 25, 10), (9202, 102, '{today}', 1, 5, 15);");
+            var reports = _db.Resolve<IReportManager>();
+            var categories = new List<ReportCategory> { ReportCategory.Orders, ReportCategory.DeliveredOrders, ReportCategory.Sales, ReportCategory.Returns, ReportCategory.Receipts };
+
+            List<ReportCategoryInfo> all = reports.GetTotals(categories, DateTime.Today, DateTime.Today, false);
+            Assert.Equal(122m, Value(all, ReportCategory.Orders, ReportType.OrdersValue));
+            Assert.Equal(100m, Value(all, ReportCategory.Orders, ReportType.OrdersValueWithoutVAT));
+            Assert.Equal(48.8m, Value(all, ReportCategory.DeliveredOrders, ReportType.OrdersDeliveredValue));
+            Assert.Equal(97.6m, Value(all, ReportCategory.Sales, ReportType.SalesValue));
+            Assert.Equal(24.4m, Value(all, ReportCategory.Returns, ReportType.ReturnsValue));
+            Assert.Equal(30m, Value(all, ReportCategory.Receipts, ReportType.ReceiptsTotalValue));
+
+            List<ReportCategoryInfo> valid = reports.GetTotals(categories, DateTime.Today, DateTime.Today, true);
+            Assert.Equal(61m, Value(valid, ReportCategory.Sales, ReportType.SalesValue));
+            Assert.Equal(25m, Value(valid, ReportCategory.Receipts, ReportType.ReceiptsTotalValue));
+
+            List<ReportCategoryInfo> month = reports.GetTotals(new List<ReportCategory> { ReportCategory.Orders }, DateTime.Today.AddMonths(-1), DateTime.Today, false);
+            Assert.Equal(207.4m, Value(month, ReportCategory.Orders, ReportType.OrdersValue));
+        }
+
+        private static decimal Value(List<ReportCategoryInfo> totals, ReportCategory category, ReportType type)
+        {
+            return totals.Single(c => c.Category == category).GetReportInfo(type).Value;
+        }
+
+        [Fact]
+        public void SaleDetailsAddUpPerProductAndConvertToTheChosenUnit()
+        {
+            string today = DateTime.Today.ToString("yyyy-MM-dd") + " 11:00:00";
+            _db.Execute(
+                "DELETE FROM [_SaleDetails] WHERE [SaleID] IN (9301, 9302); DELETE FROM [_Sales] WHERE [ID] IN (9301, 9302);" +
+                "INSERT INTO [_Sales] ([ID], [CustomerID], [SaleDate], [SaleTypeID], [DocumentStatusID], [Value], [VATValue], [Weight]) VALUES " +
+                $"(9301, 101, '{today}', 1, 10, 0, 0, 0), (9302, 102, '{today}', 3, 10, 0, 0, 0);" +
+                "INSERT INTO [_SaleDetails] ([ID], [SaleID], [ProductID], [BasicMeasureUnitID], [BasicQuantity], [Value], [VATValue]) VALUES " +
+                "(93011, 9301, 1, 1, 6, 10, 2.2), (93021, 9302, 1, 1, 6, 12, 2.64), (93022, 9302, 4, 1, 5, 8, 1.76);");
+            var reports = _db.Resolve<IReportManager>();
+
+            reports.PrepareReportDetails(ReportCategory.Sales, DateTime.Today, DateTime.Today, true);
+            List<ReportDetailInfo> details = reports.GetReportDetails(ReportCategory.Sales, 0, 0, 0, 0);
+            ReportDetailInfo water = details.Single(d => d.ID == 1);
+            Assert.Equal(12m, water.Quantity);
+            Assert.Equal(22m, water.ValueNoVAT);
+            Assert.Equal(26.84m, water.ValueWithVAT);
+
+            // Filter 1 = 2 keeps the snacks only; unit 2 of product 1 holds 6 basic units.
+            Assert.All(reports.GetReportDetails(ReportCategory.Sales, 2, 0, 0, 0), d => Assert.NotEqual(1, d.ID));
+            ReportDetailInfo packs = reports.GetReportDetails(ReportCategory.Sales, 1, 0, 0, 2).Single(d => d.ID == 1);
+            Assert.Equal(2, packs.MeasureUnitID);
+            Assert.Equal(2m, packs.Quantity);
+        }
+
+        [Fact]
+        public void AchievedProductsJoinLocalSalesAndServerFiguresWithoutMarkers()
+        {
+            _db.Execute(
+                "DELETE FROM [_Target3AchievedValues] WHERE [TargetID] = 77; DELETE FROM [_TargetAchievedInfo] WHERE [TargetID] = 77;" +
+                "INSERT INTO [_Target3AchievedValues] ([TargetID], [OperationID], [Operation], [IsUnfinished], [CustomerID], [ProductID]) VALUES " +
+                "(77, 1, 2, 0, 101, 1), (77, 2, 2, 0, 101, 2), (77, 3, 2, 0, 102, 1), (77, 4, 2, 0, 103, 3);" +
+                "INSERT INTO [_TargetAchievedInfo] ([TargetID], [CustomerID], [ProductID]) VALUES (77, 101, 2), (77, 101, 5), (77, 102, 0), (77, 102, 4);");
+            var targets = _db.Resolve<ITargetManager>();
+
+            Assert.Equal(new[] { 1, 2, 5 }, targets.GetAchievedProducts3(77, 101).OrderBy(p => p).ToArray());
+
+            // A customer with a marker row (product 0 or -1) counts only the server's products.
+            IDictionary<int, int> counts = targets.GetCountProducts3(77);
+            Assert.Equal(3, counts[101]);
+            Assert.Equal(1, counts[102]);
+            Assert.Equal(1, counts[103]);
+        }
+        [Fact]
+        public void AnOrderDraftIsCutIntoDocumentsOfAtMostTheAllowedLinesInNameOrder()
+        {
+            var products = _db.Resolve<IProductManager>();
+            UHeader header = UHeader.CreateNew();
+            header.Main = true;
+            header.DepotID = 1;
+            header.CustomerID = 101;
+            header.Date = DateTime.Today;
+            products.PrepareUProducts(Operation.Order, header.DepotID, 0, 0, 0, header, null);
+            List<UProduct> available = ReadAll(products.GetUProducts(new UProductsFilterInfo(null, false, UProductFilters.None, false), null));
+            Assert.True(available.Count >= 3, "the sample data has too few priced products");
+            decimal quantity = 1;
+            foreach (UProduct product in available.Take(3))
+            {
+                product.Quantity = quantity++;
+                header.Update(product);
+            }
+            header.Compute(true);
+            Assert.True(header.Value > 0);
+
+            SHeader draft = SHeader.GenerateFrom(header, ObjectState.New);
+            foreach (UDetail detail in header.Details)
+                draft.Details.AddRange(SDetail.GenerateFrom(detail));
+            IList<SHeader> documents = draft.Process(SplitItemsType.Default, 2, SortItemsMode.ByProductName, null, null);
+
+            Assert.Equal(2, documents.Count);
+            Assert.All(documents, d => Assert.InRange(d.Details.Count, 1, 2));
+            List<string> names = documents.SelectMany(d => d.Details).Select(d => d.ProductName).ToList();
+            Assert.Equal(names.OrderBy(n => n, StringComparer.CurrentCulture), names);
+            Assert.Equal(header.Value, documents.Sum(d => d.Value));
+            Assert.All(documents, d => Assert.Equal(header.CustomerID, d.CustomerID));
+        }
+    }
+}
