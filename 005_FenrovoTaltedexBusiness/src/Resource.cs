@@ -6,7 +6,7 @@ namespace Fenrovo.Taltedex.Business {
 	///  Helper class to simplify resource (names) access.
 	/// </summary>
 	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
-	public class Resource {
+	internal class Resource {
 		
 		static Resource() {
 			global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -80,6 +80,10 @@ namespace Fenrovo.Taltedex.Business.Model
         OutOfStock = 23,
         PlanogramChoice = 24,
         Gauge = 25,
+        // Rating answers, shown with the check-style layout.
+        Star = 26,
+        Smiley = 27,
+        Peso = 28,
     }
     public enum ApplyDiscountsConfirmation
     {
@@ -268,6 +272,7 @@ namespace Fenrovo.Taltedex.Business.Model
         Blocked = 1 << 9,
         GoodPayer = 1 << 10,
         BlocksExtended = 1 << 11,
+        UseDeliveryNotes = 1 << 12,
         /// <summary>
         /// -32768 sets bit 15 and every higher bit of the int (0xFFFF8000). Any flag added at bit
         /// 15 or above would overlap it, and HasFlag(Prospect) needs all of those bits set.
@@ -699,6 +704,7 @@ namespace Fenrovo.Taltedex.Business.Model
         Order = 1,
         Sale = 2,
         Return = 3,
+        Supply = 4,
     }
     public enum OperationDetailType
     {

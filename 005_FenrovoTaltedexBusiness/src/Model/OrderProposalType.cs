@@ -7,6 +7,7 @@ namespace Fenrovo.Taltedex.Business.Model {
         AverageSales = 1,
         LastOrder = 2,
         LastWeekOrder = 3,
-        ProductCounter = 4
+        ProductCounter = 4,
+        Divisions = 5
     }
 }
