@@ -449,7 +449,7 @@ namespace Android.Host
 
         private static string MenuText(MenuItemImpl item)
         {
-            var id = item.ItemId > 0 ? ResourceTable.NameOf(item.ItemId) : null;
+            var id = item.ItemId > 0 ? ResourceTable.NameOf(item.ItemId, "id") : null;
             var text = item.Title ?? id ?? "(item)";
             if (id != null && id != text)
             {
@@ -466,7 +466,7 @@ namespace Android.Host
             return text;
         }
 
-        private static string Name(View v) => v.Id > 0 && v.Id != Android.Resource.Id.Content ? ResourceTable.NameOf(v.Id) : null;
+        private static string Name(View v) => v.Id > 0 && v.Id != Android.Resource.Id.Content ? ResourceTable.NameOf(v.Id, "id", "android:id") : null;
 
         private void Describe(View v, StringBuilder sb, int depth)
         {
@@ -940,7 +940,7 @@ namespace Android.Host
                 return top.PerformOptionsItemSelected(home) ? "tapped home (up)" : "home (up) did nothing";
             }
             var found = menu.Flatten().FirstOrDefault(i => string.Equals(i.Title, item, StringComparison.OrdinalIgnoreCase)
-                    || (i.ItemId > 0 && string.Equals(ResourceTable.NameOf(i.ItemId), item, StringComparison.OrdinalIgnoreCase)))
+                    || (i.ItemId > 0 && string.Equals(ResourceTable.NameOf(i.ItemId, "id"), item, StringComparison.OrdinalIgnoreCase)))
                 ?? menu.Flatten().FirstOrDefault(i => i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0)
                 ?? throw new InputError($"no menu item '{item}' (menu: {string.Join(", ", menu.Flatten().Select(MenuText))})");
             if (!found.IsEnabled)

@@ -127,9 +127,22 @@ namespace Android.Content.Res
 
         private static NotFoundException NotFound(int id) => new NotFoundException($"Resource ID #0x{id:x}");
 
+        private static readonly Dictionary<string, string[]> _typesFor = new Dictionary<string, string[]>
+        {
+            ["string"] = new[] { "string" },
+            ["plurals"] = new[] { "plurals" },
+            ["array"] = new[] { "array" },
+            ["integer"] = new[] { "integer" },
+            ["bool"] = new[] { "bool" },
+            ["dimen"] = new[] { "dimen" },
+            ["fraction"] = new[] { "fraction" },
+            ["color"] = new[] { "color" },
+        };
+
         private static object Value(int id, string expectedType)
         {
-            var entry = ResourceTable.Lookup(id) ?? throw NotFound(id);
+            var types = expectedType != null && _typesFor.TryGetValue(expectedType, out var t) ? t : new string[0];
+            var entry = ResourceTable.Lookup(id, types) ?? throw NotFound(id);
             object v = entry.Type.StartsWith("android:", StringComparison.Ordinal)
                 ? ResourceValues.FrameworkValue(entry.Type.Substring(8), entry.Name)
                 : ResourceValues.Resolve(entry.Type, entry.Name);
@@ -265,7 +278,7 @@ namespace Android.Content.Res
 
         public Stream OpenRawResource(int id)
         {
-            var entry = ResourceTable.Lookup(id) ?? throw NotFound(id);
+            var entry = ResourceTable.Lookup(id, "raw", "xml", "drawable") ?? throw NotFound(id);
             var file = ResourceValues.FindFile(entry.Type, entry.Name) ?? throw NotFound(id);
             return File.OpenRead(file);
         }
@@ -336,7 +349,7 @@ namespace Android.Content.Res
             {
                 for (int i = _styles.Count - 1; i >= 0; i--)
                 {
-                    var name = ResourceTable.NameOf(_styles[i]);
+                    var name = ResourceTable.NameOf(_styles[i], "style");
                     var value = StyleItem(name, attrName);
                     if (value != null)
                     {
@@ -371,7 +384,7 @@ namespace Android.Content.Res
 
             public bool ResolveAttribute(int resid, TypedValue outValue, bool resolveRefs)
             {
-                var name = ResourceTable.NameOf(resid);
+                var name = ResourceTable.NameOf(resid, "attr");
                 var value = name == null ? null : FindAttribute(name);
                 if (value == null)
                 {
@@ -410,12 +423,12 @@ namespace Android.Content.Res
 
             public TypedArray ObtainStyledAttributes(int resid, int[] attrs)
             {
-                var styleName = ResourceTable.NameOf(resid);
+                var styleName = ResourceTable.NameOf(resid, "style");
                 return TypedArray.Obtain(null, attrs, this, styleName);
             }
 
             public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes)
-                => TypedArray.Obtain(set, attrs, this, defStyleRes == 0 ? null : ResourceTable.NameOf(defStyleRes));
+                => TypedArray.Obtain(set, attrs, this, defStyleRes == 0 ? null : ResourceTable.NameOf(defStyleRes, "style"));
         }
     }
 
@@ -445,7 +458,7 @@ namespace Android.Content.Res
             }
             for (int i = 0; i < attrs.Length; i++)
             {
-                var name = ResourceTable.NameOf(attrs[i]);
+                var name = ResourceTable.NameOf(attrs[i], "attr");
                 if (name == null)
                 {
                     continue;

@@ -24,7 +24,7 @@ namespace Android.Graphics.Drawables
         /// <summary>The resource this drawable was loaded from, if any (its name is what the host prints).</summary>
         public int ResourceId { get; internal set; }
 
-        public string ResourceName => ResourceId == 0 ? null : ResourceTable.NameOf(ResourceId);
+        public string ResourceName => ResourceId == 0 ? null : ResourceTable.NameOf(ResourceId, "drawable", "mipmap", "color");
 
         public Rect Bounds
         {
@@ -124,7 +124,7 @@ namespace Android.Graphics.Drawables
         /// <summary>A drawable resource: a picture file, a colour, or an XML drawable (kept by name).</summary>
         internal static Drawable FromResource(Resources res, int id)
         {
-            var entry = ResourceTable.Lookup(id);
+            var entry = ResourceTable.Lookup(id, "drawable", "mipmap", "color");
             if (entry == null)
             {
                 throw new Resources.NotFoundException($"Resource ID #0x{id:x}");

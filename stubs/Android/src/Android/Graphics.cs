@@ -450,7 +450,7 @@ namespace Android.Graphics
 
         public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
         {
-            var entry = ResourceTable.Lookup(id);
+            var entry = ResourceTable.Lookup(id, "drawable", "mipmap");
             var file = entry == null ? null : ResourceValues.FindFile("drawable", entry.Value.Name);
             Bitmap bitmap = null;
             if (file != null && !file.EndsWith(".xml", StringComparison.OrdinalIgnoreCase))

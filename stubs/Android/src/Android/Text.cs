@@ -662,7 +662,7 @@ namespace Android.Text.Style
 
         private void ReadAppearance(int style)
         {
-            var name = Android.Hosting.ResourceTable.NameOf(style);
+            var name = Android.Hosting.ResourceTable.NameOf(style, "style");
             if (name == null)
             {
                 return;

@@ -68,7 +68,7 @@ namespace Android.Views
 
         private static XDocument Load(int resource)
         {
-            var name = ResourceTable.NameOf(resource) ?? throw new Android.Content.Res.Resources.NotFoundException($"Resource ID #0x{resource:x}");
+            var name = ResourceTable.Lookup(resource, "layout")?.Name ?? throw new Android.Content.Res.Resources.NotFoundException($"Resource ID #0x{resource:x}");
             var file = ResourceValues.FindFile("layout", name)
                 ?? throw new Android.Content.Res.Resources.NotFoundException($"layout/{name}.xml is not in {Device.ResourcesFolder ?? "(no Resources folder)"}");
             return XDocument.Load(file, LoadOptions.SetLineInfo);
@@ -578,7 +578,7 @@ namespace Android.Views
     {
         public static View Create(int resource, Context context)
         {
-            var entry = ResourceTable.Lookup(resource);
+            var entry = ResourceTable.Lookup(resource, "android:layout");
             if (entry == null || entry.Value.Type != "android:layout")
             {
                 return null;

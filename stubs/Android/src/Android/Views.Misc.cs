@@ -1038,7 +1038,7 @@ namespace Android.Views
 
         public virtual void Inflate(int menuRes, IMenu menu)
         {
-            var name = ResourceTable.NameOf(menuRes) ?? throw new Android.Content.Res.Resources.NotFoundException($"Resource ID #0x{menuRes:x}");
+            var name = ResourceTable.Lookup(menuRes, "menu")?.Name ?? throw new Android.Content.Res.Resources.NotFoundException($"Resource ID #0x{menuRes:x}");
             var file = ResourceValues.FindFile("menu", name) ?? throw new Android.Content.Res.Resources.NotFoundException($"menu/{name}.xml is not in {Device.ResourcesFolder}");
             var doc = System.Xml.Linq.XDocument.Load(file);
             Fill(doc.Root, menu, 0);

@@ -242,7 +242,7 @@ namespace Android.Views
 
         public virtual int Id { get; set; } = -1;
 
-        public string IdName => Id > 0 ? ResourceTable.NameOf(Id) : null;
+        public string IdName => Id > 0 ? ResourceTable.NameOf(Id, "id") : null;
 
         public Java.Lang.Object Tag
         {

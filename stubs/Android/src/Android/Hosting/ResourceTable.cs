@@ -19,6 +19,7 @@ namespace Android.Hosting
         private static Dictionary<(string Type, string Name), int> _byName;
         private static Dictionary<(string Type, string Name), int> _frameworkByName;
         private static Dictionary<string, int[]> _styleables;
+        private static Dictionary<(string Type, int Id), string> _byTypeAndId;
         private static int _nextDynamicId = 0x7f3f0000;
 
         private static readonly Dictionary<string, string> _typeNames = new Dictionary<string, string>(StringComparer.Ordinal)
@@ -119,6 +120,7 @@ namespace Android.Hosting
             {
                 _byId = null;
                 _byName = null;
+                _byTypeAndId = null;
             }
         }
 
@@ -160,6 +162,12 @@ namespace Android.Hosting
                 _byName = byName;
                 _frameworkByName = framework;
                 _styleables = styleables;
+                var byTypeAndId = new Dictionary<(string, int), string>();
+                foreach (var kv in byName)
+                {
+                    byTypeAndId.TryAdd((kv.Key.Item1, kv.Value), kv.Key.Item2);
+                }
+                _byTypeAndId = byTypeAndId;
             }
         }
 
@@ -247,6 +255,29 @@ namespace Android.Hosting
 
         public static string NameOf(int id) => Lookup(id)?.Name;
 
+        public static string NameOf(int id, params string[] types) => Lookup(id, types)?.Name;
+
+        /// <summary>
+        /// The name of an id among the resources of the wanted types, first type first ("string";
+        /// "drawable", "mipmap", "color"…): libraries' ids may sit in another type's range, so a
+        /// string id must never read as a drawable. Falls back to any type.
+        /// </summary>
+        public static (string Type, string Name)? Lookup(int id, params string[] types)
+        {
+            Ensure();
+            lock (_lock)
+            {
+                foreach (var t in types)
+                {
+                    if (_byTypeAndId.TryGetValue((t, id), out var name))
+                    {
+                        return (t, name);
+                    }
+                }
+                return _byId.TryGetValue(id, out var v) ? v : ((string, string)?)null;
+            }
+        }
+
         /// <summary>The id of a resource; names may use '.' where the Resource class has '_'. 0 when unknown.</summary>
         public static int GetId(string type, string name, bool framework = false)
         {
@@ -316,6 +347,7 @@ namespace Android.Hosting
                 id = ++_nextDynamicId;
                 _byId[id] = (type, key);
                 _byName[(type, key)] = id;
+                _byTypeAndId[(type, id)] = key;
                 return id;
             }
         }
@@ -333,6 +365,7 @@ namespace Android.Hosting
                 id = ++_nextDynamicId;
                 _byId[id] = ("id", name);
                 _byName[("id", name)] = id;
+                _byTypeAndId[("id", id)] = name;
                 return id;
             }
         }

@@ -244,9 +244,9 @@ namespace Android.Hosting
             return v;
         }
 
-        public static object Resolve(int id)
+        public static object Resolve(int id, params string[] types)
         {
-            var entry = ResourceTable.Lookup(id);
+            var entry = ResourceTable.Lookup(id, types);
             if (entry == null)
             {
                 return null;

@@ -850,7 +850,7 @@ namespace Android.Support.V4.App
                 container = FindContainer(f.ContainerId);
                 if (container == null)
                 {
-                    var name = ResourceTable.NameOf(f.ContainerId) ?? "unknown";
+                    var name = ResourceTable.NameOf(f.ContainerId, "id") ?? "unknown";
                     throw new Java.Lang.IllegalArgumentException($"No view found for id 0x{f.ContainerId:x} ({name}) for fragment {f}");
                 }
             }
