@@ -124,6 +124,7 @@ namespace Fenrovo.Taltedex
          RegisterActivity<Fenrovo.Taltedex.Questionnaires.ProductsInfoResultsViewProxy, Fenrovo.Taltedex.Presenters.Questionnaires.IProductsInfoResultView, Fenrovo.Taltedex.Presenters.Questionnaires.ProductsInfoResultsPresenter>( container );
          RegisterActivity<Fenrovo.Taltedex.Questionnaires.ReportTotalPresenceViewProxy, Fenrovo.Taltedex.Presenters.Questionnaires.IReportTotalPresenceView, Fenrovo.Taltedex.Presenters.Questionnaires.ReportTotalPresencePresenter>( container );
          RegisterActivity<Fenrovo.Taltedex.Questionnaires.SummaryPhotoPresenceViewProxy, Fenrovo.Taltedex.Presenters.Questionnaires.ISummaryPhotoPresenceView, Fenrovo.Taltedex.Presenters.Questionnaires.SummaryPhotoPresencePresenter>( container );
+         RegisterActivity<Fenrovo.Taltedex.Questionnaires.IR.ReportsIRViewProxy, Fenrovo.Taltedex.Presenters.Questionnaires.IR.IReportsIRView, Fenrovo.Taltedex.Presenters.Questionnaires.IR.ReportsIRPresenter>( container );
          // kampanje
          RegisterActivity<Fenrovo.Taltedex.Campaigns.CampaignsViewProxy, Fenrovo.Taltedex.Presenters.Campaigns.ICampaignsView, Fenrovo.Taltedex.Presenters.Campaigns.CampaignsPresenter>( container );
          RegisterActivity<Fenrovo.Taltedex.Campaigns.CampaignProductsViewProxy, Fenrovo.Taltedex.Presenters.Campaigns.ICampaignProductsView, Fenrovo.Taltedex.Presenters.Campaigns.CampaignProductsPresenter>( container );

@@ -65,7 +65,7 @@ namespace Fenrovo.Taltedex.Activities
 
 			// Visits from a customer and other activities get distinct icons; anything not
 			// Customer gets the other-activity icon.
-			SetIcon(item.Source == ActivityInfoSource.Customer ? "OtherActivityVisit" : "OtherActivity");
+			SetIcon(item.Source == ActivityInfoSource.Visit ? "OtherActivityVisit" : "OtherActivity");
 
 			Info1Widget.Text = item.Period;
 
@@ -83,7 +83,7 @@ namespace Fenrovo.Taltedex.Activities
 
 			// Only other activities can be deleted; the visibility is set every update because
 			// rows are recycled.
-			GetRowAction(ActionDelete).Visible = (item.Source == ActivityInfoSource.OtherActivity);
+			GetRowAction(ActionDelete).Visible = (item.Source == ActivityInfoSource.Other);
 		}
 
 		#endregion

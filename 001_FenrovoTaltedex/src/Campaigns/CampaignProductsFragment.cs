@@ -36,7 +36,7 @@ namespace Fenrovo.Taltedex.Campaigns
         {
             // One row type only, so rowInfo is ignored; Campaigns sets which expression elements
             // the holder shows.
-            return new ExpressionElementRowItemHolder(rowView, ExpressionType.Campaigns);
+            return new ExpressionElementRowItemHolder(rowView, ExpressionType.Products);
         }
     }
 }

@@ -15,6 +15,7 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
+using Fenrovo.Taltedex.Presenters;
 
 namespace Fenrovo.Taltedex.Common
 {
@@ -585,14 +586,14 @@ namespace Fenrovo.Taltedex.Common
         {
             switch (item.Name)
             {
-                case nameof(MainDashboard.ActivityReport):
+                case nameof(DashboardWidgetAction.ActivityReport):
                     return Resource.Layout.cardview_1;
-                case nameof(MainDashboard.VisitsReport):
-                case nameof(MainDashboard.Totals):
-                case nameof(MainDashboard.Cylerex):
+                case nameof(DashboardWidgetAction.VisitsReport):
+                case nameof(DashboardWidgetAction.Totals):
+                case nameof(DashboardWidgetAction.Cylerex):
                     return Resource.Layout.cardview_2;
-                case nameof(MainDashboard.Orders):
-                case nameof(MainDashboard.Sales):
+                case nameof(DashboardWidgetAction.Orders):
+                case nameof(DashboardWidgetAction.Sales):
                     return Resource.Layout.cardview_3;
                 default:
                     return 0;

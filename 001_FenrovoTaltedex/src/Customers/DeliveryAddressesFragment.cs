@@ -49,7 +49,7 @@ namespace Fenrovo.Taltedex.Customers
 			this.Customer = JsonHelper.DeserializeObject<Customer>(args.GetString(DeliveryAddressesViewProxy.CustomerKey, null));
 			this.AllowUpdate = args.GetBoolean(DeliveryAddressesViewProxy.AllowUpdateKey, false);
 			this.AllowAddNew = args.GetBoolean(DeliveryAddressesViewProxy.AllowAddNewKey, false);
-			this.MetadataType = (EntityMetadataType)args.GetInt(DeliveryAddressesViewProxy.MetadataTypeKey, (int)EntityMetadataType.Edit);
+			this.MetadataType = (EntityMetadataType)args.GetInt(DeliveryAddressesViewProxy.MetadataTypeKey, (int)EntityMetadataType.Customer);
 			this.ShouldSaveDataChanges = args.GetBoolean(DeliveryAddressesViewProxy.ShouldSaveDataChangesKey, false);
 		}
 

@@ -23,7 +23,7 @@ namespace Fenrovo.Taltedex.Customers
 			this.AllowUpdate = args.GetBoolean("AllowUpdate");
 			this.EntityID = args.GetInt(EntityDetailViewProxy.EntityIDKey);
 			this.AllowAddNew = args.GetBoolean(EntityDetailViewProxy.AllowAddNewKey);
-			this.MetadataType = (EntityMetadataType)args.GetInt(EntityDetailViewProxy.MetadataTypeKey, (int)EntityMetadataType.Edit);
+			this.MetadataType = (EntityMetadataType)args.GetInt(EntityDetailViewProxy.MetadataTypeKey, (int)EntityMetadataType.Customer);
 		}
 
 		protected override void InitializeWidgets(View view)

@@ -45,10 +45,10 @@ namespace Fenrovo.Taltedex.Expressions
             // Expression types other than the two below keep whatever icon the base class sets.
             switch (_expressionType)
             {
-                case ExpressionType.LoadExpression:
+                case ExpressionType.Customers:
                     SetIcon("CustomersPlaceholder");
                     break;
-                case ExpressionType.ProductsExpression:
+                case ExpressionType.Products:
                     SetIcon("ProductPlaceholder");
                     break;
             }

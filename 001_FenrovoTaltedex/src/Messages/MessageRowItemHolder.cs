@@ -96,7 +96,7 @@ namespace Fenrovo.Taltedex.Messages
         {
             // Unread messages are highlighted only in the Income category. The sender is shown for
             // incoming mail, and the receiver otherwise.
-            var isMessageIncome = SelectedCategory == MessageCategories.Income;
+            var isMessageIncome = SelectedCategory == MessageCategories.Inbox;
             var mustDraw = isMessageIncome && !item.IsRead;
             SetIcon(item.IsImportant ? "MessagesImportantPlaceholder" : "MessagesPlaceholder");
 

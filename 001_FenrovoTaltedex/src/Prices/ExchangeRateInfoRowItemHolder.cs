@@ -48,7 +48,7 @@ namespace Fenrovo.Taltedex.Prices
             // no icon.
             switch (_context)
             {
-                case ExchageRateContext.CurrencyBuy:
+                case ExchageRateContext.Currency:
                     SetIcon("OperationCurrency", asTransparent: false);
                     break;
                 case ExchageRateContext.Bank:

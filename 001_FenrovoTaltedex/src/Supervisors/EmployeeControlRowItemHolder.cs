@@ -94,13 +94,13 @@ namespace Fenrovo.Taltedex.Supervisors
 
             // The statuses are exclusive, so at most one branch sets the color and icon for the
             // status line.
-            if (item.BusinessObject.ControlStatus == Business.Model.ControlStatus.Available)
+            if (item.BusinessObject.ControlStatus == Business.Model.ControlStatus.None)
             {
                 textColor = UIHelper.WarningColor;
                 icon = "AvailableEmployee";
             }
 
-            if (item.BusinessObject.ControlStatus == Business.Model.ControlStatus.Preparing)
+            if (item.BusinessObject.ControlStatus == Business.Model.ControlStatus.Prepared)
             {
                 textColor = UIHelper.TextColorDisabled;
                 icon = "ControlStatusPreparing";

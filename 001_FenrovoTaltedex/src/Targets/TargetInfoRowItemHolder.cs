@@ -145,19 +145,19 @@ namespace Fenrovo.Taltedex.Targets
             }
             _targetTextView.SetText(UIHelper.BuildLabelText(Properties.Resources.Targets_Target, targetText, " "));
             _achievedPercentTextView.SetText(UIHelper.BuildLabelText(Properties.Resources.Targets_AchievedPercent, achievedPercentText, _separatorLabel));
-            // Target2 rows hide the rank and the daily achieved amount; only Target1 shows the
+            // SalesPerCustomer rows hide the rank and the daily achieved amount; only SalesPerAgent shows the
             // daily percent.
-            _rankNoTextView.SetVisible(item.BusinessObject.Type != TargetType.Target2);
-            _dailyAchievedTextView.SetVisible(item.BusinessObject.Type != TargetType.Target2);
-            _dailyAchievedPercentTextView.SetVisible(item.BusinessObject.Type == TargetType.Target1);
+            _rankNoTextView.SetVisible(item.BusinessObject.Type != TargetType.SalesPerCustomer);
+            _dailyAchievedTextView.SetVisible(item.BusinessObject.Type != TargetType.SalesPerCustomer);
+            _dailyAchievedPercentTextView.SetVisible(item.BusinessObject.Type == TargetType.SalesPerAgent);
             //
-            if (item.BusinessObject.Type == TargetType.Target1)
+            if (item.BusinessObject.Type == TargetType.SalesPerAgent)
             {
-                // The daily field is shown for Target1, hidden for Target2, and for other types
+                // The daily field is shown for SalesPerAgent, hidden for SalesPerCustomer, and for other types
                 // shown only when the target applies to the current customer.
                 _dailyTartgetTextView.SetVisible(true, true);
             }
-            else if (item.BusinessObject.Type == TargetType.Target2)
+            else if (item.BusinessObject.Type == TargetType.SalesPerCustomer)
             {
                 _dailyTartgetTextView.SetVisible(false, true);
             }
@@ -166,29 +166,29 @@ namespace Fenrovo.Taltedex.Targets
                 _dailyTartgetTextView.SetVisible(item.IsApplyOnCurrentCustomer, true);
             }
             //
-            if (item.BusinessObject.Type != TargetType.Target2)
+            if (item.BusinessObject.Type != TargetType.SalesPerCustomer)
             {
                 _rankNoTextView.SetText(UIHelper.BuildLabelText(Properties.Resources.Targets_RankNo, item.RankNo, _separatorLabel));
                 _dailyAchievedTextView.SetText(UIHelper.BuildLabelText(Properties.Resources.Targets_DailyAchieved, item.FormattedDailyAchieved, _separatorLabel));
             }
-            if (item.BusinessObject.Type == TargetType.Target1)
+            if (item.BusinessObject.Type == TargetType.SalesPerAgent)
             {
                 _dailyTartgetTextView.SetText(UIHelper.BuildLabelText(Properties.Resources.Targets_DailyTarget, item.FormattedDailyTarget, _separatorLabel));
                 _dailyAchievedPercentTextView.SetText(UIHelper.BuildLabelText(Properties.Resources.Targets_DailyAchievedPercent, item.FormattedDailyAchievedPercent, _separatorLabel));
             }
-            // For Target3 the daily field holds products-sold info rather than a daily target.
-            if (item.BusinessObject.Type == TargetType.Target3)
+            // For CustomerNumberPerEmployee the daily field holds products-sold info rather than a daily target.
+            if (item.BusinessObject.Type == TargetType.CustomerNumberPerEmployee)
             {
                 _dailyTartgetTextView.SetText(UIHelper.BuildLabelText(Properties.Resources.Targets_ProductsSold, item.ProductsSoldInfo, _separatorLabel));
             }
             //
             var textColor = Android.Graphics.Color.Black;
-            // Rows for the current customer are blue. For Target3 they become green when achieved,
+            // Rows for the current customer are blue. For CustomerNumberPerEmployee they become green when achieved,
             // or light gray when skipped; achieved wins over skipped.
             if (item.IsApplyOnCurrentCustomer)
             {
                 textColor = Android.Graphics.Color.Rgb(0, 132, 254);
-                if (item.BusinessObject.Type == TargetType.Target3)
+                if (item.BusinessObject.Type == TargetType.CustomerNumberPerEmployee)
                 {
                     if (item.IsTarget3AchievedOnCurrentCustomer)
                     {
