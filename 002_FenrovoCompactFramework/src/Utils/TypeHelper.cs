@@ -515,7 +515,9 @@ namespace Fenrovo.CompactFramework.Utils
 
         public static String GetValuesList<T>(params T[] values)
         {
-            return GetValuesList(values, null);
+            // The cast keeps the call on the (T[], object) overload; a bare null would bind to
+            // this method again, with the array as one element.
+            return GetValuesList(values, (Object)null);
         }
 
         public static String GetValuesList<T>(this T[] values, Object emptyValue = null)

@@ -399,6 +399,19 @@ namespace Fenrovo.Tests.CompactFramework
             Assert.Throws<DivideByZeroException>(() => MathExpression.Compute("1/(2-2)"));
         }
 
+        [Fact]
+        public void ValueListsForSqlInListEnumsAsNumbers()
+        {
+            Assert.Equal("1, 3", TypeHelper.GetValuesList(ObjectState.Added, ObjectState.Deleted));
+            Assert.Equal("4, 5", new[] { 4, 5 }.GetValuesList(-1));
+            Assert.Equal("-1", new int[0].GetValuesList(-1));
+            Assert.Equal(string.Empty, new int[0].GetValuesList());
+
+            int count = _database.ExecuteScalar<int>("SELECT COUNT(*) FROM (SELECT 1 AS v UNION ALL SELECT 3 UNION ALL SELECT 5) WHERE v IN ("
+                + TypeHelper.GetValuesList(ObjectState.Added, ObjectState.Deleted) + ")");
+            Assert.Equal(2, count);
+        }
+
         /// <summary>
         /// A record of the kind 005's model has: the SQL it gives, its fields read from a row.
         /// </summary>
