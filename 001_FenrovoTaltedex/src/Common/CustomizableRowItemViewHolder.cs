@@ -268,6 +268,39 @@ namespace Fenrovo.Taltedex.Common
             }
         }
 
+        /// <summary>
+        /// Puts the more button at the right end of the info panel instead of beside the row.
+        /// </summary>
+        protected void MoveButtonMoreToRightInfoPanel()
+        {
+            if (_btnMore == null || InfoPanel == null) return;
+            (_btnMore.Parent as ViewGroup)?.RemoveView(_btnMore);
+            InfoPanel.AddView(_btnMore);
+        }
+
+        /// <summary>
+        /// Puts the container with the editors on the right of the text panel, aligned to its top,
+        /// instead of under it.
+        /// </summary>
+        protected void MoveEditorPanelToRightOfTextPanel()
+        {
+            if (_pnlEditors == null) return;
+            if (_pnlContainer?.LayoutParameters is RelativeLayout.LayoutParams containerParams)
+            {
+                UIHelper.RemoveRule(containerParams, LayoutRules.Below);
+                containerParams.AddRule(LayoutRules.AlignParentRight);
+                containerParams.AddRule(LayoutRules.AlignTop, Resource.Id.textPanel);
+                _pnlContainer.LayoutParameters = containerParams;
+
+                if (TextPanel?.LayoutParameters is RelativeLayout.LayoutParams textParams)
+                {
+                    UIHelper.RemoveRule(textParams, LayoutRules.AlignParentRight);
+                    textParams.AddRule(LayoutRules.LeftOf, Resource.Id.pnlContainer);
+                    TextPanel.LayoutParameters = textParams;
+                }
+            }
+        }
+
         protected void SetInfoPanelWrapContent()
         {
             // Setting weight to 0 and width to wrap content lets each info label take only the
