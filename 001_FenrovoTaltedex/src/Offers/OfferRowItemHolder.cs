@@ -154,7 +154,7 @@ namespace Fenrovo.Taltedex.Offers
             // customer
             Text1Widget.Text = item.Customer;
             // date
-            Text2Widget.Text = Presenter.View.SelectedCategory == DocumentsCategory.ToProcess ? item.FormattedTime : item.FormattedDateTime;
+            Text2Widget.Text = Presenter.View.SelectedCategory == DocumentsCategory.Today ? item.FormattedTime : item.FormattedDateTime;
             // details count
             SetDetailsCount(item.FormattedDetails);
             // status
