@@ -1853,6 +1853,60 @@ namespace Fenrovo.Taltedex {
 			// aapt resource value: 0x7f020233
 			public const int UserIndicator = 2130838067;
 
+			// aapt resource value: 0x7f020234
+			public const int ActionClearFiles = 2130838068;
+
+			// aapt resource value: 0x7f020235
+			public const int ActionCloseDay = 2130838069;
+
+			// aapt resource value: 0x7f020236
+			public const int ActionComment = 2130838070;
+
+			// aapt resource value: 0x7f020237
+			public const int ActionCreateMessage = 2130838071;
+
+			// aapt resource value: 0x7f020238
+			public const int ActionNext = 2130838072;
+
+			// aapt resource value: 0x7f020239
+			public const int ActionOpenDay = 2130838073;
+
+			// aapt resource value: 0x7f02023a
+			public const int ActionPrevious = 2130838074;
+
+			// aapt resource value: 0x7f02023b
+			public const int ActionQuickSupport = 2130838075;
+
+			// aapt resource value: 0x7f02023c
+			public const int ActionReplyMessage = 2130838076;
+
+			// aapt resource value: 0x7f02023d
+			public const int ActionSyncPictures = 2130838077;
+
+			// aapt resource value: 0x7f02023e
+			public const int ActionTags = 2130838078;
+
+			// aapt resource value: 0x7f02023f
+			public const int ActionUpdateFiles = 2130838079;
+
+			// aapt resource value: 0x7f020240
+			public const int ContactCard = 2130838080;
+
+			// aapt resource value: 0x7f020241
+			public const int DocumentsAll = 2130838081;
+
+			// aapt resource value: 0x7f020242
+			public const int DocumentsHistory = 2130838082;
+
+			// aapt resource value: 0x7f020243
+			public const int DocumentsToday = 2130838083;
+
+			// aapt resource value: 0x7f020244
+			public const int NoImageLarge = 2130838084;
+
+			// aapt resource value: 0x7f020245
+			public const int SyncServer = 2130838085;
+
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
