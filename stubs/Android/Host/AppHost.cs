@@ -57,6 +57,7 @@ namespace Android.Host
             "  menu ITEM                   pick an item (title or id) of the open popup/action menu or the options menu; 'menu' alone lists it; 'menu home' is the up button\n" +
             "  back                        the back key\n" +
             "  open ACTIVITY key=value...  start an activity by class name with extras\n" +
+            "  view URI                    open a link as the browser does (the app's activity whose intent filter takes it)\n" +
             "  sign ID                     draw a signature stroke on a signature pad\n" +
             "  wait [SECONDS]              let the app work (until no progress dialog shows, or SECONDS)\n" +
             "  log [N]                     the last N lines of the device log\n" +
@@ -155,6 +156,10 @@ namespace Android.Host
             {
                 Device.DataFolder = dataFolder;
             }
+            // as on the device, the app's home is its files folder (Personal, LocalApplicationData …)
+            Environment.SetEnvironmentVariable("HOME", Device.Folder("files"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
             Device.ResourcesFolder = resourcesFolder ?? Path.Combine(appDir, "Resources");
             if (inputs != null)
             {
@@ -283,6 +288,7 @@ namespace Android.Host
                     case "back": return Back();
                     case "open": return args.Count < 1 ? "open ACTIVITY key=value..." : Open(args[0], args.Skip(1).Select(a => a.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : string.Empty));
                     case "sign": return args.Count < 1 ? "sign ID" : Sign(args[0]);
+                    case "view": return args.Count < 1 ? "view URI" : ViewUri(args[0]);
                     case "wait": return Wait(args.Count > 0 ? double.Parse(args[0], CultureInfo.InvariantCulture) : 60);
                     case "log": return Log(args.Count > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 40);
                     case "help": return CommandsHelp;
@@ -569,9 +575,10 @@ namespace Android.Host
             {
                 case EditText e:
                     text = e.DisplayedText;
-                    if (string.IsNullOrEmpty(text) && e.Hint != null)
+                    var label = LabelOf(e);
+                    if (label != null && (string.IsNullOrEmpty(text) || label != e.Hint))
                     {
-                        flags.Add("hint: " + e.Hint);
+                        flags.Add((label != e.Hint ? "label: " : "hint: ") + label);
                     }
                     if (e.Error != null)
                     {
@@ -602,6 +609,10 @@ namespace Android.Host
                     if (til.Error != null)
                     {
                         flags.Add("error: " + til.Error);
+                    }
+                    if (!string.IsNullOrEmpty(til.HelperText))
+                    {
+                        flags.Add("help: " + til.HelperText);
                     }
                     break;
                 case Android.Gms.Maps.MapView map:
@@ -703,19 +714,55 @@ namespace Android.Host
             return list;
         }
 
-        /// <summary>A view by id name (exact), else by its text (exact, then contained), ignoring case.</summary>
+        /// <summary>
+        /// A view by id name (exact), else by its text (exact, then contained), else by its label
+        /// (an edit field's hint or its TextInputLayout's), ignoring case. "NAME#N" takes the Nth
+        /// match (0-based, in screen order), for rows that share ids.
+        /// </summary>
         private static View Find(string what, Func<View, bool> filter = null)
         {
             filter = filter ?? (v => true);
-            var views = Reachable().Where(filter).ToList();
-            var byId = views.FirstOrDefault(v => string.Equals(Name(v), what, StringComparison.OrdinalIgnoreCase));
-            if (byId != null)
+            var index = 0;
+            var hash = what.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(what.Substring(hash + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out var n))
             {
-                return byId;
+                index = n;
+                what = what.Substring(0, hash);
             }
-            var byText = views.FirstOrDefault(v => string.Equals(TextOf(v), what, StringComparison.OrdinalIgnoreCase))
-                ?? views.FirstOrDefault(v => !string.IsNullOrEmpty(TextOf(v)) && TextOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0);
-            return byText;
+            var views = Reachable().Where(filter).ToList();
+            foreach (var match in new Func<View, bool>[]
+            {
+                v => string.Equals(Name(v), what, StringComparison.OrdinalIgnoreCase),
+                v => string.Equals(TextOf(v), what, StringComparison.OrdinalIgnoreCase),
+                v => !string.IsNullOrEmpty(TextOf(v)) && TextOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0,
+                v => string.Equals(LabelOf(v), what, StringComparison.OrdinalIgnoreCase),
+                v => !string.IsNullOrEmpty(LabelOf(v)) && LabelOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0,
+            })
+            {
+                var found = views.Where(match).ToList();
+                if (found.Count > index)
+                {
+                    return found[index];
+                }
+            }
+            return null;
+        }
+
+        /// <summary>An edit field's label: its TextInputLayout's hint, else its own hint.</summary>
+        private static string LabelOf(View v)
+        {
+            if (!(v is EditText e))
+            {
+                return null;
+            }
+            for (var p = e.Parent as View; p != null; p = p.Parent as View)
+            {
+                if (p is Android.Support.Design.Widget.TextInputLayout til && !string.IsNullOrEmpty(til.Hint))
+                {
+                    return til.Hint;
+                }
+            }
+            return e.Hint;
         }
 
         private static string TextOf(View v) => v switch
@@ -999,6 +1046,25 @@ namespace Android.Host
                 ActivityManager.Launch(type, intent);
             }
             return "opened " + type.FullName;
+        });
+
+        /// <summary>A link opened from outside the app (browser, mail): ACTION_VIEW with the URI, to the activity whose filter takes it.</summary>
+        public string ViewUri(string uri) => Act(() =>
+        {
+            var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri)).AddCategory(Intent.CategoryBrowsable).AddCategory(Intent.CategoryDefault);
+            var type = ActivityManager.ResolveImplicit(intent) ?? throw new InputError($"no activity of the app takes {uri}");
+            intent.SetComponent(new ComponentName(Android.App.Application.Context, type));
+            intent.AddFlags(ActivityFlags.NewTask);
+            var from = ActivityManager.Top;
+            if (from != null)
+            {
+                from.StartActivity(intent);
+            }
+            else
+            {
+                ActivityManager.Launch(type, intent);
+            }
+            return $"opened {uri} in {type.FullName}";
         });
 
         public string Sign(string id) => Act(() =>

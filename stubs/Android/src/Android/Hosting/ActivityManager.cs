@@ -43,6 +43,67 @@ namespace Android.Hosting
             return FindActivityType(component.ClassName);
         }
 
+        /// <summary>The app's activity whose [IntentFilter] takes an implicit intent (action, data scheme and host, categories).</summary>
+        public static Type ResolveImplicit(Intent intent)
+        {
+            if (intent?.Action == null)
+            {
+                return null;
+            }
+            foreach (var asm in Device.AppAssemblies)
+            {
+                Type[] types;
+                try
+                {
+                    types = asm.GetTypes();
+                }
+                catch (ReflectionTypeLoadException ex)
+                {
+                    types = ex.Types.Where(t => t != null).ToArray();
+                }
+                foreach (var t in types.Where(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract))
+                {
+                    foreach (var f in t.GetCustomAttributes<IntentFilterAttribute>())
+                    {
+                        if (Matches(f, intent))
+                        {
+                            return t;
+                        }
+                    }
+                }
+            }
+            return null;
+        }
+
+        private static bool Matches(IntentFilterAttribute f, Intent intent)
+        {
+            if (f.Actions == null || !f.Actions.Contains(intent.Action))
+            {
+                return false;
+            }
+            var categories = f.Categories ?? new string[0];
+            if (intent.Categories.Any(c => !categories.Contains(c)))
+            {
+                return false;
+            }
+            var schemes = (f.DataSchemes ?? new string[0]).Concat(f.DataScheme != null ? new[] { f.DataScheme } : new string[0]).ToList();
+            var hosts = (f.DataHosts ?? new string[0]).Concat(f.DataHost != null ? new[] { f.DataHost } : new string[0]).ToList();
+            var data = intent.Data;
+            if (schemes.Count > 0 && (data == null || !schemes.Contains(data.Scheme, StringComparer.OrdinalIgnoreCase)))
+            {
+                return false;
+            }
+            if (hosts.Count > 0 && (data == null || !hosts.Contains(data.Host, StringComparer.OrdinalIgnoreCase)))
+            {
+                return false;
+            }
+            if (schemes.Count == 0 && data != null && intent.Type == null)
+            {
+                return false;
+            }
+            return true;
+        }
+
         public static Type FindActivityType(string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -88,7 +149,7 @@ namespace Android.Hosting
                 throw new ArgumentNullException(nameof(intent));
             }
             var caller = from as Activity ?? Top;
-            var type = Resolve(intent);
+            var type = Resolve(intent) ?? (intent.Component == null ? ResolveImplicit(intent) : null);
             if (type == null)
             {
                 if (intent.Component != null)
