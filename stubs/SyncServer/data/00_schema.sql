@@ -7,13 +7,13 @@
 CREATE TABLE [_ActivityTypes] (
     [ID] int NOT NULL,
     [Name] nvarchar(250),
-    [NumericAnswer] nvarchar(255),
+    [NumericAnswer] bit,
     [Question] nvarchar(255),
     [StatusMask] tinyint,
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_Addresses] (
-    [CityID] int NOT NULL,
+    [CityID] int,
     [CustomerID] int NOT NULL,
     [Email] nvarchar(255),
     [Fax] nvarchar(255),
@@ -26,14 +26,14 @@ CREATE TABLE [_Addresses] (
     [StreetInfo] nvarchar(255),
     [WebPage] nvarchar(255),
     [ZipCode] nvarchar(50),
-    PRIMARY KEY ([CityID], [CustomerID])
+    PRIMARY KEY ([CustomerID])
 );
 CREATE TABLE [_Agendas] (
     [Agenda] nvarchar(1000),
     [CustomerID] int NOT NULL,
-    [Date] datetime,
+    [Date] datetime NOT NULL,
     [Employee] nvarchar(255),
-    PRIMARY KEY ([CustomerID])
+    PRIMARY KEY ([CustomerID], [Date])
 );
 CREATE TABLE [_AnswerClasses] (
     [ID] int NOT NULL,
@@ -46,12 +46,12 @@ CREATE TABLE [_AnswerClasses] (
 CREATE TABLE [_AnswerClassInfo] (
     [AnswerClassID] int NOT NULL,
     [AnswerField] nvarchar(255),
-    [AttributeID] int NOT NULL,
+    [AttributeID] int,
     [CustomerContext] bit,
     [DisplayField] nvarchar(255),
     [LevelNo] tinyint,
     [Table] nvarchar(255),
-    PRIMARY KEY ([AnswerClassID], [AttributeID])
+    PRIMARY KEY ([AnswerClassID])
 );
 CREATE TABLE [_Answers] (
     [ID] int NOT NULL,
@@ -120,13 +120,20 @@ CREATE TABLE [_Banknotes] (
     [Value] decimal(19,6),
     PRIMARY KEY ([ID])
 );
+CREATE TABLE [_Banks] (
+    [ID] int NOT NULL,
+    [Code] nvarchar(50),
+    [Name] nvarchar(250),
+    [StatusMask] tinyint,
+    PRIMARY KEY ([ID])
+);
 CREATE TABLE [_Barcodes] (
-    [Barcode] nvarchar(50),
+    [Barcode] nvarchar(50) NOT NULL,
     [ProductCode] nvarchar(255),
-    [ProductID] int NOT NULL,
+    [ProductID] int,
     [ProductName] nvarchar(250),
     [ProductNameSearch] nvarchar(255),
-    PRIMARY KEY ([ProductID])
+    PRIMARY KEY ([Barcode])
 );
 CREATE TABLE [_CampaignCustomerLinks] (
     [CampaignID] int NOT NULL,
@@ -236,8 +243,19 @@ CREATE TABLE [_Counties] (
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_CreditController] (
+    [AdvanceReceiptsEffects] decimal(19,6),
+    [AdvanceReceiptsNoEffects] decimal(19,6),
+    [CreditValue] decimal(19,6),
     [CustomerID] int NOT NULL,
+    [MaxOverdueDays] int,
+    [Orders] decimal(19,6),
+    [Overdues] int,
+    [ProformaInvoices] decimal(19,6),
+    [Sales] decimal(19,6),
     [SyncTime] datetime,
+    [Unconfirmed] decimal(19,6),
+    [Unpaid] decimal(19,6),
+    [UnpaidInvoices] int,
     PRIMARY KEY ([CustomerID])
 );
 CREATE TABLE [_Currencies] (
@@ -273,9 +291,22 @@ CREATE TABLE [_CustomerDecimalAttributes] (
     PRIMARY KEY ([AttributeID], [CustomerID])
 );
 CREATE TABLE [_CustomerEmployeeLinks] (
+    [CreditValue] decimal(19,6),
     [CustomerID] int NOT NULL,
+    [DaysMask] int,
     [EmployeeID] int NOT NULL,
+    [FrequencyID] int,
+    [PackagingWarnings] tinyint,
+    [PreferredTime] datetime,
+    [PreferredWeek] tinyint,
     PRIMARY KEY ([CustomerID], [EmployeeID])
+);
+CREATE TABLE [_CustomerEmployeeWeekLinks] (
+    [CustomerID] int NOT NULL,
+    [DaysMask] int,
+    [EmployeeID] int NOT NULL,
+    [Week] tinyint NOT NULL,
+    PRIMARY KEY ([CustomerID], [EmployeeID], [Week])
 );
 CREATE TABLE [_CustomerHierarchyItemLinks] (
     [AttributeID] int NOT NULL,
@@ -286,11 +317,22 @@ CREATE TABLE [_CustomerHierarchyItemLinks] (
 CREATE TABLE [_CustomerHierarchyItems] (
     [ID] int NOT NULL,
     [AttributeID] int,
+    [Children] int,
+    [LevelNo] tinyint,
     [Name] nvarchar(250),
+    [ParentID] int,
+    [StatusMask] tinyint,
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_CustomerHistory] (
     [CustomerID] int NOT NULL,
+    [LastOrder] tinyint,
+    [LastQuestionnaire] tinyint,
+    [LastReceipt] tinyint,
+    [LastSale] tinyint,
+    [LastSurvey] tinyint,
+    [LastVisit] tinyint,
+    [LastVisitPicture] tinyint,
     PRIMARY KEY ([CustomerID])
 );
 CREATE TABLE [_CustomerIntAttributes] (
@@ -310,6 +352,7 @@ CREATE TABLE [_CustomerListItems] (
     [ID] int NOT NULL,
     [AttributeID] int,
     [Name] nvarchar(250),
+    [StatusMask] tinyint,
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_CustomerPeriodAttributes] (
@@ -362,6 +405,13 @@ CREATE TABLE [_CustomerTextAttributes] (
     [Value] nvarchar(250),
     PRIMARY KEY ([AttributeID], [CustomerID])
 );
+CREATE TABLE [_CustomerThumbnails] (
+    [Image] blob,
+    [SourceID] int NOT NULL,
+    [SourceType] tinyint NOT NULL,
+    [UpdateDate] datetime,
+    PRIMARY KEY ([SourceType], [SourceID])
+);
 CREATE TABLE [_CustomListDetails] (
     [CurrencyID] int NOT NULL,
     [CustomListID] int NOT NULL,
@@ -390,14 +440,14 @@ CREATE TABLE [_CustomLists] (
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_DashboardItems] (
-    [Action] nvarchar(255) NOT NULL,
+    [Action] nvarchar(255),
     [Caption] nvarchar(255),
-    [Code] nvarchar(50),
-    [Context] tinyint,
+    [Code] nvarchar(50) NOT NULL,
+    [Context] tinyint NOT NULL,
     [Description] nvarchar(1000),
     [IsCustom] bit,
     [Position] tinyint,
-    PRIMARY KEY ([Action])
+    PRIMARY KEY ([Context], [Code])
 );
 CREATE TABLE [_Decorations] (
     [ID] int NOT NULL,
@@ -423,12 +473,12 @@ CREATE TABLE [_DeliveryAddresses] (
 );
 CREATE TABLE [_DepotFilterMULinks] (
     [DepotID] int NOT NULL,
-    [Filter1ID] int NOT NULL,
-    [Filter2ID] int NOT NULL,
-    [Filter3ID] int NOT NULL,
+    [Filter1ID] int,
+    [Filter2ID] int,
+    [Filter3ID] int,
     [MeasureUnitID] int NOT NULL,
-    [Name] nvarchar(250),
-    PRIMARY KEY ([DepotID], [Filter1ID], [Filter2ID], [Filter3ID], [MeasureUnitID])
+    [Name] nvarchar(250) NOT NULL,
+    PRIMARY KEY ([DepotID], [MeasureUnitID], [Name])
 );
 CREATE TABLE [_DepotMULinks] (
     [ID] int NOT NULL,
@@ -684,13 +734,13 @@ CREATE TABLE [_Employees] (
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_EmployeeStockBatchInfo] (
-    [Batch] nvarchar(255),
+    [Batch] nvarchar(255) NOT NULL,
     [Damaged] decimal(19,6),
     [ExpirationDate] datetime,
     [hhc] bit,
     [ProductID] int NOT NULL,
     [Quantity] decimal(19,6),
-    PRIMARY KEY ([ProductID])
+    PRIMARY KEY ([ProductID], [Batch])
 );
 CREATE TABLE [_EmployeeStocks] (
     [Damaged] decimal(19,6),
@@ -701,9 +751,9 @@ CREATE TABLE [_EmployeeStocks] (
 CREATE TABLE [_ExchangeRates] (
     [BankID] int NOT NULL,
     [CurrencyID] int NOT NULL,
-    [Date] datetime,
+    [Date] datetime NOT NULL,
     [Value] decimal(19,6),
-    PRIMARY KEY ([BankID], [CurrencyID])
+    PRIMARY KEY ([BankID], [CurrencyID], [Date])
 );
 CREATE TABLE [_ExpressionCustomerLinks] (
     [CustomerID] int NOT NULL,
@@ -833,6 +883,23 @@ CREATE TABLE [_hhcFieldLinks] (
     [SortField] nvarchar(255),
     PRIMARY KEY ([FieldID])
 );
+CREATE TABLE [_hhcFields] (
+    [ID] int NOT NULL,
+    [AttributeID] int,
+    [Caption] nvarchar(255),
+    [DecimalPlaces] tinyint,
+    [DefaultValue] nvarchar(255),
+    [EditorType] tinyint,
+    [EntityID] int,
+    [GroupID] int,
+    [MaxLength] int,
+    [MaxValue] decimal(19,6),
+    [MinValue] decimal(19,6),
+    [Name] nvarchar(250),
+    [Position] smallint,
+    [PropertiesMask] smallint,
+    PRIMARY KEY ([ID])
+);
 CREATE TABLE [_hhcGroups] (
     [ID] int NOT NULL,
     [Caption] nvarchar(255),
@@ -852,10 +919,17 @@ CREATE TABLE [_hhcPermissions] (
 );
 CREATE TABLE [_HierarchyLevels] (
     [AttributeID] int NOT NULL,
-    [LevelNo] tinyint,
+    [LevelNo] tinyint NOT NULL,
     [Name] nvarchar(250),
     [NameSg] nvarchar(255),
-    PRIMARY KEY ([AttributeID])
+    PRIMARY KEY ([AttributeID], [LevelNo])
+);
+CREATE TABLE [_ImageTags] (
+    [ID] int NOT NULL,
+    [Category] tinyint,
+    [Name] nvarchar(250),
+    [StatusMask] tinyint,
+    PRIMARY KEY ([ID])
 );
 CREATE TABLE [_InfoDiscounts] (
     [ID] int NOT NULL,
@@ -881,17 +955,17 @@ CREATE TABLE [_InstallRequestDecorationLinks] (
 );
 CREATE TABLE [_InstallRequestDetails] (
     [AssetRequestID] int NOT NULL,
-    [DecorationID] int NOT NULL,
+    [DecorationID] int,
     [ExternalExecution] bit,
-    [FridgeID] int NOT NULL,
-    [FridgeTypeID] int NOT NULL,
-    [HierarchyItemID] int NOT NULL,
-    [InstallationAreaID] int NOT NULL,
+    [FridgeID] int,
+    [FridgeTypeID] int,
+    [HierarchyItemID] int,
+    [InstallationAreaID] int,
     [InstallationFrom] datetime,
     [InstallationTo] datetime,
     [Quantity] decimal(19,6),
     [RelocationNo] int,
-    PRIMARY KEY ([AssetRequestID], [DecorationID], [FridgeID], [FridgeTypeID], [HierarchyItemID], [InstallationAreaID])
+    PRIMARY KEY ([AssetRequestID])
 );
 CREATE TABLE [_InstallRequestProductLinks] (
     [AssetRequestID] int NOT NULL,
@@ -899,13 +973,13 @@ CREATE TABLE [_InstallRequestProductLinks] (
     PRIMARY KEY ([AssetRequestID], [ProductID])
 );
 CREATE TABLE [_KPIFormulaItems] (
-    [GroupSourceID] int NOT NULL,
-    [GroupSourceType] nvarchar(255),
+    [GroupSourceID] int,
+    [GroupSourceType] tinyint,
     [KPIID] int NOT NULL,
-    [NumeratorItem] bit,
+    [NumeratorItem] bit NOT NULL,
     [SourceID] int NOT NULL,
-    [SourceType] nvarchar(255),
-    PRIMARY KEY ([GroupSourceID], [KPIID], [SourceID])
+    [SourceType] tinyint NOT NULL,
+    PRIMARY KEY ([KPIID], [SourceType], [SourceID], [NumeratorItem])
 );
 CREATE TABLE [_KPIs] (
     [ID] int NOT NULL,
@@ -922,8 +996,8 @@ CREATE TABLE [_KPIs] (
 CREATE TABLE [_LastVisitInfo] (
     [CustomerID] int NOT NULL,
     [Date] datetime,
-    [EmployeeID] int NOT NULL,
-    PRIMARY KEY ([CustomerID], [EmployeeID])
+    [EmployeeID] int,
+    PRIMARY KEY ([CustomerID])
 );
 CREATE TABLE [_Links] (
     [ID] int NOT NULL,
@@ -1003,14 +1077,14 @@ CREATE TABLE [_Objectives] (
 );
 CREATE TABLE [_OfferDetailFeedbacks] (
     [DeliveryFeedback] nvarchar(255),
-    [DeliveryFeedbackID] int NOT NULL,
+    [DeliveryFeedbackID] int,
     [FeedbackBy] nvarchar(255),
     [FeedbackDate] datetime,
     [OfferDetailID] int NOT NULL,
     [PriceFeedback] nvarchar(255),
-    [PriceFeedbackID] int NOT NULL,
+    [PriceFeedbackID] int,
     [VisitID] int NOT NULL,
-    PRIMARY KEY ([DeliveryFeedbackID], [OfferDetailID], [PriceFeedbackID], [VisitID])
+    PRIMARY KEY ([OfferDetailID], [VisitID])
 );
 CREATE TABLE [_OfferDetails] (
     [ID] int NOT NULL,
@@ -1201,11 +1275,11 @@ CREATE TABLE [_OrderDetailsDiscountInfo] (
     PRIMARY KEY ([DiscountID], [OrderDetailID])
 );
 CREATE TABLE [_OrderProposals] (
-    [Type] tinyint,
+    [Type] tinyint NOT NULL,
     [CustomerID] int NOT NULL,
     [ProductID] int NOT NULL,
     [Quantity] decimal(19,6),
-    PRIMARY KEY ([CustomerID], [ProductID])
+    PRIMARY KEY ([Type], [CustomerID], [ProductID])
 );
 CREATE TABLE [_Orders] (
     [ID] int NOT NULL,
@@ -1292,7 +1366,7 @@ CREATE TABLE [_PlanningItems] (
 );
 CREATE TABLE [_Plannings] (
     [ID] int NOT NULL,
-    [BOAGenerated] nvarchar(255),
+    [BOAGenerated] bit,
     [EmployeeID] int,
     [StartDate] datetime,
     PRIMARY KEY ([ID])
@@ -1327,15 +1401,65 @@ CREATE TABLE [_PriceSurvey] (
     [VisitID] int NOT NULL,
     PRIMARY KEY ([ProductID], [VisitID])
 );
+CREATE TABLE [_Printers] (
+    [ID] int NOT NULL,
+    [BoldSelectCodes] nvarchar(255),
+    [BoldUnselectCodes] nvarchar(255),
+    [CodePage] int,
+    [FinalizeCodes] nvarchar(255),
+    [InitializeCodes] nvarchar(255),
+    [ItalicSelectCodes] nvarchar(255),
+    [ItalicUnselectCodes] nvarchar(255),
+    [LinesAfter] tinyint,
+    [LinesBefore] tinyint,
+    [Name] nvarchar(250),
+    [NewLineCodes] nvarchar(255),
+    [PropertiesMask] int,
+    PRIMARY KEY ([ID])
+);
+CREATE TABLE [_PrintLayouts] (
+    [ID] int NOT NULL,
+    [DocumentTypeID] tinyint,
+    [Name] nvarchar(250),
+    PRIMARY KEY ([ID])
+);
+CREATE TABLE [_PrintOperations] (
+    [ID] int NOT NULL,
+    [Name] nvarchar(250),
+    PRIMARY KEY ([ID])
+);
 CREATE TABLE [_PrintTemplateItems] (
-    [Category] nvarchar(255),
+    [ID] int NOT NULL,
+    [Align] tinyint,
+    [Bold] bit,
+    [Category] tinyint,
+    [ColumnNo] int,
+    [Format] nvarchar(255),
+    [Italic] bit,
     [Item] nvarchar(255),
-    [PrintTemplateLineID] int NOT NULL,
-    PRIMARY KEY ([PrintTemplateLineID])
+    [Length] int,
+    [PrintTemplateLineID] int,
+    [StartFrom] int,
+    [Type] nvarchar(1),
+    PRIMARY KEY ([ID])
 );
 CREATE TABLE [_PrintTemplateLines] (
     [ID] int NOT NULL,
+    [DetailsCollection] nvarchar(255),
+    [LineNo] int,
     [PrintTemplateID] int,
+    PRIMARY KEY ([ID])
+);
+CREATE TABLE [_PrintTemplates] (
+    [ID] int NOT NULL,
+    [Copies] tinyint,
+    [DetailsNo] int,
+    [LinkedDocumentTypeID] tinyint,
+    [Name] nvarchar(250),
+    [PrinterID] int,
+    [PrintLayoutID] int,
+    [PrintOperationID] int,
+    [StatusMask] tinyint,
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_ProductAssortments] (
@@ -1392,13 +1516,17 @@ CREATE TABLE [_ProductHierarchyItemLinks] (
 CREATE TABLE [_ProductHierarchyItems] (
     [ID] int NOT NULL,
     [AttributeID] int,
+    [Children] int,
+    [LevelNo] tinyint,
     [Name] nvarchar(250),
+    [ParentID] int,
+    [StatusMask] tinyint,
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_ProductImageLinks] (
-    [ImageLink] nvarchar(255),
+    [ImageLink] nvarchar(255) NOT NULL,
     [ProductID] int NOT NULL,
-    PRIMARY KEY ([ProductID])
+    PRIMARY KEY ([ProductID], [ImageLink])
 );
 CREATE TABLE [_ProductInfo] (
     [Caption] nvarchar(255),
@@ -1439,6 +1567,7 @@ CREATE TABLE [_ProductListItems] (
     [ID] int NOT NULL,
     [AttributeID] int,
     [Name] nvarchar(250),
+    [StatusMask] tinyint,
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_ProductLists] (
@@ -1464,10 +1593,10 @@ CREATE TABLE [_ProductPeriodAttributes] (
 );
 CREATE TABLE [_ProductResultDetails] (
     [Delete] bit,
-    [Position] tinyint,
+    [Position] tinyint NOT NULL,
     [ProductResultID] int NOT NULL,
     [Response] nvarchar(1000),
-    PRIMARY KEY ([ProductResultID])
+    PRIMARY KEY ([ProductResultID], [Position])
 );
 CREATE TABLE [_ProductResults] (
     [ID] int NOT NULL,
@@ -1502,11 +1631,18 @@ CREATE TABLE [_ProductTextAttributes] (
     [Value] nvarchar(250),
     PRIMARY KEY ([AttributeID], [ProductID])
 );
+CREATE TABLE [_ProductThumbnails] (
+    [Image] blob,
+    [SourceID] int NOT NULL,
+    [SourceType] tinyint NOT NULL,
+    [UpdateDate] datetime,
+    PRIMARY KEY ([SourceType], [SourceID])
+);
 CREATE TABLE [_PromotionBonuses] (
     [ID] int NOT NULL,
     [Bonus] decimal(19,6),
-    [BonusGroup] nvarchar(255),
-    [BonusNo] int,
+    [BonusGroup] tinyint,
+    [BonusNo] tinyint,
     [BonusType] tinyint,
     [MeasureUnitID] int,
     [ProductExpressionID] int,
@@ -1551,12 +1687,12 @@ CREATE TABLE [_Promotions] (
     [Comment] nvarchar(1000),
     [CustomerExpressionID] int,
     [EndDate] datetime,
-    [Granted] nvarchar(255),
+    [Granted] int,
     [Name] nvarchar(250),
     [ProductID] int,
     [PropertiesMask] tinyint,
-    [Quantity] decimal(19,6),
-    [TotalQuantity] decimal(19,6),
+    [Quantity] int,
+    [TotalQuantity] int,
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_QProductInfo] (
@@ -1587,9 +1723,9 @@ CREATE TABLE [_QuestionnaireCategories] (
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_QuestionnaireGroupImageLinks] (
-    [ImageLink] nvarchar(255),
+    [ImageLink] nvarchar(255) NOT NULL,
     [QuestionnaireGroupID] int NOT NULL,
-    PRIMARY KEY ([QuestionnaireGroupID])
+    PRIMARY KEY ([QuestionnaireGroupID], [ImageLink])
 );
 CREATE TABLE [_QuestionnaireGroupQuestionLks] (
     [ID] int NOT NULL,
@@ -1614,7 +1750,7 @@ CREATE TABLE [_QuestionnaireGroups] (
 CREATE TABLE [_QuestionnaireResults] (
     [ID] int NOT NULL,
     [CustomerID] int,
-    [Details] nvarchar(1000),
+    [Details] int,
     [EmployeeID] int,
     [QuestionnaireID] int,
     [ResultDate] datetime,
@@ -1626,10 +1762,10 @@ CREATE TABLE [_Questionnaires] (
     [CategoryID] int,
     [Comments] nvarchar(1000),
     [CustomerExpressionID] int,
-    [Mandatory] bit,
+    [Mandatory] tinyint,
     [Name] nvarchar(250),
     [Position] int,
-    [PropertiesMask] tinyint,
+    [PropertiesMask] smallint,
     [QuestionnaireClassID] int,
     [QuestionnaireID] int,
     [ShortName] nvarchar(50),
@@ -1723,13 +1859,13 @@ CREATE TABLE [_RequestStatuses] (
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_SaleDetailBatchInfo] (
-    [Batch] nvarchar(255),
+    [Batch] nvarchar(255) NOT NULL,
     [Damaged] decimal(19,6),
     [ExpirationDate] datetime,
     [hhc] bit,
     [Quantity] decimal(19,6),
     [SaleDetailID] int NOT NULL,
-    PRIMARY KEY ([SaleDetailID])
+    PRIMARY KEY ([SaleDetailID], [Batch])
 );
 CREATE TABLE [_SaleDetailBonusLinks] (
     [Counter] int,
@@ -1786,9 +1922,9 @@ CREATE TABLE [_SaleDetails] (
     [CurrencyPrice] decimal(19,6),
     [CustomListID] int,
     [Damaged] decimal(19,6),
-    [DetailType] nvarchar(255),
+    [DetailType] tinyint,
     [Discount] decimal(19,6),
-    [GroupNo] int,
+    [GroupNo] tinyint,
     [LineNo] int,
     [MeasureUnitID] int,
     [Price] decimal(19,6),
@@ -1823,15 +1959,15 @@ CREATE TABLE [_SaleDetailsDiscountInfo] (
 );
 CREATE TABLE [_SaleDetailSNInfo] (
     [SaleDetailID] int NOT NULL,
-    [SerialNumber] nvarchar(255),
-    PRIMARY KEY ([SaleDetailID])
+    [SerialNumber] nvarchar(255) NOT NULL,
+    PRIMARY KEY ([SaleDetailID], [SerialNumber])
 );
 CREATE TABLE [_SaleProposals] (
-    [Type] tinyint,
+    [Type] tinyint NOT NULL,
     [CustomerID] int NOT NULL,
     [ProductID] int NOT NULL,
     [Quantity] decimal(19,6),
-    PRIMARY KEY ([CustomerID], [ProductID])
+    PRIMARY KEY ([Type], [CustomerID], [ProductID])
 );
 CREATE TABLE [_Sales] (
     [ID] int NOT NULL,
@@ -1875,6 +2011,15 @@ CREATE TABLE [_Sales] (
     [Weight] decimal(19,6),
     PRIMARY KEY ([ID])
 );
+CREATE TABLE [_SalesInfo] (
+    [CustomerID] int NOT NULL,
+    [Discount] decimal(19,6),
+    [MeasureUnitID] int,
+    [Price] decimal(19,6),
+    [ProductID] int NOT NULL,
+    [Quantity] decimal(19,6),
+    PRIMARY KEY ([CustomerID], [ProductID])
+);
 CREATE TABLE [_SalesPotentialItems] (
     [ID] int NOT NULL,
     [Name] nvarchar(250),
@@ -1897,18 +2042,18 @@ CREATE TABLE [_SequenceDetails] (
 CREATE TABLE [_ServiceRequestDetails] (
     [AssetRequestID] int NOT NULL,
     [FridgeID] int NOT NULL,
-    [MalfunctionTypeID] int NOT NULL,
+    [MalfunctionTypeID] int,
     [OtherInfo] nvarchar(1000),
-    PRIMARY KEY ([AssetRequestID], [FridgeID], [MalfunctionTypeID])
+    PRIMARY KEY ([AssetRequestID], [FridgeID])
 );
 CREATE TABLE [_StockAdjustmentDetailBatchInfo] (
-    [Batch] nvarchar(255),
+    [Batch] nvarchar(255) NOT NULL,
     [Damaged] decimal(19,6),
     [ExpirationDate] datetime,
     [hhc] bit,
     [Quantity] decimal(19,6),
     [StockAdjustmentDetailID] int NOT NULL,
-    PRIMARY KEY ([StockAdjustmentDetailID])
+    PRIMARY KEY ([StockAdjustmentDetailID], [Batch])
 );
 CREATE TABLE [_StockAdjustmentDetails] (
     [ID] int NOT NULL,
@@ -1927,12 +2072,12 @@ CREATE TABLE [_StockAdjustments] (
     PRIMARY KEY ([ID])
 );
 CREATE TABLE [_StockNoteDetailBatchInfo] (
-    [Batch] nvarchar(255),
+    [Batch] nvarchar(255) NOT NULL,
     [ExpirationDate] datetime,
     [hhc] bit,
     [Quantity] decimal(19,6),
     [StockNoteDetailID] int NOT NULL,
-    PRIMARY KEY ([StockNoteDetailID])
+    PRIMARY KEY ([StockNoteDetailID], [Batch])
 );
 CREATE TABLE [_StockNoteDetails] (
     [ID] int NOT NULL,
@@ -1994,7 +2139,7 @@ CREATE TABLE [_SurveyQuestionLinks] (
 );
 CREATE TABLE [_SurveyQuestions] (
     [ID] int NOT NULL,
-    [AnswerType] nvarchar(255),
+    [AnswerType] tinyint,
     [CategoryID] int,
     [Text] nvarchar(255),
     PRIMARY KEY ([ID])
@@ -2003,7 +2148,7 @@ CREATE TABLE [_Surveys] (
     [ID] int NOT NULL,
     [CustomerExpressionID] int,
     [EndDate] datetime,
-    [Mandatory] bit,
+    [Mandatory] tinyint,
     [Name] nvarchar(250),
     [ProductExpressionID] int,
     [PropertiesMask] tinyint,
@@ -2060,14 +2205,14 @@ CREATE TABLE [_TIRProductValues] (
 );
 CREATE TABLE [_Undelivered] (
     [CustomerID] int NOT NULL,
-    [OrderDate] datetime,
+    [OrderDate] datetime NOT NULL,
     [ProductID] int NOT NULL,
     [Quantity] decimal(19,6),
     [ROrderDate] datetime,
     [RQuantity] decimal(19,6),
-    [RUndelivered] nvarchar(255),
-    [Undelivered] nvarchar(255),
-    PRIMARY KEY ([CustomerID], [ProductID])
+    [RUndelivered] decimal(19,6),
+    [Undelivered] decimal(19,6),
+    PRIMARY KEY ([CustomerID], [ProductID], [OrderDate])
 );
 CREATE TABLE [_UninstallReasons] (
     [ID] int NOT NULL,
@@ -2079,17 +2224,17 @@ CREATE TABLE [_UninstallRequestDetails] (
     [AssetRequestID] int NOT NULL,
     [Condition] nvarchar(255),
     [FridgeID] int NOT NULL,
-    [UninstallReasonID] int NOT NULL,
-    PRIMARY KEY ([AssetRequestID], [FridgeID], [UninstallReasonID])
+    [UninstallReasonID] int,
+    PRIMARY KEY ([AssetRequestID], [FridgeID])
 );
 CREATE TABLE [_UnloadingNoteDetailBatchInfo] (
-    [Batch] nvarchar(255),
+    [Batch] nvarchar(255) NOT NULL,
     [Damaged] decimal(19,6),
     [ExpirationDate] datetime,
     [hhc] bit,
     [Quantity] decimal(19,6),
     [UnloadingNoteDetailID] int NOT NULL,
-    PRIMARY KEY ([UnloadingNoteDetailID])
+    PRIMARY KEY ([UnloadingNoteDetailID], [Batch])
 );
 CREATE TABLE [_UnloadingNoteDetails] (
     [ID] int NOT NULL,
@@ -2139,19 +2284,19 @@ CREATE TABLE [_UnpaidInvoices] (
     [CustomerID] int NOT NULL,
     [Date] datetime,
     [DueDate] datetime,
-    [EmployeeID] int NOT NULL,
+    [EmployeeID] int,
     [Extra] nvarchar(255),
     [InvoiceSeries] nvarchar(255),
     [LinkID] nvarchar(50) NOT NULL,
     [Packaging] bit,
-    [SaleID] int NOT NULL,
+    [SaleID] int,
     [TotalValue] decimal(19,6),
     [UnconfirmedValue] decimal(19,6),
     [UnpaidValue] decimal(19,6),
-    PRIMARY KEY ([CustomerID], [EmployeeID], [LinkID], [SaleID])
+    PRIMARY KEY ([CustomerID], [LinkID])
 );
 CREATE TABLE [_UnpaidValidation] (
-    [CustomerExpressionID] int NOT NULL,
+    [CustomerExpressionID] int,
     [FullLockOnUnpaidInvoicesNo] int,
     [FullLockOnUnpaidOverdueDays] int,
     [FullLockOnUnpaidOverdueNo] int,
@@ -2159,11 +2304,11 @@ CREATE TABLE [_UnpaidValidation] (
     [LockOnUnpaidOverdueDays] int,
     [LockOnUnpaidOverdueNo] int,
     [Main] bit,
-    [Position] int,
+    [Position] int NOT NULL,
     [WarningOnUnpaidInvoicesNo] int,
     [WarningOnUnpaidOverdueDays] int,
     [WarningOnUnpaidOverdueNo] int,
-    PRIMARY KEY ([CustomerExpressionID])
+    PRIMARY KEY ([Position])
 );
 CREATE TABLE [_Users] (
     [ID] int NOT NULL,
@@ -2190,7 +2335,7 @@ CREATE TABLE [_VisitFrequencies] (
 CREATE TABLE [_VisitHistory] (
     [CustomerID] int NOT NULL,
     [ProductID] int NOT NULL,
-    [Date] datetime,
+    [Date] datetime NOT NULL,
     [StockRank] int,
     [Stock] decimal(19,6),
     [OrderRank] int,
@@ -2205,27 +2350,29 @@ CREATE TABLE [_VisitHistory] (
     [SalePrice] decimal(19,6),
     [SaleDiscount] decimal(19,6),
     [VisitRank] int,
-    PRIMARY KEY ([CustomerID], [ProductID])
+    PRIMARY KEY ([CustomerID], [ProductID], [Date])
 );
 CREATE TABLE [_VisitIRPictureResults] (
     [Delete] bit,
-    [PictureNo] int,
+    [PictureNo] int NOT NULL,
+    [Result] nvarchar(255),
     [VisitID] int NOT NULL,
-    PRIMARY KEY ([VisitID])
+    PRIMARY KEY ([VisitID], [PictureNo])
 );
 CREATE TABLE [_VisitIRQuestionnaireLinks] (
-    [PictureNo] tinyint,
+    [Delete] int,
+    [PictureNo] tinyint NOT NULL,
     [QuestionnaireID] int NOT NULL,
     [VisitID] int NOT NULL,
-    PRIMARY KEY ([QuestionnaireID], [VisitID])
+    PRIMARY KEY ([VisitID], [QuestionnaireID], [PictureNo])
 );
 CREATE TABLE [_VisitIRScenes] (
     [VisitID] int NOT NULL,
-    [PictureNo] tinyint,
-    [LineNo] tinyint,
-    [ColumnNo] tinyint,
+    [PictureNo] tinyint NOT NULL,
+    [LineNo] tinyint NOT NULL,
+    [ColumnNo] tinyint NOT NULL,
     [Delete] bit,
-    PRIMARY KEY ([VisitID])
+    PRIMARY KEY ([VisitID], [PictureNo], [LineNo], [ColumnNo])
 );
 CREATE TABLE [_Visits] (
     [ID] int NOT NULL,
@@ -2239,7 +2386,7 @@ CREATE TABLE [_Visits] (
     [IRComment] nvarchar(255),
     [Agenda] nvarchar(1000),
     [NextVisit] datetime,
-    [PropertiesMask] tinyint,
+    [PropertiesMask] smallint,
     [VisitID] int,
     PRIMARY KEY ([ID])
 );
@@ -2255,10 +2402,10 @@ CREATE TABLE [_VisitSyncTableLinks] (
 CREATE TABLE [_VisitTimes] (
     [EndTime] datetime,
     [GPSAccuracy] float,
-    [GPSProvider] nvarchar(255),
+    [GPSProvider] tinyint,
     [GPSTime] datetime,
-    [Latitude] float,
-    [Longitude] float,
+    [Latitude] decimal(19,6),
+    [Longitude] decimal(19,6),
     [StartTime] datetime,
     [VisitID] int NOT NULL,
     PRIMARY KEY ([VisitID])
@@ -2266,7 +2413,7 @@ CREATE TABLE [_VisitTimes] (
 CREATE TABLE [_Warehouses] (
     [ID] int NOT NULL,
     [Name] nvarchar(250),
-    [PropertiesMask] tinyint,
+    [PropertiesMask] smallint,
     [StatusMask] tinyint,
     PRIMARY KEY ([ID])
 );
