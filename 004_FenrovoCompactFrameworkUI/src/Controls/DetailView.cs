@@ -56,6 +56,38 @@ namespace Fenrovo.CompactFramework.UI.Controls
             _layoutManager = new GridLayoutManager(context, _columnsCount);
             _layoutManager.SetSpanSizeLookup(new DetailViewSpanLookup(this));
             SetLayoutManager(_layoutManager);
+            LoadItems(context, attrs);
+        }
+
+        /// <summary>
+        /// Adds the items declared in the XML resource that the layout names in app:items: each
+        /// element is an item type of this namespace, app:key its Name, and its other attributes
+        /// the item's properties (app:caption sets Caption, "@string/x" values are read from the
+        /// string resources).
+        /// </summary>
+        private void LoadItems(Context context, IAttributeSet attrs)
+        {
+            var itemsId = attrs?.GetAttributeResourceValue("http://schemas.android.com/apk/res-auto", "items", 0) ?? 0;
+            if (itemsId == 0)
+                return;
+            System.Xml.Linq.XElement root;
+            using (var stream = context.Resources.OpenRawResource(itemsId))
+                root = System.Xml.Linq.XElement.Load(stream);
+            foreach (var element in root.Elements())
+            {
+                var type = typeof(DetailItem).Assembly.GetType(typeof(DetailItem).Namespace + "." + element.Name.LocalName, true);
+                var item = (DetailItem)Activator.CreateInstance(type);
+                foreach (var attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration))
+                {
+                    var name = attribute.Name.LocalName == "key" ? "Name" : char.ToUpperInvariant(attribute.Name.LocalName[0]) + attribute.Name.LocalName.Substring(1);
+                    var property = type.GetProperty(name);
+                    string value = attribute.Value;
+                    if (value.StartsWith("@string/", StringComparison.Ordinal))
+                        value = context.Resources.GetString(context.Resources.GetIdentifier(value.Substring(8), "string", context.PackageName));
+                    property.SetValue(item, Convert.ChangeType(value, property.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+                }
+                Items.Add(item);
+            }
         }
 
         #region Properties
