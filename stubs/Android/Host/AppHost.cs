@@ -17,6 +17,42 @@ using Android.Widget;
 
 namespace Android.Host
 {
+    /// <summary>The app's console output, written to the device log line by line.</summary>
+    internal sealed class LogcatWriter : TextWriter
+    {
+        private readonly string _level;
+        private readonly string _tag;
+        private readonly StringBuilder _line = new StringBuilder();
+
+        public LogcatWriter(string level, string tag)
+        {
+            _level = level;
+            _tag = tag;
+        }
+
+        public override Encoding Encoding => Encoding.UTF8;
+
+        public override void Write(char value)
+        {
+            lock (_line)
+            {
+                if (value == '\n')
+                {
+                    var text = _line.ToString().TrimEnd('\r');
+                    _line.Clear();
+                    if (text.Length > 0)
+                    {
+                        Device.Log(_level, _tag, text);
+                    }
+                }
+                else
+                {
+                    _line.Append(value);
+                }
+            }
+        }
+    }
+
     /// <summary>
     /// The headless device's launcher and its keyboard: loads the app assembly, creates the
     /// [Application] and calls OnCreate, starts the MainLauncher activity, then runs commands.
@@ -37,13 +73,14 @@ namespace Android.Host
         public Assembly App { get; }
 
         public static string Usage =>
-            "usage: Android.Host [APP.dll] [--data FOLDER] [--resources FOLDER] [--camera PICTURE] [--file FILE] [--gps LAT,LON] [--bluetooth OUTFILE] [--barcode PICTURE] [--rows N]\n" +
+            "usage: Android.Host [APP.dll] [--data FOLDER] [--resources FOLDER] [--camera PICTURE] [--file FILE] [--gps LAT,LON] [--bluetooth OUTFILE] [--barcode PICTURE] [--rows N] [--console]\n" +
             "  APP.dll     the app assembly (default: 001_FenrovoTaltedex's build output, found from here upwards)\n" +
             "  --data      the device's data folder (app files, databases, preferences, sdcard); default a temp folder\n" +
             "  --resources the app's merged Resources folder (default: Resources next to APP.dll)\n" +
             "  --camera    a picture the camera 'takes'; --file a file the user 'picks'; --gps a position; --bluetooth a file a paired printer writes to;\n" +
             "              --barcode a picture the barcode scanner reads\n" +
-            "  --rows      how many list rows are made at a time (default 50)";
+            "  --rows      how many list rows are made at a time (default 50)\n" +
+            "  --console   let the app's console output through (else it goes to the device log)";
 
         public static string CommandsHelp =>
             "commands (one a line):\n" +
@@ -66,6 +103,7 @@ namespace Android.Host
         public static int Run(string[] args)
         {
             string app = null, data = null, resources = null;
+            bool keepConsole = false;
             var inputs = new Dictionary<string, string>();
             for (int i = 0; i < args.Length; i++)
             {
@@ -85,8 +123,18 @@ namespace Android.Host
                         Console.WriteLine(Usage);
                         Console.WriteLine(CommandsHelp);
                         return 0;
+                    case "--console":
+                        keepConsole = true;
+                        break;
                     default: app = args[i]; break;
                 }
+            }
+            // as on a device, what the app writes to the console goes to the log (logcat.txt in the data folder)
+            var stdout = Console.Out;
+            if (!keepConsole)
+            {
+                Console.SetOut(new LogcatWriter("I", "stdout"));
+                Console.SetError(new LogcatWriter("W", "stderr"));
             }
             AppHost host;
             try
@@ -95,12 +143,12 @@ namespace Android.Host
             }
             catch (Exception ex)
             {
-                Console.Error.WriteLine("cannot start: " + ex.Message);
-                Console.Error.WriteLine(Usage);
+                stdout.WriteLine("cannot start: " + ex.Message);
+                stdout.WriteLine(Usage);
                 return 2;
             }
-            Console.WriteLine($"data folder: {Device.DataFolder}");
-            Console.WriteLine(host.Screen());
+            stdout.WriteLine($"data folder: {Device.DataFolder} (log: logcat.txt there)");
+            stdout.WriteLine(host.Screen());
             string line;
             while ((line = Console.ReadLine()) != null)
             {
@@ -113,7 +161,8 @@ namespace Android.Host
                 {
                     break;
                 }
-                Console.WriteLine(host.Execute(line));
+                stdout.WriteLine(host.Execute(line));
+                stdout.Flush();
             }
             host.Quit();
             return 0;
@@ -555,6 +604,18 @@ namespace Android.Host
                 if (c is CompoundButton cb)
                 {
                     sb.Append(cb.Checked ? " on" : " off");
+                }
+                if (c is EditText et)
+                {
+                    var label = LabelOf(et);
+                    if (!string.IsNullOrEmpty(label))
+                    {
+                        sb.Append(" label: ").Append(label);
+                    }
+                    if (!string.IsNullOrEmpty(et.DisplayedText))
+                    {
+                        sb.Append(" \"").Append(et.DisplayedText).Append('"');
+                    }
                 }
                 if (!c.Enabled)
                 {
@@ -1000,7 +1061,7 @@ namespace Android.Host
                 return $"expanded '{found.Title}'";
             }
             var handled = perform(found);
-            return $"picked menu '{found.Title}'" + (handled ? string.Empty : " (nothing handled it)");
+            return $"picked menu '{found.Title?.Trim()}'" + (handled ? string.Empty : " (no handler said it was handled)");
         }
 
         public string Back() => Act(() =>
