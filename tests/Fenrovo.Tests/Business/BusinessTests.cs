@@ -67,6 +67,9 @@ namespace Fenrovo.Tests.Business
 
             var server = new SyncServerInfo("stand-in") { Urls = new List<string> { _server.Url } };
             var profile = new SyncProfileInfo { SyncServerName = server.Name, UserName = "tester" };
+            // A fixture made earlier in the process left its own server and profile of these names.
+            LocalSettings.Instance.SyncServers.RemoveAll(s => s.Name == server.Name);
+            LocalSettings.Instance.SyncProfiles.RemoveAll(p => p.Name == profile.Name);
             LocalSettings.Instance.SyncServers.Add(server);
             LocalSettings.Instance.SyncProfiles.Add(profile);
             LocalSettings.Instance.CurrentSyncProfile = profile.Name;
