@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Android.Content.Res;
 using Android.Hosting;
 using Android.Runtime;
@@ -141,6 +142,10 @@ namespace Android.Graphics.Drawables
                 {
                     d = new BitmapDrawable(res, BitmapFactory.DecodeFile(file) ?? Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888));
                 }
+                else if (file != null)
+                {
+                    d = FromXml(res, file);
+                }
                 else
                 {
                     d = new ResourceDrawable();
@@ -148,6 +153,106 @@ namespace Android.Graphics.Drawables
             }
             d.ResourceId = id;
             return d;
+        }
+
+        /// <summary>An XML drawable by its root element (animation-list, layer-list, shape, selector, color …).</summary>
+        private static Drawable FromXml(Resources res, string file)
+        {
+            System.Xml.Linq.XElement root;
+            try
+            {
+                root = System.Xml.Linq.XDocument.Load(file).Root;
+            }
+            catch (Exception)
+            {
+                return new ResourceDrawable();
+            }
+            System.Xml.Linq.XNamespace android = "http://schemas.android.com/apk/res/android";
+            Drawable Child(System.Xml.Linq.XElement item)
+            {
+                var reference = (string)item.Attribute(android + "drawable");
+                if (reference != null && ResourceTable.TryParseReference(reference, out var type, out var name, out var framework))
+                {
+                    var id = ResourceTable.FindId(type, name, framework);
+                    if (id != 0)
+                    {
+                        try
+                        {
+                            return FromResource(res, id);
+                        }
+                        catch (Resources.NotFoundException)
+                        {
+                        }
+                    }
+                }
+                var inner = item.Elements().FirstOrDefault();
+                return inner != null ? FromElement(inner) : new ResourceDrawable();
+            }
+            Drawable FromElement(System.Xml.Linq.XElement e)
+            {
+                switch (e.Name.LocalName)
+                {
+                    case "animation-list":
+                        var anim = new AnimationDrawable { OneShot = (string)e.Attribute(android + "oneshot") == "true" };
+                        foreach (var item in e.Elements().Where(x => x.Name.LocalName == "item"))
+                        {
+                            int.TryParse((string)item.Attribute(android + "duration"), out var duration);
+                            anim.AddFrame(Child(item), duration);
+                        }
+                        return anim;
+                    case "layer-list":
+                        var layers = e.Elements().Where(x => x.Name.LocalName == "item").ToList();
+                        var layer = new LayerDrawable(layers.Select(Child).ToArray());
+                        for (int i = 0; i < layers.Count; i++)
+                        {
+                            var idRef = (string)layers[i].Attribute(android + "id");
+                            if (idRef != null && ResourceTable.TryParseReference(idRef, out _, out var idName, out _))
+                            {
+                                layer.SetId(i, ResourceTable.GetOrAddId(idName));
+                            }
+                        }
+                        return layer;
+                    case "transition":
+                        return new TransitionDrawable(e.Elements().Where(x => x.Name.LocalName == "item").Select(Child).ToArray());
+                    case "selector":
+                        var states = new StateListDrawable();
+                        foreach (var item in e.Elements().Where(x => x.Name.LocalName == "item"))
+                        {
+                            states.AddState(new int[0], Child(item));
+                        }
+                        return states;
+                    case "shape":
+                        var shape = new GradientDrawable();
+                        var solid = e.Elements().FirstOrDefault(x => x.Name.LocalName == "solid");
+                        var color = (string)solid?.Attribute(android + "color");
+                        if (color != null)
+                        {
+                            shape.SetColor(ResourceValues.ParseColor(color));
+                        }
+                        return shape;
+                    case "color":
+                        return new ColorDrawable(new Color(ResourceValues.ParseColor((string)e.Attribute(android + "color"))));
+                    case "bitmap":
+                    case "nine-patch":
+                        var src = (string)e.Attribute(android + "src");
+                        if (src != null && ResourceTable.TryParseReference(src, out var t, out var n, out var fw))
+                        {
+                            var id = ResourceTable.FindId(t, n, fw);
+                            if (id != 0 && FromResource(res, id) is BitmapDrawable bd)
+                            {
+                                return bd;
+                            }
+                        }
+                        return new BitmapDrawable(res, Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888));
+                    case "inset":
+                        return new InsetDrawable(Child(e), 0);
+                    case "ripple":
+                        return new RippleDrawable(null, e.Elements().Where(x => x.Name.LocalName == "item").Select(Child).FirstOrDefault(), null);
+                    default:
+                        return new ResourceDrawable();
+                }
+            }
+            return FromElement(root);
         }
 
         public interface ICallback : IJavaObject
