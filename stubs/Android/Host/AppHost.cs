@@ -207,6 +207,8 @@ namespace Android.Host
             }
             // as on the device, the app's home is its files folder (Personal, LocalApplicationData …)
             Environment.SetEnvironmentVariable("HOME", Device.Folder("files"));
+            Directory.CreateDirectory(Path.Combine(Device.Folder("files"), ".local", "share"));
+            Directory.CreateDirectory(Path.Combine(Device.Folder("files"), ".config"));
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
             Device.ResourcesFolder = resourcesFolder ?? Path.Combine(appDir, "Resources");
