@@ -456,9 +456,10 @@ namespace Android.Content.Res
             {
                 styleName = sname;
             }
+            var styleableNames = ResourceTable.StyleableAttributeNames(attrs);
             for (int i = 0; i < attrs.Length; i++)
             {
-                var name = ResourceTable.NameOf(attrs[i], "attr");
+                var name = styleableNames?[i] ?? ResourceTable.NameOf(attrs[i], "attr");
                 if (name == null)
                 {
                     continue;

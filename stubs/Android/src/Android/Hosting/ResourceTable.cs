@@ -370,6 +370,60 @@ namespace Android.Hosting
             }
         }
 
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<int[], string[]> _styleableNames
+            = new System.Runtime.CompilerServices.ConditionalWeakTable<int[], string[]>();
+
+        /// <summary>
+        /// The attribute names of a styleable array the app passes (Resource.Styleable.X), from the
+        /// index constants X_name = i of the class that holds it; null when it is no styleable.
+        /// </summary>
+        public static string[] StyleableAttributeNames(int[] array)
+        {
+            if (array == null)
+            {
+                return null;
+            }
+            if (_styleableNames.TryGetValue(array, out var cached))
+            {
+                return cached;
+            }
+            string[] names = null;
+            foreach (var asm in Device.AppAssemblies)
+            {
+                foreach (var resource in ResourceClasses(asm))
+                {
+                    var styleable = resource.GetNestedType("Styleable", BindingFlags.Public | BindingFlags.NonPublic);
+                    if (styleable == null)
+                    {
+                        continue;
+                    }
+                    var fields = styleable.GetFields(BindingFlags.Public | BindingFlags.Static);
+                    var owner = fields.FirstOrDefault(f => f.FieldType == typeof(int[]) && ReferenceEquals(f.GetValue(null), array));
+                    if (owner == null)
+                    {
+                        continue;
+                    }
+                    names = new string[array.Length];
+                    foreach (var f in fields.Where(f => f.FieldType == typeof(int) && f.Name.StartsWith(owner.Name + "_", StringComparison.Ordinal)))
+                    {
+                        var index = (int)f.GetValue(null);
+                        var name = f.Name.Substring(owner.Name.Length + 1);
+                        if (index >= 0 && index < names.Length && (names[index] == null || name.Length < names[index].Length))
+                        {
+                            names[index] = name;
+                        }
+                    }
+                    break;
+                }
+                if (names != null)
+                {
+                    break;
+                }
+            }
+            _styleableNames.AddOrUpdate(array, names);
+            return names;
+        }
+
         /// <summary>A styleable's attribute array by its name (Resource.Styleable.NAME).</summary>
         public static int[] GetStyleable(string name)
         {
