@@ -309,17 +309,18 @@ INSERT INTO [_Products] ([ID], [LinkID], [Code], [Name], [ShortName], [Filter1ID
     (8, 'P-008', 'PK001', 'Returnable crate', 'Crate', 3, 1, 1, 5, 5, 1, 1200, '0901', 0, 3, NULL),
     (9, 'P-009', 'PS001', 'Shelf display stand', 'Display', 3, 1, 1, 1, 1, 1, 4000, '0951', 0, 2, NULL),
     (10, 'P-010', 'CP001', 'Rival sparkling water 1.5 l', 'Rival water', 1, 2, 1, 1, 1, NULL, 1500, '0990', 0, 10, NULL);
+-- PropertiesMask: 1 sale unit, 2 report unit, 4 target unit, 8 default sale unit, 16 packaging option.
 INSERT INTO [_ProductMeasureUnitLinks] ([ProductID], [MeasureUnitID], [FromBase], [ToUpper], [Precision], [PropertiesMask]) VALUES
-    (1, 1, 1, 6, 0, 0), (1, 2, 6, 1, 0, 0),
-    (2, 1, 1, 12, 0, 0), (2, 2, 12, 1, 0, 0),
-    (3, 1, 1, 24, 0, 0), (3, 2, 24, 1, 0, 0),
-    (4, 1, 1, 10, 0, 0), (4, 2, 10, 1, 0, 0),
-    (5, 1, 1, 12, 0, 0), (5, 2, 12, 1, 0, 0),
-    (6, 3, 1, 1, 3, 0),
-    (7, 1, 1, 1, 0, 0),
-    (8, 5, 1, 1, 0, 0),
-    (9, 1, 1, 1, 0, 0),
-    (10, 1, 1, 1, 0, 0);
+    (1, 1, 1, 6, 0, 3), (1, 2, 6, 1, 0, 13),
+    (2, 1, 1, 12, 0, 3), (2, 2, 12, 1, 0, 13),
+    (3, 1, 1, 24, 0, 3), (3, 2, 24, 1, 0, 13),
+    (4, 1, 1, 10, 0, 3), (4, 2, 10, 1, 0, 13),
+    (5, 1, 1, 12, 0, 3), (5, 2, 12, 1, 0, 13),
+    (6, 3, 1, 1, 3, 15),
+    (7, 1, 1, 1, 0, 15),
+    (8, 5, 1, 1, 0, 9),
+    (9, 1, 1, 1, 0, 9),
+    (10, 1, 1, 1, 0, 3);
 INSERT INTO [_Barcodes] ([ProductID], [Barcode], [ProductCode], [ProductName], [ProductNameSearch]) VALUES
     (1, '8000000000011', 'BV001', 'Sparkling water 1.5 l', 'sparkling water 1.5 l'),
     (1, '8000000000066', 'BV001', 'Sparkling water 1.5 l', 'sparkling water 1.5 l'),

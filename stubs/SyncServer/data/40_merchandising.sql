@@ -103,17 +103,23 @@ INSERT INTO [_QuestionnaireGroupQuestionLks] ([ID], [QuestionnaireID], [Question
     (23, 7, 9, 11, 1);
 
 -- Earlier results: the agent's last shelf check at Corner Market, Nina's at Lowmere Cafe.
+-- Response holds the answer's ID for choice questions, the number for numeric ones (real
+-- numbers times 100).
 INSERT INTO [_QuestionnaireResults] ([ID], [QuestionnaireID], [CustomerID], [EmployeeID], [VisitID], [ResultDate], [Details]) VALUES
     (1, 1, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+30 minutes'), 6),
     (2, 1, 103, 2, NULL, datetime('now', 'localtime', 'start of day', '-40 days', '+15 hours'), 5),
-    (3, 4, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+35 minutes'), 3);
+    (3, 4, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+35 minutes'), 3),
+    (4, 2, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+36 minutes'), 2),
+    (5, 3, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+37 minutes'), 2);
 INSERT INTO [_GroupResults] ([ID], [QuestionnaireResultID], [QuestionnaireGroupID], [Pictures], [Delete]) VALUES
-    (1, 1, 1, 0, 0), (2, 1, 2, 0, 0), (3, 2, 1, 0, 0), (4, 3, 5, 0, 0), (5, 3, 6, 0, 0);
+    (1, 1, 1, 0, 0), (2, 1, 2, 0, 0), (3, 2, 1, 0, 0), (4, 3, 5, 0, 0), (5, 3, 6, 0, 0), (6, 4, 3, 0, 0), (7, 5, 4, 0, 0);
 INSERT INTO [_QuestionResults] ([ID], [QuestionnaireResultID], [QuestionnaireGroupID], [QuestionID], [Response], [BigResponse], [IR], [Delete]) VALUES
-    (1, 1, 1, 1, '1', NULL, 0, 0), (2, 1, 1, 2, '1', NULL, 0, 0), (3, 1, 1, 3, '0', NULL, 0, 0), (4, 1, 1, 6, '4', NULL, 0, 0),
+    (1, 1, 1, 1, '1', NULL, 0, 0), (2, 1, 1, 2, '1', NULL, 0, 0), (3, 1, 1, 3, '2', NULL, 0, 0), (4, 1, 1, 6, '4', NULL, 0, 0),
     (5, 1, 2, 4, '1', NULL, 0, 0), (6, 1, 2, 5, '1', NULL, 0, 0),
-    (7, 2, 1, 1, '1', NULL, 0, 0), (8, 2, 1, 2, '0', NULL, 0, 0), (9, 2, 1, 3, '1', NULL, 0, 0), (10, 2, 1, 6, '2', NULL, 0, 0), (11, 2, 2, 4, '0', NULL, 0, 0),
-    (12, 3, 5, 11, '1', NULL, 0, 0), (13, 3, 6, 12, '5', NULL, 0, 0), (14, 3, 6, 15, '', 'Shelf was moved next to the till; the owner wants a second display.', 0, 0);
+    (7, 2, 1, 1, '1', NULL, 0, 0), (8, 2, 1, 2, '2', NULL, 0, 0), (9, 2, 1, 3, '1', NULL, 0, 0), (10, 2, 1, 6, '2', NULL, 0, 0), (11, 2, 2, 4, '2', NULL, 0, 0),
+    (12, 3, 5, 11, '1', NULL, 0, 0), (13, 3, 6, 12, '5', NULL, 0, 0), (14, 3, 6, 15, '', 'Shelf was moved next to the till; the owner wants a second display.', 0, 0),
+    (15, 4, 3, 7, '1', NULL, 0, 0), (16, 4, 3, 8, '2', NULL, 0, 0),
+    (17, 5, 4, 9, '59', NULL, 0, 0), (18, 5, 4, 10, '169', NULL, 0, 0);
 INSERT INTO [_QuestionResultDetails] ([QuestionResultID], [Response]) VALUES (13, '5');
 
 -- ---------------------------------------------------------------- product info (packs, QR collection)
@@ -144,7 +150,7 @@ INSERT INTO [_ProductResultDetails] ([ProductResultID], [Position], [Response], 
 -- Numerator/Denominator: sum, avg, count over the formula items, "qcount" or a number.
 -- Formula items: SourceType 0 = product SourceID, 255 = question SourceID.
 INSERT INTO [_KPIs] ([ID], [Code], [Name], [Type], [Target], [Bonus], [QuestionnaireClassID], [Numerator], [Denominator]) VALUES
-    (1, 'OSA', 'On-shelf availability', 0, 0.9, 20, 1, 'sum', 'count'),
+    (1, 'LISTED', 'Products on the shelf', 0, 0.9, 20, 1, 'sum', 'count'),
     (2, 'FACE', 'Water facings', 1, 4, 10, 1, 'sum', '1'),
     (3, 'PRICE', 'Average shelf price', 2, 1.0, NULL, 3, 'avg', '1');
 INSERT INTO [_KPIFormulaItems] ([KPIID], [SourceType], [SourceID], [GroupSourceType], [GroupSourceID], [NumeratorItem]) VALUES
@@ -222,14 +228,16 @@ INSERT INTO [_CampaignCustomerLinks] ([CampaignID], [CustomerID], [StartDate]) V
     (2, 105, datetime('now', 'localtime', 'start of day', '-2 days'));
 
 -- ---------------------------------------------------------------- offers
-INSERT INTO [_OfferStatuses] ([ID], [Name]) VALUES (1, 'Draft'), (2, 'Sent'), (3, 'Accepted'), (4, 'Rejected'), (5, 'Expired');
+-- Status 5 = sent and waiting for the customer's answer (the active offers); 13 and 20 are the
+-- answers the agent can record.
+INSERT INTO [_OfferStatuses] ([ID], [Name]) VALUES (1, 'Draft'), (5, 'Sent to the customer'), (13, 'Accepted'), (20, 'Rejected'), (25, 'Expired');
 INSERT INTO [_OfferFeedbackOptions] ([ID], [Name], [PropertiesMask], [StatusMask]) VALUES
     (1, 'Price too high', 1, 1), (2, 'Price fine', 1, 1), (3, 'Delivery too late', 2, 1), (4, 'Delivery fine', 2, 1);
 INSERT INTO [_Offers] ([ID], [CustomerID], [ContactID], [OfferDate], [RequestedOn], [ChangedOn], [ExpirationDate], [Value], [VATValue], [Comment], [Feedback], [OfferStatusID], [CreatedBy], [Details]) VALUES
     (1, 101, 1, datetime('now', 'localtime', 'start of day', '-5 days'), datetime('now', 'localtime', 'start of day', '-6 days'), NULL,
-        datetime('now', 'localtime', 'start of day', '+25 days'), 149.00, 32.78, 'Capsules for the new coffee corner', NULL, 2, 'Mara Kest', 2),
+        datetime('now', 'localtime', 'start of day', '+25 days'), 149.00, 32.78, 'Capsules for the new coffee corner', NULL, 5, 'Mara Kest', 2),
     (2, 102, 3, datetime('now', 'localtime', 'start of day', '-20 days'), datetime('now', 'localtime', 'start of day', '-21 days'), datetime('now', 'localtime', 'start of day', '-3 days'),
-        datetime('now', 'localtime', 'start of day', '+10 days'), 57.60, 5.76, 'Juice for the summer', 'Wants a lower price', 2, 'Mara Kest', 1);
+        datetime('now', 'localtime', 'start of day', '+10 days'), 57.60, 5.76, 'Juice for the summer', 'Wants a lower price', 5, 'Mara Kest', 1);
 INSERT INTO [_OfferDetails] ([ID], [OfferID], [LineNo], [ProductID], [MeasureUnitID], [Quantity], [BasicMeasureUnitID], [BasicQuantity], [CurrencyID], [CurrencyPrice], [CurrencyEntryPrice],
     [Price], [EntryPrice], [VAT], [Discount], [Value], [VATValue], [DeliveryDays], [Accepted], [Comment], [PriceFeedback], [PriceFeedbackID], [DeliveryFeedback], [DeliveryFeedbackID]) VALUES
     (1, 1, 1, 7, 1, 10, 1, 10, 1, 13.50, 10.00, 13.50, 10.00, 0.22, 0.09, 135.00, 29.70, 3, 0, NULL, NULL, NULL, NULL, NULL),

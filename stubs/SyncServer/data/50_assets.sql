@@ -48,11 +48,15 @@ INSERT INTO [_FridgeSurveyProductLinks] ([FridgeSurveyDetailID], [ProductID], [D
 INSERT INTO [_AssetRequests] ([ID], [CustomerID], [VisitID], [RequestDate], [RequestType], [RequestStatusID], [RequestedBy], [Comment], [OtherInfo]) VALUES
     (1, 104, 5, datetime('now', 'localtime', 'start of day', '-7 days', '+12 hours', '+5 minutes'), 1, 1, 'Dario Vell', 'Kiosk wants a cooler for the summer', NULL),
     (2, 102, 2, datetime('now', 'localtime', 'start of day', '-3 days', '+11 hours', '+20 minutes'), 5, 2, 'Dario Vell', 'Not cold enough', 'Call Tom before coming'),
-    (3, 103, 4, datetime('now', 'localtime', 'start of day', '-8 days', '+15 hours'), 3, 1, 'Dario Vell', 'Cafe closes in winter', NULL);
+    (3, 103, 4, datetime('now', 'localtime', 'start of day', '-8 days', '+15 hours'), 3, 1, 'Dario Vell', 'Cafe closes in winter', NULL),
+    (4, 101, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+50 minutes'), 2, 3, 'Dario Vell', 'New wrap for the cooler', NULL);
 INSERT INTO [_InstallRequestDetails] ([AssetRequestID], [FridgeTypeID], [FridgeID], [HierarchyItemID], [DecorationID], [InstallationAreaID], [Quantity], [RelocationNo],
     [InstallationFrom], [InstallationTo], [ExternalExecution]) VALUES
     (1, 1, 3, 43, 1, 1, 1, NULL, datetime('now', 'localtime', 'start of day', '+5 days'), datetime('now', 'localtime', 'start of day', '+20 days'), 0);
-INSERT INTO [_InstallRequestDecorationLinks] ([AssetRequestID], [DecorationID], [Quantity]) VALUES (1, 1, 1);
+INSERT INTO [_InstallRequestDetails] ([AssetRequestID], [FridgeTypeID], [FridgeID], [HierarchyItemID], [DecorationID], [InstallationAreaID], [Quantity], [RelocationNo],
+    [InstallationFrom], [InstallationTo], [ExternalExecution]) VALUES
+    (4, 1, 1, 43, 1, 1, 1, NULL, datetime('now', 'localtime', 'start of day', '-5 days'), datetime('now', 'localtime', 'start of day', '-2 days'), 0);
+INSERT INTO [_InstallRequestDecorationLinks] ([AssetRequestID], [DecorationID], [Quantity]) VALUES (1, 1, 1), (4, 1, 1);
 INSERT INTO [_InstallRequestProductLinks] ([AssetRequestID], [ProductID]) VALUES (1, 1), (1, 3);
 INSERT INTO [_ServiceRequestDetails] ([AssetRequestID], [FridgeID], [MalfunctionTypeID], [OtherInfo]) VALUES (2, 2, 1, 'Shows 9 C');
 INSERT INTO [_UninstallRequestDetails] ([AssetRequestID], [FridgeID], [UninstallReasonID], [Condition]) VALUES (3, 5, 3, 'Good');
