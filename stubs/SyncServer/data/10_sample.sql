@@ -212,6 +212,8 @@ INSERT INTO [_VisitFrequencies] ([ID], [Name], [StatusMask], [Value]) VALUES
     (3, 'Monthly', 1, 0.25);
 
 -- OwnerID: the customer that owns this one (itself when independent); 104 belongs to 101.
+-- PropertiesMask: 1 planned this week, 32 owner of other customers, 64 assigned to the agent,
+-- 512 blocked, 1024 good payer, 4096 gets delivery notes.
 INSERT INTO [_Customers] ([ID], [Name], [AddressInfo], [ContactInfo], [OwnerID], [FiscalCode], [RegistrationNo], [UniqueCode],
     [Bank], [BankAccount], [BankID], [DepotID], [MaxCredit], [PaymentDay], [PaymentModeID], [PaymentTerm], [PropertiesMask], [StatusMask],
     [Comment], [Details], [DeliveryAddress], [CustomerID]) VALUES
@@ -220,7 +222,7 @@ INSERT INTO [_Customers] ([ID], [Name], [AddressInfo], [ContactInfo], [OwnerID],
     (102, 'Greenleaf Grocery', 'Mill Road 12, Ashford Vale', 'Tom Reyes, 010 333 4444', 102, 'IT00000000102', 'R-102', 'C102',
      'Harbour Savings', 'IT00X0000000000000000000102', 2, 1, 1500, 15, 2, 60, 65, 1, NULL, NULL, 'Mill Road 14, Ashford Vale', NULL),
     (103, 'Lowmere Cafe', 'Square 1, Lowmere', 'Ana Brook, 010 555 6666', 103, 'IT00000000103', 'R-103', 'C103',
-     'First Bank', NULL, 1, 1, 500, 0, 1, 0, 64, 1, 'Pays cash', NULL, 'Square 1, Lowmere', NULL),
+     'First Bank', NULL, 1, 1, 500, 0, 1, 0, 4160, 1, 'Pays cash', NULL, 'Square 1, Lowmere', NULL),
     (104, 'Harbour Kiosk', 'Pier 3, Kestrel Bay', 'Lia Moor, 010 111 2230', 101, 'IT00000000101', 'R-104', 'C104',
      'First Bank', 'IT00X0000000000000000000101', 1, 1, 300, 30, 1, 30, 64, 1, 'Same owner as Corner Market', NULL, 'Pier 3, Kestrel Bay', NULL),
     (105, 'Sunrise Bakery', 'Station Road 2, Oakridge', 'Olek Brandt, 010 777 8888', 105, 'IT00000000105', 'R-105', 'C105',
@@ -309,13 +311,14 @@ INSERT INTO [_Products] ([ID], [LinkID], [Code], [Name], [ShortName], [Filter1ID
     (8, 'P-008', 'PK001', 'Returnable crate', 'Crate', 3, 1, 1, 5, 5, 1, 1200, '0901', 0, 3, NULL),
     (9, 'P-009', 'PS001', 'Shelf display stand', 'Display', 3, 1, 1, 1, 1, 1, 4000, '0951', 0, 2, NULL),
     (10, 'P-010', 'CP001', 'Rival sparkling water 1.5 l', 'Rival water', 1, 2, 1, 1, 1, NULL, 1500, '0990', 0, 10, NULL);
+-- A quantity in a unit is quantity * FromBase / ToUpper basic units (the basic unit is 1 / 1).
 -- PropertiesMask: 1 sale unit, 2 report unit, 4 target unit, 8 default sale unit, 16 packaging option.
 INSERT INTO [_ProductMeasureUnitLinks] ([ProductID], [MeasureUnitID], [FromBase], [ToUpper], [Precision], [PropertiesMask]) VALUES
-    (1, 1, 1, 6, 0, 3), (1, 2, 6, 1, 0, 13),
-    (2, 1, 1, 12, 0, 3), (2, 2, 12, 1, 0, 13),
-    (3, 1, 1, 24, 0, 3), (3, 2, 24, 1, 0, 13),
-    (4, 1, 1, 10, 0, 3), (4, 2, 10, 1, 0, 13),
-    (5, 1, 1, 12, 0, 3), (5, 2, 12, 1, 0, 13),
+    (1, 1, 1, 1, 0, 3), (1, 2, 6, 1, 0, 13),
+    (2, 1, 1, 1, 0, 3), (2, 2, 12, 1, 0, 13),
+    (3, 1, 1, 1, 0, 3), (3, 2, 24, 1, 0, 13),
+    (4, 1, 1, 1, 0, 3), (4, 2, 10, 1, 0, 13),
+    (5, 1, 1, 1, 0, 3), (5, 2, 12, 1, 0, 13),
     (6, 3, 1, 1, 3, 15),
     (7, 1, 1, 1, 0, 15),
     (8, 5, 1, 1, 0, 9),
