@@ -161,11 +161,5 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                 }
             }
         }
-
-        /// <summary>
-        /// True while the list reloads after a filter change; it raises no change, so setting it
-        /// starts no other reload.
-        /// </summary>
-        public bool IsBusy { get; set; }
     }
 }
