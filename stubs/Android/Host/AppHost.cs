@@ -507,7 +507,7 @@ namespace Android.Host
         private static string MenuText(MenuItemImpl item)
         {
             var id = item.ItemId > 0 ? ResourceTable.NameOf(item.ItemId, "id") : null;
-            var text = item.Title ?? id ?? "(item)";
+            var text = item.Title?.Trim() ?? id ?? "(item)";
             if (id != null && id != text)
             {
                 text += " [" + id + "]";
@@ -1049,7 +1049,7 @@ namespace Android.Host
                 var home = new MenuImpl(top).Add(0, Android.Resource.Id.Home, 0, "home");
                 return top.PerformOptionsItemSelected(home) ? "tapped home (up)" : "home (up) did nothing";
             }
-            var found = menu.Flatten().FirstOrDefault(i => string.Equals(i.Title, item, StringComparison.OrdinalIgnoreCase)
+            var found = menu.Flatten().FirstOrDefault(i => string.Equals(i.Title?.Trim(), item, StringComparison.OrdinalIgnoreCase)
                     || (i.ItemId > 0 && string.Equals(ResourceTable.NameOf(i.ItemId, "id"), item, StringComparison.OrdinalIgnoreCase)))
                 ?? menu.Flatten().FirstOrDefault(i => i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0)
                 ?? throw new InputError($"no menu item '{item}' (menu: {string.Join(", ", menu.Flatten().Select(MenuText))})");
