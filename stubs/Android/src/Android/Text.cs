@@ -231,7 +231,9 @@ namespace Android.Text
             }
         }
 
-        /// <summary>Called after every change (the EditText that owns this text listens).</summary>
+        /// <summary>Called before and after every change (the EditText that owns this text listens): start, before, count.</summary>
+        internal Action<int, int, int> Changing;
+
         internal Action<int, int, int> Changed;
 
         public static SpannableStringBuilder ValueOf(ICharSequence source) => source as SpannableStringBuilder ?? new SpannableStringBuilder(source);
@@ -273,6 +275,7 @@ namespace Android.Text
             }
             var s = source.ToString();
             var before = en - st;
+            Changing?.Invoke(st, before, s.Length);
             Chars.Remove(st, before);
             Chars.Insert(st, s);
             var delta = s.Length - before;

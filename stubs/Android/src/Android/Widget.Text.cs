@@ -235,7 +235,37 @@ namespace Android.Widget
 
         /// <summary>How the text is kept: an editable builder for edit texts, the sequence itself otherwise.</summary>
         internal virtual ICharSequence StoreText(ICharSequence text, BufferType type)
-            => type == BufferType.Editable ? new SpannableStringBuilder(text) : type == BufferType.Spannable && !(text is ISpannable) ? new SpannableString(text) : text;
+            => type == BufferType.Editable ? Watch(new SpannableStringBuilder(text)) : type == BufferType.Spannable && !(text is ISpannable) ? new SpannableString(text) : text;
+
+        /// <summary>Edits made through EditableText (typing, Append, Insert …) tell the watchers, as on a device.</summary>
+        internal SpannableStringBuilder Watch(SpannableStringBuilder editable)
+        {
+            editable.SetFilters(_filters);
+            editable.Changing = (start, before, count) =>
+            {
+                foreach (var w in _watchers.ToList())
+                {
+                    w.BeforeTextChanged(editable, start, before, count);
+                }
+                BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(editable.ToString(), start, before, count));
+            };
+            editable.Changed = (start, before, count) =>
+            {
+                OnTextChanged(editable, start, before, count);
+                foreach (var w in _watchers.ToList())
+                {
+                    w.OnTextChanged(editable, start, before, count);
+                }
+                TextChanged?.Invoke(this, new TextChangedEventArgs(editable.ToString(), start, before, count));
+                foreach (var w in _watchers.ToList())
+                {
+                    w.AfterTextChanged(editable);
+                }
+                AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
+                RequestLayout();
+            };
+            return editable;
+        }
 
         /// <summary>What the user would read (password fields masked).</summary>
         public string DisplayedText
@@ -473,7 +503,11 @@ namespace Android.Widget
 
         public IInputFilter[] GetFilters() => _filters;
 
-        public void SetFilters(IInputFilter[] filters) => _filters = filters ?? new IInputFilter[0];
+        public void SetFilters(IInputFilter[] filters)
+        {
+            _filters = filters ?? new IInputFilter[0];
+            EditableText?.SetFilters(_filters);
+        }
 
         public string Error { get; private set; }
 
@@ -631,7 +665,7 @@ namespace Android.Widget
             }
         }
 
-        internal override ICharSequence StoreText(ICharSequence text, BufferType type) => new SpannableStringBuilder(text);
+        internal override ICharSequence StoreText(ICharSequence text, BufferType type) => Watch(new SpannableStringBuilder(text));
 
         public override void SetText(ICharSequence text, BufferType type) => base.SetText(text, BufferType.Editable);
 
@@ -681,24 +715,22 @@ namespace Android.Widget
             {
                 SetText(string.Empty);
             }
-            var current = (SpannableStringBuilder)TextFormatted;
             foreach (var ch in text)
             {
+                var current = (SpannableStringBuilder)TextFormatted;
+                var at = current.Length();
                 var source = (ICharSequence)new Java.Lang.String(ch.ToString());
                 if (KeyListener is IInputFilter keyFilter)
                 {
-                    source = keyFilter.FilterFormatted(source, 0, 1, current, current.Length(), current.Length()) ?? source;
-                }
-                foreach (var f in GetFilters())
-                {
-                    source = f.FilterFormatted(source, 0, source.Length(), current, current.Length(), current.Length()) ?? source;
+                    source = keyFilter.FilterFormatted(source, 0, 1, current, at, at) ?? source;
                 }
                 if (source.Length() == 0)
                 {
                     continue;
                 }
-                SetText(current.ToString() + source.ToString());
-                current = (SpannableStringBuilder)TextFormatted;
+                // the editable's own filters (the view's) apply in Replace
+                current.Replace(at, at, source);
+                SelectionStart = SelectionEnd = Length();
             }
             SetSelection(Length());
         }
