@@ -60,7 +60,13 @@ namespace Fenrovo.CompactFramework.UI.Bindings
 
         protected override void OnUpdateTarget(object value)
         {
-            View.Text = Convert.ToString(value);
+            // The same text is not set again: setting it raises TextChanged, whose value would be
+            // written back here without end when the value shows as other text (0 shown as "").
+            var text = Convert.ToString(value);
+            if (View.Text != text)
+            {
+                View.Text = text;
+            }
         }
 
         private async Task HandleTextBinding(string text)
