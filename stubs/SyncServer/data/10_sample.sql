@@ -16,7 +16,6 @@ INSERT INTO [_hhcParameters] ([Property], [Value], [Type]) VALUES
     ('LanguageLCID', '1033', 'int'),
     ('DefaultCountryID', '0', 'int'),
     ('ERPSystem', '0', 'int'),
-    ('Customer', '', 'string'),
     ('hhcVersion', '1.0', 'string'),
     ('PasswordBasedAuthentication', 'True', 'bool'),
     ('DefaultCurrencyID', '1', 'int'),
@@ -104,9 +103,24 @@ INSERT INTO [_hhcParameters] ([Property], [Value], [Type]) VALUES
     ('SyncOnline', 'False', 'bool'),
     ('SendPicturesOnMainDataSync', 'False', 'bool');
 
+-- Custom settings and custom tables. "Customer" names the customer edition; 'Lorlebex' makes the
+-- device build its presence tables from the rows below: ReportPresence = QuestionnaireID|
+-- CustomerID|AttributeID|ListItemID|Contracted|ResultDate (yyyy.MM.dd HH:mm:ss)|QuestionID|
+-- ResponseAnswerID|Present|Pictures, SummaryData = AttributeID|ListItemID|GroupSourceID|
+-- QuestionID|AnswerID (which answer counts as present for customers of a list item; one row
+-- per attribute, AttributeID being the key of the device's table).
 INSERT INTO [_CustomData] ([ID], [Property], [Value]) VALUES
     (1, 'PrivacyLinkText', 'Privacy notice'),
-    (2, 'PrivacyFileName', 'privacy.pdf');
+    (2, 'PrivacyFileName', 'privacy.pdf'),
+    (3, 'Customer', 'Lorlebex'),
+    (10, 'ReportPresence', '1|101|4|11|1|' || strftime('%Y.%m.%d %H:%M:%S', 'now', 'localtime', 'start of day', '-7 days', '+9 hours', '+30 minutes') || '|1|1|1|1'),
+    (11, 'ReportPresence', '1|101|4|11|1|' || strftime('%Y.%m.%d %H:%M:%S', 'now', 'localtime', 'start of day', '-7 days', '+9 hours', '+30 minutes') || '|3|2|0|0'),
+    (12, 'ReportPresence', '1|102|4|11|1||||0|0'),
+    (13, 'ReportPresence', '1|104|4|14|0||||0|0'),
+    (20, 'ReportPresenceCustomer_101', 'Corner Market Brenton'),
+    (21, 'ReportPresenceCustomer_102', 'Greenleaf Grocery'),
+    (22, 'ReportPresenceCustomer_104', 'Harbour Kiosk'),
+    (30, 'SummaryData', '4|11|1|1|1');
 
 -- ---------------------------------------------------------------- permissions
 -- Bit 16384 opens a module's documents, bit 1 (and 2, 4 ...) the finer rights.
