@@ -3,6 +3,9 @@
 -- the SQL strings and the model classes' readers; the device adds LUID, _DIRTY (and GUID for a
 -- key of several columns) itself. Tables that the app builds on the device (_UHeaders, _UProducts,
 -- _T*, _V* ..., DatabaseManager's local tables) are not here.
+-- A column's type is the one its reader asks for (GetByte: tinyint, GetInt16: smallint ...). The
+-- PRIMARY KEY names what identifies a row (the server replaces a row sent again with the same
+-- key); its columns are the only NOT NULL ones, as the device's table takes them over.
 
 CREATE TABLE [_ActivityTypes] (
     [ID] int NOT NULL,
