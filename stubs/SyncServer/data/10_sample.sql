@@ -71,7 +71,8 @@ INSERT INTO [_hhcParameters] ([Property], [Value], [Type]) VALUES
     ('MinPicturesPerVisit', '0', 'int'),
     ('WarningMissingPicturesDays', '7', 'int'),
     ('ImageComments', 'True', 'bool'),
-    ('CustomerImages', '1', 'int'),
+    -- CustomerImages: the customer attribute (15, PictureCode) whose value is the thumbnail's SourceID, then the kind (1 customer).
+    ('CustomerImages', '151', 'int'),
     ('IRPresenceClassID', '7', 'int'),
     ('IRShelfSpaceClassID', '8', 'int'),
     ('IRFacingClassID', '9', 'int'),
@@ -114,6 +115,9 @@ INSERT INTO [_CustomData] ([ID], [Property], [Value]) VALUES
     (3, 'Customer', 'Lorlebex'),
     (4, 'CampaignCustomerAttributeID', '3'),
     (5, 'EditBonusPercentWithDiscountedPrice', 'False'),
+    -- Image recognition through the in-app camera hand-over ("fenrovo") with the water model.
+    (6, 'IRCamera', 'fenrovo'),
+    (7, 'IRTrainedModel', 'aqua'),
     (10, 'ReportPresence', '1|101|4|11|1|' || strftime('%Y.%m.%d %H:%M:%S', 'now', 'localtime', 'start of day', '-7 days', '+9 hours', '+30 minutes') || '|1|1|1|1'),
     (11, 'ReportPresence', '1|101|4|11|1|' || strftime('%Y.%m.%d %H:%M:%S', 'now', 'localtime', 'start of day', '-7 days', '+9 hours', '+30 minutes') || '|3|2|0|0'),
     (12, 'ReportPresence', '1|102|4|11|1||||0|0'),

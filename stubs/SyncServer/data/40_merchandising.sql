@@ -201,12 +201,14 @@ INSERT INTO [_ImageTags] ([ID], [Name], [Category], [StatusMask]) VALUES
     (1, 'Shop front', 1, 1), (2, 'Shelf', 1, 1), (3, 'Promotion material', 1, 1),
     (4, 'Before', 2, 1), (5, 'After', 2, 1),
     (6, 'Beverages shelf', 3, 1), (7, 'Fridge', 3, 1);
--- Thumbnails (SourceType 1 picture of the product / customer): 16x16 PNG images.
+-- Thumbnails (SourceType 1 picture of the product / customer; customer lists that go by the
+-- picture attribute's type look for 5, integer): 16x16 PNG images.
 INSERT INTO [_ProductThumbnails] ([SourceType], [SourceID], [Image], [UpdateDate]) VALUES
     (1, 1, X'89504E470D0A1A0A0000000D4948445200000010000000100802000000909168360000001649444154789C63D0A8B843126218D530AA61F86A0000511B7C106C175A0D0000000049454E44AE426082', datetime('now', 'localtime', 'start of day', '-30 days')),
     (1, 5, X'89504E470D0A1A0A0000000D4948445200000010000000100802000000909168360000001649444154789C639816A541126218D530AA61F86A00004A331810DE85CDE90000000049454E44AE426082', datetime('now', 'localtime', 'start of day', '-30 days'));
 INSERT INTO [_CustomerThumbnails] ([SourceType], [SourceID], [Image], [UpdateDate]) VALUES
-    (1, 101, X'89504E470D0A1A0A0000000D4948445200000010000000100802000000909168360000001649444154789C63D0581040126218D530AA61F86A0000B42418109FE497BE0000000049454E44AE426082', datetime('now', 'localtime', 'start of day', '-30 days'));
+    (1, 101, X'89504E470D0A1A0A0000000D4948445200000010000000100802000000909168360000001649444154789C63D0581040126218D530AA61F86A0000B42418109FE497BE0000000049454E44AE426082', datetime('now', 'localtime', 'start of day', '-30 days')),
+    (5, 101, X'89504E470D0A1A0A0000000D4948445200000010000000100802000000909168360000001649444154789C63D0581040126218D530AA61F86A0000B42418109FE497BE0000000049454E44AE426082', datetime('now', 'localtime', 'start of day', '-30 days'));
 
 -- ---------------------------------------------------------------- campaigns
 -- Campaigns reach the customers listed in _CampaignCustomerLinks; their details name products.

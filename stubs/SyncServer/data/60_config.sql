@@ -22,7 +22,8 @@ INSERT INTO [_Attributes] ([ID], [Entity], [Type], [Position], [Name], [NameSg],
     (11, 2, 1, 1, 'Brand', 'Brand', 'Brand', 'Brand', 30, 0, NULL, 2, 34),
     (12, 2, 2, 2, 'Flavour', 'Flavour', 'Flavour', 'Flavour', 20, 0, NULL, 0, 2),
     (13, 1, 3, 8, 'OpeningHours', 'Opening hours', 'Hours', NULL, 40, 0, NULL, 0, 0),
-    (14, 1, 8, 9, 'Holidays', 'Holidays', 'Holidays', NULL, 40, 5, NULL, 0, 0);
+    (14, 1, 8, 9, 'Holidays', 'Holidays', 'Holidays', NULL, 40, 5, NULL, 0, 0),
+    (15, 1, 5, 10, 'PictureCode', 'Picture code', 'Picture', NULL, 6, 0, NULL, 0, 0);
 INSERT INTO [_HierarchyLevels] ([AttributeID], [LevelNo], [Name], [NameSg]) VALUES
     (5, 1, 'Regions', 'Region'), (5, 2, 'Areas', 'Area'),
     (11, 1, 'Brands', 'Brand'), (11, 2, 'Lines', 'Line');
@@ -39,7 +40,7 @@ INSERT INTO [_CustomerHierarchyItems] ([ID], [AttributeID], [Name], [ParentID], 
 INSERT INTO [_CustomerHierarchyItemLinks] ([AttributeID], [CustomerID], [HierarchyItemID]) VALUES
     (5, 101, 23), (5, 102, 23), (5, 103, 25), (5, 104, 24), (5, 105, 25);
 INSERT INTO [_CustomerDecimalAttributes] ([AttributeID], [CustomerID], [Value]) VALUES (6, 101, 120), (6, 102, 85), (6, 103, 40);
-INSERT INTO [_CustomerIntAttributes] ([AttributeID], [CustomerID], [Value]) VALUES (7, 101, 1998), (7, 102, 2011), (7, 105, 2025);
+INSERT INTO [_CustomerIntAttributes] ([AttributeID], [CustomerID], [Value]) VALUES (7, 101, 1998), (7, 102, 2011), (7, 105, 2025), (15, 101, 101);
 INSERT INTO [_CustomerBitAttributes] ([AttributeID], [CustomerID], [Value]) VALUES (8, 101, 1), (8, 102, 0), (8, 103, 0);
 INSERT INTO [_CustomerDateAttributes] ([AttributeID], [CustomerID], [Value]) VALUES (9, 101, '2024-02-01 00:00:00'), (9, 102, '2025-06-15 00:00:00');
 INSERT INTO [_CustomerTextAttributes] ([AttributeID], [CustomerID], [Value]) VALUES (13, 101, '7:00-20:00'), (13, 103, '8:00-18:00');
