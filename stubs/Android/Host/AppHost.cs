@@ -504,6 +504,81 @@ namespace Android.Host
             return sb.ToString().TrimEnd() + News();
         }
 
+        /// <summary>A navigation menu: its sub-menus as groups ("GROUP: item, item | GROUP2: …"), plain items as they are.</summary>
+        private static string NavigationText(MenuImpl menu)
+        {
+            var parts = new List<string>();
+            foreach (var item in menu.Items.Where(i => i.IsVisible))
+            {
+                if (item.HasSubMenu)
+                {
+                    parts.Add((item.Title?.Trim() ?? string.Empty) + ": " + string.Join(", ", ((MenuImpl)item.SubMenu).Items.Where(i => i.IsVisible).Select(MenuText)));
+                }
+                else
+                {
+                    parts.Add(MenuText(item));
+                }
+            }
+            return parts.Count == 0 ? "(empty)" : string.Join(" | ", parts);
+        }
+
+        private static bool DrawerOpen(View drawer)
+        {
+            for (var p = drawer.Parent as View; p != null; p = p.Parent as View)
+            {
+                if (p is Android.Support.V4.Widget.DrawerLayout dl)
+                {
+                    return dl.IsDrawerOpen(drawer);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>The navigation views on the screen (drawer menus, bottom navigation).</summary>
+        private static IEnumerable<(MenuImpl Menu, Func<IMenuItem, bool> Pick)> NavigationMenus()
+        {
+            var top = ActivityManager.Top;
+            if (top == null)
+            {
+                yield break;
+            }
+            foreach (var v in Visible(top.Window.DecorView))
+            {
+                if (v is Android.Support.Design.Widget.NavigationView nav)
+                {
+                    yield return ((MenuImpl)nav.Menu, nav.PerformItemSelected);
+                }
+                else if (v is Android.Support.Design.Widget.BottomNavigationView bottom)
+                {
+                    yield return ((MenuImpl)bottom.Menu, bottom.PerformItemSelected);
+                }
+            }
+        }
+
+        private static MenuItemImpl FindMenuItem(MenuImpl menu, string item)
+            => menu.Flatten().FirstOrDefault(i => !i.HasSubMenu && (string.Equals(i.Title?.Trim(), item, StringComparison.OrdinalIgnoreCase)
+                    || (i.ItemId > 0 && string.Equals(ResourceTable.NameOf(i.ItemId, "id"), item, StringComparison.OrdinalIgnoreCase))))
+                ?? menu.Flatten().FirstOrDefault(i => !i.HasSubMenu && i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0);
+
+        /// <summary>Picks an item of a navigation menu (raising its NavigationItemSelected, as a tap does); null when none has it.</summary>
+        private static string PickNavigationItem(string item)
+        {
+            foreach (var (menu, pick) in NavigationMenus())
+            {
+                var found = FindMenuItem(menu, item);
+                if (found != null)
+                {
+                    if (!found.IsEnabled)
+                    {
+                        throw new InputError($"navigation item '{found.Title?.Trim()}' is disabled");
+                    }
+                    pick(found);
+                    return $"picked navigation item '{found.Title?.Trim()}'";
+                }
+            }
+            return null;
+        }
+
         private static string MenuText(MenuItemImpl item)
         {
             var id = item.ItemId > 0 ? ResourceTable.NameOf(item.ItemId, "id") : null;
@@ -578,6 +653,12 @@ namespace Android.Host
                     return;
                 case Android.Support.V7.Widget.Toolbar _:
                     return;
+                case Android.Support.Design.Widget.NavigationView nav:
+                    sb.Append(indent).Append("  navigation").Append(DrawerOpen(nav) ? string.Empty : " (drawer closed)").Append(": ").AppendLine(NavigationText((MenuImpl)nav.Menu));
+                    break;
+                case Android.Support.Design.Widget.BottomNavigationView bottom:
+                    sb.Append(indent).Append("  navigation: ").AppendLine(NavigationText((MenuImpl)bottom.Menu));
+                    break;
             }
             if (v is ViewGroup g)
             {
@@ -606,6 +687,10 @@ namespace Android.Host
                 if (c is CompoundButton cb)
                 {
                     sb.Append(cb.Checked ? " on" : " off");
+                }
+                if (c is Spinner sp)
+                {
+                    sb.Append(" choices: ").Append(string.Join(" | ", sp.DropDownTexts().Select((t, i) => (i == sp.SelectedItemPosition ? "*" : string.Empty) + i + ":" + t)));
                 }
                 if (c is EditText et)
                 {
@@ -846,7 +931,11 @@ namespace Android.Host
             {
                 return MenuNow("home");
             }
-            var view = Find(what) ?? throw new InputError($"no view '{what}' on the screen");
+            var view = Find(what);
+            if (view == null)
+            {
+                return PickNavigationItem(what) ?? throw new InputError($"no view '{what}' on the screen");
+            }
             return ClickView(view);
         });
 
@@ -1051,8 +1140,11 @@ namespace Android.Host
             }
             var found = menu.Flatten().FirstOrDefault(i => string.Equals(i.Title?.Trim(), item, StringComparison.OrdinalIgnoreCase)
                     || (i.ItemId > 0 && string.Equals(ResourceTable.NameOf(i.ItemId, "id"), item, StringComparison.OrdinalIgnoreCase)))
-                ?? menu.Flatten().FirstOrDefault(i => i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0)
-                ?? throw new InputError($"no menu item '{item}' (menu: {string.Join(", ", menu.Flatten().Select(MenuText))})");
+                ?? menu.Flatten().FirstOrDefault(i => i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (found == null)
+            {
+                return PickNavigationItem(item) ?? throw new InputError($"no menu item '{item}' (menu: {string.Join(", ", menu.Flatten().Select(MenuText))})");
+            }
             if (!found.IsEnabled)
             {
                 throw new InputError($"menu item '{found.Title}' is disabled");

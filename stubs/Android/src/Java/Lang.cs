@@ -194,7 +194,8 @@ namespace Java.Lang
         public static implicit operator String(string value) => value == null ? null : new String(value);
     }
 
-    public abstract class Number : Object
+    /// <summary>As in Mono.Android, a boxed Java number converts with System.Convert (a view's Tag set from an int is read back with Convert.ToInt32).</summary>
+    public abstract class Number : Object, IConvertible
     {
         public abstract int IntValue();
         public abstract long LongValue();
@@ -202,6 +203,26 @@ namespace Java.Lang
         public virtual float FloatValue() => (float)DoubleValue();
         public virtual short ShortValue() => (short)IntValue();
         public virtual sbyte ByteValue() => (sbyte)IntValue();
+
+        private IConvertible Managed => (IConvertible)ToManaged();
+
+        TypeCode IConvertible.GetTypeCode() => Managed.GetTypeCode();
+        bool IConvertible.ToBoolean(IFormatProvider provider) => Managed.ToBoolean(provider);
+        byte IConvertible.ToByte(IFormatProvider provider) => Managed.ToByte(provider);
+        char IConvertible.ToChar(IFormatProvider provider) => Managed.ToChar(provider);
+        DateTime IConvertible.ToDateTime(IFormatProvider provider) => Managed.ToDateTime(provider);
+        decimal IConvertible.ToDecimal(IFormatProvider provider) => Managed.ToDecimal(provider);
+        double IConvertible.ToDouble(IFormatProvider provider) => Managed.ToDouble(provider);
+        short IConvertible.ToInt16(IFormatProvider provider) => Managed.ToInt16(provider);
+        int IConvertible.ToInt32(IFormatProvider provider) => Managed.ToInt32(provider);
+        long IConvertible.ToInt64(IFormatProvider provider) => Managed.ToInt64(provider);
+        sbyte IConvertible.ToSByte(IFormatProvider provider) => Managed.ToSByte(provider);
+        float IConvertible.ToSingle(IFormatProvider provider) => Managed.ToSingle(provider);
+        string IConvertible.ToString(IFormatProvider provider) => Managed.ToString(provider);
+        object IConvertible.ToType(Type conversionType, IFormatProvider provider) => Managed.ToType(conversionType, provider);
+        ushort IConvertible.ToUInt16(IFormatProvider provider) => Managed.ToUInt16(provider);
+        uint IConvertible.ToUInt32(IFormatProvider provider) => Managed.ToUInt32(provider);
+        ulong IConvertible.ToUInt64(IFormatProvider provider) => Managed.ToUInt64(provider);
     }
 
     public sealed class Integer : Number, IComparable
