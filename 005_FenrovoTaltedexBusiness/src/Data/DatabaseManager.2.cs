@@ -737,11 +737,11 @@ namespace Fenrovo.Taltedex.Business.Data
 						new TableColumn("Pictures", DbType.Int32) { IsNullable = true }
 						);
 					break;
-                case "_SummaryPhotoPresence":
-					DataContext.Database.CreateTable("_SummaryPhotoPresence",
+                case "_SummaryPhotoPresences":
+					DataContext.Database.CreateTable("_SummaryPhotoPresences",
 						new TableColumn("QuestionnaireID", DbType.Int32) { IsNullable = false },
 						new TableColumn("QuestionnaireGroupID", DbType.Int32) { IsPrimaryKey = true , IsNullable = false},
-						new TableColumn("QGroupName", DbType.String) { IsNullable = false, MaxLength = 50 },
+						new TableColumn("GroupName", DbType.String) { IsNullable = false, MaxLength = 50 },
 						new TableColumn("Question", DbType.String) { IsNullable = false, MaxLength = 255 },
 						new TableColumn("Response", DbType.String) { IsNullable = true, MaxLength = 50 },
 						new TableColumn("Presence", DbType.Byte) { IsNullable = false },
