@@ -469,6 +469,11 @@ namespace Android.Host
             {
                 sb.Append("menu: ").AppendLine(string.Join(", ", menu.Select(MenuText)));
             }
+            foreach (var expanded in menu.Where(i => i.IsActionViewExpanded && i.ActionView != null))
+            {
+                sb.Append("action view '").Append(expanded.Title?.Trim()).AppendLine("' (in the toolbar):");
+                Describe(expanded.ActionView, sb, 1);
+            }
             foreach (var popup in PopupWindow.ShowingWindows.ToList())
             {
                 sb.AppendLine("popup window:");
@@ -827,6 +832,11 @@ namespace Android.Host
             if (top != null)
             {
                 views.AddRange(Visible(top.Window.DecorView));
+                // An expanded action view (a search box) stands in the toolbar.
+                foreach (var expanded in top.OptionsMenu.Flatten().Where(i => i.IsActionViewExpanded && i.ActionView != null))
+                {
+                    views.AddRange(Visible(expanded.ActionView));
+                }
             }
             return views;
         }
