@@ -536,7 +536,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
         protected ObjectState OriginalState
         {
             get { return this._originalState; }
-            set { this._originalState = value; }
+            set { this._originalState = this._currentState = value; }
         }
 
         public bool HasProperty(string propertyName)
