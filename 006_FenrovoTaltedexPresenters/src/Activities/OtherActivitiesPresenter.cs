@@ -117,7 +117,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
                 // dialog opens, since the list is reloaded afterwards.
                 editActivityView.MaxAllowedTimelinePeriod = GetMaxAllowedTimelinePeriod(activityInfoItem);
                 await View.DisplayPresentationViewAsync(editActivityView, PredefinedButtons.OK | PredefinedButtons.Cancel, PresentationMode.Modal);
-                if (editActivityView.SavingResult == ViewResult.OK)
+                if (editActivityView.SavingResult == ViewResult.Yes)
                 {
                     // Reload only after a saved edit, so a cancelled dialog leaves the list and
                     // its neighbours unchanged.
@@ -150,8 +150,8 @@ namespace Fenrovo.Taltedex.Presenters.Activities
             bool delete = activityInfoItem.Source == ActivityInfoSource.Other;
             if (delete)
             {
-                // Deletion proceeds only if the user answers the question with OK.
-                delete = await View.ShowYesNoQuestionAsync(Resources.Activities_DeleteActivityConfirmation) == ViewResult.OK;
+                // Deletion proceeds only if the user answers the question with Yes.
+                delete = await View.ShowYesNoQuestionAsync(Resources.Activities_DeleteActivityConfirmation) == ViewResult.Yes;
             }
             if (delete)
             {
