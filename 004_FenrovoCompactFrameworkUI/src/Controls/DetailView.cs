@@ -146,8 +146,39 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         public void SetDataBinding(object dataSource)
         {
+            if (_dataSource is System.ComponentModel.INotifyPropertyChanged oldSource)
+                oldSource.PropertyChanged -= OnDataSourcePropertyChanged;
             _dataSource = dataSource;
+            if (_dataSource is System.ComponentModel.INotifyPropertyChanged newSource)
+                newSource.PropertyChanged += OnDataSourcePropertyChanged;
             Rebind();
+        }
+
+        /// <summary>
+        /// A property that changes in the data source (set by a presenter, a reset filter, a value
+        /// an editor coerced) shows at once in the items bound to it; an empty name rebinds all.
+        /// </summary>
+        private void OnDataSourcePropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (Android.OS.Looper.MyLooper() != Android.OS.Looper.MainLooper)
+            {
+                Post(() => OnDataSourcePropertyChanged(sender, e));
+                return;
+            }
+            if (sender != _dataSource)
+                return;
+            var items = Items.Where(item => string.IsNullOrEmpty(e.PropertyName) || item.DataMember == e.PropertyName).ToList();
+            var bindingInProgress = IsBindingInProgress;
+            IsBindingInProgress = true;
+            try
+            {
+                foreach (var item in items)
+                    item.BindData();
+            }
+            finally
+            {
+                IsBindingInProgress = bindingInProgress;
+            }
         }
 
         /// <summary>
@@ -489,6 +520,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
             if (disposing)
             {
                 Items.CollectionChanged -= OnItemsCollectionChanged;
+                if (_dataSource is System.ComponentModel.INotifyPropertyChanged source)
+                    source.PropertyChanged -= OnDataSourcePropertyChanged;
                 foreach (var item in _validatingItems)
                     item.Validating -= OnItemValidating;
                 _validatingItems.Clear();
