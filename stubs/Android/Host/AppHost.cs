@@ -86,7 +86,7 @@ namespace Android.Host
             "commands (one a line):\n" +
             "  screen                      the current screen: activity, dialog, views (ids, texts), list rows, menu, new toasts\n" +
             "  click ID|TEXT               tap a view by id name or by its text (dialog buttons, tabs, list rows, snackbar actions too)\n" +
-            "  type ID TEXT                type TEXT into an edit field (replacing its text)\n" +
+            "  type ID TEXT                type TEXT into an edit field (replacing its text); a date picker takes yyyy-MM-dd, a time picker HH:mm\n" +
             "  pick ID ROW                 pick row ROW (0-based) of a list, spinner, pager, tab bar or radio group\n" +
             "  check ID [on|off]           set (or toggle) a check box / switch\n" +
             "  ime ID [done|next|go|search|send]  press the keyboard's action key in an edit field\n" +
@@ -755,6 +755,12 @@ namespace Android.Host
                         flags.Add("image " + iv.Drawable.ResourceName);
                     }
                     break;
+                case DatePicker dp:
+                    flags.Add(dp.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+                    break;
+                case TimePicker tp:
+                    flags.Add($"{tp.Hour:00}:{tp.Minute:00}");
+                    break;
                 case ProgressBar pb:
                     flags.Add(pb.Indeterminate ? "busy" : $"{pb.Progress}/{pb.Max}");
                     break;
@@ -997,6 +1003,25 @@ namespace Android.Host
         public string Type(string id, string text) => Act(() =>
         {
             var view = Find(id, v => v is EditText) ?? Find(id) ?? throw new InputError($"no view '{id}' on the screen");
+            if (view is DatePicker dp)
+            {
+                if (!DateTime.TryParseExact(text.Trim(), new[] { "yyyy-MM-dd", "yyyy-M-d" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
+                {
+                    throw new InputError("a date is written yyyy-MM-dd");
+                }
+                dp.UpdateDate(date.Year, date.Month - 1, date.Day);
+                return $"set {Describe(dp)} to {date:yyyy-MM-dd}";
+            }
+            if (view is TimePicker tp)
+            {
+                if (!TimeSpan.TryParseExact(text.Trim(), new[] { @"h\:mm", @"hh\:mm" }, CultureInfo.InvariantCulture, out var time))
+                {
+                    throw new InputError("a time is written HH:mm");
+                }
+                tp.Hour = time.Hours;
+                tp.Minute = time.Minutes;
+                return $"set {Describe(tp)} to {time.Hours:00}:{time.Minutes:00}";
+            }
             var edit = view as EditText ?? AllViews(view).OfType<EditText>().FirstOrDefault() ?? throw new InputError($"{Describe(view)} is not an edit field");
             edit.TypeText(text, true);
             return $"typed into {Describe(edit)}";

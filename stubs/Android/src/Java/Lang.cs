@@ -155,7 +155,7 @@ namespace Java.Lang
     {
     }
 
-    public sealed class String : Object, ICharSequence, IComparable
+    public sealed class String : Object, ICharSequence, IComparable, IConvertible
     {
         private readonly string _value;
 
@@ -192,6 +192,25 @@ namespace Java.Lang
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
 
         public static implicit operator String(string value) => value == null ? null : new String(value);
+
+        private IConvertible Value => _value;
+        public TypeCode GetTypeCode() => TypeCode.String;
+        public bool ToBoolean(IFormatProvider provider) => Value.ToBoolean(provider);
+        public byte ToByte(IFormatProvider provider) => Value.ToByte(provider);
+        public char ToChar(IFormatProvider provider) => Value.ToChar(provider);
+        public DateTime ToDateTime(IFormatProvider provider) => Value.ToDateTime(provider);
+        public decimal ToDecimal(IFormatProvider provider) => Value.ToDecimal(provider);
+        public double ToDouble(IFormatProvider provider) => Value.ToDouble(provider);
+        public short ToInt16(IFormatProvider provider) => Value.ToInt16(provider);
+        public int ToInt32(IFormatProvider provider) => Value.ToInt32(provider);
+        public long ToInt64(IFormatProvider provider) => Value.ToInt64(provider);
+        public sbyte ToSByte(IFormatProvider provider) => Value.ToSByte(provider);
+        public float ToSingle(IFormatProvider provider) => Value.ToSingle(provider);
+        public string ToString(IFormatProvider provider) => _value;
+        public object ToType(Type conversionType, IFormatProvider provider) => Value.ToType(conversionType, provider);
+        public ushort ToUInt16(IFormatProvider provider) => Value.ToUInt16(provider);
+        public uint ToUInt32(IFormatProvider provider) => Value.ToUInt32(provider);
+        public ulong ToUInt64(IFormatProvider provider) => Value.ToUInt64(provider);
     }
 
     /// <summary>As in Mono.Android, a boxed Java number converts with System.Convert (a view's Tag set from an int is read back with Convert.ToInt32).</summary>
@@ -312,7 +331,7 @@ namespace Java.Lang
         public override int GetHashCode() => _value.GetHashCode();
     }
 
-    public sealed class Boolean : Object, IComparable
+    public sealed class Boolean : Object, IComparable, IConvertible
     {
         public static readonly Boolean True = new Boolean(true);
         public static readonly Boolean False = new Boolean(false);
@@ -326,6 +345,25 @@ namespace Java.Lang
         public bool BooleanValue() => _value;
         public override object ToManaged() => _value;
         public int CompareTo(Object o) => _value.CompareTo(((Boolean)o)._value);
+
+        private IConvertible Value => _value;
+        public TypeCode GetTypeCode() => TypeCode.Boolean;
+        public bool ToBoolean(IFormatProvider provider) => _value;
+        public byte ToByte(IFormatProvider provider) => Value.ToByte(provider);
+        public char ToChar(IFormatProvider provider) => Value.ToChar(provider);
+        public DateTime ToDateTime(IFormatProvider provider) => Value.ToDateTime(provider);
+        public decimal ToDecimal(IFormatProvider provider) => Value.ToDecimal(provider);
+        public double ToDouble(IFormatProvider provider) => Value.ToDouble(provider);
+        public short ToInt16(IFormatProvider provider) => Value.ToInt16(provider);
+        public int ToInt32(IFormatProvider provider) => Value.ToInt32(provider);
+        public long ToInt64(IFormatProvider provider) => Value.ToInt64(provider);
+        public sbyte ToSByte(IFormatProvider provider) => Value.ToSByte(provider);
+        public float ToSingle(IFormatProvider provider) => Value.ToSingle(provider);
+        public string ToString(IFormatProvider provider) => Value.ToString(provider);
+        public object ToType(Type conversionType, IFormatProvider provider) => Value.ToType(conversionType, provider);
+        public ushort ToUInt16(IFormatProvider provider) => Value.ToUInt16(provider);
+        public uint ToUInt32(IFormatProvider provider) => Value.ToUInt32(provider);
+        public ulong ToUInt64(IFormatProvider provider) => Value.ToUInt64(provider);
         public static Boolean ValueOf(bool value) => value ? True : False;
         public override string ToString() => _value ? "true" : "false";
         public override bool Equals(object obj) => obj is Boolean b && b._value == _value;

@@ -167,10 +167,13 @@ namespace Android.Hosting
             }
         }
 
+        /// <summary>How long the app must stay quiet before a pump ends (short awaits such as Task.Delay(250) end within it).</summary>
+        public static int SettleMilliseconds { get; set; } = 400;
+
         /// <summary>Runs posted UI work until the app is quiet.</summary>
         public static void Pump(double maxSeconds = 30)
         {
-            Queue.Pump(TimeSpan.FromSeconds(maxSeconds), TimeSpan.FromMilliseconds(150), TimeSpan.FromMilliseconds(1500));
+            Queue.Pump(TimeSpan.FromSeconds(maxSeconds), TimeSpan.FromMilliseconds(SettleMilliseconds), TimeSpan.FromMilliseconds(1500));
         }
 
         /// <summary>Runs an action on the UI thread now (on it) or through the queue.</summary>
