@@ -9606,6 +9606,12 @@ namespace Fenrovo.Taltedex {
 
 			// aapt resource value: 0x7f0906e7
 			public const int TotalsActivityTitle = 2131298023;
+
+			// aapt resource value: 0x7f0906e8
+			public const int Exceptions_CannotSetReadonlyProperty = 2131298024;
+
+			// aapt resource value: 0x7f0906e9
+			public const int PropertyNames_ID = 2131298025;
 		}
 
 		public partial class Style
