@@ -109,7 +109,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
         }
 
         /// <summary>
-        /// Shows the check box ticked or not; setting it here is not reported as a user change.
+        /// Shows the check box ticked as the item's selection when it is an ISelectableObject (the
+        /// flag only for other items); setting it here is not reported as a user change.
         /// </summary>
         protected virtual void UpdateSelection(R item, bool isChecked)
         {
@@ -118,7 +119,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
             _isUpdatingSelection = true;
             try
             {
-                _chkSelection.Checked = isChecked;
+                _chkSelection.Checked = (item as ISelectableObject)?.Selected ?? isChecked;
             }
             finally
             {
@@ -127,7 +128,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
         }
 
         /// <summary>
-        /// Shows the check box ticked or not for any selectable object.
+        /// Shows the check box ticked as the selectable object's selection.
         /// </summary>
         protected void UpdateSelection(ISelectableObject item, bool isChecked)
         {
@@ -136,7 +137,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
             _isUpdatingSelection = true;
             try
             {
-                _chkSelection.Checked = isChecked;
+                _chkSelection.Checked = item?.Selected ?? isChecked;
             }
             finally
             {
