@@ -376,9 +376,11 @@ namespace Fenrovo.CompactFramework.UI.Controls
         public bool TryExecuteCommand(string commandName, string dataMember)
         {
             var command = CommandProvider?.GetCommand(commandName);
-            if (command != null && command.CanExecute())
+            // The item's data member is the command's parameter (ShowLinkedEntity opens the
+            // screen of the field that was tapped).
+            if (command != null && command.CanExecute(dataMember))
             {
-                command.Execute();
+                command.Execute(dataMember);
                 return true;
             }
             return false;

@@ -62,7 +62,8 @@ INSERT INTO [_ProductBitAttributes] ([AttributeID], [ProductID], [Value], [Quest
 -- 4 navigate. Field PropertiesMask: 16 visible, 32 in layout, then for customers 1 visible,
 -- 2 updateable, 4 updateable when new, 8 mandatory, and for owners the same bits times 256.
 -- 819 = visible and editable for both, 827 = the same and mandatory, 305 = read-only.
--- EditorType: 0 text, 1 numeric, 2 combo box, 3 check box, 5 date, 6 time.
+-- EditorType: 0 text, 1 numeric, 2 combo box, 3 check box, 5 date, 6 time, 52 link (opens the
+-- customer's address, contacts, delivery addresses).
 INSERT INTO [_hhcEntities] ([ID], [Name], [Table], [OperationMask]) VALUES
     (1, 'Customer', '_Customers', 7), (2, 'Address', '_Addresses', 4), (3, 'Contact', '_Contacts', 7), (4, 'Delivery address', '_DeliveryAddresses', 7);
 INSERT INTO [_hhcGroups] ([ID], [Caption], [Position]) VALUES
@@ -73,6 +74,9 @@ INSERT INTO [_hhcFields] ([ID], [EntityID], [GroupID], [Name], [Caption], [Posit
     (2, 1, 1, 'OwnerID', 'Owner', 2, 2, NULL, NULL, NULL, NULL, NULL, 0, 823),
     (3, 1, 1, 'StatusMask:1', 'Active', 3, 3, NULL, NULL, NULL, NULL, NULL, 0, 305),
     (4, 1, 1, 'Comment', 'Comment', 4, 0, NULL, NULL, 1000, NULL, NULL, 0, 819),
+    (23, 1, 1, 'AddressInfo', 'Address', 5, 52, NULL, NULL, NULL, NULL, NULL, 0, 819),
+    (24, 1, 1, 'ContactInfo', 'Contacts', 6, 52, NULL, NULL, NULL, NULL, NULL, 0, 819),
+    (25, 1, 1, 'DeliveryAddress', 'Delivery addresses', 7, 52, NULL, NULL, NULL, NULL, NULL, 0, 819),
     (5, 1, 2, 'FiscalCode', 'Fiscal code', 1, 0, NULL, NULL, 50, NULL, NULL, 0, 823),
     (6, 1, 2, 'RegistrationNo', 'Registration no.', 2, 0, NULL, NULL, 50, NULL, NULL, 0, 819),
     (7, 1, 2, 'UniqueCode', 'Customer code', 3, 0, NULL, NULL, 50, NULL, NULL, 0, 305),

@@ -234,7 +234,9 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         }
 
         /// <summary>
-        /// A copy of the field, for a merged editor that takes its place.
+        /// A copy of the field, for a merged editor that takes its place: a link that opens the
+        /// merged entity's own screen (owner, visit days, location), unless the caller gives it
+        /// another editor (the map).
         /// </summary>
         public static EntityFieldInfo CreateFrom(EntityFieldInfo field)
         {
@@ -246,7 +248,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                 _groupID = field._groupID,
                 _caption = field._caption,
                 _position = field._position,
-                _editorType = field._editorType,
+                _editorType = EditorType.Url,
                 _attributeID = field._attributeID,
                 _defaultValue = field._defaultValue,
                 _maxLength = field._maxLength,

@@ -1,16 +1,16 @@
 using System;
 using System.Data;
+using Fenrovo.CompactFramework.BusinessObjects;
 
 namespace Fenrovo.Taltedex.Business.Model.Customers
 {
     /// <summary>
     /// One choice of a combo-box entity field: the key and display text of a row of the linked
-    /// table. Two choices of the same field with the same key are the same choice.
+    /// table. Two choices of the same field with the same key are the same choice. A business
+    /// object with an ID, as a combo box lists only those (ID as value, Name as text).
     /// </summary>
-    public class EntityFieldLinkData : IEquatable<EntityFieldLinkData>
+    public class EntityFieldLinkData : BusinessObject<EntityFieldLinkData>, IEquatable<EntityFieldLinkData>
     {
-        public int ID { get; private set; }
-
         public string Name { get; private set; }
 
         public int FieldID { get; private set; }
