@@ -72,6 +72,7 @@ namespace Fenrovo.Taltedex.Presenters.Products
             ConfigureGeneralTab();
             ConfigureOtherTab();
             RebindData();
+            View.SelectTab(0);
         }
 
         private void PrepareData()
