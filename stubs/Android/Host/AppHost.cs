@@ -87,7 +87,7 @@ namespace Android.Host
             "  screen                      the current screen: activity, dialog, views (ids, texts), list rows, menu, new toasts\n" +
             "  click ID|TEXT               tap a view by id name or by its text (dialog buttons, tabs, list rows, snackbar actions too)\n" +
             "  type ID TEXT                type TEXT into an edit field (replacing its text); a date picker takes yyyy-MM-dd, a time picker HH:mm\n" +
-            "  pick ID ROW                 pick row ROW (0-based) of a list, spinner, pager, tab bar or radio group\n" +
+            "  pick ID ROW                 pick row ROW (0-based) of a list, spinner, pager, tab bar or radio group, or tap the ROWth check box/radio button of a group\n" +
             "  check ID [on|off]           set (or toggle) a check box / switch\n" +
             "  ime ID [done|next|go|search|send]  press the keyboard's action key in an edit field\n" +
             "  scroll ID FIRSTROW          move a list's window of rows\n" +
@@ -674,6 +674,18 @@ namespace Android.Host
             }
         }
 
+        private static bool IsInside(View v, View ancestor)
+        {
+            for (var p = v.Parent as View; p != null; p = p.Parent as View)
+            {
+                if (p == ancestor)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>A row's own controls (buttons, check boxes, fields) by id, after its text: "  [btnDelete] [chkDone on]".</summary>
         private static void AppendRowControls(View row, StringBuilder sb)
         {
@@ -681,11 +693,26 @@ namespace Android.Host
             {
                 return;
             }
-            foreach (var c in Visible(g).Where(c => c != row && (c is Button || c is ImageButton || c is CompoundButton || c is EditText || c is Spinner)))
+            var shownGroups = new HashSet<View>();
+            foreach (var c in Visible(g).Where(c => c != row && (c is Button || c is ImageButton || c is CompoundButton || c is EditText || c is Spinner || c is ViewGroup)))
             {
                 var name = Name(c);
                 if (name == null)
                 {
+                    continue;
+                }
+                if (c is ViewGroup cg && !(c is Spinner))
+                {
+                    // a group of id-less check boxes / radio buttons: its choices by index
+                    var buttons = Visible(cg).OfType<CompoundButton>().Where(b => Name(b) == null).ToList();
+                    if (buttons.Count == 0 || shownGroups.Any(sg => IsInside(cg, sg)))
+                    {
+                        continue;
+                    }
+                    shownGroups.Add(cg);
+                    sb.Append("  [").Append(name).Append(" choices: ")
+                        .Append(string.Join(" | ", buttons.Select((b, i) => i + (string.IsNullOrEmpty(b.Text) ? string.Empty : ":" + b.Text) + (b.Checked ? " on" : " off") + (b.Enabled ? string.Empty : " disabled"))))
+                        .Append(']');
                     continue;
                 }
                 sb.Append("  [").Append(name);
@@ -1068,6 +1095,7 @@ namespace Android.Host
         public string Pick(string id, int row) => Act(() =>
         {
             var view = Find(id, v => v is AdapterView || v is Android.Support.V7.Widget.RecyclerView || v is Android.Support.V4.View.ViewPager || v is Android.Support.Design.Widget.TabLayout || v is RadioGroup)
+                ?? Find(id, v => v is ViewGroup g && AllViews(g).Any(c => c is CompoundButton))
                 ?? throw new InputError($"no list '{id}' on the screen");
             switch (view)
             {
@@ -1115,6 +1143,18 @@ namespace Android.Host
                     var rb = row >= 0 && row < radios.Count ? radios[row] : throw new InputError($"{radios.Count} choices");
                     rb.PerformClick();
                     return $"picked {Describe(rb)}";
+            }
+            if (view is ViewGroup group)
+            {
+                // a group of check boxes / radio buttons (answers laid out in a row): tap the Nth
+                var buttons = AllViews(group).OfType<CompoundButton>().Where(b => b.IsShown).ToList();
+                var button = row >= 0 && row < buttons.Count ? buttons[row] : throw new InputError($"{Describe(group)} has {buttons.Count} choices");
+                if (!button.Enabled)
+                {
+                    throw new InputError($"choice {row} of {Describe(group)} is disabled");
+                }
+                button.PerformClick();
+                return $"picked choice {row} of {Describe(group)} ({(button.Checked ? "on" : "off")})";
             }
             return "cannot pick in " + Describe(view);
         });
