@@ -311,9 +311,10 @@ INSERT INTO [_MeasureUnits] ([ID], [Name], [Precision]) VALUES
     (3, 'kg', 3),
     (4, 'l', 3),
     (5, 'crate', 0);
-INSERT INTO [_ProductFilter1] ([ID], [Name], [PropertiesMask]) VALUES (1, 'Beverages', 0), (2, 'Snacks', 0), (3, 'Packaging', 0);
-INSERT INTO [_ProductFilter2] ([ID], [Name], [PropertiesMask]) VALUES (1, 'Own brand', 0), (2, 'Partner brand', 0);
-INSERT INTO [_ProductFilter3] ([ID], [Name], [PropertiesMask]) VALUES (1, 'Standard', 0), (2, 'Premium', 0);
+-- Filter PropertiesMask: 1 products' groups (the product lists offer them), 2 packagings' groups.
+INSERT INTO [_ProductFilter1] ([ID], [Name], [PropertiesMask]) VALUES (1, 'Beverages', 1), (2, 'Snacks', 1), (3, 'Packaging', 2);
+INSERT INTO [_ProductFilter2] ([ID], [Name], [PropertiesMask]) VALUES (1, 'Own brand', 3), (2, 'Partner brand', 1);
+INSERT INTO [_ProductFilter3] ([ID], [Name], [PropertiesMask]) VALUES (1, 'Standard', 3), (2, 'Premium', 1);
 
 -- ProductType 1 = sold products, 2 = point-of-sale materials, 3 = returnable packaging,
 -- 10 = competitors' products (questionnaires and surveys only). PropertiesMask 1 = has serial
