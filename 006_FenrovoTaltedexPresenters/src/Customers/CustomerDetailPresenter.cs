@@ -248,7 +248,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                      // If the dialog is cancelled, the child presenter's entity is reset, so its
                      // edits are dropped.
                      IEntityDetailPresenter ownerPresenter = (IEntityDetailPresenter)ownerView.Presenter;
-                     if (ownerView.SavingResult == ViewResult.OK)
+                     if (ownerView.SavingResult == ViewResult.Yes)
                      {
                         Customer owner = ownerPresenter.Entity as Customer;
                         Entity.SetOwner(owner);
@@ -273,7 +273,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                                                                                (infoView.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Cancel);
 
                   IEntityDetailPresenter infoPresenter = (IEntityDetailPresenter)infoView.Presenter;
-                  if (infoView.SavingResult == ViewResult.OK)
+                  if (infoView.SavingResult == ViewResult.Yes)
                   {
                      Address address = infoPresenter.Entity as Address;
                      Entity.SetAddress(address);
@@ -299,7 +299,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                                                                                (contactsView.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Cancel);
 
                   ContactsPresenter contactsPresenter = (ContactsPresenter)contactsView.Presenter;
-                  if (contactsView.SavingResult == ViewResult.OK)
+                  if (contactsView.SavingResult == ViewResult.Yes)
                   {
                      ContactCollection contacts = contactsPresenter.Contacts;
                      Entity.SetContacts(contacts);
@@ -330,7 +330,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                   ViewResult result = await View.DisplayPresentationViewAsync(visitDaysView,
                                                                               (visitDaysView.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Cancel,
                                                                               customerHasCustomDays ? PresentationMode.Default : PresentationMode.Default);
-                  if (visitDaysView.SavingResult == ViewResult.OK)
+                  if (visitDaysView.SavingResult == ViewResult.Yes)
                   {
                      if (!customerHasCustomDays)
                         Entity.DaysMask = visitDaysView.DaysMaskList.DaysMask[0];
@@ -355,7 +355,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                                                                               (daView.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Cancel);
 
                   DeliveryAddressesPresenter delAddrPresenter = (DeliveryAddressesPresenter)daView.Presenter;
-                  if (daView.SavingResult == ViewResult.OK)
+                  if (daView.SavingResult == ViewResult.Yes)
                   {
                      DeliveryAddressCollection da = delAddrPresenter.DeliveryAddresses;
                      Entity.SetDeliveryAddresses(da);

@@ -116,7 +116,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
                     
                     // The new city becomes a leaf entry only if the dialog saved it; on cancel
                     // nothing is added.
-                    if (view.SavingResult == ViewResult.OK)
+                    if (view.SavingResult == ViewResult.Yes)
                     {
                         var city = ((AddCityPresenter)view.Presenter).City;
                         AddHierarchyEntryLeaf(CreateHierarchyEntry(city));                        

@@ -225,10 +225,13 @@ INSERT INTO [_PaymentModes] ([ID], [DocumentTypeID], [Name], [PropertiesMask], [
     (2, 1, 'Bank transfer', 4, 1),
     (3, 1, 'Cheque', 21, 1),
     (4, 1, 'Promissory note', 148, 1);
+-- Value: weeks from one visit to the next (2 every other week), or under 1 for several visit days
+-- a week (0.5 two days); a customer's DaysMask holds as many days as the frequency gives.
 INSERT INTO [_VisitFrequencies] ([ID], [Name], [StatusMask], [Value]) VALUES
     (1, 'Weekly', 3, 1),
-    (2, 'Every two weeks', 1, 0.5),
-    (3, 'Monthly', 1, 0.25);
+    (2, 'Every two weeks', 1, 2),
+    (3, 'Monthly', 1, 4),
+    (4, 'Twice a week', 1, 0.5);
 
 -- OwnerID: the customer that owns this one (itself when independent); 104 belongs to 101.
 -- PropertiesMask: 1 planned this week, 32 owner of other customers, 64 assigned to the agent,
@@ -249,7 +252,7 @@ INSERT INTO [_Customers] ([ID], [Name], [AddressInfo], [ContactInfo], [OwnerID],
 INSERT INTO [_Owners] ([ID]) VALUES (101), (102), (103), (105);
 INSERT INTO [_CustomerEmployeeLinks] ([CustomerID], [EmployeeID], [CreditValue], [PreferredTime], [FrequencyID], [DaysMask], [PreferredWeek], [PackagingWarnings]) VALUES
     (101, 1, 2000, '2000-01-01 09:00:00', 1, 1, 1, 1),
-    (102, 1, 1500, '2000-01-01 10:30:00', 1, 9, 1, 0),
+    (102, 1, 1500, '2000-01-01 10:30:00', 4, 9, 1, 0),
     (103, 1, 500, '2000-01-01 15:00:00', 2, 4, 1, 0),
     (104, 1, 300, '2000-01-01 11:30:00', 3, 16, 2, 0),
     (105, 1, 800, NULL, 1, 2, 1, 0),

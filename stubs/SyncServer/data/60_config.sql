@@ -124,7 +124,7 @@ INSERT INTO [_hhcFieldLinks] ([FieldID], [LinkTable], [KeyField], [DisplayField]
     (2, '_Customers', 'ID', 'Name', 'Name', 'ID = OwnerID', 5),
     (8, '_Banks', 'ID', 'Name', 'Name', 'StatusMask & 1 = 1', 3),
     (10, '_PaymentModes', 'ID', 'Name', 'ID', 'StatusMask & 1 = 1', 4),
-    (14, '_VisitFrequencies', 'ID', 'Name', 'ID', NULL, 3),
+    (14, '_VisitFrequencies', 'ID', 'Name', 'ID', NULL, 4),
     (15, '(SELECT 1 AS ID, ''Week 1'' AS Name UNION ALL SELECT 2, ''Week 2'')', 'ID', 'Name', 'ID', NULL, 2),
     (18, '_CustomerListItems', 'ID', 'Name', 'Name', 'AttributeID = 4', 4),
     (19, '_CustomerListItems', 'ID', 'Name', 'Name', 'AttributeID = 3', 3),
