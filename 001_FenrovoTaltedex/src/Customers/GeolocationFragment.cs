@@ -44,7 +44,7 @@ public class GeolocationFragment : Fenrovo.CompactFramework.UI.DetailFragment<Fe
 
 		Fenrovo.Taltedex.Presenters.Customers.IGeolocationView viewProxyBase = viewProxy as Fenrovo.Taltedex.Presenters.Customers.IGeolocationView;
 
-		if (viewProxyBase != null && viewProxyBase.SavingResult == Fenrovo.CompactFramework.Presentation.ViewResult.OK) {
+		if (viewProxyBase != null && viewProxyBase.SavingResult == Fenrovo.CompactFramework.Presentation.ViewResult.Yes) {
 			viewProxyBase.SelectedCustomer = this.SelectedCustomer;
 			viewProxyBase.DeliveryAddress = this.DeliveryAddress;
 			viewProxyBase.Address = this.Address;

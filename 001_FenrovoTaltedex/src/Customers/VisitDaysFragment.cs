@@ -28,7 +28,7 @@ public class VisitDaysFragment : Fenrovo.CompactFramework.UI.DetailFragment<Fenr
 
 		Fenrovo.Taltedex.Presenters.Customers.IVisitDaysView viewProxyBase = viewProxy as Fenrovo.Taltedex.Presenters.Customers.IVisitDaysView;
 
-		if (viewProxyBase != null && viewProxyBase.SavingResult == Fenrovo.CompactFramework.Presentation.ViewResult.OK) {
+		if (viewProxyBase != null && viewProxyBase.SavingResult == Fenrovo.CompactFramework.Presentation.ViewResult.Yes) {
 			viewProxyBase.DaysMaskList = this.DaysMaskList;
 		}
 	}

@@ -375,6 +375,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
         /// </summary>
         public bool TryExecuteCommand(string commandName, string dataMember)
         {
+            // An item without a command (a text item's edit button) falls back to its editor.
+            if (string.IsNullOrEmpty(commandName))
+                return false;
             var command = CommandProvider?.GetCommand(commandName);
             // The item's data member is the command's parameter (ShowLinkedEntity opens the
             // screen of the field that was tapped).

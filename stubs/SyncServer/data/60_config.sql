@@ -62,7 +62,7 @@ INSERT INTO [_ProductBitAttributes] ([AttributeID], [ProductID], [Value], [Quest
 -- 4 navigate. Field PropertiesMask: 16 visible, 32 in layout, then for customers 1 visible,
 -- 2 updateable, 4 updateable when new, 8 mandatory, and for owners the same bits times 256.
 -- 819 = visible and editable for both, 827 = the same and mandatory, 305 = read-only.
--- EditorType: 0 text, 1 numeric, 2 combo box, 3 check box, 5 date, 6 time, 52 link (opens the
+-- EditorType: 0 text, 1 numeric, 2 combo box, 3 check box, 5 date, 6 time, 52 link (opens the visit days,
 -- customer's address, contacts, delivery addresses).
 INSERT INTO [_hhcEntities] ([ID], [Name], [Table], [OperationMask]) VALUES
     (1, 'Customer', '_Customers', 7), (2, 'Address', '_Addresses', 4), (3, 'Contact', '_Contacts', 7), (4, 'Delivery address', '_DeliveryAddresses', 7);
@@ -88,7 +88,7 @@ INSERT INTO [_hhcFields] ([ID], [EntityID], [GroupID], [Name], [Caption], [Posit
     (13, 1, 3, 'PropertiesMask:1024', 'Good payer', 6, 3, NULL, NULL, NULL, NULL, NULL, 0, 305),
     (14, 1, 4, 'FrequencyID', 'Visit frequency', 1, 2, NULL, '1', NULL, NULL, NULL, 0, 819),
     (15, 1, 4, 'PreferredWeek', 'Preferred week', 2, 2, NULL, '1', NULL, NULL, NULL, 0, 819),
-    (16, 1, 4, 'DaysMask', 'Visit days', 3, 0, NULL, NULL, NULL, NULL, NULL, 0, 819),
+    (16, 1, 4, 'DaysMask', 'Visit days', 3, 52, NULL, NULL, NULL, NULL, NULL, 0, 819),
     (17, 1, 4, 'PreferredTime', 'Preferred time', 4, 6, NULL, NULL, NULL, NULL, NULL, 0, 819),
     (18, 1, 5, NULL, 'Channel', 1, 2, 4, NULL, NULL, NULL, NULL, 0, 819),
     (19, 1, 5, NULL, 'Segment', 2, 2, 3, NULL, NULL, NULL, NULL, 0, 305),
