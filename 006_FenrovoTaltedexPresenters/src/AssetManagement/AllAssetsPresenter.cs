@@ -394,7 +394,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
           editAsetView, (PredefinedButtons.OK | PredefinedButtons.Cancel));
         // The list is reloaded only when the edit was confirmed, so the moved asset shows under
         // its new warehouse.
-        if (editAsetView.SavingResult == ViewResult.OK)
+        if (editAsetView.SavingResult == ViewResult.Yes)
         {
           await base.LoadListDataAsync();
         }

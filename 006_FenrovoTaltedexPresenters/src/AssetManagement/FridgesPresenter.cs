@@ -267,7 +267,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
               // The list is reloaded only after a saved uninstall request. The request can change
               // the fridge's under-processing state, and that state decides whether the uninstall
               // action is offered.
-              if (newUninstallRequestView.SavingResult == ViewResult.OK)
+              if (newUninstallRequestView.SavingResult == ViewResult.Yes)
               {
                 await LoadListDataAsync();
               }

@@ -130,7 +130,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					presenter.SetDatasource(surveyDetail, fridge.BusinessObject);
 
 					await View.DisplayPresentationViewAsync(editSurveyDetailView, View.AllowEdit ? (PredefinedButtons.OK | PredefinedButtons.Cancel) : PredefinedButtons.OK);
-					if (editSurveyDetailView.SavingResult == ViewResult.OK)
+					if (editSurveyDetailView.SavingResult == ViewResult.Yes)
 					{
 						surveyDetail = presenter.GetEditedDetail;
 						// The detail is looked up again after the dialog because the edited detail

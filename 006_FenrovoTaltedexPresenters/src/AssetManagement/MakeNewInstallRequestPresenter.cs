@@ -970,7 +970,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			{
 				(editAsetView.Presenter as EditAssetPresenter).SetDatasource(rowItem);
 				await View.DisplayPresentationViewAsync(editAsetView, (PredefinedButtons.OK | PredefinedButtons.Cancel), PresentationMode.Modal);
-				if (editAsetView.SavingResult == ViewResult.OK)
+				if (editAsetView.SavingResult == ViewResult.Yes)
 				{
 					FridgeInfo warehouse = (editAsetView.Presenter as EditAssetPresenter).UpdatedFridge;
 					var warehouseDetail = View.GetHeaderItemProperties<DetailLinkItemDescriptor>("Warehouse");

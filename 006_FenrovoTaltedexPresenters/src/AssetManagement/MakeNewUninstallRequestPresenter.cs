@@ -493,7 +493,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                 await View.DisplayPresentationViewAsync(editAsetView, (PredefinedButtons.Save | PredefinedButtons.Cancel), Fenrovo.CompactFramework.Presentation.PresentationMode.Default);
 
                 // Only a save updates the link; on cancel the warehouse text stays as it was.
-                if (editAsetView.SavingResult == ViewResult.OK)
+                if (editAsetView.SavingResult == ViewResult.Yes)
                 {
                     // Get the updated fridge object
                     var fridge = (editAsetView.Presenter as EditAssetPresenter).UpdatedFridge;

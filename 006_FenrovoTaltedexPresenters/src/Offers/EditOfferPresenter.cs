@@ -173,7 +173,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 				await View.DisplayPresentationViewAsync(editOfferDetailView,
 					PredefinedButtons.OK | PredefinedButtons.Cancel);
 
-				if (editOfferDetailView.SavingResult == ViewResult.OK)
+				if (editOfferDetailView.SavingResult == ViewResult.Yes)
 				{
 					detailItem.BusinessObject = _offerRowItem.BusinessObject.Details[index] = 
 						((EditOfferDetailPresenter)editOfferDetailView.Presenter).ModifiedDetail;

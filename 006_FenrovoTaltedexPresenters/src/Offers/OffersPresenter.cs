@@ -69,7 +69,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 				await View.DisplayPresentationViewAsync(view, allowEdit ? (PredefinedButtons.OK | PredefinedButtons.Cancel) : PredefinedButtons.OK);
 
 				// Only after a save is the offer reloaded, so the row reflects the stored values.
-				if (view.SavingResult == ViewResult.OK)
+				if (view.SavingResult == ViewResult.Yes)
 					documentItem.BusinessObject = Offer.GetByID(documentItem.ID);
 			}
 		}

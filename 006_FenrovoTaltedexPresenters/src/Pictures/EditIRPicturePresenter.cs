@@ -171,7 +171,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
                      await View.DisplayPresentationViewAsync(pictureInfoView);
 
                      // A cancelled info view keeps the previous working copy.
-                     if (pictureInfoView.SavingResult == ViewResult.OK)
+                     if (pictureInfoView.SavingResult == ViewResult.Yes)
                      {
                         _pictureData = pictureInfoView.PictureData;
                      }

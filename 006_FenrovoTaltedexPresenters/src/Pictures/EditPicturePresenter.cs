@@ -160,7 +160,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
                      await View.DisplayPresentationViewAsync(pictureInfoView);
 
                      // Cancel keeps the earlier working copy.
-                     if (pictureInfoView.SavingResult == ViewResult.OK)
+                     if (pictureInfoView.SavingResult == ViewResult.Yes)
                      {
                         _pictureData = pictureInfoView.PictureData;
                      }

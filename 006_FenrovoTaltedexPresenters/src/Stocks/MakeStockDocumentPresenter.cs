@@ -290,7 +290,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 				using (IStockProposalView stockProposalView = GetView<IStockProposalView>())
 				{
 					await View.DisplayPresentationViewAsync(stockProposalView);
-					if (stockProposalView.SavingResult == ViewResult.OK)
+					if (stockProposalView.SavingResult == ViewResult.Yes)
 					{
                         // When the proposal is accepted, it is applied to the request and the list
                         // switches to show only the products on the document.
@@ -948,7 +948,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 				(productBatchesView.Presenter as ProductBatchesPresenter).SetStockItem(CreateStockItem(productRowItem.BusinessObject, Options));
 				productBatchesView.Options = Options;
 				await View.DisplayPresentationViewAsync(productBatchesView);
-				if (productBatchesView.SavingResult == ViewResult.OK)
+				if (productBatchesView.SavingResult == ViewResult.Yes)
 				{
 					var stockItem = (productBatchesView.Presenter as ProductBatchesPresenter).StockItem;
 					productRowItem.BusinessObject = stockItem as EmployeeProductStock;
