@@ -61,7 +61,8 @@ INSERT INTO [_ProductBitAttributes] ([AttributeID], [ProductID], [Value], [Quest
 -- Entities 1 customer, 2 address, 3 contact, 4 delivery address; OperationMask 1 new, 2 delete,
 -- 4 navigate. Field PropertiesMask: 16 visible, 32 in layout, then for customers 1 visible,
 -- 2 updateable, 4 updateable when new, 8 mandatory, and for owners the same bits times 256.
--- 819 = visible and editable for both, 827 = the same and mandatory, 305 = read-only.
+-- 819 = visible and editable for both, 827 = the same and mandatory, 305 = read-only. The owner
+-- is OwnerID on a customer's form (55, customers only) and ID on the owner's form (816, owners only).
 -- EditorType: 0 text, 1 numeric, 2 combo box, 3 check box, 5 date, 6 time, 52 link (opens the visit days,
 -- customer's address, contacts, delivery addresses).
 INSERT INTO [_hhcEntities] ([ID], [Name], [Table], [OperationMask]) VALUES
@@ -71,7 +72,8 @@ INSERT INTO [_hhcGroups] ([ID], [Caption], [Position]) VALUES
     (6, 'Address', 6), (7, 'Location', 7), (8, 'Contact', 8), (9, 'Delivery', 9);
 INSERT INTO [_hhcFields] ([ID], [EntityID], [GroupID], [Name], [Caption], [Position], [EditorType], [AttributeID], [DefaultValue], [MaxLength], [MinValue], [MaxValue], [DecimalPlaces], [PropertiesMask]) VALUES
     (1, 1, 1, 'Name', 'Name', 1, 0, NULL, NULL, 250, NULL, NULL, 0, 827),
-    (2, 1, 1, 'OwnerID', 'Owner', 2, 2, NULL, NULL, NULL, NULL, NULL, 0, 823),
+    (2, 1, 1, 'OwnerID', 'Owner', 2, 2, NULL, NULL, NULL, NULL, NULL, 0, 55),
+    (26, 1, 1, 'ID', 'Owner', 2, 2, NULL, NULL, NULL, NULL, NULL, 0, 816),
     (3, 1, 1, 'StatusMask:1', 'Active', 3, 3, NULL, NULL, NULL, NULL, NULL, 0, 305),
     (4, 1, 1, 'Comment', 'Comment', 4, 0, NULL, NULL, 1000, NULL, NULL, 0, 819),
     (23, 1, 1, 'AddressInfo', 'Address', 5, 52, NULL, NULL, NULL, NULL, NULL, 0, 819),
@@ -122,6 +124,7 @@ INSERT INTO [_hhcFields] ([ID], [EntityID], [GroupID], [Name], [Caption], [Posit
 -- rows it has (many rows are loaded on demand).
 INSERT INTO [_hhcFieldLinks] ([FieldID], [LinkTable], [KeyField], [DisplayField], [SortField], [Filter], [Records]) VALUES
     (2, '_Customers', 'ID', 'Name', 'Name', 'ID = OwnerID', 5),
+    (26, '_Customers', 'ID', 'Name', 'Name', 'ID = OwnerID', 5),
     (8, '_Banks', 'ID', 'Name', 'Name', 'StatusMask & 1 = 1', 3),
     (10, '_PaymentModes', 'ID', 'Name', 'ID', 'StatusMask & 1 = 1', 4),
     (14, '_VisitFrequencies', 'ID', 'Name', 'ID', NULL, 4),
