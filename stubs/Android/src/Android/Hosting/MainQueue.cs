@@ -40,7 +40,11 @@ namespace Android.Hosting
         {
             Thread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(new MainSynchronizationContext(this));
+            // pool threads busy before the app runs (a test runner's) are not the app's work
+            _workersBaseline = BusyWorkers();
         }
+
+        private int _workersBaseline;
 
         public long Now => _clock.ElapsedMilliseconds;
 
@@ -191,17 +195,26 @@ namespace Android.Hosting
             }
         }
 
-        private static bool WorkersBusy()
+        private static int BusyWorkers()
         {
             ThreadPool.GetAvailableThreads(out var workers, out var io);
             ThreadPool.GetMaxThreads(out var maxWorkers, out var maxIo);
-            var busy = maxWorkers - workers;
-            if (Thread.CurrentThread.IsThreadPoolThread)
+            return maxWorkers - workers;
+        }
+
+        /// <summary>
+        /// Whether the app has background work running: pool workers busy beyond those that were
+        /// busy when the UI thread was attached (a test runner holds some for its whole run); the
+        /// baseline follows the lowest count seen since.
+        /// </summary>
+        private bool WorkersBusy()
+        {
+            var busy = BusyWorkers();
+            if (busy < _workersBaseline)
             {
-                // the pumping thread itself (a test runner's) is not background work
-                busy--;
+                _workersBaseline = busy;
             }
-            return busy > 0 || ThreadPool.PendingWorkItemCount > 0;
+            return busy > _workersBaseline || ThreadPool.PendingWorkItemCount > 0;
         }
     }
 
