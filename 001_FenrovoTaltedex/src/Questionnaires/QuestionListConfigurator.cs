@@ -108,20 +108,20 @@ namespace Fenrovo.Taltedex.Questionnaires
                 case AnswerTypes.Radio:
                 case AnswerTypes.RadioTitle:
                 case AnswerTypes.RadioText:
-                case AnswerTypes.Check:
-                case AnswerTypes.CheckTitle:
-                case AnswerTypes.CheckText:
                     // Choice-type answers also receive the list width, presumably to lay out their
                     // buttons.
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionCompoundButtonRowItem, 
                         typeof(QuestionCompoundButtonRowItemHolder),
                         (itemView) => new QuestionCompoundButtonRowItemHolder(itemView, questionOperation, answerClass.ID, WidthList) { KeyboardHandler = _keyboardHandler });
                     break;
+                case AnswerTypes.Check:
+                case AnswerTypes.CheckTitle:
+                case AnswerTypes.CheckText:
                 case AnswerTypes.Star:
                 case AnswerTypes.Smiley:
                 case AnswerTypes.Peso:
-                    // Rating-style answers reuse the compound-button holder with a different
-                    // layout.
+                    // Check answers and rating-style answers reuse the compound-button holder
+                    // with the checkable layout (its group holds check boxes).
                     rowInfo = new TabularDataRowInfo(Resource.Layout.QuestionCheckableLinearLayoutItem, 
                         typeof(QuestionCompoundButtonRowItemHolder),
                         (itemView) => new QuestionCompoundButtonRowItemHolder(itemView, questionOperation, answerClass.ID, WidthList) { KeyboardHandler = _keyboardHandler });
