@@ -83,8 +83,13 @@ namespace Fenrovo.CompactFramework.UI.Bindings
                 if (!args.Cancel)
                 {
                     // The second argument is true when a listener replaced the typed text, so the
-                    // target can be pushed the corrected value.
-                    OnValueChanged(args.ProposedValue, !TypeHelper.AreEqual(text, Convert.ToString(args.ProposedValue)));
+                    // target can be pushed the corrected value. A value of another type is compared
+                    // with the text read as that type: "0." typed on the way to "0.65" is the
+                    // number 0 as typed, not a replacement to write back into the field.
+                    var proposed = args.ProposedValue;
+                    OnValueChanged(proposed, proposed == null || proposed is string
+                        ? !TypeHelper.AreEqual(text, Convert.ToString(proposed))
+                        : !TypeHelper.AreEqual(TypeHelper.ConvertValue(text, proposed.GetType()), proposed));
                 }
             }
         }

@@ -457,7 +457,10 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 return;
             }
 
-            if(Binding != null)
+            // While this item's own edit is being written, the data source's change comes back
+            // here: the editor already shows what was typed ("0." on the way to "0.65"), so it is
+            // written again only when the data source kept another value.
+            if(Binding != null && !(_isWritingValue && TypeHelper.AreEqual(Value, _writtenValue)))
             {
                 UpdateBindingTarget(Binding, Value);
             }
@@ -531,7 +534,17 @@ namespace Fenrovo.CompactFramework.UI.Controls
         {
             Log.Info("Binding value was changed: {0}", e.NewValue);
 
-            UpdateDataSource(e.NewValue);
+            _isWritingValue = true;
+            _writtenValue = e.NewValue;
+            try
+            {
+                UpdateDataSource(e.NewValue);
+            }
+            finally
+            {
+                _isWritingValue = false;
+                _writtenValue = null;
+            }
 
             if (e.IsProposedValueChanged)
             {
@@ -853,6 +866,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
         private bool _visible = true;
         private bool _enabled = true;
         private object _value;
+        private bool _isWritingValue;
+        private object _writtenValue;
         private string _text;
         private bool _textDetached;
         private UXColor _textColor;
