@@ -98,7 +98,8 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
       get
       {
         string imageName = string.Empty;
-        // An operation type not listed here gives no image name.
+        // An operation type not listed here gives no image name (the row holder then fails to
+        // find its icon); general questions share the generic survey icon.
         switch (BusinessObject.SurveyOperations)
         {
           case SurveyOperations.Stock:
@@ -108,6 +109,7 @@ namespace Fenrovo.Taltedex.Presenters.Surveys
             imageName = "SurveyPricePlaceHolder";
             break;
           case SurveyOperations.StockAndPrice:
+          case SurveyOperations.General:
             imageName = "SurveyPlaceHolder";
             break;
           case SurveyOperations.Packaging:
