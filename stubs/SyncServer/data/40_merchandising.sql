@@ -54,18 +54,21 @@ INSERT INTO [_Questionnaires] ([ID], [Name], [ShortName], [CategoryID], [Comment
     (7, 'Store checklist (short)', 'Checklist S', 2, 'Alternative to the full checklist', -1, 0, 7, 320, 20, NULL, 1);
 -- Sequence: the visits alternate between the full and the short checklist.
 INSERT INTO [_SequenceDetails] ([SequenceID], [QuestionnaireID], [Position]) VALUES (1, 4, 1), (1, 7, 2);
--- SourceType 0 = product (SourceID = product).
+-- SourceType 0 = product (SourceID = product). Each questionnaire has one root group (no
+-- QuestionnaireGroupID); the questions hang on the leaf groups under it.
 INSERT INTO [_QuestionnaireGroups] ([ID], [QuestionnaireID], [Name], [Position], [PropertiesMask], [QuestionnaireGroupID], [SourceID], [SourceType], [MatchingCode]) VALUES
-    (1, 1, 'Beverages shelf', 1, 0, NULL, 1, 0, 'BEV'),
-    (2, 1, 'Snacks shelf', 2, 0, NULL, 2, 0, 'SNK'),
+    (11, 1, 'Shelf check', 1, 0, NULL, NULL, NULL, NULL),
+    (12, 4, 'Store checklist', 1, 0, NULL, NULL, NULL, NULL),
+    (1, 1, 'Beverages shelf', 1, 0, 11, 1, 0, 'BEV'),
+    (2, 1, 'Snacks shelf', 2, 0, 11, 2, 0, 'SNK'),
     (3, 2, 'Products', 1, 0, NULL, NULL, NULL, NULL),
     (4, 3, 'Products', 1, 0, NULL, NULL, NULL, NULL),
-    (5, 4, 'Outside', 1, 0, NULL, NULL, NULL, NULL),
-    (6, 4, 'Inside', 2, 0, NULL, NULL, NULL, NULL),
+    (5, 4, 'Outside', 1, 0, 12, NULL, NULL, NULL),
+    (6, 4, 'Inside', 2, 0, 12, NULL, NULL, NULL),
     (7, 6, 'Coaching', 1, 0, NULL, NULL, NULL, NULL),
     (8, 5, 'Beverages shelf photo', 1, 0, NULL, 1, 0, 'BEV'),
     (9, 7, 'Store', 1, 0, NULL, NULL, NULL, NULL),
-    (10, 4, 'Cold drinks fridge', 3, 0, 6, NULL, NULL, NULL);
+    (10, 4, 'Cold drinks fridge', 3, 0, 12, NULL, NULL, NULL);
 INSERT INTO [_QuestionnaireGroupImageLinks] ([QuestionnaireGroupID], [ImageLink]) VALUES (1, 'images/beverages-shelf.jpg');
 INSERT INTO [_Questions] ([ID], [Name], [ShortName], [AnswerClassID], [SourceID], [SourceType], [StatusMask], [MatchingCode]) VALUES
     (1, 'Sparkling water on the shelf?', 'Water listed', 1, 1, 0, 1, 'P1'),
@@ -140,8 +143,9 @@ INSERT INTO [_AssortmentsProductInfoLinks] ([AssortmentID], [ProductInfoID], [Pr
 INSERT INTO [_ProductInfoResults] ([ID], [ProductInfoID], [CustomerID], [EmployeeID], [VisitID], [ResultDate], [Details]) VALUES
     (1, 1, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+38 minutes'), 2),
     (2, 2, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+38 minutes'), 2);
+-- Response holds real numbers times 100, as for the questionnaire results.
 INSERT INTO [_ProductResults] ([ID], [ProductInfoResultID], [ProductID], [Response], [Delete]) VALUES
-    (1, 1, 1, '0.59', 0), (2, 1, 4, '1.49', 0),
+    (1, 1, 1, '59', 0), (2, 1, 4, '149', 0),
     (3, 2, 1, '4', 0), (4, 2, 4, '2', 0);
 INSERT INTO [_ProductResultDetails] ([ProductResultID], [Position], [Response], [Delete]) VALUES
     (1, 1, '0.59', 0), (2, 1, '1.49', 0);
