@@ -10,7 +10,8 @@ namespace Fenrovo.CompactFramework.BusinessObjects
     /// <summary>
     /// Reads the rows of a query one at a time and turns each into a record, so a long list can
     /// show its first rows before the rest are read. The number of rows is counted once, before
-    /// the first row is read. The reader opens on the first MoveNext; Reset starts the query over.
+    /// the first row is read. The reader opens on the first MoveNext and closes after the last row
+    /// (or the last row counted); Reset starts the query over.
     /// </summary>
     public class BusinessObjectConnector<T> : IDelayedEnumerator<T>, IEnumerator<T>, IEnumerable<T>
         where T : class, IDataRecordObject
@@ -20,6 +21,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
         private readonly bool _newConnection;
         private DbDataReader _reader;
         private long? _expectedRows;
+        private long _rowsRead;
         private T _current;
         private bool _finished;
         private bool _disposed;
@@ -86,6 +88,15 @@ namespace Fenrovo.CompactFramework.BusinessObjects
                 var item = Reflect.CreateInstance<T>();
                 item.LoadFrom(this._reader);
                 this._current = item;
+                this._rowsRead++;
+                // Once the rows counted are all read, the reader (and its own connection) closes
+                // at once: a list showing every row then holds no lock on the tables it reads,
+                // which its next reload rewrites while this connector still stands.
+                if (this._expectedRows.HasValue && this._rowsRead >= this._expectedRows.Value)
+                {
+                    this._finished = true;
+                    this.CloseReader();
+                }
                 return true;
             }
 
@@ -101,6 +112,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
             this._current = null;
             this._finished = false;
             this._expectedRows = null;
+            this._rowsRead = 0;
         }
 
         /// <summary>

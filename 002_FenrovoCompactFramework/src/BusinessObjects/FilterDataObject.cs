@@ -20,7 +20,8 @@ namespace Fenrovo.CompactFramework.BusinessObjects
     }
 
     /// <summary>
-    /// Base of the filters records: each property change is passed on as FilterChanged.
+    /// Base of the filters records: each property change is passed on as FilterChanged, except
+    /// while change notifications are suppressed.
     /// </summary>
     [Serializable]
     public abstract class FilterDataObject<T> : BusinessObject<T>, IFilterDataObject
@@ -104,7 +105,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
             {
                 _changedWhileResetting = true;
             }
-            else
+            else if (!SuppressChangeNotifications)
             {
                 OnFilterChanged(propertyName);
             }
