@@ -98,8 +98,10 @@ INSERT INTO [_ProductListDetails] ([ProductListID], [ProductID], [Position]) VAL
     (1, 1, 1), (1, 2, 2), (1, 4, 3), (1, 5, 4),
     (2, 7, 1), (2, 3, 2);
 INSERT INTO [_DepotFilterMULinks] ([DepotID], [Filter1ID], [Filter2ID], [Filter3ID], [MeasureUnitID], [Name]) VALUES
-    (1, 1, NULL, NULL, 2, 'Beverages by the box'),
-    (1, 2, NULL, NULL, 2, 'Snacks by the box');
+    (1, 1, 1, 1, 2, 'Own standard beverages by the box'), (1, 1, 1, 2, 2, 'Own premium beverages by the box'),
+    (1, 1, 2, 1, 2, 'Partner standard beverages by the box'), (1, 1, 2, 2, 2, 'Partner premium beverages by the box'),
+    (1, 2, 1, 1, 2, 'Own standard snacks by the box'), (1, 2, 1, 2, 2, 'Own premium snacks by the box'),
+    (1, 2, 2, 2, 2, 'Partner premium snacks by the box');
 
 -- ---------------------------------------------------------------- documents: types, statuses, series
 -- Document types (fixed ids): 1 receipt, 2 invoice, 3 note, 4 report. PropertiesMask 1 has
