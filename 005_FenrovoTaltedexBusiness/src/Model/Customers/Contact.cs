@@ -515,6 +515,11 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
             if (instance.State == ObjectState.Unchanged)
                 return instance;
 
+            // A new contact's ID is only the contacts screen's temporary number (ContactsPresenter
+            // counts them up from 0); the database counter gives it its own.
+            if (instance.State == ObjectState.Added)
+                instance.ID = 0;
+
             // Save the instance.
             int? savedID = DatabaseExtensions.SaveBusinessObject(DataContext.Database, instance, DbCounter.Current.GetNextValue);
             // null means the save did not produce an ID, and the caller receives no instance.
