@@ -224,7 +224,8 @@ namespace SyncServer
         /// translated password, MD5 of "login#" + MD5 of the password, as the app keeps it in
         /// _EmployeeDetails.Password. The "2" form is checked against the user's password and
         /// against the served _EmployeeDetails row of that login (where a changed password
-        /// arrives from the device). The password itself is accepted too.
+        /// arrives from the device), and so is the "1" form of such a changed password. The
+        /// password itself is accepted too.
         /// </summary>
         public bool CheckUser(string userName, string password)
         {
@@ -241,10 +242,15 @@ namespace SyncServer
                 return false;
             string hash = password.Substring(1);
             if (password[0] == '1')
-                return string.Equals(hash, Md5Hex(stored), StringComparison.OrdinalIgnoreCase);
-            if (password[0] != '2')
+            {
+                if (string.Equals(hash, Md5Hex(stored), StringComparison.OrdinalIgnoreCase))
+                    return true;
+                // A password the employee changed on the device is known here in its translated form.
+                hash = Md5Hex(userName.ToLowerInvariant() + "#" + hash);
+            }
+            else if (password[0] != '2')
                 return false;
-            if (string.Equals(hash, Md5Hex(userName.ToLowerInvariant() + "#" + Md5Hex(stored)), StringComparison.OrdinalIgnoreCase))
+            else if (string.Equals(hash, Md5Hex(userName.ToLowerInvariant() + "#" + Md5Hex(stored)), StringComparison.OrdinalIgnoreCase))
                 return true;
             if (!TableExists("_EmployeeDetails"))
                 return false;

@@ -790,8 +790,9 @@ namespace Android.Support.V4.App
                         }
                         break;
                     case FragmentState.Started:
-                        f.OnResume();
+                        // as the support library does: the fragment is resumed while OnResume runs
                         f.State = FragmentState.Resumed;
+                        f.OnResume();
                         f.ChildManagerIfAny?.DispatchState(FragmentState.Resumed);
                         foreach (var cb in _lifecycleCallbacks.ToList())
                         {
