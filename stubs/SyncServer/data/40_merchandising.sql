@@ -55,18 +55,24 @@ INSERT INTO [_Questionnaires] ([ID], [Name], [ShortName], [CategoryID], [Comment
 -- Sequence: the visits alternate between the full and the short checklist.
 INSERT INTO [_SequenceDetails] ([SequenceID], [QuestionnaireID], [Position]) VALUES (1, 4, 1), (1, 7, 2);
 -- SourceType 0 = product (SourceID = product). Each questionnaire has one root group (no
--- QuestionnaireGroupID); the questions hang on the leaf groups under it.
+-- QuestionnaireGroupID); the questions hang on the leaf groups under it. The Shelf category's
+-- questionnaires are filled together as a pack: their groups and questions that share a
+-- MatchingCode (root SHELF, leaves BEV/SNK, questions P<product>) stand in one row.
 INSERT INTO [_QuestionnaireGroups] ([ID], [QuestionnaireID], [Name], [Position], [PropertiesMask], [QuestionnaireGroupID], [SourceID], [SourceType], [MatchingCode]) VALUES
-    (11, 1, 'Shelf check', 1, 0, NULL, NULL, NULL, NULL),
+    (11, 1, 'Shelf check', 1, 0, NULL, NULL, NULL, 'SHELF'),
+    (13, 2, 'Out of stock', 1, 0, NULL, NULL, NULL, 'SHELF'),
+    (14, 3, 'Price check', 1, 0, NULL, NULL, NULL, 'SHELF'),
+    (15, 5, 'Shelf photo', 1, 0, NULL, NULL, NULL, 'SHELF'),
     (12, 4, 'Store checklist', 1, 0, NULL, NULL, NULL, NULL),
     (1, 1, 'Beverages shelf', 1, 0, 11, 1, 0, 'BEV'),
     (2, 1, 'Snacks shelf', 2, 0, 11, 2, 0, 'SNK'),
-    (3, 2, 'Products', 1, 0, NULL, NULL, NULL, NULL),
-    (4, 3, 'Products', 1, 0, NULL, NULL, NULL, NULL),
+    (3, 2, 'Beverages shelf', 1, 0, 13, NULL, NULL, 'BEV'),
+    (4, 3, 'Beverages shelf', 1, 0, 14, NULL, NULL, 'BEV'),
+    (16, 3, 'Snacks shelf', 2, 0, 14, NULL, NULL, 'SNK'),
     (5, 4, 'Outside', 1, 0, 12, NULL, NULL, NULL),
     (6, 4, 'Inside', 2, 0, 12, NULL, NULL, NULL),
     (7, 6, 'Coaching', 1, 0, NULL, NULL, NULL, NULL),
-    (8, 5, 'Beverages shelf photo', 1, 0, NULL, 1, 0, 'BEV'),
+    (8, 5, 'Beverages shelf photo', 1, 0, 15, 1, 0, 'BEV'),
     (9, 7, 'Store', 1, 0, NULL, NULL, NULL, NULL),
     (10, 4, 'Cold drinks fridge', 3, 0, 12, NULL, NULL, NULL);
 INSERT INTO [_QuestionnaireGroupImageLinks] ([QuestionnaireGroupID], [ImageLink]) VALUES (1, 'images/beverages-shelf.jpg');
@@ -77,10 +83,10 @@ INSERT INTO [_Questions] ([ID], [Name], [ShortName], [AnswerClassID], [SourceID]
     (4, 'Crackers on the shelf?', 'Crackers listed', 1, 4, 0, 1, 'P4'),
     (5, 'Biscuits on the shelf?', 'Biscuits listed', 1, 5, 0, 1, 'P5'),
     (6, 'Facings of sparkling water', 'Water facings', 2, 1, 0, 1, NULL),
-    (7, 'Water out of stock?', 'Water OOS', 1, 1, 0, 1, NULL),
-    (8, 'Cola out of stock?', 'Cola OOS', 1, 3, 0, 1, NULL),
-    (9, 'Shelf price of the water', 'Water price', 3, 1, 0, 1, NULL),
-    (10, 'Shelf price of the crackers', 'Crackers price', 3, 4, 0, 1, NULL),
+    (7, 'Water out of stock?', 'Water OOS', 1, 1, 0, 1, 'P1'),
+    (8, 'Cola out of stock?', 'Cola OOS', 1, 3, 0, 1, 'P3'),
+    (9, 'Shelf price of the water', 'Water price', 3, 1, 0, 1, 'P1'),
+    (10, 'Shelf price of the crackers', 'Crackers price', 3, 4, 0, 1, 'P4'),
     (11, 'Shop sign visible from the street?', 'Sign', 1, NULL, NULL, 1, NULL),
     (12, 'Where are our beverages?', 'Beverages position', 5, NULL, NULL, 1, NULL),
     (13, 'Which materials are up?', 'Materials', 6, NULL, NULL, 1, NULL),
@@ -99,7 +105,7 @@ INSERT INTO [_QuestionnaireGroupQuestionLks] ([ID], [QuestionnaireID], [Question
     (1, 1, 1, 1, 1), (2, 1, 1, 2, 2), (3, 1, 1, 3, 3), (4, 1, 1, 6, 4), (25, 1, 1, 24, 5),
     (5, 1, 2, 4, 1), (6, 1, 2, 5, 2),
     (7, 2, 3, 7, 1), (8, 2, 3, 8, 2),
-    (9, 3, 4, 9, 1), (10, 3, 4, 10, 2),
+    (9, 3, 4, 9, 1), (10, 3, 16, 10, 1),
     (11, 4, 5, 11, 1), (12, 4, 6, 12, 1), (13, 4, 6, 13, 2), (14, 4, 6, 14, 3), (15, 4, 6, 15, 4), (16, 4, 10, 16, 1), (24, 4, 6, 23, 5),
     (17, 6, 7, 17, 1), (18, 6, 7, 18, 2),
     (19, 5, 8, 19, 1), (20, 5, 8, 20, 2), (21, 5, 8, 21, 3), (22, 5, 8, 22, 4),
@@ -115,14 +121,14 @@ INSERT INTO [_QuestionnaireResults] ([ID], [QuestionnaireID], [CustomerID], [Emp
     (4, 2, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+36 minutes'), 2),
     (5, 3, 101, 1, 1, datetime('now', 'localtime', 'start of day', '-7 days', '+9 hours', '+37 minutes'), 2);
 INSERT INTO [_GroupResults] ([ID], [QuestionnaireResultID], [QuestionnaireGroupID], [Pictures], [Delete]) VALUES
-    (1, 1, 1, 0, 0), (2, 1, 2, 0, 0), (3, 2, 1, 0, 0), (4, 3, 5, 0, 0), (5, 3, 6, 0, 0), (6, 4, 3, 0, 0), (7, 5, 4, 0, 0);
+    (1, 1, 1, 0, 0), (2, 1, 2, 0, 0), (3, 2, 1, 0, 0), (4, 3, 5, 0, 0), (5, 3, 6, 0, 0), (6, 4, 3, 0, 0), (7, 5, 4, 0, 0), (8, 5, 16, 0, 0);
 INSERT INTO [_QuestionResults] ([ID], [QuestionnaireResultID], [QuestionnaireGroupID], [QuestionID], [Response], [BigResponse], [IR], [Delete]) VALUES
     (1, 1, 1, 1, '1', NULL, 0, 0), (2, 1, 1, 2, '1', NULL, 0, 0), (3, 1, 1, 3, '2', NULL, 0, 0), (4, 1, 1, 6, '4', NULL, 0, 0),
     (5, 1, 2, 4, '1', NULL, 0, 0), (6, 1, 2, 5, '1', NULL, 0, 0),
     (7, 2, 1, 1, '1', NULL, 0, 0), (8, 2, 1, 2, '2', NULL, 0, 0), (9, 2, 1, 3, '1', NULL, 0, 0), (10, 2, 1, 6, '2', NULL, 0, 0), (11, 2, 2, 4, '2', NULL, 0, 0),
     (12, 3, 5, 11, '1', NULL, 0, 0), (13, 3, 6, 12, '5', NULL, 0, 0), (14, 3, 6, 15, '', 'Shelf was moved next to the till; the owner wants a second display.', 0, 0),
     (15, 4, 3, 7, '1', NULL, 0, 0), (16, 4, 3, 8, '2', NULL, 0, 0),
-    (17, 5, 4, 9, '59', NULL, 0, 0), (18, 5, 4, 10, '169', NULL, 0, 0);
+    (17, 5, 4, 9, '59', NULL, 0, 0), (18, 5, 16, 10, '169', NULL, 0, 0);
 INSERT INTO [_QuestionResultDetails] ([QuestionResultID], [Response]) VALUES (13, '5');
 
 -- ---------------------------------------------------------------- product info (packs, QR collection)
@@ -192,7 +198,9 @@ INSERT INTO [_SurveyQuestions] ([ID], [CategoryID], [Text], [AnswerType]) VALUES
 INSERT INTO [_SurveyAnswers] ([ID], [QuestionID], [Answer]) VALUES
     (1, 5, 'Mornings only'), (2, 5, 'Whole day'), (3, 5, 'Whole day, Sundays too');
 INSERT INTO [_SurveyQuestionLinks] ([SurveyID], [QuestionID]) VALUES (3, 1), (3, 2), (3, 3), (3, 4), (3, 5);
-INSERT INTO [_GeneralSurvey] ([VisitID], [QuestionID], [Answer]) VALUES (1, 1, 'True'), (1, 2, '3'), (1, 5, 'Whole day');
+-- Answers as the app writes them (SurveyQuestionInfo.FormatValueToDB): check box '1'/'0', numbers,
+-- decimals times 100, list answers by their _SurveyAnswers ID.
+INSERT INTO [_GeneralSurvey] ([VisitID], [QuestionID], [Answer]) VALUES (1, 1, '1'), (1, 2, '3'), (1, 5, '2');
 INSERT INTO [_StockSurvey] ([VisitID], [ProductID], [Quantity]) VALUES (1, 1, 12), (1, 2, 6), (1, 3, 10);
 INSERT INTO [_PriceSurvey] ([VisitID], [ProductID], [Price]) VALUES (1, 1, 0.59), (1, 3, 0.79);
 INSERT INTO [_PackagingSurvey] ([VisitID], [ProductID], [Quantity]) VALUES (1, 8, 6);
