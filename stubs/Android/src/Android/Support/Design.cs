@@ -886,7 +886,14 @@ namespace Android.Support.Design.Widget
 
         public IMenu Menu => _menu;
 
-        public int SelectedItemId { get; set; }
+        private int _selectedItemId;
+
+        /// <summary>As on a device, the menu's first item is the selected one until another is.</summary>
+        public int SelectedItemId
+        {
+            get => _menu.Size() == 0 || _menu.Flatten().Any(i => i.ItemId == _selectedItemId) ? _selectedItemId : _menu.GetItem(0).ItemId;
+            set => _selectedItemId = value;
+        }
 
         public ColorStateList ItemIconTintList { get; set; }
 
