@@ -1,0 +1,85 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace Fenrovo.Tests.Jobs
+{
+    /// <summary>
+    /// Job 23: reports (totals, customer ranks, credit info) and the dashboard's cards.
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class ReportTests
+    {
+        private readonly AppFixture _app;
+
+        public ReportTests(AppFixture app)
+        {
+            _app = app;
+            _app.BackToMain();
+        }
+
+        [Fact]
+        public void CustomerRanksShowOneGroupAtATime()
+        {
+            _app.Do("menu home");
+            _app.Do("click \"Customer ranks\"");
+            Screens.Settle(_app);
+            Assert.Equal("CustomerRanksActivity", _app.Activity);
+            // The groups' first by name is shown first, ranked.
+            string screen = _app.Screen;
+            Assert.Contains("\"By growth\"", screen);
+            Assert.Contains("rows 0-2 of 3", screen);
+            Assert.True(screen.IndexOf("#1", StringComparison.Ordinal) < screen.IndexOf("#2", StringComparison.Ordinal));
+
+            _app.Do("menu Filter");
+            _app.Do("pick detail_item_editor 1");
+            _app.Do("back");
+            Screens.Settle(_app);
+            screen = _app.Screen;
+            Assert.Contains("\"By sales\"", screen);
+            Assert.Contains("rows 0-3 of 4", screen);
+            Assert.Contains("Corner Market Brenton | #1 | 4120.5", screen);
+        }
+
+        [Fact]
+        public void CreditInfoShowsWhatIsLeftOfTheEmployeesCredit()
+        {
+            _app.Do(Screens.Open("Reports.CreditInfoActivity", "CreditInfoViewProxy"));
+            Screens.Settle(_app);
+            string screen = _app.Screen;
+            Assert.Contains(AppFixture.Text("CreditInfo_MaxCredit") + " | 5,000.00 EUR", screen);
+            Assert.Contains("120.50 EUR", screen);
+            // Orders, sales and unpaid invoices are taken from the limit even where their rows are
+            // hidden without a licence.
+            Assert.Contains(AppFixture.Text("CreditInfo_Available") + " | 4,119.50 EUR", screen);
+        }
+
+        [Fact]
+        public void TotalsListNoCategoryWithoutALicence()
+        {
+            // The totals are kept per licensed module (orders, sales, returns, receipts): no
+            // licence key came with the data, so the report is empty.
+            _app.Do("menu home");
+            _app.Do("click Totals");
+            Screens.Settle(_app);
+            Assert.Equal("TotalsActivity", _app.Activity);
+            Assert.Contains("rows 0 of 0", _app.Screen);
+        }
+
+        [Fact]
+        public void TheDashboardCardsShowTheDay()
+        {
+            string employee = (string)_app.DeviceQuery("SELECT [Name] FROM [_Users] WHERE [ID] = 1")[0][0];
+            Assert.Contains(employee + "  •  ", _app.Screen);
+
+            // The visits card splits today's customers of the week's plan into visited and not
+            // visited (planned or extra): together they are all of them.
+            int dayID = DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)DateTime.Today.DayOfWeek;
+            long customers = Convert.ToInt64(_app.DeviceQuery(
+                "SELECT COUNT(*) FROM [_PlanningItems] i INNER JOIN [_Plannings] p ON p.[ID] = i.[PlanningID] " +
+                "WHERE date(p.[StartDate]) <= date('now', 'localtime') AND date(p.[StartDate], '+7 days') > date('now', 'localtime') AND i.[DayID] = " + dayID)[0][0]);
+            var visits = Screens.FindViews<Fenrovo.CompactFramework.UI.Controls.ChartDashboardView>().Single(c => c.DashboardItem?.Name == "VisitsReport");
+            Assert.Equal(customers, (long)visits.Chart.Entries.Sum(e => e.Value));
+        }
+    }
+}
