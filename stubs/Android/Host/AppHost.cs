@@ -201,6 +201,8 @@ namespace Android.Host
             }
             var appDir = Path.GetDirectoryName(appAssemblyPath);
             InstallResolvers(appDir);
+            // as Mono on Android, the runtime knows the legacy code pages (850, 1252 …) printers use
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             if (dataFolder != null)
             {
                 Device.DataFolder = dataFolder;
@@ -625,8 +627,14 @@ namespace Android.Host
                     sb.Append(indent).Append("  rows ").Append(rv.BoundHolders.Count == 0 ? "0" : $"{rv.FirstRow}-{rv.FirstRow + rv.BoundHolders.Count - 1}").Append(" of ").Append(count).AppendLine(":");
                     foreach (var h in rv.BoundHolders)
                     {
-                        sb.Append(indent).Append("  row ").Append(h.AdapterPosition).Append(": ").Append(HostText.Of(h.ItemView));
-                        AppendRowControls(h.ItemView, sb);
+                        var main = MainViewOf(h.ItemView);
+                        sb.Append(indent).Append("  row ").Append(h.AdapterPosition).Append(": ").Append(HostText.Of(main ?? h.ItemView));
+                        AppendRowControls(main ?? h.ItemView, sb);
+                        var actions = SwipeActionsOf(h.ItemView).ToList();
+                        if (actions.Count > 0)
+                        {
+                            sb.Append("  [actions: ").Append(string.Join(" | ", actions)).Append(']');
+                        }
                         sb.AppendLine();
                     }
                     return;
@@ -696,7 +704,7 @@ namespace Android.Host
             var shownGroups = new HashSet<View>();
             foreach (var c in Visible(g).Where(c => c != row && (c is Button || c is ImageButton || c is CompoundButton || c is EditText || c is Spinner || c is ViewGroup)))
             {
-                var name = Name(c);
+                var name = Name(c) ?? (c is EditText && LabelOf(c) != null ? c.GetType().Name : null);
                 if (name == null)
                 {
                     continue;
@@ -939,7 +947,10 @@ namespace Android.Host
             return null;
         }
 
-        /// <summary>An edit field's label: its TextInputLayout's hint, else its own hint.</summary>
+        /// <summary>
+        /// An edit field's label: its TextInputLayout's hint, else the caption above it in a table
+        /// (the text at its column in an earlier row), else its own hint.
+        /// </summary>
         private static string LabelOf(View v)
         {
             if (!(v is EditText e))
@@ -953,7 +964,44 @@ namespace Android.Host
                     return til.Hint;
                 }
             }
-            return e.Hint;
+            return TableCaption(e) ?? e.Hint;
+        }
+
+        private static string TableCaption(View v)
+        {
+            View cell = v;
+            while (cell.Parent is View parent && !(parent is TableRow))
+            {
+                cell = parent;
+            }
+            if (!(cell.Parent is TableRow row) || !(row.Parent is ViewGroup table))
+            {
+                return null;
+            }
+            var column = row.IndexOfChild(cell);
+            for (int i = table.IndexOfChild(row) - 1; i >= 0; i--)
+            {
+                if (table.GetChildAt(i) is TableRow above && above.Visibility == ViewStates.Visible && column < above.ChildCount)
+                {
+                    var caption = above.GetChildAt(column);
+                    var text = caption is TextView tv && !(caption is EditText) ? tv.DisplayedText : HostText.Of(caption);
+                    if (!string.IsNullOrWhiteSpace(text))
+                    {
+                        return text.Trim();
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A swipeable row's main view (the row the user taps), found by its MainView property; null for other views.</summary>
+        private static View MainViewOf(View v) => v?.GetType().GetProperty("MainView")?.GetValue(v) as View;
+
+        /// <summary>A swipeable row's actions (the buttons under it).</summary>
+        private static IEnumerable<string> SwipeActionsOf(View v)
+        {
+            var secondary = v?.GetType().GetProperty("SecondaryView")?.GetValue(v) as View;
+            return secondary == null ? Enumerable.Empty<string>() : Visible(secondary).OfType<Button>().Select(b => b.Text).Where(t => !string.IsNullOrEmpty(t));
         }
 
         private static string TextOf(View v) => v switch
@@ -984,6 +1032,7 @@ namespace Android.Host
 
         private static string ClickView(View view)
         {
+            view = MainViewOf(view) ?? view;
             if (!view.Enabled)
             {
                 throw new InputError($"{Describe(view)} is disabled");
@@ -1056,7 +1105,7 @@ namespace Android.Host
 
         public string Ime(string id, string action) => Act(() =>
         {
-            var edit = Find(id, v => v is TextView) as TextView ?? throw new InputError($"no text view '{id}' on the screen");
+            var edit = (Find(id, v => v is EditText) ?? Find(id, v => v is TextView)) as TextView ?? throw new InputError($"no text view '{id}' on the screen");
             var code = action.ToLowerInvariant() switch
             {
                 "next" => Android.Views.InputMethods.ImeAction.Next,
