@@ -201,7 +201,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         /// <summary>
         /// Returns null until the item view exists as a DetailTextItemView, so the binding can only
-        /// be created after the view is inflated.
+        /// be created after the view is inflated. The edit reaches the data source when the editor
+        /// loses focus (EndEditing, the IME action), so a value shown through a display format
+        /// ("30 days") is never read back from the editor's text.
         /// </summary>
         protected override ITargetBinding CreateBindingInstance()
         {
@@ -209,7 +211,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
             if(detItemView != null)
             {
-                return new EditTextTextBinding(detItemView.EditTextWidget, TextBindingType.TextChanged);
+                return new EditTextTextBinding(detItemView.EditTextWidget, TextBindingType.FocusChange);
             }
 
             return null;
