@@ -169,9 +169,12 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
             get { return Details.Sum(d => d.VATValue); }
         }
 
+        /// <summary>
+        /// In kg, as the draft's UHeader.Weight and the documents' Weight: the lines weigh in grams.
+        /// </summary>
         public decimal Weight
         {
-            get { return Details.Sum(d => d.Weight); }
+            get { return Details.Sum(d => d.Weight) / 1000; }
         }
 
         public SDetailCollection Details
