@@ -587,8 +587,9 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 			_receipt.BeginEdit();
 
             _receipt.CustomerID = CurrentCustomer.ID;
-			// The new receipt starts as canceled. Status is not changed in the code here.
-			_receipt.Status = DocumentStatus.Invalidated;
+			// The new receipt starts with no status (not Invalidated, which is terminal and saves
+			// the receipt without paying the invoices); printing sets it later.
+			_receipt.Status = DocumentStatus.None;
 			_receipt.IssueDate = null;
 			_receipt.DueDate = DateTime.Now;
 			_receipt.ReceiptDate = DateTime.Now;
