@@ -220,8 +220,10 @@ INSERT INTO [_EmployeeDetails] ([ID], [UserID], [Name], [TypeID], [ICSerial], [I
     '81717cdd1e6fe3db8dc51233dd9aee52');
 
 -- ---------------------------------------------------------------- customers
+-- PaymentModes PropertiesMask: 1 series mandatory, 2 series from the receipts' range, 4 due date,
+-- 8 cash, 16 issue date, 128 trade effect.
 INSERT INTO [_PaymentModes] ([ID], [DocumentTypeID], [Name], [PropertiesMask], [StatusMask]) VALUES
-    (1, 1, 'Cash', 8, 3),
+    (1, 1, 'Cash', 10, 3),
     (2, 1, 'Bank transfer', 4, 1),
     (3, 1, 'Cheque', 21, 1),
     (4, 1, 'Promissory note', 148, 1);
