@@ -1,3 +1,5 @@
+using Fenrovo.CompactFramework.Serialization;
+using Newtonsoft.Json;
 using Android.Content;
 using Fenrovo.CompactFramework.UI;
 using Fenrovo.CompactFramework.Presentation;
@@ -17,5 +19,35 @@ namespace Fenrovo.Taltedex.Questionnaires
         public ReportTotalPresenceViewProxy() : base(typeof(ReportTotalPresenceActivity)) { }
 
         public IList<NamedItem> PresenceQuestionnaireList { get; set; }
+
+        /// <summary>
+        /// The presence questionnaires travel with the proxy, so the activity started from its
+        /// intent (or created again after its process ended) puts them in its fragment arguments.
+        /// </summary>
+        protected override void OnWriteJson(JsonTextWriter writer)
+        {
+            base.OnWriteJson(writer);
+
+            if (PresenceQuestionnaireList != null)
+            {
+                writer.WritePropertyValue(nameof(PresenceQuestionnaireList), JsonHelper.SerializeCustomObjectsList(PresenceQuestionnaireList));
+            }
+        }
+
+        protected override void OnReadJson(JsonTextReader reader, string currentProperty)
+        {
+            switch (currentProperty)
+            {
+                case nameof(PresenceQuestionnaireList):
+                    if (reader.TryReadPropertyValue(out string listJson))
+                    {
+                        PresenceQuestionnaireList = JsonHelper.DeserializeCustomObjectsList<NamedItem>(listJson);
+                    }
+                    break;
+                default:
+                    base.OnReadJson(reader, currentProperty);
+                    break;
+            }
+        }
     }
 }
