@@ -1,0 +1,173 @@
+using System;
+using System.IO;
+using System.Linq;
+using Fenrovo.CompactFramework.ComponentModel.IoC;
+using Fenrovo.Taltedex.Business.Common;
+using Fenrovo.Taltedex.Business.Interfaces;
+using Xunit;
+
+namespace Fenrovo.Tests.Jobs
+{
+    /// <summary>
+    /// Job 3: synchronize — sync profiles, the local database a sync creates, syncing with the
+    /// server, the sync password, importing a sync configuration, backup and restore. The
+    /// protocol itself is tested in Synchronization/SyncTests.
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class SyncJobTests
+    {
+        private readonly AppFixture _app;
+
+        public SyncJobTests(AppFixture app)
+        {
+            _app = app;
+            _app.BackToMain();
+        }
+
+        [Fact]
+        public void TheFirstSyncCreatedTheDatabaseAndADayOpenedOnTheDeviceReachesTheServer()
+        {
+            // The first start made the database from the server's rows.
+            Assert.True(File.Exists(_app.DatabasePath));
+            long serverCustomers = Convert.ToInt64(_app.ServerScalar("SELECT count(*) FROM [_Customers]"));
+            Assert.True(serverCustomers > 0);
+            Assert.True(Convert.ToInt64(_app.DeviceQuery("SELECT count(*) FROM [_Customers] WHERE [ID] > 0")[0][0]) >= serverCustomers);
+            // Today was opened on the device with the odometer reading typed in.
+            object[] today = _app.DeviceQuery("SELECT [ID], [KmBefore] FROM [_EmployeeDays] WHERE date([Date]) = date('now', 'localtime')").Single();
+
+            OpenSync();
+            Assert.Contains(string.Format(AppFixture.Text("SynchronizationView_ReadyForSync"), AppFixture.User), _app.Screen);
+            Sync();
+
+            Assert.Equal(Convert.ToInt64(today[1]), Convert.ToInt64(_app.ServerScalar("SELECT [KmBefore] FROM [_EmployeeDays] WHERE [ID] = @id", ("@id", today[0]))));
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+        }
+
+        [Fact]
+        public void AWrongSyncPasswordIsRefusedByTheServer()
+        {
+            OpenSync();
+            EditProfilePassword(_app.LoginPassword + "x");
+            _app.Do("click btnSync");
+            _app.Do("wait 60");
+            string screen = _app.Screen;
+            Assert.Contains(AppFixture.Text("SynchronizationView_SyncError"), screen);
+            Assert.Contains(AppFixture.Text("SyncError_InvalidUsernameOrPassword"), screen);
+            _app.Do("click Button1");
+
+            EditProfilePassword(_app.LoginPassword);
+            Sync();
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+        }
+
+        [Fact]
+        public void ProfilesCannotBeAddedNorAConfigurationImportedWhileADatabaseExists()
+        {
+            string profile = LocalSettings.Instance.CurrentSyncProfile;
+            OpenSync();
+            _app.Do("menu " + AppFixture.Text("NavigationAction_EditSyncProfile"));
+            Assert.Equal("SyncProfilesActivity", _app.Activity);
+            _app.Do("menu AddProfile");
+            Assert.Contains(AppFixture.Text("SynchronizationConfig_ErrorNewProfile"), _app.Screen);
+            _app.Do("click Button1");
+            _app.Do("back");
+
+            _app.Do($"view hermesapp://config/127.0.0.1:{new Uri(_app.Server.Url).Port}/sync.aspx?server=other&user={AppFixture.User}");
+            Assert.Contains(AppFixture.Text("SynchronizationConfig_ErrorExistsDatabase"), _app.Screen);
+            _app.Do("click Button1");
+            Assert.Equal(profile, LocalSettings.Instance.CurrentSyncProfile);
+            Assert.DoesNotContain(LocalSettings.Instance.SyncServers, s => s.Name == "other");
+        }
+
+        [Fact]
+        public void AfterDeletingTheDatabaseAnImportedConfigurationAndTheSyncPasswordCreateItAgain()
+        {
+            string before = _app.DatabasePath;
+            OpenSync();
+            _app.Do("menu " + AppFixture.Text("NavigationAction_DeleteDatabase"));
+            Assert.Contains(AppFixture.Text("Synchronization_ConfirmDeleteDatabase"), _app.Screen);
+            _app.Do("click Button1");
+            Assert.False(File.Exists(before));
+            Assert.Contains(AppFixture.Text("SynchronizationView_NoDatabase"), _app.Screen);
+
+            // A link with the server's address, as an administrator sends it, names the profile's server.
+            string url = _app.Server.Url;
+            _app.Do($"view hermesapp://config/127.0.0.1:{new Uri(url).Port}/sync.aspx?server=imported&user={AppFixture.User}");
+            Assert.Contains(AppFixture.Text("SynchronizationConfig_ComfirmUpdateSettings"), _app.Screen);
+            _app.Do("click Button1");
+            Assert.Contains(AppFixture.Text("SynchronizationConfig_UpdatedSettings"), _app.Screen);
+            _app.Do("click Button1");
+            Assert.Equal("imported_" + AppFixture.User, LocalSettings.Instance.CurrentSyncProfile);
+            Assert.Equal(url, LocalSettings.Instance.SyncServers.Single(s => s.Name == "imported").Url);
+
+            // The deleted database took the saved sync password with it: the sync asks for it.
+            Assert.Equal("SynchronizationActivity", _app.Activity);
+            _app.Do("click btnSync");
+            Assert.Equal("SyncPasswordActivity", _app.Activity);
+            Assert.Contains("[txtUser] AppCompatEditText \"" + AppFixture.User + "\"", _app.Screen);
+            _app.Do("type txtPassword " + AppFixture.Password);
+            _app.Do("click positiveButton");
+            _app.Do("wait 60");
+            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
+            Assert.True(File.Exists(_app.DatabasePath));
+            Assert.NotEqual(before, _app.DatabasePath);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+        }
+
+        [Fact]
+        public void ADamagedDatabaseIsRestoredFromTheLastBackupAndBothGoToTheServer()
+        {
+            // The backup the app makes when a visit ends, then the damage the app finds and marks.
+            var databaseManager = DependencyProvider.GetDependency<IDatabaseManager>();
+            databaseManager.CreateBackup();
+            string backupDay = _app.DeviceQuery("SELECT count(*) FROM [_EmployeeDays]")[0][0].ToString();
+            databaseManager.MarkDatabaseAsCorrupt();
+            Assert.False(File.Exists(_app.DatabasePath));
+
+            OpenSync();
+            string screen = _app.Screen;
+            Assert.Contains(AppFixture.Text("Synchronization_CorruptedDB").Split('\n')[0], screen);
+            Assert.Contains(AppFixture.Text("SynchronizationView_ReadyForRestore"), screen);
+            _app.Do("click Button1");
+            _app.Do("click btnRestore");
+            _app.Do("wait 60");
+            screen = _app.Screen;
+            Assert.Contains(AppFixture.Text("Synchronization_RestoreSuccess").Split('{')[0], screen);
+            _app.Do("click Button1");
+            Assert.True(File.Exists(_app.DatabasePath));
+            Assert.Equal(backupDay, _app.DeviceQuery("SELECT count(*) FROM [_EmployeeDays]")[0][0].ToString());
+            // The damaged database and the backup were sent to the server before the restore.
+            string[] received = Directory.GetFiles(_app.Server.Store.ReceivedFolder, "*.db", SearchOption.AllDirectories).Select(Path.GetFileName).ToArray();
+            Assert.Contains(received, f => f.Contains("_bak_"));
+            Assert.Contains(received, f => f.Contains("_bad_"));
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+        }
+
+        private void OpenSync()
+        {
+            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
+            Assert.Equal("SynchronizationActivity", _app.Activity);
+        }
+
+        private void Sync()
+        {
+            _app.Do("click btnSync");
+            _app.Do("wait 60");
+            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
+        }
+
+        private void EditProfilePassword(string password)
+        {
+            _app.Do("menu " + AppFixture.Text("NavigationAction_EditSyncProfile"));
+            _app.Do("menu EditProfile");
+            _app.Do($"type \"{AppFixture.Text("SyncProfilesView_Password")}\" {password}");
+            _app.Do("click positiveButton");
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Assert.Equal("SynchronizationActivity", _app.Activity);
+        }
+    }
+}
