@@ -88,6 +88,7 @@ INSERT INTO [_hhcFields] ([ID], [EntityID], [GroupID], [Name], [Caption], [Posit
     (11, 1, 3, 'PaymentTerm', 'Payment term (days)', 4, 1, NULL, '30', NULL, 0, 90, 0, 819),
     (12, 1, 3, 'MaxCredit', 'Credit limit', 5, 1, NULL, NULL, NULL, 0, 100000, 2, 305),
     (13, 1, 3, 'PropertiesMask:1024', 'Good payer', 6, 3, NULL, NULL, NULL, NULL, NULL, 0, 305),
+    (27, 1, 3, 'DepotID', 'Depot', 7, 2, NULL, '1', NULL, NULL, NULL, 0, 827),
     (14, 1, 4, 'FrequencyID', 'Visit frequency', 1, 2, NULL, '1', NULL, NULL, NULL, 0, 819),
     (15, 1, 4, 'PreferredWeek', 'Preferred week', 2, 2, NULL, '1', NULL, NULL, NULL, 0, 819),
     (16, 1, 4, 'DaysMask', 'Visit days', 3, 52, NULL, NULL, NULL, NULL, NULL, 0, 819),
@@ -127,6 +128,7 @@ INSERT INTO [_hhcFieldLinks] ([FieldID], [LinkTable], [KeyField], [DisplayField]
     (26, '_Customers', 'ID', 'Name', 'Name', 'ID = OwnerID', 5),
     (8, '_Banks', 'ID', 'Name', 'Name', 'StatusMask & 1 = 1', 3),
     (10, '_PaymentModes', 'ID', 'Name', 'ID', 'StatusMask & 1 = 1', 4),
+    (27, '_Depots', 'ID', 'Name', 'Name', 'StatusMask & 1 = 1', 2),
     (14, '_VisitFrequencies', 'ID', 'Name', 'ID', NULL, 4),
     (15, '(SELECT 1 AS ID, ''Week 1'' AS Name UNION ALL SELECT 2, ''Week 2'')', 'ID', 'Name', 'ID', NULL, 2),
     (18, '_CustomerListItems', 'ID', 'Name', 'Name', 'AttributeID = 4', 4),
@@ -275,7 +277,8 @@ INSERT INTO [_PrintTemplates] ([ID], [Name], [PrintOperationID], [PrinterID], [P
     (6, 'Return invoice', 6, 1, 2, 20, 2, NULL, 3),
     (7, 'Cash register', 13, 1, 4, 0, 1, NULL, 3),
     (8, 'Free text', 14, 1, 4, 0, 1, NULL, 3),
-    (9, 'Invoice (hex printer)', 1, 2, 2, 20, 1, 1, 1);
+    (9, 'Invoice (hex printer)', 1, 2, 2, 20, 1, 1, 1),
+    (10, 'Receipts report', 12, 1, 4, 0, 1, NULL, 3);
 INSERT INTO [_PrintTemplateLines] ([ID], [PrintTemplateID], [LineNo], [DetailsCollection]) VALUES
     (1, 1, 1, NULL), (2, 1, 2, NULL), (3, 1, 3, NULL), (4, 1, 4, NULL), (5, 1, 5, 'Details'), (6, 1, 6, NULL), (7, 1, 7, NULL),
     (11, 2, 1, NULL), (12, 2, 2, NULL), (13, 2, 3, 'Details'), (14, 2, 4, NULL),
@@ -285,7 +288,8 @@ INSERT INTO [_PrintTemplateLines] ([ID], [PrintTemplateID], [LineNo], [DetailsCo
     (51, 6, 1, NULL), (52, 6, 2, 'Details'), (53, 6, 3, NULL),
     (61, 7, 1, NULL),
     (71, 8, 1, NULL),
-    (91, 9, 1, NULL), (92, 9, 2, 'Details');
+    (91, 9, 1, NULL), (92, 9, 2, 'Details'),
+    (101, 10, 1, NULL), (102, 10, 2, 'Receipts'), (103, 10, 3, NULL);
 INSERT INTO [_PrintTemplateItems] ([ID], [PrintTemplateLineID], [Category], [Item], [ColumnNo], [Length], [StartFrom], [Align], [Bold], [Italic], [Type], [Format]) VALUES
     (1, 1, 0, 'INVOICE', 0, 80, 0, 1, 1, 0, 'S', NULL),
     (2, 2, 0, 'Series', 0, 8, 0, 0, 0, 0, 'S', NULL),
@@ -332,7 +336,13 @@ INSERT INTO [_PrintTemplateItems] ([ID], [PrintTemplateLineID], [Category], [Ite
     (81, 71, 0, 'Fenrovo sample data', 0, 80, 0, 1, 0, 1, 'S', NULL),
     (91, 91, 0, 'INVOICE', 0, 80, 0, 1, 1, 0, 'S', NULL),
     (92, 92, 3, 'SaleDetail.Product', 0, 60, 0, 0, 0, 0, 'S', NULL),
-    (93, 92, 3, 'SaleDetail.Value', 60, 20, 0, 2, 0, 0, 'D', 'C2');
+    (93, 92, 3, 'SaleDetail.Value', 60, 20, 0, 2, 0, 0, 'D', 'C2'),
+    (101, 101, 0, 'RECEIPTS REPORT', 0, 80, 0, 1, 1, 0, 'S', NULL),
+    (102, 102, 3, 'Receipt.Series', 0, 20, 0, 0, 0, 0, 'S', NULL),
+    (103, 102, 3, 'Receipt.ReceiptDate', 22, 12, 0, 0, 0, 0, 't', 'dd.MM.yyyy'),
+    (104, 102, 3, 'Receipt.Value', 60, 20, 0, 2, 0, 0, 'D', 'C2'),
+    (105, 103, 0, 'Total', 40, 12, 0, 0, 1, 0, 'S', NULL),
+    (106, 103, 2, 'ReceiptsReport.TotalValidValue', 60, 20, 0, 2, 1, 0, 'D', 'C2');
 
 -- ---------------------------------------------------------------- targets
 -- Type 1 sales per agent, 2 sales per customer, 3 customers (buying the products) per employee;

@@ -1814,7 +1814,8 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         //------------------------------------------------------------------
         protected override void Initialize(IDataRecord record)
         {
-            // Initialize base instance.
+            // Initialize base instance. The nullable IDs (depot, bank, payment mode) that Save
+            // writes as NULL are read back as null.
             const string NullString = null;
             // The sentinel values match what Save writes for a missing value.
             const int notNullableValue = -1000, emptyDecimal = -1;
@@ -1824,7 +1825,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
             // Initialize trivial properties.
             _name = _originalName = record.GetString(3);
             _ownerID = record.GetInt32(4);
-            _depotID = record.GetInt32(5);
+            _depotID = record.IsDBNull(5) ? (int?)null : record.GetInt32(5);
             _addressInfo = record.IsDBNull(6) ? NullString : record.GetString(6);
             _deliveryAddress = record.IsDBNull(7) ? NullString : record.GetString(7);
             _contactInfo = record.IsDBNull(8) ? NullString : record.GetString(8);
@@ -1833,12 +1834,12 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
             _fiscalCode = record.IsDBNull(11) ? NullString : record.GetString(11);
             _bank = record.IsDBNull(12) ? NullString : record.GetString(12);
             _bankAccount = record.IsDBNull(13) ? NullString : record.GetString(13);
-            _bankID = record.GetInt32(14);
+            _bankID = record.IsDBNull(14) ? (int?)null : record.GetInt32(14);
             // -1 in MaxCredit and -1000 in PaymentTerm are stored sentinels for "no value" and
             // become null here.
             _maxCredit = record.GetDecimal(15);
             _maxCredit = (_maxCredit == emptyDecimal) ? null : _maxCredit;
-            _paymentModeID = record.GetInt32(16);
+            _paymentModeID = record.IsDBNull(16) ? (int?)null : record.GetInt32(16);
             _paymentTerm = record.IsDBNull(17) ? (int?)null : record.GetInt32(17);
             _paymentTerm = (_paymentTerm == notNullableValue) ? null : _paymentTerm;
             _paymentDay = record.GetInt32(18);
