@@ -279,17 +279,19 @@ INSERT INTO [_PrintTemplates] ([ID], [Name], [PrintOperationID], [PrinterID], [P
     (8, 'Free text', 14, 1, 4, 0, 1, NULL, 3),
     (9, 'Invoice (hex printer)', 1, 2, 2, 20, 1, 1, 1),
     (10, 'Receipts report', 12, 1, 4, 0, 1, NULL, 3);
+-- The lines after a 'Details' block start past its DetailsNo rows (a block at line 5 with 20
+-- details fills lines 5 to 24); a shorter collection's block ends the template.
 INSERT INTO [_PrintTemplateLines] ([ID], [PrintTemplateID], [LineNo], [DetailsCollection]) VALUES
-    (1, 1, 1, NULL), (2, 1, 2, NULL), (3, 1, 3, NULL), (4, 1, 4, NULL), (5, 1, 5, 'Details'), (6, 1, 6, NULL), (7, 1, 7, NULL),
-    (11, 2, 1, NULL), (12, 2, 2, NULL), (13, 2, 3, 'Details'), (14, 2, 4, NULL),
+    (1, 1, 1, NULL), (2, 1, 2, NULL), (3, 1, 3, NULL), (4, 1, 4, NULL), (5, 1, 5, 'Details'), (6, 1, 25, NULL), (7, 1, 26, NULL),
+    (11, 2, 1, NULL), (12, 2, 2, NULL), (13, 2, 3, 'Details'), (14, 2, 23, NULL),
     (21, 3, 1, NULL), (22, 3, 2, 'Details'),
-    (31, 4, 1, NULL), (32, 4, 2, NULL), (33, 4, 3, NULL), (34, 4, 4, 'Details'), (35, 4, 5, NULL),
+    (31, 4, 1, NULL), (32, 4, 2, NULL), (33, 4, 3, NULL), (34, 4, 4, 'Details'), (35, 4, 14, NULL),
     (41, 5, 1, NULL), (42, 5, 2, 'Details'),
-    (51, 6, 1, NULL), (52, 6, 2, 'Details'), (53, 6, 3, NULL),
+    (51, 6, 1, NULL), (52, 6, 2, 'Details'), (53, 6, 22, NULL),
     (61, 7, 1, NULL),
     (71, 8, 1, NULL),
     (91, 9, 1, NULL), (92, 9, 2, 'Details'),
-    (101, 10, 1, NULL), (102, 10, 2, 'Receipts'), (103, 10, 3, NULL);
+    (101, 10, 1, NULL), (102, 10, 3, 'Receipts'), (103, 10, 2, NULL);
 INSERT INTO [_PrintTemplateItems] ([ID], [PrintTemplateLineID], [Category], [Item], [ColumnNo], [Length], [StartFrom], [Align], [Bold], [Italic], [Type], [Format]) VALUES
     (1, 1, 0, 'INVOICE', 0, 80, 0, 1, 1, 0, 'S', NULL),
     (2, 2, 0, 'Series', 0, 8, 0, 0, 0, 0, 'S', NULL),
