@@ -107,7 +107,7 @@ INSERT INTO [_DepotFilterMULinks] ([DepotID], [Filter1ID], [Filter2ID], [Filter3
 -- Document types (fixed ids): 1 receipt, 2 invoice, 3 note, 4 report. PropertiesMask 1 has
 -- series, 2 used for receipts.
 INSERT INTO [_DocumentTypes] ([ID], [Name], [PropertiesMask]) VALUES
-    (1, 'Receipt', 3), (2, 'Invoice', 1), (3, 'Note', 1), (4, 'Report', 0);
+    (1, 'Receipt', 3), (2, 'Invoice', 1), (3, 'Note', 1), (4, 'Report', 1);
 INSERT INTO [_DocumentStatuses] ([ID], [Code], [Name]) VALUES
     (0, 'N', 'None'), (1, 'W', 'Waiting'), (5, 'T', 'Transferring'), (6, 'C', 'Confirmed'), (8, 'L', 'Loaded'),
     (9, 'P', 'Printing'), (10, 'PR', 'Printed'), (11, 'PF', 'Print failed'), (15, 'I', 'Invalidated'), (16, 'IS', 'Invalidated series');
@@ -123,7 +123,8 @@ INSERT INTO [_DocumentSeries] ([ID], [DocumentTypeID], [Prefix], [Suffix], [Star
     (1, 2, 'FV', NULL, '1', '9999', 41, 2),
     (2, 1, 'CH', NULL, '1', '9999', 17, 1),
     (3, 3, 'AV', '/26', '100', '499', 112, 3),
-    (4, 2, 'FX', NULL, '10000', '19999', 10000, 2);
+    (4, 2, 'FX', NULL, '10000', '19999', 10000, 2),
+    (5, 4, 'RP', NULL, '1', '999', 0, 4);
 INSERT INTO [_Banknotes] ([ID], [Name], [Value], [Position]) VALUES
     (1, '100 EUR', 100, 1), (2, '50 EUR', 50, 2), (3, '20 EUR', 20, 3), (4, '10 EUR', 10, 4), (5, '5 EUR', 5, 5),
     (6, '2 EUR', 2, 6), (7, '1 EUR', 1, 7), (8, '0.50 EUR', 0.5, 8), (9, '0.20 EUR', 0.2, 9), (10, '0.10 EUR', 0.1, 10);
