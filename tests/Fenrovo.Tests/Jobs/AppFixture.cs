@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Android.Host;
 using Android.Hosting;
@@ -216,8 +217,8 @@ namespace Fenrovo.Tests.Jobs
                     case "OpenCloseDayActivity":
                         if (screen.Contains(Text("OpenCloseDays_CloseAllAction")))
                         {
-                            // The days left open were not worked: a holiday.
-                            Do("pick detail_item_editor " + DayTypes().IndexOf("Holiday"));
+                            // The days left open were not worked: a holiday, picked among the day type's choices.
+                            Do("pick detail_item_editor " + Regex.Match(screen, @"(\d+):Holiday\b").Groups[1].Value);
                         }
                         else if (screen.Contains(Text("OpenCloseDays_KmBefore")))
                         {
@@ -240,11 +241,6 @@ namespace Fenrovo.Tests.Jobs
                 }
             }
             Assert.Fail("the start did not reach the dashboard:\n" + Screen);
-        }
-
-        private List<string> DayTypes()
-        {
-            return DeviceQuery("SELECT [Name] FROM [_EmployeeDayTypes] WHERE [StatusMask] & 1 = 1 ORDER BY [ID]").Select(r => (string)r[0]).ToList();
         }
 
         /// <summary>A format text up to its first placeholder.</summary>
