@@ -228,7 +228,8 @@ namespace Android.Content.PM
 
         public Intent GetLaunchIntentForPackage(string packageName) => null;
 
-        public bool HasSystemFeature(string name) => false;
+        /// <summary>A camera is there when the person running the host named the picture it takes (--camera); no other feature is.</summary>
+        public bool HasSystemFeature(string name) => (name == FeatureCamera || name == FeatureCameraAny) && Android.Hosting.Device.Inputs.ContainsKey("camera");
 
         public bool CanRequestPackageInstalls() => false;
 
