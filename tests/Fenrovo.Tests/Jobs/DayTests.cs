@@ -117,6 +117,21 @@ namespace Fenrovo.Tests.Jobs
             return card.Chart.Entries.Single(e => e.Label == AppFixture.Text("Activities_Other")).ValueLabel;
         }
 
+        [Fact]
+        public void TheReasonsOfAVisitStartFromTheDefaultOne()
+        {
+            // Asked when a visit ends without an order or a sale; opened directly here.
+            _app.Do(Screens.Open("Activities.ReasonsActivity", "ReasonsViewProxy"));
+            string screen = _app.Screen;
+            Assert.Contains("Enough stock  [list_row_checkbox on]", screen);
+            Assert.Contains("Shop closed  [list_row_checkbox off]", screen);
+            // Packaging reasons are left out of a visit's reasons.
+            Assert.DoesNotContain("No crates to return", screen);
+
+            _app.Do("click \"Shop closed\"");
+            Assert.Contains("Shop closed  [list_row_checkbox on]", _app.Screen);
+        }
+
         /// <summary>Today's KmBefore and KmAfter.</summary>
         private object[] TodayKm()
         {
