@@ -167,7 +167,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 				configurationView.PrintConfiguration = _document?.ProvidePrintConfiguration();
 				
 				// receipts for entire series?
-				if ((_printOperation == PrintOperation.SaleInvoice) && (_documentProvider != null))
+				if ((_printOperation == PrintOperation.Receipt) && (_documentProvider != null))
 				{
 					// Use printlayout and copies of first entry as default for each series entry
 					var firstDocument = _documentProvider.GetPrintDocuments().FirstOrDefault();
