@@ -27,7 +27,9 @@ namespace Fenrovo.Taltedex.Customers
 
             base.ConfigureActivity(savedInstanceState);
 
-            SetBackNavigationButton(PredefinedButtons.Back);
+            // The back key is the fragment's custom button: it closes the dashboard through the
+            // presenter (PrepareCloseView ends a visit with its checks and reason).
+            SetBackNavigationButton(PredefinedButtons.Custom);
         }
         /// <summary>
         /// Returns null for any other proxy type, so the fragment then gets no arguments.
