@@ -4,6 +4,7 @@ using System.Linq;
 using Fenrovo.CompactFramework.ComponentModel.IoC;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
+using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -63,6 +64,43 @@ namespace Fenrovo.Tests.Jobs
         }
 
         [Fact]
+        public void AProfileNeedsItsServerUrlAndAnUnreachableServerFailsTheSync()
+        {
+            OpenSync();
+            EditProfile(_app.LoginPassword, string.Empty);
+            Assert.Contains(AppFixture.Text("Synchronization_MandatoryServerUrl"), _app.Screen);
+            _app.Do("click Button1");
+            _app.Do("back");
+
+            // Nothing listens on port 1.
+            EditProfile(_app.LoginPassword, "http://127.0.0.1:1/sync.aspx");
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.Do("click btnSync");
+            _app.Do("wait 60");
+            Assert.Contains(AppFixture.Text("SynchronizationView_SyncError"), _app.Screen);
+            Assert.True(File.Exists(_app.DatabasePath));
+
+            EditProfile(_app.LoginPassword, _app.Server.Url);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Sync();
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+        }
+
+        [Fact]
+        public void TheDatabaseGoesToTheServerAsABackup()
+        {
+            OpenSync();
+            _app.Do("menu " + AppFixture.Text("NavigationAction_SendDatabase"));
+            _app.Do("wait 60");
+            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
+            string backup = Directory.GetFiles(_app.Server.Store.ReceivedFolder, "Data_bak_*.db", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTimeUtc).Last();
+            Assert.Equal(_app.DeviceQuery("SELECT count(*) FROM [_Customers]")[0][0], Scalar(backup, "SELECT count(*) FROM [_Customers]"));
+            // What was sent is not kept on the device.
+            Assert.Empty(Directory.GetFiles(Path.GetDirectoryName(_app.DatabasePath), "Data_bak_*.db"));
+        }
+
+        [Fact]
         public void ProfilesCannotBeAddedNorAConfigurationImportedWhileADatabaseExists()
         {
             string profile = LocalSettings.Instance.CurrentSyncProfile;
@@ -71,6 +109,9 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal("SyncProfilesActivity", _app.Activity);
             _app.Do("menu AddProfile");
             Assert.Contains(AppFixture.Text("SynchronizationConfig_ErrorNewProfile"), _app.Screen);
+            _app.Do("click Button1");
+            _app.Do("menu DeleteProfile");
+            Assert.Contains(AppFixture.Text("SynchronizationConfig_ErrorDeleteProfile"), _app.Screen);
             _app.Do("click Button1");
             _app.Do("back");
 
@@ -147,6 +188,19 @@ namespace Fenrovo.Tests.Jobs
             _app.WalkToDashboard();
         }
 
+        private static object Scalar(string database, string sql)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + database + ";Mode=ReadOnly;Pooling=False"))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    return command.ExecuteScalar();
+                }
+            }
+        }
+
         private void OpenSync()
         {
             _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
@@ -162,12 +216,20 @@ namespace Fenrovo.Tests.Jobs
 
         private void EditProfilePassword(string password)
         {
+            EditProfile(password, null);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Assert.Equal("SynchronizationActivity", _app.Activity);
+        }
+
+        /// <summary>Edits the current profile (the editor asks for its password again) and saves it.</summary>
+        private void EditProfile(string password, string url)
+        {
             _app.Do("menu " + AppFixture.Text("NavigationAction_EditSyncProfile"));
             _app.Do("menu EditProfile");
             _app.Do($"type \"{AppFixture.Text("SyncProfilesView_Password")}\" {password}");
+            if (url != null)
+                _app.Do($"type \"{AppFixture.Text("SyncProfilesView_ServerUrl")}\" {url}");
             _app.Do("click positiveButton");
-            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
-            Assert.Equal("SynchronizationActivity", _app.Activity);
         }
     }
 }
