@@ -53,7 +53,7 @@ namespace Fenrovo.Taltedex.Pictures
             IPictureInfoView myViewProxy = viewProxy as IPictureInfoView;
             // Edited picture data is copied back to the proxy only when the user saved, so a
             // cancel leaves the caller's data untouched.
-            if ((myViewProxy != null) && (myViewProxy.SavingResult == ViewResult.OK))
+            if ((myViewProxy != null) && (myViewProxy.SavingResult == ViewResult.Yes))
             {
                 myViewProxy.PictureData = PictureData;
             }
@@ -126,7 +126,7 @@ namespace Fenrovo.Taltedex.Pictures
         protected override System.Threading.Tasks.Task HandleTabSelectedAsync(View tabView)
         {
             // rebind view so that it has fresh data
-            ((DataBoundControl)tabView).Rebind();
+            ((IDataBoundControl)tabView).Rebind();
             return base.HandleTabSelectedAsync(tabView);
         }
         #endregion
