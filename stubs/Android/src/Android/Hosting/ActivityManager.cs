@@ -395,6 +395,8 @@ namespace Android.Hosting
                 {
                     Directory.CreateDirectory(Path.GetDirectoryName(output));
                     File.Copy(picture, output, true);
+                    // the camera writes a new picture: it is taken now, whenever the named file was made
+                    File.SetLastWriteTime(output, DateTime.Now);
                 }
                 result = Result.Ok;
                 data = new Intent();
