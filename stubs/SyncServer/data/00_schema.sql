@@ -861,6 +861,12 @@ CREATE TABLE [_GeneralSurvey] (
     [VisitID] int NOT NULL,
     PRIMARY KEY ([QuestionID], [VisitID])
 );
+CREATE TABLE [_GroupResultImageTags] (
+    [GroupResultID] int NOT NULL,
+    [ImageTagID] int NOT NULL,
+    [PictureNo] tinyint NOT NULL,
+    PRIMARY KEY ([GroupResultID], [PictureNo], [ImageTagID])
+);
 CREATE TABLE [_GroupResults] (
     [ID] int NOT NULL,
     [Delete] bit,
@@ -2354,6 +2360,19 @@ CREATE TABLE [_VisitHistory] (
     [SaleDiscount] decimal(19,6),
     [VisitRank] int,
     PRIMARY KEY ([CustomerID], [ProductID], [Date])
+);
+CREATE TABLE [_VisitImageTags] (
+    [ImageTagID] int NOT NULL,
+    [PictureNo] tinyint NOT NULL,
+    [VisitID] int NOT NULL,
+    PRIMARY KEY ([VisitID], [PictureNo], [ImageTagID])
+);
+CREATE TABLE [_VisitIRImageTags] (
+    [Delete] bit,
+    [ImageTagID] int NOT NULL,
+    [PictureNo] tinyint NOT NULL,
+    [VisitID] int NOT NULL,
+    PRIMARY KEY ([VisitID], [PictureNo], [ImageTagID])
 );
 CREATE TABLE [_VisitIRPictureResults] (
     [Delete] bit,
