@@ -126,10 +126,11 @@ INSERT INTO [_QuestionResults] ([ID], [QuestionnaireResultID], [QuestionnaireGro
     (1, 1, 1, 1, '1', NULL, 0, 0), (2, 1, 1, 2, '1', NULL, 0, 0), (3, 1, 1, 3, '2', NULL, 0, 0), (4, 1, 1, 6, '4', NULL, 0, 0),
     (5, 1, 2, 4, '1', NULL, 0, 0), (6, 1, 2, 5, '1', NULL, 0, 0),
     (7, 2, 1, 1, '1', NULL, 0, 0), (8, 2, 1, 2, '2', NULL, 0, 0), (9, 2, 1, 3, '1', NULL, 0, 0), (10, 2, 1, 6, '2', NULL, 0, 0), (11, 2, 2, 4, '2', NULL, 0, 0),
-    (12, 3, 5, 11, '1', NULL, 0, 0), (13, 3, 6, 12, '5', NULL, 0, 0), (14, 3, 6, 15, '', 'Shelf was moved next to the till; the owner wants a second display.', 0, 0),
+    (12, 3, 5, 11, '1', NULL, 0, 0), (13, 3, 6, 12, '5', NULL, 0, 0), (14, 3, 6, 15, 'Shelf was moved next to the till; the owner wants a secon...', NULL, 0, 0),
     (15, 4, 3, 7, '1', NULL, 0, 0), (16, 4, 3, 8, '2', NULL, 0, 0),
     (17, 5, 4, 9, '59', NULL, 0, 0), (18, 5, 16, 10, '169', NULL, 0, 0);
-INSERT INTO [_QuestionResultDetails] ([QuestionResultID], [Response]) VALUES (13, '5');
+-- A long text answer keeps 57 characters and '...' in Response and the whole text here.
+INSERT INTO [_QuestionResultDetails] ([QuestionResultID], [Response]) VALUES (14, 'Shelf was moved next to the till; the owner wants a second display.');
 
 -- ---------------------------------------------------------------- product info (packs, QR collection)
 INSERT INTO [_QProductInfo] ([ID], [Name], [AnswerClassID], [Position], [StatusMask]) VALUES
