@@ -91,8 +91,10 @@ namespace Fenrovo.CompactFramework.BusinessObjects
                 this._rowsRead++;
                 // Once the rows counted are all read, the reader (and its own connection) closes
                 // at once: a list showing every row then holds no lock on the tables it reads,
-                // which its next reload rewrites while this connector still stands.
-                if (this._expectedRows.HasValue && this._rowsRead >= this._expectedRows.Value)
+                // which its next reload rewrites while this connector still stands. The rows are
+                // counted here when nobody asked before (after a Reset the list reads again
+                // without asking), else the reader stayed open on its last row.
+                if (this._rowsRead >= this.ExpectedRows)
                 {
                     this._finished = true;
                     this.CloseReader();
