@@ -37,11 +37,12 @@ namespace Fenrovo.CompactFramework.BusinessObjects
         }
 
         /// <summary>
-        /// The numeric form of the identifier; 0 when it has none.
+        /// The numeric form of the identifier (as ID gives it, overrides included); 0 when it has
+        /// none.
         /// </summary>
         int IIdentityObject.ID
         {
-            get { return _id is IConvertible ? Convert.ToInt32(_id) : 0; }
+            get { return ID is IConvertible ? Convert.ToInt32(ID) : 0; }
         }
 
         protected override void OnWriteJson(JsonTextWriter writer)

@@ -23,7 +23,7 @@ namespace Fenrovo.CompactFramework.BusinessObjects
     /// must be the derived type itself.
     /// </summary>
     [Serializable]
-    public abstract class BusinessObjectBase<T> : DependencyProvider, IDataErrorInfo, INotifyDataErrorInfo, ICustomTypeDescriptor, IBusinessObject, IDynamicObject, IStateObject, IDataRecordObject, IEditableObject, INotifyPropertyChanged, INotifyPropertyChangingEx, IJsonSerializable, IDisposable, IDeepCloneable<T>, IDeepCloneable
+    public abstract class BusinessObjectBase<T> : DependencyProvider, IDataErrorInfo, INotifyDataErrorInfo, ICustomTypeDescriptor, IBusinessObject, IDynamicObject, IStateObject, IDataRecordObject, IEditableObject, INotifyPropertyChanged, INotifyPropertyChangingEx, IJsonSerializable, IDisposable, IDeepCloneable<T>, IDeepCloneable, IStoredRecord
         where T : BusinessObjectBase<T>
     {
         #region members
@@ -653,6 +653,16 @@ namespace Fenrovo.CompactFramework.BusinessObjects
         }
 
         protected virtual void OnAcceptChanges() { }
+
+        /// <summary>
+        /// Makes the current state the baseline for this record alone (OnAcceptChanges, which
+        /// accepts the records it owns, is not called).
+        /// </summary>
+        void IStoredRecord.MarkStored()
+        {
+            this._originalState = ObjectState.Unchanged;
+            this._currentState = ObjectState.Unchanged;
+        }
 
         /// <summary>
         /// Returns the current state to the baseline set by the last SetAdded, SetModified or

@@ -13,6 +13,14 @@ namespace Fenrovo.CompactFramework.BusinessObjects
     /// inserted, a Modified one updated, a Deleted one deleted, and an Unchanged one left alone.
     /// The @names in the query are filled from GetParameterValue.
     /// </summary>
+    /// <summary>
+    /// A record that a save marks as stored without touching the records it owns.
+    /// </summary>
+    internal interface IStoredRecord
+    {
+        void MarkStored();
+    }
+
     public static class DatabaseExtensions
     {
         private const string DefaultKeyProperty = "ID";
@@ -100,7 +108,9 @@ namespace Fenrovo.CompactFramework.BusinessObjects
                 return null;
             }
 
-            instance.AcceptChanges();
+            // Only the record itself is marked stored: AcceptChanges would also accept the records
+            // it owns (a document's lines), which its SaveComplete writes after it.
+            ((IStoredRecord)instance).MarkStored();
             return GetKey(instance, keyProperties);
         }
 
