@@ -182,9 +182,10 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                 _printConfiguration = View.PrintConfiguration;
             }
 
-            // Transport documents carry no number series. This flag decides whether the series
-            // item is shown at all.
-            _printConfiguration.HasSeries = View.DocumentType != DocumentType.Note;
+            // Every document type here has a number series (the original excluded a transport
+            // document type this model has not; notes have their own series). This flag decides
+            // whether the series item is shown at all.
+            _printConfiguration.HasSeries = View.DocumentType != DocumentType.Unspecified;
 
             if (_printConfiguration.PrintLayoutID == 0)
                 _printConfiguration.PrintLayoutID = _printLayouts[0].ID;

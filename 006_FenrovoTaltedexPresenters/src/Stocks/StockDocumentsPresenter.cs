@@ -394,7 +394,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     string text = null;
                     switch (rowItem.BusinessObject.DocumentType)
                     {
-                        case StockDocumentTypes.StockNote:
+                        case StockDocumentTypes.UnloadingNote:
 
                             text = Resources.StockDocuments_ConfirmDeleteStockDocument;
 
@@ -465,7 +465,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     {
                         using (var view = GetView<IMakeStockDocumentView>())
                         {
-                            view.DocumentType = StockDocumentTypes.StockNote;
+                            view.DocumentType = StockDocumentTypes.UnloadingNote;
                             await View.DisplayPresentationViewAsync(view,
                                                                     (PredefinedButtons.OK | PredefinedButtons.Cancel));
                             if (view.SavingResult == ViewResult.Yes)
@@ -533,32 +533,32 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                     return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote && 
                            !rowItem.BusinessObject.EmployeeDayID.HasValue;
                 case CancelDocumentAction:
-                    // Cancel applies to unsynchronized unloading notes whose notes are loaded in
-                    // full or in part; a note with nothing loaded is deleted instead.
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote &&
+                    // Cancel applies to unsynchronized unloading notes that were printed, in full or
+                    // with a failure; a note not printed yet is deleted instead.
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.UnloadingNote &&
                            !rowItem.IsSynchronized &&
-                           (rowItem.BusinessObject.Status == DocumentStatus.Loaded ||
-                            rowItem.BusinessObject.Status == DocumentStatus.Transferring);
+                           (rowItem.BusinessObject.Status == DocumentStatus.Printed ||
+                            rowItem.BusinessObject.Status == DocumentStatus.PrintFailed);
                 case DeleteDocumentAction:
                     // Operator precedence matters here: && binds tighter than ||, so an unloading
-                    // note must be unsynchronized and not loaded, while a stock request only needs
-                    // to be unsynchronized.
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote && 
-                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.Waiting ||
+                    // note must be unsynchronized and not printed yet, while a stock request only
+                    // needs to be unsynchronized.
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.UnloadingNote && 
+                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.Printing ||
                            rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockRequest && !rowItem.IsSynchronized;
                 case EditDocumentAction:
                     return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockRequest && !rowItem.IsSynchronized;
                 case PrintDocumentAction:
-                    // Print and reprint split by status: print covers not loaded or partly loaded,
-                    // reprint covers fully loaded, so at most one of the two is offered for a
-                    // given note.
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote &&
+                    // Print and reprint split by status: print covers a note not printed yet or
+                    // whose print failed, reprint a printed one, so at most one of the two is
+                    // offered for a given note.
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.UnloadingNote &&
                            !rowItem.IsSynchronized &&
-                           (rowItem.BusinessObject.Status == DocumentStatus.Waiting ||
-                            rowItem.BusinessObject.Status == DocumentStatus.Transferring);
+                           (rowItem.BusinessObject.Status == DocumentStatus.Printing ||
+                            rowItem.BusinessObject.Status == DocumentStatus.PrintFailed);
                 case ReprintDocumentAction:
-                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.StockNote &&
-                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.Loaded;
+                    return rowItem.BusinessObject.DocumentType == StockDocumentTypes.UnloadingNote &&
+                           !rowItem.IsSynchronized && rowItem.BusinessObject.Status == DocumentStatus.Printed;
                 default:
                     return false;
             }

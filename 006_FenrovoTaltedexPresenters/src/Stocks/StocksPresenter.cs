@@ -81,13 +81,6 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             _filterData.FilterChanged += OnFilterDataChanged;
             View.FiltersDataSource = _filterData;
 
-            // The batch lookup runs off the calling thread and finishes before the base load
-            // starts, so rows can use ShouldDisplayBatches.
-            await Task.Run(() =>
-            {
-                _productsWithBatches = _operationService.StockManager.PrepareProductsWithBatches(StockUnloadOptions.All);
-            });
-
             await base.OnBeginLoadViewDataAsync();
         }
 
@@ -122,6 +115,9 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 true,
                 false,
                 StockUnloadOptions.All);
+            // The batch lookup reads the stock just prepared, off the UI thread and before the
+            // rows load, so rows can use ShouldDisplayBatches.
+            _productsWithBatches = _operationService.StockManager.PrepareProductsWithBatches(StockUnloadOptions.All);
         }
 
         protected override BusinessObjectConnector<EmployeeProductStock> CreateConnector()
