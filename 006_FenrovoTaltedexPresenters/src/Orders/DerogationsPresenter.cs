@@ -75,9 +75,9 @@ namespace Fenrovo.Taltedex.Presenters.Orders
         {
             base.ApplyFilterCore();
 
-            // The All category deliberately shows nothing; Today keeps only requests dated today
-            // and any other category clears the filter.
-            if (View.SelectedCategory == DocumentsCategory.All)
+            // No category shows nothing (as in the orders list); Today keeps only requests dated
+            // today and any other category (All) clears the filter.
+            if (View.SelectedCategory == DocumentsCategory.None)
                 Items.ApplyFilter(BusinessObject<DerogationRowItem>.NoMatchingFilter);
             else
             {
