@@ -128,7 +128,9 @@ INSERT INTO [_QuestionResults] ([ID], [QuestionnaireResultID], [QuestionnaireGro
     (7, 2, 1, 1, '1', NULL, 0, 0), (8, 2, 1, 2, '2', NULL, 0, 0), (9, 2, 1, 3, '1', NULL, 0, 0), (10, 2, 1, 6, '2', NULL, 0, 0), (11, 2, 2, 4, '2', NULL, 0, 0),
     (12, 3, 5, 11, '1', NULL, 0, 0), (13, 3, 6, 12, '5', NULL, 0, 0), (14, 3, 6, 15, 'Shelf was moved next to the till; the owner wants a secon...', NULL, 0, 0),
     (15, 4, 3, 7, '1', NULL, 0, 0), (16, 4, 3, 8, '2', NULL, 0, 0),
-    (17, 5, 4, 9, '59', NULL, 0, 0), (18, 5, 16, 10, '169', NULL, 0, 0);
+    (17, 5, 4, 9, '59', NULL, 0, 0), (18, 5, 16, 10, '169', NULL, 0, 0),
+    -- a check question keeps one row per checked answer (poster, display stand)
+    (19, 3, 6, 13, '8', NULL, 0, 0), (20, 3, 6, 13, '10', NULL, 0, 0);
 -- A long text answer keeps 57 characters and '...' in Response and the whole text here.
 INSERT INTO [_QuestionResultDetails] ([QuestionResultID], [Response]) VALUES (14, 'Shelf was moved next to the till; the owner wants a second display.');
 
@@ -246,8 +248,9 @@ INSERT INTO [_CampaignCustomerLinks] ([CampaignID], [CustomerID], [StartDate]) V
 -- Status 5 = sent and waiting for the customer's answer (the active offers); 13 and 20 are the
 -- answers the agent can record.
 INSERT INTO [_OfferStatuses] ([ID], [Name]) VALUES (1, 'Draft'), (5, 'Sent to the customer'), (13, 'Accepted'), (20, 'Rejected'), (25, 'Expired');
+-- Option 0 is the free text the agent types (the feedback screens start a line's answer there).
 INSERT INTO [_OfferFeedbackOptions] ([ID], [Name], [PropertiesMask], [StatusMask]) VALUES
-    (1, 'Price too high', 1, 1), (2, 'Price fine', 1, 1), (3, 'Delivery too late', 2, 1), (4, 'Delivery fine', 2, 1);
+    (0, 'Other', 3, 1), (1, 'Price too high', 1, 1), (2, 'Price fine', 1, 1), (3, 'Delivery too late', 2, 1), (4, 'Delivery fine', 2, 1);
 INSERT INTO [_Offers] ([ID], [CustomerID], [ContactID], [OfferDate], [RequestedOn], [ChangedOn], [ExpirationDate], [Value], [VATValue], [Comment], [Feedback], [OfferStatusID], [CreatedBy], [Details]) VALUES
     (1, 101, 1, datetime('now', 'localtime', 'start of day', '-5 days'), datetime('now', 'localtime', 'start of day', '-6 days'), NULL,
         datetime('now', 'localtime', 'start of day', '+25 days'), 149.00, 32.78, 'Capsules for the new coffee corner', NULL, 5, 'Mara Kest', 2),
