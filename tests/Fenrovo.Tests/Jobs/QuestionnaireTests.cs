@@ -1,0 +1,222 @@
+using System;
+using System.Linq;
+using Fenrovo.Taltedex.Questionnaires;
+using Xunit;
+
+namespace Fenrovo.Tests.Jobs
+{
+    /// <summary>
+    /// Job 17: questionnaires during a visit (fill in, packs, product info, KPIs and the history).
+    /// The visit's menu offers them only with merchandising licensed, so the screens are opened
+    /// directly, from the visit at Corner Market Brenton (customer 101), with the customer the
+    /// visit would hand them.
+    /// </summary>
+    [Collection(AppCollection.Name)]
+    public class QuestionnaireTests
+    {
+        private readonly AppFixture _app;
+
+        public QuestionnaireTests(AppFixture app)
+        {
+            _app = app;
+            _app.BackToMain();
+            VisitScreens.StartVisit(_app);
+        }
+
+        [Fact]
+        public void FillInTheShelfCheck()
+        {
+            OpenQuestionnaires();
+            Assert.Contains("Which of our products are on the shelf", _app.Screen);
+
+            _app.Do("click \"Which of our products are on the shelf\"");
+            _app.Do("click \"" + AppFixture.Text("Questionnaires_EditQuestionnaire") + "\"");
+            VisitScreens.Settle(_app);
+            Assert.Equal("QuestionnaireActivity", _app.Activity);
+            // The root group lists its two shelves; the beverages shelf holds the questions.
+            string screen = _app.Screen;
+            Assert.Contains("Beverages shelf", screen);
+            Assert.Contains("Snacks shelf", screen);
+            _app.Do("click \"Beverages shelf\"");
+            VisitScreens.Settle(_app);
+            Assert.Contains("Rival listed", _app.Screen);
+
+            // Yes / No answers are radio buttons; the facings an up/down number.
+            _app.Do("pick GroupCompoundButtons#3 0");
+            _app.Do("type EditTextWidget 6");
+            _app.Do("back");
+            _app.Do("back");
+            VisitScreens.Settle(_app);
+            Assert.Equal("FillQuestionnairesListActivity", _app.Activity);
+
+            Assert.Equal("1", Answer(1, 24));
+            Assert.Equal("6", Answer(1, 6));
+        }
+
+        [Fact]
+        public void TheShelfPackAnswersAProductInEachQuestionnaire()
+        {
+            OpenQuestionnaires();
+            // The Shelf category's row comes first and edits its questionnaires together.
+            _app.Do("pick recyclerView 0");
+            _app.Do("click \"" + AppFixture.Text("Questionnaires_EditQuestionnaire") + "\"");
+            VisitScreens.Settle(_app);
+            Assert.Equal("QuestionnairePackActivity", _app.Activity);
+            _app.Do("click \"Beverages shelf\"");
+            VisitScreens.Settle(_app);
+            _app.Do("click \"Water listed\"");
+            VisitScreens.Settle(_app);
+            // One row per questionnaire that asks about the water.
+            string screen = _app.Screen;
+            Assert.Contains("OOS", screen);
+            Assert.Contains("Prices", screen);
+
+            _app.Do("pick GroupCompoundButtons#1 1");
+            _app.Do("type EditTextWidget 0.61");
+            _app.Do("back");
+            _app.Do("back");
+            _app.Do("back");
+            VisitScreens.Settle(_app);
+            Assert.Equal("FillQuestionnairesListActivity", _app.Activity);
+
+            // "No" is answer 2; a price is kept in hundredths.
+            Assert.Equal("2", Answer(2, 7));
+            Assert.Equal("61", Answer(3, 9));
+        }
+
+        [Fact]
+        public void TheKPIsCountTheVisitsAnswers()
+        {
+            OpenQuestionnaires();
+            _app.Do("click \"Which of our products are on the shelf\"");
+            _app.Do("click \"" + AppFixture.Text("Questionnaires_EditQuestionnaire") + "\"");
+            VisitScreens.Settle(_app);
+            _app.Do("click \"Beverages shelf\"");
+            VisitScreens.Settle(_app);
+            // Water and juice yes, cola no; the snacks keep the last visit's yes.
+            _app.Do("pick GroupCompoundButtons#0 0");
+            _app.Do("pick GroupCompoundButtons#1 0");
+            _app.Do("pick GroupCompoundButtons#2 1");
+            _app.Do("back");
+            _app.Do("back");
+            VisitScreens.Settle(_app);
+
+            _app.Do(VisitScreens.Open("Questionnaires.KPIs.KPIsActivity", "Questionnaires.KPIs.KPIsViewProxy", "'CustomerID':101"));
+            VisitScreens.Settle(_app);
+            // KPI 1 = listed products / asked products = 4 / 5; the customer's objective is 100 %
+            // for 30 points, so 80 % of them is the bonus.
+            string row = _app.Screen.Split('\n').Single(l => l.Contains("Products on the shelf"));
+            Assert.Contains("80.00%", row);
+            Assert.Contains("100.00%", row);
+            Assert.Contains("24.00", row);
+        }
+
+        [Fact]
+        public void ProductInfoKeepsADecimalTypedDigitByDigit()
+        {
+            _app.Do(VisitScreens.Open("Questionnaires.ProductsCollectQRActivity", "Questionnaires.ProductsCollectQRViewProxy", VisitScreens.Customer));
+            VisitScreens.Settle(_app);
+            _app.Do("click \"Sparkling water 1.5 l\"");
+            VisitScreens.Settle(_app);
+            Assert.Equal("ProductCollectQRDetailsActivity", _app.Activity);
+
+            // Each key goes to the item as it is typed: "0." is not rewritten to "0.00".
+            _app.Do("type \"Shelf price\" 0.65");
+            _app.Do("type Facings 5");
+            Assert.Contains("\"0.65\"", _app.Screen);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            VisitScreens.Settle(_app);
+            Assert.Contains("Shelf price: 0.65", _app.Screen);
+
+            var prices = _app.DeviceQuery("SELECT PR.[Response] FROM [_ProductResults] PR INNER JOIN [_ProductInfoResults] R ON R.[ID] = PR.[ProductInfoResultID] WHERE R.[ID] < 0 AND R.[ProductInfoID] = 1 AND PR.[ProductID] = 1");
+            Assert.Equal("65", (string)prices.Single()[0]);
+        }
+
+        [Fact]
+        public void TheChecklistsHistoryShowsItsChoiceQuestions()
+        {
+            _app.Do(VisitScreens.Open("Questionnaires.QuestionnairesActivity", "Questionnaires.QuestionnairesViewProxy", VisitScreens.Customer));
+            _app.Do("pick tabLayout 1");
+            VisitScreens.Settle(_app);
+            _app.Do("click Checklist");
+            VisitScreens.Settle(_app);
+            Assert.Equal("QuestionnaireActivity", _app.Activity);
+            _app.Do("click Inside");
+            VisitScreens.Settle(_app);
+
+            // "Which materials are up?" takes several answers: check boxes, two of them checked.
+            var checks = Screens.FindViews<QuestionGroupChecks>().ToList();
+            Assert.Single(checks);
+            var boxes = Screens.FindViews<Android.Widget.CheckBox>().Where(c => IsIn(c, checks[0])).ToList();
+            Assert.Equal(3, boxes.Count);
+            Assert.Equal(2, boxes.Count(c => c.Checked));
+            Assert.Contains("Shelf was moved next to the till", _app.Screen);
+        }
+
+        private void OpenQuestionnaires()
+        {
+            _app.Do(VisitScreens.Open("Questionnaires.FillQuestionnairesListActivity", "Questionnaires.FillQuestionnairesListViewProxy", VisitScreens.Customer + ",'CurrentEmployeeID':1"));
+            VisitScreens.Settle(_app);
+            Assert.Equal("FillQuestionnairesListActivity", _app.Activity);
+        }
+
+        /// <summary>The answer of the current visit's result of a questionnaire to a question.</summary>
+        private string Answer(int questionnaireID, int questionID)
+        {
+            var rows = _app.DeviceQuery($"SELECT QR.[Response] FROM [_QuestionResults] QR INNER JOIN [_QuestionnaireResults] R ON R.[ID] = QR.[QuestionnaireResultID] WHERE R.[ID] < 0 AND R.[QuestionnaireID] = {questionnaireID} AND QR.[QuestionID] = {questionID}");
+            return (string)rows.Single()[0];
+        }
+
+        private static bool IsIn(Android.Views.View view, Android.Views.View group)
+        {
+            for (var parent = view.Parent as Android.Views.View; parent != null; parent = parent.Parent as Android.Views.View)
+            {
+                if (parent == group)
+                    return true;
+            }
+            return false;
+        }
+    }
+
+    /// <summary>The visit the merchandising screens belong to, and how a person opens them.</summary>
+    internal static class VisitScreens
+    {
+        /// <summary>The view proxy property of the visit's customer, Corner Market Brenton.</summary>
+        internal const string Customer = "'SelectedCustomer':{'_businessObjectType':'Fenrovo.Taltedex.Business.Model.Customers.Customer, Fenrovo.Taltedex.Business','_businessObject':{'_id':101,'_name':'Corner Market Brenton'}}";
+
+        /// <summary>
+        /// Customers, Monday's route, Corner Market Brenton, Start visit (Enter visit once it was
+        /// visited today): the visit's dashboard.
+        /// </summary>
+        internal static void StartVisit(AppFixture app)
+        {
+            app.Do("click Customers");
+            Settle(app);
+            if (app.Screen.Contains("dialog: "))
+                app.Do("click Button2");
+            app.Do("pick tabLayout 0");
+            Settle(app);
+            app.Do("click \"Corner Market Brenton\"");
+            // The row's first action starts the visit (or enters it again once visited today).
+            string customerRow = app.Screen.Split('\n').First(l => l.Contains("row ") && l.Contains("Corner Market Brenton")).Trim();
+            int row = int.Parse(customerRow.Substring(4, customerRow.IndexOf(':') - 4));
+            app.Do("pick recyclerView " + (row + 1));
+            Settle(app);
+            Assert.Equal("CustomerInfoActivity", app.Activity);
+        }
+
+        /// <summary>
+        /// The host command that opens a screen with a new presenter, its view proxy carrying
+        /// what the screen's caller would give it (JSON properties, e.g. <see cref="Customer"/>).
+        /// </summary>
+        internal static string Open(string activity, string proxy, string properties)
+        {
+            return $"open Fenrovo.Taltedex.{activity} \"ViewProxy={{'$type':'Fenrovo.Taltedex.{proxy}, Fenrovo.Taltedex','$object':{{'ViewType':'Fenrovo.Taltedex.{activity}, Fenrovo.Taltedex',{properties}}}}}\"";
+        }
+
+        internal static void Settle(AppFixture app)
+        {
+            Screens.Settle(app);
+        }
+    }
+}
