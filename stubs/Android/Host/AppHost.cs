@@ -1022,6 +1022,11 @@ namespace Android.Host
             {
                 return MenuNow("home");
             }
+            var link = ClickLink(what);
+            if (link != null)
+            {
+                return link;
+            }
             var view = Find(what);
             if (view == null)
             {
@@ -1030,9 +1035,81 @@ namespace Android.Host
             return ClickView(view);
         });
 
+        /// <summary>
+        /// A tap on a link inside a text (a ClickableSpan whose text is WHAT, "WHAT#N" the Nth), as a
+        /// finger on that word does in a TextView with a LinkMovementMethod; null when there is none.
+        /// </summary>
+        private static string ClickLink(string what)
+        {
+            var index = 0;
+            var hash = what.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(what.Substring(hash + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out var n))
+            {
+                index = n;
+                what = what.Substring(0, hash);
+            }
+            var links = new List<(TextView View, Android.Text.Style.ClickableSpan Span)>();
+            foreach (var tv in Reachable().OfType<TextView>().Where(t => t.MovementMethod is Android.Text.Method.LinkMovementMethod && t.TextFormatted is Android.Text.SpannedBase))
+            {
+                var spanned = (Android.Text.SpannedBase)tv.TextFormatted;
+                var text = spanned.ToString();
+                foreach (var span in spanned.GetSpans<Android.Text.Style.ClickableSpan>(0, text.Length))
+                {
+                    int start = spanned.GetSpanStart(span), end = spanned.GetSpanEnd(span);
+                    if (start >= 0 && end <= text.Length && string.Equals(text.Substring(start, end - start).Trim(), what, StringComparison.OrdinalIgnoreCase))
+                    {
+                        links.Add((tv, span));
+                    }
+                }
+            }
+            if (links.Count <= index)
+            {
+                return null;
+            }
+            links[index].Span.OnClick(links[index].View);
+            return $"tapped link '{what}' in {Describe(links[index].View)}";
+        }
+
+        /// <summary>
+        /// A finger's touch at a view, as the activity sees it before the tap is handled: ACTION_DOWN
+        /// through Activity.DispatchTouchEvent, about 100 ms of the UI queue (a finger rests that
+        /// long), then ACTION_UP. A view in a dialog or popup is touched in that window, not the
+        /// activity's.
+        /// </summary>
+        private static void Touch(View view)
+        {
+            var activity = ActivityManager.Top;
+            if (activity == null || view == null || !(view.RootView is ViewGroup root) || root != activity.Window.DecorView)
+            {
+                return;
+            }
+            var location = new int[2];
+            view.GetLocationOnScreen(location);
+            float x = location[0] + Math.Max(1, view.Width) / 2f, y = location[1] + Math.Max(1, view.Height) / 2f;
+            var down = MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, y, MetaKeyStates.None);
+            activity.DispatchTouchEvent(down);
+            var until = Device.Queue.Now + 100;
+            while (Device.Queue.Now < until)
+            {
+                Device.Queue.RunDue();
+                System.Threading.Thread.Sleep(5);
+            }
+            Device.Queue.RunDue();
+            activity.DispatchTouchEvent(MotionEvent.Obtain(0, 100, MotionEventActions.Up, x, y, MetaKeyStates.None));
+        }
+
+        /// <summary>A touch on the action bar (where options menu items and the up button are).</summary>
+        private static void TouchActionBar()
+        {
+            var top = ActivityManager.Top;
+            var bar = top == null ? null : (View)AllViews(top.Window.DecorView).OfType<Android.Support.V7.Widget.Toolbar>().FirstOrDefault(t => t.IsShown) ?? top.Window.DecorView;
+            Touch(bar);
+        }
+
         private static string ClickView(View view)
         {
             view = MainViewOf(view) ?? view;
+            Touch(view);
             if (!view.Enabled)
             {
                 throw new InputError($"{Describe(view)} is disabled");
@@ -1127,6 +1204,7 @@ namespace Android.Host
                 throw new InputError($"{Describe(cb)} is disabled");
             }
             var want = state == null ? (bool?)null : state == "on" || state == "true" || state == "1";
+            Touch(cb);
             if (cb is CompoundButton c)
             {
                 if (want == null || c.Checked != want)
@@ -1153,6 +1231,7 @@ namespace Android.Host
                     {
                         throw new InputError($"{Describe(sp)} is disabled");
                     }
+                    Touch(sp);
                     if (row < 0 || row >= sp.Count)
                     {
                         throw new InputError($"{Describe(sp)} has {sp.Count} choices");
@@ -1251,6 +1330,7 @@ namespace Android.Host
             {
                 return "menu: " + string.Join(", ", menu.Flatten().Select(MenuText));
             }
+            TouchActionBar();
             if (string.Equals(item, "home", StringComparison.OrdinalIgnoreCase) || string.Equals(item, "up", StringComparison.OrdinalIgnoreCase))
             {
                 var toolbar = AllViews(top.Window.DecorView).OfType<Android.Support.V7.Widget.Toolbar>().FirstOrDefault(t => t.HasNavigationClickHandlers);
