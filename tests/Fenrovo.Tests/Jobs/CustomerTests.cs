@@ -230,6 +230,41 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains($"row {row + 1}: " + AppFixture.Text("CustomersView_EnterVisit"), _app.Screen);
         }
 
+        [Fact]
+        public void TheRoutesMapAndACustomersGpsInfoOpenWithoutAGpsDevice()
+        {
+            // Both are offered (menu action, row action) only with the GPS feature licensed: the
+            // screens are opened as those actions open them, through the list's presenter.
+            CustomerScreens.OpenMondayRoute(_app);
+            var activity = (Android.Support.V4.App.FragmentActivity)Android.Hosting.ActivityManager.Top;
+            var presenter = ((Fenrovo.Taltedex.Customers.CustomersFragment)activity.SupportFragmentManager.FindFragmentByTag("CustomersFragment")).Presenter;
+            var rows = (System.Collections.Generic.IEnumerable<Fenrovo.Taltedex.Presenters.Customers.CustomerRowItem>)presenter.GetType()
+                .GetProperty("Items", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(presenter);
+
+            var gps = presenter.ShowGpsInfoAsync(rows.First(r => r.Name == "Corner Market Brenton"));
+            Screens.Settle(_app);
+            Assert.Equal("GeolocationActivity", _app.Activity);
+            string screen = _app.Screen;
+            Assert.Contains("44.405600", screen);
+            Assert.Contains("8.946300", screen);
+            Assert.Contains("10 m", screen);
+            _app.Do("back");
+            Screens.Settle(_app);
+            Assert.True(gps.IsCompleted);
+
+            // The map looks for the device's position first; without a GPS it says so and shows
+            // the route's customers.
+            var map = presenter.PerformActionAsync(new Fenrovo.CompactFramework.Presentation.NavigationAction(Fenrovo.Taltedex.Presenters.Customers.CustomersPresenter.NavigationActionCustomersMap, null));
+            Screens.Settle(_app);
+            Assert.Equal("CustomersMapActivity", _app.Activity);
+            Assert.Contains(AppFixture.Text("Geolocation_CurrentLocationWasNotFound"), _app.Screen);
+            _app.Do("click Button1");
+            _app.Do("back");
+            Screens.Settle(_app);
+            Assert.True(map.IsCompleted);
+            Assert.Equal("CustomersActivity", _app.Activity);
+        }
+
         /// <summary>The index of a choice in a combo box row of the screen ("N:Text").</summary>
         private static string ChoiceIndex(string screen, string caption, string choice)
         {
