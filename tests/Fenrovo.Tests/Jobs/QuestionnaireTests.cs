@@ -1,6 +1,9 @@
 using System;
+using System.IO;
 using System.Linq;
+using Android.Hosting;
 using Fenrovo.Taltedex.Questionnaires;
+using SkiaSharp;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -112,11 +115,29 @@ namespace Fenrovo.Tests.Jobs
         }
 
         [Fact]
-        public void ProductInfoKeepsADecimalTypedDigitByDigit()
+        public void ProductInfoOfAScannedProductKeepsADecimalTypedDigitByDigit()
         {
             _app.Do(VisitScreens.Open("Questionnaires.ProductsCollectQRActivity", "Questionnaires.ProductsCollectQRViewProxy", VisitScreens.Customer));
             VisitScreens.Settle(_app);
-            _app.Do("click \"Sparkling water 1.5 l\"");
+
+            // In barcode mode the scanner reads the water's barcode and the list finds it.
+            string picture = Path.Combine(_app.Folder, "water-barcode.png");
+            WriteBarcode("8000000000011", picture);
+            Device.Inputs["barcode"] = picture;
+            try
+            {
+                _app.Do("click barcode_btn");
+                System.Threading.Thread.Sleep(1000);
+                VisitScreens.Settle(_app);
+            }
+            finally
+            {
+                Device.Inputs.Remove("barcode");
+            }
+            string screen = _app.Screen;
+            Assert.Contains("rows 0-0 of 1", screen);
+            Assert.Contains("Sparkling water 1.5 l", screen);
+            _app.Do("pick recyclerView 0");
             VisitScreens.Settle(_app);
             Assert.Equal("ProductCollectQRDetailsActivity", _app.Activity);
 
@@ -151,6 +172,23 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal(3, boxes.Count);
             Assert.Equal(2, boxes.Count(c => c.Checked));
             Assert.Contains("Shelf was moved next to the till", _app.Screen);
+        }
+
+        /// <summary>A picture of a Code 128 barcode, as the scanner's camera sees it.</summary>
+        private static void WriteBarcode(string text, string path)
+        {
+            var writer = new ZXing.BarcodeWriterPixelData
+            {
+                Format = ZXing.BarcodeFormat.CODE_128,
+                Options = new ZXing.Common.EncodingOptions { Width = 400, Height = 120, Margin = 20 }
+            };
+            ZXing.Rendering.PixelData pixels = writer.Write(text);
+            using (var bitmap = new SKBitmap(new SKImageInfo(pixels.Width, pixels.Height, SKColorType.Bgra8888, SKAlphaType.Premul)))
+            {
+                System.Runtime.InteropServices.Marshal.Copy(pixels.Pixels, 0, bitmap.GetPixels(), pixels.Pixels.Length);
+                using (SKData data = bitmap.Encode(SKEncodedImageFormat.Png, 100))
+                    File.WriteAllBytes(path, data.ToArray());
+            }
         }
 
         private void OpenQuestionnaires()
