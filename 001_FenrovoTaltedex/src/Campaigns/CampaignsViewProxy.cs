@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
+using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.Taltedex.Business.Model.Common;
 using Fenrovo.Taltedex.Presenters.Campaigns;
 
@@ -18,6 +20,35 @@ namespace Fenrovo.Taltedex.Campaigns
         /// </summary>
         public void SetFilterComboBox(string caption, IList<CustomAttributeListItem> dataSource)
         {
+        }
+
+        /// <summary>
+        /// The customer travels with the proxy, so the activity started from its intent (or
+        /// created again after its process ended) puts it in its fragment arguments.
+        /// </summary>
+        protected override void OnWriteJson(JsonTextWriter writer)
+        {
+            base.OnWriteJson(writer);
+
+            if (CustomerID.HasValue)
+            {
+                writer.WritePropertyValue(nameof(CustomerID), CustomerID.Value);
+            }
+        }
+
+        protected override void OnReadJson(JsonTextReader reader, string currentProperty)
+        {
+            if (currentProperty == nameof(CustomerID))
+            {
+                if (reader.TryReadPropertyValue(out int customerID))
+                {
+                    CustomerID = customerID;
+                }
+            }
+            else
+            {
+                base.OnReadJson(reader, currentProperty);
+            }
         }
     }
 }

@@ -163,6 +163,36 @@ namespace Fenrovo.Taltedex.Documents
 
         public bool ShowDocumentsCategories { get; set; }
 
+        /// <summary>
+        /// The customer and the categories travel with the proxy, so the activity started from its
+        /// intent (or created again after its process ended) puts them in its fragment arguments.
+        /// </summary>
+        protected override void OnWriteJson(Newtonsoft.Json.JsonTextWriter writer)
+        {
+            base.OnWriteJson(writer);
+
+            if (SelectedCustomer != null)
+                writer.WritePropertyObject(nameof(SelectedCustomer), SelectedCustomer);
+            writer.WritePropertyValue(nameof(ShowDocumentsCategories), ShowDocumentsCategories, true);
+        }
+
+        protected override void OnReadJson(Newtonsoft.Json.JsonTextReader reader, string currentProperty)
+        {
+            switch (currentProperty)
+            {
+                case nameof(SelectedCustomer):
+                    SelectedCustomer = reader.ReadPropertyObject<CustomerRowItem>();
+                    break;
+                case nameof(ShowDocumentsCategories):
+                    if (reader.TryReadPropertyValue(out bool showDocumentsCategories))
+                        ShowDocumentsCategories = showDocumentsCategories;
+                    break;
+                default:
+                    base.OnReadJson(reader, currentProperty);
+                    break;
+            }
+        }
+
         internal const string SelectedCustomerKey = "SelectedCustomer";
         internal const string ShowDocumentsCategoriesKey = "ShowDocumentsCategories";
     }

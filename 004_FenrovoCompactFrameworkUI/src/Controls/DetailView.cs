@@ -383,7 +383,11 @@ namespace Fenrovo.CompactFramework.UI.Controls
             // screen of the field that was tapped).
             if (command != null && command.CanExecute(dataMember))
             {
-                command.Execute(dataMember);
+                // A presentation command shows its views through the screen that holds this view.
+                if (command is IPresentationCommand presentationCommand)
+                    presentationCommand.Execute(PresentationInvoker, dataMember);
+                else
+                    command.Execute(dataMember);
                 return true;
             }
             return false;
