@@ -61,7 +61,7 @@ namespace Fenrovo.Taltedex.Operations
         {
             // The header tab is added before base.OnConfigureView, so TabCount below already
             // counts it. The tab strip is shown only when more than one tab exists.
-            AddTabView(new TabInfo(TabHeader, TabHeader));
+            AddTabView(new TabInfo(TabHeader, TabHeader), false);
             base.OnConfigureView();
             TabLayout.Visibility = ShowOnlyDiscounts == false && TabLayout.TabCount > 1
                 ? ViewStates.Visible
