@@ -114,6 +114,11 @@ namespace Xamarin.Controls
         public Bitmap GetImage(Color strokeColor, Color fillColor, bool shouldCrop = true, bool keepAspectRatio = true)
         {
             var all = _strokes.SelectMany(s => s).ToList();
+            // as the pad does, a blank pad gives no image
+            if (all.Count == 0)
+            {
+                return null;
+            }
             int width = Math.Max(1, Width), height = Math.Max(1, Height);
             float dx = 0, dy = 0;
             if (shouldCrop && all.Count > 0)
