@@ -10,7 +10,9 @@ INSERT INTO [_Plannings] ([ID], [EmployeeID], [StartDate], [BOAGenerated]) VALUE
     (1, 1, datetime('now', 'localtime', 'start of day', 'weekday 0', '-13 days'), 0),
     (2, 1, datetime('now', 'localtime', 'start of day', 'weekday 0', '-6 days'), 0),
     (3, 1, datetime('now', 'localtime', 'start of day', 'weekday 0', '+1 day'), 0),
-    -- Nina's plan this week, which her supervisor sees when he enters her control.
+    -- Nina's plan this week, which her supervisor sees when he enters her control: Thursday's
+    -- customers are on his own Thursday too (a control adds the controlled agent's customers of
+    -- the day to the supervisor's plan, so other customers there would join his route).
     (4, 2, datetime('now', 'localtime', 'start of day', 'weekday 0', '-6 days'), 0);
 INSERT INTO [_PlanningItems] ([PlanningID], [EmployeeID], [CustomerID], [DayID], [Position], [VisitedMask]) VALUES
     (1, 1, 101, 1, 1, 1), (1, 1, 102, 1, 2, 1), (1, 1, 103, 3, 1, 1), (1, 1, 104, 5, 1, 0),
@@ -18,7 +20,7 @@ INSERT INTO [_PlanningItems] ([PlanningID], [EmployeeID], [CustomerID], [DayID],
     (2, 1, 102, 4, 1, 0), (2, 1, 101, 4, 2, 0), (2, 1, 104, 5, 1, 0), (2, 1, 105, 5, 2, 0),
     (2, 1, 101, 6, 1, 0), (2, 1, 103, 6, 2, 0), (2, 1, 102, 7, 1, 0), (2, 1, 104, 7, 2, 0),
     (3, 1, 101, 1, 1, 0), (3, 1, 102, 1, 2, 0), (3, 1, 103, 3, 1, 0), (3, 1, 105, 4, 1, 0),
-    (4, 2, 103, 4, 1, 0), (4, 2, 103, 7, 1, 0), (4, 2, 101, 7, 2, 0);
+    (4, 2, 102, 4, 1, 0), (4, 2, 101, 4, 2, 0);
 
 -- ---------------------------------------------------------------- working days
 -- EmployeeDayTypeID 1 is a working day; KmAfter -1 = not closed (the days here are closed).

@@ -39,7 +39,8 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal(3L, ControlStatus());
             _app.Do("pick tabLayout 3");
             Screens.Settle(_app);
-            Assert.Contains("Lowmere Cafe", _app.Screen);
+            Assert.Contains("Greenleaf Grocery", _app.Screen);
+            Assert.Contains("Corner Market Brenton", _app.Screen);
 
             _app.Do("back");
             Screens.Settle(_app);
