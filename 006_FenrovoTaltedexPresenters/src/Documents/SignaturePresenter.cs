@@ -20,7 +20,8 @@ namespace Fenrovo.Taltedex.Presenters.Documents
         }
 
         /// <summary>
-        /// A new file in the signatures folder, chosen on first use and kept for this screen.
+        /// A new file in the signatures folder, chosen on first use and kept until the next
+        /// signature screen loads.
         /// </summary>
         public string SignaturePath
         {
@@ -43,6 +44,9 @@ namespace Fenrovo.Taltedex.Presenters.Documents
 
         protected override Task OnLoadDataAsync()
         {
+            // The container keeps one presenter for every signature screen (a sale asks for the
+            // contact's, then the employee's), so each screen starts a file of its own.
+            _signaturePath = null;
             return Task.CompletedTask;
         }
 

@@ -562,17 +562,17 @@ namespace Android.Host
             }
         }
 
-        private static MenuItemImpl FindMenuItem(MenuImpl menu, string item)
+        private static MenuItemImpl FindMenuItem(MenuImpl menu, string item, bool exact = false)
             => menu.Flatten().FirstOrDefault(i => !i.HasSubMenu && (string.Equals(i.Title?.Trim(), item, StringComparison.OrdinalIgnoreCase)
                     || (i.ItemId > 0 && string.Equals(ResourceTable.NameOf(i.ItemId, "id"), item, StringComparison.OrdinalIgnoreCase))))
-                ?? menu.Flatten().FirstOrDefault(i => !i.HasSubMenu && i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0);
+                ?? (exact ? null : menu.Flatten().FirstOrDefault(i => !i.HasSubMenu && i.Title != null && i.Title.IndexOf(item, StringComparison.OrdinalIgnoreCase) >= 0));
 
         /// <summary>Picks an item of a navigation menu (raising its NavigationItemSelected, as a tap does); null when none has it.</summary>
-        private static string PickNavigationItem(string item)
+        private static string PickNavigationItem(string item, bool exact = false)
         {
             foreach (var (menu, pick) in NavigationMenus())
             {
-                var found = FindMenuItem(menu, item);
+                var found = FindMenuItem(menu, item, exact);
                 if (found != null)
                 {
                     if (!found.IsEnabled)
@@ -707,6 +707,16 @@ namespace Android.Host
                 var name = Name(c) ?? (c is EditText && LabelOf(c) != null ? c.GetType().Name : null);
                 if (name == null)
                 {
+                    continue;
+                }
+                if (c is DatePicker dp)
+                {
+                    sb.Append("  [").Append(name).Append(' ').Append(dp.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)).Append(c.Enabled ? "]" : " disabled]");
+                    continue;
+                }
+                if (c is TimePicker tp)
+                {
+                    sb.Append("  [").Append(name).Append($" {tp.Hour:00}:{tp.Minute:00}").Append(c.Enabled ? "]" : " disabled]");
                     continue;
                 }
                 if (c is ViewGroup cg && !(c is Spinner))
@@ -918,7 +928,7 @@ namespace Android.Host
         /// (an edit field's hint or its TextInputLayout's), ignoring case. "NAME#N" takes the Nth
         /// match (0-based, in screen order), for rows that share ids.
         /// </summary>
-        private static View Find(string what, Func<View, bool> filter = null)
+        private static View Find(string what, Func<View, bool> filter = null, bool exact = false)
         {
             filter = filter ?? (v => true);
             var index = 0;
@@ -933,9 +943,9 @@ namespace Android.Host
             {
                 v => string.Equals(Name(v), what, StringComparison.OrdinalIgnoreCase),
                 v => string.Equals(TextOf(v), what, StringComparison.OrdinalIgnoreCase),
-                v => !string.IsNullOrEmpty(TextOf(v)) && TextOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0,
+                v => !exact && !string.IsNullOrEmpty(TextOf(v)) && TextOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0,
                 v => string.Equals(LabelOf(v), what, StringComparison.OrdinalIgnoreCase),
-                v => !string.IsNullOrEmpty(LabelOf(v)) && LabelOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0,
+                v => !exact && !string.IsNullOrEmpty(LabelOf(v)) && LabelOf(v).IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0,
             })
             {
                 var found = views.Where(match).ToList();
@@ -1018,21 +1028,29 @@ namespace Android.Host
                 snack.PerformAction();
                 return "clicked snackbar action " + what;
             }
-            if (string.Equals(what, "up", StringComparison.OrdinalIgnoreCase) || string.Equals(what, "home", StringComparison.OrdinalIgnoreCase))
-            {
-                return MenuNow("home");
-            }
             var link = ClickLink(what);
             if (link != null)
             {
                 return link;
             }
-            var view = Find(what);
-            if (view == null)
+            // "up"/"home" name the action bar's home button unless a view or item is named exactly so
+            var alias = string.Equals(what, "up", StringComparison.OrdinalIgnoreCase) || string.Equals(what, "home", StringComparison.OrdinalIgnoreCase);
+            var view = Find(what, exact: alias);
+            if (view != null)
             {
-                return PickNavigationItem(what) ?? throw new InputError($"no view '{what}' on the screen");
+                return ClickView(view);
             }
-            return ClickView(view);
+            var navigation = PickNavigationItem(what, alias);
+            if (navigation != null)
+            {
+                return navigation;
+            }
+            if (alias)
+            {
+                // the options menu's item of that title, else the action bar's home (up) button
+                return MenuNow(what);
+            }
+            throw new InputError($"no view '{what}' on the screen");
         });
 
         /// <summary>
@@ -1176,6 +1194,10 @@ namespace Android.Host
                 return $"set {Describe(tp)} to {time.Hours:00}:{time.Minutes:00}";
             }
             var edit = view as EditText ?? AllViews(view).OfType<EditText>().FirstOrDefault() ?? throw new InputError($"{Describe(view)} is not an edit field");
+            // a person's keys come frames after the tap that focuses the field: what the focus
+            // change posted (a list row bound again from its item) runs before them
+            edit.RequestFocus();
+            Device.Queue.RunDue();
             edit.TypeText(text, true);
             return $"typed into {Describe(edit)}";
         });
@@ -1331,7 +1353,9 @@ namespace Android.Host
                 return "menu: " + string.Join(", ", menu.Flatten().Select(MenuText));
             }
             TouchActionBar();
-            if (string.Equals(item, "home", StringComparison.OrdinalIgnoreCase) || string.Equals(item, "up", StringComparison.OrdinalIgnoreCase))
+            // an item the app titles "Up" (a hierarchy's level up) wins over the home alias
+            var titled = menu.Flatten().FirstOrDefault(i => i.IsVisible && string.Equals(i.Title?.Trim(), item, StringComparison.OrdinalIgnoreCase));
+            if (titled == null && (string.Equals(item, "home", StringComparison.OrdinalIgnoreCase) || string.Equals(item, "up", StringComparison.OrdinalIgnoreCase)))
             {
                 var toolbar = AllViews(top.Window.DecorView).OfType<Android.Support.V7.Widget.Toolbar>().FirstOrDefault(t => t.HasNavigationClickHandlers);
                 if (toolbar != null)

@@ -231,7 +231,9 @@ INSERT INTO [_CampaignTypes] ([ID], [Name], [LinkID]) VALUES (1, 'Trade marketin
 INSERT INTO [_CampaignDetailTypes] ([ID], [Name], [LinkID]) VALUES (1, 'Display', 'DSP'), (2, 'Tasting', 'TST'), (3, 'Leaflet', 'LFT');
 INSERT INTO [_Campaigns] ([ID], [Code], [LinkID], [CampaignTypeID], [StartDate], [EndDate]) VALUES
     (1, 'SPRING-WATER', 'C-001', 1, datetime('now', 'localtime', 'start of day', '-10 days'), datetime('now', 'localtime', 'start of day', '+50 days')),
-    (2, 'CAPSULE-LAUNCH', 'C-002', 2, datetime('now', 'localtime', 'start of day', '-2 days'), datetime('now', 'localtime', 'start of day', '+28 days'));
+    (2, 'CAPSULE-LAUNCH', 'C-002', 2, datetime('now', 'localtime', 'start of day', '-2 days'), datetime('now', 'localtime', 'start of day', '+28 days')),
+    -- ended before this month began: listed under no month
+    (3, 'WINTER-PROMO', 'C-003', 1, datetime('now', 'localtime', 'start of day', '-70 days'), datetime('now', 'localtime', 'start of day', '-40 days'));
 INSERT INTO [_CampaignDetails] ([ID], [CampaignID], [CampaignDetailTypeID], [Description], [LinkID]) VALUES
     (1, 1, 1, 'Water display at the entrance', 'CD-1'),
     (2, 1, 3, 'Leaflets at the till', 'CD-2'),
@@ -242,7 +244,8 @@ INSERT INTO [_CampaignCustomerLinks] ([CampaignID], [CustomerID], [StartDate]) V
     (1, 102, datetime('now', 'localtime', 'start of day', '-10 days')),
     (1, 104, datetime('now', 'localtime', 'start of day', '-5 days')),
     (2, 103, datetime('now', 'localtime', 'start of day', '-2 days')),
-    (2, 105, datetime('now', 'localtime', 'start of day', '-2 days'));
+    (2, 105, datetime('now', 'localtime', 'start of day', '-2 days')),
+    (3, 101, datetime('now', 'localtime', 'start of day', '-70 days'));
 
 -- ---------------------------------------------------------------- offers
 -- Status 5 = sent and waiting for the customer's answer (the active offers); 13 and 20 are the

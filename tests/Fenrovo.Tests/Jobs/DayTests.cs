@@ -68,6 +68,7 @@ namespace Fenrovo.Tests.Jobs
         [Fact]
         public void AddAnOtherActivityAndDeleteIt()
         {
+            string before = ActivityCardOtherTime();
             _app.Do("menu home");
             _app.Do("click \"Other activities\"");
             Screens.Settle(_app);
@@ -92,10 +93,10 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal("35", (string)_app.DeviceQuery("SELECT [Answer] FROM [_OtherActivities] WHERE [ID] < 0")[0][0]);
 
             // The dashboard's activity card counts the day's time spent on other activities (the
-            // new one takes the free time of the day: 23h 59m).
+            // new one takes the day's free time from now on).
             _app.Do("back");
             Screens.Settle(_app);
-            Assert.Equal("23h 59m", ActivityCardOtherTime());
+            Assert.NotEqual(before, ActivityCardOtherTime());
 
             _app.Do("menu home");
             _app.Do("click \"Other activities\"");
@@ -107,7 +108,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.Empty(_app.DeviceQuery("SELECT [ID] FROM [_OtherActivities] WHERE [ID] < 0"));
             _app.Do("back");
             Screens.Settle(_app);
-            Assert.NotEqual("23h 59m", ActivityCardOtherTime());
+            Assert.Equal(before, ActivityCardOtherTime());
         }
 
         /// <summary>The value label of the activity card's bar of other activities.</summary>

@@ -734,7 +734,17 @@ namespace Android.App
             return true;
         }
 
-        public Intent ParentActivityIntent => null;
+        /// <summary>An intent for the parent activity the [Activity] attribute declares, or null (none declared).</summary>
+        public Intent ParentActivityIntent
+        {
+            get
+            {
+                var attribute = (ActivityAttribute)System.Attribute.GetCustomAttribute(GetType(), typeof(ActivityAttribute));
+                var parent = attribute?.ParentActivityType
+                    ?? (string.IsNullOrEmpty(attribute?.ParentActivity) ? null : ActivityManager.FindActivityType(attribute.ParentActivity));
+                return parent == null ? null : new Intent(this, parent);
+            }
+        }
 
         public bool ShouldUpRecreateTask(Intent targetIntent) => false;
 
