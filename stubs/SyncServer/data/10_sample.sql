@@ -258,7 +258,9 @@ INSERT INTO [_CustomerEmployeeLinks] ([CustomerID], [EmployeeID], [CreditValue],
     (103, 1, 500, '2000-01-01 15:00:00', 2, 4, 1, 0),
     (104, 1, 300, '2000-01-01 11:30:00', 3, 16, 2, 0),
     (105, 1, 800, NULL, 1, 2, 1, 0),
-    (103, 2, 500, NULL, 1, 8, 1, 0);
+    (103, 2, 500, NULL, 1, 8, 1, 0),
+    (101, 2, 2000, NULL, 1, 8, 1, 0),
+    (102, 2, 1500, NULL, 1, 8, 1, 0);
 -- Visit days per week of the cycle (DaysMask: Monday 1, Tuesday 2, Wednesday 4, Thursday 8 ...).
 INSERT INTO [_CustomerEmployeeWeekLinks] ([CustomerID], [EmployeeID], [Week], [DaysMask]) VALUES
     (101, 1, 1, 1), (101, 1, 2, 1),
