@@ -72,12 +72,23 @@ namespace Fenrovo.Tests.Jobs
             string employee = (string)_app.DeviceQuery("SELECT [Name] FROM [_Users] WHERE [ID] = 1")[0][0];
             Assert.Contains(employee + "  •  ", _app.Screen);
 
-            // The visits card splits today's customers of the week's plan into visited and not
-            // visited (planned or extra): together they are all of them.
+            // The visits card splits today's customers of the agent's plan of the week into visited
+            // and not visited (planned or extra): together they are all of them. The customers'
+            // list reloads the card when it closes (other tests may have changed the day's plan
+            // through screens that leave the card as it was, such as a supervisor's control).
+            _app.Do("click Customers");
+            Screens.Settle(_app);
+            if (_app.Screen.Contains("dialog: "))
+                _app.Do("click Button2");
+            Screens.Settle(_app);
+            Assert.Equal("CustomersActivity", _app.Activity);
+            _app.Do("back");
+            Screens.Settle(_app);
+            Assert.Equal("MainActivity", _app.Activity);
             int dayID = DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)DateTime.Today.DayOfWeek;
             long customers = Convert.ToInt64(_app.DeviceQuery(
                 "SELECT COUNT(*) FROM [_PlanningItems] i INNER JOIN [_Plannings] p ON p.[ID] = i.[PlanningID] " +
-                "WHERE date(p.[StartDate]) <= date('now', 'localtime') AND date(p.[StartDate], '+7 days') > date('now', 'localtime') AND i.[DayID] = " + dayID)[0][0]);
+                "WHERE p.[EmployeeID] = 1 AND date(p.[StartDate]) <= date('now', 'localtime') AND date(p.[StartDate], '+7 days') > date('now', 'localtime') AND i.[DayID] = " + dayID)[0][0]);
             var visits = Screens.FindViews<Fenrovo.CompactFramework.UI.Controls.ChartDashboardView>().Single(c => c.DashboardItem?.Name == "VisitsReport");
             Assert.Equal(customers, (long)visits.Chart.Entries.Sum(e => e.Value));
         }
