@@ -155,7 +155,8 @@ namespace Fenrovo.CompactFramework.BusinessObjects
             }
 
             TypeCode typeCode = convertible.GetTypeCode();
-            return typeCode >= TypeCode.SByte && typeCode <= TypeCode.Decimal && Convert.ToDecimal(value) == 0m;
+            // int.MinValue is the ID a new record holds until it is saved.
+            return typeCode >= TypeCode.SByte && typeCode <= TypeCode.Decimal && (Convert.ToDecimal(value) == 0m || value is int && (int)value == int.MinValue);
         }
     }
 }

@@ -204,6 +204,8 @@ namespace Fenrovo.Taltedex.Business.Model
          TestTable instance = new TestTable();
          instance.OriginalState = ObjectState.New;
          instance.Dirty = true;
+         // No ID until it is saved (the presenter writes no visit link for a row that has none).
+         instance._id = int.MinValue;
 
          return instance;
       }
