@@ -231,7 +231,8 @@ INSERT INTO [_CampaignTypes] ([ID], [Name], [LinkID]) VALUES (1, 'Trade marketin
 INSERT INTO [_CampaignDetailTypes] ([ID], [Name], [LinkID]) VALUES (1, 'Display', 'DSP'), (2, 'Tasting', 'TST'), (3, 'Leaflet', 'LFT');
 INSERT INTO [_Campaigns] ([ID], [Code], [LinkID], [CampaignTypeID], [StartDate], [EndDate]) VALUES
     (1, 'SPRING-WATER', 'C-001', 1, datetime('now', 'localtime', 'start of day', '-10 days'), datetime('now', 'localtime', 'start of day', '+50 days')),
-    (2, 'CAPSULE-LAUNCH', 'C-002', 2, datetime('now', 'localtime', 'start of day', '-2 days'), datetime('now', 'localtime', 'start of day', '+28 days')),
+    -- ends on this month's last day: listed under this month alone
+    (2, 'CAPSULE-LAUNCH', 'C-002', 2, datetime('now', 'localtime', 'start of day', '-2 days'), datetime('now', 'localtime', 'start of month', '+1 month', '-1 day')),
     -- ended before this month began: listed under no month
     (3, 'WINTER-PROMO', 'C-003', 1, datetime('now', 'localtime', 'start of day', '-70 days'), datetime('now', 'localtime', 'start of day', '-40 days'));
 INSERT INTO [_CampaignDetails] ([ID], [CampaignID], [CampaignDetailTypeID], [Description], [LinkID]) VALUES
