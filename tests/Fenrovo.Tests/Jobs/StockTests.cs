@@ -11,7 +11,8 @@ namespace Fenrovo.Tests.Jobs
     /// Job 11: stocks — the van's stock with its batches, the stock documents (a loading note
     /// loaded into the van, an unloading note made, previewed and deleted), and a stock request
     /// from the proposal. The stock screens sit behind the van sales licence, so they are opened
-    /// as the main menu and the visit's dashboard open them.
+    /// as the main menu opens them; the stock documents with the host's open, their settings in
+    /// the view proxy as a person types them.
     /// </summary>
     [Collection(AppCollection.Name)]
     public class StockTests
@@ -161,13 +162,11 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
         }
 
+        /// <summary>The stock documents as the host's open starts them, their settings in the view proxy.</summary>
         private void OpenStockDocuments()
         {
-            Presenting.Show<IStockDocumentsView>(_app, view =>
-            {
-                view.StockTypes = StockDocumentTypes.StockNote | StockDocumentTypes.UnloadingNote;
-                view.AllowStockOperations = true;
-            });
+            _app.Do(VisitScreens.Open("Stocks.StockDocumentsActivity", "Stocks.StockDocumentsViewProxy", $"'StockTypes':{(int)(StockDocumentTypes.StockNote | StockDocumentTypes.UnloadingNote)},'AllowStockOperations':true"));
+            Screens.Settle(_app);
             Assert.Equal("StockDocumentsActivity", _app.Activity);
         }
 
