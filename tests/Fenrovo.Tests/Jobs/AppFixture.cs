@@ -51,6 +51,11 @@ namespace Fenrovo.Tests.Jobs
             Directory.CreateDirectory(Folder);
             Server = new HiveSyncServer(Path.Combine(RepositoryRoot(), "stubs", "SyncServer", "data"), Path.Combine(Folder, "server", "store.db"), false);
             Server.Start(0);
+            // The app's process starts with no settings nor context in memory; the synced-database
+            // fixtures of other test classes may have left theirs (a profile of their own server,
+            // which the first start would sync with).
+            ForgetStatic(typeof(LocalSettings), "_instance");
+            ForgetStatic(typeof(ApplicationContext), "_currentContext");
             _host = AppHost.Start(Path.Combine(AppContext.BaseDirectory, "Fenrovo.Taltedex.dll"), Path.Combine(Folder, "device"));
             WalkToDashboard();
         }
@@ -241,6 +246,13 @@ namespace Fenrovo.Tests.Jobs
                 }
             }
             Assert.Fail("the start did not reach the dashboard:\n" + Screen);
+        }
+
+        private static void ForgetStatic(Type type, string field)
+        {
+            System.Reflection.FieldInfo info = type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            Assert.NotNull(info);
+            info.SetValue(null, null);
         }
 
         /// <summary>A format text up to its first placeholder.</summary>

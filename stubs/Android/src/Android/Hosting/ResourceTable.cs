@@ -21,6 +21,7 @@ namespace Android.Hosting
         private static Dictionary<string, int[]> _styleables;
         private static Dictionary<(string Type, int Id), string> _byTypeAndId;
         private static int _nextDynamicId = 0x7f3f0000;
+        private static readonly Dictionary<int, (string Type, string Name)> _dynamic = new Dictionary<int, (string Type, string Name)>();
 
         private static readonly Dictionary<string, string> _typeNames = new Dictionary<string, string>(StringComparer.Ordinal)
         {
@@ -166,6 +167,14 @@ namespace Android.Hosting
                 foreach (var kv in byName)
                 {
                     byTypeAndId.TryAdd((kv.Key.Item1, kv.Value), kv.Key.Item2);
+                }
+                // Ids given for the run keep their names when the table is read again (an app
+                // loaded later): callers keep the ids they were given.
+                foreach (var kv in _dynamic)
+                {
+                    byId.TryAdd(kv.Key, kv.Value);
+                    byName.TryAdd(kv.Value, kv.Key);
+                    byTypeAndId.TryAdd((kv.Value.Type, kv.Key), kv.Value.Name);
                 }
                 _byTypeAndId = byTypeAndId;
             }
@@ -345,6 +354,7 @@ namespace Android.Hosting
                     return id;
                 }
                 id = ++_nextDynamicId;
+                _dynamic[id] = (type, key);
                 _byId[id] = (type, key);
                 _byName[(type, key)] = id;
                 _byTypeAndId[(type, id)] = key;
@@ -363,6 +373,7 @@ namespace Android.Hosting
             lock (_lock)
             {
                 id = ++_nextDynamicId;
+                _dynamic[id] = ("id", name);
                 _byId[id] = ("id", name);
                 _byName[("id", name)] = id;
                 _byTypeAndId[("id", id)] = name;
