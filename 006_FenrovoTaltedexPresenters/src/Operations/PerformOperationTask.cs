@@ -1899,7 +1899,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations {
                 }
             }
 
-            productItem.SetHistoryQuantities(lastCustomerStock, previousCustomerStock, lastQuantity, previousQuantity, discount);
+            productItem.SetHistoryQuantities(previousCustomerStock, previousQuantity, lastCustomerStock, lastQuantity, discount);
         }
         #endregion Product history
 

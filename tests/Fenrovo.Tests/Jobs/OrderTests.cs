@@ -42,6 +42,8 @@ namespace Fenrovo.Tests.Jobs
 
             _app.Do("pick tabLayout 1");
             Screens.Settle(_app);
+            // Each product shows what the customer's last visit ordered of it (30 bottles of water).
+            Assert.Matches(@"Sparkling water 1\.5 l \|[^\[]*Last order: \s*30 pc", _app.Screen);
             OperationScreens.TypeQuantity(_app, "Sparkling water 1.5 l", "12");
             OperationScreens.TypeQuantity(_app, "Salted crackers 250 g", "3");
 
