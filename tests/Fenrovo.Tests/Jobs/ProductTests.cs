@@ -11,7 +11,8 @@ namespace Fenrovo.Tests.Jobs
 {
     /// <summary>
     /// Job 13: products — the catalogue from the drawer (search, barcode search, filters, sort),
-    /// a product's details, its history at a customer and the customer's packagings.
+    /// a product's details, its history at a customer and the customer's packagings, and the
+    /// serial numbers of a product sold from the van.
     /// </summary>
     [Collection(AppCollection.Name)]
     public class ProductTests
@@ -113,6 +114,79 @@ namespace Fenrovo.Tests.Jobs
             _app.Do("click Button1");
             _app.Do("type search_src_text \"\"");
             _app.Do("click product_filter_barcode");
+            Screens.Settle(_app);
+        }
+
+        [Fact]
+        public void AProductWithSerialNumbersTakesOneNumberPerPieceSold()
+        {
+            // Make sale (van-sales licence) for the visit's customer, as its dashboard card opens it.
+            VisitScreens.StartVisit(_app);
+            int sold = _app.DeviceQuery("SELECT 1 FROM [_SaleDetails] WHERE [ProductID] = 7").Count;
+            int sales = _app.DeviceQuery("SELECT 1 FROM [_Sales]").Count;
+            var visit = (Fenrovo.Taltedex.Customers.CustomerInfoFragment)((Android.Support.V4.App.FragmentActivity)Android.Hosting.ActivityManager.Top).SupportFragmentManager.Fragments.Single(f => f is Fenrovo.Taltedex.Customers.CustomerInfoFragment);
+            _ = visit.Presenter.TryNavigateToAsync(new NavigationItem("MakeSale", "MakeSale"));
+            Screens.Settle(_app);
+            // No draft nor proposal: a new sale.
+            while (_app.Screen.Contains("dialog: "))
+            {
+                _app.Do("click Button2");
+                Screens.Settle(_app);
+            }
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+
+            // The capsules' quantity is given through their batch, then their serial numbers.
+            _app.Do("click \"0 pc\"");
+            Screens.Settle(_app);
+            Assert.Equal("ProductBatchesActivity", _app.Activity);
+            _app.Do("type Quantity 2");
+            _app.Do("menu Save");
+            Screens.Settle(_app);
+            Assert.Equal("ProductSeriesActivity", _app.Activity);
+            Assert.Contains("Quantity: * \"2\"", _app.Screen);
+            _app.Do("menu Save");
+            Assert.Contains("ProductSeries_IncompleteSeries", _app.Screen);
+            AddSerialNumber("SN-0001");
+            // A number already given is refused.
+            AddSerialNumber("SN-0001");
+            Assert.Contains("ProductSeries_SeriesAlreadyExists", _app.Screen);
+            _app.Do("click Button1");
+            _app.Do("type Series SN-0002");
+            _app.Do("click CommonActions_Save");
+            Screens.Settle(_app);
+            Assert.Contains("rows 0-1 of 2", _app.Screen);
+            _app.Do("menu Save");
+            Screens.Settle(_app);
+            Assert.Equal("MakeSaleActivity", _app.Activity);
+            Assert.Contains("[NumberEditText label: " + AppFixture.Text("OperationView_Quantity") + " \"2 pc\"]", _app.Screen);
+
+            // Opened again, the product keeps its numbers.
+            _app.Do("click \"2 pc\"");
+            Screens.Settle(_app);
+            _app.Do("menu Save");
+            Screens.Settle(_app);
+            string screen = _app.Screen;
+            Assert.Equal("ProductSeriesActivity", _app.Activity);
+            Assert.Contains("row 0: SN-0001", screen);
+            Assert.Contains("row 1: SN-0002", screen);
+
+            // The sale is left unsaved.
+            for (int i = 0; i < 4 && _app.Activity != "CustomerInfoActivity"; i++)
+            {
+                _app.Do(_app.Screen.Contains("dialog: ") ? "click Button2" : "back");
+                Screens.Settle(_app);
+            }
+            Assert.Equal("CustomerInfoActivity", _app.Activity);
+            Assert.Equal(sold, _app.DeviceQuery("SELECT 1 FROM [_SaleDetails] WHERE [ProductID] = 7").Count);
+            Assert.Equal(sales, _app.DeviceQuery("SELECT 1 FROM [_Sales]").Count);
+        }
+
+        private void AddSerialNumber(string number)
+        {
+            _app.Do("menu CommonTexts_Add");
+            _app.Do("type Series " + number);
+            _app.Do("click CommonActions_Save");
             Screens.Settle(_app);
         }
 
