@@ -120,7 +120,7 @@ INSERT INTO [_SaleTypes] ([ID], [DocumentTypeID], [Name], [PrintOperationID], [R
     (5, 3, 'Return note', 7, 1),
     (6, 3, 'Return delivery note', 8, 1);
 INSERT INTO [_DocumentSeries] ([ID], [DocumentTypeID], [Prefix], [Suffix], [StartNumber], [EndNumber], [Counter], [PrintLayoutID]) VALUES
-    (1, 2, 'FV', NULL, '1', '9999', 41, 2),
+    (1, 2, 'FV', NULL, '0001', '9999', 41, 2),
     (2, 1, 'CH', NULL, '1', '9999', 17, 1),
     (3, 3, 'AV', '/26', '100', '499', 112, 3),
     (4, 2, 'FX', NULL, '10000', '19999', 10000, 2),

@@ -28,6 +28,8 @@ namespace Fenrovo.Tests.Jobs
         public void MakeASalePrintItsInvoiceAndFindItInTheSalesList()
         {
             decimal vanStock = Convert.ToDecimal(_app.DeviceQuery("SELECT [Quantity] FROM [_EmployeeStocks] WHERE [ProductID] = 4").First()[0]);
+            // The invoices' series (FV, from 0001) issues its next number.
+            int invoiceNumber = 1 + InvoiceCounter();
             OperationScreens.Navigate(_app, "MakeSale");
             OperationScreens.AnswerOpeningQuestions(_app, useProposal: false);
             Assert.Equal("MakeSaleActivity", _app.Activity);
@@ -60,11 +62,14 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             Assert.Equal("CustomerInfoActivity", _app.Activity);
 
-            object[] sale = _app.DeviceQuery("SELECT [ID], [Value], [VATValue], [Weight], [DocumentStatusID] FROM [_Sales] WHERE [CustomerID] = 101 AND [ID] < 0 ORDER BY [SaleDate] DESC").First();
+            object[] sale = _app.DeviceQuery("SELECT [ID], [Value], [VATValue], [Weight], [Series] FROM [_Sales] WHERE [CustomerID] = 101 AND [ID] < 0 ORDER BY [SaleDate] DESC").First();
             Assert.Equal(11.00m, Convert.ToDecimal(sale[1]));
             Assert.Equal(1.10m, Convert.ToDecimal(sale[2]));
             // In kg: 10 packs of 250 g.
             Assert.Equal(2.5m, Convert.ToDecimal(sale[3]));
+            Assert.Equal("FV." + invoiceNumber.ToString("0000"), sale[4]);
+            // The next invoice takes the number after it.
+            Assert.Equal(invoiceNumber + 1, 1 + InvoiceCounter());
             List<object[]> details = _app.DeviceQuery("SELECT [ProductID], [BasicQuantity], [Value] FROM [_SaleDetails] WHERE [SaleID] = " + sale[0]);
             Assert.Equal("4 10 11", string.Join(" ", details.Single().Select(v => Convert.ToDecimal(v).ToString("0.##"))));
             // The van gave the 10 packs.
@@ -101,6 +106,11 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal("1 box", OperationScreens.Quantity(products, "Cola 0.33 l can"));
             Assert.DoesNotContain("Coffee machine capsules 50 pc", products);
             OperationScreens.Leave(_app);
+        }
+
+        private int InvoiceCounter()
+        {
+            return Convert.ToInt32(_app.DeviceQuery("SELECT [Counter] FROM [_DocumentSeries] WHERE [Prefix] = 'FV'").Single()[0]);
         }
     }
 }
