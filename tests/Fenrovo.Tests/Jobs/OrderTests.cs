@@ -83,6 +83,17 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains("Corner Market Brenton", list);
             Assert.Contains("73.19 EUR", list);
             Assert.Contains("115.500 kg", list);
+
+            // A sync takes it to the office with its lines.
+            _app.BackToMain();
+            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
+            _app.Do("click btnSync");
+            _app.Do("wait 120");
+            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+            Assert.Equal(63.24m, Convert.ToDecimal(_app.ServerScalar("SELECT [Value] FROM [_Orders] WHERE [ID] = @id", ("@id", order[0]))));
+            Assert.Equal(2L, Convert.ToInt64(_app.ServerScalar("SELECT count(*) FROM [_OrderDetails] WHERE [OrderID] = @id", ("@id", order[0]))));
         }
 
         [Fact]
