@@ -147,6 +147,8 @@ namespace Android.Views
         private ViewGroup.LayoutParams _layoutParams;
         private Drawable _background;
         private bool _attached;
+        private bool _wasAttached;
+        private List<(Action Action, long Delay, object Token)> _runQueue;
 
         public View(Context context)
         {
@@ -566,6 +568,12 @@ namespace Android.Views
                 return;
             }
             _attached = true;
+            _wasAttached = true;
+            foreach (var (action, delay, token) in _runQueue ?? new List<(Action, long, object)>())
+            {
+                Device.Queue.Post(action, delay, token);
+            }
+            _runQueue = null;
             OnAttachedToWindow();
             ViewAttachedToWindow?.Invoke(this, new ViewAttachedToWindowEventArgs(this));
             foreach (var l in _attachListeners.ToList())
@@ -1084,27 +1092,28 @@ namespace Android.Views
 
         // ----- posting
 
-        public bool Post(Action action)
-        {
-            Device.Queue.Post(action);
-            return true;
-        }
+        public bool Post(Action action) => Enqueue(action, 0, null);
 
-        public bool Post(Java.Lang.IRunnable action)
-        {
-            Device.Queue.Post(action.Run, 0, action);
-            return true;
-        }
+        public bool Post(Java.Lang.IRunnable action) => Enqueue(action.Run, 0, action);
 
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            Device.Queue.Post(action, delayMillis);
-            return true;
-        }
+        public bool PostDelayed(Action action, long delayMillis) => Enqueue(action, delayMillis, null);
 
-        public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis)
+        public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) => Enqueue(action.Run, delayMillis, action);
+
+        /// <summary>
+        /// Posts to the UI thread; a view that has left its window keeps what it posts in its own
+        /// run queue until it is attached again, as Android does (a finished screen's view posts nothing).
+        /// </summary>
+        private bool Enqueue(Action action, long delayMillis, object token)
         {
-            Device.Queue.Post(action.Run, delayMillis, action);
+            if (_wasAttached && !_attached)
+            {
+                (_runQueue = _runQueue ?? new List<(Action, long, object)>()).Add((action, delayMillis, token ?? action));
+            }
+            else
+            {
+                Device.Queue.Post(action, delayMillis, token);
+            }
             return true;
         }
 
@@ -1114,12 +1123,14 @@ namespace Android.Views
 
         public bool RemoveCallbacks(Action action)
         {
+            _runQueue?.RemoveAll(r => Equals(r.Token, action));
             Device.Queue.Remove(action);
             return true;
         }
 
         public bool RemoveCallbacks(Java.Lang.IRunnable action)
         {
+            _runQueue?.RemoveAll(r => Equals(r.Token, action));
             Device.Queue.Remove(action);
             return true;
         }
