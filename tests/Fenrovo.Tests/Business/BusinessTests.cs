@@ -8,6 +8,7 @@ using Fenrovo.CompactFramework.ComponentModel.IoC;
 using Fenrovo.CompactFramework.Funq;
 using Fenrovo.CompactFramework.Licensing;
 using Fenrovo.CompactFramework.Security;
+using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Synchronization;
 using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Business.Common;
@@ -16,6 +17,7 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Documents;
 using Fenrovo.Taltedex.Business.Model.Products;
+using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
 using Fenrovo.Taltedex.Business.Model.Reports;
 using Microsoft.Data.Sqlite;
 using SyncServer;
@@ -353,6 +355,23 @@ namespace Fenrovo.Tests.Business
             Assert.Equal(names.OrderBy(n => n, StringComparer.CurrentCulture), names);
             Assert.Equal(header.Value, documents.Sum(d => d.Value));
             Assert.All(documents, d => Assert.Equal(header.CustomerID, d.CustomerID));
+        }
+
+        [Fact]
+        public void ModelSlipsTheFirstCommentsToldOfAreMended()
+        {
+            // An image-recognition session's highest photo number is its last scene (the visit's
+            // picture counter and the results kept take it): scenes without photos are dropped.
+            const string session = "{\"sessionId\":\"s1\",\"status\":\"completed\",\"scenes\":[" +
+                "{\"photos\":[{\"row\":0,\"column\":0}]},{\"photos\":[]}," +
+                "{\"photos\":[{\"row\":0,\"column\":0},{\"row\":0,\"column\":1}]}]}";
+            IRTaltedexSessionResult fromFirst = JsonHelper.DeserializeObject<IRTaltedexSessionResult>(session);
+            fromFirst.BuildPhotoNoAndOrder();
+            Assert.Equal(2, fromFirst.SceneCount);
+            Assert.Equal(2, fromFirst.MaxPhotoNo);
+            IRTaltedexSessionResult fromFourth = JsonHelper.DeserializeObject<IRTaltedexSessionResult>(session);
+            fromFourth.BuildPhotoNoAndOrder(4);
+            Assert.Equal(5, fromFourth.MaxPhotoNo);
         }
     }
 }

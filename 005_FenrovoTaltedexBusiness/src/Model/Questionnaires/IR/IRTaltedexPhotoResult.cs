@@ -827,9 +827,9 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
                 // The byte wraps past 255.
                 currentSceneNo++;
             }
-            // The result is one past the last scene number assigned. Example: start 1 with three
-            // scenes gives 4.
-            _maxPhotoNo = currentSceneNo;
+            // The result is the last scene number assigned. Example: start 1 with three scenes
+            // gives 3.
+            _maxPhotoNo = (byte)(currentSceneNo - 1);
         }
 
         /// <summary>
