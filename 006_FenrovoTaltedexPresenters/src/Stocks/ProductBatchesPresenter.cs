@@ -339,10 +339,10 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                         else
                         {
                             // The undamaged part may not exceed Available; if it does, RQuantity
-                            // is reduced by the whole undamaged part.
+                            // is reduced by the excess.
                             var adjustQuantity = batchItem.RQuantity - batchItem.RDamaged;
                             if (adjustQuantity > batchItem.Available)
-                                batchItem.RQuantity -= adjustQuantity;
+                                batchItem.RQuantity -= adjustQuantity - batchItem.Available;
                         }
                         break;
                 }
@@ -551,10 +551,10 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                         else if (View.EditMode == BatchEditMode.StockUnload)
                         {
                             // When unloading, the undamaged part may not exceed undamaged stock;
-                            // if it does, RQuantity is reduced by the whole undamaged part.
+                            // if it does, RQuantity is reduced by the excess.
                             var adjustQuantity = _stockItem.RQuantity - _stockItem.RDamaged;
                             if (adjustQuantity > _stockItem.Quantity - _stockItem.Damaged)
-                                _stockItem.RQuantity -= adjustQuantity;
+                                _stockItem.RQuantity -= adjustQuantity - (_stockItem.Quantity - _stockItem.Damaged);
                         }
                         DispatchQuantities();
                     }
