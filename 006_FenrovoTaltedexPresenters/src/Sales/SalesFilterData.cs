@@ -50,26 +50,25 @@ namespace Fenrovo.Taltedex.Presenters.Sales
         {
             int hash = 0;
 
-            // Each condition that applies overwrites the hash instead of combining with it, so
-            // only the last non-default filter decides the key, and two different filter sets can
-            // give the same key.
+            // Each condition that applies mixes its value into the hash, so every non-default
+            // filter counts in the key.
             if (SaleTypeID != 0)
             {
                 hash = HashHelper.GetHashCode(SaleTypeID);
             }
             if (SaleStateID != 0)
             {
-                hash = HashHelper.GetHashCode(SaleStateID);
+                hash = HashHelper.GetHashCode(hash, SaleStateID);
             }
             if (DatePeriod != null)
             {
-                hash = HashHelper.GetHashCode(DatePeriod);
+                hash = HashHelper.GetHashCode(hash, DatePeriod);
             }
             // The employee filter counts only when it differs from the employee given to the
             // constructor, which is also the value a reset goes back to.
             if (EmployeeID != _defaultEmployeeID)
             {
-                hash = HashHelper.GetHashCode(EmployeeID);
+                hash = HashHelper.GetHashCode(hash, EmployeeID);
             }
 
             return hash;
