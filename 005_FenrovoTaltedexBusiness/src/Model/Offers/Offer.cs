@@ -304,10 +304,9 @@ namespace Fenrovo.Taltedex.Business.Model.Offers
             {
                 DataContext.Database.BeginTransaction();
 
-                // The feedback row and any detail saves are written only when the offer is new or
-                // its lines changed; a change to status or feedback alone commits an empty
-                // transaction and nothing is saved.
-                if (instance.IsNew || instance.Details.HasChanges())
+                // The offer, the feedback row and any detail saves are written when the offer is
+                // new or changed, or its lines changed.
+                if (instance.IsNew || instance.State == ObjectState.Modified || instance.Details.HasChanges())
                 {
                     //Memorizzo stato pre-salvataggio
                     var savedState = instance.State;
