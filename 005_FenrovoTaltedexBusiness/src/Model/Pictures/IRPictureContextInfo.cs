@@ -260,13 +260,11 @@ namespace Fenrovo.Taltedex.Business.Model.Pictures
 
                     if (result.Count > 0)
                     {
-                        tagsList = TypeHelper.GetValuesList(result.ToArray(), -1);
-                        // The command is built and given its parameters, but it is never run
-                        // inside this block.
                         using (var dbCommand = DataContext.Database.CreateSqlStringCommand($"UPDATE [{TagsTableName}] SET [_DIRTY] = 1, [Delete] = 0 WHERE [{ScopeKey}] = @scopeID AND [PictureNo] = @pictureNo AND [Delete] = 1 AND [ImageTagID] IN ({tagsList})"))
                         {
                             DataContext.Database.AddParameter(dbCommand, "scopeID", DbType.Int32, ScopeID);
                             DataContext.Database.AddParameter(dbCommand, "pictureNo", DbType.Byte, pictureSet.Number);
+                            DataContext.Database.ExecuteNonQuery(dbCommand);
                         }
                     }
 
@@ -863,9 +861,9 @@ namespace Fenrovo.Taltedex.Business.Model.Pictures
                         var indexOfExistingItem = irScenes.FindIndex(p => p.LineNo == photoResult.LineNo && p.ColumnNo == photoResult.ColumnNo);
                         if (indexOfExistingItem >= 0)
                         {
-                            // The matching row is only taken out of the list and not saved again,
-                            // so a stored row that is already flagged Delete stays flagged.
+                            // The matching row is saved unflagged and taken out of the list.
                             irScenes[indexOfExistingItem].Delete = false;
+                            VisitIRScene.Save(irScenes[indexOfExistingItem]);
                             irScenes.RemoveAt(indexOfExistingItem);
                         }
                         else
