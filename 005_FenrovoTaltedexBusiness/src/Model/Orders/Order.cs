@@ -1224,11 +1224,10 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
 			}
 			else
 			{
-				// The link row is matched on OrderID, not ID, so it is removed only when OrderID
-				// holds the same value the insert stored.
+				// The link row is matched on the ID the insert stored.
 				Data.DataContext.Database.ExecuteNonQuery("DELETE FROM [_UHeaderOrders] WHERE [UHeaderID] = @UHeaderID AND [OrderID] = @OrderID",
 					 DataContext.Database.CreateParameter(UHeaderIDProperty, DbType.Int32, instance.UHeaderID),
-					 DataContext.Database.CreateParameter(OrderIDProperty, DbType.Int32, instance.OrderID));
+					 DataContext.Database.CreateParameter(OrderIDProperty, DbType.Int32, instance.ID));
 
 				// Clearing and saving the lines before the order removes the children before their
 				// parent row is deleted.
@@ -1304,9 +1303,7 @@ namespace Fenrovo.Taltedex.Business.Model.Orders
 
 		private static string GetInsertQuery()
 		{
-			// PaymentType is inserted as the constant 0 rather than from its parameter, while the
-			// update query writes the real value.
-			return "INSERT INTO [_Orders]([_Dirty], [ID], [UHeaderID], [TransactionID], [VisitID], [CustomerID], [DeliveryAddress], [EmployeeID], [BankID], [OrderDate], [DeliveryDate], [DepotID], [ManagementUnitID], [DistributorDepotID], [OperatorID], [PaymentModeID], [Value], [VATValue], [DeliveredValue], [DeliveredTotalValue], [Main], [PaymentType], [Comment], [PaymentTerm], [Weight], [DeliveredWeight], [SavedDate], [OrderID], [ExceptionsMask], [DerogationID], [Details]) VALUES (@Dirty, @ID, @UHeaderID, @TransactionID, @VisitID, @CustomerID, @DeliveryAddress, @EmployeeID, @BankID, @OrderDate, @DeliveryDate, @DepotID, @ManagementUnitID, @DistributorDepotID, @OperatorID, @PaymentModeID, @Value, @VATValue, @DeliveredValue, @DeliveredTotalValue, @Main, 0, @Comment, @PaymentTerm, @Weight, @DeliveredWeight, @SavedDate, @OrderID, @ExceptionsMask, @DerogationID, @ProductsCount)";
+			return "INSERT INTO [_Orders]([_Dirty], [ID], [UHeaderID], [TransactionID], [VisitID], [CustomerID], [DeliveryAddress], [EmployeeID], [BankID], [OrderDate], [DeliveryDate], [DepotID], [ManagementUnitID], [DistributorDepotID], [OperatorID], [PaymentModeID], [Value], [VATValue], [DeliveredValue], [DeliveredTotalValue], [Main], [PaymentType], [Comment], [PaymentTerm], [Weight], [DeliveredWeight], [SavedDate], [OrderID], [ExceptionsMask], [DerogationID], [Details]) VALUES (@Dirty, @ID, @UHeaderID, @TransactionID, @VisitID, @CustomerID, @DeliveryAddress, @EmployeeID, @BankID, @OrderDate, @DeliveryDate, @DepotID, @ManagementUnitID, @DistributorDepotID, @OperatorID, @PaymentModeID, @Value, @VATValue, @DeliveredValue, @DeliveredTotalValue, @Main, @PaymentType, @Comment, @PaymentTerm, @Weight, @DeliveredWeight, @SavedDate, @OrderID, @ExceptionsMask, @DerogationID, @ProductsCount)";
         }
 
 		private static string GetUpdateQuery()
