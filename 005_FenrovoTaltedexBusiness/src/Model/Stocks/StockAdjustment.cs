@@ -354,10 +354,9 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
 
             if (detail != null)
             {
-                // An existing line is removed only when the quantity difference is zero; its
-                // damage difference is not checked, so a damage-only correction on an existing
-                // line is dropped.
-                if (quantityDifference == Decimal.Zero)
+                // An existing line is removed only when neither its quantity, its damage nor its
+                // batches differ any more.
+                if (quantityDifference == Decimal.Zero && damageDifference == Decimal.Zero && !stockItem.GetBatches().Any(b => b.Quantity != b.RQuantity || b.Damaged != b.RDamaged))
                 {
                     Details.Remove(detail);
                 }
