@@ -345,8 +345,15 @@ namespace Fenrovo.Taltedex.Business.Data
                 }
             }
 
-            // Unlike the SourceID variant, questions left over after the last response are not
-            // emitted here, even when includeNullResponse is true.
+            // add the residual(s) map2QuestionList with null responses
+            if (includeNullResponse)
+            {
+                for (; map2QuestionIndex < map2QuestionList.Count; map2QuestionIndex++)
+                {
+                    result.Add(new Pair<IRMap2Question, IRQuestionResponse>(map2QuestionList[map2QuestionIndex], null));
+                }
+            }
+
             return result;
         }
 
