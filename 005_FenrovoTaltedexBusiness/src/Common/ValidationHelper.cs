@@ -86,8 +86,8 @@ namespace Fenrovo.Taltedex.Business.Common
                     result = false;
                 else
                 {
-                    // A first digit of 0 rejects the code. The result of the date check is
-                    // overwritten by the checksum below, so only the checksum decides.
+                    // A first digit of 0 rejects the code. Both the date check and the checksum
+                    // below must pass.
                     Int32 sex = ((Int32)text[0]) - 48;
                     if (sex != 0)
                     {
@@ -103,7 +103,7 @@ namespace Fenrovo.Taltedex.Business.Common
                         Int32 rest = sum % 11;
                         if (rest == 10)
                             rest = 1;
-                        result = rest == (int)(text[12] - 48);
+                        result = result && rest == (int)(text[12] - 48);
                     }
                     else
                     {
