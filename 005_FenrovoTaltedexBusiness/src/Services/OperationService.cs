@@ -806,11 +806,8 @@ namespace Fenrovo.Taltedex.Business.Services
 
             // TotalStock is the sum of Stock over depots whose PropertiesMask has bit 1 set. For
             // example, stocks 3 and 5 in flagged depots and 7 in an unflagged one give 8, and that
-            // value is written to every _Prices row of the product.
+            // value is written to every _Prices row of the product, zeroed products included.
             string SQLTextInsPrice = "UPDATE _Prices SET TotalStock = (SELECT SUM(Stock) AS Total FROM _Prices P INNER JOIN _Depots D ON D.ID = P.DepotID WHERE D.PropertiesMask & 1 = 1 AND P.ProductID = _Prices.ProductID) ";
-            // Only products whose stock changed get a new TotalStock. Products that were only
-            // zeroed are not in TChangedStocks.
-            SQLTextInsPrice += "WHERE ProductID IN (SELECT ProductID FROM MemDB.TChangedStocks)";
 
             DataContext.Database.ExecuteNonQuery(SQLTextInsPrice);
 
