@@ -595,9 +595,7 @@ namespace Fenrovo.Taltedex.Business.Data
           {
             if (extraCondition.ConditionType == PromotionConditionType.Quantity)
             {
-              // The rate check reads the currency of the first priced extra product only, whatever
-              // extra condition is being checked.
-              if (conditionInfo.ConditionType == PromotionConditionType.Quantity && (ProductMeasureUnitInfoCache.Instance.GetProductMeasureUnit(extraCondition.ProductID.Value, conditionInfo.MeasureUnitID.Value) == null || !this.VerifyExchangeRate(operation, productsWithPriceCache[extraConditionsWithPrice[0]], bankID)))
+              if (conditionInfo.ConditionType == PromotionConditionType.Quantity && (ProductMeasureUnitInfoCache.Instance.GetProductMeasureUnit(extraCondition.ProductID.Value, conditionInfo.MeasureUnitID.Value) == null || !this.VerifyExchangeRate(operation, productsWithPriceCache[extraCondition.ProductID.Value], bankID)))
               {
                 applicable = false;
                 // This break leaves only the inner loop; applicable is false but the outer loop
