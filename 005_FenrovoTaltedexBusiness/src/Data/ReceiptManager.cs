@@ -551,9 +551,8 @@ namespace Fenrovo.Taltedex.Business.Data
                         : null;
                     IUnpaidDocument document = (IUnpaidDocument)unpaidInvoice ??
                                                (receiptDetail.SaleID != null ? Sale.GetByID(receiptDetail.SaleID.Value) : null);
-                    // The loop stops at the first detail that has neither a matching unpaid
-                    // invoice nor a sale. Later details are not counted.
-                    if (document == null) break;
+                    // A detail that has neither a matching unpaid invoice nor a sale is skipped.
+                    if (document == null) continue;
                     var customerInfo = customerInfoList.Find(info => info.CustomerID == document.CustomerID);
                     if (customerInfo == null)
                     {
