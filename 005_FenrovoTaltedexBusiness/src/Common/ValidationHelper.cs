@@ -147,7 +147,7 @@ namespace Fenrovo.Taltedex.Business.Common
             Boolean result;
 
             // For other first digits the year is still 2 digits long, so the centuries 18, 19 and
-            // 20 are tried in turn. Each Insert adds to the prefix already inserted.
+            // 20 are tried in turn, each in place of the one before.
             if(builder.Length == 4)
             {
                 result = ValidateDate(Convert.ToInt32(builder.ToString()), month, day);
@@ -157,10 +157,10 @@ namespace Fenrovo.Taltedex.Business.Common
                 result = ValidateDate(Convert.ToInt32(builder.Insert(0, "18").ToString()), month, day);
                 if(!result)
                 {
-                    result = ValidateDate(Convert.ToInt32(builder.Insert(0, "19").ToString()), month, day);
+                    result = ValidateDate(Convert.ToInt32(builder.Remove(0, 2).Insert(0, "19").ToString()), month, day);
                     if(!result)
                     {
-                        result = ValidateDate(Convert.ToInt32(builder.Insert(0, "20").ToString()), month, day);
+                        result = ValidateDate(Convert.ToInt32(builder.Remove(0, 2).Insert(0, "20").ToString()), month, day);
                     }
                 }
             }
