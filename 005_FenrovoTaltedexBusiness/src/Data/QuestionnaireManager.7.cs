@@ -76,9 +76,9 @@ namespace Fenrovo.Taltedex.Business.Data
                         int q = noQuestReader.GetInt32(2);
 
                         // Advances the sum reader until it reaches or passes the current
-                        // (questionnaire, group) key. Both readers must be sorted on the same
-                        // columns, or matches are skipped.
-                        while (rrQestID < id || (rrQestID == id && rrGroupID < gr) || (rrQestID == id && rrGroupID < gr && rrQuestResultID < q))
+                        // (questionnaire, group, question) key. Both readers must be sorted on the
+                        // same columns, or matches are skipped.
+                        while (rrQestID < id || (rrQestID == id && rrGroupID < gr) || (rrQestID == id && rrGroupID == gr && rrQuestResultID < q))
                         {
                             if (shelfQuestReader.Read())
                             {
