@@ -15,7 +15,10 @@ using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Documents;
+using Fenrovo.Taltedex.Business.Model.Offers;
+using Fenrovo.Taltedex.Business.Model.Orders;
 using Fenrovo.Taltedex.Business.Model.Products;
+using Fenrovo.Taltedex.Business.Model.Receipts;
 using Fenrovo.Taltedex.Business.Model.Reports;
 using Microsoft.Data.Sqlite;
 using SyncServer;
@@ -353,6 +356,54 @@ namespace Fenrovo.Tests.Business
             Assert.Equal(names.OrderBy(n => n, StringComparer.CurrentCulture), names);
             Assert.Equal(header.Value, documents.Sum(d => d.Value));
             Assert.All(documents, d => Assert.Equal(header.CustomerID, d.CustomerID));
+        }
+
+        [Fact]
+        public void WhatIsAnsweredOrChosenIsStoredAndACancelGivesBackEveryDetailsCredit()
+        {
+            // An offer answered alone, its lines untouched, keeps the answer.
+            Offer offer = Offer.GetByID(2);
+            offer.OfferStatusID = 13;
+            offer.Feedback = "Takes the juice";
+            Offer.SaveComplete(offer);
+            Assert.Equal(new object[] { 13L, "Takes the juice" }, _db.Query("SELECT [OfferStatusID], [Feedback] FROM [_Offers] WHERE [ID] = 2").Single());
+
+            // An order keeps the payment type of its draft.
+            var products = _db.Resolve<IProductManager>();
+            UHeader header = UHeader.CreateNew();
+            header.Main = true;
+            header.DepotID = 1;
+            header.CustomerID = 101;
+            header.Date = DateTime.Today;
+            header.DeliveryDate = DateTime.Today.AddDays(1);
+            header.PaymentTypeID = (int)PaymentTypes.Advance;
+            products.PrepareUProducts(Operation.Order, header.DepotID, 0, 0, 0, header, null);
+            UProduct product = ReadAll(products.GetUProducts(new UProductsFilterInfo(null, false, UProductFilters.None, false), null)).First();
+            product.Quantity = 2;
+            header.Update(product);
+            header.Compute(true);
+            SHeader draft = SHeader.GenerateFrom(header, ObjectState.New);
+            draft.ManagementUnitID = header.Details.Single().ManagementUnitID;
+            draft.Details.AddRange(SDetail.GenerateFrom(header.Details.Single()));
+            Order order = Order.SaveComplete(Order.GenerateFrom(draft.Process(SplitItemsType.Default, 10, SortItemsMode.ByProductName, null, null).Single(), 0), null);
+            Assert.Equal(2L, _db.Query("SELECT [PaymentType] FROM [_Orders] WHERE [ID] = " + order.ID).Single()[0]);
+
+            // Cancelling a receipt gives back the credit of every detail, also of those after a
+            // detail whose invoice is gone.
+            _db.Execute(
+                "DELETE FROM [_ReceiptDetails] WHERE [ReceiptID] = 9401; DELETE FROM [_Receipts] WHERE [ID] = 9401;" +
+                "INSERT INTO [_Receipts] ([ID], [CustomerID], [EmployeeID], [ReceiptDate], [PaymentModeID], [Value], [Advance], [DocumentStatusID], [Copies], [Details]) VALUES " +
+                $"(9401, 101, 1, '{DateTime.Today:yyyy-MM-dd} 09:00:00', 1, 263.9, 0, 0, 0, 2);" +
+                "INSERT INTO [_ReceiptDetails] ([ID], [ReceiptID], [InvoiceSeries], [InvoiceLinkID], [Date], [TotalValue], [UnpaidValue], [UnconfirmedValue], [PayedValue]) VALUES " +
+                $"(94011, 9401, 'FV 77', 'INV-GONE', '{DateTime.Today:yyyy-MM-dd}', 50, 50, 0, 50), (94012, 9401, 'FV 8890', 'INV-8890', '{DateTime.Today:yyyy-MM-dd}', 310.4, 213.9, 0, 213.9);");
+            decimal unpaid = CustomerCreditInfo.GetByCustomerID(101).Unpaid;
+            CustomerCreditInfo credit = _db.Resolve<IReceiptManager>().GetCustomerCreditOnReceiptCancel(Receipt.GetByID(9401)).Single();
+            Assert.Equal(unpaid + 213.9m, credit.Unpaid);
+
+            // A personal code (CNP) needs a real birth date as well as its check digit; a
+            // resident's (7) century is the one its date exists in (29 February 2000).
+            Assert.False(ValidationHelper.IsValidPersonalCode("1991301123459", Country.Romania));
+            Assert.True(ValidationHelper.IsValidPersonalCode("7000229123457", Country.Romania));
         }
     }
 }
