@@ -969,10 +969,10 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             var distance = GpsPoint.ComputeDistance(customerPosition, position);
             
             // The combined accuracy of the stored address and the current fix is subtracted as a
-            // tolerance, never going below zero by itself. Example: distance 120, address accuracy
+            // tolerance, never going below zero. Example: distance 120, address accuracy
             // 30 and fix accuracy 20 give 70. A distance of 40 with the same accuracy of 50 is
-            // returned as 40, not -10.
-            return distance < accuracy ? distance : distance - accuracy;
+            // returned as 0, not -10.
+            return distance < accuracy ? 0 : distance - accuracy;
         }
 
         private void StartControl()

@@ -58,6 +58,7 @@ namespace Fenrovo.Taltedex.Presenters.Organization
             countyProperties.DataSource = County.GetByFilter(TaltedexBusinessObject<County>.ActiveObjectFilter);
             countyProperties.EditorStyle =
                     ComboBoxEditorStyle.List;
+            countyProperties.AllowEmptySelection = true;
             countyProperties.EmptySelectionText = Resources.Cities_SelectCounty;
 
             View.UpdateItemProperties(countyProperties);
@@ -69,8 +70,8 @@ namespace Fenrovo.Taltedex.Presenters.Organization
             // The name starts as an empty string rather than null, so the mandatory-field check
             // has text to test.
             _city.Name = string.Empty;
-            // When no county was preselected, CountyID defaults to 0, which leaves the required
-            // county combo without a valid choice.
+            // When no county was preselected, CountyID defaults to 0, which shows the combo's
+            // empty choice until a county is picked.
             _city.CountyID = View.SelectedCountyID.GetValueOrDefault();
 
             View.DataSource = _city;

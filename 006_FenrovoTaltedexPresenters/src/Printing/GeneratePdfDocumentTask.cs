@@ -511,17 +511,15 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     {                        
                         if (width + itemWidth > pdfDocument.PageSize.Width - 30)
                         {
-                            // When a column would overflow, its width becomes the room left minus
-                            // its own default. For example, a 535-wide usable page with width at
-                            // 500 and a default of 60 gives 535 - 500 - 60 = -25.
-                            itemWidth = pdfDocument.PageSize.Width - 30 - width - itemWidth;                            
+                            // When a column would overflow, its width becomes the room left. For
+                            // example, a 535-wide usable page with width at 500 gives 535 - 500 = 35.
+                            itemWidth = pdfDocument.PageSize.Width - 30 - width;                            
                         }
                     }
                     tableDesc.AddColumnDescription(new PdfColumnDescription(item.DataMember, item.Label, itemWidth, item.IsNumeric()));
-                    // The running width is decreased by each column width, so it never grows
-                    // toward the page limit. The guard above therefore never stops a column from
-                    // being added.
-                    width -= itemWidth;
+                    // The running width grows by each column width, so the guard above stops
+                    // adding columns once the page limit is reached.
+                    width += itemWidth;
                 }
             }
 

@@ -75,9 +75,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
 		public string GetQuestionNames()
 		{
-			// The sort runs only when _isSortedByPosition is already true, so names keep the order
-			// the list was given.
-			if (_isSortedByPosition)
+			// The list is sorted by question position once, the first time the names are built.
+			if (!_isSortedByPosition)
 			{
 				_infoResults.Sort(SortInfoResultByPostion);
 				_isSortedByPosition = true;
