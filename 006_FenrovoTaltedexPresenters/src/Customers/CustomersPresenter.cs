@@ -484,16 +484,21 @@ namespace Fenrovo.Taltedex.Presenters.Customers
             if (useSyncOnline)
             {
                 // Sync replaces the row's business object. A null result means the customer
-                // disappeared and the list was already reloaded, so the visit is dropped. IsBusy
-                // stays set on this path and on the GPS refusal below.
+                // disappeared and the list was already reloaded, so the visit is dropped.
                 customerItem = await PerformSync("GetInfoForVisit", customerItem);
                 if (customerItem is null)
+                {
+                    View.IsBusy = false;
                     return;
+                }
                 shouldReloadCustomers = true;
             }
 
             if (!await ValidateCustomerGpsInfo(customerItem))
+            {
+                View.IsBusy = false;
                 return;
+            }
 
             View.UpdateOverlayView(Resources.Customers_StartingVisit);
 
