@@ -52,9 +52,9 @@ namespace Fenrovo.Taltedex.Presenters.Orders
             int retval = 0;
             if (DatePeriod.HasValue)
                 retval = HashHelper.GetHashCode(DatePeriod);
-            // When the employee differs from the default, its hash replaces any period hash.
+            // When the employee differs from the default, its hash is mixed into the period's.
             if (EmployeeID != _defaultEmployeeID)
-                retval = HashHelper.GetHashCode(EmployeeID);
+                retval = HashHelper.GetHashCode(retval, EmployeeID);
             return retval;
         }
 

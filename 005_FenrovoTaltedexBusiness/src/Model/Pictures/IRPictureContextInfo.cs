@@ -349,11 +349,11 @@ namespace Fenrovo.Taltedex.Business.Model.Pictures
                         , DataContext.Database.CreateParameter("pictureNo", DbType.Byte, pictureNo));
                     if (result.Count > 0)
                     {
-                        tagsList = TypeHelper.GetValuesList(result.ToArray(), -1);
                         using (var dbCommand = DataContext.Database.CreateSqlStringCommand($"UPDATE [{QuestionnaireLinksTableName}] SET [_DIRTY] = 1, [Delete] = 0 WHERE [{ScopeKey}] = @scopeID AND [PictureNo] = @pictureNo AND [Delete] = 1 AND [QuestionnaireID] IN ({tagsList})"))
                         {
                             DataContext.Database.AddParameter(dbCommand, "scopeID", DbType.Int32, ScopeID);
                             DataContext.Database.AddParameter(dbCommand, "pictureNo", DbType.Byte, pictureNo);
+                            DataContext.Database.ExecuteNonQuery(dbCommand);
                         }
                     }
 
