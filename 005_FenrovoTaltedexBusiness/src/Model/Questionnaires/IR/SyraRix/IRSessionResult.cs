@@ -36,6 +36,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR.SyraRix
         List<String> _jsonPhotos;
         List<IRPhotoResult> _photoResults;
         List<IRProductResult> _allProductResults;
+        List<IRProductResult> _allTrainedProductResults;
         Byte _maxPhotoNo;
         /// <summary>
         /// Static, so the catalogue map is built once and shared by all sessions until
@@ -121,10 +122,6 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR.SyraRix
 
         #region Methods
 
-        /// <summary>
-        /// The result is cached in the same field as GetAllTaltedexProductResults, so whichever of
-        /// the two runs first decides what both return later.
-        /// </summary>
         public List<IRProductResult> GetAllProductResults()
         {
             if (_allProductResults != null)
@@ -151,10 +148,10 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR.SyraRix
 
         public List<IRProductResult> GetAllTaltedexProductResults()
         {
-            if (_allProductResults != null)
-                return _allProductResults;
+            if (_allTrainedProductResults != null)
+                return _allTrainedProductResults;
 
-            _allProductResults = new List<IRProductResult>();
+            _allTrainedProductResults = new List<IRProductResult>();
 
             if (_photoResults != null)
             {
@@ -164,15 +161,15 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR.SyraRix
                     if (res.ProductResults != null && res.ProductResults.Count > 0)
                     {
                         // Only trained products are taken here, unlike GetAllProductResults.
-                        _allProductResults.AddRange(res.ProductResults.Where(p => p.Trained));
+                        _allTrainedProductResults.AddRange(res.ProductResults.Where(p => p.Trained));
                     }
                 }
             }
 
             // Products without a catalogue id sort before those with one.
-            _allProductResults.Sort(SortByTaltedexProductID);
+            _allTrainedProductResults.Sort(SortByTaltedexProductID);
 
-            return _allProductResults;
+            return _allTrainedProductResults;
         }
 
         #region Methods: IJsonSerializable
