@@ -79,6 +79,8 @@ namespace Fenrovo.Taltedex.Presenters.Products
         {
             _product = ProductInfo.GetByID(View.ProductID, true);
             _productLinks = ProductLinkInfo.GetByProductID(View.ProductID).OrderBy(link => link.Position).ToList();
+            foreach (var link in _productLinks)
+                _product.AddDynamicProperty(LinkDataMemberPrefix + link.ID, null, link.Url);
             _measureUnits = ProductMeasureUnitInfo.GetByProductIDs(new[] { View.ProductID });
             if (ShouldDisplayDiscounts)
             {

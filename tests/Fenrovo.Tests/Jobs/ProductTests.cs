@@ -69,6 +69,13 @@ namespace Fenrovo.Tests.Jobs
             _app.Do("pick tabLayout 1");
             Screens.Settle(_app);
             Assert.Contains("1 box = 12 pc", _app.Screen);
+
+            // A product with a link shows it among its general details.
+            _app.Do("back");
+            _app.Do("click btnMore#" + Row(_app.Screen, "Sparkling water 1.5 l"));
+            Screens.Settle(_app);
+            Assert.Equal("ProductDetailsActivity", _app.Activity);
+            Assert.Contains("Product sheet | docs/water.pdf", _app.Screen);
         }
 
         [Fact]
