@@ -117,6 +117,7 @@ namespace Fenrovo.Taltedex.Business.Model
         Relocation = 4,
         Service = 5,
         FridgeSwap = 6,
+        Collect = 7,  // no stored type: the requests list's filter for installs with a relocation number
     }
     public enum AssortmentType
     {

@@ -85,7 +85,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					new NamedItem((int) AssetRequestType.FridgeInstall, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.FridgeInstall),_assetName)),
 					new NamedItem((int) AssetRequestType.Uninstall, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Uninstall),_assetName)),
 					new NamedItem((int) AssetRequestType.Service, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Service),_assetName)),
-					new NamedItem((int) AssetRequestType.Uninstall,string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Uninstall),_assetName)),
+					new NamedItem((int) AssetRequestType.Collect,string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Collect),_assetName)),
 					new NamedItem((int) AssetRequestType.Relocation, string.Format(TypeHelper.GetEnumFriendlyName(typeof(AssetRequestType),AssetRequestType.Relocation),_assetName))
 				});
 
@@ -157,7 +157,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					// Collect is not stored as its own type: it matches Install requests that have
 					// a relocation number. Mapping Collect to the default case would match nothing
 					// of this shape.
-					case (int) AssetRequestType.Uninstall:
+					case (int) AssetRequestType.Collect:
 					{
 						specification = BusinessObject<AssetRequestRowItem>
 							.PropertyEquals(AssetRequestRowItem.AssetRequestTypeProperty, AssetRequestType.FridgeInstall)

@@ -71,6 +71,17 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             Assert.Contains("rows 0-2 of 3", _app.Screen);
 
+            // The type filter's Uninstall lists the uninstall request.
+            _app.Do("menu Filter");
+            string type = AppFixture.Text("Assets_RequestType");
+            _app.Do("pick detail_item_editor#0 " + ProductTests.Choice(_app.Screen, type, AppFixture.Text("AssetRequestType_Uninstall")));
+            Screens.Settle(_app);
+            Assert.Contains("rows 0-0 of 1", _app.Screen);
+            Assert.Contains("Lowmere Cafe", _app.Screen);
+            _app.Do("pick detail_item_editor#0 " + ProductTests.Choice(_app.Screen, type, AppFixture.Text("CommonTexts_All")));
+            _app.Do("back");
+            Screens.Settle(_app);
+
             _app.Do("click btnMore");
             Screens.Settle(_app);
             Assert.Equal("MakeNewInstallRequestActivity", _app.Activity);
