@@ -239,7 +239,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			_attributeID = (settings % 1000000) / 10;
 			// The level is cast to byte below; a single digit always fits.
 			int level = (settings % 1000000) % 10;
-			_brands = CustomAttributeHierarchyItem.GetItems(_attributeID, CustomAttributeEntity.Customer, (byte)level, null, false, false);
+			_brands = CustomAttributeHierarchyItem.GetItems(_attributeID, CustomAttributeEntity.Product, (byte)level, null, false, false);
 
 			_installationType = ApplicationContext.Current.GetSetting<AssetQuickInstallationType>("AssetQuickInstallation");
 

@@ -93,7 +93,7 @@ INSERT INTO [_hhcParameters] ([Property], [Value], [Type]) VALUES
     ('VolumeLMeasureUnitID', '4', 'int'),
     ('AssetManagementName', 'Assets', 'string'),
     ('AssetManagementSgName', 'Asset', 'string'),
-    ('AssetManagementBrandLevel', '1', 'int'),
+    ('AssetManagementBrandLevel', '111', 'int'),
     ('AssetQuickInstallation', '1', 'int'),
     ('AssetRelocation', 'True', 'bool'),
     ('SalesPotentialAttribute', '1', 'int'),

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -89,6 +90,37 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains("FL300-00102", screen);
             Assert.Contains("Entrance", screen);
             Assert.Contains("Sparkle water wrap", screen);
+        }
+
+        [Fact]
+        public void AnInstallRequestMadeInAVisitIsSaved()
+        {
+            // In a visit the customer's assets offer a new install request.
+            VisitScreens.StartVisit(_app);
+            _app.Do(VisitScreens.Open("AssetManagement.FridgesActivity", "AssetManagement.FridgesViewProxy", VisitScreens.Customer));
+            Screens.Settle(_app);
+            _app.Do("menu " + AppFixture.Text("Assets_AssetInstallRequest"));
+            Screens.Settle(_app);
+            Assert.Equal("MakeNewInstallRequestActivity", _app.Activity);
+
+            // The brands are the products' own: the double door cooler takes the partner brand's
+            // sticker and products.
+            _app.Do("pick detail_item_editor#0 " + ProductTests.Choice(_app.Screen, "Type", "Double door cooler"));
+            _app.Do("pick detail_item_editor#1 " + ProductTests.Choice(_app.Screen, "Brand *", "Partner brand"));
+            Screens.Settle(_app);
+            _app.Do("check list_row_checkbox#0 on");
+            _app.Do("type Quantity 1");
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+            _app.Do("check list_row_checkbox#" + ProductTests.Row(_app.Screen, "Cola 0.33 l can", "[list_row_checkbox"));
+            _app.Do("menu Save");
+            Screens.Settle(_app);
+            Assert.Equal("FridgesActivity", _app.Activity);
+
+            var saved = _app.DeviceQuery("SELECT D.[FridgeTypeID], D.[HierarchyItemID], D.[DecorationID], P.[ProductID] FROM [_AssetRequests] R " +
+                "INNER JOIN [_InstallRequestDetails] D ON D.[AssetRequestID] = R.[ID] INNER JOIN [_InstallRequestProductLinks] P ON P.[AssetRequestID] = R.[ID] " +
+                "WHERE R.[ID] < 0 AND R.[CustomerID] = 101").Single();
+            Assert.Equal(new object[] { 2L, 42L, 3L, 3L }, saved);
         }
     }
 }
