@@ -45,7 +45,7 @@ INSERT INTO [_PromotionExtraConditions] ([ID], [PromotionConditionID], [Conditio
     (1, 2, 1, 2, 2, 2, 5);
 INSERT INTO [_PromotionBonuses] ([ID], [PromotionID], [BonusGroup], [BonusNo], [BonusType], [Bonus], [MeasureUnitID], [ProductID], [ProductExpressionID]) VALUES
     (1, 1, 1, 1, 3, 1, 2, 1, NULL),
-    (2, 2, 1, 1, 1, 5, NULL, NULL, 3),
+    (2, 2, 1, 1, 1, 0.05, NULL, NULL, 3),
     (3, 3, 1, 1, 2, 3.50, NULL, 7, NULL),
     (4, 3, 2, 1, 3, 1, 1, 9, NULL),
     (5, 4, 1, 1, 3, 1, 2, 2, NULL);
@@ -63,12 +63,12 @@ INSERT INTO [_Discounts] ([ID], [Name], [Comment], [CustomerExpressionID], [EndD
     (4, 'Crackers volume discount', 'From 5 boxes', 1, datetime('now', 'localtime', 'start of day', '+30 days'), NULL, 4, 304);
 INSERT INTO [_DiscountDetails] ([ID], [DiscountID], [Position], [ConditionType], [ProductExpressionID], [Condition], [ExtraConditionType], [ExtraCondition],
     [BonusType], [Bonus], [MinBonus], [MaxBonus], [LastBonus], [ProductID]) VALUES
-    (1, 1, 1, 1, NULL, 100, 0, NULL, 1, 3, 0, 5, 3, NULL),
-    (2, 1, 2, 1, NULL, 300, 0, NULL, 1, 5, 0, 8, 5, NULL),
-    (3, 2, 1, 2, NULL, 2, 0, NULL, 1, 4, 0, 6, 4, 2),
-    (4, 3, 1, 0, NULL, NULL, 0, NULL, 1, 2, 0, 2, 2, NULL),
-    (5, 4, 1, 2, NULL, 5, 0, NULL, 1, 6, 0, 10, 6, 4),
-    (6, 4, 2, 2, 3, 10, 0, NULL, 1, 8, 0, 10, 8, NULL);
+    (1, 1, 1, 1, NULL, 100, 0, NULL, 1, 0.03, 0, 0.05, 0.03, NULL),
+    (2, 1, 2, 1, NULL, 300, 0, NULL, 1, 0.05, 0, 0.08, 0.05, NULL),
+    (3, 2, 1, 2, NULL, 2, 0, NULL, 1, 0.04, 0, 0.06, 0.04, 2),
+    (4, 3, 1, 0, NULL, NULL, 0, NULL, 1, 0.02, 0, 0.02, 0.02, NULL),
+    (5, 4, 1, 2, NULL, 5, 0, NULL, 1, 0.06, 0, 0.10, 0.06, 4),
+    (6, 4, 2, 2, 3, 10, 0, NULL, 1, 0.08, 0, 0.10, 0.08, NULL);
 INSERT INTO [_DiscountDetailProducts] ([DiscountDetailID], [ProductID]) VALUES
     (6, 4), (6, 5);
 INSERT INTO [_InfoDiscounts] ([ID], [Name]) VALUES (1, 'Loyal shop discount'), (2, 'Juice mark-out'), (3, 'Cash payment bonus'), (4, 'Crackers volume discount');
@@ -101,7 +101,8 @@ INSERT INTO [_DepotFilterMULinks] ([DepotID], [Filter1ID], [Filter2ID], [Filter3
     (1, 1, 1, 1, 2, 'Own standard beverages by the box'), (1, 1, 1, 2, 2, 'Own premium beverages by the box'),
     (1, 1, 2, 1, 2, 'Partner standard beverages by the box'), (1, 1, 2, 2, 2, 'Partner premium beverages by the box'),
     (1, 2, 1, 1, 2, 'Own standard snacks by the box'), (1, 2, 1, 2, 2, 'Own premium snacks by the box'),
-    (1, 2, 2, 2, 2, 'Partner premium snacks by the box');
+    (1, 2, 2, 2, 2, 'Partner premium snacks by the box'),
+    (2, 1, 1, 1, 2, 'Own standard beverages by the box'), (2, 1, 1, 2, 2, 'Own premium beverages by the box'), (2, 2, 1, 1, 2, 'Own standard snacks by the box');
 
 -- ---------------------------------------------------------------- documents: types, statuses, series
 -- Document types (fixed ids): 1 receipt, 2 invoice, 3 note, 4 report. PropertiesMask 1 has
@@ -150,11 +151,11 @@ INSERT INTO [_OrderDetails] ([ID], [OrderID], [GroupNo], [CustomListID], [LineNo
     (10021, 1002, 1, NULL, 1, 2, 1.20, 1, 1.20, 0.10, 2, 3, 1, 36, 0.06, 40.60, 4.06, 12, 13.53, 0),
     (10022, 1002, 1, NULL, 2, 5, 1.85, 1, 1.85, 0.10, 1, 14, 1, 14, 0.02, 25.40, 2.54, 4, 8.47, 0);
 INSERT INTO [_OrderDetailDiscountDetailLinks] ([OrderDetailID], [DiscountDetailID], [Position], [Percent], [Value], [Quantity], [Counter], [MarkOut], [Modified], [Derogation]) VALUES
-    (10013, 4, 1, 2, 0.13, NULL, 1, 0, 0, 0),
-    (10021, 3, 1, 4, 1.73, NULL, 1, 1, 0, 0);
+    (10013, 4, 1, 0.02, 0.13, NULL, 1, 0, 0, 0),
+    (10021, 3, 1, 0.04, 1.73, NULL, 1, 1, 0, 0);
 INSERT INTO [_OrderDetailsDiscountInfo] ([OrderDetailID], [DiscountID], [Position], [Percent], [Value], [Quantity], [Counter], [MarkOut]) VALUES
-    (10013, 3, 1, 2, 0.13, NULL, 1, 0),
-    (10021, 2, 1, 4, 1.73, NULL, 1, 1);
+    (10013, 3, 1, 0.02, 0.13, NULL, 1, 0),
+    (10021, 2, 1, 0.04, 1.73, NULL, 1, 1);
 INSERT INTO [_OrderDetailConditionLinks] ([OrderDetailID], [PromotionID], [PromotionConditionID], [Quantity], [Value], [Counter], [MarkOut]) VALUES
     (10011, 1, 1, 5, 12.60, 0, 0);
 INSERT INTO [_OrderDetailComments] ([OrderDetailID], [Comment]) VALUES (10012, 'Only the 250 g packs');

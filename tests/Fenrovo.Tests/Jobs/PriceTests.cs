@@ -49,6 +49,10 @@ namespace Fenrovo.Tests.Jobs
             string found = _app.Screen;
             Assert.Contains("Snacks over 50 EUR: 5 % off", found);
             Assert.DoesNotContain("Cafe pack", found);
+
+            // Its bonus is the 5 % its name tells.
+            _app.Do("click btnMore#0");
+            Assert.Contains("5.000% x Snacks", _app.Screen);
         }
 
         [Fact]
