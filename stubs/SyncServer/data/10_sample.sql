@@ -101,7 +101,8 @@ INSERT INTO [_hhcParameters] ([Property], [Value], [Type]) VALUES
     ('MaxActiveControls', '2', 'int'),
     ('DistributorDepotBasedOn', '1', 'int'),
     ('SyncOnline', 'False', 'bool'),
-    ('SendPicturesOnMainDataSync', 'False', 'bool');
+    ('SendPicturesOnMainDataSync', 'False', 'bool'),
+    ('ServerDate', datetime('now', 'localtime', 'start of day'), 'datetime');
 
 -- Custom settings and custom tables. "Customer" names the customer edition; 'Lorlebex' makes the
 -- device build its presence tables from the rows below: ReportPresence = QuestionnaireID|

@@ -25,6 +25,8 @@ namespace Fenrovo.Tests.Jobs
             string screen = _app.Screen;
             Assert.Contains("rows 0-2 of 3", screen);
             Assert.Contains("Monthly sales", screen);
+            // The day's share of what is left: 3,650 EUR over the 12 remaining days.
+            Assert.Contains("day: 304.17 EUR", screen);
 
             // Monthly sales: 2,350 of 6,000 EUR.
             _app.Do("click btn_more#1");
