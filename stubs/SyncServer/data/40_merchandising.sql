@@ -272,11 +272,12 @@ INSERT INTO [_OfferDetailFeedbacks] ([OfferDetailID], [VisitID], [PriceFeedback]
 
 -- ---------------------------------------------------------------- presentations (multimedia documents)
 -- PropertiesMask 1 = must be shown during the visit. A presentation without customer and group
--- is offered outside visits.
+-- is offered outside visits. The server sends {ServerUrl} as its own address: it serves the files
+-- of the data folder's documents/.
 INSERT INTO [_Documents] ([ID], [Name], [DocumentLink], [PropertiesMask]) VALUES
-    (1, 'Price list', 'pricelist.pdf', 0),
-    (2, 'Water promotion', 'water-promotion.pdf', 1),
-    (3, 'Capsule machine video', 'capsules.avi', 0);
+    (1, 'Price list', '{ServerUrl}documents/pricelist.pdf', 0),
+    (2, 'Water promotion', '{ServerUrl}documents/water-promotion.pdf', 1),
+    (3, 'Capsule machine video', '{ServerUrl}documents/capsules.avi', 0);
 INSERT INTO [_Presentations] ([ID], [CustomerID], [CustomerExpressionID], [EndDate]) VALUES
     (1, NULL, NULL, datetime('now', 'localtime', 'start of day', '+90 days')),
     (2, NULL, 4, datetime('now', 'localtime', 'start of day', '+60 days')),

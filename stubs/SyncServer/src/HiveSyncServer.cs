@@ -18,7 +18,9 @@ namespace SyncServer
     /// A HiveSync server on 127.0.0.1. Each POST carries one binary message
     /// ("application/vnd.hivesync.bin; charset=..."), deflated when marked
     /// "Content-Encoding: deflate", and is answered in kind; a GET answers 200 so that a client can
-    /// see the address is up. The first message of a session has an empty session id: when its
+    /// see the address is up, and a GET of /documents/NAME gives that file of the data folder's
+    /// documents/ (the data links to it as {ServerUrl}documents/NAME). The first message of a
+    /// session has an empty session id: when its
     /// user is known (SyncServer_Users) a session is opened and its address (the request path with
     /// ?session=ID) is sent back. A wrong user or password is answered 401, a session the server
     /// does not know 514, a protocol version other than 3.x 513.
@@ -80,6 +82,7 @@ namespace SyncServer
                 }
                 _listener = listener;
                 Port = chosen;
+                _store.ServerUrl = string.Format("http://127.0.0.1:{0}/", chosen);
                 break;
             }
             _loop = Task.Run(AcceptLoop);
@@ -118,6 +121,15 @@ namespace SyncServer
             {
                 if (context.Request.HttpMethod != "POST")
                 {
+                    if (context.Request.Url.AbsolutePath.StartsWith("/documents/", StringComparison.Ordinal))
+                    {
+                        string document = Path.Combine(_store.DataFolder, "documents", Path.GetFileName(context.Request.Url.AbsolutePath));
+                        if (File.Exists(document))
+                            Reply(response, 200, "application/octet-stream", File.ReadAllBytes(document), false);
+                        else
+                            Reply(response, 404, "text/plain", System.Text.Encoding.UTF8.GetBytes("No document " + context.Request.Url.AbsolutePath), false);
+                        return;
+                    }
                     Reply(response, 200, "text/plain; charset=utf-8", System.Text.Encoding.UTF8.GetBytes("HiveSync server stand-in: POST messages to " + Url + "\n"), false);
                     return;
                 }

@@ -107,6 +107,12 @@ namespace SyncServer
         }
 
         /// <summary>
+        /// The server's own address (http://127.0.0.1:PORT/) once it listens: "{ServerUrl}" in a
+        /// text value is sent as that address, so that the data can link to what the server serves.
+        /// </summary>
+        public string ServerUrl { get; set; }
+
+        /// <summary>
         /// Files uploaded by a device are kept in a folder of its own here.
         /// </summary>
         public string ReceivedFolder
@@ -349,7 +355,7 @@ namespace SyncServer
                 {
                     object[] values = new object[count];
                     for (int i = 0; i < count; i++)
-                        values[i] = rdr.GetValue(i + 1);
+                        values[i] = WithServerUrl(rdr.GetValue(i + 1));
                     rows.Add(new KeyValuePair<long, object[]>(rdr.GetInt64(0), values));
                 }
             }
@@ -366,9 +372,15 @@ namespace SyncServer
                     return null;
                 object[] values = new object[count];
                 for (int i = 0; i < count; i++)
-                    values[i] = rdr.GetValue(i);
+                    values[i] = WithServerUrl(rdr.GetValue(i));
                 return values;
             }
+        }
+
+        private object WithServerUrl(object value)
+        {
+            string text = value as string;
+            return text != null && ServerUrl != null ? text.Replace("{ServerUrl}", ServerUrl) : value;
         }
 
         /// <summary>

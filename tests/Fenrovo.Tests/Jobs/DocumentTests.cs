@@ -104,6 +104,12 @@ namespace Fenrovo.Tests.Jobs
             // and the capsule video for one customer.
             Assert.Contains("rows 0-0 of 1", screen);
             Assert.Contains("Price list | " + AppFixture.Text("MultimediaDocuments_NotDownloaded"), screen);
+
+            // Download fetches it from the server; a tap opens the file in the device's viewer.
+            _app.Do("menu " + AppFixture.Text("MultimediaDocuments_Download"));
+            Screens.Settle(_app);
+            Assert.Contains("Price list | 1.06 KB", _app.Screen);
+            Assert.Contains("1_Price%20list.pdf typ=application/pdf", _app.Do("click \"Price list\""));
         }
 
         [Fact]
