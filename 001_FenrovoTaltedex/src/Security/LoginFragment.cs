@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using Android.OS;
 using Android.Support.Design.Widget;
 using Android.Views;
@@ -118,6 +119,16 @@ namespace Fenrovo.Taltedex.Security
          await this.Presenter.PerformLoginAsync();
       }
 
+      /// <summary>
+      /// The toolbar's OK logs in as the Login button does; the other buttons act as on any screen.
+      /// </summary>
+      public override async Task HandlePredefinedButtonAsync(PredefinedButtons button)
+      {
+         if (button == PredefinedButtons.OK)
+            await this.Presenter.PerformLoginAsync();
+         else
+            await base.HandlePredefinedButtonAsync(button);
+      }
 
       #region Implementation of ILoginView
 

@@ -25,6 +25,12 @@ namespace Fenrovo.Tests.Jobs
             // The login names the agent of the synced database.
             Assert.Contains("[login_txtUser] AppCompatEditText \"Dario Vell\"", _app.Screen);
 
+            // The toolbar's OK checks the password as the Login button does.
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Assert.Contains(AppFixture.Text("LoginView_InvalidPassword"), _app.Screen);
+            _app.Do("click Button1");
+            Assert.Equal("LoginActivity", _app.Activity);
+
             _app.Do("type login_txtPassword " + _app.LoginPassword + "x");
             _app.Do("click login_btnLogin");
             Assert.Contains(AppFixture.Text("LoginView_InvalidPassword"), _app.Screen);
