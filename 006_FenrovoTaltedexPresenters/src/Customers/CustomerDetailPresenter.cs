@@ -329,7 +329,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
                   ViewResult result = await View.DisplayPresentationViewAsync(visitDaysView,
                                                                               (visitDaysView.AllowUpdate ? PredefinedButtons.OK : PredefinedButtons.None) | PredefinedButtons.Cancel,
-                                                                              customerHasCustomDays ? PresentationMode.Default : PresentationMode.Default);
+                                                                              PresentationMode.Default);
                   if (visitDaysView.SavingResult == ViewResult.Yes)
                   {
                      if (!customerHasCustomDays)
