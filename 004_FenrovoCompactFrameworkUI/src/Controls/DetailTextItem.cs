@@ -5,6 +5,7 @@ using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.CompactFramework.Utils;
 
 namespace Fenrovo.CompactFramework.UI.Controls
 {
@@ -215,6 +216,17 @@ namespace Fenrovo.CompactFramework.UI.Controls
             }
 
             return null;
+        }
+
+        /// <summary>
+        /// A bound value component that holds its "no value" marker (a custom attribute without a
+        /// value keeps decimal.MinValue or int.MinValue) shows empty, as the numeric item shows it.
+        /// </summary>
+        protected override string GetTextFromValue(object value)
+        {
+            if (BindedValueComponent != null && Object.Equals(BindedValueComponent.Value, value) && TypeHelper.IsEmptyValue(BindedValueComponent))
+                return null;
+            return base.GetTextFromValue(value);
         }
 
         /// <summary>
