@@ -39,7 +39,8 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 			View.AddComboBoxItem(new DetailComboBoxItemDescriptor(PXR.CommonTexts_Type, nameof(MXT::OtherActivity.ActivityTypeID), nameof(MXT::ActivityTypeInfo.ID), nameof(MXT::ActivityTypeInfo.Name))
 				{
-					Mandatory = true
+					Mandatory = true,
+					AllowEmptySelection = true
 				});
 
 			View.AddPeriodItem(new DetailPeriodItemDescriptor(PXR.CommonTexts_Duration, nameof(MXT::OtherActivity.Period), DateTimePickerStyle.Default)); // Period cannot be undefined

@@ -77,9 +77,9 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             Assert.Equal("EditOtherActivityActivity", _app.Activity);
 
-            // Fuel asks a question: no answer, no saving.
+            // Fuel asks a question: no answer, no saving. The empty choice comes first.
             var types = _app.DeviceQuery("SELECT [Name] FROM [_ActivityTypes] ORDER BY [Name]").Select(r => (string)r[0]).ToList();
-            _app.Do("pick detail_item_editor " + types.IndexOf("Fuel"));
+            _app.Do("pick detail_item_editor " + (types.IndexOf("Fuel") + 1));
             Assert.Contains("Litres", _app.Screen);
             _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
             Assert.Equal("EditOtherActivityActivity", _app.Activity);
