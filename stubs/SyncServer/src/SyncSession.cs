@@ -250,6 +250,15 @@ namespace SyncServer
                     case SyncStep.ClientFiles:
                         code = StatusCode.FSYNC_REQUIRED;
                         break;
+                    case SyncStep.ServerData:
+                        // All the device sent is in: its rows follow the IDs given to those it made.
+                        using (var tran = _store.BeginTransaction())
+                        {
+                            _store.FollowServerIds(DeviceId);
+                            tran.Commit();
+                        }
+                        code = StatusCode.SYNC_REQUIRED;
+                        break;
                     default:
                         code = StatusCode.SYNC_REQUIRED;
                         break;
@@ -541,6 +550,9 @@ namespace SyncServer
                     long rowid = _store.WriteRow(table, values, _store.FindGuid(DeviceId, table, luid));
                     string hash = SyncStore.Hash(_codec.Encode(columns, _store.ReadRow(table, rowid)));
                     _store.SetMapping(DeviceId, table, rowid, luid, hash);
+                    // After the hash of the row as the device has it: the server ID given here
+                    // goes back to the device with the rows changed on the server.
+                    _store.GiveServerId(DeviceId, table, rowid);
                 }
                 tran.Commit();
             }

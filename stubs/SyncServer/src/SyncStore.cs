@@ -23,6 +23,8 @@ namespace SyncServer
     /// SendPictures uploads (paths or wildcards on the device); optional.</item>
     /// <item>SyncServer_Info, SyncServer_Map, SyncServer_SentFiles: the server id and, per device,
     /// which server row is which local row (and the content last sent) and which files it got.</item>
+    /// <item>SyncServer_IDs: per device, the server ID given to each row that the device made
+    /// under a negative ID of its own.</item>
     /// </list>
     /// Not thread-safe: the server uses it under one lock.
     /// </summary>
@@ -174,6 +176,7 @@ namespace SyncServer
             Execute("CREATE TABLE IF NOT EXISTS SyncServer_Map (DeviceID TEXT NOT NULL, TableName TEXT NOT NULL, GUID INTEGER NOT NULL, LUID INTEGER NOT NULL, Hash TEXT, PRIMARY KEY (DeviceID, TableName, GUID))");
             Execute("CREATE INDEX IF NOT EXISTS SyncServer_Map_LUID ON SyncServer_Map (DeviceID, TableName, LUID)");
             Execute("CREATE TABLE IF NOT EXISTS SyncServer_SentFiles (DeviceID TEXT NOT NULL, FileName TEXT NOT NULL, Hash TEXT NOT NULL, PRIMARY KEY (DeviceID, FileName))");
+            Execute("CREATE TABLE IF NOT EXISTS SyncServer_IDs (DeviceID TEXT NOT NULL, OldID INTEGER NOT NULL, NewID INTEGER NOT NULL, PRIMARY KEY (DeviceID, OldID))");
         }
 
         private void Execute(string sql, params object[] args)
@@ -487,6 +490,66 @@ namespace SyncServer
         {
             Execute("DELETE FROM SyncServer_Map WHERE DeviceID = @p0", deviceId);
             Execute("DELETE FROM SyncServer_SentFiles WHERE DeviceID = @p0", deviceId);
+            Execute("DELETE FROM SyncServer_IDs WHERE DeviceID = @p0", deviceId);
+        }
+
+        /// <summary>
+        /// A row that the device made has a negative ID (the app's counter, one for all its
+        /// tables) in a key of one int column named ID: the row gets the next ID of its table on
+        /// the server, or the one given before to that device ID (the row sent again, or an
+        /// owner made with its customer's ID), and the column named after the table (OrderID in
+        /// _Orders, VisitID in _Visits) keeps the device's ID, where the app looks for it. The
+        /// device's row takes both over with the next Get of the table.
+        /// </summary>
+        public void GiveServerId(string deviceId, string table, long rowid)
+        {
+            List<ColumnInfo> columns = GetColumns(table);
+            if (columns.Count(c => c.IsKey) != 1 || !columns.Any(c => c.IsKey && c.Name == "ID" && c.WireType == "int"))
+                return;
+            long id;
+            using (SqliteCommand cmd = Command("SELECT [ID] FROM " + Quote(table) + " WHERE rowid = @p0", rowid))
+                id = Convert.ToInt64(cmd.ExecuteScalar());
+            if (id >= 0)
+                return;
+            object newId;
+            using (SqliteCommand cmd = Command("SELECT NewID FROM SyncServer_IDs WHERE DeviceID = @p0 AND OldID = @p1", deviceId, id))
+                newId = cmd.ExecuteScalar();
+            if (newId == null)
+            {
+                using (SqliteCommand cmd = Command("SELECT coalesce(max([ID]), 0) + 1 FROM " + Quote(table) + " WHERE [ID] > 0"))
+                    newId = cmd.ExecuteScalar();
+                Execute("INSERT INTO SyncServer_IDs (DeviceID, OldID, NewID) VALUES (@p0, @p1, @p2)", deviceId, id, newId);
+            }
+            string own = DeviceIdColumn(table);
+            Execute("UPDATE " + Quote(table) + " SET [ID] = @p0" + (columns.Any(c => c.Name == own) ? ", " + Quote(own) + " = @p1" : string.Empty) + " WHERE rowid = @p2", newId, id, rowid);
+        }
+
+        /// <summary>
+        /// The device's rows follow the server IDs given to the rows it made: in every int column
+        /// whose name ends in ID (a contact's CustomerID, an order line's OrderID), but the one that
+        /// keeps the device's ID, such a negative ID becomes the server's.
+        /// </summary>
+        public void FollowServerIds(string deviceId)
+        {
+            foreach (string table in GetTables())
+            {
+                foreach (ColumnInfo column in GetColumns(table))
+                {
+                    if (column.WireType != "int" || !column.Name.EndsWith("ID", StringComparison.Ordinal) || column.Name == DeviceIdColumn(table))
+                        continue;
+                    string name = Quote(table) + "." + Quote(column.Name);
+                    Execute("UPDATE " + Quote(table) + " SET " + Quote(column.Name) + " = (SELECT NewID FROM SyncServer_IDs WHERE DeviceID = @p0 AND OldID = " + name + ")" +
+                        " WHERE " + name + " < 0 AND " + name + " IN (SELECT OldID FROM SyncServer_IDs WHERE DeviceID = @p0)" +
+                        " AND rowid IN (SELECT GUID FROM SyncServer_Map WHERE DeviceID = @p0 AND TableName = @p1)", deviceId, table);
+                }
+            }
+        }
+
+        /// <summary>The column named after the table: _Orders gives OrderID.</summary>
+        private static string DeviceIdColumn(string table)
+        {
+            string name = table.TrimStart('_');
+            return (name.EndsWith("s", StringComparison.Ordinal) ? name.Substring(0, name.Length - 1) : name) + "ID";
         }
 
         public string GetSentFileHash(string deviceId, string fileName)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using Fenrovo.CompactFramework.ComponentModel.IoC;
@@ -33,14 +34,52 @@ namespace Fenrovo.Tests.Jobs
             long serverCustomers = Convert.ToInt64(_app.ServerScalar("SELECT count(*) FROM [_Customers]"));
             Assert.True(serverCustomers > 0);
             Assert.True(Convert.ToInt64(_app.DeviceQuery("SELECT count(*) FROM [_Customers] WHERE [ID] > 0")[0][0]) >= serverCustomers);
-            // Today was opened on the device with the odometer reading typed in.
-            object[] today = _app.DeviceQuery("SELECT [ID], [KmBefore] FROM [_EmployeeDays] WHERE date([Date]) = date('now', 'localtime')").Single();
+            // An other activity of today made on the device.
+            _app.Do("menu home");
+            _app.Do("click \"Other activities\"");
+            Screens.Settle(_app);
+            _app.Do("click " + AppFixture.Text("Activities_CreateOtherActivity"));
+            Screens.Settle(_app);
+            _app.Do("pick detail_item_editor " + _app.DeviceQuery("SELECT [Name] FROM [_ActivityTypes] ORDER BY [Name]").FindIndex(r => (string)r[0] == "Office work"));
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Screens.Settle(_app);
+            long activity = Convert.ToInt64(_app.DeviceQuery("SELECT max([LUID]) FROM [_OtherActivities]")[0][0]);
+            _app.BackToMain();
+            var log = new ConcurrentQueue<string>();
+            _app.Server.Log = log.Enqueue;
 
             OpenSync();
             Assert.Contains(string.Format(AppFixture.Text("SynchronizationView_ReadyForSync"), AppFixture.User), _app.Screen);
             Sync();
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+            OpenSync();
+            Sync();
+            _app.Server.Log = null;
 
+            // Today, opened on the device with the odometer reading typed in, and the activity came
+            // back under the IDs the server gave them in the first sync, which sent them once.
+            object[] today = _app.DeviceQuery("SELECT [ID], [KmBefore] FROM [_EmployeeDays] WHERE date([Date]) = date('now', 'localtime')").Single();
+            Assert.True(Convert.ToInt64(today[0]) > 0);
             Assert.Equal(Convert.ToInt64(today[1]), Convert.ToInt64(_app.ServerScalar("SELECT [KmBefore] FROM [_EmployeeDays] WHERE [ID] = @id", ("@id", today[0]))));
+            object[] made = _app.DeviceQuery("SELECT [ID], [EmployeeDayID] FROM [_OtherActivities] WHERE [LUID] = " + activity).Single();
+            Assert.True(Convert.ToInt64(made[0]) > 0);
+            Assert.Equal(today[0], made[1]);
+            Assert.Single(log, line => line.Contains("Put _OtherActivities "));
+
+            // Deleted now, it is emptied on the server as well.
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+            _app.Do("menu home");
+            _app.Do("click \"Other activities\"");
+            Screens.Settle(_app);
+            _app.Do("click Delete#0");
+            _app.Do("click Button1");
+            Screens.Settle(_app);
+            _app.BackToMain();
+            OpenSync();
+            Sync();
+            Assert.Equal(1L, Convert.ToInt64(_app.ServerScalar("SELECT [StartTime] = [EndTime] FROM [_OtherActivities] WHERE [ID] = @id", ("@id", made[0]))));
             _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
             _app.WalkToDashboard();
         }

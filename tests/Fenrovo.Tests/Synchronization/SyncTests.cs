@@ -192,16 +192,23 @@ INSERT INTO [_Visits] VALUES (1, '2024-05-06 08:00:00', 'first');
 
             Execute(db, "INSERT INTO _Customers (_DIRTY, ID, Name, Balance, Active) VALUES (1, 4, 'Delta from device', 3.75, 1)");
             Execute(db, "UPDATE _Customers SET Name = 'Alpha renamed', _DIRTY = 1 WHERE ID = 1");
+            // Made on the device: a negative ID, and a visit that links to it.
+            Execute(db, "INSERT INTO _Customers (_DIRTY, ID, Name) VALUES (1, -1, 'Epsilon made here')");
+            Execute(db, "INSERT INTO _Visits (_DIRTY, CustomerID, Date, Note) VALUES (1, -1, '2024-05-07 09:00:00', 'new')");
 
             Sync(config);
 
             Assert.Equal("Delta from device", Scalar(server, "SELECT Name FROM _Customers WHERE ID = 4"));
             Assert.Equal(3.75, Convert.ToDouble(Scalar(server, "SELECT Balance FROM _Customers WHERE ID = 4")));
             Assert.Equal("Alpha renamed", Scalar(server, "SELECT Name FROM _Customers WHERE ID = 1"));
-            Assert.Equal(4L, Scalar(server, "SELECT count(*) FROM _Customers"));
+            Assert.Equal(5L, Scalar(server, "SELECT count(*) FROM _Customers"));
             // Sent rows are no longer dirty, and nothing came back twice.
             Assert.Empty(Query(db, "SELECT ID FROM _Customers WHERE _DIRTY = 1"));
-            Assert.Equal(4L, Query(db, "SELECT count(*) FROM _Customers")[0][0]);
+            Assert.Equal(5L, Query(db, "SELECT count(*) FROM _Customers")[0][0]);
+            // The made row came back in the same sync under the server's ID, and its visit with it.
+            Assert.Equal(5L, Query(db, "SELECT ID FROM _Customers WHERE Name = 'Epsilon made here'")[0][0]);
+            Assert.Equal(5L, Scalar(server, "SELECT CustomerID FROM _Visits WHERE Note = 'new'"));
+            Assert.Equal(new object[] { 5L, 0L }, Query(db, "SELECT CustomerID, _DIRTY FROM _Visits WHERE Note = 'new'")[0]);
         }
 
         private static object[] NormalizeDates(object[] row)
