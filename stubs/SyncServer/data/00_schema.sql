@@ -2207,11 +2207,6 @@ CREATE TABLE [_Targets] (
     [Weight] int,
     PRIMARY KEY ([ID])
 );
-CREATE TABLE [_TIRProductValues] (
-    [ProductID] int NOT NULL,
-    [Value] decimal(19,6),
-    PRIMARY KEY ([ProductID])
-);
 CREATE TABLE [_Undelivered] (
     [CustomerID] int NOT NULL,
     [OrderDate] datetime NOT NULL,
@@ -2428,9 +2423,9 @@ CREATE TABLE [_VisitTimes] (
     [GPSTime] datetime,
     [Latitude] decimal(19,6),
     [Longitude] decimal(19,6),
-    [StartTime] datetime,
+    [StartTime] datetime NOT NULL,
     [VisitID] int NOT NULL,
-    PRIMARY KEY ([VisitID])
+    PRIMARY KEY ([VisitID], [StartTime])
 );
 CREATE TABLE [_Warehouses] (
     [ID] int NOT NULL,

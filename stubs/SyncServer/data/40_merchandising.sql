@@ -178,7 +178,6 @@ INSERT INTO [_ObjectiveDetails] ([ObjectiveID], [CustomerID], [Target], [Bonus])
 
 -- ---------------------------------------------------------------- image recognition
 -- Product bit attribute 10 marks the products the recognition model knows.
-INSERT INTO [_TIRProductValues] ([ProductID], [Value]) VALUES (1, 4), (3, 2), (10, 3);
 INSERT INTO [_VisitIRQuestionnaireLinks] ([VisitID], [QuestionnaireID], [PictureNo], [Delete]) VALUES (1, 5, 1, 0);
 INSERT INTO [_VisitIRPictureResults] ([VisitID], [PictureNo], [Result], [Delete]) VALUES
     (1, 1, '{"products":[{"id":1,"facings":4},{"id":3,"facings":2},{"id":10,"facings":3}],"shelves":3}', 0);
