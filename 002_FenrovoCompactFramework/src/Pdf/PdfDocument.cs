@@ -253,9 +253,7 @@ namespace Fenrovo.CompactFramework.Pdf
 
 			if( moveToNewLine )
 			{
-				// After an image with moveToNewLine, _x stays at the image's X instead of
-				// returning to the margin.
-				_x = x;
+				_x = HorizontalMargin;
 				_y += height;
 				_currentLineIndex++;
 			}
