@@ -402,9 +402,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         private void RefreshLoadedItems(int startIndex)
         {
-            // Out-of-range indexes are ignored, including an index equal to the new count, such as
-            // a delete of the last item.
-            if (startIndex < 0 || startIndex > (_items.Count - 1))
+            // Out-of-range indexes are ignored; an index equal to the new count, such as a delete
+            // of the last item, still drops the items from it on.
+            if (startIndex < 0 || startIndex > _items.Count)
                 return;
 
             // Remove outdated items
