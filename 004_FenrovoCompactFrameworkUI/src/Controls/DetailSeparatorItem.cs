@@ -92,14 +92,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
             }
         }
 
-        /// <summary>
-        /// Returns a plain DetailItemDescriptor, not a DetailSeparatorItemDescriptor, so
-        /// UpdateDescriptorProperties below finds no separator descriptor and skips Collapsible and
-        /// IsCollapsed for instances built here.
-        /// </summary>
         protected override DetailItemDescriptor CreateDescriptorInstance()
         {
-            return new DetailItemDescriptor();
+            return new DetailSeparatorItemDescriptor();
         }
 
         protected override ITargetBinding CreateBindingInstance()
