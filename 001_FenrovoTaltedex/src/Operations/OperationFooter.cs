@@ -655,12 +655,10 @@ namespace Fenrovo.Taltedex.Operations
 
                         ActiveTotalInfo = tag;
                     }
-
-                    // Unpinning skips these refreshes, so the summary text for that slot keeps its
-                    // last value until the next SetTotals or pin.
-                    UpdateActiveTotal();
-                    UpdateActiveTotalExtra();
                 }
+
+                UpdateActiveTotal();
+                UpdateActiveTotalExtra();
             }
         }
 
