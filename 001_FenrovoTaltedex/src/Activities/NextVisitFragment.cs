@@ -117,12 +117,13 @@ namespace Fenrovo.Taltedex.Activities
         {
             get
             {
-                // When the switch is off, the last stored date is returned, not null.
+                // When the switch is off, no next visit is planned: null, the last date kept for
+                // turning it on again.
                 if (_allowNextVisitSwitch.Checked)
                 {
                     _proposedDate = _datePicker.DateTime;
                 }
-                return _proposedDate;
+                return _allowNextVisitSwitch.Checked ? _proposedDate : null;
             }
             set
             {

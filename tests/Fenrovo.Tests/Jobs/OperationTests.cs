@@ -66,5 +66,33 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal("TakeOrderActivity", _app.Activity);
             OperationScreens.Leave(_app);
         }
+
+        [Fact]
+        public void AnUnpinnedTotalLeavesTheFooterAndANextVisitSwitchedOffIsNotPlanned()
+        {
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+            OperationScreens.TypeQuantity(_app, "Sparkling water 1.5 l", "5");
+            // A tap on a total pins it in the footer's summary, a second tap takes it away.
+            _app.Do("click OperationFooter_lblMainValue");
+            Assert.Contains("12.60 EUR", ActiveTotal());
+            _app.Do("click OperationFooter_lblMainValue");
+            Assert.DoesNotContain("EUR", ActiveTotal());
+            OperationScreens.Leave(_app);
+
+            // The visit's next visit, switched off and saved: the visit ends with none.
+            _app.Do("menu NavigationAction_NextVisit");
+            Screens.Settle(_app);
+            _app.Do("check nextVisitView_AllowNextVisitSwitch off");
+            _app.Do("menu " + AppFixture.Text("CommonTexts_Save"));
+            Screens.Settle(_app);
+            _app.BackToMain();
+            Assert.All(_app.DeviceQuery("SELECT [NextVisit] FROM [_Visits] WHERE [ID] < 0 AND [CustomerID] = 101"), v => Assert.True(v[0] == null || v[0] is DBNull));
+        }
+
+        private string ActiveTotal()
+        {
+            return _app.Screen.Split('\n').Single(l => l.Contains("[OperationFooter_lblActiveTotal]"));
+        }
     }
 }
