@@ -116,18 +116,14 @@ namespace Fenrovo.Taltedex.Questionnaires
                                 actionDescr = Resources.Questionnaires_DeleteReasonIRPhotoTaken;
 
                             }
-
-                            // Checked outside the chain, so a category with a group photo always
-                            // shows this reason, even over an earlier match.
-                            if (item.Category.HasOneResultWithGroupPhotoTaken())
+                            else if (item.Category.HasOneResultWithGroupPhotoTaken())
                             {
                                 actionDescr = Resources.Questionnaires_DeleteReasonHasOneGroupPhotoTaken;
                             }
                         }
                         else
                         {
-                            // Single-row reasons follow the same order, but here the group photo
-                            // reason comes last in the chain.
+                            // Single-row reasons follow the same order.
                             if (item.IsNotCompleted())
                             {
                                 actionDescr = Resources.Questionnaires_DeleteReasonNotCompleted;
