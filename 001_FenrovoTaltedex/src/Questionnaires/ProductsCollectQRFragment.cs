@@ -231,8 +231,7 @@ namespace Fenrovo.Taltedex.Questionnaires
 
                 if (refreshFilters)
                 {
-                    // The Used button is never resynced here, so it keeps whatever the user last
-                    // set.
+                    _btnUsed.Checked = _productFilters.HasFlag(UProductFilters.Used);
                     _btnRecommended.Checked = _productFilters.HasFlag(UProductFilters.Recommended);
                     _btnFocus.Checked = _productFilters.HasFlag(UProductFilters.Focus);
                     _btnMandatory.Checked = _productFilters.HasFlag(UProductFilters.Mandatory);
