@@ -54,9 +54,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 
         protected override void OnUpdate(ShallowProductInfoRowItem item, Boolean isExpanded, String highlightedText)
         {
-            // Uses ImageLink rather than ImagePath, and passes false instead of true as the last
-            // SetIcon argument.
-            SetIcon(item.ImageLink, 2130837889, 1, false);
+            SetIcon(item.ImagePath, 2130837889, 1, true);
             UpdateSelection(item, item.Selected);
             // The checkbox appears only when the view allows editing. Selection state is still
             // applied when it is hidden.
