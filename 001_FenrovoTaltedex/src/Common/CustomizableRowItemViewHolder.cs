@@ -405,11 +405,11 @@ namespace Fenrovo.Taltedex.Common
 
         protected void CreatePropertiesPanel(int rows = 0, int columns = 0, int rightSpacing = -1)
         {
-            // With no properties the panel is hidden here, but the code below still runs and makes
-            // it visible again with at least one row of one column.
+            // With no properties the panel is hidden and no cells are built.
             if (DisplayProperties.Count == 0)
             {
                 SetPropertiesPanelVisible(false);
+                return;
             }
 
             var columnsCount = columns;
