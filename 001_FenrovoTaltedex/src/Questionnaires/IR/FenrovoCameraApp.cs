@@ -140,9 +140,8 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
             }
 
             var intent = new Android.Content.Intent();
-            // The explicit component is set only when the activity name is empty, so with both
-            // constants filled in the intent resolves by action alone.
-            if (!string.IsNullOrEmpty(packageName) && string.IsNullOrEmpty(activityName))
+            // The explicit component is set when both the package and the activity name are known.
+            if (!string.IsNullOrEmpty(packageName) && !string.IsNullOrEmpty(activityName))
             {
                 intent.SetComponent(new Android.Content.ComponentName(packageName, activityName));
             }
