@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Presenters.Receipts;
 using Xunit;
 
@@ -101,6 +102,8 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains("rows 0-9 of 10", _app.Screen);
             _app.Do("type numberEdit#1 3");
             _app.Do("type numberEdit#3 2");
+            // The footer totals the counts taken so far (a field's count is taken as it loses the focus).
+            Assert.Contains(Utilities.FormatCurrencyValue(3 * 50m), _app.Screen);
             _app.Do("menu OK");
             Screens.Settle(_app);
             var counted = _app.DeviceQuery("SELECT C.[BanknoteID], C.[Number] FROM [_CashRegister] C WHERE C.[EmployeeDayID] = (SELECT [ID] FROM [_EmployeeDays] ORDER BY [Date] DESC LIMIT 1) AND C.[Number] > 0 ORDER BY C.[BanknoteID]")
