@@ -111,7 +111,7 @@ namespace Fenrovo.Taltedex
             // The serial number label is filled once and needs no further access, so its wrapper
             // is disposed right away.
             using (var lblSerialNumber = footer.FindViewById<TextView>(Resource.Id.lblSerialNumber))
-                lblSerialNumber.SetText(UIHelper.BuildLabelText(Fenrovo.Taltedex.Properties.Resources.AboutView_SerialNumber, Device.Current.SerialNumber, " "));
+                lblSerialNumber.SetText(string.Format(Fenrovo.Taltedex.Properties.Resources.AboutView_SerialNumber, Device.Current.SerialNumber, Device.Current.Id));
 
             _lblCopyright = footer.FindViewById<TextView>(Resource.Id.lblCopyright);
             _lblCopyright.Click += OnCopyrightClick;

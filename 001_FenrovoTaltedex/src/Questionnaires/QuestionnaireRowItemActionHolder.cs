@@ -130,7 +130,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                             // reason comes last in the chain.
                             if (item.IsNotCompleted())
                             {
-                                actionDescr = Resources.Questionnaires_DeleteReasonNotCompleted;
+                                actionDescr = string.Format(Resources.Questionnaires_DeleteReasonNotCompleted, item.Name);
                             }
                             else if (item.IsResultSyncronized())
                             {
@@ -138,7 +138,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                             }
                             else if (item.IsMandatory)
                             {
-                                actionDescr = Resources.Questionnaires_DeleteReasonIsMandatory;
+                                actionDescr = string.Format(Resources.Questionnaires_DeleteReasonIsMandatory, item.Name);
                             }
                             else if (item.HasIrPicturesTaken)
                             {

@@ -533,8 +533,8 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 
 					switch (proposalTypes.Count)
 					{
-						case 1: confirmMessage = Resources.Operations_OrderProposalConfirmation1; break;
-						case 2: confirmMessage = Resources.Operations_OrderProposalConfirmation2; break;
+						case 1: confirmMessage = string.Format(Resources.Operations_OrderProposalConfirmation1, Resources.ResourceManager.GetString($"Operations_OrderProposalType_{proposalTypes[0]}")); break;
+						case 2: confirmMessage = string.Format(Resources.Operations_OrderProposalConfirmation2, Resources.ResourceManager.GetString($"Operations_OrderProposalType_{proposalTypes[0]}"), Resources.ResourceManager.GetString($"Operations_OrderProposalType_{proposalTypes[1]}")); break;
 						// Three or more types use the format message with the count written as
 						// text.
 						default: confirmMessage = string.Format(Resources.Operations_OrderProposalConfirmationX, Utilities.FormatDigitAsText(proposalTypes.Count)); break;

@@ -867,7 +867,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 			{
 				if (ShouldRestrictQuantity && productItem.Quantity < proposedQuantity)
 				{
-					await View.ShowWarningAsync(Properties.Resources.StockDocuments_InvalidQuantity);
+					await View.ShowWarningAsync(string.Format(Properties.Resources.StockDocuments_InvalidQuantity, productItem.Name));
 					proposedQuantity = productItem.Quantity;
 				}
 				productItem.RQuantity = proposedQuantity;

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using Fenrovo.CompactFramework.Runtime;
 using Fenrovo.Taltedex.Business.Common;
 using Xunit;
 
@@ -52,6 +53,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal("AboutActivity", _app.Activity);
             string screen = _app.Screen;
             Assert.Contains("1.0.0.0", screen);
+            Assert.Contains(string.Format(AppFixture.Text("AboutView_SerialNumber"), Device.Current.SerialNumber, Device.Current.Id), screen);
             // No licence key came with the synced data: only the base module, which needs none,
             // is listed, without any of its features.
             Assert.Contains("rows 0-0 of 1:", screen);
