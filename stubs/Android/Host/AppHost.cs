@@ -933,7 +933,7 @@ namespace Android.Host
             filter = filter ?? (v => true);
             var index = 0;
             var hash = what.LastIndexOf('#');
-            if (hash > 0 && int.TryParse(what.Substring(hash + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out var n))
+            if (hash > 0 && int.TryParse(what.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out var n))
             {
                 index = n;
                 what = what.Substring(0, hash);
@@ -1061,7 +1061,7 @@ namespace Android.Host
         {
             var index = 0;
             var hash = what.LastIndexOf('#');
-            if (hash > 0 && int.TryParse(what.Substring(hash + 1), NumberStyles.Integer, CultureInfo.InvariantCulture, out var n))
+            if (hash > 0 && int.TryParse(what.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out var n))
             {
                 index = n;
                 what = what.Substring(0, hash);
@@ -1194,9 +1194,18 @@ namespace Android.Host
                 return $"set {Describe(tp)} to {time.Hours:00}:{time.Minutes:00}";
             }
             var edit = view as EditText ?? AllViews(view).OfType<EditText>().FirstOrDefault() ?? throw new InputError($"{Describe(view)} is not an edit field");
+            if (!edit.Enabled)
+            {
+                throw new InputError($"{Describe(edit)} is disabled: it takes no typing");
+            }
             // a person's keys come frames after the tap that focuses the field: what the focus
-            // change posted (a list row bound again from its item) runs before them
-            edit.RequestFocus();
+            // change posted (a list row bound again from its item) runs before them; a field that
+            // takes no focus takes no keys either (one that opens on a tap, as a batch product's
+            // quantity opens its batches)
+            if (!edit.RequestFocus())
+            {
+                throw new InputError($"{Describe(edit)} takes no focus, so no typing" + (edit.Clickable ? ": it opens on a tap (click it)" : string.Empty));
+            }
             Device.Queue.RunDue();
             edit.TypeText(text, true);
             return $"typed into {Describe(edit)}";
