@@ -220,7 +220,7 @@ namespace Fenrovo.Tests.Jobs
     internal static class VisitScreens
     {
         /// <summary>The view proxy property of the visit's customer, Corner Market Brenton.</summary>
-        internal const string Customer = "'SelectedCustomer':{'_businessObjectType':'Fenrovo.Taltedex.Business.Model.Customers.Customer, Fenrovo.Taltedex.Business','_businessObject':{'_id':101,'_name':'Corner Market Brenton'}}";
+        internal const string Customer = "'SelectedCustomer':{'_businessObjectType':'Fenrovo.Taltedex.Business.Model.Customers.Customer, Fenrovo.Taltedex.Business','_businessObject':{'_id':101,'_name':'Corner Market Brenton','_ownerID':101}}";
 
         /// <summary>
         /// Customers, Monday's route, Corner Market Brenton, Start visit (Enter visit once it was
