@@ -125,7 +125,7 @@ namespace Fenrovo.Tests.Jobs
             // Moving on to the next field takes the quantity typed.
             _app.Do("type Quantity#" + EditorRow("Salted crackers 250 g") + " 0");
             Screens.Settle(_app);
-            Assert.Contains(AppFixture.Text("StockDocuments_InvalidQuantity"), _app.Screen);
+            Assert.Contains(string.Format(AppFixture.Text("StockDocuments_InvalidQuantity"), "Orange juice 1 l"), _app.Screen);
             _app.Do("click Button1");
             Assert.Equal(juice, Convert.ToDouble(_app.DeviceQuery("SELECT [RQuantity] FROM [_EmployeeProductsStock] WHERE [ProductID] = 2")[0][0]), 3);
             _app.Do("menu home");
