@@ -126,7 +126,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                             // Single-row reasons follow the same order.
                             if (item.IsNotCompleted())
                             {
-                                actionDescr = Resources.Questionnaires_DeleteReasonNotCompleted;
+                                actionDescr = string.Format(Resources.Questionnaires_DeleteReasonNotCompleted, item.Name);
                             }
                             else if (item.IsResultSyncronized())
                             {
@@ -134,7 +134,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                             }
                             else if (item.IsMandatory)
                             {
-                                actionDescr = Resources.Questionnaires_DeleteReasonIsMandatory;
+                                actionDescr = string.Format(Resources.Questionnaires_DeleteReasonIsMandatory, item.Name);
                             }
                             else if (item.HasIrPicturesTaken)
                             {
