@@ -130,7 +130,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                             }
                             else if (item.IsResultSyncronized())
                             {
-                                actionDescr = Resources.Questionnaires_DeleteReasonIsSyncronized;
+                                actionDescr = string.Format(Resources.Questionnaires_DeleteReasonIsSyncronized, item.Name);
                             }
                             else if (item.IsMandatory)
                             {
@@ -143,7 +143,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                             }
                             else if (item.HasResultWithGroupPhotoTaken())
                             {
-                                actionDescr = Resources.Questionnaires_DeleteReasonHasGroupPhotoTaken;
+                                actionDescr = string.Format(Resources.Questionnaires_DeleteReasonHasGroupPhotoTaken, item.Name);
                             }
                         }
                     }
