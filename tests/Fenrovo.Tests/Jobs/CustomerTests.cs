@@ -210,7 +210,7 @@ namespace Fenrovo.Tests.Jobs
         public void AVisitStartedFromTheListEndsWithBack()
         {
             CustomerScreens.OpenMondayRoute(_app);
-            int before = _app.DeviceQuery("SELECT 1 FROM [_Visits] WHERE [CustomerID] = 102 AND [ID] < 0").Count;
+            int before = _app.DeviceQuery("SELECT 1 FROM [_Visits] WHERE [CustomerID] = 102 AND date([Date]) = date('now', 'localtime')").Count;
             // The row's first action starts the visit (or enters the one made today).
             _app.Do("pick recyclerView " + (CustomerScreens.Expand(_app, "Greenleaf Grocery") + 1));
             Screens.Settle(_app);
@@ -222,9 +222,9 @@ namespace Fenrovo.Tests.Jobs
             _app.Do("click Button1");
             Screens.Settle(_app);
             Assert.Equal("CustomersActivity", _app.Activity);
-            var visits = _app.DeviceQuery("SELECT [ID] FROM [_Visits] WHERE [CustomerID] = 102 AND [ID] < 0");
+            var visits = _app.DeviceQuery("SELECT [ID] FROM [_Visits] WHERE [CustomerID] = 102 AND date([Date]) = date('now', 'localtime')");
             Assert.True(visits.Count >= Math.Max(before, 1));
-            Assert.NotEmpty(_app.DeviceQuery("SELECT 1 FROM [_VisitTimes] t JOIN [_Visits] v ON v.[ID] = t.[VisitID] WHERE v.[CustomerID] = 102 AND t.[EndTime] IS NOT NULL AND v.[ID] < 0"));
+            Assert.NotEmpty(_app.DeviceQuery("SELECT 1 FROM [_VisitTimes] t JOIN [_Visits] v ON v.[ID] = t.[VisitID] WHERE v.[CustomerID] = 102 AND t.[EndTime] IS NOT NULL AND date(v.[Date]) = date('now', 'localtime')"));
             // The row now offers to enter the day's visit again.
             int row = CustomerScreens.Expand(_app, "Greenleaf Grocery");
             Assert.Contains($"row {row + 1}: " + AppFixture.Text("CustomersView_EnterVisit"), _app.Screen);

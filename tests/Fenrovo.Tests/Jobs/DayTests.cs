@@ -21,9 +21,9 @@ namespace Fenrovo.Tests.Jobs
         [Fact]
         public void TheDaysLeftOpenWereClosedAndTodayIsOpen()
         {
-            // The first start closed the business days after the last synced day with one type
-            // (holiday) and opened today with the odometer reading typed in.
-            var days = _app.DeviceQuery("SELECT [Date], [EmployeeDayTypeID], [KmBefore], [KmAfter] FROM [_EmployeeDays] WHERE [ID] < 0 ORDER BY [Date]");
+            // The first start closed the business days after the last synced day (3 days ago) with
+            // one type (holiday) and opened today with the odometer reading typed in.
+            var days = _app.DeviceQuery("SELECT [Date], [EmployeeDayTypeID], [KmBefore], [KmAfter] FROM [_EmployeeDays] WHERE date([Date]) > date('now', 'localtime', '-3 days') ORDER BY [Date]");
             Assert.True(days.Count >= 1);
             var today = days.Last();
             Assert.Equal(DateTime.Today, Convert.ToDateTime(today[0]).Date);

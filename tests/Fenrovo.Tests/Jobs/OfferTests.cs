@@ -83,7 +83,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal(DBNull.Value, line[3]);
             Assert.Equal(1L, Convert.ToInt64(line[4]));
             // The answer is logged for the visit.
-            Assert.True(Convert.ToInt64(_app.DeviceQuery("SELECT [VisitID] FROM [_OfferDetailFeedbacks] WHERE [OfferDetailID] = 2").Single()[0]) < 0);
+            Assert.Equal(VisitScreens.VisitID(_app), Convert.ToInt64(_app.DeviceQuery("SELECT [VisitID] FROM [_OfferDetailFeedbacks] WHERE [OfferDetailID] = 2").Single()[0]));
 
             _app.BackToMain();
             _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));

@@ -66,7 +66,7 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             Assert.Equal("CustomerInfoActivity", _app.Activity);
 
-            object[] order = _app.DeviceQuery("SELECT [ID], [Value], [VATValue], [Weight], [PaymentTerm] FROM [_Orders] WHERE [CustomerID] = 101 AND [ID] < 0 ORDER BY [OrderDate] DESC").First();
+            object[] order = _app.DeviceQuery("SELECT [ID], [Value], [VATValue], [Weight], [PaymentTerm], [LUID] FROM [_Orders] WHERE [CustomerID] = 101 AND [ID] < 0 ORDER BY [OrderDate] DESC").First();
             Assert.Equal(63.24m, Convert.ToDecimal(order[1]));
             // VAT 22 % on the water, 10 % on the crackers.
             Assert.Equal(6.65m + 3.30m, Convert.ToDecimal(order[2]));
@@ -92,8 +92,10 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
             _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
             _app.WalkToDashboard();
-            Assert.Equal(63.24m, Convert.ToDecimal(_app.ServerScalar("SELECT [Value] FROM [_Orders] WHERE [ID] = @id", ("@id", order[0]))));
-            Assert.Equal(2L, Convert.ToInt64(_app.ServerScalar("SELECT count(*) FROM [_OrderDetails] WHERE [OrderID] = @id", ("@id", order[0]))));
+            // Under the ID the server gave it.
+            object id = _app.DeviceQuery("SELECT [ID] FROM [_Orders] WHERE [LUID] = " + order[5]).Single()[0];
+            Assert.Equal(63.24m, Convert.ToDecimal(_app.ServerScalar("SELECT [Value] FROM [_Orders] WHERE [ID] = @id", ("@id", id))));
+            Assert.Equal(2L, Convert.ToInt64(_app.ServerScalar("SELECT count(*) FROM [_OrderDetails] WHERE [OrderID] = @id", ("@id", id))));
         }
 
         [Fact]

@@ -69,7 +69,8 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains(AppFixture.Text("Pictures_PictureInPending"), Row(1));
             string folder = PicturesFolder();
             Assert.Single(Directory.GetFiles(folder, "*1.jpg"));
-            Assert.Equal(2L, Convert.ToInt64(_app.DeviceQuery("SELECT [ImageTagID] FROM [_VisitImageTags] WHERE [VisitID] < 0 AND [PictureNo] = 1").Single()[0]));
+            long visit = VisitScreens.VisitID(_app);
+            Assert.Equal(2L, Convert.ToInt64(_app.DeviceQuery("SELECT [ImageTagID] FROM [_VisitImageTags] WHERE [VisitID] = " + visit + " AND [PictureNo] = 1").Single()[0]));
 
             // Deleting the picture frees its slot, its file and its tags.
             _app.Do("click " + AppFixture.Text("CommonTexts_Delete") + "#0");
@@ -78,7 +79,7 @@ namespace Fenrovo.Tests.Jobs
             VisitScreens.Settle(_app);
             Assert.Contains(AppFixture.Text("Pictures_PictureInPending"), Row(0));
             Assert.Empty(Directory.GetFiles(folder, "*1.jpg"));
-            Assert.Empty(_app.DeviceQuery("SELECT [ImageTagID] FROM [_VisitImageTags] WHERE [VisitID] < 0 AND [PictureNo] = 1"));
+            Assert.Empty(_app.DeviceQuery("SELECT [ImageTagID] FROM [_VisitImageTags] WHERE [VisitID] = " + visit + " AND [PictureNo] = 1"));
         }
 
         private void OpenPictures()

@@ -256,5 +256,11 @@ namespace Fenrovo.Tests.Jobs
         {
             Screens.Settle(app);
         }
+
+        /// <summary>The ID of today's visit at Corner Market Brenton, the server's once a sync took it.</summary>
+        internal static long VisitID(AppFixture app)
+        {
+            return Convert.ToInt64(app.DeviceQuery("SELECT [ID] FROM [_Visits] WHERE [CustomerID] = 101 AND date([Date]) = date('now', 'localtime')").Single()[0]);
+        }
     }
 }

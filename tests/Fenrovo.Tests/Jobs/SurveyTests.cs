@@ -44,14 +44,15 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal("CustomerInfoActivity", _app.Activity);
 
             // A check box is kept as 1, a decimal in hundredths, a list answer by its ID.
-            var general = _app.DeviceQuery("SELECT [QuestionID], [Answer] FROM [_GeneralSurvey] WHERE [VisitID] < 0 ORDER BY [QuestionID]")
+            long visit = VisitScreens.VisitID(_app);
+            var general = _app.DeviceQuery("SELECT [QuestionID], [Answer] FROM [_GeneralSurvey] WHERE [VisitID] = " + visit + " ORDER BY [QuestionID]")
                 .ToDictionary(r => Convert.ToInt32(r[0]), r => (string)r[1]);
             Assert.Equal("1", general[1]);
             Assert.Equal("3", general[2]);
             Assert.Equal("49", general[3]);
             Assert.Equal("2", general[5]);
-            Assert.Equal(14m, Convert.ToDecimal(_app.DeviceQuery("SELECT [Quantity] FROM [_StockSurvey] WHERE [VisitID] < 0 AND [ProductID] = 1").Single()[0]));
-            Assert.Equal(0.62m, Convert.ToDecimal(_app.DeviceQuery("SELECT [Price] FROM [_PriceSurvey] WHERE [VisitID] < 0 AND [ProductID] = 1").Single()[0]));
+            Assert.Equal(14m, Convert.ToDecimal(_app.DeviceQuery("SELECT [Quantity] FROM [_StockSurvey] WHERE [VisitID] = " + visit + " AND [ProductID] = 1").Single()[0]));
+            Assert.Equal(0.62m, Convert.ToDecimal(_app.DeviceQuery("SELECT [Price] FROM [_PriceSurvey] WHERE [VisitID] = " + visit + " AND [ProductID] = 1").Single()[0]));
 
             // Today's surveys list the visit once per kind of survey, the general one included.
             _app.Do(VisitScreens.Open("Surveys.SurveysActivity", "Surveys.SurveysViewProxy", VisitScreens.Customer));

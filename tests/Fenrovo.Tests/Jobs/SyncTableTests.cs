@@ -59,7 +59,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal(1L, Convert.ToInt64(link[0]));
             Assert.Equal("Shelf full", link[1]);
             long visit = Convert.ToInt64(link[2]);
-            Assert.True(visit < 0);
+            Assert.Equal(VisitScreens.VisitID(_app), visit);
             Assert.Equal(4.5m, Convert.ToDecimal(_app.DeviceQuery($"SELECT [VisitValue] FROM [_VisitSyncTableLinks] WHERE [SyncTableID] = {id} AND [VisitID] = {visit}").Single()[0]));
 
             // Shown again for the same visit.
