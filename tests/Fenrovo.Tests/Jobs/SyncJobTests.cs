@@ -40,7 +40,7 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             _app.Do("click " + AppFixture.Text("Activities_CreateOtherActivity"));
             Screens.Settle(_app);
-            _app.Do("pick detail_item_editor " + _app.DeviceQuery("SELECT [Name] FROM [_ActivityTypes] ORDER BY [Name]").FindIndex(r => (string)r[0] == "Office work"));
+            _app.Do("pick detail_item_editor " + (_app.DeviceQuery("SELECT [Name] FROM [_ActivityTypes] ORDER BY [Name]").FindIndex(r => (string)r[0] == "Office work") + 1));
             _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
             Screens.Settle(_app);
             long activity = Convert.ToInt64(_app.DeviceQuery("SELECT max([LUID]) FROM [_OtherActivities]")[0][0]);
