@@ -89,7 +89,7 @@ namespace Fenrovo.Tests.Presenters
             return DefaultOf(targetMethod.ReturnType);
         }
 
-        private static object DefaultOf(Type type)
+        internal static object DefaultOf(Type type)
         {
             if (type == typeof(void))
                 return null;

@@ -1,15 +1,21 @@
-using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
 using Fenrovo.CompactFramework.Geolocation;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Business.Interfaces;
+using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
+using Fenrovo.Taltedex.Business.Model.Stocks;
+using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Organization;
 using Fenrovo.Taltedex.Presenters.Questionnaires;
+using Fenrovo.Taltedex.Presenters.Stocks;
 using Fenrovo.Tests.Business;
 using Xunit;
 
@@ -33,16 +39,44 @@ namespace Fenrovo.Tests.Presenters
                 return Items[(string)args[0]];
             else if (targetMethod.Name == "set_" + nameof(IDetailView.DataSource))
                 DataSource = args[0];
-            if (targetMethod.ReturnType == typeof(Task))
-                return Task.CompletedTask;
-            return targetMethod.ReturnType.IsValueType && targetMethod.ReturnType != typeof(void) ? Activator.CreateInstance(targetMethod.ReturnType) : null;
+            return MainViewDouble.DefaultOf(targetMethod.ReturnType);
+        }
+    }
+
+    /// <summary>
+    /// The product batches screen as MakeStockDocumentPresenter opens it for an unloading note
+    /// (IProductBatchesView): it records the edit mode and the batch list it is given; every other
+    /// member does nothing and returns its type's default.
+    /// </summary>
+    public class BatchesViewDouble : DispatchProxy
+    {
+        public BatchEditMode EditMode;
+        public IBindingListView Batches;
+        private IPresenter _presenter;
+
+        protected override object Invoke(MethodInfo targetMethod, object[] args)
+        {
+            switch (targetMethod.Name)
+            {
+                case "get_" + nameof(IProductBatchesView.EditMode):
+                    return EditMode;
+                case nameof(IProductBatchesView.SetHeaderListDataBinding):
+                    Batches = (IBindingListView)args[0];
+                    return null;
+                case "get_" + nameof(IView.Presenter):
+                    return _presenter;
+                case "set_" + nameof(IView.Presenter):
+                    _presenter = (IPresenter)args[0];
+                    return null;
+            }
+            return MainViewDouble.DefaultOf(targetMethod.ReturnType);
         }
     }
 
     /// <summary>
     /// Rules of 006 that the jobs rest on and that their tests do not reach: the distance of a
     /// visit's fix from the customer, the new city's county choice (job 26) and the order of the
-    /// question names in the product info results (job 17).
+    /// question names in the product info results (job 17), the batches of an unloading note (job 11).
     /// </summary>
     [Collection(PresentersOnSyncedDatabase.Name)]
     public class PresenterSlipTests
@@ -82,6 +116,51 @@ namespace Fenrovo.Tests.Presenters
             shelfPrice.ProductInfoID = 1;
             var row = new ProductInfoResultRowItem(shelfPrice, new List<ProductInfoResult> { bestBefore, shelfPrice });
             Assert.Equal("Shelf price, Best before", row.QuestionsNames);
+        }
+
+        [Fact]
+        public async Task AnUnloadKeepsTheUndamagedBottlesWhenItsDamagedOnesAreLowered()
+        {
+            // Job 11: 60 bottles of water (product 1) in the van, 4 damaged ones in batch W2401
+            // (36 bottles); W2402 holds 24.
+            string restore = string.Join(";", _db.Query(
+                "SELECT 'UPDATE [_EmployeeStocks] SET [Quantity] = ' || [Quantity] || ', [Damaged] = ' || [Damaged] || " +
+                "' WHERE [ProductID] = 1' FROM [_EmployeeStocks] WHERE [ProductID] = 1 UNION ALL " +
+                "SELECT 'UPDATE [_EmployeeStockBatchInfo] SET [Quantity] = ' || [Quantity] || ', [Damaged] = ' || [Damaged] || " +
+                "' WHERE [Batch] = ''' || [Batch] || '''' FROM [_EmployeeStockBatchInfo] WHERE [ProductID] = 1")
+                .Select(r => (string)r[0]));
+            _db.Execute("UPDATE [_EmployeeStocks] SET [Quantity] = 60, [Damaged] = 4 WHERE [ProductID] = 1;" +
+                        "UPDATE [_EmployeeStockBatchInfo] SET [Quantity] = 36, [Damaged] = 4 WHERE [Batch] = 'W2401';" +
+                        "UPDATE [_EmployeeStockBatchInfo] SET [Quantity] = 24, [Damaged] = 0 WHERE [Batch] = 'W2402';");
+            try
+            {
+                var stockManager = _db.Resolve<IStockManager>();
+                stockManager.PrepareEmployeeProductsStock(0, 0, 0, 0, true, false, StockUnloadOptions.All);
+                EmployeeProductStock water = stockManager.GetEmployeeProductsStock().Single(p => p.ProductID == 1);
+                var presenter = new ProductBatchesPresenter(_db.Resolve<IOperationService>());
+                IProductBatchesView view = DispatchProxy.Create<IProductBatchesView, BatchesViewDouble>();
+                var recorder = (BatchesViewDouble)(object)view;
+                recorder.EditMode = BatchEditMode.StockUnload;
+                presenter.View = view;
+                view.Presenter = presenter;
+                presenter.SetStockItem(water);
+                await ((IViewPresenter)presenter).LoadDataAsync();
+
+                // The whole stock unloaded brings its 4 damaged bottles.
+                water.RQuantity = 60;
+                Assert.Equal(4m, water.RDamaged);
+                // One damaged bottle less: the 56 undamaged ones stay in the unload.
+                water.RDamaged = 1;
+                Assert.Equal(57m, water.RQuantity);
+                // The same on a batch: W2401 with 2 damaged keeps its 32 undamaged bottles.
+                var w2401 = recorder.Batches.Cast<StockBatchInfoRowItem>().Single(b => b.Batch == "W2401");
+                await presenter.SaveBatchQuantityAsync(w2401, 2, true);
+                Assert.Equal(34m, w2401.RQuantity);
+            }
+            finally
+            {
+                _db.Execute(restore);
+            }
         }
     }
 }
