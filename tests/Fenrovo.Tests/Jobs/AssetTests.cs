@@ -72,10 +72,11 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             Assert.Contains("rows 0-2 of 3", _app.Screen);
 
-            // The type filter's Uninstall lists the uninstall request.
+            // The type filter's Uninstall (its text takes the asset's name, the data's "Asset")
+            // lists the uninstall request.
             _app.Do("menu Filter");
             string type = AppFixture.Text("Assets_RequestType");
-            _app.Do("pick detail_item_editor#0 " + ProductTests.Choice(_app.Screen, type, AppFixture.Text("AssetRequestType_Uninstall")));
+            _app.Do("pick detail_item_editor#0 " + ProductTests.Choice(_app.Screen, type, string.Format(AppFixture.Text("AssetRequestType_Uninstall"), "Asset")));
             Screens.Settle(_app);
             Assert.Contains("rows 0-0 of 1", _app.Screen);
             Assert.Contains("Lowmere Cafe", _app.Screen);
@@ -99,7 +100,7 @@ namespace Fenrovo.Tests.Jobs
             VisitScreens.StartVisit(_app);
             _app.Do(VisitScreens.Open("AssetManagement.FridgesActivity", "AssetManagement.FridgesViewProxy", VisitScreens.Customer));
             Screens.Settle(_app);
-            _app.Do("menu " + AppFixture.Text("Assets_AssetInstallRequest"));
+            _app.Do("menu \"" + string.Format(AppFixture.Text("Assets_AssetInstallRequest"), "Asset") + "\"");
             Screens.Settle(_app);
             Assert.Equal("MakeNewInstallRequestActivity", _app.Activity);
 
