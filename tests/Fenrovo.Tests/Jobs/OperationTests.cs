@@ -87,7 +87,8 @@ namespace Fenrovo.Tests.Jobs
             _app.Do("menu " + AppFixture.Text("CommonTexts_Save"));
             Screens.Settle(_app);
             _app.BackToMain();
-            Assert.All(_app.DeviceQuery("SELECT [NextVisit] FROM [_Visits] WHERE [ID] < 0 AND [CustomerID] = 101"), v => Assert.True(v[0] == null || v[0] is DBNull));
+            object nextVisit = _app.DeviceQuery("SELECT [NextVisit] FROM [_Visits] WHERE [CustomerID] = 101 AND date([Date]) = date('now', 'localtime')").Single()[0];
+            Assert.True(nextVisit == null || nextVisit is DBNull);
         }
 
         private string ActiveTotal()
