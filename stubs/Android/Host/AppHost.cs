@@ -73,12 +73,12 @@ namespace Android.Host
         public Assembly App { get; }
 
         public static string Usage =>
-            "usage: Android.Host [APP.dll] [--data FOLDER] [--resources FOLDER] [--camera PICTURE] [--file FILE] [--gps LAT,LON] [--bluetooth OUTFILE] [--barcode PICTURE] [--rows N] [--console]\n" +
+            "usage: Android.Host [APP.dll] [--data FOLDER] [--resources FOLDER] [--camera PICTURE] [--file FILE] [--gps LAT,LON] [--bluetooth OUTFILE] [--barcode PICTURE] [--ir SESSION.json] [--rows N] [--console]\n" +
             "  APP.dll     the app assembly (default: 001_FenrovoTaltedex's build output, found from here upwards)\n" +
             "  --data      the device's data folder (app files, databases, preferences, sdcard); default a temp folder\n" +
             "  --resources the app's merged Resources folder (default: Resources next to APP.dll)\n" +
             "  --camera    a picture the camera 'takes'; --file a file the user 'picks'; --gps a position; --bluetooth a file a paired printer writes to;\n" +
-            "              --barcode a picture the barcode scanner reads\n" +
+            "              --barcode a picture the barcode scanner reads; --ir the session result JSON the image-recognition camera sends (its photos beside it)\n" +
             "  --rows      how many list rows are made at a time (default 50)\n" +
             "  --console   let the app's console output through (else it goes to the device log)";
 
@@ -117,6 +117,7 @@ namespace Android.Host
                     case "--gps": inputs["gps"] = Next(); break;
                     case "--bluetooth": inputs["bluetooth"] = Path.GetFullPath(Next()); break;
                     case "--barcode": inputs["barcode"] = Path.GetFullPath(Next()); break;
+                    case "--ir": inputs["ir"] = Path.GetFullPath(Next()); break;
                     case "--rows": AdapterView.MaxRows = Android.Support.V7.Widget.RecyclerView.MaxRows = int.Parse(Next(), CultureInfo.InvariantCulture); break;
                     case "-h":
                     case "--help":

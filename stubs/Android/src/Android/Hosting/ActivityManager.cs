@@ -379,7 +379,8 @@ namespace Android.Hosting
 
         /// <summary>
         /// An intent for another app. A camera capture or a file pick is answered with the file the
-        /// person running the host named (device inputs "camera", "file", "barcode"); anything else
+        /// person running the host named (device inputs "camera", "file", "barcode"), a recognition
+        /// camera's with the session file ("ir", see <see cref="RecognitionCamera"/>); anything else
         /// is recorded, and a caller that wanted a result gets "cancelled", as when the user comes back.
         /// </summary>
         private static void HandleOutsideIntent(Activity caller, Intent intent, int requestCode)
@@ -388,7 +389,12 @@ namespace Android.Hosting
             Device.Record("outside the app: " + intent);
             var result = Result.Canceled;
             Intent data = null;
-            if (intent.Action == Android.Provider.MediaStore.ActionImageCapture && Device.Inputs.TryGetValue("camera", out var picture) && File.Exists(picture))
+            if (RecognitionCamera.TryAnswer(intent, out var recognition, out var session))
+            {
+                result = recognition;
+                data = session;
+            }
+            else if (intent.Action == Android.Provider.MediaStore.ActionImageCapture && Device.Inputs.TryGetValue("camera", out var picture) && File.Exists(picture))
             {
                 var output = (intent.GetParcelableExtra(Android.Provider.MediaStore.ExtraOutput) as Android.Net.Uri)?.ToLocalPath();
                 if (output != null)

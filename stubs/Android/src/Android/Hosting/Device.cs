@@ -134,7 +134,7 @@ namespace Android.Hosting
         /// <summary>Set while a progress dialog or indeterminate progress is up: the host waits for it.</summary>
         public static bool IsBusy => Android.App.Dialog.OpenDialogs.Any(d => d.IsShowing && d is Android.App.ProgressDialog);
 
-        /// <summary>Files named by the person running the app, standing in for devices: "camera", "barcode", "gps" ("lat,lon"), "file".</summary>
+        /// <summary>Files named by the person running the app, standing in for devices: "camera", "barcode", "gps" ("lat,lon"), "file", "ir" (a recognition camera's session).</summary>
         public static Dictionary<string, string> Inputs { get; } = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         public static void ReportCrash(Exception ex)
