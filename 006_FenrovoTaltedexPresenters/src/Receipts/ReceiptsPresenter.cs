@@ -186,7 +186,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
             IFilterSpecification<ReceiptRowItem> filter = null;
 
-            // Category and the optional period and invalidated filters are ANDed together; with no
+            // Category and the optional period, invalidated and search filters are ANDed; with no
             // category match and no extra filters, filter stays null and the whole list is shown.
             switch (View.SelectedCategory)
             {
@@ -220,6 +220,14 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             {
                 var excludeInvalidatedFilter = BusinessObject<ReceiptRowItem>.PropertyNotEquals("DocumentStatus", DocumentStatus.Invalidated);
                 filter = filter == null ? excludeInvalidatedFilter : filter.And(excludeInvalidatedFilter);
+            }
+
+            // The search text matches what the row shows: the customer's name or the series.
+            if (!string.IsNullOrEmpty(View.SearchBarText))
+            {
+                var searchFilter = BusinessObject<ReceiptRowItem>.PropertyContains("CustomerName", View.SearchBarText)
+                    .Or(BusinessObject<ReceiptRowItem>.PropertyContains("Series", View.SearchBarText));
+                filter = filter == null ? searchFilter : filter.And(searchFilter);
             }
 
             Items.ApplyFilter(filter);

@@ -94,6 +94,26 @@ namespace Fenrovo.Tests.Jobs
         }
 
         [Fact]
+        public void SearchTheReceiptsByCustomerOrSeries()
+        {
+            _app.Do(Screens.Open("Receipts.ReceiptsActivity", "ReceiptsViewProxy"));
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+            // The search box keeps the receipts whose customer name or series holds the text.
+            _app.Do("menu Search");
+            _app.Do("type search_src_text Greenleaf");
+            Screens.Settle(_app);
+            long greenleaf = Convert.ToInt64(_app.DeviceQuery("SELECT COUNT(*) FROM [_Receipts] WHERE [CustomerID] = 102")[0][0]);
+            string screen = _app.Screen;
+            Assert.Contains($"rows 0-{greenleaf - 1} of {greenleaf}", screen);
+            Assert.Contains("Greenleaf Grocery", screen);
+            Assert.DoesNotContain("Corner Market Brenton", screen);
+            _app.Do("type search_src_text ZZ99");
+            Screens.Settle(_app);
+            Assert.Contains("rows 0 of 0", _app.Screen);
+        }
+
+        [Fact]
         public void CountTheCashRegister()
         {
             // The main menu offers it while the day is being closed.
