@@ -51,7 +51,8 @@ INSERT INTO [_Questionnaires] ([ID], [Name], [ShortName], [CategoryID], [Comment
     (4, 'Store checklist', 'Checklist', 2, 'Once a month', -1, 2, 4, 320, 20, NULL, 1),
     (5, 'Shelf photo', 'Photo', 1, 'Take a photo of the beverages shelf', 4, 0, 5, 8512, 7, NULL, 1),
     (6, 'Coaching visit', 'Coaching', 3, 'For the supervisor', -1, 0, 6, 360, 20, NULL, 1),
-    (7, 'Store checklist (short)', 'Checklist S', 2, 'Alternative to the full checklist', -1, 0, 7, 320, 20, NULL, 1);
+    (7, 'Store checklist (short)', 'Checklist S', 2, 'Alternative to the full checklist', -1, 0, 7, 320, 20, NULL, 1),
+    (8, 'Shelf facings', 'Facings', 1, 'Facings counted on the shelf photo', -1, 0, 8, 8512, 9, NULL, 1);
 -- Sequence: the visits alternate between the full and the short checklist.
 INSERT INTO [_SequenceDetails] ([SequenceID], [QuestionnaireID], [Position]) VALUES (1, 4, 1), (1, 7, 2);
 -- SourceType 0 = product (SourceID = product). Each questionnaire has one root group (no
@@ -74,7 +75,9 @@ INSERT INTO [_QuestionnaireGroups] ([ID], [QuestionnaireID], [Name], [Position],
     (7, 6, 'Coaching', 1, 0, NULL, NULL, NULL, NULL),
     (8, 5, 'Beverages shelf photo', 1, 0, 15, 1, 0, 'BEV'),
     (9, 7, 'Store', 1, 0, NULL, NULL, NULL, NULL),
-    (10, 4, 'Cold drinks fridge', 3, 0, 12, NULL, NULL, NULL);
+    (10, 4, 'Cold drinks fridge', 3, 0, 12, NULL, NULL, NULL),
+    (17, 8, 'Shelf facings', 1, 0, NULL, NULL, NULL, NULL),
+    (18, 8, 'Beverages shelf facings', 1, 0, 17, NULL, NULL, NULL);
 INSERT INTO [_QuestionnaireGroupImageLinks] ([QuestionnaireGroupID], [ImageLink]) VALUES (1, 'images/beverages-shelf.jpg');
 INSERT INTO [_Questions] ([ID], [Name], [ShortName], [AnswerClassID], [SourceID], [SourceType], [StatusMask], [MatchingCode]) VALUES
     (1, 'Sparkling water on the shelf?', 'Water listed', 1, 1, 0, 1, 'P1'),
@@ -100,7 +103,9 @@ INSERT INTO [_Questions] ([ID], [Name], [ShortName], [AnswerClassID], [SourceID]
     (21, 'Water missing on the photo', 'IR water OOS', 10, 1, 0, 1, 'IRO1'),
     (22, 'Share of shelf of our brand (%)', 'IR share', 11, NULL, NULL, 1, 'IRS'),
     (23, 'Scan the shelf label', 'Label', 12, NULL, NULL, 1, NULL),
-    (24, 'Rival water on the shelf?', 'Rival listed', 1, 10, 0, 1, 'P10');
+    (24, 'Rival water on the shelf?', 'Rival listed', 1, 10, 0, 1, 'P10'),
+    (25, 'Water facings on the photo', 'IR water facings', 2, 1, 0, 1, 'IRF1'),
+    (26, 'Cola facings on the photo', 'IR cola facings', 2, 3, 0, 1, 'IRF3');
 INSERT INTO [_QuestionnaireGroupQuestionLks] ([ID], [QuestionnaireID], [QuestionnaireGroupID], [QuestionID], [Position]) VALUES
     (1, 1, 1, 1, 1), (2, 1, 1, 2, 2), (3, 1, 1, 3, 3), (4, 1, 1, 6, 4), (25, 1, 1, 24, 5),
     (5, 1, 2, 4, 1), (6, 1, 2, 5, 2),
@@ -109,7 +114,8 @@ INSERT INTO [_QuestionnaireGroupQuestionLks] ([ID], [QuestionnaireID], [Question
     (11, 4, 5, 11, 1), (12, 4, 6, 12, 1), (13, 4, 6, 13, 2), (14, 4, 6, 14, 3), (15, 4, 6, 15, 4), (16, 4, 10, 16, 1), (24, 4, 6, 23, 5),
     (17, 6, 7, 17, 1), (18, 6, 7, 18, 2),
     (19, 5, 8, 19, 1), (20, 5, 8, 20, 2), (21, 5, 8, 21, 3), (22, 5, 8, 22, 4),
-    (23, 7, 9, 11, 1);
+    (23, 7, 9, 11, 1),
+    (26, 8, 18, 25, 1), (27, 8, 18, 26, 2);
 
 -- Earlier results: the agent's last shelf check at Corner Market, Nina's at Lowmere Cafe.
 -- Response holds the answer's ID for choice questions, the number for numeric ones (real

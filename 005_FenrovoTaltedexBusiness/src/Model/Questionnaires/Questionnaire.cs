@@ -335,7 +335,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
         }
 
         /// <summary>
-        /// Multiple-choice types fit only shelf-space or facing questionnaire classes. The listed
+        /// Numeric types (integer, real) fit only shelf-space or facing questionnaire classes. The listed
         /// presence-style types fit only the presence class. Every other type, and null, is
         /// rejected.
         /// </summary>
@@ -349,8 +349,8 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
             var answerType = answerClass.AnswerType;
             switch (answerType)
             {
-                case AnswerTypes.MultipleChoice:
-                case AnswerTypes.MultipleChoiceMatrix:
+                case AnswerTypes.Integer:
+                case AnswerTypes.Real:
                     return IsIRShelfSpace() || IsIRFacing();
                 case AnswerTypes.YesNo:
                 case AnswerTypes.PictureChoice:
