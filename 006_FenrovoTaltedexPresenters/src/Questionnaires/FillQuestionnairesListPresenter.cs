@@ -1485,10 +1485,10 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 			var viewAction = View.GetNavigationAction("TakeIRPictures");
 			if (viewAction != null)
 			{
-				// The action shows only when it is available and some row has IR enabled. Any
-				// camera other than SyraRix hides it again.
+				// The action shows only when it is available and some row has IR enabled. Without
+				// a SyraRix or Fenrovo camera (TakeIRPictures does nothing then) it is hidden again.
 				viewAction.Visible = IsAvailableAction("TakeIRPictures") && Items?.Any(q => q.PropertiesMask.HasFlag(QuestionnaireProperties.IR)) == true;
-				if (viewAction.Visible && !QuestionnaireOperation.IsSyraRixrCamera())
+				if (viewAction.Visible && !QuestionnaireOperation.IsSyraRixrCamera() && !QuestionnaireOperation.IsFenroVoCamera())
 				{
 					viewAction.Visible = false;
 				}
