@@ -424,5 +424,40 @@ namespace Fenrovo.Tests.Business
             fromFourth.BuildPhotoNoAndOrder(4);
             Assert.Equal(5, fromFourth.MaxPhotoNo);
         }
+
+        [Fact]
+        public void ARecognitionSessionIsTakenOnlyCompletedOrEmptyAndAnswersWithItsKnownProducts()
+        {
+            const string scene = "\"scenes\":[{\"photos\":[{\"photoPath\":\"p.jpg\",\"horizontalIndex\":0,\"verticalIndex\":0}],\"recognizedProducts\":["
+                + "{\"productId\":1,\"facingCount\":4,\"skuCount\":1},{\"productId\":9001,\"facingCount\":2,\"skuCount\":1}]}]}";
+            // What the detector sends while it still counts is neither completed nor empty: the
+            // list keeps nothing and asks for the pictures again.
+            var inProgress = JsonHelper.DeserializeObject<IRTaltedexSessionResult>("{\"status\":\"RESULT_INPROGRESS\"," + scene);
+            Assert.True(inProgress.IsResultInProgress);
+            Assert.False(inProgress.IsResultCompleted || inProgress.IsResultEmpty);
+            var empty = JsonHelper.DeserializeObject<IRTaltedexSessionResult>("{\"status\":\"RESULT_EMPTY\",\"scenes\":[]}");
+            Assert.True(empty.IsResultEmpty);
+            Assert.Equal(0, empty.SceneCount);
+            Assert.False(empty.HasRecognizedProducts());
+
+            // A completed one maps its products to the app's by product ID; one the app doesn't
+            // know keeps none, is not trained and answers nothing.
+            var completed = JsonHelper.DeserializeObject<IRTaltedexSessionResult>("{\"status\":\"OK\"," + scene);
+            Assert.True(completed.IsResultCompleted);
+            Assert.True(completed.HasRecognizedProducts());
+            completed.MapToTaltedexProducts();
+            var products = completed.Scenes[0].ProductResults;
+            Assert.Equal(1, products[0].TaltedexProductID);
+            Assert.True(products[0].Trained);
+            Assert.Null(products[1].TaltedexProductID);
+            Assert.False(products[1].Trained);
+            // Presence (the shelf photo, 5): the water is present; facings (8): its 4 facings.
+            var presence = Fenrovo.Taltedex.Business.Model.Questionnaires.Questionnaire.GetByID(5);
+            var presenceAnswer = completed.ExtractResponses(presence, presence.GetIRAnswerClass()).Single();
+            Assert.Equal((1, "11"), (presenceAnswer.SourceID, presenceAnswer.Response));
+            var facings = Fenrovo.Taltedex.Business.Model.Questionnaires.Questionnaire.GetByID(8);
+            var facingsAnswer = completed.ExtractResponses(facings, facings.GetIRAnswerClass()).Single();
+            Assert.Equal((1, "4"), (facingsAnswer.SourceID, facingsAnswer.Response));
+        }
     }
 }

@@ -103,6 +103,7 @@ namespace Fenrovo.Tests.Jobs
             File.WriteAllText(_session, "{\"sessionId\":\"s-101\",\"customerId\":\"101\",\"status\":\"RESULT_EMPTY\",\"scenes\":[]}");
             VisitScreens.StartVisit(_app);
             list = OpenQuestionnaires();
+            Assert.True(Rows(list).Single(r => r.ID == 8).HasIrPicturesTaken);
             taking = list.PerformActionAsync(new NavigationAction("TakeIRPictures", null));
             VisitScreens.Settle(_app);
             Assert.True(taking.IsCompleted);
