@@ -197,6 +197,10 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 propertyName == EmptySelectionTextProperty)
             {
                 UpdateItemView(propertyName);
+                // The new adapter selects its first entry; the bound value is selected again
+                // before the spinner reports that entry.
+                if (Binding != null)
+                    UpdateBindingTarget(Binding, Value);
             }
         }
 

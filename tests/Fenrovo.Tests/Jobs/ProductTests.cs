@@ -79,6 +79,26 @@ namespace Fenrovo.Tests.Jobs
         }
 
         [Fact]
+        public void TheDepotChosenInTheFiltersStaysWithItsProductsPricesAndGroups()
+        {
+            _app.Do("menu home");
+            _app.Do("click Products");
+            Screens.Settle(_app);
+            _app.Do("menu Filter");
+            Screens.Settle(_app);
+            _app.Do("pick detail_item_editor#0 " + Choice(_app.Screen, "Depot", "North depot"));
+            Screens.Settle(_app);
+            // The depot's choices come again after the reload; North stays chosen, with its
+            // products at its prices and its brands only.
+            string screen = _app.Screen;
+            Assert.Contains("Depot | North depot", screen);
+            Assert.Contains("rows 0-2 of 3", screen);
+            Assert.Contains("Orange juice 1 l | Code:  BV002 | Price\n1.25 EUR", screen);
+            Assert.Contains("Brand | ALL  [detail_item_editor choices: *0:ALL | 1:Own brand]", screen);
+            _app.Do("back");
+        }
+
+        [Fact]
         public void AProductsHistoryAtACustomerAndTheCustomersPackagings()
         {
             // The operation screens open them for the customer of the order or sale.
