@@ -20,6 +20,9 @@ namespace Android.Hosting
             ["com.ssbs.sw.ircamera.START"] = ("IRCameraResult", "com.ssbs.sw.ircamera.BROADCAST_SESSION_COMPLETED"),
         };
 
+        /// <summary>Whether the intent is a recognition app's (its explicit component is that app's, installed here).</summary>
+        public static bool Answers(Intent intent) => intent.Action != null && Apps.ContainsKey(intent.Action);
+
         /// <summary>
         /// Answers a recognition app's intent with the session file: the result intent and, for an app
         /// that broadcasts its completion, the broadcast (sent a moment after the result, as the app
