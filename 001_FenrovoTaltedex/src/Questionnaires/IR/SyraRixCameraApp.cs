@@ -94,9 +94,10 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
             {
                 RegisterBroadcastReceiver(BROADCAST_SESSION_COMPLETED);
 
-                // The completion source is created before the camera starts so a result that
-                // arrives early still has a task to complete.
+                // The completion sources are created before the camera starts so a result or
+                // broadcast that arrives early still has a task to complete.
                 _irCameraCompletionSource = new TaskCompletionSource<string>();
+                _irBroadcastCompletionSource = new TaskCompletionSource<string>();
                 this._jsonResult = null;
                 LaunchCamera(contextInfo);
 
