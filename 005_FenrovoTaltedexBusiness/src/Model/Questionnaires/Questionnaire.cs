@@ -335,7 +335,8 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
         }
 
         /// <summary>
-        /// Numeric types (integer, real) fit only shelf-space or facing questionnaire classes. The listed
+        /// Multiple-choice types fit only shelf-space or facing questionnaire classes, numeric ones
+        /// (integer, real: what the facing extractors read) the facing class. The listed
         /// presence-style types fit only the presence class. Every other type, and null, is
         /// rejected.
         /// </summary>
@@ -349,9 +350,12 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
             var answerType = answerClass.AnswerType;
             switch (answerType)
             {
+                case AnswerTypes.MultipleChoice:
+                case AnswerTypes.MultipleChoiceMatrix:
+                    return IsIRShelfSpace() || IsIRFacing();
                 case AnswerTypes.Integer:
                 case AnswerTypes.Real:
-                    return IsIRShelfSpace() || IsIRFacing();
+                    return IsIRFacing();
                 case AnswerTypes.YesNo:
                 case AnswerTypes.PictureChoice:
                 case AnswerTypes.AggregateMatrix:
