@@ -206,17 +206,17 @@ namespace Fenrovo.Tests.Jobs
 
         private static string JsonString(string text) => "'" + text.Replace("\\", "\\\\") + "'";
 
-        /// <summary>The visit's stored session JSON (context: the IR questionnaire 5).</summary>
+        /// <summary>The visit's stored session JSON (context: the IR questionnaires 5 and 8).</summary>
         private string Json()
         {
-            return (string)_app.DeviceQuery("SELECT [JSONResult] FROM [_TJSONResultsIR] WHERE [CustomerID] = 101 AND [Context] = '5' AND date([Date]) = date('now', 'localtime')").Single()[0];
+            return (string)_app.DeviceQuery("SELECT [JSONResult] FROM [_TJSONResultsIR] WHERE [CustomerID] = 101 AND [Context] = '5_8' AND date([Date]) = date('now', 'localtime')").Single()[0];
         }
 
         /// <summary>The visit's IR photos at Corner Market Brenton.</summary>
         private string[] Photos()
         {
             string folder = Path.Combine(Path.GetDirectoryName(_app.DatabasePath), "Pictures");
-            return Directory.GetFiles(folder, "{1}{101}{" + DateTime.Today.ToString("ddMMyyyy") + "}{IR*}{5}*.jpg");
+            return Directory.GetFiles(folder, "{1}{101}{" + DateTime.Today.ToString("ddMMyyyy") + "}{IR*}{5, 8}*.jpg");
         }
 
         /// <summary>The visit's answers to the IR questionnaire's water question.</summary>
