@@ -16,7 +16,9 @@ INSERT INTO [_InstallationAreas] ([ID], [Name], [StatusMask]) VALUES (1, 'Entran
 INSERT INTO [_Decorations] ([ID], [Name], [FridgeTypeID], [HierarchyItemID], [StatusMask]) VALUES
     (1, 'Sparkle water wrap', 1, 43, 3),
     (2, 'Own brand header board', NULL, 41, 1),
-    (3, 'Partner brand door sticker', 2, 42, 1);
+    (3, 'Partner brand door sticker', 2, 42, 1),
+    (4, 'Partner brand cooler wrap', 1, 42, 1),
+    (5, 'Partner brand lid sticker', 3, 42, 1);
 
 -- Fridges: at customers (CustomerID) or in a warehouse (WarehouseID); StatusMask 1 active.
 INSERT INTO [_Fridges] ([ID], [Name], [SerialNo], [InventoryNo], [TypeID], [StatusID], [CategoryID], [SubcategoryID], [ManufacturerID], [CustomerID], [WarehouseID],
