@@ -538,8 +538,9 @@ namespace SyncServer
 
         /// <summary>
         /// The device's rows follow the server IDs given to the rows it made: in every int column
-        /// whose name ends in ID (a contact's CustomerID, an order line's OrderID), but the one that
-        /// keeps the device's ID, such a negative ID becomes the server's.
+        /// whose name ends in ID (a contact's CustomerID, an order line's OrderID) or that is an
+        /// install's RelocationNo (its uninstall request's ID), but the one that keeps the device's
+        /// ID, such a negative ID becomes the server's.
         /// </summary>
         public void FollowServerIds(string deviceId)
         {
@@ -547,7 +548,7 @@ namespace SyncServer
             {
                 foreach (ColumnInfo column in GetColumns(table))
                 {
-                    if (column.WireType != "int" || !column.Name.EndsWith("ID", StringComparison.Ordinal) || column.Name == DeviceIdColumn(table))
+                    if (column.WireType != "int" || !(column.Name.EndsWith("ID", StringComparison.Ordinal) || column.Name == "RelocationNo") || column.Name == DeviceIdColumn(table))
                         continue;
                     string name = Quote(table) + "." + Quote(column.Name);
                     Execute("UPDATE " + Quote(table) + " SET " + Quote(column.Name) + " = (SELECT NewID FROM SyncServer_IDs WHERE DeviceID = @p0 AND OldID = " + name + ")" +

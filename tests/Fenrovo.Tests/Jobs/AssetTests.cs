@@ -126,5 +126,39 @@ namespace Fenrovo.Tests.Jobs
                 "WHERE R.[ID] < 0 AND R.[CustomerID] = 101 AND D.[FridgeTypeID] = " + typeID).Single();
             Assert.Equal(new object[] { typeID, 42L, decorationID, 3L }, saved);
         }
+
+        [Fact]
+        public void AnUninstallRequestsRelocationStillNamesItAfterTheSync()
+        {
+            // The cooler goes to Greenleaf Grocery: a collect install request there names the
+            // uninstall request in its RelocationNo.
+            VisitScreens.StartVisit(_app);
+            _app.Do(VisitScreens.Open("AssetManagement.FridgesActivity", "AssetManagement.FridgesViewProxy", VisitScreens.Customer));
+            Screens.Settle(_app);
+            _app.Do("click btnOptions");
+            _app.Do("menu Assets_UninstallRequest");
+            Screens.Settle(_app);
+            _app.Do("pick detail_item_editor " + ProductTests.Choice(_app.Screen, "Assets_UninstallReason *", "Customer asked"));
+            _app.Do("click " + AppFixture.Text("CommonTexts_Customer"));
+            Screens.Settle(_app);
+            _app.Do("click \"Greenleaf Grocery\"");
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.Do("menu Save");
+            Screens.Settle(_app);
+            Assert.Equal("FridgesActivity", _app.Activity);
+
+            _app.BackToMain();
+            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
+            _app.Do("click btnSync");
+            _app.Do("wait 120");
+            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.WalkToDashboard();
+            // The sync gave the uninstall request its server ID, which RelocationNo now holds on the
+            // tablet and on the server.
+            object[] collect = _app.DeviceQuery("SELECT D.[AssetRequestID], D.[RelocationNo] FROM [_InstallRequestDetails] D " +
+                "INNER JOIN [_AssetRequests] U ON U.[ID] = D.[RelocationNo] WHERE U.[RequestType] = 3 AND U.[CustomerID] = 101 AND U.[ID] > 0").Single();
+            Assert.Equal(Convert.ToInt64(collect[1]), Convert.ToInt64(_app.ServerScalar("SELECT [RelocationNo] FROM [_InstallRequestDetails] WHERE [AssetRequestID] = @id", ("@id", collect[0]))));
+        }
     }
 }
