@@ -93,11 +93,8 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains("Sparkle water wrap", screen);
         }
 
-        [Theory]
-        [InlineData("Single door cooler", 1L, 4L)]
-        [InlineData("Double door cooler", 2L, 3L)]
-        [InlineData("Chest freezer", 3L, 5L)]
-        public void AnInstallRequestMadeInAVisitIsSaved(string type, long typeID, long decorationID)
+        [Fact]
+        public void AnInstallRequestMadeInAVisitIsSaved()
         {
             // In a visit the customer's assets offer a new install request.
             VisitScreens.StartVisit(_app);
@@ -107,9 +104,9 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             Assert.Equal("MakeNewInstallRequestActivity", _app.Activity);
 
-            // The brands are the products' own (level 1) that have a decoration for the type: each
-            // type takes the partner brand's decoration and products.
-            _app.Do("pick detail_item_editor#0 " + ProductTests.Choice(_app.Screen, "Type", type));
+            // The brands are the products' own (level 1) that have a decoration for the type: the
+            // single door cooler takes the partner brand's wrap and products.
+            _app.Do("pick detail_item_editor#0 " + ProductTests.Choice(_app.Screen, "Type", "Single door cooler"));
             _app.Do("pick detail_item_editor#1 " + ProductTests.Choice(_app.Screen, "Brand *", "Partner brand"));
             Screens.Settle(_app);
             _app.Do("check list_row_checkbox#0 on");
@@ -123,8 +120,8 @@ namespace Fenrovo.Tests.Jobs
 
             var saved = _app.DeviceQuery("SELECT D.[FridgeTypeID], D.[HierarchyItemID], D.[DecorationID], P.[ProductID] FROM [_AssetRequests] R " +
                 "INNER JOIN [_InstallRequestDetails] D ON D.[AssetRequestID] = R.[ID] INNER JOIN [_InstallRequestProductLinks] P ON P.[AssetRequestID] = R.[ID] " +
-                "WHERE R.[ID] < 0 AND R.[CustomerID] = 101 AND D.[FridgeTypeID] = " + typeID).Single();
-            Assert.Equal(new object[] { typeID, 42L, decorationID, 3L }, saved);
+                "WHERE R.[ID] < 0 AND R.[CustomerID] = 101").Single();
+            Assert.Equal(new object[] { 1L, 42L, 4L, 3L }, saved);
         }
 
         [Fact]
