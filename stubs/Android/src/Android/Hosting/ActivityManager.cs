@@ -152,7 +152,7 @@ namespace Android.Hosting
             var type = Resolve(intent) ?? (intent.Component == null ? ResolveImplicit(intent) : null);
             if (type == null)
             {
-                if (intent.Component != null)
+                if (intent.Component != null && !RecognitionCamera.IsApp(intent))
                 {
                     throw new ActivityNotFoundException($"Unable to find explicit activity class {{{intent.Component.FlattenToString()}}}; have you declared this activity in your AndroidManifest.xml?");
                 }

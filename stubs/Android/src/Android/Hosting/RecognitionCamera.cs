@@ -20,6 +20,9 @@ namespace Android.Hosting
             ["com.ssbs.sw.ircamera.START"] = ("IRCameraResult", "com.ssbs.sw.ircamera.BROADCAST_SESSION_COMPLETED"),
         };
 
+        /// <summary>An intent for one of the apps, which names its activity (explicit) as the app calls it.</summary>
+        public static bool IsApp(Intent intent) => intent.Action != null && Apps.ContainsKey(intent.Action);
+
         /// <summary>
         /// Answers a recognition app's intent with the session file: the result intent and, for an app
         /// that broadcasts its completion, the broadcast (sent a moment after the result, as the app
