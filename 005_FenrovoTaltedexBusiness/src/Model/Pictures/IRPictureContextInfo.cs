@@ -535,14 +535,15 @@ namespace Fenrovo.Taltedex.Business.Model.Pictures
 
         /// <summary>
         /// Overload for one additional photo that already has a number. It is stored as an
-        /// Additional result, not as Ok.
+        /// Accepted result, not as Ok: the picture sets' screen turns its accepted sets into
+        /// answers when it saves.
         /// </summary>
         public void UpdateIRTables(IRTaltedexSessionResult sessionResult, IRPictureSetInfo irPictureSetInfo)
         {
             int visitID = ScopeID;
             // Update Result table
             var pictureNo = irPictureSetInfo.Number;
-            SavePictureSetResult(pictureNo, PictureResult.Additional);
+            SavePictureSetResult(pictureNo, PictureResult.Accepted);
             // Update QuestionnaireLink table
             SavePictureSetQuestionnaireLinks(pictureNo);
 
