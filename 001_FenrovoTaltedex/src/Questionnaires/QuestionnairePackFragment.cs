@@ -262,8 +262,17 @@ namespace Fenrovo.Taltedex.Questionnaires
             //Super.OnCreateOptionsMenu()
             base.OnCreateOptionsMenu(menu, inflater);
 
+            if (Presenter.CanTakeIRPhoto())
+            {
+                using (var itemTakeIRPhoto = menu.Add(1, ActionTakeIRPhoto, 0, Properties.Resources.Questionnaires_TakeIRPhoto))
+                {
+                    itemTakeIRPhoto.SetShowAsAction(ShowAsAction.Always);
+                    itemTakeIRPhoto.SetIcon(Presenter.HasIRPhotosTaken() ? Resource.Drawable.ActionTakeIRPictureCompleted : Resource.Drawable.ActionTakeIRPicture);
+                }
+            }
+
             // Photo and image menus are shown only on a group pack page. When a question pack is
-            // selected, nothing beyond the base menu is added.
+            // selected, nothing beyond the base menu and the IR photo item is added.
             if (Presenter.SelectedGroupPack == null || Presenter.SelectedQuestionPack != null)
             {
                 return;
