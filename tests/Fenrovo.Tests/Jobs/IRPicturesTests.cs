@@ -1,8 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Android.Hosting;
 using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Business.Common;
+using Fenrovo.Taltedex.Business.Model.Customers;
+using Fenrovo.Taltedex.Business.Model.Pictures;
+using Fenrovo.Taltedex.Presenters.Pictures;
 using Fenrovo.Taltedex.Questionnaires;
 using SkiaSharp;
 using Xunit;
@@ -15,6 +20,8 @@ namespace Fenrovo.Tests.Jobs
     /// row takes a set with the Fenrovo detector (IRCamera 'fenrovo', as the data gives it). The
     /// detector sends the session the test writes, as a person running the host names one with
     /// --ir: one scene, one photo, the water (an app product) and a product the app doesn't know.
+    /// The Shelf pack's IR photo (licensed too) opens the IR pictures the same way with the
+    /// camera's picture (--camera).
     /// </summary>
     [Collection(AppCollection.Name)]
     public class IRPicturesTests : IDisposable
@@ -41,11 +48,13 @@ namespace Fenrovo.Tests.Jobs
                 + "'recognizedProducts':[{'productId':1,'productName':'Sparkling water 1.5 l','facingCount':4,'skuCount':1},"
                 + "{'productId':9001,'productName':'Unknown rival can','facingCount':2,'skuCount':1}]}]}").Replace('\'', '"'));
             Device.Inputs["ir"] = session;
+            Device.Inputs["camera"] = Path.Combine(folder, "shelf.jpg");
         }
 
         public void Dispose()
         {
             Device.Inputs.Remove("ir");
+            Device.Inputs.Remove("camera");
         }
 
         [Fact]
@@ -114,6 +123,47 @@ namespace Fenrovo.Tests.Jobs
             VisitScreens.Settle(_app);
             Assert.Equal("QuestionnaireActivity", _app.Activity);
             Assert.Null(Answer(visit, 19));
+        }
+
+        [Fact]
+        public void ThePacksIRPhotoIsTakenForTheChosenQuestionnaire()
+        {
+            // The Shelf pack holds the shelf photo questionnaire; its IR photo item (licensed)
+            // opens the IR pictures with the pack's IR questionnaires, as TakeIRPhotos does.
+            _app.Do(VisitScreens.Open("Questionnaires.FillQuestionnairesListActivity", "Questionnaires.FillQuestionnairesListViewProxy", VisitScreens.Customer + ",'CurrentEmployeeID':1"));
+            VisitScreens.Settle(_app);
+            _app.Do("pick recyclerView 0");
+            _app.Do("click \"" + AppFixture.Text("Questionnaires_EditQuestionnaire") + "\"");
+            VisitScreens.Settle(_app);
+            Assert.Equal("QuestionnairePackActivity", _app.Activity);
+            Presenting.Show<IIRPicturesView>(_app, v =>
+            {
+                v.PictureContextInfo = new IRPictureContextInfo(ApplicationContext.Current.CurrentEmployeeInfo, Customer.GetByID(101), DateTime.Today, null) { AllowTakePicture = true };
+                v.IRQuestionnaireIDs = new List<int> { 5 };
+            });
+            Assert.Equal("IRPicturesActivity", _app.Activity);
+            int row = ProductTests.RowTexts(_app.Screen).FindIndex(r => r.Contains(AppFixture.Text("Pictures_PictureInPending")));
+            Assert.True(row >= 0, _app.Screen);
+
+            // The pending row asks which questionnaire the photo is for, then the camera takes it.
+            _app.Do("pick recyclerView " + row);
+            VisitScreens.Settle(_app);
+            Assert.Equal("ChooseQuestionnairesActivity", _app.Activity);
+            _app.Do("check list_row_checkbox#0 on");
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            VisitScreens.Settle(_app);
+            for (int i = 0; i < 3 && _app.Activity != "IRPicturesActivity"; i++)
+            {
+                _app.Do("menu home");
+                VisitScreens.Settle(_app);
+            }
+            Assert.Equal("IRPicturesActivity", _app.Activity);
+            Assert.Contains("Shelf photo", ProductTests.RowTexts(_app.Screen)[row]);
+            long visit = VisitScreens.VisitID(_app);
+            string photo = $"{{1}}{{101}}{{{DateTime.Today:ddMMyyyy}}}{{IR00}}{{5}}{{Dario Vell}}{{Corner Market Brenton}}{row + 1}.jpg";
+            Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(_app.DatabasePath), "Pictures", photo)), photo);
+            Assert.Equal(4L, Result(visit, (byte)(row + 1))); // Pending
+            Assert.Equal(5L, Convert.ToInt64(_app.DeviceQuery($"SELECT [QuestionnaireID] FROM [_VisitIRQuestionnaireLinks] WHERE [VisitID] = {visit} AND [PictureNo] = {row + 1} AND [Delete] = 0").Single()[0]));
         }
 
         /// <summary>
