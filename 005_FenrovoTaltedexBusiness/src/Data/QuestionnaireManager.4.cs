@@ -81,13 +81,13 @@ namespace Fenrovo.Taltedex.Business.Data
                 // se l'utente non ha specificato alcun valore e il gruppo non esiste, passa al successivo
                 groupResult = GroupResult.GetByGroupID(questionnaireResultId, curGroupID);
 
-                if (responses > 0 && groupResult == null)
+                if (responses > 0 && (groupResult == null || groupResult.Delete))
                 {
                     groupResult = questionnaireResult.GetOrCreateGroupResult(curGroupID);
                 }
 
                 // Skips the group when nothing is stored and nothing was answered, or when the
-                // group is already marked deleted.
+                // group is marked deleted and nothing revives it.
                 if (groupResult == null || groupResult.Delete)
                 {
                     continue;

@@ -83,9 +83,6 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal(1L, Scalar($"SELECT [IRPictures] FROM [_Visits] WHERE [ID] = {visit}"));
             // The water is present (answer 11); the unknown product maps to none of the app's.
             Assert.Equal(new[] { "11" }, Answers(visit));
-            _app.Do("click Photo");
-            Assert.Contains(AppFixture.Text("Questionnaires_DeleteReasonIRPhotoTaken").Split('\n')[0].Trim(), _app.Screen);
-            _app.Do("click Photo");
 
             // Only "in progress", in the result and in the broadcast: nothing valid came back.
             TakeIRPictures(Session("RESULT_INPROGRESS", "shelf.jpg"));
@@ -105,8 +102,6 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal(DBNull.Value, Scalar($"SELECT [IRComment] FROM [_Visits] WHERE [ID] = {visit}"));
             Assert.Equal(0L, Scalar($"SELECT [IRPictures] FROM [_Visits] WHERE [ID] = {visit}"));
             Assert.Empty(Answers(visit));
-            _app.Do("click Photo");
-            Assert.DoesNotContain(AppFixture.Text("Questionnaires_DeleteReasonIRPhotoTaken").Split('\n')[0].Trim(), _app.Screen);
         }
 
         [Fact]

@@ -49,11 +49,7 @@ namespace Fenrovo.Tests.Jobs
         [Fact]
         public void TheRecognisedShelfAnswersTheIRQuestionnaireAndIsSynced()
         {
-            // One scene, one photo; the water (product 1, trained) and a product the app doesn't know.
-            File.WriteAllText(_session, "{\"sessionId\":\"s-101\",\"customerId\":\"101\",\"status\":\"OK\",\"scenes\":[{"
-                + "\"photos\":[{\"photoPath\":\"shelf1.jpg\",\"photoCreationDate\":1765699200000,\"horizontalIndex\":0,\"verticalIndex\":0}],"
-                + "\"recognizedProducts\":[{\"productId\":1,\"productName\":\"Water on the shelf\",\"facingCount\":4,\"skuCount\":1},"
-                + "{\"productId\":9001,\"productName\":\"Unknown bottle\",\"facingCount\":2,\"skuCount\":1}]}]}");
+            File.WriteAllText(_session, Shelf);
             var list = OpenQuestionnaires();
             var taking = list.PerformActionAsync(new NavigationAction("TakeIRPictures", null));
             VisitScreens.Settle(_app);
@@ -112,7 +108,23 @@ namespace Fenrovo.Tests.Jobs
             Assert.Empty(Answers(5, 19));
             Assert.Empty(Answers(8, 25));
             Assert.False(Rows(list).Single(r => r.ID == 5).HasIrPicturesTaken);
+
+            // The shelf taken again answers again the questionnaires that the empty session cleared.
+            File.WriteAllText(_session, Shelf);
+            taking = list.PerformActionAsync(new NavigationAction("TakeIRPictures", null));
+            VisitScreens.Settle(_app);
+            _app.Do("back");
+            VisitScreens.Settle(_app);
+            Assert.False(taking.IsFaulted, taking.Exception?.ToString());
+            Assert.Equal("11", Answer(5, 19));
+            Assert.Equal("4", Answer(8, 25));
         }
+
+        /// <summary>One scene, one photo; the water (product 1, trained) and a product the app doesn't know.</summary>
+        private const string Shelf = "{\"sessionId\":\"s-101\",\"customerId\":\"101\",\"status\":\"OK\",\"scenes\":[{"
+            + "\"photos\":[{\"photoPath\":\"shelf1.jpg\",\"photoCreationDate\":1765699200000,\"horizontalIndex\":0,\"verticalIndex\":0}],"
+            + "\"recognizedProducts\":[{\"productId\":1,\"productName\":\"Water on the shelf\",\"facingCount\":4,\"skuCount\":1},"
+            + "{\"productId\":9001,\"productName\":\"Unknown bottle\",\"facingCount\":2,\"skuCount\":1}]}]}";
 
         private FillQuestionnairesListPresenter OpenQuestionnaires()
         {
