@@ -9,7 +9,6 @@ using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Pictures;
 using Fenrovo.Taltedex.Presenters.Pictures;
 using Fenrovo.Taltedex.Questionnaires;
-using SkiaSharp;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -36,12 +35,7 @@ namespace Fenrovo.Tests.Jobs
 
             string folder = Path.Combine(_app.Folder, "ir-set");
             Directory.CreateDirectory(folder);
-            using (var bitmap = new SKBitmap(64, 48))
-            {
-                bitmap.Erase(SKColors.SteelBlue);
-                using (SKData data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
-                    File.WriteAllBytes(Path.Combine(folder, "shelf.jpg"), data.ToArray());
-            }
+            PictureTests.WriteShelfPicture(Path.Combine(folder, "shelf.jpg"));
             string session = Path.Combine(folder, "session.json");
             File.WriteAllText(session, ("{'sessionId':'IR-SET-1','customerId':'101','userId':'1','status':'OK','scenes':[{"
                 + "'photos':[{'fileCreationDate':1765000000000,'horizontalIndex':0,'verticalIndex':0,'photoPath':'shelf.jpg'}],"

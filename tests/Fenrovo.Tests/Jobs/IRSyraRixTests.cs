@@ -9,7 +9,6 @@ using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Questionnaires;
 using Microsoft.Data.Sqlite;
-using SkiaSharp;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -43,12 +42,7 @@ namespace Fenrovo.Tests.Jobs
             _folder = Path.Combine(_app.Folder, "ir");
             Directory.CreateDirectory(_folder);
             _picture = Path.Combine(_folder, "shelf.jpg");
-            using (var bitmap = new SKBitmap(64, 48))
-            {
-                bitmap.Erase(SKColors.SkyBlue);
-                using (SKData data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
-                    File.WriteAllBytes(_picture, data.ToArray());
-            }
+            PictureTests.WriteShelfPicture(_picture);
             UseCamera("SyraRix");
         }
 

@@ -5,7 +5,6 @@ using System.Linq;
 using Android.Hosting;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Presenters.Questionnaires;
-using SkiaSharp;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -31,12 +30,7 @@ namespace Fenrovo.Tests.Jobs
 
             string folder = Path.Combine(_app.Folder, "ir");
             Directory.CreateDirectory(folder);
-            using (var bitmap = new SKBitmap(64, 48))
-            {
-                bitmap.Erase(SKColors.SteelBlue);
-                using (SKData data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
-                    File.WriteAllBytes(Path.Combine(folder, "shelf1.jpg"), data.ToArray());
-            }
+            PictureTests.WriteShelfPicture(Path.Combine(folder, "shelf1.jpg"));
             _session = Path.Combine(folder, "session.json");
             Device.Inputs["ir"] = _session;
         }

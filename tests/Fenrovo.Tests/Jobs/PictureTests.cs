@@ -26,18 +26,24 @@ namespace Fenrovo.Tests.Jobs
             VisitScreens.StartVisit(_app);
 
             _picture = Path.Combine(_app.Folder, "shelf.jpg");
-            using (var bitmap = new SKBitmap(64, 48))
-            {
-                bitmap.Erase(SKColors.SteelBlue);
-                using (SKData data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
-                    File.WriteAllBytes(_picture, data.ToArray());
-            }
+            WriteShelfPicture(_picture);
             Device.Inputs["camera"] = _picture;
         }
 
         public void Dispose()
         {
             Device.Inputs.Remove("camera");
+        }
+
+        /// <summary>A small picture of a shelf, as a camera would take it.</summary>
+        internal static void WriteShelfPicture(string path)
+        {
+            using (var bitmap = new SKBitmap(64, 48))
+            {
+                bitmap.Erase(SKColors.SteelBlue);
+                using (SKData data = bitmap.Encode(SKEncodedImageFormat.Jpeg, 80))
+                    File.WriteAllBytes(path, data.ToArray());
+            }
         }
 
         [Fact]

@@ -33,10 +33,11 @@ namespace Android.Hosting
         {
             result = Result.Canceled;
             data = null;
-            if (intent.Action == null || !Apps.TryGetValue(intent.Action, out var app))
+            if (!IsApp(intent))
             {
                 return false;
             }
+            var app = Apps[intent.Action];
             if (Device.Inputs.TryGetValue("ir", out var file) && File.Exists(file))
             {
                 var json = JsonNode.Parse(File.ReadAllText(file));
