@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Fenrovo.CompactFramework.Collections;
 using Fenrovo.Taltedex.Business.Interfaces;
+using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Activities;
 using Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
@@ -209,8 +210,8 @@ namespace Fenrovo.Taltedex.Business.Data
         {
             List<SourceIDResponse> result = new List<SourceIDResponse>();
 
-            // Computes exactly what ExtractShareOfShelf does for IRProductResult: summed adjacent
-            // facings times 100.
+            // Sums adjacent facings as ExtractShareOfShelf does for IRProductResult, times 100 only
+            // for a Real answer class (kept in hundredths); an Integer one takes them as they are.
             if (productResults.IsNullOrEmpty())
             {
                 return result;
@@ -225,7 +226,7 @@ namespace Fenrovo.Taltedex.Business.Data
 
                 if (shareOfShelf.SourceID != productResult.TaltedexProductID.Value)
                 {
-                    value *= 100;
+                    value *= answerClass.AnswerType == AnswerTypes.Real ? 100 : 1;
                     shareOfShelf.Response = value.ToString("#0.");
                     result.Add(shareOfShelf); // add ones we have been working on
                     shareOfShelf = new SourceIDResponse(productResult.TaltedexProductID.Value, string.Empty);
@@ -238,7 +239,7 @@ namespace Fenrovo.Taltedex.Business.Data
             }
 
             // adding the last answer
-            value *= 100;
+            value *= answerClass.AnswerType == AnswerTypes.Real ? 100 : 1;
             shareOfShelf.Response = value.ToString("#0.");
             result.Add(shareOfShelf);
 

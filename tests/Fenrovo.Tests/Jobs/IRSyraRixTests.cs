@@ -77,6 +77,8 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal(1L, Scalar($"SELECT [IRPictures] FROM [_Visits] WHERE [ID] = {visit}"));
             // The water is present (answer 11); the unknown product maps to none of the app's.
             Assert.Equal(new[] { "11" }, Answers(visit));
+            // The facings questionnaire (8) takes the water's 4 facings as its integer answer (question 25) holds them.
+            Assert.Equal("4", Scalar($"SELECT QR.[Response] FROM [_QuestionResults] QR INNER JOIN [_QuestionnaireResults] R ON R.[ID] = QR.[QuestionnaireResultID] WHERE R.[VisitID] = {visit} AND R.[QuestionnaireID] = 8 AND QR.[QuestionID] = 25 AND QR.[Delete] = 0"));
 
             // Only "in progress", in the result and in the broadcast: nothing valid came back.
             TakeIRPictures(Session("RESULT_INPROGRESS", "shelf.jpg"));
