@@ -176,6 +176,8 @@ namespace Fenrovo.Taltedex.AssetManagement
 				SetInfo(this.Info1Widget, Properties.Resources.CommonTexts_Type, item.FridgeType, textColor: UIHelper.PrimaryColor);
 				if (!string.IsNullOrEmpty(item.FridgeSerialNumber))
 					SetInfo(this.Info2Widget, Properties.Resources.CommonTexts_Series, item.FridgeSerialNumber, textColor: UIHelper.PrimaryColor);
+				else
+					this.Info2Widget.Text = string.Empty;
 			}
 
 			// set info on the right side panel
