@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Linq;
 using System.Text;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
@@ -104,19 +105,19 @@ namespace Fenrovo.CompactFramework.DataAccess
       switch (filter.FilterOperator)
       {
         case FilterOperator.Equals:
-          return isNull ? column + " IS NULL" : column + " = " + AddFilterParameter(parameters, value);
+          return isNull ? column + " IS NULL" : column + " = " + AddFilterParameter(parameters, column, value);
         case FilterOperator.NotEquals:
           return isNull
             ? column + " IS NOT NULL"
-            : "(" + column + " IS NULL OR " + column + " <> " + AddFilterParameter(parameters, value) + ")";
+            : "(" + column + " IS NULL OR " + column + " <> " + AddFilterParameter(parameters, column, value) + ")";
         case FilterOperator.GreaterThan:
-          return column + " > " + AddFilterParameter(parameters, value);
+          return column + " > " + AddFilterParameter(parameters, column, value);
         case FilterOperator.GreaterOrEqualThan:
-          return column + " >= " + AddFilterParameter(parameters, value);
+          return column + " >= " + AddFilterParameter(parameters, column, value);
         case FilterOperator.LessThan:
-          return column + " < " + AddFilterParameter(parameters, value);
+          return column + " < " + AddFilterParameter(parameters, column, value);
         case FilterOperator.LessOrEqualThan:
-          return column + " <= " + AddFilterParameter(parameters, value);
+          return column + " <= " + AddFilterParameter(parameters, column, value);
         case FilterOperator.Contains:
           return TranslateLike(column, value, "%", "%", false, parameters);
         case FilterOperator.StartsWith:
@@ -135,13 +136,13 @@ namespace Fenrovo.CompactFramework.DataAccess
             return "1 = 0";
           var names = new List<string>();
           foreach (var item in list)
-            names.Add(AddFilterParameter(parameters, item));
+            names.Add(AddFilterParameter(parameters, column, item));
           return column + " IN (" + string.Join(", ", names.ToArray()) + ")";
         case FilterOperator.MatchMask:
-          string mask = AddFilterParameter(parameters, Convert.ToInt32(value));
+          string mask = AddFilterParameter(parameters, column, Convert.ToInt32(value));
           return "(" + column + " & " + mask + ") = " + mask;
         case FilterOperator.DoesNotMatchMask:
-          string notMask = AddFilterParameter(parameters, Convert.ToInt32(value));
+          string notMask = AddFilterParameter(parameters, column, Convert.ToInt32(value));
           return "(" + column + " & " + notMask + ") <> " + notMask;
         case FilterOperator.IsNull:
           return column + " IS NULL";
@@ -170,13 +171,19 @@ namespace Fenrovo.CompactFramework.DataAccess
           escaped.Append(LikeEscapeCharacter);
         escaped.Append(c);
       }
-      string parameterName = AddFilterParameter(parameters, prefix + escaped + suffix);
+      string parameterName = AddFilterParameter(parameters, column, prefix + escaped + suffix);
       return PrepareComparison(column, ignoreDiacritics) + " LIKE " + parameterName + " ESCAPE '" + LikeEscapeCharacter + "'";
     }
 
-    private string AddFilterParameter(IList<DbParameter> parameters, object value)
+    /// <summary>
+    /// A parameter is named after its column, so a select query that filters by that name itself
+    /// gets the value too; a name already taken (IN lists, ranges) gets a number instead.
+    /// </summary>
+    private string AddFilterParameter(IList<DbParameter> parameters, string column, object value)
     {
-      string name = BuildParameterName("filter" + parameters.Count);
+      string name = BuildParameterName(column.Trim('[', ']'));
+      if (parameters.Any(p => string.Equals(p.ParameterName, name, StringComparison.OrdinalIgnoreCase)))
+        name = BuildParameterName("filter" + parameters.Count);
       parameters.Add(CreateParameter(name, GetParameterDbType(value), ToParameterValue(value)));
       return name;
     }

@@ -122,6 +122,10 @@ namespace Fenrovo.Tests.Jobs
                 "INNER JOIN [_InstallRequestDetails] D ON D.[AssetRequestID] = R.[ID] INNER JOIN [_InstallRequestProductLinks] P ON P.[AssetRequestID] = R.[ID] " +
                 "WHERE R.[ID] < 0 AND R.[CustomerID] = 101").Single();
             Assert.Equal(new object[] { 1L, 42L, 4L, 3L }, saved);
+            // Read back, the request's row counts the decoration its detail row holds.
+            _app.Do(VisitScreens.Open("AssetManagement.AssetRequestsActivity", "AssetManagement.AssetRequestsViewProxy", VisitScreens.Customer));
+            Screens.Settle(_app);
+            Assert.Contains("1 " + AppFixture.Text("Assets_Decoration"), _app.Screen);
         }
 
         [Fact]
