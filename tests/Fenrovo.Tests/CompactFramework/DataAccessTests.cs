@@ -231,7 +231,8 @@ namespace Fenrovo.Tests.CompactFramework
                 TestCustomer.PropertyIn("ID", new List<int> { 1, 2, 3 }).And(TestCustomer.PropertyEquals("Name", "x")),
                 ref parameters);
 
-            Assert.Equal("([ID] IN (@filter0, @filter1, @filter2) AND [Name] = @filter3)", where);
+            // A parameter takes its column's name, as select queries that filter by it expect; a name taken is numbered.
+            Assert.Equal("([ID] IN (@ID, @filter1, @filter2) AND [Name] = @Name)", where);
             Assert.Equal(new object[] { 1, 2, 3, "x" }, parameters.Select(p => p.Value));
 
             IList<DbParameter> more = new List<DbParameter>();
