@@ -126,8 +126,7 @@ namespace Fenrovo.Tests.Jobs
             _app.Do(VisitScreens.Open("AssetManagement.AssetRequestsActivity", "AssetManagement.AssetRequestsViewProxy", VisitScreens.Customer));
             Screens.Settle(_app);
             Assert.Contains("1 " + AppFixture.Text("Assets_Decoration"), _app.Screen);
-            // All requests, their rows reused as the tabs change: the new install, without a fridge, shows no serial.
-            _app.Do(Screens.Open("AssetManagement.AssetRequestsActivity", "AssetRequestsViewProxy"));
+            // Its rows reused as the tabs change, the new install, without a fridge, shows no serial.
             foreach (int tab in new[] { 1, 2, 1 }) { _app.Do("pick tabLayout " + tab); Screens.Settle(_app); }
             Assert.Contains(ProductTests.RowTexts(_app.Screen), r => r.StartsWith("Corner Market Brenton") && !r.Contains(AppFixture.Text("CommonTexts_Series")));
         }
