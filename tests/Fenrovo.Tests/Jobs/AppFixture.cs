@@ -119,6 +119,17 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal("MainActivity", Activity);
         }
 
+        /// <summary>Syncs from the dashboard's menu, as a person does, and closes its success message.</summary>
+        public void Sync()
+        {
+            BackToMain();
+            Do("menu " + Text("NavigationAction_Synchronize"));
+            Do("click btnSync");
+            Do("wait 120");
+            Assert.Contains(Text("SynchronizationView_SyncSuccess"), Screen);
+            Do("menu " + Text("CommonTexts_OK"));
+        }
+
         /// <summary>
         /// Closes the app and launches it again on the same device, as a person does; the app
         /// shows its first screen (the login, once there is a database).

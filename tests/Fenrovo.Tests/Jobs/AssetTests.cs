@@ -151,12 +151,7 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             Assert.Equal("FridgesActivity", _app.Activity);
 
-            _app.BackToMain();
-            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
-            _app.Do("click btnSync");
-            _app.Do("wait 120");
-            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
-            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.Sync();
             _app.WalkToDashboard();
             // The sync gave the uninstall request its server ID, which RelocationNo now holds on the
             // tablet and on the server.

@@ -76,12 +76,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.True(Rows(list).Single(r => r.ID == 8).HasIrPicturesTaken);
 
             // A sync takes them to the server.
-            _app.BackToMain();
-            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
-            _app.Do("click btnSync");
-            _app.Do("wait 120");
-            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
-            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.Sync();
             visit = VisitScreens.VisitID(_app);
             Assert.Equal(1L, Convert.ToInt64(_app.ServerScalar("SELECT [IRPictures] FROM [_Visits] WHERE [ID] = @v", ("v", visit))));
             Assert.Equal(1L, Convert.ToInt64(_app.ServerScalar("SELECT COUNT(*) FROM [_VisitIRPictureResults] WHERE [VisitID] = @v AND [PictureNo] = 1", ("v", visit))));

@@ -85,12 +85,7 @@ namespace Fenrovo.Tests.Jobs
             // The answer is logged for the visit.
             Assert.Equal(VisitScreens.VisitID(_app), Convert.ToInt64(_app.DeviceQuery("SELECT [VisitID] FROM [_OfferDetailFeedbacks] WHERE [OfferDetailID] = 2").Single()[0]));
 
-            _app.BackToMain();
-            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
-            _app.Do("click btnSync");
-            _app.Do("wait 120");
-            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
-            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.Sync();
             Assert.Equal(13L, Convert.ToInt64(_app.ServerScalar("SELECT [OfferStatusID] FROM [_Offers] WHERE [ID] = 1")));
             Assert.Equal("Wants 10% off", _app.ServerScalar("SELECT [PriceFeedback] FROM [_OfferDetailFeedbacks] WHERE [OfferDetailID] = 2"));
         }

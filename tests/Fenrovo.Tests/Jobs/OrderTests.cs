@@ -85,12 +85,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains("115.500 kg", list);
 
             // A sync takes it to the office with its lines.
-            _app.BackToMain();
-            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
-            _app.Do("click btnSync");
-            _app.Do("wait 120");
-            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
-            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.Sync();
             _app.WalkToDashboard();
             // Under the ID the server gave it.
             object id = _app.DeviceQuery("SELECT [ID] FROM [_Orders] WHERE [LUID] = " + order[5]).Single()[0];

@@ -70,12 +70,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains("0.00 | 4.50 | Added row", screen);
             _app.Do("back");
 
-            _app.BackToMain();
-            _app.Do("menu " + AppFixture.Text("NavigationAction_Synchronize"));
-            _app.Do("click btnSync");
-            _app.Do("wait 120");
-            Assert.Contains(AppFixture.Text("SynchronizationView_SyncSuccess"), _app.Screen);
-            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            _app.Sync();
             Assert.Equal(7.25m, Convert.ToDecimal(_app.ServerScalar("SELECT [MainValue] FROM [_SyncTable] WHERE [ID] = 2")));
             Assert.Equal("Shelf full", _app.ServerScalar("SELECT [Info] FROM [_VisitSyncTableLinks] WHERE [SyncTableID] = 2"));
         }
