@@ -193,6 +193,15 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 numberFilter =
                     new ExpressionFilterSpecification<StockDocumentRowItem>(item => Convert.ToInt32(item.BusinessObject.DocumentType) == _filterData.DocumentTypeID);
             
+            // The search text matches what the row shows: the document's type, series or details.
+            if (!string.IsNullOrEmpty(View.SearchBarText))
+            {
+                var searchFilter = BusinessObject<StockDocumentRowItem>.PropertyContains(StockDocumentRowItem.DocumentTypeProperty, View.SearchBarText)
+                    .Or(BusinessObject<StockDocumentRowItem>.PropertyContains(StockDocumentRowItem.SeriesProperty, View.SearchBarText))
+                    .Or(BusinessObject<StockDocumentRowItem>.PropertyContains(StockDocumentRowItem.DetailsProperty, View.SearchBarText));
+                numberFilter = numberFilter == null ? searchFilter : numberFilter.And(searchFilter);
+            }
+
             Items.ApplyFilter(numberFilter);
         }
 

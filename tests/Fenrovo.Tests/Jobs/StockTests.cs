@@ -51,6 +51,11 @@ namespace Fenrovo.Tests.Jobs
             double water = VanStock(1);
             string note = "Loading note#2240";
             Assert.Contains(note, _app.Screen);
+            // The search box keeps the documents whose type, series or details hold the text.
+            _app.Do("menu Search");
+            _app.Do("type search_src_text 2240");
+            Screens.Settle(_app);
+            Assert.Contains("rows 0-0 of 1", _app.Screen);
             _app.Do("click btnOptions#" + OptionsRow(note));
             _app.Do("menu \"" + AppFixture.Text("StockDocuments_Load") + "\"");
             Assert.Contains(AppFixture.Text("StockDocuments_ConfirmLoadStock"), _app.Screen);
