@@ -210,6 +210,13 @@ namespace Fenrovo.Taltedex.Presenters.Documents
                     .And(BusinessObjectBase<DocumentSeriesRowItem>.PropertyEquals(nameof(DocumentSeries.IsConsumed), _filterData.IsConsumed));
             }
 
+            // The search text matches the series the row shows, with the type and consumed filters.
+            if (!string.IsNullOrEmpty(View.SearchBarText))
+            {
+                var searchFilter = BusinessObjectBase<DocumentSeriesRowItem>.PropertyContains(nameof(DocumentSeriesRowItem.FormattedSeries), View.SearchBarText);
+                filter = filter == null ? searchFilter : filter.And(searchFilter);
+            }
+
             if (filter != null)
             {
                 Items.ApplyFilter(filter);

@@ -63,6 +63,11 @@ namespace Fenrovo.Tests.Jobs
                 Assert.Contains("[list_row_checkbox on]", _app.Screen);
                 var active = _app.DeviceQuery("SELECT S.[Prefix] FROM [_ActiveSeries] A INNER JOIN [_DocumentSeries] S ON S.[ID] = A.[DocumentSeriesID] WHERE A.[DocumentTypeID] = 1").Single();
                 Assert.Equal("CH", active[0]);
+                // The search box keeps the series whose number holds the text: none for the invoices' FX.
+                _app.Do("menu Search");
+                _app.Do("type search_src_text FX");
+                Screens.Settle(_app);
+                Assert.Contains("rows 0 of 0", _app.Screen);
             }
             finally
             {
