@@ -268,6 +268,12 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 				var employeeFilter = BusinessObjectBase<OrderRowItem>.PropertyEquals("EmployeeID", _filterData.EmployeeID);
 				filter = filter == null ? employeeFilter : filter.And(employeeFilter);
 			}
+			// The search text matches what the row shows: the customer's name.
+			if (!string.IsNullOrEmpty(View.SearchBarText))
+			{
+				var searchFilter = BusinessObjectBase<OrderRowItem>.PropertyContains("Customer", View.SearchBarText);
+				filter = filter == null ? searchFilter : filter.And(searchFilter);
+			}
 
 			//apply filter
 			Items.ApplyFilter(filter);

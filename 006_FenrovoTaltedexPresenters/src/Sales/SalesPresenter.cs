@@ -279,6 +279,14 @@ namespace Fenrovo.Taltedex.Presenters.Sales
                     filterSpec = filterSpec == null ? employeeIdSpec : filterSpec.And(employeeIdSpec);
                 }
             }
+            // The search text matches what the row shows: the customer's name, the sale type or the series.
+            if (!string.IsNullOrEmpty(View.SearchBarText))
+            {
+                var searchFilterSpec = BusinessObjectBase<SaleRowItem>.PropertyContains(nameof(SaleRowItem.Customer), View.SearchBarText)
+                    .Or(BusinessObjectBase<SaleRowItem>.PropertyContains(nameof(SaleRowItem.SaleType), View.SearchBarText))
+                    .Or(BusinessObjectBase<SaleRowItem>.PropertyContains(nameof(SaleRowItem.Series), View.SearchBarText));
+                filterSpec = filterSpec == null ? searchFilterSpec : filterSpec.And(searchFilterSpec);
+            }
             Items.ApplyFilter(filterSpec);
 
             // In unconfirmed-only mode the screen closes itself once no unconfirmed row is left.

@@ -91,6 +91,15 @@ namespace Fenrovo.Tests.Jobs
             object id = _app.DeviceQuery("SELECT [ID] FROM [_Orders] WHERE [LUID] = " + order[5]).Single()[0];
             Assert.Equal(63.24m, Convert.ToDecimal(_app.ServerScalar("SELECT [Value] FROM [_Orders] WHERE [ID] = @id", ("@id", id))));
             Assert.Equal(2L, Convert.ToInt64(_app.ServerScalar("SELECT count(*) FROM [_OrderDetails] WHERE [OrderID] = @id", ("@id", id))));
+
+            // All customers' orders: the search keeps those whose customer's name holds the text.
+            _app.Do(Screens.Open("Orders.OrdersActivity", "OrdersViewProxy"));
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+            _app.Do("menu Search");
+            _app.Do("type search_src_text greenleaf");
+            Screens.Settle(_app);
+            Assert.Matches(@"rows 0-0 of 1:\s+row 0: Greenleaf Grocery \|", _app.Screen);
         }
 
         [Fact]

@@ -83,6 +83,13 @@ namespace Fenrovo.Tests.Jobs
             string list = _app.Screen;
             Assert.Contains("Corner Market Brenton", list);
             Assert.Contains("12.10 EUR", list);
+            // All of the customer's sales: the search keeps those whose series holds the text.
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+            _app.Do("menu Search");
+            _app.Do("type search_src_text \"FV 40\"");
+            Screens.Settle(_app);
+            Assert.Matches(@"rows 0-0 of 1:\s+row 0: Corner Market Brenton \| Invoice FV 40 /", _app.Screen);
         }
 
         [Fact]
