@@ -177,7 +177,9 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                 receiptRows.Add(new ReceiptRowItem(receipt,
                     customers.FirstOrDefault(customer => customer.ID == receipt.CustomerID)));
             }
-            return new BusinessObjectCollection<ReceiptRowItem>(receiptRows);
+            var list = new BusinessObjectCollection<ReceiptRowItem>(receiptRows);
+            list.ApplySort(View.SortDescriptor);
+            return list;
         }
 
         protected override void ApplyFilterCore()

@@ -99,6 +99,9 @@ namespace Fenrovo.Tests.Jobs
             _app.Do(Screens.Open("Receipts.ReceiptsActivity", "ReceiptsViewProxy"));
             _app.Do("pick tabLayout 1");
             Screens.Settle(_app);
+            // Newest receipts come first: Greenleaf's CH 17 of 3 days ago before Corner Market's CH 16 of 7 days ago.
+            string all = _app.Screen;
+            Assert.InRange(all.IndexOf("CH 17 /", StringComparison.Ordinal), 0, all.IndexOf("CH 16 /", StringComparison.Ordinal) - 1);
             // The search box keeps the receipts whose customer name or series holds the text.
             _app.Do("menu Search");
             _app.Do("type search_src_text Greenleaf");
