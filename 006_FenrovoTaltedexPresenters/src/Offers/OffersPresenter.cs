@@ -84,9 +84,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 
 			var	collection = new CompactFramework.BusinessObjects.BusinessObjectCollection<OfferRowItem>(rowItems);
 
-			// The list starts ascending by date, while the view's default sort set in
-			// ConfigureView is descending.
-			collection.ApplySort(new CompactFramework.ComponentModel.PropertySortDescriptor(OfferRowItem.FormattedDateProperty, CompactFramework.ComponentModel.SortDirection.Ascending));
+			collection.ApplySort(View.SortDescriptor);
 
 			return collection;
 		}

@@ -93,10 +93,18 @@ namespace Fenrovo.Tests.Jobs
         [Fact]
         public void OutsideAVisitAnOfferIsOnlyShown()
         {
+            // All customers' offers, newest first: Greenleaf's (changed 3 days ago) before Corner Market's of 5 days ago.
+            _app.Do(Screens.Open("Offers.OffersActivity", "OffersViewProxy"));
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+            string screen = _app.Screen;
+            Assert.InRange(screen.IndexOf("Greenleaf Grocery |", StringComparison.Ordinal), 0, screen.IndexOf("Corner Market Brenton |", StringComparison.Ordinal) - 1);
+            _app.Do("back");
+
             OpenOffers(Greenleaf);
             _app.Do("click btnMore");
             Screens.Settle(_app);
-            string screen = _app.Screen;
+            screen = _app.Screen;
             Assert.Contains("Juice for the summer", screen);
             Assert.Contains("[detail_item_editor label: Feedback \"Wants a lower price\" disabled]", screen);
             Assert.Contains("Sent to the customer", screen);
