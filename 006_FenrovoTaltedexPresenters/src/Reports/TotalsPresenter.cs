@@ -74,6 +74,15 @@ namespace Fenrovo.Taltedex.Presenters.Reports
       return new BusinessObjectCollection<ReportCategoryInfoRowItem>(items);
     }
 
+    protected override void ApplyFilterCore()
+    {
+      base.ApplyFilterCore();
+      // The search text matches what the row shows: its category's name (the totals are not kept
+      // per customer).
+      Items.ApplyFilter(string.IsNullOrEmpty(View.SearchBarText) ? null
+        : BusinessObject<ReportCategoryInfoRowItem>.PropertyContains(ReportCategoryInfoRowItem.NameProperty, View.SearchBarText));
+    }
+
     protected override BusinessObjectConnector<ReportCategoryInfo> CreateConnector()
     {
       // Rows come only from the report manager, so no connector is used.
