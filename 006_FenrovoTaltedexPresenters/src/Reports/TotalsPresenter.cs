@@ -79,8 +79,7 @@ namespace Fenrovo.Taltedex.Presenters.Reports
       base.ApplyFilterCore();
       // The search text matches what the row shows: its category's name (the totals are not kept
       // per customer).
-      Items.ApplyFilter(string.IsNullOrEmpty(View.SearchBarText) ? null
-        : BusinessObject<ReportCategoryInfoRowItem>.PropertyContains(ReportCategoryInfoRowItem.NameProperty, View.SearchBarText));
+      Items.ApplyTextFilter(ReportCategoryInfoRowItem.NameProperty, View.SearchBarText);
     }
 
     protected override BusinessObjectConnector<ReportCategoryInfo> CreateConnector()
