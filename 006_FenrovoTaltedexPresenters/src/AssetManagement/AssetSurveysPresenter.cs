@@ -107,6 +107,13 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 					break;
 			}
 
+			// The search text matches what the row shows: the customer's name.
+			if (!string.IsNullOrEmpty(View.SearchBarText))
+			{
+				var searchFilter = BusinessObject<AssetSurveyRowItem>.PropertyContains(AssetSurveyRowItem.CustomerNameProperty, View.SearchBarText);
+				filter = filter == null ? searchFilter : filter.And(searchFilter);
+			}
+
 			Items.ApplyFilter(filter);
 		}
 

@@ -65,12 +65,26 @@ namespace Fenrovo.Tests.Jobs
         }
 
         [Fact]
+        public void AssetSurveysAreSearchedByCustomerName()
+        {
+            _app.Do(Screens.Open("AssetManagement.AssetSurveysActivity", "AssetSurveysViewProxy"));
+            _app.Do("pick tabLayout 1");
+            Screens.Settle(_app);
+            // The only survey is Corner Market Brenton's: another customer's name finds none.
+            _app.Do("menu Search");
+            _app.Do("type search_src_text Greenleaf");
+            Screens.Settle(_app);
+            Assert.Contains("rows 0 of 0", _app.Screen);
+        }
+
+        [Fact]
         public void AnInstallRequestShowsItsAssetAndDecorations()
         {
             _app.Do(Screens.Open("AssetManagement.AssetRequestsActivity", "AssetRequestsViewProxy"));
             _app.Do("pick tabLayout 1");
             Screens.Settle(_app);
-            Assert.Contains("rows 0-2 of 3", _app.Screen);
+            // The decoration request (4, Corner Market Brenton) is listed with the others.
+            Assert.Contains("rows 0-3 of 4", _app.Screen);
 
             // The type filter's Uninstall (its text takes the asset's name, the data's "Asset")
             // lists the uninstall request.
@@ -128,7 +142,16 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains("1 " + AppFixture.Text("Assets_Decoration"), _app.Screen);
             // Its rows reused as the tabs change, the new install, without a fridge, shows no serial.
             foreach (int tab in new[] { 1, 2, 1 }) { _app.Do("pick tabLayout " + tab); Screens.Settle(_app); }
-            Assert.Contains(ProductTests.RowTexts(_app.Screen), r => r.StartsWith("Corner Market Brenton") && !r.Contains(AppFixture.Text("CommonTexts_Series")));
+            Assert.Contains(ProductTests.RowTexts(_app.Screen), r => r.StartsWith("Corner Market Brenton") && r.Contains("1 " + AppFixture.Text("Assets_Decoration")) && !r.Contains(AppFixture.Text("CommonTexts_Series")));
+            // Modified, the decoration's quantity is saved into the request's detail row.
+            _app.Do("click btnOptions#" + ProductTests.Row(_app.Screen, "1 " + AppFixture.Text("Assets_Decoration"), "[btnOptions]"));
+            _app.Do("menu " + AppFixture.Text("CommonActions_Modify"));
+            Screens.Settle(_app);
+            _app.Do("type Quantity 5");
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Screens.Settle(_app);
+            Assert.Equal(5L, _app.DeviceQuery("SELECT D.[Quantity] FROM [_InstallRequestDetails] D INNER JOIN [_AssetRequests] R ON R.[ID] = D.[AssetRequestID] " +
+                "WHERE R.[ID] < 0 AND R.[CustomerID] = 101 AND R.[RequestType] = 1").Single()[0]);
         }
 
         [Fact]

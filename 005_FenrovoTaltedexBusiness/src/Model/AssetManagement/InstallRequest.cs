@@ -11,8 +11,8 @@ using Fenrovo.CompactFramework;
 namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 {
 	/// <summary>
-	/// Request of type FridgeInstall or FridgeSwap with one lazily loaded InstallRequestDetail; the
-	/// request row and the detail row are saved together by SaveComplete.
+	/// Request of type FridgeInstall, DecorationInstall or FridgeSwap with one lazily loaded
+	/// InstallRequestDetail; the request row and the detail row are saved together by SaveComplete.
 	/// </summary>
 	public class InstallRequest : AssetRequestBase, IDatabaseObject
 	{
@@ -136,12 +136,12 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 		/// </returns>
 		public static List<AssetRequestBase> GetList(IFilterSpecification<AssetRequestBase> filterSpecification)
 		{
-			// Both branches restrict results to install and swap types, so callers never receive
-			// other request kinds from this class.
+			// Both branches restrict results to install, decoration and swap types, so callers never
+			// receive other request kinds from this class.
 			if (filterSpecification != null)
-				filterSpecification = filterSpecification.And(PropertyIn(RequestTypeProperty, new int[] { (int)AssetRequestType.FridgeInstall, (int)AssetRequestType.FridgeSwap }));
+				filterSpecification = filterSpecification.And(PropertyIn(RequestTypeProperty, new int[] { (int)AssetRequestType.FridgeInstall, (int)AssetRequestType.DecorationInstall, (int)AssetRequestType.FridgeSwap }));
 			else
-				filterSpecification = PropertyIn(RequestTypeProperty, new int[] { (int)AssetRequestType.FridgeInstall, (int)AssetRequestType.FridgeSwap });
+				filterSpecification = PropertyIn(RequestTypeProperty, new int[] { (int)AssetRequestType.FridgeInstall, (int)AssetRequestType.DecorationInstall, (int)AssetRequestType.FridgeSwap });
 
 			return GetList(filterSpecification, () => new InstallRequest(), AssetRequestBase.GetSelectQuery);
 		}

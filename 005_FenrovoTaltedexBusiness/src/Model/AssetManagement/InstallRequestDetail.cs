@@ -370,10 +370,11 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 
             string query = null;
 
-            // A new decoration is written into the details row's own DecorationID and Quantity
-            // columns rather than the link table; a deletion clears those columns.
+            // A new or changed decoration is written into the details row's own DecorationID and
+            // Quantity columns rather than the link table; a deletion clears those columns.
             if ( decoration.State == ObjectState.NewTransient
-                || decoration.State == ObjectState.NewSavedAndFlushed )
+                || decoration.State == ObjectState.NewSavedAndFlushed
+                || decoration.State == ObjectState.Modified )
                 query = GetUpdateDecorationQuery();
             else if ( decoration.State == ObjectState.Deleted ) query = GetDeleteDecorationQuery();
 
@@ -386,7 +387,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 
             DataContext.Database.ExecuteNonQuery( query, p.ToArray() );
 
-            // The decoration is marked clean whether or not a query was chosen for its state.
+            // The decoration is marked clean once its query has run.
             decoration.AcceptChanges();
 
             return decoration;
