@@ -206,7 +206,10 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 				requests.Add(new AssetRequestRowItem(request,_assetName));
 			}
 
-			return new BusinessObjectCollection<AssetRequestRowItem>(requests);
+			var list = new BusinessObjectCollection<AssetRequestRowItem>(requests);
+			list.ApplySort(View.SortDescriptor);
+
+			return list;
 		}
 
 		protected override string FormatFooter(long count)

@@ -85,6 +85,9 @@ namespace Fenrovo.Tests.Jobs
             Screens.Settle(_app);
             // The decoration request (4, Corner Market Brenton) is listed with the others.
             Assert.Contains("rows 0-3 of 4", _app.Screen);
+            // Newest first by default: 12/11, 12/7 12:05, 12/7 9:50, 12/6 (days before today).
+            Assert.Equal(new[] { "Greenleaf Grocery", "Harbour Kiosk", "Corner Market Brenton", "Lowmere Cafe" },
+                ProductTests.RowTexts(_app.Screen).Select(r => r.Split(" | ")[0]));
 
             // The type filter's Uninstall (its text takes the asset's name, the data's "Asset")
             // lists the uninstall request.
