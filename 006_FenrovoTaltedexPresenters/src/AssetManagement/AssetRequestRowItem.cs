@@ -452,6 +452,14 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 			}
 		}
 
+		public override object GetCustomSortValue(System.ComponentModel.PropertyDescriptor descriptor)
+		{
+			// The shown date sorts by the request's date and time rather than by its text.
+			if (descriptor.Name == FormattedRequestDateProperty)
+				return BusinessObject.RequestDate;
+			return base.GetCustomSortValue(descriptor);
+		}
+
 		public DateTime RequestDate
 		{
 			// Only the date part is returned, with the time dropped, so rows can be grouped or
