@@ -262,6 +262,7 @@ namespace Fenrovo.CompactFramework.UI
                         item.SetIcon(ResourceHelper.GetDrawableID(navigationItem.ImageName, (Android.Content.Context)this.Activity, true));
                     }
                     item.SetCheckable(false);
+                    item.SetVisible(navigationItem.Visible);
                 }
             }
         }

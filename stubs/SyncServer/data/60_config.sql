@@ -34,6 +34,15 @@ INSERT INTO [_CustomerListItemLinks] ([AttributeID], [CustomerID], [ListItemID],
     (3, 101, 1, datetime('now', 'localtime', 'start of day', '-365 days')), (3, 102, 2, datetime('now', 'localtime', 'start of day', '-365 days')),
     (3, 103, 3, datetime('now', 'localtime', 'start of day', '-200 days')), (3, 104, 2, datetime('now', 'localtime', 'start of day', '-100 days')),
     (4, 101, 11, NULL), (4, 102, 11, NULL), (4, 103, 12, NULL), (4, 104, 14, NULL), (4, 105, 12, NULL);
+-- The Cylerex edition's card and list (setting Customer = 'Cylerex') read list items and links
+-- by attribute ID alone: 49 group, 54 banner, 57 big event (items 258-261, the list's captions).
+-- Harbour Kiosk has a banner and an event but no group.
+INSERT INTO [_CustomerListItems] ([ID], [AttributeID], [Name], [StatusMask]) VALUES
+    (251, 49, 'Brenton group', 1), (252, 49, 'Lowmere group', 1), (254, 54, 'FreshPoint', 1), (255, 54, 'CafeNet', 1),
+    (258, 57, 'Potential', 1), (259, 57, 'Agreed', 1), (260, 57, 'Set up', 1), (261, 57, 'Executed', 1);
+INSERT INTO [_CustomerListItemLinks] ([AttributeID], [CustomerID], [ListItemID], [StartDate]) VALUES
+    (49, 101, 251, NULL), (54, 101, 254, NULL), (57, 101, 258, NULL), (49, 102, 251, NULL), (54, 102, 254, NULL), (57, 102, 259, NULL),
+    (49, 103, 252, NULL), (54, 103, 255, NULL), (57, 103, 258, NULL), (54, 104, 255, NULL), (57, 104, 261, NULL);
 INSERT INTO [_CustomerHierarchyItems] ([ID], [AttributeID], [Name], [ParentID], [LevelNo], [Children], [StatusMask]) VALUES
     (21, 5, 'North', NULL, 1, 2, 1), (22, 5, 'South', NULL, 1, 1, 1),
     (23, 5, 'Brenton area', 21, 2, 0, 1), (24, 5, 'Kestrel area', 21, 2, 0, 1), (25, 5, 'Lowmere area', 22, 2, 0, 1);
