@@ -152,6 +152,27 @@ namespace Fenrovo.Tests.Jobs
             }
         }
 
+        /// <summary>
+        /// A synced setting (_CustomData), changed on the device's database; the app keeps a
+        /// setting once read, so its kept value is changed as well (as a new start would read it).
+        /// </summary>
+        public void UseCustomSetting(string property, string value)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + DatabasePath + ";Pooling=False"))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = "UPDATE [_CustomData] SET [Value] = @value WHERE [Property] = @property";
+                    command.Parameters.AddWithValue("@property", property);
+                    command.Parameters.AddWithValue("@value", value);
+                    Assert.Equal(1, command.ExecuteNonQuery());
+                }
+            }
+            typeof(ApplicationContext).GetMethod("UpdateCachedSetting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(ApplicationContext.Current, new object[] { property, value });
+        }
+
         /// <summary>Reads the device's database.</summary>
         public List<object[]> DeviceQuery(string sql)
         {

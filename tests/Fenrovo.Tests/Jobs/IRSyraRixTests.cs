@@ -1,14 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using Android.Content;
 using Android.Hosting;
 using Fenrovo.CompactFramework.Presentation;
-using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Questionnaires;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -43,13 +40,13 @@ namespace Fenrovo.Tests.Jobs
             Directory.CreateDirectory(_folder);
             _picture = Path.Combine(_folder, "shelf.jpg");
             PictureTests.WriteShelfPicture(_picture);
-            UseCamera("SyraRix");
+            _app.UseCustomSetting("IRCamera", "SyraRix");
         }
 
         public void Dispose()
         {
             Device.Inputs.Remove("ir");
-            UseCamera("fenrovo");
+            _app.UseCustomSetting("IRCamera", "fenrovo");
         }
 
         [Fact]
@@ -218,25 +215,5 @@ namespace Fenrovo.Tests.Jobs
         }
 
         private object Scalar(string sql) => _app.DeviceQuery(sql).Single()[0];
-
-        /// <summary>
-        /// The synced setting IRCamera, changed on the device's database; the app keeps a setting
-        /// once read, so its kept value is changed as well (as a new start would read it).
-        /// </summary>
-        private void UseCamera(string camera)
-        {
-            using (var connection = new SqliteConnection("Data Source=" + _app.DatabasePath + ";Pooling=False"))
-            {
-                connection.Open();
-                using (SqliteCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = "UPDATE [_CustomData] SET [Value] = @value WHERE [Property] = 'IRCamera'";
-                    command.Parameters.AddWithValue("@value", camera);
-                    Assert.Equal(1, command.ExecuteNonQuery());
-                }
-            }
-            typeof(ApplicationContext).GetMethod("UpdateCachedSetting", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(ApplicationContext.Current, new object[] { "IRCamera", camera });
-        }
     }
 }

@@ -5,7 +5,8 @@ using Xunit;
 namespace Fenrovo.Tests.Jobs
 {
     /// <summary>
-    /// Job 23: reports (totals, customer ranks, credit info) and the dashboard's cards.
+    /// Job 23: reports (totals, customer ranks, credit info, the Cylerex edition's in store
+    /// promotion) and the dashboard's cards.
     /// </summary>
     [Collection(AppCollection.Name)]
     public class ReportTests
@@ -91,6 +92,38 @@ namespace Fenrovo.Tests.Jobs
                 "WHERE p.[EmployeeID] = 1 AND date(p.[StartDate]) <= date('now', 'localtime') AND date(p.[StartDate], '+7 days') > date('now', 'localtime') AND i.[DayID] = " + dayID)[0][0]);
             var visits = Screens.FindViews<Fenrovo.CompactFramework.UI.Controls.ChartDashboardView>().Single(c => c.DashboardItem?.Name == "VisitsReport");
             Assert.Equal(customers, (long)visits.Chart.Entries.Sum(e => e.Value));
+        }
+
+        [Fact]
+        public void TheCylerexEditionsCardOpensTheInStorePromotion()
+        {
+            // The edition (the synced setting Customer) makes its local tables on a sync and its
+            // card at the login, which builds the dashboard; the sample's edition is put back.
+            _app.UseCustomSetting("Customer", "Cylerex");
+            try
+            {
+                _app.Sync();
+                _app.Restart();
+                _app.WalkToDashboard();
+                string screen = _app.Screen;
+                Assert.Contains("[dashboard_item_text] AppCompatTextView \"Big event colazione\"", screen);
+                // The card opens the navigation entry "Cylerex", hidden from the drawer.
+                Assert.DoesNotContain("Cylerex", screen);
+
+                _app.Do("click \"Big event colazione\"");
+                Screens.Settle(_app);
+                Assert.Equal("CylerexActivity", _app.Activity);
+                // A row per group and banner (Harbour Kiosk has no group), its customers counted by big event.
+                screen = _app.Screen;
+                Assert.Contains("rows 0-1 of 2", screen);
+                Assert.Contains("Brenton group | Insegna: FreshPoint | Potential:  1 | Agreed:  1 | Set up:  0 | Executed:  0", screen);
+            }
+            finally
+            {
+                _app.UseCustomSetting("Customer", "Lorlebex");
+                _app.Restart();
+                _app.WalkToDashboard();
+            }
         }
     }
 }
