@@ -109,6 +109,9 @@ namespace Fenrovo.Tests.Jobs
                 Assert.Contains("[dashboard_item_text] AppCompatTextView \"Big event colazione\"", screen);
                 // The card opens the navigation entry "Cylerex", hidden from the drawer.
                 Assert.DoesNotContain("Cylerex", screen);
+                // A slice per big-event item with the customers linked to it.
+                var card = Screens.FindViews<Fenrovo.CompactFramework.UI.Controls.ChartDashboardView>().Single(c => c.DashboardItem?.Name == "Cylerex");
+                Assert.Equal("Agreed 1, Executed 1, Potential 2, Set up 0", string.Join(", ", card.Chart.Entries.Select(e => e.LegendLabel + " " + e.ValueLabel)));
 
                 _app.Do("click \"Big event colazione\"");
                 Screens.Settle(_app);
