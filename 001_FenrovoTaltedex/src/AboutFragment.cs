@@ -203,7 +203,7 @@ namespace Fenrovo.Taltedex
             get
             {
                 return _rowsInfo ??
-                       (_rowsInfo = new[]
+                       (_rowsInfo = new List<TabularDataRowInfo>
                        {
                            new TabularDataRowInfo(Resource.Layout.ModuleRowItemHolderLayout, typeof(ModuleRowItemHolder), itemView => new ModuleRowItemHolder(itemView)),
                            new TabularDataRowInfo(Resource.Layout.FeatureRowItemHolderLayout, typeof(FeatureRowItemHolder), itemView => new FeatureRowItemHolder(itemView)),
