@@ -33,6 +33,15 @@ public class BluetoothSettingsFragment : Fenrovo.CompactFramework.UI.ListFragmen
 		this.Activity.RegisterReceiver(_receiverBrodcast, intentFilter);
 	}
 
+	public override void OnDestroyView() {
+		if (_receiverBrodcast != null) {
+			_receiverBrodcast.ReceiveEvent -= this.OnReceiverBrodcast_ReceiveEvent;
+			this.Activity.UnregisterReceiver(_receiverBrodcast);
+			_receiverBrodcast = null;
+		}
+		base.OnDestroyView();
+	}
+
 	async void OnReceiverBrodcast_ReceiveEvent(object sender, Fenrovo.Taltedex.Configuration.BroadcastReceiveEventArgs args) {
 		Intent intent = args.Intent;
 
