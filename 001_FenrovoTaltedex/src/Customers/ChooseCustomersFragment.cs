@@ -100,7 +100,7 @@ namespace Fenrovo.Taltedex.Customers
             if (_categories.Count > 0)
             {
                 outState.PutString ("_categories", JsonHelper.SerializeList<TabInfo> (_categories.Values.ToList()));
-                outState.PutInt("SelectedItemId", _navCategories.SelectedItemId);
+                outState.PutInt("SelectedItemId", _navCategories?.SelectedItemId ?? _selectedItemId);
             }
         }
 
