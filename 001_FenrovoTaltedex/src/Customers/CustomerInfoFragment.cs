@@ -64,9 +64,9 @@ namespace Fenrovo.Taltedex.Customers
  	        base.OnAppBarStateChanging(state, verticalOffset);
 
             // The toolbar title shows the name only while collapsed, when the large title is
-            // hidden; this dereferences SelectedCustomer without the null check used above.
+            // hidden; SelectedCustomer may be null here, as above.
             if(state==AppBarState.Collapsed)
-                Title = SelectedCustomer.Name;
+                Title = SelectedCustomer?.Name;
             else
                 Title = string.Empty;
         }
