@@ -28,7 +28,7 @@ namespace Fenrovo.Taltedex.Customers
 				arguments.PutString(CustomersMapViewProxy.CustomersIDsKey, JsonConvert.SerializeObject(presentationView.CustomersIDs));
 				// DayID goes through sbyte because Bundle stores signed bytes; the fragment
 				// converts it back, so 200 is written as -56 and read as 200.
-				arguments.PutByte(CustomersMapViewProxy.DayIDKey, Convert.ToSByte(presentationView.DayID));
+				arguments.PutByte(CustomersMapViewProxy.DayIDKey, unchecked((sbyte)presentationView.DayID));
 			}
 
 			return arguments;
