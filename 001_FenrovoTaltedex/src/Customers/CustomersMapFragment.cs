@@ -17,7 +17,7 @@ namespace Fenrovo.Taltedex.Customers
 			// passed to JsonConvert as null.
 			this.CustomersIDs = JsonConvert.DeserializeObject<IList<int>>(args.GetString(CustomersMapViewProxy.CustomersIDsKey));
 			// Bundle returns a signed byte, converted back to the byte range 0–255.
-			this.DayID = Convert.ToByte(args.GetByte(CustomersMapViewProxy.DayIDKey));
+			this.DayID = unchecked((byte)args.GetByte(CustomersMapViewProxy.DayIDKey));
 		}
 
 		#endregion
