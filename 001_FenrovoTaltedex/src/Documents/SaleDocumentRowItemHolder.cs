@@ -68,13 +68,15 @@ namespace Fenrovo.Taltedex.Documents
             InfoSmallWidget.SetHighlightedText(item.EmployeeName, highlightedText);
 
             // The due date is shown only if the layout has the widget and a due date is set;
-            // otherwise the visibility is left as it is.
+            // otherwise the widget, if present, is hidden.
             if (InfoLargeWidget != null && item.BusinessObject.DueDate.HasValue)
             {
                 // Due date
                 InfoLargeWidget.SetVisible(true);
                 InfoLargeWidget.SetText(UIHelper.BuildLabelText(Resources.ReceiptsView_DueDate, item.FormattedDueDate), true);
             }
+            else if (InfoLargeWidget != null)
+                InfoLargeWidget.SetVisible(false);
 
             // Total excl tax
             SetInfo(Info1Widget, FenrovoResources.CommonTexts_Value, item.FormattedValue, UIHelper.PrimaryColor);
