@@ -73,14 +73,19 @@ namespace Fenrovo.Taltedex.Documents
                             fs.Close();
                         }
                     }
+                    else
+                    {
+                        return false;
+                    }
                 }
             }
             catch (Exception exc)
             {
                 await HandleExceptionAsync(exc);
+                return false;
             }
 
-            // Returns true even when saving failed or no bitmap was produced.
+            // Returns true only when the bitmap was written.
             return true;
         }
         #endregion
