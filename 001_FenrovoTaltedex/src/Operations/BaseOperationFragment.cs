@@ -288,6 +288,8 @@ namespace Fenrovo.Taltedex.Operations
 		public void BeginUpdateHeaderLayout(bool clearItems = false)
 		{
 			_headerDetailView.BeginUpdateLayout();
+			if (clearItems)
+				_headerDetailView.Items.Clear();
 		}
 
 		public void EndUpdateHeaderLayout(bool rebind = false)
