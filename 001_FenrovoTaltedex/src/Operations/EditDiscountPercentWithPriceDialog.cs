@@ -281,7 +281,7 @@ namespace Fenrovo.Taltedex.Operations
             {
                 text = text.Replace(Config.Currency.Code, "");
             }
-            if (decimal.TryParse(text, out decimal value))
+            if (decimal.TryParse(text, out decimal value) && Config.InitialPrice != 0)
             {
                 // The discount is the fraction off the initial price, clamped to the range 0 to 1.
                 // For example, an initial price of 200 and a price of 150 give 0.25.
