@@ -462,7 +462,7 @@ namespace Fenrovo.Taltedex.Operations
 
         private void UpdateCustomerStockEditor(UProductRowItem productItem)
         {
-            var editor = EditorsPanel.GetEditorByTag(QuantityEditorType.Stock);
+            var editor = GetEditor(QuantityEditorType.Stock);
             if (editor != null)
             {
                 editor.SetValue(productItem.CustomerStock);
