@@ -19,7 +19,7 @@ namespace Fenrovo.Taltedex.Orders
 {
     /// <summary>
     /// Row holder for one undelivered proposal line. Editors show the undelivered main and retail
-    /// amounts and the customer stock, but only stock edits are written back.
+    /// amounts and the customer stock, and edits are written back to the item.
     /// </summary>
     class UndeliveredProposalRowItemHolder : CustomizableRowItemViewHolder<UndeliveredProposalRowItem, UndeliveredProposalsPresenter>
     {
@@ -304,8 +304,7 @@ namespace Fenrovo.Taltedex.Orders
         }
 
         /// <summary>
-        /// Only the stock editor writes back. Edits in the main or retail editors are not copied to
-        /// the item.
+        /// Copies the edited main, retail or stock value back to the item.
         /// </summary>
         private void OnNumberEditorValueChanged(object sender, EventArgs e)
         {
@@ -319,6 +318,14 @@ namespace Fenrovo.Taltedex.Orders
                 {
                     switch (quantityEditorType)
                     {
+                        case QuantityEditorType.Main:
+                            undeliveredProposalItem.Undelivered = editor.Value ?? 0;
+                            break;
+
+                        case QuantityEditorType.Retail:
+                            undeliveredProposalItem.RUndelivered = editor.Value ?? 0;
+                            break;
+
                         case QuantityEditorType.Stock:
                             undeliveredProposalItem.CustomerStock = editor.Value;
                             break;
