@@ -149,7 +149,7 @@ namespace Fenrovo.Taltedex.Prices
 
             // configure item text (label or info contents):
 
-            Text2Widget.SetVisible(!string.IsNullOrEmpty(item.Code));
+            Text2Widget.SetVisible(!string.IsNullOrEmpty(item.Code) || IsRenderedOnPhone);
 
             // On phones the two info widgets are hidden, so the code and today's total are merged
             // into the second text line instead; on tablets the total goes to Info2Widget.
