@@ -97,9 +97,12 @@ namespace Fenrovo.Taltedex.Products
 
             // internal state
 
-            outState.PutInt(nameof(_btnBarcode) + ".Visibility", (int)_btnBarcode.Visibility);
-            outState.PutInt(nameof(_btnFocus) + ".Visibility", (int)_btnFocus.Visibility);
-            outState.PutInt(nameof(_btnRecommended) + ".Visibility", (int)_btnRecommended.Visibility);
+            if (_btnBarcode != null)
+                outState.PutInt(nameof(_btnBarcode) + ".Visibility", (int)_btnBarcode.Visibility);
+            if (_btnFocus != null)
+                outState.PutInt(nameof(_btnFocus) + ".Visibility", (int)_btnFocus.Visibility);
+            if (_btnRecommended != null)
+                outState.PutInt(nameof(_btnRecommended) + ".Visibility", (int)_btnRecommended.Visibility);
             outState.PutBoolean(nameof(_isBarcodeActive), _isBarcodeActive);
             outState.PutInt(nameof(_productFilters), (int)_productFilters);
         }
