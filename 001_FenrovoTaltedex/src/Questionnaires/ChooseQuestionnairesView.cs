@@ -144,9 +144,10 @@ namespace Fenrovo.Taltedex.Questionnaires
 
                 if (!checkResult)
                 {
-                    // On refusal the item is set to unselected; the checkbox view is not redrawn
-                    // here.
+                    // On refusal the item is set to unselected and the checkbox view is redrawn
+                    // to match.
                     item.Selected = checkResult;
+                    base.UpdateSelection(item, item.Selected);
                 }
                 else
                 {
