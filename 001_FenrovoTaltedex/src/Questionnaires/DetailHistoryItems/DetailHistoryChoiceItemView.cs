@@ -164,6 +164,7 @@ namespace Fenrovo.Taltedex.Questionnaires.DetailHistoryItems
             }
             else
             {
+                _checkedItemPos = -1;
                 if (checkedItems?.Checked != null)
                 {
                     // Selects the first active option whose ID is stored. If none matches, the
