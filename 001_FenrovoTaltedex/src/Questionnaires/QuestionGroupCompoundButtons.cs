@@ -153,6 +153,7 @@ namespace Fenrovo.Taltedex.Questionnaires
                 // With titles, every button sits in one row, and each cell matches the title width
                 // so the columns line up. NoLines is 1 only when that row is wider than maxWidth.
                 WidthItem = widthTitle;
+                HeightItem = ViewGroup.LayoutParams.WrapContent;
                 NoItemsPerRow = _listCompoundButtons.Count;
                 ResponseWidth = NoItemsPerRow * WidthItem;
                 if ( ResponseWidth > maxWidth )
@@ -259,7 +260,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             int noLines = 0;
             int noItemsPerRow = 0;
             int maxWidth = 0;
-            int maxHeight = 200;
+            int maxHeight = 0;
 
             for ( int i = 0; i < _listCompoundButtons.Count; i++ )
             {
@@ -270,8 +271,8 @@ namespace Fenrovo.Taltedex.Questionnaires
 
 
                 maxWidth = Math.Max ( maxWidth, cb.MeasuredWidth );
-                // HeightItem becomes the smallest measured height, never above 200.
-                maxHeight = Math.Min ( maxHeight, cb.MeasuredHeight );
+                // HeightItem becomes the largest measured height.
+                maxHeight = Math.Max ( maxHeight, cb.MeasuredHeight );
             }
 
 
