@@ -13,7 +13,7 @@ namespace Fenrovo.Taltedex.Questionnaires
     /// Base row for one question. The operation is held weakly so the row does not keep it alive;
     /// members that need it skip their work once it is gone.
     /// </summary>
-    internal class QuestionRowItemHolder : RowItemViewHolder<QuestionRowItem>
+    internal partial class QuestionRowItemHolder : RowItemViewHolder<QuestionRowItem>
     {
         protected int _answerClassID;
 
