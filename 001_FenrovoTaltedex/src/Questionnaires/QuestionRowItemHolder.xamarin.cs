@@ -485,13 +485,19 @@ namespace Fenrovo.Taltedex.Questionnaires
                         this.DateTimePickerWidget.PickerStyle = this.PickerStyle;
                         this.DateTimePickerWidget.ValueChanged += OnDateTimePickerWidget_ValueChanged;
                     }
-                    // Runs only on first inflation. A picker that is already there keeps the value
-                    // it was last given and is only toggled.
+                    // Runs only on first inflation. A picker that is already there is given the
+                    // stored response again each time it is shown.
                     this.DateTimePickerWidget.Value = this.RowItem.DateTimeResponse.Value;
                     this.DateTimePickerWidget.Visibility = ViewStates.Visible;
                 }
                 else
                 {
+                    if (this.DateTimePickerWidget.Visibility != ViewStates.Visible)
+                    {
+                        this.DateTimePickerWidget.ValueChanged -= OnDateTimePickerWidget_ValueChanged;
+                        this.DateTimePickerWidget.Value = this.RowItem.DateTimeResponse.Value;
+                        this.DateTimePickerWidget.ValueChanged += OnDateTimePickerWidget_ValueChanged;
+                    }
                     this.DateTimePickerWidget.Visibility = (this.DateTimePickerWidget.Visibility != ViewStates.Visible) ? ViewStates.Visible : ViewStates.Gone;
                 }
             }
