@@ -45,7 +45,9 @@ namespace Fenrovo.Taltedex.Questionnaires
                         // it as its own edit. The old value is restored afterwards.
                         var old = _textFormatter.MyChange;
                         _textFormatter.MyChange = true;
+                        var selection = v.SelectionStart;
                         v.Text = v.Text.ToUpper();
+                        (v as EditText)?.SetSelection(Math.Min(selection, v.Text.Length));
                         _textFormatter.MyChange = old;
                     }
                 }
@@ -60,11 +62,11 @@ namespace Fenrovo.Taltedex.Questionnaires
                 var value = view.Text;
                 var textValue = !string.IsNullOrEmpty(value) ? value.ToString() : "";
                 // The last argument is true only when the question had no attempt yet.
-                var attempt = DataServices.QuestionnairesDataService.SetAnswerText(question.AnswerClassID, textValue, question.Attempts == 0);
+                var attempt = DataServices.QuestionnairesDataService.SetAnswerText(_answerClassID > 0 ? _answerClassID : question.AnswerClassID, textValue, question.Attempts == 0);
                 // The non-short-circuit | makes both notifications run even when the first one
                 // reports a change.
-                var changed = question.SetAnswer(attempt) && question.NotifyPropertiesChanged(QuestionField.Attempt) 
-                    | question.IsChanged && (question.IsNotApplicableAllowed && question.IsVisited || !question.IsNotApplicableAllowed) && question.NotifyPropertiesChanged(QuestionField.AttemptCount);
+                var changed = (question.SetAnswer(attempt) && question.NotifyPropertiesChanged(QuestionField.Attempt)) 
+                    | (question.IsChanged && (question.IsNotApplicableAllowed && question.IsVisited || !question.IsNotApplicableAllowed) && question.NotifyPropertiesChanged(QuestionField.AttemptCount));
                 if (question.IsNotApplicableAllowed && question.IsVisited)
                 {
                     // Entering an answer clears the not-applicable flag, but only once an attempt
@@ -87,6 +89,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             base.InitializeViews();
             _viewValue = ItemView.FindViewById<EditText>(Resource.Id.et_DataValue);
             _viewValueLayout = ItemView.FindViewById<TextInputLayout>(Resource.Id.til_DataValue);
+            _viewValue.OnFocusChangeListener = _focusChangeHandler;
             
             // Input is capped at the formatter's default text limit.
             _textFormatter = new TextFormatter(ItemView.Context, value => value.Length <= TextFormatter.DefaultTextLimit, _keyEventHandler);
