@@ -463,15 +463,16 @@ namespace Fenrovo.Taltedex.Questionnaires
         }
 
         /// <summary>
-        /// Finish calls back into OnDestroyActionMode, which re-enters here. Selections are cleared
-        /// first, so the re-entrant call finds an empty list.
+        /// Finish calls back into OnDestroyActionMode, which re-enters here. Selections and the
+        /// field are cleared first, so the re-entrant call finds an empty list and no mode.
         /// </summary>
         private void FinishActionMode()
         {
             ClearSelections();
-            _actionMode?.Finish();
+            var mode = _actionMode;
 
             _actionMode = null;
+            mode?.Finish();
         }
 
         #endregion
