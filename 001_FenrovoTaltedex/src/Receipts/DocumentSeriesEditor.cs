@@ -77,6 +77,7 @@ namespace Fenrovo.Taltedex.Receipts
 		private DocumentSeriesPartProperties _suffixProperties;
 		private Dictionary<string, string> _errors;
 		private string[] _internalValue;
+		private bool _isSettingValue;
 		#endregion
 		#region Controller event handlers
 		#region Events
@@ -281,7 +282,9 @@ namespace Fenrovo.Taltedex.Receipts
 					SetPropertyError("Number", Tra.Resources.DocumentSeries_MandatoryNumber);
 				}
 
-				Value = PutTextToValue(PART_NUMBER, newValue);
+				_number = newValue;
+				if (_isSettingValue) PutTextToValue(PART_NUMBER, newValue);
+				else Value = PutTextToValue(PART_NUMBER, newValue);
 			}
 		}
 		public string Prefix
@@ -390,7 +393,13 @@ namespace Fenrovo.Taltedex.Receipts
 		#region Public methods
 		public void SetValue(string value, bool suppressEvents = true)
 		{
-			if (!suppressEvents) Value = value;
+			if (!suppressEvents)
+			{
+				var oldValue = _value;
+				SetValue(value, true);
+				_value = oldValue;
+				Value = value;
+			}
 			else
 			{
 				if (string.IsNullOrEmpty(value))
@@ -417,12 +426,13 @@ namespace Fenrovo.Taltedex.Receipts
 					// and number, or number and suffix when the prefix is ReadOnly. Three parts
 					// fill all slots. Any other count leaves every part empty.
 					var parts = value.Split(PART_SEPARATOR_CHAR, StringSplitOptions.None);
+					_isSettingValue = true;
 					switch (parts.Length)
 					{
 						case 1:
 							{
 								Number = parts[0].Trim();
-								PutTextToValue(PART_NUMBER, parts[0].Trim());
+								PutTextToValue(PART_NUMBER, _number);
 								break;
 							}
 						case 2:
@@ -430,7 +440,7 @@ namespace Fenrovo.Taltedex.Receipts
 								if (PrefixProperties.HasFlag(DocumentSeriesPartProperties.ReadOnly))
 								{
 									Number = parts[0].Trim();
-									PutTextToValue(PART_NUMBER, parts[0].Trim());
+									PutTextToValue(PART_NUMBER, _number);
 									_suffix = parts[1].Trim();
 									PutTextToValue(PART_SUFFIX, parts[1].Trim());
 								}
@@ -439,7 +449,7 @@ namespace Fenrovo.Taltedex.Receipts
 									_prefix = parts[0].Trim();
 									PutTextToValue(PART_PREFIX, parts[0].Trim());
 									Number = parts[1].Trim();
-									PutTextToValue(PART_NUMBER, parts[1].Trim());
+									PutTextToValue(PART_NUMBER, _number);
 								}
 								break;
 							}
@@ -448,12 +458,13 @@ namespace Fenrovo.Taltedex.Receipts
 								_prefix = parts[0].Trim();
 								PutTextToValue(PART_PREFIX, parts[0].Trim());
 								Number = parts[1].Trim();
-								PutTextToValue(PART_NUMBER, parts[1].Trim());
+								PutTextToValue(PART_NUMBER, _number);
 								_suffix = parts[2].Trim();
 								PutTextToValue(PART_SUFFIX, parts[2].Trim());
 								break;
 							}
 					}
+					_isSettingValue = false;
 				}
 				// _value keeps the string as given, including spaces around the dots, rather than
 				// the trimmed join.
