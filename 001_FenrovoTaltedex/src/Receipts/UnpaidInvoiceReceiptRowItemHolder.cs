@@ -64,14 +64,17 @@ namespace Fenrovo.Taltedex.Receipts
 
             SetInfo(Info1Widget, AppStrings.CommonTexts_Value, item.FormattedValue, UIHelper.PrimaryColor);
             SetInfo(Info2Widget, AppStrings.CommonTexts_TotalValue, item.FormattedTotalValue, UIHelper.TextColor);
-            // Without a due date the third column is left as it was, which on a reused row may
-            // still hold an earlier item's text.
+            // Without a due date the third column is cleared.
             if (item.DueDate.HasValue)
             {
                 // A due date today or later uses normal text; only a past date gets the warning
                 // colour.
                 SetInfo(Info3Widget, AppStrings.ReceiptsView_DueDate, item.FormattedDueDate,
                     DateTime.Compare(item.DueDate.Value, DateTime.Today) >= 0 ? UIHelper.TextColor : UIHelper.WarningColor);
+            }
+            else
+            {
+                SetInfo(Info3Widget, string.Empty, string.Empty, UIHelper.TextColor);
             }
         }
 
