@@ -111,6 +111,10 @@ namespace Fenrovo.Taltedex.Stocks
 					UIHelper.BuildLabelText(Properties.Resources.CommonTexts_Code, item.ProductCode, " ", highlightedText),
 					true);
 			}
+			else
+			{
+				Text2Widget.Text = string.Empty;
+			}
 
 			// Decimal places and display format come from the measure unit, so a product counted
 			// in whole units and one sold by weight show different precision.
