@@ -72,13 +72,16 @@ namespace Fenrovo.Taltedex.Stocks
 			SetIcon(item.ImagePath, Resource.Drawable.stock_small, 1f, false);
 			Text1Widget.SetHighlightedText(item.ProductName, highlightedText);
 
-			// With no code, the second line is not set here, so whatever text it already holds
-			// stays.
+			// With no code, the second line is cleared so no earlier text stays.
 			if (!string.IsNullOrEmpty(item.ProductCode))
 			{
 				Text2Widget.SetText(
 					UIHelper.BuildLabelText(Properties.Resources.CommonTexts_Code, item.ProductCode, " ", highlightedText),
 					true);
+			}
+			else
+			{
+				Text2Widget.Text = string.Empty;
 			}
 
 			// Colours show whether stock exists: primary above zero, plain text at zero or below.
