@@ -79,6 +79,7 @@ namespace Fenrovo.Taltedex.Supervisors
             // then applies only to the name.
             if (item.BusinessObject.ControlPrepareDate.HasValue)
             {
+                Text2Widget.SetVisible(true, true);
                 Text2Widget.SetText(UIHelper.BuildLabelText(PresentationResources.Controls_PreparedDate, item.FormattedControlPrepareDate), true);
                 Text2Widget.SetTextColor(textColor);
             }
