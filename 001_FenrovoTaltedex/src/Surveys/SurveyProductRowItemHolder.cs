@@ -196,8 +196,8 @@ namespace Fenrovo.Taltedex.Surveys
             bool isVisitStarted = Presenter?.View.SurveyVisitInfo != null;
             if (_isPackageItem)
             {
-                // Editor visibility is not toggled in pack mode, so when the field is absent the
-                // editor keeps whatever the previous bind left in it.
+                // The pack editor is shown only when the product has a pack field.
+                EditorsPanel.SetEditorVisible(0, item.BusinessObject.HasPackField, true);
                 if (item.BusinessObject.HasPackField)
                 {
                     var editor = EditorsPanel.GetEditor(0);
