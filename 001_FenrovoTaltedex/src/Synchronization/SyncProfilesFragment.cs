@@ -180,6 +180,9 @@ namespace Fenrovo.Taltedex.Synchronization
                 _profilesPopupMenu.Menu.SetGroupCheckable(0, true, true);
             }
 
+            for (int i = 0; i < LocalSettings.Instance.SyncProfiles.Count; i++)
+                _profilesPopupMenu.Menu.FindItem(i)?.SetChecked(LocalSettings.Instance.SyncProfiles[i].Name == LocalSettings.Instance.CurrentSyncProfile);
+
             _profilesPopupMenu.Show();
             await ShowNotificationAsync("Current profile click");
         }
@@ -224,6 +227,7 @@ namespace Fenrovo.Taltedex.Synchronization
                 _itemServerUrl.Text = string.Empty;
             else
             {
+                _itemServerUrl.Text = string.Empty;
                 // viditeľnosť polí s prefixom
                 for(int i = 0; i < syncServer.Urls.Count; i++)
                 {
