@@ -274,8 +274,8 @@ namespace Fenrovo.Taltedex.Synchronization
         public void NotifyUpgradeDatabaseFinish(bool success)
         {
             Activity.Window.ClearFlags(WindowManagerFlags.KeepScreenOn);
-            _lblWelcome.Text = "Actualizare reusita";
-            _lblWelcomeDetails.Text = "Actualizarea bazei de date s-a incheiat cu success";
+            _lblWelcome.Text = success ? "Actualizare reusita" : "Actualizare esuata";
+            _lblWelcomeDetails.Text = success ? "Actualizarea bazei de date s-a incheiat cu success" : "Actualizarea bazei de date a esuat";
 
             if (success)
             {
