@@ -149,16 +149,30 @@ namespace Fenrovo.CompactFramework.ComponentModel
                         item = _list[e.NewIndex];
                         addedToFilletered = false;
 
+                        if (_filtered)
+                        {
+                            foreach (ListItem li in _filterIndex)
+                            {
+                                if (li.BaseIndex >= e.NewIndex)
+                                {
+                                    li.BaseIndex++;
+                                }
+                            }
+                        }
+
                         if (_filtered && _filterSpecification.IsSatisfiedBy(item))
                         {
-                            _filterIndex.Add(new ListItem(item, e.NewIndex));
+                            var filterPosition = _filterIndex.FindIndex(entry => entry.BaseIndex > e.NewIndex);
+                            if (filterPosition < 0)
+                                filterPosition = _filterIndex.Count;
+                            _filterIndex.Insert(filterPosition, new ListItem(item, e.NewIndex));
                             addedToFilletered = true;
 
                             // With a sort active the event is raised further down, using the
                             // sorted position, so it is not raised here a second time.
                             if (!_sorted)
                             {
-                                OnListChanged(new ListChangedEventArgs(e.ListChangedType, _filterIndex.Count - 1));
+                                OnListChanged(new ListChangedEventArgs(e.ListChangedType, filterPosition));
                             }
                         }
 
@@ -209,7 +223,8 @@ namespace Fenrovo.CompactFramework.ComponentModel
                             {
                                 // The entry is replaced so its Key holds the current item.
                                 _filterIndex[currentIndex] = new ListItem(_list[e.NewIndex], e.NewIndex);
-                                OnListChanged(new ListChangedEventArgs(e.ListChangedType, currentIndex));
+                                if (!_sorted)
+                                    OnListChanged(new ListChangedEventArgs(e.ListChangedType, currentIndex));
                             }
                         }
 
@@ -217,7 +232,9 @@ namespace Fenrovo.CompactFramework.ComponentModel
                         {
                             // Only the item's existing sorted position is reported; the sort index
                             // is not rebuilt, so a changed sort key does not move the item.
-                            OnListChanged(new ListChangedEventArgs(e.ListChangedType, GetCurrentIndex(e.NewIndex)));
+                            var sortedPosition = GetCurrentIndex(e.NewIndex);
+                            if (sortedPosition > -1)
+                                OnListChanged(new ListChangedEventArgs(e.ListChangedType, sortedPosition));
                         }
 
                         break;
@@ -789,7 +806,10 @@ namespace Fenrovo.CompactFramework.ComponentModel
         /// </summary>
         public void Insert(int index, T item)
         {
-            InsertCore(GetOriginalIndex(index), item);
+            if (index == Count)
+                AddCore(item);
+            else
+                InsertCore(GetOriginalIndex(index), item);
         }
 
         public void RemoveAt(int index)
@@ -842,7 +862,7 @@ namespace Fenrovo.CompactFramework.ComponentModel
                     // Track all unsorted and unfiltered items in the define order of the inner list
                     // in case of clearing the whole raw list
                     for(var i = 0; i < _list.Count; i++)
-                        TrackDeletedItem(i, _list[i]);
+                        TrackDeletedItem(0, _list[i]);
                 }
                 _list.Clear();
             }
