@@ -220,8 +220,9 @@ namespace Fenrovo.CompactFramework.DataAccess
             command.Parameters[parameter.ParameterName].Value = parameter.Value;
           }
         }
-        // Returning here also skips re-assigning the transaction, so a cached command keeps
-        // whatever transaction (or none) it was first prepared with.
+        // A command on the permanent connection follows the current transaction (or none).
+        if (command.Connection == _connection)
+          command.Transaction = _transaction;
         return;
       }
 
@@ -1054,8 +1055,8 @@ namespace Fenrovo.CompactFramework.DataAccess
         // Starting a new transaction drops any previous one without committing it, so its pending
         // changes are lost.
         DisposeHelper.DisposeAndNullify(ref _transaction);
-        // The transaction lives on the shared connection; PrepareCommand attaches it only to
-        // commands that are not yet prepared.
+        // The transaction lives on the shared connection; PrepareCommand attaches it to
+        // commands that use the shared connection.
         _transaction = GetConnection().BeginTransaction();
       }
       catch (Exception ex)
