@@ -117,7 +117,7 @@ namespace Fenrovo.CompactFramework.DataAccess
         return Enum.GetUnderlyingType(type);
       // If it's a nullable type get underlying type
       if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Nullable<>))
-        return Nullable.GetUnderlyingType(type);
+        return ResolveType(Nullable.GetUnderlyingType(type));
       return type;
     }
     #endregion
