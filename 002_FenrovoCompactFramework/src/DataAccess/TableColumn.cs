@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Text;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.CompactFramework.Utils.Extensions;
@@ -73,16 +74,20 @@ namespace Fenrovo.CompactFramework.DataAccess
 				if (dataType == typeof(string))
 				{
 					// String defaults are quoted with single quotes doubled; booleans become 1 or
-					// 0; any other value is written with its ToString form.
+					// 0; dates are quoted; any other value is written in its invariant form.
 					field.AppendFormat(" DEFAULT '{0}'", Convert.ToString(DefaultValue).Replace("'", "''"));
 				}
 				else if (dataType == typeof(bool))
 				{
 					field.AppendFormat(" DEFAULT {0}", ((bool)TypeHelper.ConvertValue(DefaultValue, typeof(bool)) ? "1" : "0"));
 				}
+				else if (DefaultValue is DateTime)
+				{
+					field.AppendFormat(" DEFAULT '{0}'", ((DateTime)DefaultValue).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture));
+				}
 				else
 				{
-					field.AppendFormat(" DEFAULT {0}", DefaultValue);
+					field.AppendFormat(CultureInfo.InvariantCulture, " DEFAULT {0}", DefaultValue);
 				}
 			}
 
