@@ -86,9 +86,12 @@ namespace Fenrovo.CompactFramework.Logging
 
         protected virtual void OnDispose(bool disposing)
         {
-            // Only the timer is released; entries still pending are not flushed here.
+            // The timer is released, then entries still pending are written before returning.
             if (disposing)
+            {
                 DisposeHelper.DisposeAndNullify(ref _timer);
+                Task.Run(() => FlushAsync()).GetAwaiter().GetResult();
+            }
         }
     }
 }
