@@ -268,26 +268,24 @@ namespace Fenrovo.CompactFramework.Media {
 				InSampleSize = ComputeInSampleSize(imageSize, newSize)
 			};
 			Bitmap resizedBitmap = BitmapFactory.DecodeFile(imagePath, options);
-			// Cropping mode fills newSize by scaling the longer side to the target and centring
-			// the overflow. It is meant for a square target, because only one dimension of newSize
-			// is used.
+			// Cropping mode fills newSize by scaling the image until it covers the target and
+			// centring the overflow. Both dimensions of newSize are used, so any target shape
+			// works.
 			if (!keepAspectRatio) {
 				int originalWidth = resizedBitmap.Width;
 				int originalHeight = resizedBitmap.Height;
-				float scale;
+				float scale = Math.Max((float)newSize.Width / originalWidth, (float)newSize.Height / originalHeight);
 				float excess;
 				PointF center;
-				if (originalWidth > originalHeight) {
-					scale = (float)newSize.Width / originalWidth;
-					excess = scale * (originalWidth - originalHeight);
+				if ((long)originalWidth * newSize.Height > (long)originalHeight * newSize.Width) {
+					excess = scale * originalWidth - newSize.Width;
 					center = new PointF(excess / 2f, 0);
 				} else {
-					scale = (float)newSize.Height / originalHeight;
-					excess = scale * (originalHeight - originalWidth);
+					excess = scale * originalHeight - newSize.Height;
 					center = new PointF(0, excess / 2f);
 				}
 
-				RectF rectf = new RectF(-center.X, -center.Y, scale * originalWidth + excess, scale * originalHeight + excess);
+				RectF rectf = new RectF(-center.X, -center.Y, scale * originalWidth - center.X, scale * originalHeight - center.Y);
 				Bitmap newBitmap = Bitmap.CreateBitmap(Application.Context.Resources.DisplayMetrics, newSize.Width, newSize.Height, resizedBitmap.GetConfig());
 				using(Canvas canvas = new Canvas(newBitmap)) {
 					canvas.DrawBitmap(resizedBitmap, null, rectf, null);
