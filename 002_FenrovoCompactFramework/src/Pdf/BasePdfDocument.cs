@@ -74,6 +74,14 @@ namespace Fenrovo.CompactFramework.Pdf
 				{
 					DrawText( columnDescription.Caption, columnDescription.Width, height, hasBorder, columnDescription.IsNumeric ? HorizontalAlignment.Right : HorizontalAlignment.Left, style );
 				}
+
+				// A last column of width -1 has already ended the line.
+				if( _x != HorizontalMargin )
+				{
+					_x = HorizontalMargin;
+					_y += height;
+					_currentLineIndex++;
+				}
 			}
 
 			if( dataSource != null )
@@ -135,6 +143,13 @@ namespace Fenrovo.CompactFramework.Pdf
 								{
 									DrawText( columnDescription.Caption, columnDescription.Width, height2, hasBorder, columnDescription.IsNumeric ? HorizontalAlignment.Right : HorizontalAlignment.Left, style2 );
 								}
+
+								if( _x != HorizontalMargin )
+								{
+									_x = HorizontalMargin;
+									_y += height2;
+									_currentLineIndex++;
+								}
 							}
 						}
 
@@ -142,12 +157,18 @@ namespace Fenrovo.CompactFramework.Pdf
 						{
 							DrawText( dataMemberValueMap[columnDescription.DataMember], columnDescription.Width, height, hasBorder, columnDescription.IsNumeric ? HorizontalAlignment.Right : HorizontalAlignment.Left, style );
 						}
+
+						if( _x != HorizontalMargin )
+						{
+							_x = HorizontalMargin;
+							_y += height;
+							_currentLineIndex++;
+						}
 					}
 				}
 
-				// The row cells are never moved to a new line, so each DrawText call adds its
-				// width to _x. Only this single increment of the line index follows the whole
-				// table.
+				// Each row moves the cursor to a new line; one more increment of the line index
+				// follows the whole table.
 				_currentLineIndex++;
 			}
 		}
@@ -380,13 +401,13 @@ namespace Fenrovo.CompactFramework.Pdf
 				{
 					var height = _linesHeight[i];
 
-					if( y + height < pageHeight - (VerticalMargin + FooterHeight) )
+					if( y + height <= pageHeight - (VerticalMargin + FooterHeight) )
 					{
 						y += height;
 					}
 					else
 					{
-						y = VerticalMargin + HeaderHeight;
+						y = VerticalMargin + HeaderHeight + height;
 					}
 				}
 			}
