@@ -167,7 +167,7 @@ namespace Fenrovo.CompactFramework.Presentation
             writer.WritePropertyValue(nameof(_description), _description, null);
             writer.WritePropertyValue(nameof(_action), _action, null);
             writer.WritePropertyValue(nameof(_imageName), _imageName, null);
-            writer.WritePropertyValue(nameof(_visible), _visible, false);
+            writer.WritePropertyValue(nameof(_visible), _visible, true);
             writer.WritePropertyCustomObject(nameof(_tag), _tag);
         }
 
