@@ -104,7 +104,7 @@ namespace Fenrovo.CompactFramework.Printing
         {
             SendEscape(PrinterEscapeSequence.Finalize);
 
-            if (_sendMode == PrinterSendMode.Complete)
+            if (_sendMode == PrinterSendMode.Complete || _sendMode == PrinterSendMode.Line)
             {
                 // GetBuffer returns the internal array, which can be longer than the data, so only
                 // Length bytes are sent. The stream is then reset for reuse without reallocating.
