@@ -48,11 +48,11 @@ namespace Fenrovo.CompactFramework.Printing
             {
                 Disconnect();
             }
-            // DefaultAdapter is null on a device without Bluetooth, so the IsEnabled check would
-            // then throw a NullReferenceException instead of a PrintingException.
+            // DefaultAdapter is null on a device without Bluetooth; that case is reported the
+            // same way as a disabled adapter.
             var adapter = BluetoothAdapter.DefaultAdapter;
 
-            if (!adapter.IsEnabled)
+            if (adapter == null || !adapter.IsEnabled)
             {
                 throw new PrintingException(Fenrovo.CompactFramework.Properties.Resources.Printing_BluetoothNotStarted);
             }
