@@ -364,7 +364,8 @@ namespace Fenrovo.CompactFramework.Reflection
 				// A write-only property has no getter, so the setter decides whether it is static.
 				var method = runtimeProperty.GetMethod ?? runtimeProperty.SetMethod;
 
-				if (method != null && method.IsStatic)
+				if (method != null && (method.IsStatic ||
+					!(runtimeProperty.GetMethod?.IsPublic == true || runtimeProperty.SetMethod?.IsPublic == true)))
 				{
 					continue;
 				}
