@@ -288,7 +288,7 @@ namespace Fenrovo.CompactFramework.Serialization
 									}
 								}
 								else
-									result.Add(reader.Value);
+									result.Add(reader.Value.ConvertValue(itemType));
 							}
 							else
 								arrayCompleted = true;
@@ -310,6 +310,7 @@ namespace Fenrovo.CompactFramework.Serialization
 			string currentProperty = null;
 			IList result = null;
 			var isBindingList = false;
+			Type itemType = null;
 			bool isJsonSerializable = false;
 			while (!readCompleted && reader.Read())
 			{
@@ -323,7 +324,7 @@ namespace Fenrovo.CompactFramework.Serialization
 						isBindingList = Convert.ToBoolean(reader.Value);
 					else if (currentProperty == "itemType")
 					{
-						var itemType = Type.GetType(Convert.ToString(reader.Value));
+						itemType = Type.GetType(Convert.ToString(reader.Value));
 						isJsonSerializable = typeof(IJsonSerializable).IsAssignableFrom(itemType);
 						result = Activator.CreateInstance((isBindingList ? typeof(BindingList<>) : typeof(List<>)).MakeGenericType(new[] { itemType })) as IList;
 					}
@@ -340,7 +341,7 @@ namespace Fenrovo.CompactFramework.Serialization
 									result.Add(jsonItem);
 								}
 								else
-									result.Add(reader.Value);
+									result.Add(reader.Value.ConvertValue(itemType));
 							}
 							else
 								arrayCompleted = true;
