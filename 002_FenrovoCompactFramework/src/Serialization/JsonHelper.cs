@@ -140,7 +140,7 @@ namespace Fenrovo.CompactFramework.Serialization
 
 		public static string SerializeUTCDateTime(DateTime dateTime)
 		{
-			return JsonConvert.SerializeObject( new DateTime( dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second ).ToUniversalTime(), new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc } ).Trim( '"' );
+			return JsonConvert.SerializeObject( new DateTime( dateTime.Year, dateTime.Month, dateTime.Day, dateTime.Hour, dateTime.Minute, dateTime.Second, dateTime.Kind ).ToUniversalTime(), new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc } ).Trim( '"' );
 		}
 
 		#endregion
