@@ -27,7 +27,7 @@ namespace Fenrovo.CompactFramework.Utils.Extensions
 		/// <param name="value">The value.</param>
 		public static string RemoveDiacritics(this string value)
 		{
-			if (value.IsNormalized(NormalizationForm.FormD)) return value;
+			if (value.Length == 0) return value;
 			var sb = new StringBuilder();
 			string decomposed = value.Normalize(NormalizationForm.FormD);
 			for (int index = 0; index < decomposed.Length; index++)
