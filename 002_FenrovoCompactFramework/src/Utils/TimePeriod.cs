@@ -395,8 +395,8 @@ namespace Fenrovo.CompactFramework.Utils
         {
             // Invariant culture so the text can be read back on a device with another locale; read
             // order must match this write order.
-            writer.WriteElementString("Start", this._start.ToString(CultureInfo.InvariantCulture));
-            writer.WriteElementString("End", this._end.ToString(CultureInfo.InvariantCulture));
+            writer.WriteElementString("Start", this._start.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffffff", CultureInfo.InvariantCulture));
+            writer.WriteElementString("End", this._end.ToString("yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fffffff", CultureInfo.InvariantCulture));
             writer.WriteElementString("Kind", this._kind.ToString());
         }
 
