@@ -120,9 +120,10 @@ namespace Fenrovo.CompactFramework.Utils
             else if (listType.GetInterfaces().Any(interfaceType =>
                 interfaceType.IsGenericType && (interfaceType.GetGenericTypeDefinition() == typeof(IList<>))))
             {
-                // Takes the first generic argument of the list's own type, so an empty or
-                // null-first list may still yield null.
-                result = listType.GetGenericArguments()[0];
+                // Takes the generic argument of the list's IList<> interface, so derived list
+                // types without generic parameters of their own still yield the item type.
+                result = listType.GetInterfaces().First(interfaceType =>
+                    interfaceType.IsGenericType && (interfaceType.GetGenericTypeDefinition() == typeof(IList<>))).GetGenericArguments()[0];
             }
             return result;
         }
@@ -242,9 +243,10 @@ namespace Fenrovo.CompactFramework.Utils
             }
 			if (sourceType.IsEnum)
 			{
-			    if (type == Enum.GetUnderlyingType(sourceType))
+			    Type numberType = IsNullable(type) ? Nullable.GetUnderlyingType(type) : type;
+			    if (numberType == Enum.GetUnderlyingType(sourceType))
                 {
-                    return Convert.ChangeType(value, type);
+                    return Convert.ChangeType(value, numberType);
                 }
 			    if (type == typeof (String))
 			    {
