@@ -398,6 +398,18 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
 			// Drops the cached column list so a table rebuilt under the same name is read again.
 			if (this._tablesStructure != null)
 				this._tablesStructure.Remove(tableName);
+			if (this._preparedCommands != null)
+			{
+				foreach (var suffix in new[] { "_insert", "_delete", "_update", "_select", "_select_fast" })
+				{
+					SqliteCommand cached;
+					if (this._preparedCommands.TryGetValue(tableName + suffix, out cached))
+					{
+						cached.Dispose();
+						this._preparedCommands.Remove(tableName + suffix);
+					}
+				}
+			}
 			using (SqliteCommand comm = this._conn.CreateCommand())
 			{
 				comm.CommandText = "DROP TABLE " + QuoteIdentifier(tableName);
@@ -781,6 +793,8 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
 					keyCol = QuoteIdentifier(GuidField);
 					keyVal = guid;
 				}
+				if (keyCol == null)
+					throw;
 				using (SqliteCommand comm = this._conn.CreateCommand())
 				{
 					// The key value is an int put into the SQL text directly; the column name goes
@@ -791,9 +805,10 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
 					if (luid != null && luid != DBNull.Value)
 						return Convert.ToInt32(luid);
 				}
+				throw;
 			}
 
-			// Returns 0 when nothing was inserted and no matching row was found.
+			// Returns 0 when the insert changed no row; a failed insert with no matching row throws.
 			return 0;
 		}
 		public int ExecuteUpdate(string tableName, byte[] data, int luid, int guid)
