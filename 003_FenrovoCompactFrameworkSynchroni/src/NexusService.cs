@@ -152,6 +152,16 @@ namespace Fenrovo.CompactFramework.Synchronization
 
                     _notifier.NotifyError(null, e);
                     isOk = false;
+
+                    if (_sqlHelper != null)
+                        _sqlHelper.Dispose();
+
+                    _sqlHelper = null;
+
+                    if (_fileNewApk != null)
+                        _fileNewApk.Dispose();
+
+                    _fileNewApk = null;
                     throw e;
                 }
                 catch (Exception e)
@@ -742,7 +752,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     {
                         foreach (Item item in r.Items)
                         {
-                            if (item.Meta.Action == ReqClientAction.INSTALL)
+                            if (item.Meta != null && item.Meta.Action == ReqClientAction.INSTALL)
                             {
                                 //Delete t
                                 _sqlHelper.DeleteTable(item.Data.StringValue);
