@@ -100,9 +100,21 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol
 			if(lLength > (_lTotalSize - _lCurrentOffset))
 				lLength = (int)(_lTotalSize - _lCurrentOffset);
 			byte[] aToReturn = new byte[lLength];
-			_oFS.Read(aToReturn, 0, lLength);
-			// The offset advances by the requested length, not by what Read actually returned.
-			_lCurrentOffset += lLength;
+			int nRead = 0;
+			while(nRead < lLength)
+			{
+				int n = _oFS.Read(aToReturn, nRead, lLength - nRead);
+				if(n <= 0)
+				{
+					// The file ended early: the chunk and the transfer end with what was read.
+					Array.Resize(ref aToReturn, nRead);
+					_lTotalSize = _lCurrentOffset + nRead;
+					break;
+				}
+				nRead += n;
+			}
+			// The offset advances by the number of bytes actually read.
+			_lCurrentOffset += nRead;
 			return aToReturn;
 		}
 
