@@ -55,6 +55,10 @@ namespace Fenrovo.CompactFramework.UI.Animations
                     .SetListener(null);
                 FadeInAnimator.Start();
             }
+            else
+            {
+                _fadeInView.Alpha = 1;
+            }
 
             FadeOutAnimator.Cancel();
             if (_fadeOutView.Visibility != ViewStates.Gone)
