@@ -1272,6 +1272,7 @@ namespace Fenrovo.CompactFramework.UI
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await HandleExceptionAsync(ex);
             }
         }
