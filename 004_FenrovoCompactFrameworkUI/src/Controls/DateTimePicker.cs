@@ -122,9 +122,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
                 // A different value re-syncs the pickers and raises ValueChanged at once, without
                 // the 500 ms delay.
-                if (_value != value)
+                if (_value != validatedDateTime)
                 {
-                    _value = value;
+                    _value = validatedDateTime;
 
                     InitializePickers();
                     OnValueChanged();
