@@ -130,6 +130,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 case "Checked":
                 case "CheckedText":
                 case "UncheckedText":
+                    CheckBoxWidget.Checked = owner.Checked;
                     UpdateCheckText(owner.Checked);
 
                     break;
@@ -173,7 +174,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         private void OnCheckBoxWidgetCheckedChange(object sender, CompoundButton.CheckedChangeEventArgs e)
         {
-            // This handler only updates the side text. It does not write the owner's Checked.
+            // This handler only updates the side text. The item's CheckBoxCheckedBinding writes the
+            // choice, once validated, to the data source, which binds it back to Checked.
             UpdateCheckText(e.IsChecked);
         }
         
