@@ -224,7 +224,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
         /// <param name="e">A <see cref="DetailItemValidatingEventArgs"/> that contains the event data.</param>
         protected override void OnValidating(DetailItemValidatingEventArgs e)
         {
-            // The binding delivers a spinner position; it is swapped for the entry's ID before
+            // The binding delivers a spinner position; it is swapped for the entry's value before
             // validation runs, so validators always see a value, not a position.
             int index = Convert.ToInt32(e.NewValue);
             e.NewValue = GetValue(index);
@@ -456,8 +456,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 return this.EmptySelectionText;
             }
 
-            // Only IBusinessObject entries can match; other entries are skipped but still count
-            // toward the position.
+            // Only IBusinessObject entries can match; only entries listed by GetComboBoxEntries
+            // count toward the position.
+            int listed = 0;
             for (int i = 0; i < DataSource.Count; i++)
             {
                 if (DataSource[i] is IBusinessObject bo)
@@ -467,12 +468,14 @@ namespace Fenrovo.CompactFramework.UI.Controls
                     if (Equals(value, bo.GetPropertyValue(ValueMember)))
                     {
                         // The shift matches the empty entry inserted at position 0 by
-                        // GetComboBoxEntries. Example: a match at DataSource[2] gives position 3
+                        // GetComboBoxEntries. Example: a match at list position 2 gives position 3
                         // with an empty entry, 2 without.
-                        index = i + (AllowEmptySelection ? 1 : 0);
+                        index = listed + (AllowEmptySelection ? 1 : 0);
                         return Convert.ToString(bo.GetPropertyValue(DisplayMember));
                     }
                 }
+                if (IsListed(DataSource[i]))
+                    listed++;
             }
             // An unmatched value is shown with EmptySelectionText, selecting the empty entry when
             // it exists.
@@ -482,7 +485,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
         }
 
         /// <summary>
-        /// Maps a spinner position back to the entry ID; returns null when no adapter is attached
+        /// Maps a spinner position back to the entry value; returns null when no adapter is attached
         /// or the empty entry is selected.
         /// </summary>
         internal object GetValue(int index)
@@ -492,7 +495,20 @@ namespace Fenrovo.CompactFramework.UI.Controls
             // yields null instead of the sentinel ID.
             if (index == 0 && AllowEmptySelection && value != null && value.Id == int.MinValue)
                 return null;
+            if (value != null && DataSource != null)
+            {
+                foreach (var o in DataSource)
+                {
+                    if (o is IIdentityObject<int> io && io.ID == value.Id && o is IBusinessObject bo)
+                        return bo.GetPropertyValue(ValueMember);
+                }
+            }
             return value?.Id;
+        }
+
+        private bool IsListed(object o)
+        {
+            return o is IIdentityObject && (!HideInactiveEntries || ((o as IStatusObject)?.IsActive ?? true));
         }
 
         #region ICommandHolder Members
