@@ -64,6 +64,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
 		private int? _preferredHeight;
 		private Marker _unboundMarker;
+		private Marker _currentPositionMarker;
 		private IList<Marker> _locationsMarkers = new List<Marker>();
 
 		const int DefaultMapHeight = 300;
@@ -109,6 +110,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
 			// Markers are disposed before the MapView that holds them.
 			DisposeHelper.DisposeAndNullify(ref _unboundMarker);
+			DisposeHelper.DisposeAndNullify(ref _currentPositionMarker);
 			IEnumerable<Marker> locationsMarkers = _locationsMarkers;
 			DisposeHelper.DisposeAndNullify<Marker>(ref locationsMarkers);
 
@@ -132,7 +134,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
 			switch (propertyName)
 			{
 				case DetailMapItem.LocationsProperty:
-					UpdateLocations();
+					if (GoogleMap != null)
+						UpdateLocations();
 					break;
 			}
 		}
@@ -253,8 +256,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 		}
 
 		/// <summary>
-		/// With markout, a marker is added on every call and never replaced, so repeated calls
-		/// stack up markers.
+		/// With markout, the previous current-position marker is replaced by a new one.
 		/// </summary>
 		internal void UpdateCurrentPosition(GpsPoint currentPosition, bool markout = false)
 		{
@@ -269,13 +271,16 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
 				if (markout)
 				{
+					if (_currentPositionMarker != null)
+						_currentPositionMarker.Remove();
+
 					var markerOptions = new MarkerOptions();
 					markerOptions.SetPosition(latLng)
 						.SetTitle(title);
 
 					markerOptions.SetIcon(BitmapDescriptorFactory.DefaultMarker(BitmapDescriptorFactory.HueOrange));
 
-					_locationsMarkers.Add(GoogleMap.AddMarker(markerOptions));
+					_currentPositionMarker = GoogleMap.AddMarker(markerOptions);
 				}
 			}
 		}
@@ -302,9 +307,14 @@ namespace Fenrovo.CompactFramework.UI.Controls
 						new LatLng(location.Latitude, location.Longitude));
 				}
 
-				// The current position is added after the location markers, so its marker gets the
-				// next index after them.
-				if (currentPosition != null)
+				while (_locationsMarkers.Count > locations.Length)
+				{
+					_locationsMarkers[_locationsMarkers.Count - 1].Remove();
+					_locationsMarkers.RemoveAt(_locationsMarkers.Count - 1);
+				}
+
+				// The current position is added after the location markers, with its own marker.
+				if (currentPosition != null && currentPosition.IsValid)
 				{
 					UpdateCurrentPosition(currentPosition, true);
 					boundsBuilder.Include(new LatLng(currentPosition.Latitude, currentPosition.Longitude));
