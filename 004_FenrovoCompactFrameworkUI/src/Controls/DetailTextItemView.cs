@@ -146,7 +146,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 case nameof(item.Enabled):
                     EditTextWidget.Enabled = item.Enabled;
                     EditTextWidget.SetSelectAllOnFocus(item.Enabled);
-                    ButtonWidget.SetVisible(item.Enabled);
+                    ButtonWidget.SetVisible(item.Enabled || !string.IsNullOrEmpty(item.EditorCommandName));
                     break;
                 case nameof(item.ErrorMessage):
                     // The error area is enabled only for a non-empty message. Null or "" removes
