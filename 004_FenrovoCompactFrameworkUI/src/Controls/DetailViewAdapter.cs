@@ -124,7 +124,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
         /// <summary>
         /// Same row grouping as GetItemViewOffset, but over all items; a trailing row that is not
-        /// full is left out of the total.
+        /// full is included in the total.
         /// </summary>
         public int ComputeItemsTotalHeight(byte columnsCount)
         {
@@ -150,6 +150,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 }
             }
 
+            totalHeight += lineSize;
             return totalHeight;
         }
 
