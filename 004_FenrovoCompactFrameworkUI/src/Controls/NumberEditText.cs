@@ -53,7 +53,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
         }
 
         public NumberEditText(Context context, IAttributeSet attrs)
-            : this(context, attrs, 0) { 
+            : base(context, attrs) {
+            Initialize();
         }
 
         public NumberEditText(Context context, IAttributeSet attrs, int defStyleAttr)
@@ -201,8 +202,11 @@ namespace Fenrovo.CompactFramework.UI.Controls
         #region Keyboard
 
         public void SetKeyboardHandler(KeyboardHandler keyboardHandler) {
-            DH.DisposeAndNullify(ref _keyboardHandler);
+            if (_isLocalKeyboardHandler) {
+                DH.DisposeAndNullify(ref _keyboardHandler);
+            }
             _keyboardHandler = keyboardHandler;
+            _isLocalKeyboardHandler = false;
         }
 
         protected KeyboardHandler KeyboardHandler {
