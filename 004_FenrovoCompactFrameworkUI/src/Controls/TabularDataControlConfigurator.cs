@@ -74,7 +74,9 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
             if (_expandedRowsInfo != null)
             {
-                _expandedRowsInfo.Clear();
+                if (!_expandedRowsInfo.IsReadOnly)
+                    _expandedRowsInfo.Clear();
+
                 _expandedRowsInfo = null;
             }
         }
