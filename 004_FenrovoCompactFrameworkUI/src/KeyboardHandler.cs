@@ -66,7 +66,7 @@ namespace Fenrovo.CompactFramework.UI
         public void HideKeyboard(bool force)
         {
             View currentFocus = null;
-            if (_activityRef.TryGetTarget(out var activity)) currentFocus = activity.CurrentFocus;
+            if (_activityRef != null && _activityRef.TryGetTarget(out var activity)) currentFocus = activity.CurrentFocus;
             // Without force, the keyboard stays up while the focused view accepts keyboard input.
             if (force || currentFocus == null || !currentFocus.HasKeyboardInput())
             {
@@ -105,7 +105,7 @@ namespace Fenrovo.CompactFramework.UI
         {
             Android.OS.IBinder binder = null;
             // Null when the activity has been collected or was never given.
-            if (_activityRef.TryGetTarget(out var activity)) binder = activity.Window.DecorView.RootView.WindowToken;
+            if (_activityRef != null && _activityRef.TryGetTarget(out var activity)) binder = activity.Window.DecorView.RootView.WindowToken;
             return binder;
         }
 
