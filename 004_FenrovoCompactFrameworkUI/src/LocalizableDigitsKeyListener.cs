@@ -160,7 +160,8 @@ namespace Fenrovo.CompactFramework.UI
 
 		public static LocalizableDigitsKeyListener GetInstance(bool allowDecimals, bool allowNegative)
 		{
-			// If locale changes, destroy static instances to prevent strange behaviour
+			// If locale changes, drop the cached instances to prevent strange behaviour; fields
+			// still using one keep it, so they are not disposed
 			if (CultureInfo.CurrentCulture.LCID != _lcid)
 			{
 				// _lcid starts at 0, so the first call also lands here, with nothing to release
@@ -180,7 +181,6 @@ namespace Fenrovo.CompactFramework.UI
 			{
 				if (_instances[i] != null)
 				{
-					_instances[i].Dispose();
 					_instances[i] = null;
 				}
 			}
