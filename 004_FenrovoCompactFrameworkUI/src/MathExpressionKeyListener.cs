@@ -38,6 +38,14 @@ namespace Fenrovo.CompactFramework.UI
 		{
 			var mustReplaceDecimalSeparator = false;
 
+			var filtered = base.FilterFormatted(source, start, end, dest, dstart, dend);
+			if (filtered != null)
+			{
+				source = filtered;
+				start = 0;
+				end = filtered.Length();
+			}
+
 			for (int i = start; i < end; i++)
 			{
 				var c = source.CharAt(i);
@@ -50,8 +58,9 @@ namespace Fenrovo.CompactFramework.UI
 				}
 			}
 
-			// Null tells Android to keep the source text unchanged.
-			if (!mustReplaceDecimalSeparator) { return null; }
+			// The base's result: null, when it kept every character, tells Android to keep the
+			// source text unchanged.
+			if (!mustReplaceDecimalSeparator) { return filtered; }
 
 			var sb = new System.Text.StringBuilder();
 
