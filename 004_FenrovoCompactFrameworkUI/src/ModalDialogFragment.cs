@@ -44,13 +44,16 @@ namespace Fenrovo.CompactFramework.UI
             Bundle args = Arguments;
             // Arguments must carry RequestCodeKey, and a view proxy must be registered under that
             // code before the dialog is shown.
-            var viewProxy = PresentationViewProxyRepository.Instance.GetViewProxy(args.GetInt(RequestCodeKey));
-            var fragment = Reflect.CreateInstance(viewProxy.ViewType) as Fragment;
-            // CommitNow attaches the child synchronously, so the content exists as soon as the
-            // view is returned.
-            ChildFragmentManager.BeginTransaction()
-                .Add(Resource.Id.contentFrame, fragment)
-                .CommitNow();
+            if (savedInstanceState == null)
+            {
+                var viewProxy = PresentationViewProxyRepository.Instance.GetViewProxy(args.GetInt(RequestCodeKey));
+                var fragment = Reflect.CreateInstance(viewProxy.ViewType) as Fragment;
+                // CommitNow attaches the child synchronously, so the content exists as soon as the
+                // view is returned.
+                ChildFragmentManager.BeginTransaction()
+                    .Add(Resource.Id.contentFrame, fragment)
+                    .CommitNow();
+            }
             return rootView;
         }
 
