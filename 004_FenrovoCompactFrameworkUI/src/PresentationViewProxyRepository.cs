@@ -52,10 +52,10 @@ namespace Fenrovo.CompactFramework.UI
 		{
 			var requestCode = GetRequestCode(viewProxy.ViewType);
 
-			// The first registration for a code wins; a later proxy or completion source with the
-			// same code is silently ignored.
-			if (!_registrations.ContainsKey(requestCode))
-				_registrations.Add(requestCode, completionSource);
+			// The first proxy registered for a code wins; a later non-null completion source with
+			// the same code replaces the earlier one.
+			if (completionSource != null || !_registrations.ContainsKey(requestCode))
+				_registrations[requestCode] = completionSource;
 
 			if (!_viewProxies.ContainsKey(requestCode))
 				_viewProxies.Add(requestCode, viewProxy);
