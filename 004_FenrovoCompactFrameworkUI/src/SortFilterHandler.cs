@@ -311,6 +311,12 @@ namespace Fenrovo.CompactFramework.UI
             _filterDescriptors = savedState.GetString("_filterDescriptors", null).DeserializeCustomObjectsList<DetailItemDescriptor>();
             _sortProperties = savedState.GetString("_sortProperties", null).DeserializeCustomObjectsList<PropertyNameInfo>();
             _allowSort = savedState.GetBoolean("_allowSort", false);
+            if (_allowSort && _sortingDataSource == null)
+            {
+                _sortingDataSource = new EmptyFilterDataObject();
+                _sortingDataSource.FilterChanged += OnFiltersChanged;
+            }
+
             _allowFilter = savedState.GetBoolean("_allowFilter", false);
             FiltersTitle = savedState.GetString("FiltersTitle", null);
         }
@@ -326,7 +332,7 @@ namespace Fenrovo.CompactFramework.UI
                 // The stored value is an index into _sortProperties, so it only holds while that
                 // list keeps the same order as when the value was set.
                 int sortPropertyID = bo.GetPropertyValue<int>("SortPropertyID");
-                if (sortPropertyID == Int32.MinValue)
+                if (sortPropertyID < 0)
                 {
                     _currentSortDescriptor = null;
                     return;
