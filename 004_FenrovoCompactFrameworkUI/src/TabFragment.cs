@@ -27,8 +27,8 @@ namespace Fenrovo.CompactFramework.UI
         private TabLayout _tabLayout;
         private FrameLayout _contentFrame;
         /// <summary>
-        /// Maps tab index to the view id in _contentFrame; the key is the index when the view was
-        /// added, not a live position.
+        /// Maps tab index to the view id in _contentFrame; keys shift as tabs are inserted or
+        /// removed so they follow the live position.
         /// </summary>
         private Dictionary<int, int> _tabViewIds = new Dictionary<int, int>();
         private bool _isRestoringTabs;
@@ -77,7 +77,7 @@ namespace Fenrovo.CompactFramework.UI
                 outState.PutString("_tabViewIds", _tabViewIds.SerializeDictionary());
                 // The selected position is saved alongside tab info so the same tab is selected
                 // after a restore.
-                outState.PutInt("SelectedTabIndex", _tabLayout.SelectedTabPosition);
+                outState.PutInt("SelectedTabIndex", _tabLayout?.SelectedTabPosition ?? -1);
             }
         }
 
@@ -93,6 +93,7 @@ namespace Fenrovo.CompactFramework.UI
                 _isRestoringTabs = true;
                 _tabViewIds = savedInstanceState.GetString("_tabViewIds").DeserializeDictionary<int, int>();
                 _tabsInfo.Clear();
+                _tabLayout.RemoveAllTabs();
                 foreach (TabInfo tabInfo in tabsInfoStr.DeserializeList<TabInfo>())
                 {
                     AddTab(tabInfo);
@@ -141,6 +142,10 @@ namespace Fenrovo.CompactFramework.UI
             }
             else
             {
+                if (index < _tabsInfo.Count)
+                {
+                    ShiftTabViewIds(index, 1);
+                }
                 _tabsInfo.Insert(index, tabInfo);
             }
 
@@ -161,8 +166,9 @@ namespace Fenrovo.CompactFramework.UI
             if (tabToRemove != null)
             {
                 // The list and TabLayout share positions, so the same index removes both entries.
-                // The content view and _tabViewIds entry stay.
+                // The content view stays; its _tabViewIds entry is dropped and later keys shift down.
                 int index = _tabsInfo.IndexOf(tabToRemove);
+                ShiftTabViewIds(index, -1);
                 _tabsInfo.RemoveAt(index);
                 _tabLayout.RemoveTabAt(index);
                 UpdateTabsVisibility(force: false);
@@ -266,6 +272,23 @@ namespace Fenrovo.CompactFramework.UI
                                     _tabsInfo.Count == 1 && !ShowSingleTab;
 
             _tabLayout.Visibility = allTabsHidden ? ViewStates.Gone : ViewStates.Visible;
+        }
+
+        private void ShiftTabViewIds(int index, int delta)
+        {
+            var shifted = new Dictionary<int, int>();
+            foreach (KeyValuePair<int, int> pair in _tabViewIds)
+            {
+                if (pair.Key < index)
+                {
+                    shifted[pair.Key] = pair.Value;
+                }
+                else if (delta > 0 || pair.Key > index)
+                {
+                    shifted[pair.Key + delta] = pair.Value;
+                }
+            }
+            _tabViewIds = shifted;
         }
 
         /// <summary>
