@@ -67,16 +67,22 @@ namespace Fenrovo.CompactFramework.UI
         {
             base.OnSaveInstanceState(outState);
 
-            // Saved unconditionally, so _tabLayout must still be set here; a missing key restores
-            // as hidden.
-            outState.PutBoolean("TabLayoutVisible", _tabLayout.Visibility == ViewStates.Visible);
+            // Saved only while _tabLayout is set, as it is released with the view; a missing key
+            // restores as hidden.
+            if (_tabLayout != null)
+            {
+                outState.PutBoolean("TabLayoutVisible", _tabLayout.Visibility == ViewStates.Visible);
+            }
             if (_tabsInfo.Count > 0)
             {
                 outState.PutString(nameof(_tabsInfo), _tabsInfo.SerializeList());
 
                 // Stored only with tabs present; restore falls back to -1 and skips selection when
                 // absent.
-                outState.PutInt("SelectedTabIndex", _tabLayout.SelectedTabPosition);
+                if (_tabLayout != null)
+                {
+                    outState.PutInt("SelectedTabIndex", _tabLayout.SelectedTabPosition);
+                }
             }
         }
 
@@ -94,8 +100,9 @@ namespace Fenrovo.CompactFramework.UI
                 _isRestoringTabs = true;
 
                 // Cleared so restored tabs are not appended to any added before restore; the
-                // TabLayout itself is not cleared here.
+                // TabLayout is cleared too so both stay index-aligned.
                 _tabsInfo.Clear();
+                _tabLayout.RemoveAllTabs();
                 foreach (var tabInfo in tabsInfo.DeserializeList<TabInfo>())
                 {
                     AddTab(tabInfo);
