@@ -314,13 +314,14 @@ namespace Fenrovo.CompactFramework.UI
             SpannableString spannable = new SpannableString(text);
             if (!string.IsNullOrEmpty(highlightedText))
             {
-                // Only the query is stripped of diacritics. The displayed text is compared as it
-                // stands, with ordinal case-insensitive matching.
+                // The query and the displayed text are both stripped of diacritics for the search,
+                // with ordinal case-insensitive matching.
                 if (ignoreDiacritics) highlightedText = highlightedText.RemoveDiacritics();
+                var searchText = ignoreDiacritics ? text.RemoveDiacritics() : text;
 
                 // Only the first occurrence gets highlighted. The span length is taken from the
                 // query after diacritics are removed.
-                var textIndex = text.IndexOf(highlightedText, StringComparison.OrdinalIgnoreCase);
+                var textIndex = searchText.IndexOf(highlightedText, StringComparison.OrdinalIgnoreCase);
                 if (textIndex != -1)
                 {
                     var start = textIndex;
