@@ -147,9 +147,8 @@ namespace Fenrovo.CompactFramework.UI
 
         public static void SlideOutHorizontally(this View view)
         {
-            // Slides to the right by the view's own width. The slide-out listener clears only the
-            // vertical offset, so the horizontal offset stays until SlideInHorizontally sets it
-            // again.
+            // Slides to the right by the view's own width. The slide-out listener clears the
+            // offset once the view is hidden.
             ViewCompat.Animate(view).TranslationX(view.Width).SetDuration(200).SetListener(new SlideListenerAdapter(false)).Start();
         }
 
@@ -212,10 +211,10 @@ namespace Fenrovo.CompactFramework.UI
                     inputType = Android.Text.InputTypes.ClassPhone;
                     break;
                 case TextInputType.Email:
-                    inputType = Android.Text.InputTypes.TextVariationEmailAddress;
+                    inputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationEmailAddress;
                     break;
                 case TextInputType.Url:
-                    inputType = Android.Text.InputTypes.TextVariationUri;
+                    inputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationUri;
                     break;
                 case TextInputType.Password:
                     inputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextVariationPassword;
@@ -233,7 +232,7 @@ namespace Fenrovo.CompactFramework.UI
 
             if (passwordInput)
             {
-                inputType |= Android.Text.InputTypes.TextVariationPassword;
+                inputType |= (textInputType == TextInputType.Number || textInputType == TextInputType.Decimal) ? Android.Text.InputTypes.NumberVariationPassword : Android.Text.InputTypes.TextVariationPassword;
             }
 
             textView.InputType = inputType;
@@ -385,16 +384,23 @@ namespace Fenrovo.CompactFramework.UI
             }
 
             // Length filters that already exist are replaced and other filters are kept. When the
-            // view has no filters, a single length filter is installed.
+            // view has no length filter, one is added.
             var filters = textView.GetFilters();
             if (filters != null && filters.Length > 0)
             {
+                var found = false;
                 for (int i = 0; i < filters.Length; i++)
                 {
                     if (filters[i] is InputFilterLengthFilter)
                     {
                         filters[i] = new InputFilterLengthFilter(maxLength);
+                        found = true;
                     }
+                }
+                if (!found)
+                {
+                    Array.Resize(ref filters, filters.Length + 1);
+                    filters[filters.Length - 1] = new InputFilterLengthFilter(maxLength);
                 }
             }
             else
@@ -628,7 +634,7 @@ namespace Fenrovo.CompactFramework.UI
 
         /// <summary>
         /// Ends each slide animation. A slide-in leaves the view visible; a slide-out hides it as
-        /// Gone and clears the vertical offset. A later slide-in then starts from a clean state,
+        /// Gone and clears the vertical and horizontal offsets. A later slide-in then starts from a clean state,
         /// and a plain visibility toggle shows the view in its resting place.
         /// </summary>
         private class SlideListenerAdapter : ViewPropertyAnimatorListenerAdapter
@@ -653,6 +659,7 @@ namespace Fenrovo.CompactFramework.UI
                 {
                     view.Visibility = ViewStates.Gone;
                     view.TranslationY = 0;
+                    view.TranslationX = 0;
                 }
             }
         }
