@@ -70,7 +70,7 @@ namespace Fenrovo.Taltedex.Business.Common
 					Urls[0] = value;
 			}
 		}
-		public List<string> Urls { get; set; }
+		public List<string> Urls { get; set; } = new List<string>();
 
 		public XmlSchema GetSchema()
 		{
