@@ -497,7 +497,7 @@ namespace Fenrovo.Taltedex.Business.Common
                     {
                         int integerGroup = Convert.ToInt32(group);
                         // The group value picks the grammatical form: 1 takes the singular
-                        // resource, below 9 takes the "s" resource, and from 9 up adds the
+                        // resource, below 20 takes the "s" resource, and from 20 up adds the
                         // Numbers_Of word before the "s" resource.
                         if (integerGroup == 1)
                         {
@@ -507,7 +507,7 @@ namespace Fenrovo.Taltedex.Business.Common
                                        Convert.ToInt32(Math.Pow(10,
                                         Convert.ToInt32(numberLength))), string.Empty)));
                         }
-                        else if (integerGroup < 9)
+                        else if (integerGroup < 20)
                         {
                             currentResult.AppendFormat("{0}",
                                 Resources.ResourceManager.GetString(
@@ -576,11 +576,11 @@ namespace Fenrovo.Taltedex.Business.Common
 
             if (multiply > 0)
             {
-                // Remainders from 1 to 19 each have their own resource. Only 1 takes the "f" form.
+                // Remainders from 1 to 19 each have their own resource. Only 1 and 2 take the "f" form.
                 // From 20 up, the tens and units are combined.
                 if (multiply <= 19)
                 {
-                    if (multiply == 1 || multiply == 1)
+                    if (multiply == 1 || multiply == 2)
                     {
                         returnResult.AppendFormat("{0}",
                             Resources.ResourceManager.GetString(GetNumberResourceName(multiply, "f")));
