@@ -51,9 +51,9 @@ namespace Fenrovo.Taltedex.Business.Common
         {
             if (country == Country.Romania)
             {
-                // The Romanian check needs text that is not null. A bare "RO" is rejected. Any
+                // A null text is treated as empty. A bare "RO" is rejected. Any
                 // other "RO" prefix, in any case, is removed before the checksum.
-                text = text.Trim();
+                text = (text ?? String.Empty).Trim();
                 if (text.ToUpper() == "RO")
                     return false;
                 if (text.StartsWith("RO", StringComparison.OrdinalIgnoreCase))
