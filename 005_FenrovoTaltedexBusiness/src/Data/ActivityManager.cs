@@ -403,7 +403,7 @@ namespace Fenrovo.Taltedex.Business.Data
 
       // Only the last activity can stay open, so it is closed at the current time.
       if (allActivities[allActivities.Count - 1].IsInProgress)
-        allActivities[allActivities.Count - 1].UpdateEndTime(DateTime.Now);
+        allActivities[allActivities.Count - 1].UpdateEndTime(DateTimeUtils.GetStandardTime(DateTime.Now));
 
       // only update changed records
       if (allActivities.Any(x => x.State == ObjectState.Modified))
