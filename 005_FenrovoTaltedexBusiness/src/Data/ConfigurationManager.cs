@@ -90,7 +90,7 @@ namespace Fenrovo.Taltedex.Business.Data
             else if (typeof(T) == typeof(DateTime))
             {
                DateTime dtValue = Convert.ToDateTime(value);
-               textValue = string.Format("{0}-{1}-{2} {3}:{4}:{5}", 
+               textValue = string.Format(CultureInfo.InvariantCulture, "{0:0000}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}", 
                                          dtValue.Year, dtValue.Month, dtValue.Day,
                                          dtValue.Hour, dtValue.Minute, dtValue.Second);
             }
