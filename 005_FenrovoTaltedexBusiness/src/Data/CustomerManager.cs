@@ -132,6 +132,9 @@ namespace Fenrovo.Taltedex.Business.Data
             DataContext.Database.AddParameter(cmd, "EmployeeID", DbType.Int32, employeeID);
             DataContext.Database.AddParameter(cmd, "FromDate", DbType.DateTime, fromDate);
 
+            if (filterInfo != null && filterInfo.ExcludedCustomerID.HasValue)
+                DataContext.Database.AddParameter(cmd, "CustomerID", DbType.Int32, filterInfo.ExcludedCustomerID.Value);
+
             if (!string.IsNullOrEmpty(filterInfo?.SearchText))
                 DataContext.Database.AddParameter(cmd, "searchText", DbType.String, DataContext.Database.PrepareFilterText(filterInfo.SearchText, false, true));
 
