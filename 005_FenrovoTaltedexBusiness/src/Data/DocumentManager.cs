@@ -168,7 +168,7 @@ namespace Fenrovo.Taltedex.Business.Data
 			// all Mandatory bits to be set.
 			int? remainingCount = DataContext.Database.ExecuteScalar<int?>(@"SELECT COUNT(*) FROM _TDocuments WHERE InVisitContext = 1 AND PropertiesMask & @Mandatory = @Mandatory AND  ID NOT IN (SELECT DocumentID FROM _VisitDocumentLinks WHERE VisitID = @VisitID AND [Delete] = 0) ",
 				DataContext.Database.CreateParameter("Mandatory", DbType.Byte, MultimediaPropertiesMask.Mandatory),
-				DataContext.Database.CreateParameter("VisitID", DbType.Byte, ApplicationContext.Current.CurrentVisit.ID));
+				DataContext.Database.CreateParameter("VisitID", DbType.Int32, ApplicationContext.Current.CurrentVisit.ID));
 			return remainingCount == 0;
 		}
 
