@@ -502,7 +502,7 @@ namespace Fenrovo.Taltedex.Business.Data
             // The setting packs two values into one number. The last digit selects the attribute
             // kind, and the digits between are the attribute ID. For example, 1234561 gives ID
             // 123456 and kind 1, which selects Customer. Kind 0 selects Address.
-            int attributeID = customerImagesSetting % 1000000 / 10;
+            int attributeID = customerImagesSetting % 10000000 / 10;
             byte attributeKind = Convert.ToByte(customerImagesSetting % 10);
             int sourceID = customer.GetPropertyValue<int>(CustomAttributeInfo.GetName(attributeID));
             var customerAttributeType = attributeKind == 0
