@@ -191,7 +191,8 @@ namespace Fenrovo.Taltedex.Business.Data
             {
                 // A leaf whose questions are all IR and none answered has its required photo
                 // relaxed to optional.
-                DataContext.Database.ExecuteNonQuery(@"UPDATE _TLeafGroupResultInfo SET CanTakePictures = 1, MustTakePictures = 0 WHERE MustTakePictures = 1 AND CountResponses = 0 AND CountQuestionsIR = CountQuestions");
+                DataContext.Database.ExecuteNonQuery(@"UPDATE _TLeafGroupResultInfo SET CanTakePictures = 1, MustTakePictures = 0 WHERE QuestionnaireResultID = @questionnaireResultID AND MustTakePictures = 1 AND CountResponses = 0 AND CountQuestionsIR = CountQuestions",
+                    DataContext.Database.CreateParameter("@questionnaireResultID", System.Data.DbType.Int32, questionnaireResultID));
             }
 
 
@@ -433,7 +434,7 @@ WHERE MG.Level + 1 = @LeafLevel";
             var parameters = new[]
             {
                 DataContext.Database.CreateParameter("@ControlID", System.Data.DbType.Int32, controlID),
-                DataContext.Database.CreateParameter("@CustomerID", System.Data.DbType.Byte, customerID)
+                DataContext.Database.CreateParameter("@CustomerID", System.Data.DbType.Int32, customerID)
             };
 
             // This maps QuestionnaireID to the result date recorded for the control and customer.
