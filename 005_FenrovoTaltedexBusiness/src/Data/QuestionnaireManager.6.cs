@@ -186,6 +186,10 @@ namespace Fenrovo.Taltedex.Business.Data
                     sqlHierarhy.AppendFormat(@"INNER JOIN _ProductHierarchyItemLinks PHIL ON PHIL.AttributeID = PHI{0}.AttributeID AND PHI{0}.ID = PHIL.HierarchyItemID", attribute2.Levels);
                     q3 = sqlHierarhy.ToString();
                 }
+                if (q3 == null)
+                {
+                    return;
+                }
                 DataContext.Database.ExecuteNonQuery("DROP TABLE IF EXISTS _TMapNoOfShelfsQuestions");
                 DataContext.Database.CreateTable("_TMapNoOfShelfsQuestions", new Fenrovo.CompactFramework.DataAccess.TableColumn[]{
                                     new TableColumn("QuestionnaireID",DbType.Int32){IsPrimaryKey=false, IsNullable=false},
