@@ -349,14 +349,16 @@ namespace Fenrovo.Taltedex.Business.Data
                 // Each round copies rows again under the groups linked through
                 // QuestionnaireGroupID to the group on the row. The loop runs until a round adds
                 // nothing. It selects from all rows in the table every time, earlier ones
-                // included.
+                // included, and skips rows that are already in the table.
                 cntIns = DataContext.Database.ExecuteNonQuery("INSERT INTO " + tmpTable + " (ProductCode, QuestionID, QuestionnaireGroupID) SELECT ProductCode, QuestionID, QG.ID FROM " + tmpTable
-                    + " M INNER JOIN _QuestionnaireGroups QG ON QG.QuestionnaireID = @QuestionnaireID AND QG.QuestionnaireGroupID = M.QuestionnaireGroupID ",
+                    + " M INNER JOIN _QuestionnaireGroups QG ON QG.QuestionnaireID = @QuestionnaireID AND QG.QuestionnaireGroupID = M.QuestionnaireGroupID "
+                    + " WHERE NOT EXISTS (SELECT 1 FROM " + tmpTable + " T WHERE (T.ProductCode = M.ProductCode OR (T.ProductCode IS NULL AND M.ProductCode IS NULL))"
+                    + " AND T.QuestionID = M.QuestionID AND T.QuestionnaireGroupID = QG.ID) ",
                  DataContext.Database.CreateParameter("QuestionnaireID", DbType.Int32, questionnaireID));
                 totalIns += cntIns;
             }
             //Cancellazione dei gruppi non coerenti
-            cntIns = DataContext.Database.ExecuteNonQuery("DELETE FROM " + tmpTable + " WHERE QuestionnaireGroupID IN SELECT QuestionnaireGroupID FROM _QuestionnaireGroups WHERE QuestionnaireID = @QuestionnaireID",
+            cntIns = DataContext.Database.ExecuteNonQuery("DELETE FROM " + tmpTable + " WHERE QuestionnaireGroupID IN (SELECT QuestionnaireGroupID FROM _QuestionnaireGroups WHERE QuestionnaireID = @QuestionnaireID)",
               DataContext.Database.CreateParameter("QuestionnaireID", DbType.Int32, questionnaireID));
 
             //Lettura del result set
