@@ -164,7 +164,7 @@ namespace Fenrovo.Taltedex.Business.Data
                         // A history result on the current pick means the next questionnaire in
                         // Position order is taken as the choice, so a completed step moves the
                         // visit on to its follower.
-                        if (sequenceResultDate != null && overrideChoiceQuestionnaireID == null)
+                        if (sequenceResultDate != null && overrideChoiceQuestionnaireID == null && dataSequenceID == sequenceID)
                         {
                             overrideChoiceQuestionnaireID = dataQuestionnaireID;
                         }
