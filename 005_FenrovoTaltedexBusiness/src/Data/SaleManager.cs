@@ -294,6 +294,8 @@ namespace Fenrovo.Taltedex.Business.Data
                 // computed value.
                 decimal saleValue = updateCredit ? sale.GetValueThatAffectsCredit() : 0;
                 DataContext.Database.BeginTransaction();
+                // Consumption held by the draft's valid sales before this sale is invalidated.
+                IDictionary<int, int> promotionsBefore = sale.UHeaderID.HasValue ? GetValidSalesAppliedPromotions(sale.UHeaderID.Value) : null;
                 sale.Status = DocumentStatus.Invalidated;
                 sale = Model.Sales.Sale.Save(sale);
                 Model.Receipts.Receipt linkedReceipt = sale.FindLinkedReceipt();
@@ -322,7 +324,17 @@ namespace Fenrovo.Taltedex.Business.Data
                 // Sales not generated from a draft carry no promotion consumption to return.
                 if (sale.UHeaderID.HasValue)
                 {
-                    PriceManager.UpdatePromotionsStock(GetSalesAppliedPromotions(sale.UHeaderID.Value), StockUpdateMode.Down);
+                    // Only the consumption no longer held by the remaining valid sales is returned.
+                    IDictionary<int, int> promotionsAfter = GetValidSalesAppliedPromotions(sale.UHeaderID.Value);
+                    Dictionary<int, int> returnedPromotions = new Dictionary<int, int>();
+                    foreach (KeyValuePair<int, int> kvp in promotionsBefore)
+                    {
+                        int remaining;
+                        promotionsAfter.TryGetValue(kvp.Key, out remaining);
+                        returnedPromotions.Add(kvp.Key, kvp.Value - remaining);
+                    }
+
+                    PriceManager.UpdatePromotionsStock(returnedPromotions, StockUpdateMode.Down);
                 }
 
                 // A value of zero means there is nothing to reverse. A negative value is reversed
@@ -622,6 +634,14 @@ namespace Fenrovo.Taltedex.Business.Data
         private IDictionary<int, int> GetSalesAppliedPromotions(int uHeaderID)
         {
             return DataContext.Database.ExecuteDictionary<int, int>(GetSalesAppliedPromotionsQuery("[_Sales].[UHeaderID] = @uHeaderID", false), DataContext.Database.CreateParameter("uHeaderID", DbType.Int32, uHeaderID));
+        }
+
+        /// <summary>
+        /// Same as GetSalesAppliedPromotions, counting only the draft's sales with a valid status.
+        /// </summary>
+        private IDictionary<int, int> GetValidSalesAppliedPromotions(int uHeaderID)
+        {
+            return DataContext.Database.ExecuteDictionary<int, int>(GetSalesAppliedPromotionsQuery("[_Sales].[UHeaderID] = @uHeaderID", true), DataContext.Database.CreateParameter("uHeaderID", DbType.Int32, uHeaderID));
         }
 
         /// <summary>
