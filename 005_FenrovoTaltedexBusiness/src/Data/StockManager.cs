@@ -138,7 +138,7 @@ namespace Fenrovo.Taltedex.Business.Data
             if( measureUnitID > 0 )
             {
                 query.Append( @" INNER JOIN [_ProductMeasureUnitLinks] 
-                    ON [_ProductMeasureUnitLinks].[ProductID] = [_EmployeeStocks].[ProductID] AND [_ProductMeasureUnitLinks].[MeasureUnitID] = @measureUnitID " );
+                    ON [_ProductMeasureUnitLinks].[ProductID] = [_Products].[ID] AND [_ProductMeasureUnitLinks].[MeasureUnitID] = @measureUnitID " );
             }
 
             if (!buildOptions)
