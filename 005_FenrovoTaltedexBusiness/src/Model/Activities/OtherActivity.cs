@@ -103,6 +103,7 @@ namespace Fenrovo.Taltedex.Business.Model.Activities
                 if (_startTime != value)
                 {
                     _startTime = value;
+                    _period = TimePeriod.Undefined;
                     OnPropertyChanged(StartTimeProperty);
                 }
             }
@@ -119,6 +120,7 @@ namespace Fenrovo.Taltedex.Business.Model.Activities
                 if (_endTime != value)
                 {
                     _endTime = value;
+                    _period = TimePeriod.Undefined;
                     OnPropertyChanged(EndTimeProperty);
                 }
             }
@@ -155,8 +157,8 @@ namespace Fenrovo.Taltedex.Business.Model.Activities
         {
             get
             {
-                // The period is built lazily from start and end. StartTime and EndTime setters do
-                // not reset it, so a period built earlier can fall out of step with them.
+                // The period is built lazily from start and end. StartTime and EndTime setters
+                // reset it, so it is rebuilt after either changes.
                 if (_period == TimePeriod.Undefined)
                 {
                     _period = new TimePeriod(_startTime, _endTime);
