@@ -352,6 +352,7 @@ namespace Fenrovo.Taltedex.Business.Model.Activities
             writer.WritePropertyValue("_reasonID", _reasonID, default(int?));
             writer.WritePropertyValue("_pictures", _pictures, default(byte));
             writer.WritePropertyValue("_irPictures", _irPictures, default(byte));
+            writer.WritePropertyValue("_irReasonID", _irReasonID, default(byte?));
             writer.WritePropertyValue("_irComment", _irComment, (string)null);
             writer.WritePropertyValue("_agenda", _agenda, (string)null);
             writer.WritePropertyValue("_nextVisit", _nextVisit, default(DateTime?));
@@ -385,6 +386,9 @@ namespace Fenrovo.Taltedex.Business.Model.Activities
                     break;
                 case "_irPictures":
                     reader.ReadPropertyValue(ref _irPictures);
+                    break;
+                case "_irReasonID":
+                    reader.ReadPropertyValue(ref _irReasonID);
                     break;
                 case "_irComment":
                     reader.ReadPropertyValue(ref _irComment);
