@@ -164,9 +164,9 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
         {
             // Joins the inline decoration of the line row with the link table rows; UNION removes
             // duplicates when the same decoration appears in both.
-            return @"SELECT [ID] as [FridgeSurveyDetailID], [DecorationID] FROM [_FridgeSurveyDetails] WHERE [DecorationID] IS NOT NULL AND [FridgeSurveyDetailID] = @FridgeSurveyDetailID
+            return @"SELECT [FridgeSurveyDetailID], [DecorationID] FROM (SELECT [ID] as [FridgeSurveyDetailID], [DecorationID] FROM [_FridgeSurveyDetails] WHERE [DecorationID] IS NOT NULL AND [FridgeSurveyDetailID] = @FridgeSurveyDetailID
                     UNION
-                    SELECT [FridgeSurveyDetailID], [DecorationID] FROM [_FridgeSurveyDecorationLinks]";
+                    SELECT [FridgeSurveyDetailID], [DecorationID] FROM [_FridgeSurveyDecorationLinks] WHERE [Delete] = 0) AS [AllDecorations]";
         }
 
         protected static String GetUpdateQuery()
