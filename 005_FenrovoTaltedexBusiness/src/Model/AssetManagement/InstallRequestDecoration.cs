@@ -215,7 +215,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
         protected static String GetSelectQuery ()
         {
             // include decorations from the details table too
-            return "SELECT [AssetRequestID], [DecorationID], [Quantity] FROM [_InstallRequestDetails] WHERE [DecorationID] IS NOT NULL AND [AssetRequestID] = @AssetRequestID\r\n                    UNION\r\n                    SELECT [AssetRequestID], [DecorationID], [Quantity] FROM [_InstallRequestDecorationLinks]";
+            return "SELECT [AssetRequestID], [DecorationID], [Quantity] FROM (SELECT [AssetRequestID], [DecorationID], [Quantity] FROM [_InstallRequestDetails] WHERE [DecorationID] IS NOT NULL AND [AssetRequestID] = @AssetRequestID\r\n                    UNION\r\n                    SELECT [AssetRequestID], [DecorationID], [Quantity] FROM [_InstallRequestDecorationLinks]) AS [AllDecorations]";
         }
 
         /// <summary>
