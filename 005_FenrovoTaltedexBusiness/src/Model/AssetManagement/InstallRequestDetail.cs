@@ -478,8 +478,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
         {
             _id = record.GetInt32( 0 );
             _fridgeTypeID = ( record.IsDBNull( 1 ) ? (Int32?)null : record.GetInt32( 1 ) );
-            // HierarchyItemID is read without a null check, so a NULL in that column throws here.
-            _hierarchyItemID = record.GetInt32( 2 );
+            _hierarchyItemID = ( record.IsDBNull( 2 ) ? (Int32?)null : record.GetInt32( 2 ) );
             _installationAreaID = ( record.IsDBNull( 3 ) ? (Int32?)null : record.GetInt32( 3 ) );
             _installationFrom = ( record.IsDBNull( 4 ) ? (DateTime?)null : record.GetDateTime( 4 ) );
             _installationTo = ( record.IsDBNull( 5 ) ? (DateTime?)null : record.GetDateTime( 5 ) );
@@ -504,7 +503,7 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
 
         protected static String GetUpdateDecorationQuery ()
         {
-            return "UPDATE [_InstallRequestDetails] SET [DecorationID] = @DecorationID, [Quantity] = @Quantity WHERE [AssetRequestID] = @AssetRequestID";
+            return "UPDATE [_InstallRequestDetails] SET [_DIRTY] = 1, [DecorationID] = @DecorationID, [Quantity] = @Quantity WHERE [AssetRequestID] = @AssetRequestID";
         }
 
         protected static String GetInsertQuery ()
