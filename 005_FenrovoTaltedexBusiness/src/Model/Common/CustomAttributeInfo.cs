@@ -208,7 +208,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 			{
 				item = HierarchyItems.Values.FirstOrDefault(delegate(CustomAttributeHierarchyItem item1)
 				{
-					return (item1.LevelNo == levelNo && item1.IsDefault);
+					return (item1 != null && item1.LevelNo == levelNo && item1.IsDefault);
 				});
 				if(item == null)
 				{
@@ -223,7 +223,7 @@ namespace Fenrovo.Taltedex.Business.Model.Common
 			{
 				item = ListItems.Values.FirstOrDefault(delegate(CustomAttributeListItem listItem)
 				{
-					return listItem.IsDefault;
+					return listItem != null && listItem.IsDefault;
 				});
 				if(item == null)
 				{
