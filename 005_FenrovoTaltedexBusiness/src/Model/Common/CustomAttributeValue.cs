@@ -278,10 +278,11 @@ namespace Fenrovo.Taltedex.Business.Model.Common
     public class HierarchyAttributeValue : CustomAttributeValue<HierarchyAttributeValue, int>, IHierarchyCustomAttributeValue
     {
         /// <summary>
-        /// Built on first access and then reused, so later changes to Value leave the cached Parent
-        /// unchanged.
+        /// Built on first access and then reused while Value stays the same; a change of Value
+        /// rebuilds it.
         /// </summary>
         private IHierarchyCustomAttributeValue _parent;
+        private int _parentValue;
         public HierarchyAttributeValue(int entityID, int attributeID)
 			: base(entityID, attributeID, 0)
         {
@@ -321,8 +322,10 @@ namespace Fenrovo.Taltedex.Business.Model.Common
         {
             get
             {
-                if (_parent == null)
+                if (_parent == null || _parentValue != this.Value)
                 {
+                    _parent = null;
+                    _parentValue = this.Value;
                     var customAttribute = CustomAttributeInfo.GetByID(this.AttributeID);
                     var item = customAttribute.GetItem(this.Value);
                     if (item != null)
