@@ -335,6 +335,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                 if (_latitude != value)
                 {
                     _latitude = value;
+                    _coordinate2D = null;
                     OnPropertyChanged(LatitudeProperty);
                 }
             }
@@ -348,6 +349,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                 if (_longitude != value)
                 {
                     _longitude = value;
+                    _coordinate2D = null;
                     OnPropertyChanged(LongitudeProperty);
                 }
             }
@@ -369,8 +371,8 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                     _coordinate2D = value;
                     if (_coordinate2D != null)
                     {
-                        _latitude = Convert.ToDecimal(_coordinate2D.Latitude);
-                        _longitude = Convert.ToDecimal(_coordinate2D.Longitude);
+                        _latitude = Double.IsNaN(_coordinate2D.Latitude) ? (decimal?)null : Convert.ToDecimal(_coordinate2D.Latitude);
+                        _longitude = Double.IsNaN(_coordinate2D.Longitude) ? (decimal?)null : Convert.ToDecimal(_coordinate2D.Longitude);
                     }
                     else
                     {
