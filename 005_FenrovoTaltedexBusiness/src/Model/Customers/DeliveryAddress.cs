@@ -261,6 +261,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         if (_latitude != value)
         {
           _latitude = value;
+          _coordinate2D = null;
           OnPropertyChanged(LatitudeProperty);
         }
       }
@@ -275,6 +276,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         if (_longitude != value)
         {
           _longitude = value;
+          _coordinate2D = null;
           OnPropertyChanged(LongitudeProperty);
         }
       }
@@ -283,8 +285,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
     public GpsPoint Coordinate2D
     {
       // Built lazily from Latitude and Longitude, with NaN for a missing part. Setting Latitude or
-      // Longitude directly does not reset this cache, so callers clear it themselves, as
-      // UpdateFrom does.
+      // Longitude resets this cache.
       get { return _coordinate2D ?? (_coordinate2D = new GpsPoint(_latitude.HasValue ? (double)_latitude.Value : double.NaN, _longitude.HasValue ? (double)_longitude.Value : double.NaN)); }
       set
       {
@@ -399,7 +400,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
 
     /// <summary>
     /// Coordinate2D is assigned last, so its setter rewrites latitude and longitude from the point.
-    /// This throws when the source point has a NaN part.
+    /// When the source has no latitude or longitude, the cached point is cleared instead.
     /// </summary>
     public void UpdateLocationFrom(DeliveryAddress deliveryAddress)
     {
@@ -407,7 +408,8 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
       Longitude = deliveryAddress.Longitude;
       GPSAccuracy = deliveryAddress.GPSAccuracy;
       GPSProvider = deliveryAddress.GPSProvider;
-      Coordinate2D = deliveryAddress.Coordinate2D;
+      if (deliveryAddress.Latitude.HasValue && deliveryAddress.Longitude.HasValue) Coordinate2D = deliveryAddress.Coordinate2D;
+      else _coordinate2D = null;
     }
 
     protected override DeliveryAddress CreateClone()
@@ -762,7 +764,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
     /// <summary>
     /// With an old address, it finds the item whose DeliveryInfo equals the old one's. A syncing
     /// replacement is saved and the old item is removed. Otherwise the found slot is overwritten,
-    /// and if no item matches, the index is -1.
+    /// and if no item matches, the new address is added.
     /// </summary>
     public void AddOrReplaceItem(DeliveryAddress oldDeliveryAddress, DeliveryAddress newDeliveryAddress)
     {
@@ -778,7 +780,12 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
         }
         else
         {
-          this[i] = newDeliveryAddress;
+          if (i >= 0) this[i] = newDeliveryAddress;
+          else
+          {
+            newDeliveryAddress.SetParent(_parent);
+            Add(newDeliveryAddress);
+          }
         }
       }
       else
