@@ -426,6 +426,10 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                     {
                         query.AppendFormat(" WHERE {0} = {1}", fieldLink.KeyField, value);
                     }
+                    else
+                    {
+                        query.Append(" WHERE 1 = 0");
+                    }
                 }
             }
 
