@@ -46,6 +46,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                 if (_latitude != value)
                 {
                     _latitude = value;
+                    _coordinate2D = null;
                     OnPropertyChanged(LatitudeProperty);
                 }
             }
@@ -59,6 +60,7 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                 if (_longitude != value)
                 {
                     _longitude = value;
+                    _coordinate2D = null;
                     OnPropertyChanged(LongitudeProperty);
                 }
             }
@@ -156,8 +158,8 @@ namespace Fenrovo.Taltedex.Business.Model.Customers
                     _coordinate2D = value;
                     if (_coordinate2D != null)
                     {
-                        _latitude = Convert.ToDecimal(_coordinate2D.Latitude);
-                        _longitude = Convert.ToDecimal(_coordinate2D.Longitude);
+                        _latitude = double.IsNaN(_coordinate2D.Latitude) ? (decimal?)null : Convert.ToDecimal(_coordinate2D.Latitude);
+                        _longitude = double.IsNaN(_coordinate2D.Longitude) ? (decimal?)null : Convert.ToDecimal(_coordinate2D.Longitude);
                     }
                     else
                         _longitude = _latitude = null;
