@@ -304,6 +304,8 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
 
                 List<DocumentSeries> dl = GetList(filter);
                 string currentNumberPart = GetPart(series, DocumentSeriesPart.Number);
+                if (currentNumberPart == null)
+                    return null;
 
                 foreach (DocumentSeries documentSeries in dl.Where(documentSeries => currentNumberPart.Length == documentSeries.StartNumber.Length ))
                 {
