@@ -1197,9 +1197,9 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
                         code = obj._uDetail.Product.Filter3ID.GetHashCode();
                         break;
                 }
-                // The hash uses the final Price even though Equals compares the order-line or
-                // discounted price, so lines Equals calls equal can still get different hashes.
-                code = (code * 397) ^ obj.Price.GetHashCode();
+                // The hash uses the same order-line or discounted price that Equals compares.
+                decimal price = _splitItemsPrice == SplitItemsPrice.Discounted ? obj.GetPriceWithIncludedDiscount() : (obj.IsGeneratedFromRebate ? decimal.Zero : obj._uDetail.Price);
+                code = (code * 397) ^ price.GetHashCode();
                 return code;
             }
         }
