@@ -1253,8 +1253,10 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
 
             discountProducts.AddRangeUnique(DiscountsInfo.Where(d => d.ProductID.HasValue).Select(d => d.ProductID.Value));
 
-            if (PromotionBonusInfo?.ProductID != null)
-                discountProducts.AddUnique(PromotionBonusInfo.ProductID.Value);
+            var bonusInfo = GetPromotionBonusInfo();
+
+            if (bonusInfo?.ProductID != null)
+                discountProducts.AddUnique(bonusInfo.ProductID.Value);
 
             return discountProducts;
         }
