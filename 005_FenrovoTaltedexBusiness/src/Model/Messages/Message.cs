@@ -266,13 +266,13 @@ namespace Fenrovo.Taltedex.Business.Model.Messages
             get { return _receiver ?? (_receiver = UserInfo.GetByID(ToUserID)); }
             set
             {
-                // Same as Sender: _toUserID is written directly, so the mandatory-receiver error
-                // set by ToUserID is not cleared here.
-                _receiver = value;
-                if (_receiver != null)
+                // Unlike Sender, the ID goes through the ToUserID setter, so the mandatory-receiver
+                // error and the change notification are updated here.
+                if (value != null)
                 {
-                    _toUserID = _receiver.ID;
+                    ToUserID = value.ID;
                 }
+                _receiver = value;
             }
         }
 
