@@ -116,9 +116,9 @@ namespace Fenrovo.Taltedex.Business.Model.Organization
 			set
 			{
 				// Setting null clears the cache but keeps the current CountyID.
+				if( value != null )
+					CountyID = value.ID;
 				_county = value;
-				if( _county != null )
-					CountyID = _county.ID;
 			}
 		}
 		#endregion
