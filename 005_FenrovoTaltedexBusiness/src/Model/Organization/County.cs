@@ -19,7 +19,10 @@ namespace Fenrovo.Taltedex.Business.Model.Organization
         private int _children;
 
 	    protected County() { }
-        protected County(County instance) : base(instance) { }
+        protected County(County instance) : base(instance)
+        {
+            _children = instance._children;
+        }
 
         #region Properties
 
