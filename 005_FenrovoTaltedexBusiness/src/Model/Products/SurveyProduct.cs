@@ -366,8 +366,8 @@ namespace Fenrovo.Taltedex.Business.Model.Products
 
 		private static string GetUpdateQuery()
 		{
-            // Only Stock and Price are written; Packagings is not saved by this statement.
-            return @"UPDATE [_SurveyProducts] SET [Stock] = @Stock, [Price] = @Price WHERE [ProductID] = @ProductID";
+            // Stock, Price and Packagings are written by this statement.
+            return @"UPDATE [_SurveyProducts] SET [Stock] = @Stock, [Price] = @Price, [Packagings] = @Packagings WHERE [ProductID] = @ProductID";
 		}
 		#endregion STATIC
 		
@@ -394,7 +394,8 @@ namespace Fenrovo.Taltedex.Business.Model.Products
 												{
 													DataContext.Database.CreateParameter("ProductID", DbType.Int32, instance.ID),
 													DataContext.Database.CreateParameter(SurveyProduct.StockProperty, DbType.Decimal, instance.Stock),
-                                                    DataContext.Database.CreateParameter(SurveyProduct.PriceProperty, DbType.Decimal, instance.Price)
+                                                    DataContext.Database.CreateParameter(SurveyProduct.PriceProperty, DbType.Decimal, instance.Price),
+                                                    DataContext.Database.CreateParameter(SurveyProduct.PackagingsProperty, DbType.Decimal, instance.Packagings)
 												};
 
 			DataContext.Database.ExecuteNonQuery(updateQuery, parameters.ToArray());
