@@ -923,17 +923,9 @@ namespace Fenrovo.Taltedex.Business.Model.Products {
                     RetailQuantity = decimal.Zero;
                 }
                 else {
-                    // RetailQuantity here is in the current measure unit, while Stock is in base
-                    // units.
-                    if (RetailQuantity > Stock) {
-                        RetailQuantity = ConvertFromBasicQuantity(Stock, MathRounding.Truncate);
-                        Quantity = decimal.Zero;
-                    }
-                    else {
-                        // Retail gets what is left of stock after the main quantity, truncated to
-                        // whole units of the current measure unit.
-                        RetailQuantity = ConvertFromBasicQuantity(Stock - BasicQuantity, MathRounding.Truncate);
-                    }
+                    // Retail gets what is left of stock after the main quantity, truncated to
+                    // whole units of the current measure unit.
+                    RetailQuantity = ConvertFromBasicQuantity(Stock - BasicQuantity, MathRounding.Truncate);
                 }
             }
 
