@@ -283,9 +283,10 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
             // Add filter active status mask for tables with StatusMask column
             if (CustomerContext == false && filterActive == true)
             {
-                // This fragment is appended right after the previous text with no separator and
-                // assumes a WHERE clause already exists.
-                commandText.Append("AND ([StatusMask] & @ActiveStatusMask == @ActiveStatusMask)");
+                // This fragment joins an existing WHERE clause with AND, or starts one when no
+                // attribute or level filter was added.
+                commandText.Append(AttributeID != null || LevelNo != null ? " AND " : " WHERE ");
+                commandText.Append("([StatusMask] & @ActiveStatusMask == @ActiveStatusMask)");
             }
             return commandText.ToString();
         }
