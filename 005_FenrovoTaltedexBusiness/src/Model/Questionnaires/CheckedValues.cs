@@ -84,7 +84,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
                     case "DisplayText":
                         string text;
                         if (reader.TryReadPropertyValue(out text))
-                            DisplayText = text;
+                            DisplayText = JsonConvert.DeserializeObject<string>(text);
                         break;
                 }
             }
