@@ -148,12 +148,14 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
         }
 
         /// <summary>
-        /// This always writes the file without the questionnaire id, even for maps made with one.
+        /// This writes the questionnaire-specific file for maps made with a questionnaire id, else the customer file.
         /// It overwrites the file and returns true or throws.
         /// </summary>
         public static bool SaveToJsonFile(IRPhotoMap photoMap)
         {
-            using (var fs = File.CreateText(GetJsonFileName(photoMap.CustomerID)))
+            using (var fs = File.CreateText(photoMap.QuestionnaireID.HasValue
+                ? GetJsonFileName(photoMap.CustomerID, photoMap.QuestionnaireID.Value)
+                : GetJsonFileName(photoMap.CustomerID)))
             {
                 var jss = new JsonSerializer();
                 jss.Serialize(fs, photoMap);
