@@ -177,14 +177,20 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.KPIs
         }
 
         /// <summary>
-        /// Both joins are LEFT, so every KPI yields a row even without an objective; the result is
-        /// true whenever _KPIs has rows.
+        /// True when at least one KPI has an objective in force on the given day.
         /// </summary>
         public static bool HasKpiObjectives(int customerID, DateTime date)
         {
-            List<KPIInfo> list = KPIInfo.GetByCustomerAndDate(customerID, date);
+            string sql = @"SELECT O.[ID] FROM _Objectives O INNER JOIN _KPIs K ON K.ID = O.KPIID WHERE 
+    O.StartDate <= @resultDate AND 
+    O.EndDate >= @resultDate";
+            var parms = new[] {
+                DataContext.Database.CreateParameter("@resultDate", DbType.Date, date.Date)
+            };
 
-            return (list.Count > 0);
+            using (var reader = DataContext.Database.ExecuteReader(sql, parms)) {
+                return reader.Read();
+            }
         }
 
         #endregion METODOS
