@@ -611,17 +611,17 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
 				case AnswerTypes.Radio:
 				case AnswerTypes.RadioTitle:
 				case AnswerTypes.RadioText:
-					// For choice types the default ID is stored as digits even when the answer
-					// class saves display names. In that case GetResponseValue, which matches by
-					// name, may return null.
-					result.Response = aw.DefaultAnswer.ID.ToString();
+					// For choice types the default is stored as SetResponseValue stores an answer:
+					// the name when the answer class saves display names (its items' IDs are then
+					// name hashes), else the ID digits, which List answers always keep.
+					result.Response = aw.AnswerType != AnswerTypes.List && aw.NeedSaveDisplayField() ? aw.DefaultAnswer.Name : aw.DefaultAnswer.ID.ToString();
 					break;
 			}
 			// Sends the raw default text back through SetResponseValue, so it gets the same
 			// normalisation and detail rows as an answer the user entered.
 			result.SetResponseValue(result.GetResponseValue());
 
-			return Save(result);
+			return SaveComplete(result);
 		}
 
 		public static ProductResult CreateProductResult(ProductInfoResult productInfoResult, int productID)
