@@ -1192,8 +1192,8 @@ namespace Fenrovo.Taltedex.Business.Model.Receipts
             _receiptDate = record.GetDateTime(5);
             _issueDate = record.IsDBNull(6) ? (DateTime?)null : record.GetDateTime(6);
             _dueDate = record.IsDBNull(7) ? (DateTime?)null : record.GetDateTime(7);
-            // PaymentModeID is read as non-null; a NULL in this column would make GetInt32 throw.
-            _paymentModeID = record.GetInt32(8);
+            // PaymentModeID may be NULL when no payment mode was chosen.
+            _paymentModeID = record.IsDBNull(8) ? (int?)null : record.GetInt32(8);
             _series = record.IsDBNull(9) ? string.Empty : record.GetString(9);
             _value = record.GetDecimal(10);
             _advance = record.GetBoolean(11);
