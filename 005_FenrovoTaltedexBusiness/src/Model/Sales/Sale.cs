@@ -913,7 +913,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
                     var receiptDetails = ReceiptDetail.GetByFilter(ReceiptDetail.PropertyEquals(SaleIDProperty, ID));
                     _cashValue = receiptDetails.Count == 0
                                 ? decimal.Zero
-                                : receiptDetails.Where(d => Receipt.GetByID(d.ReceiptID).Status != Model.DocumentStatus.Invalidated && Receipt.PaymentMode != null && Receipt.PaymentMode.IsCash).Sum(d => d.PayedValue);
+                                : receiptDetails.Where(d => { var detailReceipt = Receipt.GetByID(d.ReceiptID); return detailReceipt.Status != Model.DocumentStatus.Invalidated && detailReceipt.PaymentMode != null && detailReceipt.PaymentMode.IsCash; }).Sum(d => d.PayedValue);
                 }
                 return _cashValue.Value;
             }
