@@ -398,6 +398,11 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             else
             {
                 // Eliminación en cascada
+                if (instance._batches == null)
+                {
+                    instance._batches = new EmployeeStockBatchInfoCollection(instance,
+                        EmployeeStockBatchInfo.GetByProductID(instance.ID, StockUnloadOptions.All));
+                }
                 instance.Batches.Clear();
                 instance.Batches.Save();
                 instance = Save(instance);
