@@ -401,7 +401,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             // Only return documents dated after the latest type-1 unloading note count here. The
             // statuses in {3} are excluded when finding that note, and 1900-01-01 is used when no
             // note exists. Sale-detail returns enter negated, and U-detail returns enter positive
-            // only when their header is not listed in _UHeaderSales. UNION removes identical rows
+            // only when their header is not listed in _UHeaderSales. UNION ALL keeps identical rows
             // before they are summed per product and batch. The final WHERE keeps a batch only
             // while its computed Quantity or Damaged is above zero.
             return @"SELECT [_EmployeeStockBatchInfo].[LUID], [_EmployeeStockBatchInfo].[_DIRTY], 
@@ -421,7 +421,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                                 INNER JOIN [_SaleDetails] ON [_Sales].[ID] = [_SaleDetails].[SaleID]
                                 INNER JOIN [_SaleDetailBatchInfo] ON [_SaleDetailBatchInfo].[SaleDetailID] = [_SaleDetails].[ID]
                             WHERE [_SaleDetails].[ProductID] = @productID AND [_SaleTypes].[Return] = 1 AND [_Sales].[SaleDate] > (SELECT COALESCE(MAX([Date]), '1900-01-01') FROM [_UnloadingNotes] WHERE [Type] = 1 AND [_UnloadingNotes].[DocumentStatusID] NOT IN ({3}))
-                            UNION
+                            UNION ALL
                             SELECT [_UDetails].[ProductID], [_UDetailBatchInfo].[Batch], [_UDetailBatchInfo].[Quantity], [_UDetailBatchInfo].[Damaged]
                             FROM [_UHeaders] 
                                 INNER JOIN [_SaleTypes] ON [_UHeaders].[SaleTypeID] = [_SaleTypes].[ID] 
