@@ -264,6 +264,9 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
                     if (instance.TransactionID == null)
                     {
                         instance.TransactionID = instance.ID;
+                        // The captured lines are detached first so that accepting the header
+                        // leaves their pending edits in place.
+                        instance._details = null;
                         // The change is accepted right away so it is not left pending, and the
                         // column is written by a direct update.
                         instance.AcceptChanges();
