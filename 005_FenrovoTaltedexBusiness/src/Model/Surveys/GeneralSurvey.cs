@@ -177,7 +177,7 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 
 			// Conservar el ID del elemento ya que el resto de sentencias necesita esta información
 			int Id = instance.ID;
-			// Only the Added and Modified states pick a query. Any other state that is not
+			// The Added, Modified and Deleted states pick a query. Any other state that is not
 			// Unchanged reaches ExecuteNonQuery with a null query.
 			string insertQuery = null;
 			// Recuperar la sentencia SQL para salvar el registro
@@ -185,6 +185,8 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 				insertQuery = GetInsertQuery();
 			else if (instance.State == ObjectState.Modified)
 				insertQuery = GetUpdateQuery();
+			else if (instance.State == ObjectState.Deleted)
+				insertQuery = GetDeleteQuery();
 			
 			// Crear el conjunto de parámetros con los valores actuales
 			IList<DbParameter> parameterList = new List<DbParameter>()
@@ -251,6 +253,12 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 		private static string GetUpdateQuery()
 		{
 			return "UPDATE [_GeneralSurvey] SET [_Dirty] = @Dirty, [VisitID] = @VisitID, [QuestionID] = @QuestionID, [Answer] = @Answer WHERE [VisitID] = @VisitID AND [QuestionID] = @QuestionID";
+		}
+
+		/// <exclude />
+		private static string GetDeleteQuery()
+		{
+			return "DELETE FROM [_GeneralSurvey] WHERE [VisitID] = @VisitID AND [QuestionID] = @QuestionID";
 		}
 
 		#endregion
