@@ -205,6 +205,10 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
             }
             else if (instance.State == ObjectState.Deleted)
             {
+                queryText = GetDeleteQuery();
+            }
+            else
+            {
                 queryText = GetUpdateQuery();
             }
             // Parameter names match the @Dirty, @ProductID, @Quantity and @VisitID placeholders in
@@ -291,6 +295,13 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
         private static string GetUpdateQuery()
         {
             return "UPDATE [_PackagingSurvey] SET [_Dirty] = @Dirty, [ProductID] = @ProductID, [Quantity] = @Quantity WHERE [ProductID] = @ProductID AND [VisitID] = @VisitID";
+        }
+        /// <summary>
+        /// The Delete statement for this instance.
+        /// </summary>
+        private static string GetDeleteQuery()
+        {
+            return "DELETE FROM [_PackagingSurvey] WHERE [ProductID] = @ProductID AND [VisitID] = @VisitID";
         }
         #endregion
         #region Overrides
