@@ -199,6 +199,10 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
             }
             else if (instance.State == ObjectState.Deleted)
             {
+                queryText = GetDeleteQuery();
+            }
+            else
+            {
                 queryText = GetUpdateQuery();
             }
             // Names match the @Dirty, @ProductID, @Price and @VisitID placeholders. A null Price
@@ -301,6 +305,13 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
         private static string GetUpdateQuery()
         {
             return "UPDATE [_PriceSurvey] SET [_Dirty] = @Dirty, [ProductID] = @ProductID, [Price] = @Price WHERE [ProductID] = @ProductID AND [VisitID] = @VisitID";
+        }
+        /// <summary>
+        /// The Delete statement for this instance.
+        /// </summary>
+        private static string GetDeleteQuery()
+        {
+            return "DELETE FROM [_PriceSurvey] WHERE [ProductID] = @ProductID AND [VisitID] = @VisitID";
         }
         #endregion
     }
