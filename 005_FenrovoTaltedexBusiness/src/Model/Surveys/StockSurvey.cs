@@ -206,6 +206,10 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
             }
             else if (instance.State == ObjectState.Deleted)
             {
+                queryText = GetDeleteQuery();
+            }
+            else
+            {
                 queryText = GetUpdateQuery();
             }
             // Names match the @Dirty, @VisitID, @ProductID and @Quantity placeholders. A null
@@ -288,6 +292,13 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
         private static string GetUpdateQuery()
         {
             return "UPDATE [_StockSurvey] SET [_Dirty] = @Dirty, [ProductID] = @ProductID, [Quantity] = @Quantity WHERE [ProductID] = @ProductID and [VisitID] = @VisitID";
+        }
+        /// <summary>
+        /// The Delete statement for this instance.
+        /// </summary>
+        private static string GetDeleteQuery()
+        {
+            return "DELETE FROM [_StockSurvey] WHERE [ProductID] = @ProductID and [VisitID] = @VisitID";
         }
         #endregion
         #region Overrides
