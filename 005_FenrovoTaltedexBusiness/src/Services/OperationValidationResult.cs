@@ -65,7 +65,7 @@ namespace Fenrovo.Taltedex.Business.Services
                 // The third argument of each WritePropertyValue call is the default value; a round
                 // trip back through ReadJson depends on the names here matching the case labels
                 // there.
-                writer.WritePropertyValue("IsValid", IsValid, false);
+                writer.WritePropertyValue("IsValid", IsValid, !IsValid);
                 writer.WritePropertyValue("Message", Message, (string)null);
                 writer.WritePropertyValue("CreditValue", CreditValue, decimal.Zero);
                 writer.WritePropertyValue("PaymentTypes", PaymentTypes, PaymentTypes.None);
