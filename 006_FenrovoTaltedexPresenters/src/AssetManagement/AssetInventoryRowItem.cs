@@ -69,5 +69,11 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement {
             return $"{detailsCount} {(detailsCount == 1 ? Resources.CommonTexts_Detail : Resources.CommonTexts_DetailPlural)}";
          }
       }
+      public override object GetCustomSortValue(System.ComponentModel.PropertyDescriptor descriptor) {
+         // The shown date sorts by the inventory's date and time rather than by its text.
+         if (descriptor.Name == FormattedInventoryDateProperty)
+            return BusinessObject.InventoryDate;
+         return base.GetCustomSortValue(descriptor);
+      }
    }
 }
