@@ -85,5 +85,13 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 		{
 			get { return BusinessObject.SurveyDate.Date; }
 		}
+
+		public override object GetCustomSortValue(System.ComponentModel.PropertyDescriptor descriptor)
+		{
+			// The shown date sorts by the survey's date and time rather than by its text.
+			if (descriptor.Name == FormattedSurveyDateProperty)
+				return BusinessObject.SurveyDate;
+			return base.GetCustomSortValue(descriptor);
+		}
 	}
 }
