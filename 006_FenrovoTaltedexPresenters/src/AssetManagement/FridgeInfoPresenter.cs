@@ -88,6 +88,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
         // If no fridge was found, display error message
         if (fridge == null)
         {
+          View.EndUpdateLayout();
           await View.ShowInfoAsync(Resources.CommonTexts_CouldNotRetrieveInformation);
           // Returning here leaves _fridgeInfo and the data source unchanged.
           return;
@@ -97,6 +98,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
       // Display fridge data
       _fridgeInfo = new FridgeInfoRowItem(fridge);
       View.DataSource = _fridgeInfo;
+      View.EndUpdateLayout();
     }
 
     protected override void OnUnloadData()
