@@ -130,7 +130,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                 // Saved products are merged into the allowed list. A saved product that is no
                 // longer allowed is appended, so the user still sees it and can deselect it. A
                 // saved product that is allowed takes its state from the saved line.
-                foreach (AssetSurveyDetailProduct assetSurveyDetailProduct in _assetSurveyDetail.Products)
+                foreach (AssetSurveyDetailProduct assetSurveyDetailProduct in _assetSurveyDetail.Products.Where(p => p.State != ObjectState.Deleted))
                 {
                     ShallowProductInfoRowItem productInfoRowItem = _availableProducts.GetByID(assetSurveyDetailProduct.ProductID);
 
@@ -201,7 +201,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
 
                 // Saved decorations are merged the same way as products. Entries missing from the
                 // brand's list are appended so that existing selections stay visible.
-                foreach (AssetSurveyDetailDecoration assetSurveyDetailDecoration in _assetSurveyDetail.Decorations)
+                foreach (AssetSurveyDetailDecoration assetSurveyDetailDecoration in _assetSurveyDetail.Decorations.Where(d => d.State != ObjectState.Deleted))
                 {
                     DecorationInfoRowItem assetSurveyDetailDecorationInfo = _availableDecorations.GetByID(assetSurveyDetailDecoration.DecorationID);
 
@@ -411,7 +411,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                     // New
                     foreach (DecorationInfoRowItem currentDecoration in _availableDecorations.Where(d => d.Selected))
                     {
-                        if (_assetSurveyDetail.Decorations.GetByDecorationID(currentDecoration.ID) == null)
+                        if (!_assetSurveyDetail.Decorations.Any(d => d.DecorationID == currentDecoration.ID && d.State != ObjectState.Deleted))
                         {
                             _assetSurveyDetail.Decorations.Add(AssetSurveyDetailDecoration.CreateNew(_assetSurveyDetail.ID, currentDecoration.ID));
                         }
@@ -434,7 +434,7 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                     // New
                     foreach (ShallowProductInfoRowItem currentProduct in _availableProducts.Where(p => p.Selected))
                     {
-                        if (_assetSurveyDetail.Products.GetByProductID(currentProduct.ID) == null)
+                        if (!_assetSurveyDetail.Products.Any(p => p.ProductID == currentProduct.ID && p.State != ObjectState.Deleted))
                         {
                             _assetSurveyDetail.Products.Add(AssetSurveyDetailProduct.CreateNew(_assetSurveyDetail.ID, currentProduct.ID));
                         }
@@ -531,12 +531,18 @@ namespace Fenrovo.Taltedex.Presenters.AssetManagement
                         _assetSurveyDetail.HierarchyItemID = _assetSurveyDetail.SurveyResult ? _fridgeInfo.HierarchyItemID : default(int?);
                         break;
                     case "HierarchyItemID":
-                        // Saved decorations and products belong to the previous brand. Clearing
-                        // them first keeps PrepareHeaderListData and ProvideDetailsItems from
-                        // merging them into the new brand's lists. They are also not marked
-                        // deleted, so the old rows are dropped rather than saved as deletions.
-                        _assetSurveyDetail.Decorations.Clear();
-                        _assetSurveyDetail.Products.Clear();
+                        // Saved decorations and products belong to the previous brand. Marking
+                        // them deleted keeps PrepareHeaderListData and ProvideDetailsItems from
+                        // merging them into the new brand's lists, and the old rows are saved as
+                        // deletions.
+                        foreach (AssetSurveyDetailDecoration oldDecoration in _assetSurveyDetail.Decorations.ToList())
+                        {
+                            oldDecoration.SetDeleted();
+                        }
+                        foreach (AssetSurveyDetailProduct oldProduct in _assetSurveyDetail.Products.ToList())
+                        {
+                            oldProduct.SetDeleted();
+                        }
                         await Task.Run(() => PrepareHeaderListData());
                         View.SetHeaderListDataBinding(_availableDecorations);
                         View.UpdateHeaderListFooter(FormatHeaderListFooter());
