@@ -36,10 +36,12 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
         /// </summary>
         private WeakReference<IFiltersView> _filtersViewRef;
         private readonly List<CustomAttributeInfo> _filterAttributes;
+        private readonly CustomAttributeEntity _attributeEntity;
 
         protected CustomAttributesFilterDataObject(CustomAttributeEntity attributeEntity)
             : base()
         {
+            _attributeEntity = attributeEntity;
             _filterAttributes = CustomAttributeInfo.GetFiltersAttributes(attributeEntity);
             if (_filterAttributes.IsNullOrEmpty() == false)
             {
@@ -216,12 +218,12 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
         }
 
         /// <summary>
-        /// Must only be called after SetTargetView, because _filtersViewRef is null until then.
+        /// Returns null when SetTargetView has not been called yet, because _filtersViewRef is null until then.
         /// </summary>
         protected IFiltersView GetTargetView()
         {
             IFiltersView filtersView;
-            if (_filtersViewRef.TryGetTarget(out filtersView))
+            if (_filtersViewRef != null && _filtersViewRef.TryGetTarget(out filtersView))
                 return filtersView;
             return null;
         }
@@ -242,7 +244,7 @@ namespace Fenrovo.Taltedex.Presenters.Configuration
                     return new DetailComboBoxItemDescriptor(attributeInfo.FilterText, attributeInfo.Name, "ID", "Name", null)
                     {
                         EditorStyle = ComboBoxEditorStyle.Inline,
-                        DataSource = CustomAttributeListItem.GetUsedItems(attributeInfo.ID, CustomAttributeEntity.Customer, true)
+                        DataSource = CustomAttributeListItem.GetUsedItems(attributeInfo.ID, _attributeEntity, true)
                     };
             }
             return null;
