@@ -398,8 +398,8 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                if (ApplicationContext.Current.GetSetting<bool>("CustomerCodeValidation", false))
                {
                   //might be CUI, CIF or ID, depending on local settings partner type
-                  if (!ValidationHelper.IsValidCustomerUniqueCode(code, ApplicationContext.Current.DefaultCountry) &&
-                      !ValidationHelper.IsValidPersonalCode(code, ApplicationContext.Current.DefaultCountry))
+                  if (!ValidationHelper.IsValidCustomerUniqueCode(value, ApplicationContext.Current.DefaultCountry) &&
+                      !ValidationHelper.IsValidPersonalCode(value, ApplicationContext.Current.DefaultCountry))
                   {
                      result.IsValid = false;
                      result.Message = string.Format(Resources.CustomerDetails_InvalidCode, fieldInfo.Caption);
@@ -462,12 +462,12 @@ namespace Fenrovo.Taltedex.Presenters.Customers
 
          // DaysMask shows only for non-random frequencies with a nonzero value. DaysMaskList shows
          // only for random ones. Both also need DaysMask to be visible.
-         View.SetItemVisible("DaysMask", visitDaysInfo.Visible && selectedFrequency.Value != decimal.Zero && !selectedFrequency.IsRandom);
-         View.SetItemVisible("DaysMaskList", visitDaysInfo.Visible && selectedFrequency.IsRandom);
+         View.SetItemVisible("DaysMask", visitDaysInfo.Visible && selectedFrequency != null && selectedFrequency.Value != decimal.Zero && !selectedFrequency.IsRandom);
+         View.SetItemVisible("DaysMaskList", visitDaysInfo.Visible && selectedFrequency != null && selectedFrequency.IsRandom);
 
          //Control week of month option (for freq > 0)
-         View.SetItemVisible("PreferredWeek", selectedFrequency.Value > 0);
-         View.SetItemEnabled("PreferredWeek", selectedFrequency.Value > 1);
+         View.SetItemVisible("PreferredWeek", selectedFrequency != null && selectedFrequency.Value > 0);
+         View.SetItemEnabled("PreferredWeek", selectedFrequency != null && selectedFrequency.Value > 1);
 
          View.EndUpdateLayout(false);
       }
