@@ -1235,7 +1235,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                         if (restrictions.ExceptionsMask == OperationExceptionsMask.CreditLimit)
                         {
                             restrictions.ExceptionsMask = OperationExceptionsMask.None;
-                            restrictions.Derogation.ClearCreditLimitException();
+                            restrictions.Derogation?.ClearCreditLimitException();
                             return true;
                         }
                         else
