@@ -36,7 +36,7 @@ namespace Fenrovo.Taltedex.Presenters.Customers
       {
         // The setting packs the attribute ID and source type, e.g. 1234561 gives attribute 123456
         // and last digit 1 (Integer); a last digit of 0 means String.
-        _attributeId = _customerImages % 1000000 / 10;
+        _attributeId = _customerImages % 10000000 / 10;
         var sourceType = Convert.ToByte(_customerImages % 10);
         _sourceType = Convert.ToByte(sourceType == 0 ? CustomAttributeType.Text : CustomAttributeType.Integer);
       }
