@@ -159,9 +159,9 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 // Read-only users get only OK, since there is nothing to confirm.
                 await View.DisplayPresentationViewAsync(deliveryAddressView, deliveryAddressView.AllowUpdate ? (PredefinedButtons.OK | PredefinedButtons.Cancel) : PredefinedButtons.OK);
 
-                // None is accepted too, so a dialog closed without an explicit result still
-                // applies the edited copy.
-                if (deliveryAddressView.SavingResult == ViewResult.Yes || deliveryAddressView.SavingResult == ViewResult.None)
+                // Only a confirmed save, or the delete action (which closes with Yes without
+                // saving), applies the edited copy; Cancel applies nothing.
+                if (deliveryAddressView.SavingResult == ViewResult.Yes || deliveryAddressView.Result == ViewResult.Yes)
                 {
                     var deliveryAddress = (deliveryAddressView.Presenter as DeliveryAddressPresenter).EntityInstance;
                     // The edited clone would otherwise lose the Added state of a new, unsaved
