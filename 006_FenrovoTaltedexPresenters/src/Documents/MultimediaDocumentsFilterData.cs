@@ -42,8 +42,8 @@ namespace Fenrovo.Taltedex.Presenters.Documents
         }
 
         /// <summary>
-        /// Filters left at 0 are skipped, so with everything at 0 the key is 0. Because only
-        /// non-zero values are mixed in, Filter1ID 5 alone gives the same key as Filter2ID 5 alone.
+        /// Filters left at 0 are skipped, so with everything at 0 the key is 0. Each non-zero
+        /// value is mixed in together with its slot number, so the same ID in different slots gives different keys.
         /// </summary>
         public override int GetFilterKey()
         {
@@ -51,27 +51,27 @@ namespace Fenrovo.Taltedex.Presenters.Documents
 
             if (Filter1ID != 0)
             {
-                hash = HashHelper.GetHashCode(hash, Filter1ID);
+                hash = HashHelper.GetHashCode(HashHelper.GetHashCode(hash, 1), Filter1ID);
             }
 
             if (Filter2ID != 0)
             {
-                hash = HashHelper.GetHashCode(hash, Filter2ID);
+                hash = HashHelper.GetHashCode(HashHelper.GetHashCode(hash, 2), Filter2ID);
             }
 
             if (Filter3ID != 0)
             {
-                hash = HashHelper.GetHashCode(hash, Filter3ID);
+                hash = HashHelper.GetHashCode(HashHelper.GetHashCode(hash, 3), Filter3ID);
             }
 
             if (Filter4ID != 0)
             {
-                hash = HashHelper.GetHashCode(hash, Filter4ID);
+                hash = HashHelper.GetHashCode(HashHelper.GetHashCode(hash, 4), Filter4ID);
             }
 
             if (Filter5ID != 0)
             {
-                hash = HashHelper.GetHashCode(hash, Filter5ID);
+                hash = HashHelper.GetHashCode(HashHelper.GetHashCode(hash, 5), Filter5ID);
             }
 
             return hash;
