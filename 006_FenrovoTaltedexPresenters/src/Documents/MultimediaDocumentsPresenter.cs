@@ -410,19 +410,24 @@ namespace Fenrovo.Taltedex.Presenters.Documents
                 View.ShowOverlayView(message + Environment.NewLine + documentItem.Name);
             }
             documentItem.IsDownloadInProgress = true;
-            var data = await _downloadService.DownloadDataAsync(documentItem.BusinessObject.DocumentLink);
-            // A null or empty download saves nothing, so any file already stored is kept and the
-            // row stays in its previous state.
-            if (!data.IsNullOrEmpty())
+            try
             {
-                _documentManager.SaveMultimediaDocumentData(documentItem.BusinessObject, data);
+                var data = await _downloadService.DownloadDataAsync(documentItem.BusinessObject.DocumentLink);
+                // A null or empty download saves nothing, so any file already stored is kept and the
+                // row stays in its previous state.
+                if (!data.IsNullOrEmpty())
+                {
+                    _documentManager.SaveMultimediaDocumentData(documentItem.BusinessObject, data);
+                }
             }
-            // The in-progress flag is cleared only on normal completion. If the download throws,
-            // it is left set.
-            documentItem.IsDownloadInProgress = false;
-            if (!string.IsNullOrEmpty(message))
+            finally
             {
-                await View.HideOverlayViewAsync();
+                // The in-progress flag is cleared whether or not the download throws.
+                documentItem.IsDownloadInProgress = false;
+                if (!string.IsNullOrEmpty(message))
+                {
+                    await View.HideOverlayViewAsync();
+                }
             }
         }
 
