@@ -199,6 +199,8 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 
 				this.BusinessObject.OfferStatusID = value;
 				_offerStatusInfo = null;
+				OnPropertyChanged(OfferStatusIDProperty);
+				OnPropertyChanged(OfferStatusProperty);
 			}
 		}
 
