@@ -486,6 +486,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 			View.BeginUpdateHeaderLayout(false);
 			SetHeaderDataSources();
 			RefreshCurrentProduct();
+			RefreshEditableMeasureUnits();
 			View.EndUpdateHeaderLayout(false);
 			View.SetHeaderDataSource(_productItem);
 
@@ -519,8 +520,6 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 			// Only sale units are offered in the selector, sorted by name.
 			_measureUnits.ApplyFilter(ProductMeasureUnitInfo.PropertyEquals("IsSaleUnit", true));
 			_measureUnits.ApplySort(new PropertySortDescriptor("Name", SortDirection.Ascending));
-
-			RefreshEditableMeasureUnits();
 		}
 
 		protected override void SetHeaderDataSources()
@@ -935,15 +934,15 @@ namespace Fenrovo.Taltedex.Presenters.Operations
 		{
 			// With batches or series, the unit may change only while both the main and retail
 			// quantities are zero, so that existing batch or series quantities are not
-			// reinterpreted in another unit. This assumes the "MeasureUnitID" editor exists,
-			// because pmuItem is dereferenced without a check.
+			// reinterpreted in another unit. Nothing is changed when the "MeasureUnitID" editor
+			// does not exist.
 			if (_operationTask.HasBatches(_productItem) || _operationTask.HasSeries(_productItem))
 			{
 				var pmuItem = View.GetHeaderItemProperties<DetailComboBoxItemDescriptor>("MeasureUnitID");
 				// Example: a main quantity of 0 and a retail quantity of 3 disables the unit
 				// selector.
 				bool allowEdit = (_productItem.Quantity == decimal.Zero && _productItem.RetailQuantity == decimal.Zero);
-				if (allowEdit != pmuItem.Enabled)
+				if (pmuItem != null && allowEdit != pmuItem.Enabled)
 				{
 					pmuItem.Enabled = allowEdit;
 					View.UpdateHeaderItemProperties(pmuItem);
