@@ -41,10 +41,9 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         private readonly decimal _initialCredit;
 
         /// <summary>
-        /// Static, so every instance shares it, and each constructor call replaces it, including
-        /// with null when no unit ID is given.
+        /// Set per instance by the constructor; null when no unit ID is given.
         /// </summary>
-        private static MeasureUnitInfo _measureUnit;
+        private MeasureUnitInfo _measureUnit;
 
         private bool _shouldValidate = true;
 
@@ -285,7 +284,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             }
         }
 
-        private static string GetFormattedValue(ref Dictionary<string, decimal> totals,
+        private string GetFormattedValue(ref Dictionary<string, decimal> totals,
             string propertyName, out bool error)
         {
             error = false;
