@@ -67,11 +67,14 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         _retailDetails = GenerateDetails(_retailHeader);
       }
 
-      // The retail list is shown first only when there is no main part; when both exist, or
-      // neither, the main list is bound. With neither header both detail collections stay null.
+      // The retail list is shown first only when there is no main part; when both exist the main
+      // list is bound. With neither header both detail collections stay null and nothing is bound.
       bool preferRetail = _mainHeader == null && _retailHeader != null;
 
-      RefreshHeaderDetails(preferRetail);
+      if (_mainHeader != null || _retailHeader != null)
+      {
+        RefreshHeaderDetails(preferRetail);
+      }
 
       return Task.CompletedTask;
     }
