@@ -583,7 +583,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
             // RetailQuantityProperty does not start with QuantityProperty, so the two prefixes
             // cannot shadow each other. Any other name that starts with "Quantity" must end in
             // digits, or Convert.ToInt32 throws.
-            if (propertyName.StartsWith(QuantityProperty))
+            if (propertyName.StartsWith(QuantityProperty) && propertyName != QuantityProperty)
             {
                 // Replace strips every occurrence, not just the prefix. The remainder is the
                 // measure unit id, for example "Quantity12" gives 12.
@@ -591,7 +591,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
                 return true;
             }
 
-            if (propertyName.StartsWith(RetailQuantityProperty))
+            if (propertyName.StartsWith(RetailQuantityProperty) && propertyName != RetailQuantityProperty)
             {
                 measureUnitID = Convert.ToInt32(propertyName.Replace(RetailQuantityProperty, String.Empty));
                 isRetail = true;
