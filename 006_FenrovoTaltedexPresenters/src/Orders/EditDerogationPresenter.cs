@@ -117,17 +117,22 @@ namespace Fenrovo.Taltedex.Presenters.Orders
                 case NavigationActionCheckStatus:
                 {
                     View.ShowOverlayView(Texts.Orders_CheckingDerogation);
-                    // Only status and feedback are copied from the server result, leaving other
-                    // local fields unchanged.
-                    Derogation updatedDerogation = await _operationService.CheckDerogationStatusAsync(this._derogation);
-                    if (_derogation.DerogationStatus != updatedDerogation.DerogationStatus)
+                    try
                     {
-                        this._derogation.DerogationStatus = updatedDerogation.DerogationStatus;
-                        this._derogation.Feedback = updatedDerogation.Feedback;
-                        UpdateItems();
+                        // Only status and feedback are copied from the server result, leaving other
+                        // local fields unchanged.
+                        Derogation updatedDerogation = await _operationService.CheckDerogationStatusAsync(this._derogation);
+                        if (_derogation.DerogationStatus != updatedDerogation.DerogationStatus)
+                        {
+                            this._derogation.DerogationStatus = updatedDerogation.DerogationStatus;
+                            this._derogation.Feedback = updatedDerogation.Feedback;
+                            UpdateItems();
+                        }
                     }
-
-                    await View.HideOverlayViewAsync();
+                    finally
+                    {
+                        await View.HideOverlayViewAsync();
+                    }
                     break;
                 }
 
