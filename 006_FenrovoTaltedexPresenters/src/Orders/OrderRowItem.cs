@@ -367,10 +367,10 @@ namespace Fenrovo.Taltedex.Presenters.Orders {
 			headerObject.Add("CustomerBankAccount", customer.BankAccount ?? string.Empty);
 
 			// Every customer custom attribute is added as "Customer" plus its name, for example an
-			// attribute "Region" becomes "CustomerRegion". A null value throws on ToString, and an
+			// attribute "Region" becomes "CustomerRegion". A null value is added as an empty string, and an
 			// attribute name that clashes with an existing key throws on Add.
 			foreach (CustomAttributeInfo attributeInfo in CustomAttributeInfo.GetByEntity(CustomAttributeEntity.Customer))
-				headerObject.Add("Customer" + attributeInfo.Name, customer.GetPropertyValue(attributeInfo.Name).ToString());
+				headerObject.Add("Customer" + attributeInfo.Name, (customer.GetPropertyValue(attributeInfo.Name) ?? string.Empty).ToString());
 
 			// Employee info
 			Employee employee = Fenrovo.Taltedex.Business.Model.Organization.Employee.GetByID(BusinessObject.EmployeeID);
