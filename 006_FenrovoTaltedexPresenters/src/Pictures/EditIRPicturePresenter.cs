@@ -226,21 +226,25 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
 
                if (!String.IsNullOrEmpty(url))
                {
-                  // The overlay is hidden even when the download returns nothing. An exception
-                  // from DownloadDataAsync would skip HideOverlayViewAsync.
+                  // The overlay is hidden even when the download returns nothing or throws.
                   View.ShowOverlayView(Resources.Pictures_DownloadingImage);
 
-                  var data = await _downloadService.DownloadDataAsync(url);
-
-                  if (!data.IsNullOrEmpty())
+                  try
                   {
-                     // The stored data is used only when it is non-empty. _isRetaken is not set,
-                     // so a download alone does not mark the screen as changed.
-                     View.PictureItem.BusinessObject.ReplacePicture(_pictureManager.SavePicture(View.PictureItem.SinglePictureInfo, data, View.StorageOptions));
-                     View.LoadImage();
-                  }
+                     var data = await _downloadService.DownloadDataAsync(url);
 
-                  await View.HideOverlayViewAsync();
+                     if (!data.IsNullOrEmpty())
+                     {
+                        // The stored data is used only when it is non-empty. _isRetaken is not set,
+                        // so a download alone does not mark the screen as changed.
+                        View.PictureItem.BusinessObject.ReplacePicture(_pictureManager.SavePicture(View.PictureItem.SinglePictureInfo, data, View.StorageOptions));
+                        View.LoadImage();
+                     }
+                  }
+                  finally
+                  {
+                     await View.HideOverlayViewAsync();
+                  }
                }
                break;
 
