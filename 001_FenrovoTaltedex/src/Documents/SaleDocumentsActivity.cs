@@ -18,7 +18,7 @@ namespace Fenrovo.Taltedex.Documents
                 args = new Android.OS.Bundle();
                 // Saved as a signed byte; SaleDocumentsFragment reads it back and casts it to
                 // SaleDocumentType. This assumes the enum values fit in a byte.
-                args.PutByte(SaleDocumentsViewProxy.SaleDocumentTypeKey, Convert.ToSByte(receipt.SaleDocumentType));
+                args.PutByte(SaleDocumentsViewProxy.SaleDocumentTypeKey, unchecked((sbyte)receipt.SaleDocumentType));
 
                 if (receipt.SelectedCustomer != null)
                     args.PutString(SaleDocumentsViewProxy.SelectedCustomerKey, JsonHelper.SerializeObject(receipt.SelectedCustomer));
