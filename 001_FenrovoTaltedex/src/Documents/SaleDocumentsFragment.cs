@@ -22,7 +22,7 @@ namespace Fenrovo.Taltedex.Documents
             SelectedCustomer = JsonHelper.DeserializeObject<CustomerRowItem>(args.GetString(SaleDocumentsViewProxy.SelectedCustomerKey, null));
             // GetByte returns 0 when the key is missing, so the type then becomes the enum value
             // 0.
-            SaleDocumentType = (SaleDocumentType)System.Convert.ToByte(args.GetByte(SaleDocumentsViewProxy.SaleDocumentTypeKey));
+            SaleDocumentType = (SaleDocumentType)unchecked((byte)args.GetByte(SaleDocumentsViewProxy.SaleDocumentTypeKey));
             if (args.ContainsKey(SaleDocumentsViewProxy.EmployeeIDKey))
                 EmployeeID = args.GetInt(SaleDocumentsViewProxy.EmployeeIDKey);
             if(args.ContainsKey(SaleDocumentsViewProxy.CustomerIDKey))
