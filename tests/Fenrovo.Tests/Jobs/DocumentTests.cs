@@ -97,6 +97,17 @@ namespace Fenrovo.Tests.Jobs
             Assert.Contains(AppFixture.Text("CommonTexts_CouldNotRetrieveInformation"), screen);
             _app.Do("click Button1");
             Assert.Contains("rows 0 of 0", _app.Screen);
+
+            // An order's delivered info (the orders list's action) asks them of any type (None).
+            _app.BackToMain();
+            Presenting.Show<ISaleDocumentsView>(_app, view =>
+            {
+                view.SaleDocumentType = SaleDocumentType.None;
+                view.SelectedCustomer = Presenting.Customer(102);
+                view.OrderID = 1002;
+            });
+            Assert.Equal("SaleDocumentsActivity", _app.Activity);
+            Assert.Contains(AppFixture.Text("Orders_DeliveredInfo"), _app.Screen);
         }
 
         [Fact]
