@@ -741,13 +741,14 @@ namespace Fenrovo.Taltedex.Questionnaires
         }
         /// <summary>
         /// Selections are cleared before Finish, because Finish calls OnDestroyActionMode, which
-        /// re-enters this method. Setting _actionMode to null stops a second Finish.
+        /// re-enters this method. Setting _actionMode to null first stops a second Finish.
         /// </summary>
         private void FinishActionMode()
         {
             ClearSelections();
-            _actionMode?.Finish();
+            var mode = _actionMode;
             _actionMode = null;
+            mode?.Finish();
         }
         /// <summary>
         /// async void: exceptions from the presenter are not observed by the caller. After a
