@@ -40,6 +40,12 @@ namespace Fenrovo.Tests.Jobs
             string screen = _app.Screen;
             Assert.Contains("Beverages shelf", screen);
             Assert.Contains("Snacks shelf", screen);
+            // A long press selects a shelf in the action bar; a second one unselects it and ends
+            // the bar.
+            LongPress("Snacks shelf");
+            Assert.Contains("action mode \"1 selected\"", _app.Screen);
+            LongPress("Snacks shelf");
+            Assert.DoesNotContain("action mode", _app.Screen);
             _app.Do("click \"Beverages shelf\"");
             VisitScreens.Settle(_app);
             Assert.Contains("Rival listed", _app.Screen);
@@ -65,6 +71,10 @@ namespace Fenrovo.Tests.Jobs
             _app.Do("click \"" + AppFixture.Text("Questionnaires_EditQuestionnaire") + "\"");
             VisitScreens.Settle(_app);
             Assert.Equal("QuestionnairePackActivity", _app.Activity);
+            LongPress("Snacks shelf");
+            Assert.Contains("action mode \"1 selected\"", _app.Screen);
+            LongPress("Snacks shelf");
+            Assert.DoesNotContain("action mode", _app.Screen);
             _app.Do("click \"Beverages shelf\"");
             VisitScreens.Settle(_app);
             _app.Do("click \"Water listed\"");
@@ -203,6 +213,16 @@ namespace Fenrovo.Tests.Jobs
         {
             var rows = _app.DeviceQuery($"SELECT QR.[Response] FROM [_QuestionResults] QR INNER JOIN [_QuestionnaireResults] R ON R.[ID] = QR.[QuestionnaireResultID] WHERE R.[ID] < 0 AND R.[QuestionnaireID] = {questionnaireID} AND QR.[QuestionID] = {questionID}");
             return (string)rows.Single()[0];
+        }
+
+        /// <summary>A long press on the shown list row that holds the text, as a finger gives it.</summary>
+        private void LongPress(string text)
+        {
+            Android.Views.View row = Screens.FindViews<Android.Widget.TextView>().First(t => t.IsShown && t.Text == text);
+            while (!(row.Parent is Android.Support.V7.Widget.RecyclerView))
+                row = (Android.Views.View)row.Parent;
+            ((row as Fenrovo.CompactFramework.UI.Layouts.SwipeRevealLayout)?.MainView ?? row).PerformLongClick();
+            _app.Do("wait 1");
         }
 
         private static bool IsIn(Android.Views.View view, Android.Views.View group)
