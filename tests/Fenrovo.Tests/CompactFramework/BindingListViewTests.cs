@@ -1,0 +1,25 @@
+using System.ComponentModel;
+using System.Linq;
+using Fenrovo.CompactFramework.ComponentModel;
+using Xunit;
+
+namespace Fenrovo.Tests.CompactFramework
+{
+    /// <summary>
+    /// Part 002's filtered view over a binding list, as a filtered list screen shows its rows.
+    /// </summary>
+    public class BindingListViewTests
+    {
+        [Fact]
+        public void AnItemInsertedInTheMiddleOfAFilteredListShowsInItsPlace()
+        {
+            var source = new BindingList<string> { "apple", "berry", "avocado" };
+            var view = new BindingListView<string>(source);
+            view.ApplyFilter(new ExpressionFilterSpecification<string>(s => s.StartsWith("a")));
+
+            source.Insert(1, "apricot");
+
+            Assert.Equal(new[] { "apple", "apricot", "avocado" }, view.ToArray());
+        }
+    }
+}
