@@ -253,8 +253,11 @@ namespace Fenrovo.CompactFramework.UI
             if (_expandedRowsInfo != null)
             {
                 // This clears the very dictionary the subclass returned, so a subclass must not
-                // return a shared instance.
-                _expandedRowsInfo.Clear();
+                // return a shared instance; a read-only one is only dropped.
+                if (!_expandedRowsInfo.IsReadOnly)
+                {
+                    _expandedRowsInfo.Clear();
+                }
                 _expandedRowsInfo = null;
             }
         }
