@@ -145,8 +145,9 @@ namespace Fenrovo.CompactFramework.UI
         {
             base.OnSaveInstanceState(outState);
             outState.PutBoolean(nameof(DelayLoad), DelayLoad);
-            _searchBar.SaveState(outState);
-            _sortFilterHandler.SaveState(outState);
+            // Both are released with the view, so a fragment saved after OnDestroyView skips them.
+            _searchBar?.SaveState(outState);
+            _sortFilterHandler?.SaveState(outState);
         }
 
         /// <summary>

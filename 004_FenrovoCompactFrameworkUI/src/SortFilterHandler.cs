@@ -308,7 +308,7 @@ namespace Fenrovo.CompactFramework.UI
         /// </summary>
         public void RestoreState(Bundle savedState)
         {
-            _filterDescriptors = savedState.GetString("_filterDescriptors", null).DeserializeCustomObjectsList<DetailItemDescriptor>();
+            _filterDescriptors = savedState.GetString("_filterDescriptors", null).DeserializeCustomObjectsList<DetailItemDescriptor>() ?? _filterDescriptors;
             _sortProperties = savedState.GetString("_sortProperties", null).DeserializeCustomObjectsList<PropertyNameInfo>();
             _allowSort = savedState.GetBoolean("_allowSort", false);
             if (_allowSort && _sortingDataSource == null)
