@@ -95,8 +95,12 @@ namespace Fenrovo.Taltedex.Questionnaires
             base.OnSaveInstanceState(outState);
 
             outState.PutBoolean(nameof(_isBarcodeActive), _isBarcodeActive);
-            outState.PutBoolean("ListViewHeaderVisible", ListView.HeaderVisible);
             outState.PutInt(nameof(ProductFilters), (int)_productFilters);
+            // The list and its header buttons are released with the view; a fragment saved after
+            // OnDestroyView keeps only the fields.
+            if (ListView == null)
+                return;
+            outState.PutBoolean("ListViewHeaderVisible", ListView.HeaderVisible);
             SaveToggleButtonState(_btnUsed, outState);
             SaveToggleButtonState(_btnRecommended, outState);
             SaveToggleButtonState(_btnFocus, outState);
