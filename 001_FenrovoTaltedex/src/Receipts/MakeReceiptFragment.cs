@@ -57,9 +57,9 @@ namespace Fenrovo.Taltedex.Receipts
         {
             base.OnSaveInstanceState(outState);
 
-            // Bundle entries are only written when a header text exists; restore then falls back
-            // to null.
-            if (DetailsListView.HeaderText != null)
+            // Bundle entries are only written when a header text exists (and the list, released with
+            // the view, still does); restore then falls back to null.
+            if (DetailsListView?.HeaderText != null)
             {
                 outState.PutString(nameof(DetailsListView.HeaderText), DetailsListView.HeaderText);
             }
