@@ -243,8 +243,8 @@ namespace Fenrovo.CompactFramework.UI.Controls
 		protected override void OnClick()
 		{
 			base.OnClick();
-			// The picker opens only when the item is enabled and the switch is on.
-			if (this._owner.Enabled && this.SwitchWidget.Checked)
+			// The picker opens only when the item is enabled and the switch is on or not in use.
+			if (this._owner.Enabled && (this.SwitchWidget.Checked || !((DetailDateTimeItem)this._owner).AllowEmptyDate))
 				this.ToogleDateTimePicker();
 
 		} //method: OnClick
