@@ -343,9 +343,14 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
 		public void SetKeyboardHandler(Fenrovo.CompactFramework.UI.KeyboardHandler keyboardHandler)
 		{
-			// Whatever handler was held before is disposed before it is replaced.
-			DisposeHelper.DisposeAndNullify(ref _keyboardHandler);
+			// Only a handler built by the KeyboardHandler getter is disposed before it is replaced;
+			// one the caller supplied stays the caller's.
+			if (_isLocalKeyboardHandler)
+			{
+				DisposeHelper.DisposeAndNullify(ref _keyboardHandler);
+			}
 			_keyboardHandler = keyboardHandler;
+			_isLocalKeyboardHandler = false;
 		}
 
 		#endregion
