@@ -22,6 +22,7 @@ using Fenrovo.Taltedex.Business.Model.Products;
 using Fenrovo.Taltedex.Business.Model.Questionnaires.IR;
 using Fenrovo.Taltedex.Business.Model.Receipts;
 using Fenrovo.Taltedex.Business.Model.Reports;
+using Fenrovo.Taltedex.Business.Model.Sales;
 using Microsoft.Data.Sqlite;
 using SyncServer;
 using Xunit;
@@ -406,6 +407,29 @@ namespace Fenrovo.Tests.Business
             // resident's (7) century is the one its date exists in (29 February 2000).
             Assert.False(ValidationHelper.IsValidPersonalCode("1991301123459", Country.Romania));
             Assert.True(ValidationHelper.IsValidPersonalCode("7000229123457", Country.Romania));
+        }
+
+        [Fact]
+        public void CancellingTheSalesOfOneDraftGivesBackEachSalesPromotionUseOnce()
+        {
+            // Two printed sales made from one draft (9600), in two transactions, each used the
+            // water promotion (1) once.
+            string today = DateTime.Today.ToString("yyyy-MM-dd") + " 12:00:00";
+            _db.Execute(
+                "DELETE FROM [_SaleDetailBonusLinks] WHERE [SaleDetailID] IN (96011, 96021); DELETE FROM [_SaleDetails] WHERE [SaleID] IN (9601, 9602);" +
+                "DELETE FROM [_Sales] WHERE [ID] IN (9601, 9602); UPDATE [_Promotions] SET [Granted] = 12 WHERE [ID] = 1;" +
+                "INSERT INTO [_Sales] ([ID], [UHeaderID], [TransactionID], [SaleTypeID], [Series], [CustomerID], [EmployeeID], [BankID], [SaleDate], [DepotID], [PaymentModeID], [PaymentTerm], [PaymentType], " +
+                "[Value], [VATValue], [Weight], [DocumentStatusID], [SyncDocumentStatusID], [Copies], [Details]) VALUES " +
+                $"(9601, 9600, 9600, 1, 'FV 96', 101, 1, 1, '{today}', 1, 1, 0, 1, 10, 2.2, 1, 10, 10, 1, 1), (9602, 9600, 9601, 1, 'FV 97', 101, 1, 1, '{today}', 1, 1, 0, 1, 10, 2.2, 1, 10, 10, 1, 1);" +
+                "INSERT INTO [_SaleDetails] ([ID], [SaleID], [GroupNo], [LineNo], [ProductID], [CurrencyPrice], [CurrencyID], [Price], [VAT], [MeasureUnitID], [Quantity], [BasicMeasureUnitID], [BasicQuantity], [Discount], [Value], [VATValue], [Damaged], [BasicDamaged], [DetailType]) VALUES " +
+                "(96011, 9601, 1, 1, 1, 1, 1, 1, 0.22, 1, 10, 1, 10, 0, 10, 2.2, 0, 0, 0), (96021, 9602, 1, 1, 1, 1, 1, 1, 0.22, 1, 10, 1, 10, 0, 10, 2.2, 0, 0, 0);" +
+                "INSERT INTO [_SaleDetailBonusLinks] ([SaleDetailID], [PromotionID], [PromotionBonusID], [Counter]) VALUES (96011, 1, 1, 1), (96021, 1, 1, 1);");
+            var sales = _db.Resolve<ISaleManager>();
+
+            sales.CancelSale(Sale.GetByID(9601), false, false);
+            Assert.Equal(11L, _db.Query("SELECT [Granted] FROM [_Promotions] WHERE [ID] = 1").Single()[0]);
+            sales.CancelSale(Sale.GetByID(9602), false, false);
+            Assert.Equal(10L, _db.Query("SELECT [Granted] FROM [_Promotions] WHERE [ID] = 1").Single()[0]);
         }
 
         [Fact]
