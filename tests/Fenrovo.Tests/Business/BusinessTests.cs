@@ -433,6 +433,17 @@ namespace Fenrovo.Tests.Business
         }
 
         [Fact]
+        public void AStockListInAUnitKeepsTheProductsTheVanHasNoneOf()
+        {
+            // The display stand (9) has no van stock row; listed in pieces (1) with all products,
+            // not only those in stock, it stays in the list with 0.
+            var stocks = _db.Resolve<IStockManager>();
+            stocks.PrepareEmployeeProductsStock(0, 0, 0, 1, false, true, StockUnloadOptions.All);
+            Assert.Equal(0.0, Convert.ToDouble(_db.Query("SELECT [Quantity] FROM [_EmployeeProductsStock] WHERE [ProductID] = 9").Single()[0]));
+            Assert.Equal(60.0, Convert.ToDouble(_db.Query("SELECT [Quantity] FROM [_EmployeeProductsStock] WHERE [ProductID] = 1").Single()[0]));
+        }
+
+        [Fact]
         public void ModelSlipsTheFirstCommentsToldOfAreMended()
         {
             // An image-recognition session's highest photo number is its last scene (the visit's
