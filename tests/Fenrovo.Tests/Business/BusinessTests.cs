@@ -494,5 +494,17 @@ namespace Fenrovo.Tests.Business
             var facingsAnswer = completed.ExtractResponses(facings, facings.GetIRAnswerClass()).Single();
             Assert.Equal((1, "4"), (facingsAnswer.SourceID, facingsAnswer.Response));
         }
+
+        [Fact]
+        public void AStoredShelfStockCountThatIsCorrectedIsSaved()
+        {
+            // Visit 1 counted 6 of the juice on the customer's shelf; the agent corrects it to 4.
+            var stock = Fenrovo.Taltedex.Business.Model.Surveys.StockSurvey.GetByProductIDAndVisitID(2, 1);
+            Assert.Equal(6m, stock.Quantity);
+            stock.Quantity = 4m;
+            stock = Fenrovo.Taltedex.Business.Model.Surveys.StockSurvey.Save(stock);
+            Assert.Equal(4m, stock.Quantity);
+            Assert.Equal(4m, Convert.ToDecimal(_db.Query("SELECT [Quantity] FROM [_StockSurvey] WHERE [VisitID] = 1 AND [ProductID] = 2").Single()[0]));
+        }
     }
 }
