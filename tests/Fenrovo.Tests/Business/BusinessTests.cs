@@ -14,6 +14,7 @@ using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
 using Fenrovo.Taltedex.Business.Model;
+using Fenrovo.Taltedex.Business.Model.AssetManagement;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Documents;
 using Fenrovo.Taltedex.Business.Model.Offers;
@@ -505,6 +506,22 @@ namespace Fenrovo.Tests.Business
             stock = Fenrovo.Taltedex.Business.Model.Surveys.StockSurvey.Save(stock);
             Assert.Equal(4m, stock.Quantity);
             Assert.Equal(4m, Convert.ToDecimal(_db.Query("SELECT [Quantity] FROM [_StockSurvey] WHERE [VisitID] = 1 AND [ProductID] = 2").Single()[0]));
+        }
+
+        [Fact]
+        public void ADecorationLinkRemovedOnTheTabletNoLongerLoadsWithItsSurveyLine()
+        {
+            // The survey's fridge line 1 has the water wrap (1); a second wrap (4) removed from
+            // the saved line keeps its link, flagged Delete, until the sync.
+            _db.Execute("INSERT INTO [_FridgeSurveyDecorationLinks] ([_DIRTY], [FridgeSurveyDetailID], [DecorationID], [Delete]) VALUES (1, 1, 4, 1)");
+            try
+            {
+                Assert.Equal(new[] { 1 }, AssetSurveyDetailDecoration.GetBySurveyDetailID(1).Select(d => d.DecorationID));
+            }
+            finally
+            {
+                _db.Execute("DELETE FROM [_FridgeSurveyDecorationLinks] WHERE [FridgeSurveyDetailID] = 1 AND [DecorationID] = 4");
+            }
         }
     }
 }
