@@ -524,9 +524,9 @@ namespace Fenrovo.Taltedex.Presenters.Sales
             foreach (var item in CustomAttributeInfo.GetByEntity(CustomAttributeEntity.Customer))
             {
                 // Each customer custom attribute becomes a key "Customer" plus its name; a null
-                // value would throw on ToString, and a name that matches a fixed key such as
+                // value is added as an empty string, and a name that matches a fixed key such as
                 // "Name" makes Add throw because the key already exists.
-                printObj.Add("Customer" + item.Name, customer.GetPropertyValue(item.Name).ToString());
+                printObj.Add("Customer" + item.Name, (customer.GetPropertyValue(item.Name) ?? string.Empty).ToString());
             }
 
             var employee = Fenrovo.Taltedex.Business.Model.Organization.Employee.GetByID(BusinessObject.EmployeeID);
