@@ -183,6 +183,58 @@ namespace Fenrovo.Tests.Jobs
         }
 
         [Fact]
+        public void ADeliveryAddressLeftWithBackIsNotAddedAndADeletedOneGoes()
+        {
+            CustomerScreens.OpenMondayRoute(_app);
+            CustomerScreens.OpenDetails(_app, "Greenleaf Grocery");
+            _app.Do("click \"Delivery addresses\"");
+            Screens.Settle(_app);
+            Assert.Equal("DeliveryAddressesActivity", _app.Activity);
+            Assert.Contains("rows 0-0 of 1", _app.Screen);
+
+            // A new address typed and then left with the back key is dropped.
+            _app.Do("menu " + AppFixture.Text("CommonTexts_Add"));
+            _app.Do("pick tabLayout 1");
+            _app.Do("type Street Dock Lane 9");
+            _app.Do("back");
+            Screens.Settle(_app);
+            Assert.Equal("DeliveryAddressesActivity", _app.Activity);
+            Assert.Contains("rows 0-0 of 1", _app.Screen);
+            Assert.DoesNotContain("Dock Lane 9", _app.Screen);
+
+            // Confirmed, it is saved with the customer; its Delete action then removes it.
+            _app.Do("menu " + AppFixture.Text("CommonTexts_Add"));
+            _app.Do("pick tabLayout 1");
+            _app.Do("type Street Dock Lane 9");
+            _app.Do("click \"City *\"");
+            Screens.Settle(_app);
+            _app.Do("click Brenton");
+            Screens.Settle(_app);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Screens.Settle(_app);
+            Assert.Contains("Dock Lane 9", _app.Screen);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Screens.Settle(_app);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_Save"));
+            Screens.Settle(_app);
+            Assert.Single(_app.DeviceQuery("SELECT 1 FROM [_DeliveryAddresses] WHERE [CustomerID] = 102 AND [ID] < 0"));
+
+            CustomerScreens.OpenDetails(_app, "Greenleaf Grocery");
+            _app.Do("click \"Delivery addresses\"");
+            Screens.Settle(_app);
+            _app.Do("click \"Dock Lane 9, Brenton, North County\"");
+            Screens.Settle(_app);
+            _app.Do("menu " + AppFixture.Text("CommonActions_Delete"));
+            _app.Do("click Button1");
+            Screens.Settle(_app);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_OK"));
+            Screens.Settle(_app);
+            _app.Do("menu " + AppFixture.Text("CommonTexts_Save"));
+            Screens.Settle(_app);
+            Assert.Empty(_app.DeviceQuery("SELECT 1 FROM [_DeliveryAddresses] WHERE [CustomerID] = 102 AND [ID] < 0"));
+        }
+
+        [Fact]
         public void ChosenCustomersJoinTheDayAndTheNeverVisitedOnesAreUnvisited()
         {
             CustomerScreens.OpenMondayRoute(_app);
