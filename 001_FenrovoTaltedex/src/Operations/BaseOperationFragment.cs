@@ -145,11 +145,15 @@ namespace Fenrovo.Taltedex.Operations
 			base.OnSaveInstanceState(outState);
 			outState.PutBoolean(nameof(DelayLoadDetails), DelayLoadDetails);
 			// The keys are built from nameof(field + property). Renaming _searchBar or its
-			// properties changes the keys and drops state saved under the old names.
-			outState.PutBoolean(nameof(_searchBar) + nameof(_searchBar.IsExpanded), _searchBar.IsExpanded);
-			outState.PutString(nameof(_searchBar) + nameof(_searchBar.Hint), _searchBar.Hint);
-			outState.PutString(nameof(_searchBar) + nameof(_searchBar.Text), _searchBar.Text);
-			_sortFilterHandler.SaveState(outState);
+			// properties changes the keys and drops state saved under the old names. Both are
+			// released with the view, so a fragment saved after OnDestroyView skips them.
+			if (_searchBar != null)
+			{
+				outState.PutBoolean(nameof(_searchBar) + nameof(_searchBar.IsExpanded), _searchBar.IsExpanded);
+				outState.PutString(nameof(_searchBar) + nameof(_searchBar.Hint), _searchBar.Hint);
+				outState.PutString(nameof(_searchBar) + nameof(_searchBar.Text), _searchBar.Text);
+			}
+			_sortFilterHandler?.SaveState(outState);
 		}
 
 		protected override void OnRestoreInstanceState(Bundle savedInstanceState)
