@@ -123,6 +123,9 @@ namespace Fenrovo.Taltedex.Synchronization
         {
             base.OnSaveInstanceState(outState);
             outState.PutBoolean("_isSynchronizing", _isSynchronizing);
+            // The views are released with the view, so a fragment saved after OnDestroyView skips them.
+            if (_imgStatus == null)
+                return;
             outState.PutInt("_imgStatus.Visibility", Convert.ToInt32(_imgStatus.Visibility));
             outState.PutInt("_btnSync.Visibility", Convert.ToInt32(_btnSync.Visibility));
             outState.PutInt("_btnRestore.Visibility", Convert.ToInt32(_btnRestore.Visibility));
