@@ -475,8 +475,14 @@ namespace Fenrovo.Taltedex.Receipts
 		}
 		public void SetKeyboardHandler(KeyboardHandler keyboardHandler)
 		{
-			DisposeHelper.DisposeAndNullify(ref _keyboardHandler);
+			// Only a handler built by the KeyboardHandler getter is disposed before it is replaced;
+			// one the caller supplied stays the caller's.
+			if (_isLocalKeyboardHandler)
+			{
+				DisposeHelper.DisposeAndNullify(ref _keyboardHandler);
+			}
 			_keyboardHandler = keyboardHandler;
+			_isLocalKeyboardHandler = false;
 		}
 		#endregion
 
