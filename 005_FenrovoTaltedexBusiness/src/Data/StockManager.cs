@@ -51,7 +51,7 @@ namespace Fenrovo.Taltedex.Business.Data
                         INNER JOIN [_SaleTypes] ON [_Sales].[SaleTypeID] = [_SaleTypes].[ID] 
                         INNER JOIN [_SaleDetails] ON [_Sales].[ID] = [_SaleDetails].[SaleID]
                     WHERE [_SaleTypes].[Return] = 1 AND [_Sales].[DocumentStatusID] NOT IN ({2}) AND [_Sales].[SaleDate] > (SELECT COALESCE(MAX([Date]), '1900-01-01') FROM [_UnloadingNotes] WHERE [Type] = 1 AND [_UnloadingNotes].[DocumentStatusID] NOT IN ({2}))
-                    UNION
+                    UNION ALL
                     SELECT [_UDetails].[ProductID], [_UDetails].[Quantity], [_UDetails].[Damaged]
                     FROM [_UHeaders] 
                         INNER JOIN [_SaleTypes] ON [_UHeaders].[SaleTypeID] = [_SaleTypes].[ID] 
