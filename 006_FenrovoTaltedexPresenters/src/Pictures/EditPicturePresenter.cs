@@ -214,21 +214,26 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
 
                if (!String.IsNullOrEmpty(url))
                {
-                  // If the download fails with an exception, the overlay stays visible because
-                  // HideOverlayViewAsync is skipped.
+                  // If the download fails with an exception, the overlay is still hidden in the
+                  // finally block.
                   View.ShowOverlayView(Resources.Pictures_DownloadingImage);
 
-                  var data = await _downloadService.DownloadDataAsync(url);
-
-                  if (!data.IsNullOrEmpty())
+                  try
                   {
-                     // Empty or null data leaves the current picture in place. A download does not
-                     // set _isRetaken.
-                     View.PictureItem.BusinessObject = _pictureManager.SavePicture(View.PictureItem.BusinessObject, data, View.StorageOptions);
-                     View.LoadImage();
-                  }
+                     var data = await _downloadService.DownloadDataAsync(url);
 
-                  await View.HideOverlayViewAsync();
+                     if (!data.IsNullOrEmpty())
+                     {
+                        // Empty or null data leaves the current picture in place. A download does not
+                        // set _isRetaken.
+                        View.PictureItem.BusinessObject = _pictureManager.SavePicture(View.PictureItem.BusinessObject, data, View.StorageOptions);
+                        View.LoadImage();
+                     }
+                  }
+                  finally
+                  {
+                     await View.HideOverlayViewAsync();
+                  }
                }
                break;
 
