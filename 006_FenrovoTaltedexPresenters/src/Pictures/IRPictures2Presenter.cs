@@ -213,7 +213,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
         {
             // Products are mapped to Taltedex products only when something was recognised; otherwise
             // only a warning is shown.
-            if (result.HasRecognizedProducts())
+            if (result != null && result.HasRecognizedProducts())
             {
                 result.MapToTaltedexProducts();
                 using (var productResultsView = GetView<IProductResultsIRView>())
@@ -413,11 +413,12 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
 
         public async Task HandlePictureAsync(IRPictureInfoRowItem pictureItem)
         {
-            // Read before any check, so this requires a current visit even for unavailable rows.
-            var visitID = ApplicationContext.Current.CurrentVisit.ID;
-
             if (pictureItem.IsUnavailable)
                 return;
+
+            // Read after the availability check, so unavailable rows return without needing a
+            // current visit.
+            var visitID = ApplicationContext.Current.CurrentVisit.ID;
 
             // Both branches take pictures the same way; the pending flag does not change the flow
             // here.
