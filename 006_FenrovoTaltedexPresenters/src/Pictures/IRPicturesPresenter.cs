@@ -111,14 +111,15 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
         protected override Task OnBeginLoadListDataAsync()
         {
             // Prefers the active visit. Otherwise it looks up the customer's visit on the employee
-            // day matching the context date. FirstOrDefault() is dereferenced directly, so this
-            // path assumes such a day exists.
-            int? visitId = ApplicationContext.Current.CurrentVisit?.ID ??
-                Visit.GetCustomerVisit(
-                    base.View.PictureContextInfo.Customer.ID,
-                    EmployeeDay.GetByFilter(
-                        EmployeeDay.PropertyEquals(nameof(EmployeeDay.Date), base.View.PictureContextInfo.Date)).FirstOrDefault().ID)
-                            .ID;
+            // day matching the context date, when such a day and visit exist.
+            int? visitId = ApplicationContext.Current.CurrentVisit?.ID;
+            if (visitId == null)
+            {
+                var employeeDay = EmployeeDay.GetByFilter(
+                    EmployeeDay.PropertyEquals(nameof(EmployeeDay.Date), base.View.PictureContextInfo.Date)).FirstOrDefault();
+                if (employeeDay != null)
+                    visitId = Visit.GetCustomerVisit(base.View.PictureContextInfo.Customer.ID, employeeDay.ID)?.ID;
+            }
 
             // Without a visit, _resultInfos keeps the empty list from OnBeginLoadViewDataAsync or
             // the results from an earlier load.
