@@ -141,14 +141,14 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
         {
             // The checks run in this order and the first failure stops the save, so the note
             // message hides the picture-count message until a note exists.
-            if (_mandatoryVisitNote && string.IsNullOrEmpty(ApplicationContext.Current.CurrentVisit.Agenda))
+            if (_mandatoryVisitNote && View.PictureContextInfo is VisitPictureContextInfo && string.IsNullOrEmpty(ApplicationContext.Current.CurrentVisit.Agenda))
             {
                 await View.ShowInfoAsync(Properties.Resources.Visit_MandatoryNote);
                 return false;
             }
             // With a minimum of 3 and CurrentCounter at 2 the save is refused; a minimum of 0
             // turns the check off.
-            if (_minPicturesPerVisit > 0 && View.PictureContextInfo.CurrentCounter < _minPicturesPerVisit)
+            if (_minPicturesPerVisit > 0 && View.PictureContextInfo is VisitPictureContextInfo && View.PictureContextInfo.CurrentCounter < _minPicturesPerVisit)
             {
                 await View.ShowInfoAsync(string.Format(Properties.Resources.Pictures_MinimumMandatoryPictures, _minPicturesPerVisit));
                 return false;
