@@ -53,8 +53,8 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         }
 
         /// <summary>
-        /// Builds the rows synchronously; only promotions get IsExtended forced, to true when no
-        /// main header is set, so they are matched against the retail header.
+        /// Builds the rows synchronously; IsExtended is forced to true when no main header is set,
+        /// so the rows are matched against the retail header.
         /// </summary>
         protected override Task OnLoadDataAsync()
         {
@@ -69,7 +69,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
                     // automatic grouping of the discount product.
                     entities.Add(
                         new MarkOutInfoRowItem(discount, discount.IsGrouped)
-                        { Used = discount.IsMarkOut });
+                        { Used = discount.IsMarkOut, IsExtended = _mainHeader == null || discount.IsExtended });
                 }
             }
             // load mark out header promotions
