@@ -104,12 +104,14 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
         protected override async Task OnLoadDataAsync()
         {
-            // Loading can run more than once. The previous configuration is unhooked and disposed
-            // first, so the handler is never attached twice and stale events are not raised.
+            // Loading can run more than once. The previous configuration is unhooked first, and
+            // disposed unless the view still holds it, so the handler is never attached twice and
+            // stale events are not raised.
             if (_printConfiguration != null)
             {
                 _printConfiguration.PropertyChanged -= OnPrintConfigurationPropertyChanged;
-                _printConfiguration.Dispose();
+                if (!ReferenceEquals(_printConfiguration, View.PrintConfiguration))
+                    _printConfiguration.Dispose();
                 _printConfiguration = null;
             }
 
@@ -440,7 +442,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     .ToList();
                 descriptor.DataSource = templates;
                 View.UpdateItemProperties(descriptor);
-                var printTemplate = templates.SingleOrDefault(pt => pt.IsDefault);
+                var printTemplate = templates.FirstOrDefault(pt => pt.IsDefault);
                 _printConfiguration.PrintTemplateID = printTemplate?.ID ?? templates[0].ID;
                 await SetProposedDocumentSeries();
             }
