@@ -172,12 +172,12 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 					// Use printlayout and copies of first entry as default for each series entry
 					var firstDocument = _documentProvider.GetPrintDocuments().FirstOrDefault();
 					// For a series the first document's layout and copies become the default for
-					// all entries. If the provider returns no documents, the next line
-					// dereferences null.
+					// all entries. If the provider returns no documents, the configuration
+					// is null.
 					configurationView.PrintConfiguration = firstDocument?.ProvidePrintConfiguration();
-					// A layout ID of zero means no layout is assigned; the series is rejected
-					// before the dialog opens.
-					if (configurationView.PrintConfiguration.PrintLayoutID == 0)
+					// A missing configuration or a layout ID of zero means no layout is assigned;
+					// the series is rejected before the dialog opens.
+					if ((configurationView.PrintConfiguration == null) || (configurationView.PrintConfiguration.PrintLayoutID == 0))
 					{
 						await View.ShowWarningAsync(Presenters.Properties.Resources.Receipts_NoPrintLayoutOnSeries);
 						return null;
