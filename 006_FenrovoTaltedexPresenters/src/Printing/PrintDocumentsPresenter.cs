@@ -84,7 +84,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                     // Moves the counter so the series' current number matches the number in the
                     // proposed series. For example, counter 10 with current number 10 and proposed
                     // number 15 gives counter 15.
-                    if (!string.IsNullOrEmpty(View.PrintConfiguration.ProposedSeries))
+                    if (_activeDocumentSeries != null && !string.IsNullOrEmpty(View.PrintConfiguration.ProposedSeries))
                     {
                         int proposedNumber = Documents.DocumentSeries.GetNumber(Documents.DocumentSeries.DeduceNumberPart(View.PrintConfiguration.ProposedSeries, _activeDocumentSeries.DocumentType));
                         _activeDocumentSeries.Counter += (proposedNumber - _activeDocumentSeries.CurrentNumber);
@@ -229,10 +229,11 @@ namespace Fenrovo.Taltedex.Presenters.Printing
         /// </summary>
         private async Task<bool> CheckDocument(PrintDocumentRowItem documentItem)
         {
+            _linkedDocumentSeries = null;
             if (documentItem.BusinessObject.DocumentType == DocumentType.Receipt)
                 return true;
 
-            if (ActiveDocumentSeries.IsConsumed)
+            if (ActiveDocumentSeries != null && ActiveDocumentSeries.IsConsumed)
             {
                 await View.ShowWarningAsync(Resources.Printing_ConsumedDocumentSeries);
                 return false;
@@ -240,7 +241,6 @@ namespace Fenrovo.Taltedex.Presenters.Printing
 
             bool isValid = true;
 
-            _linkedDocumentSeries = null;
             if (documentItem.BusinessObject.LinkedDocumentType != DocumentType.Unspecified)
             {
                 // Note series are looked up without a print layout; other linked types use the
@@ -307,9 +307,9 @@ namespace Fenrovo.Taltedex.Presenters.Printing
             if (!reprint)
             {
                 Documents.DocumentSeries documentSeries = null;
-                // documentSeries stays null when a series is already set, so the save does not
-                // consume a new number.
-                if (View.PrintConfiguration.HasSeries && !documentItem.IsSeriesSetted())
+                // documentSeries stays null when a series is already set or none is active, so
+                // the save does not consume a new number.
+                if (View.PrintConfiguration.HasSeries && !documentItem.IsSeriesSetted() && ActiveDocumentSeries != null)
                 {
                     documentSeries = ActiveDocumentSeries;
                     documentItem.BusinessObject.Series = documentSeries.GetProposedSeries();
