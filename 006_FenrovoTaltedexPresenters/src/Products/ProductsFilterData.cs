@@ -24,6 +24,10 @@ namespace Fenrovo.Taltedex.Presenters.Products
 			_measureUnitID = instance._measureUnitID;
 			_onlyInStock = instance._onlyInStock;
             _onlyOnDocument = instance._onlyOnDocument;
+            UseDepotFilter = instance.UseDepotFilter;
+            UseMeasureUnitFilter = instance.UseMeasureUnitFilter;
+            UseOnlyInStockFilter = instance.UseOnlyInStockFilter;
+            UseOnlyOnDocumentFilter = instance.UseOnlyOnDocumentFilter;
         }
 
 		protected override ProductsFilterData CreateClone ()
@@ -60,6 +64,9 @@ namespace Fenrovo.Taltedex.Presenters.Products
 			// no in-stock filter at all.
 			if (UseOnlyInStockFilter && OnlyInStock) {
 				result = Utils.HashHelper.GetHashCode (result, OnlyInStock);
+			}
+			if (UseOnlyOnDocumentFilter && OnlyOnDocument) {
+				result = Utils.HashHelper.GetHashCode (result, OnlyOnDocument);
 			}
 			return result;
 		}
