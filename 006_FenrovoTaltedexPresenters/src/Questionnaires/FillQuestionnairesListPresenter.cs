@@ -256,7 +256,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 						_listControlledQuestionnaires = _questionnaireManager.GetControlledQuestionnaireResults(_control.ID, _control.EmployeeID, customerID);
 					}
 					// If _control is null the list is still null here.
-					controlledResult = _listControlledQuestionnaires.FirstOrDefault(p => p.QuestionnaireID == questionnaire.ID);
+					controlledResult = _listControlledQuestionnaires?.FirstOrDefault(p => p.QuestionnaireID == questionnaire.ID);
 					proceed = controlledResult != null;
 				}
 
@@ -569,7 +569,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 								// Otherwise only the responses of the deleted ones are updated.
 								// For example, with links to 3 and 2 of them deleted, an update is
 								// made.
-								if (nosQuestionnaireList.Count == nosQuestionnaireDeleteList.Count && !nosItem.CurrentQuestionnaireResult.IsSynchronized)
+								if (nosQuestionnaireList.Count > 0 && nosQuestionnaireList.Count == nosQuestionnaireDeleteList.Count && !nosItem.CurrentQuestionnaireResult.IsSynchronized)
 								{
 									InternalDeleteResponses(nosItem);
 								}
