@@ -202,8 +202,20 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.IR
                     Log.Debug($"PrepareRowItem {prepareItem.BusinessObject.MatchCode} Wait {_needToPrepare.Count}");
                     // Preparation reads product data and thumbnails off the UI thread; Refetch
                     // then runs back on the caller's context.
-                    await Task.Run(() => InternalPrepareRowItem(prepareItem));
-                    prepareItem.Refetch();
+                    try
+                    {
+                        await Task.Run(() => InternalPrepareRowItem(prepareItem));
+                        prepareItem.Refetch();
+                    }
+                    catch
+                    {
+                        // Drop the null marker and queued items so later calls start a new loop.
+                        lock (_needToPrepare)
+                        {
+                            _needToPrepare.Clear();
+                        }
+                        throw;
+                    }
                 }
                 lock (_needToPrepare)
                 {
