@@ -49,8 +49,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.IR
 
         public override Task<bool> SaveDataAsync()
         {
-            // An empty comment is stored as null, clearing an earlier reason.
-            if (!string.IsNullOrEmpty(View.Comment))
+            // Photos to be taken or an empty comment store null, clearing an earlier reason.
+            if (!View.WillTakePhotos && !string.IsNullOrEmpty(View.Comment))
             {
                 ApplicationContext.Current.CurrentVisit.UpdateDbIRComment(View.Comment);
             }
