@@ -96,11 +96,13 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.KPIs
             {
                 // Above target the full bonus is awarded; otherwise it is prorated and rounded to
                 // 2 decimals. For example, achieved 0.6, target 0.8 and bonus 10 give 7.50. A zero
-                // target with an achieved value not above it throws on division.
+                // target with an achieved value not above it gives no bonus value.
                 if (this.BusinessObject.Target.HasValue && this.BusinessObject.Bonus.HasValue && ValueAchieved.HasValue)
                     return ValueAchieved > this.BusinessObject.Target && ValueAchieved.HasValue && this.BusinessObject.Target.HasValue
                         ? (decimal)this.BusinessObject.Bonus.Value
-                        : decimal.Round(ValueAchieved.Value * (decimal)this.BusinessObject.Bonus.Value / this.BusinessObject.Target.Value, 2);
+                        : this.BusinessObject.Target.Value == decimal.Zero
+                            ? (decimal?)null
+                            : decimal.Round(ValueAchieved.Value * (decimal)this.BusinessObject.Bonus.Value / this.BusinessObject.Target.Value, 2);
                 return null;
             }
         }
