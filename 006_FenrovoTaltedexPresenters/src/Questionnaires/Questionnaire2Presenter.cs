@@ -176,7 +176,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
             {
                 if (SelectedGroupRowItem.IsLeaf)
                 {
-                    List<QuestionRowItem> list = SelectedGroupRowItem.ListQuestions.Where(p => p.Selected).ToList();
+                    List<QuestionRowItem> list = SelectedGroupRowItem.ListQuestions?.Where(p => p.Selected).ToList();
                     if (!list.IsNullOrEmpty())
                     {
                         View.SetSelectedQuestions(list);
@@ -854,9 +854,13 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                 {
                     var questionnaireIdList = new List<int>() { View.CurrentQuestionnaire.ID };
 
-                    // Assumes a selected customer on the view; unlike TakePicturesAsync there is
-                    // no fallback by customer ID.
-                    var customer = View.SelectedCustomer.BusinessObject;
+                    // Falls back to loading the customer by the result's customer ID, as
+                    // TakePicturesAsync does.
+                    var customer = View.SelectedCustomer?.BusinessObject;
+                    if (customer == null)
+                    {
+                        customer = Customer.GetByID(View.CurrentQuestionnaireResult.CustomerID);
+                    }
                     if (!customer.IsSynchronized)
                     {
                         await View.ShowWarningAsync(Resources.Customers_NewCustomerTakePicturesWarning);
