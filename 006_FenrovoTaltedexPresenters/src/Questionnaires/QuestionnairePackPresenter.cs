@@ -898,7 +898,14 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     {
                         var operation = GetOperationQuestionnaire(grouping.Key);
                         var list = grouping.ToList();
+                        var group = list.FirstOrDefault()?.Group.BusinessObject;
                         operation.DeleteQuestions(list);
+                        if (_needComputeNoOfShells && group != null && operation.Questionnaire.IsIRShelfSpace())
+                        {
+                            _questionnaireManager.UpdateNoOfShelfQuestionnaires(
+                                ApplicationContext.Current.CurrentVisit, group,
+                                list.Select(p => p.BusinessObject.ID).ToList());
+                        }
                     }
                 }
                 else if (deleteMaskIsEqual != QuestionDeleteMask.None)
