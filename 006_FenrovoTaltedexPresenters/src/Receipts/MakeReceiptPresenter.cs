@@ -224,7 +224,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             await base.OnEndLoadViewDataAsync();
         }
 
-        protected override async void PrepareHeaderData()
+        protected override void PrepareHeaderData()
         {
             base.PrepareHeaderData();
 
@@ -256,7 +256,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
 
             // GetActiveSeries
 
-            _currentDocumentSeries = await GetActiveDocumentSeries();
+            _currentDocumentSeries = _activityService.DocumentManager.GetActiveDocumentSeries(DocumentType.Receipt);
         }
 		
 		protected override void SetHeaderDataSources()
