@@ -173,10 +173,13 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                     var customer = customers.FirstOrDefault(c => c.ID == customerID);
                     if (customer == null)
                     {
-                        // The lookup result is cached even when null, so the next detail with the
-                        // same ID gets the same result without another lookup.
+                        // Only a found customer is cached, so the next detail with the same ID gets
+                        // it without another lookup.
                         customer = Customer.GetByID(customerID);
-                        customers.Add(customer);
+                        if (customer != null)
+                        {
+                            customers.Add(customer);
+                        }
                     }
 
                     var item = new UnpaidDocumentRowItem(
