@@ -105,7 +105,7 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
             }
         }
 
-        public string PaymentMode => BusinessObject.PaymentMode.Name;
+        public string PaymentMode => BusinessObject.PaymentMode?.Name;
 
         public bool IsSynchronized => ((TaltedexBusinessObject<Receipt>)BusinessObject).IsSynchronized;
 
