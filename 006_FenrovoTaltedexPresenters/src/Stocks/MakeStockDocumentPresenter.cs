@@ -914,11 +914,11 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
 				{
 					// This keeps the undamaged part of the request within the undamaged stock.
 					// Example: Quantity 10, Damaged 2, RQuantity 10, RDamaged 1 gives a diff of 9
-					// against 8 available. RQuantity is then reduced by the whole diff, leaving 1.
+					// against 8 available. RQuantity is then reduced by the excess of 1, leaving 9.
 					var diff = productItem.RQuantity - productItem.RDamaged;
 					if (diff > (productItem.Quantity - productItem.Damaged))
 					{
-						productItem.RQuantity -= diff;
+						productItem.RQuantity -= diff - (productItem.Quantity - productItem.Damaged);
 					}
 				}
 
