@@ -156,7 +156,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 // Requests skip batch preparation, so for them the list stays as the previous load
                 // left it, empty on first load, and no row offers the batches view.
                 if (_stockDocument.BusinessObject.DocumentType != StockDocumentTypes.StockRequest)
-                    _productsWithBatches = _operationService.StockManager.PrepareProductsWithBatches(StockUnloadOptions.None);
+                    _productsWithBatches = _operationService.StockManager.PrepareProductsWithBatches(Options);
 
                 foreach (var document in this._stockDocument.BusinessObject.GetDetails().ToList())
                 {
