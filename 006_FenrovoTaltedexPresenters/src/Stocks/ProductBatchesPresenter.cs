@@ -426,11 +426,10 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 if (!ProductMeasureUnitInfo.IsQuantityConvertible(rquantity, _stockItem.ProductID,
                     _stockItem.Product.MeasureUnitID, _saleMeasureUnitID.Value))
                 {
-                    // The inner set and clear bracket only this reset; the outer value is restored
-                    // at the end of the method.
+                    // The flag stays set through this reset; the outer value is restored at the
+                    // end of the method.
                     _skipBatchesUpdate = true;
                     _stockItem.SetPropertyValue(RQuantityProperty, 0, true);
-                    _skipBatchesUpdate = false;
                 }
                 rquantity = ProductMeasureUnitInfo.ConvertQuantity(rquantity,
                     _stockItem.ProductID,
@@ -440,7 +439,6 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
                 {
                     _skipBatchesUpdate = true;
                     _stockItem.SetPropertyValue(RDamagedProperty, 0, true);
-                    _skipBatchesUpdate = false;
                 }
                 rdamaged = ProductMeasureUnitInfo.ConvertQuantity(rdamaged,
                     _stockItem.ProductID,
