@@ -412,7 +412,7 @@ namespace Fenrovo.Taltedex.Presenters.Stocks
             if (_filterData.UseMeasureUnitFilter && _filterData.MeasureUnitID != 0)
             {
                 var filterDescriptor = View.GetFilterProperties<DetailComboBoxItemDescriptor>(nameof(ProductsFilterData.MeasureUnitID));
-                var items = filterDescriptor?.DataSource as IList<MeasureUnitInfo>;
+                var items = filterDescriptor?.DataSource as IList<NamedItem>;
                 var item = items?.FirstOrDefault(p => p.ID == _filterData.MeasureUnitID);
                 if (item != null)
                 {
