@@ -175,13 +175,12 @@ namespace Fenrovo.Taltedex.Presenters.Supervisors
                     // the workflow, not the alphabet.
                     return BusinessObject.ControlStatus;
                 case "FormattedControlPrepareDate":
-                        // The date is sorted as its formatted text, so the order follows that
-                        // string and not time; a missing date yields an empty string and sorts
-                        // first.
+                        // The date is sorted by its time value, so the order is chronological;
+                        // a missing date yields the minimum date and sorts first.
                         if (BusinessObject.ControlPrepareDate == null)
-                            return string.Empty;
+                            return DateTime.MinValue;
                         else
-                            return Utilities.FormatShortDateAndTime(BusinessObject.ControlPrepareDate.Value, false);
+                            return BusinessObject.ControlPrepareDate.Value;
                 default:
                     return base.GetCustomSortValue(descriptor);
             }
