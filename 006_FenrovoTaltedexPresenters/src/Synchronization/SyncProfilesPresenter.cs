@@ -186,7 +186,7 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                             var idxSync = LocalSettings.Instance.SyncServers.FindIndex(x => x.Name == _currentSyncServer.Name);
                             LocalSettings.Instance.SyncServers.RemoveAt(idxSync);
                         }
-                        _currentSyncServer = LocalSettings.Instance.SyncServers.Find(x => x.Name == _currentSyncProfile.SyncServerName);
+                        _currentSyncServer = LocalSettings.Instance.SyncServers.Find(x => x.Name == _currentSyncProfile.SyncServerName)?.DeepClone();
                     }
 
                     // A null name is stored when no profile is left.
@@ -326,9 +326,9 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
 
         public Task SetCurrentProfileAsync(SyncProfileInfo syncProfile)
         {
-            // The profile is cloned, but the server is the stored instance itself, not a copy.
+            // The profile and the server are both cloned, so the stored instances stay untouched.
             _currentSyncProfile = syncProfile.DeepClone();
-            _currentSyncServer = LocalSettings.Instance.SyncServers.Find(x => x.Name == _currentSyncProfile.SyncServerName);
+            _currentSyncServer = LocalSettings.Instance.SyncServers.Find(x => x.Name == _currentSyncProfile.SyncServerName)?.DeepClone();
             View.ShowProfileInfo(_currentSyncProfile, _currentSyncServer);
             LocalSettings.Instance.CurrentSyncProfile = syncProfile.Name;
             LocalSettings.SaveJson();
