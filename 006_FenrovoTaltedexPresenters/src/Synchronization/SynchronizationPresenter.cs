@@ -317,9 +317,9 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                 await SendErrorLog(null, false);
 
             if (_isRestorePerformed)
-                await View.ShowInfoAsync(string.Format(Properties.Resources.Synchronization_RestoreSuccess, Utilities.FormatShortDateAndTime(LastBackupDateTime.Value, false)));
+                await View.ShowInfoAsync(string.Format(Properties.Resources.Synchronization_RestoreSuccess, LastBackupDateTime.HasValue ? Utilities.FormatShortDateAndTime(LastBackupDateTime.Value, false) : string.Empty));
             else
-                await View.ShowWarningAsync(string.Format(Properties.Resources.Synchronization_RestoreFailed, Utilities.FormatShortDateAndTime(LastBackupDateTime.Value, false)));
+                await View.ShowWarningAsync(string.Format(Properties.Resources.Synchronization_RestoreFailed, LastBackupDateTime.HasValue ? Utilities.FormatShortDateAndTime(LastBackupDateTime.Value, false) : string.Empty));
 
             InitializeCurrentSyncProfile();
             RefreshView();
@@ -523,9 +523,12 @@ namespace Fenrovo.Taltedex.Presenters.Synchronization
                     {
                         var localPath =
                             Path.Combine(Device.Current.ExternalStoragePath, "data.db");
-                        FileHelper.SafeDelete(config.DatabaseLocation);
-                        FileHelper.SafeCopy(localPath, config.DatabaseLocation);
-                        success = true;
+                        if (File.Exists(localPath))
+                        {
+                            FileHelper.SafeDelete(config.DatabaseLocation);
+                            FileHelper.SafeCopy(localPath, config.DatabaseLocation);
+                            success = true;
+                        }
                     }
                 }
                 else
