@@ -81,6 +81,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             foreach (var current in connector)
             {
                 var item = new ExpressionElementRowItem(current);
+                UpdateImagePath(item);
                 // The colour is stored on the row so the achieved filter can compare it as a plain
                 // property.
                 item.Color = ElementColorResolver(item);
