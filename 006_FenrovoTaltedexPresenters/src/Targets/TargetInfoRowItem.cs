@@ -351,9 +351,9 @@ namespace Fenrovo.Taltedex.Presenters.Targets
         /// </summary>
         public void LoadDailyAchieved(int dayPassedAfterServerDate, int? customerID)
         {
-            // CustomerExpression is dereferenced without a null check whenever a customer ID is
-            // given.
-            this.IsApplyOnCurrentCustomer = customerID.HasValue ? this.BusinessObject.CustomerExpression.ContainsElement(customerID.Value) : false;
+            // A target without a CustomerExpression is treated as not applying to the given
+            // customer.
+            this.IsApplyOnCurrentCustomer = customerID.HasValue ? (this.BusinessObject.CustomerExpression?.ContainsElement(customerID.Value) ?? false) : false;
             this.ProductsSold = null;
             switch (this.BusinessObject.Type)
             {
