@@ -135,11 +135,14 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
         protected override Task OnBeginLoadListDataAsync()
         {
             // With no current visit the visit is resolved from the customer and the employee day
-            // matching the context date; the chain dereferences FirstOrDefault and
-            // GetCustomerVisit results directly, so both must exist for that date or this throws.
-            int? visitId = ApplicationContext.Current.CurrentVisit != null ? ApplicationContext.Current.CurrentVisit.ID : 
-                Visit.GetCustomerVisit(View.PictureContextInfo.Customer.ID, 
-                    EmployeeDay.GetByFilter(EmployeeDay.PropertyEquals("Date", View.PictureContextInfo.Date)).FirstOrDefault().ID).ID;
+            // matching the context date, when such a day and visit exist.
+            int? visitId = ApplicationContext.Current.CurrentVisit?.ID;
+            if (visitId == null)
+            {
+                var employeeDay = EmployeeDay.GetByFilter(EmployeeDay.PropertyEquals("Date", View.PictureContextInfo.Date)).FirstOrDefault();
+                if (employeeDay != null)
+                    visitId = Visit.GetCustomerVisit(View.PictureContextInfo.Customer.ID, employeeDay.ID)?.ID;
+            }
             if (visitId.HasValue)
             {
                 // Results loaded here feed ProvideListItems, which runs after this hook, so each
