@@ -167,11 +167,12 @@ namespace Fenrovo.Taltedex.Business.Model.Pictures
             get
             {
                 // The cached current visit takes priority over the database. For a past date the
-                // visit is looked up through that day's EmployeeDay record, which has to exist:
-                // FirstOrDefault returning null throws here.
+                // visit is looked up through that day's EmployeeDay record; without such a day or
+                // visit no picture was taken.
                 if (ApplicationContext.Current.CurrentVisit != null) return ApplicationContext.Current.CurrentVisit.IRPictures;
 
-                return Visit.GetCustomerVisit(Customer.ID, EmployeeDay.GetByFilter(EmployeeDay.PropertyEquals(nameof(EmployeeDay.Date), Date)).FirstOrDefault().ID).IRPictures;
+                var employeeDay = EmployeeDay.GetByFilter(EmployeeDay.PropertyEquals(nameof(EmployeeDay.Date), Date)).FirstOrDefault();
+                return employeeDay == null ? (Byte)0 : Visit.GetCustomerVisit(Customer.ID, employeeDay.ID)?.IRPictures ?? 0;
             }
         }
 
