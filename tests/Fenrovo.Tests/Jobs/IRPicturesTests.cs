@@ -158,6 +158,32 @@ namespace Fenrovo.Tests.Jobs
             Assert.True(File.Exists(Path.Combine(Path.GetDirectoryName(_app.DatabasePath), "Pictures", photo)), photo);
             Assert.Equal(4L, Result(visit, (byte)(row + 1))); // Pending
             Assert.Equal(5L, Convert.ToInt64(_app.DeviceQuery($"SELECT [QuestionnaireID] FROM [_VisitIRQuestionnaireLinks] WHERE [VisitID] = {visit} AND [PictureNo] = {row + 1} AND [Delete] = 0").Single()[0]));
+
+            // Once the visit ended, the IR pictures of Lowmere Cafe, not visited today, list their
+            // empty slots on both screens; a tap on one that can't be taken does nothing.
+            _app.BackToMain();
+            var lowmere = new IRPictureContextInfo(ApplicationContext.Current.CurrentEmployeeInfo, Customer.GetByID(103), DateTime.Today, new List<int> { 5 });
+            Presenting.Show<IIRPictures2View>(_app, v =>
+            {
+                v.PictureContextInfo = lowmere;
+                v.IRQuestionnaireIDs = v.SelectedQuestionnaireIDs = new List<int> { 5 };
+            });
+            Assert.Equal("IRPictures2Activity", _app.Activity);
+            Assert.DoesNotContain("dialog: ", _app.Screen);
+            Assert.Contains(AppFixture.Text("Pictures_PictureUnavailable"), ProductTests.RowTexts(_app.Screen)[1]);
+            _app.Do("pick recyclerView 1");
+            VisitScreens.Settle(_app);
+            Assert.DoesNotContain("dialog: ", _app.Screen);
+            _app.Do("back");
+            VisitScreens.Settle(_app);
+            Presenting.Show<IIRPicturesView>(_app, v =>
+            {
+                v.PictureContextInfo = lowmere;
+                v.IRQuestionnaireIDs = new List<int> { 5 };
+            });
+            Assert.Equal("IRPicturesActivity", _app.Activity);
+            Assert.DoesNotContain("dialog: ", _app.Screen);
+            Assert.Contains(AppFixture.Text("Pictures_PictureUnavailable"), ProductTests.RowTexts(_app.Screen)[1]);
         }
 
         /// <summary>
