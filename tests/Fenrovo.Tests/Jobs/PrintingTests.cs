@@ -78,6 +78,51 @@ namespace Fenrovo.Tests.Jobs
         }
 
         [Fact]
+        public void PrintTheCashRegisterOnALayoutWithoutSeries()
+        {
+            // The office adds a second report layout with no number series, its two cash register
+            // templates both marked default; the layout is chosen in the print configuration.
+            _app.ServerScalar("INSERT INTO [_PrintLayouts] ([ID], [Name], [DocumentTypeID]) VALUES (5, 'Report narrow', 4)");
+            _app.ServerScalar("INSERT INTO [_PrintTemplates] ([ID], [Name], [PrintOperationID], [PrinterID], [PrintLayoutID], [DetailsNo], [Copies], [LinkedDocumentTypeID], [StatusMask]) VALUES " +
+                "(11, 'Cash register A', 13, 1, 5, 0, 1, NULL, 3), (12, 'Cash register B', 13, 1, 5, 0, 1, NULL, 3)");
+            _app.ServerScalar("INSERT INTO [_PrintTemplateLines] ([ID], [PrintTemplateID], [LineNo], [DetailsCollection]) VALUES (111, 11, 1, NULL)");
+            _app.ServerScalar("INSERT INTO [_PrintTemplateItems] ([ID], [PrintTemplateLineID], [Category], [Item], [ColumnNo], [Length], [StartFrom], [Align], [Bold], [Italic], [Type], [Format]) VALUES " +
+                "(111, 111, 0, 'NARROW REGISTER', 0, 40, 0, 1, 1, 0, 'S', NULL)");
+            _app.Sync();
+            try
+            {
+                _app.BackToMain();
+                Presenting.Show<ICashRegisterView>(_app, buttons: PredefinedButtons.OK | PredefinedButtons.Cancel);
+                _app.Do("menu CommonActions_Print");
+                Screens.Settle(_app);
+                _app.Do("pick detail_item_editor#0 1");
+                Screens.Settle(_app);
+                Assert.Contains("Print layout | Report narrow", _app.Screen);
+                Assert.Contains("Cash register A", _app.Screen);
+                _app.Do("menu OK");
+                Screens.Settle(_app);
+                Assert.Equal("PrintDocumentsActivity", _app.Activity);
+                _app.Do("menu Printing_PrintAll");
+                Screens.Settle(_app);
+                Assert.Contains(AppFixture.Text("Printing_PrintFinished"), _app.Screen);
+                _app.Do("click Button1");
+                Assert.Contains(AppFixture.Text("DocumentStatus_Printed"), _app.Screen);
+                string file = Directory.GetFiles(Device.ExternalSubFolder(), "Report_*.txt").Select(f => new FileInfo(f)).OrderByDescending(f => f.LastWriteTimeUtc).First().FullName;
+                Assert.Contains("NARROW REGISTER", File.ReadAllText(file));
+            }
+            finally
+            {
+                _app.Do("menu home");
+                _app.BackToMain();
+                _app.ServerScalar("DELETE FROM [_PrintTemplateItems] WHERE [ID] = 111");
+                _app.ServerScalar("DELETE FROM [_PrintTemplateLines] WHERE [ID] = 111");
+                _app.ServerScalar("DELETE FROM [_PrintTemplates] WHERE [PrintLayoutID] = 5");
+                _app.ServerScalar("DELETE FROM [_PrintLayouts] WHERE [ID] = 5");
+                _app.Sync();
+            }
+        }
+
+        [Fact]
         public void PrintTheReceiptsReportAndExportTheListToPdf()
         {
             Presenting.Show<IReceiptsView>(_app);
