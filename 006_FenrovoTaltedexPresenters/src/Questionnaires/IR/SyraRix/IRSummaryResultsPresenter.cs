@@ -218,8 +218,20 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.IR.SyraRix
                 if (nextItem.NeedPrepare)
                 {
                     Log.Debug($"PrepareRowItem {nextItem.BusinessObject.MatchCode} Wait {_needToPrepare.Count}");
-                    await Task.Run(() => InternalPrepareRowItem(nextItem));
-                    nextItem.Refetch();
+                    try
+                    {
+                        await Task.Run(() => InternalPrepareRowItem(nextItem));
+                        nextItem.Refetch();
+                    }
+                    catch
+                    {
+                        // Drop the null marker and queued items so later calls start a new loop.
+                        lock (_needToPrepare)
+                        {
+                            _needToPrepare.Clear();
+                        }
+                        throw;
+                    }
                 }
                 lock (_needToPrepare)
                 {
