@@ -10,11 +10,13 @@ using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Business.Model.Customers;
 using Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Model.Questionnaires;
+using Fenrovo.Taltedex.Business.Model.Questionnaires.KPIs;
 using Fenrovo.Taltedex.Business.Model.Stocks;
 using Fenrovo.Taltedex.Business.Services;
 using Fenrovo.Taltedex.Presenters.Customers;
 using Fenrovo.Taltedex.Presenters.Organization;
 using Fenrovo.Taltedex.Presenters.Questionnaires;
+using Fenrovo.Taltedex.Presenters.Questionnaires.KPIs;
 using Fenrovo.Taltedex.Presenters.Stocks;
 using Fenrovo.Tests.Business;
 using Xunit;
@@ -76,7 +78,8 @@ namespace Fenrovo.Tests.Presenters
     /// <summary>
     /// Rules of 006 that the jobs rest on and that their tests do not reach: the distance of a
     /// visit's fix from the customer, the new city's county choice (job 26) and the order of the
-    /// question names in the product info results (job 17), the batches of an unloading note (job 11).
+    /// question names in the product info results (job 17), the batches of an unloading note (job 11),
+    /// the bonus of a KPI with a zero target (job 17).
     /// </summary>
     [Collection(PresentersOnSyncedDatabase.Name)]
     public class PresenterSlipTests
@@ -116,6 +119,25 @@ namespace Fenrovo.Tests.Presenters
             shelfPrice.ProductInfoID = 1;
             var row = new ProductInfoResultRowItem(shelfPrice, new List<ProductInfoResult> { bestBefore, shelfPrice });
             Assert.Equal("Shelf price, Best before", row.QuestionsNames);
+        }
+
+        [Fact]
+        public void AKPIWithAZeroTargetThatIsNotPassedGivesNoBonus()
+        {
+            // The water facings KPI (2, 10 points) aimed at none, as an out-of-stock KPI is, and
+            // none counted: its row shows no bonus instead of dividing by the zero target.
+            _db.Execute("UPDATE [_KPIs] SET [Target] = 0 WHERE [ID] = 2");
+            try
+            {
+                KPIInfo facings = KPIInfo.GetByCustomerAndDate(103, System.DateTime.Today).Single(k => k.ID == 2);
+                var row = new KPIInfoRowItem(facings, 0m);
+                Assert.Null(row.BonusAchieved);
+                Assert.Equal(string.Empty, row.BonusAchievedFormat);
+            }
+            finally
+            {
+                _db.Execute("UPDATE [_KPIs] SET [Target] = 4 WHERE [ID] = 2");
+            }
         }
 
         [Fact]
