@@ -197,6 +197,20 @@ namespace Fenrovo.Tests.Jobs
             return rows;
         }
 
+        /// <summary>Writes the device's database, to set the state a test starts from.</summary>
+        public void DeviceExecute(string sql)
+        {
+            using (var connection = new SqliteConnection("Data Source=" + DatabasePath + ";Pooling=False"))
+            {
+                connection.Open();
+                using (SqliteCommand command = connection.CreateCommand())
+                {
+                    command.CommandText = sql;
+                    command.ExecuteNonQuery();
+                }
+            }
+        }
+
         /// <summary>
         /// Answers what the app shows on a start, screen by screen, until the dashboard: the sync
         /// profile and the first sync on an empty device, the days left open, the login, today's

@@ -114,6 +114,21 @@ namespace Fenrovo.Tests.Jobs
             _app.Do("type search_src_text ZZ99");
             Screens.Settle(_app);
             Assert.Contains("rows 0 of 0", _app.Screen);
+
+            // A receipt the server sent without a payment mode is listed as well.
+            _app.DeviceExecute("UPDATE [_Receipts] SET [PaymentModeID] = NULL WHERE [ID] = 3002");
+            try
+            {
+                _app.BackToMain();
+                _app.Do(Screens.Open("Receipts.ReceiptsActivity", "ReceiptsViewProxy"));
+                _app.Do("pick tabLayout 1");
+                Screens.Settle(_app);
+                Assert.Contains("CH 17 /", _app.Screen);
+            }
+            finally
+            {
+                _app.DeviceExecute("UPDATE [_Receipts] SET [PaymentModeID] = 1 WHERE [ID] = 3002");
+            }
         }
 
         [Fact]
