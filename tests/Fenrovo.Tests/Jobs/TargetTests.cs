@@ -1,4 +1,6 @@
 using System;
+using Fenrovo.CompactFramework.Presentation;
+using Fenrovo.Taltedex.Presenters.Targets;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -47,6 +49,20 @@ namespace Fenrovo.Tests.Jobs
             screen = _app.Screen;
             Assert.Contains("1. Nina Ostra", screen);
             Assert.Contains("2. Dario Vell", screen);
+
+            // The visit's dashboard opens the list for its customer: a target whose customer set
+            // is not on the tablet is listed as one that is not the customer's.
+            _app.DeviceExecute("UPDATE [_Targets] SET [CustomerExpressionID] = 99 WHERE [ID] = 3");
+            try
+            {
+                _app.BackToMain();
+                Presenting.Show<ITargetsView>(_app, view => view.CustomerID = 101, PredefinedButtons.Back);
+                Assert.Contains("rows 0-2 of 3", _app.Screen);
+            }
+            finally
+            {
+                _app.DeviceExecute("UPDATE [_Targets] SET [CustomerExpressionID] = 1 WHERE [ID] = 3");
+            }
         }
 
         [Fact]
