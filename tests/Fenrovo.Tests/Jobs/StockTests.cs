@@ -74,13 +74,17 @@ namespace Fenrovo.Tests.Jobs
         public void MakeAnUnloadingNotePreviewItAndDeleteIt()
         {
             OpenStockDocuments();
-            double crackers = VanStock(4), juice = VanStock(2);
+            double crackers = VanStock(4), juice = VanStock(2), cola = VanStock(3);
+            double colaDamaged = Convert.ToDouble(_app.DeviceQuery("SELECT [Damaged] FROM [_EmployeeStocks] WHERE [ProductID] = 3")[0][0]);
             _app.Do("menu \"" + AppFixture.Text("StockDocuments_NewStockUnload") + "\"");
             Screens.Settle(_app);
             Assert.Equal("MakeStockDocumentActivity", _app.Activity);
             _app.Do("type \"Comments (###)\" End of day");
             _app.Do("pick tabLayout 1");
             Screens.Settle(_app);
+            // All the cans, then only one of the damaged ones: the undamaged cans stay unloaded.
+            _app.Do("type Quantity#" + EditorRow("Cola 0.33 l can") + " " + cola);
+            _app.Do("type Damaged#" + EditorRow("Cola 0.33 l can", "Damaged") + " 1");
             _app.Do("type Quantity#" + EditorRow("Salted crackers 250 g") + " 3");
             _app.Do("type Quantity#" + EditorRow("Orange juice 1 l") + " 4");
             _app.Do("menu OK");
@@ -91,7 +95,7 @@ namespace Fenrovo.Tests.Jobs
             Assert.Equal((long)DocumentStatus.Printing, Convert.ToInt64(note[1]));
             var lines = _app.DeviceQuery($"SELECT [ProductID], [Quantity] FROM [_UnloadingNoteDetails] WHERE [UnloadingNoteID] = {note[0]} ORDER BY [ProductID]")
                 .Select(r => (Convert.ToInt64(r[0]), Convert.ToDouble(r[1]))).ToList();
-            Assert.Equal(new[] { (2L, 4.0), (4L, 3.0) }, lines);
+            Assert.Equal(new[] { (2L, 4.0), (3L, cola - colaDamaged + 1), (4L, 3.0) }, lines);
             Assert.Equal(crackers - 3, VanStock(4), 3);
             Assert.Equal(juice - 4, VanStock(2), 3);
 
