@@ -78,8 +78,8 @@ namespace Fenrovo.Tests.Presenters
     /// <summary>
     /// Rules of 006 that the jobs rest on and that their tests do not reach: the distance of a
     /// visit's fix from the customer, the new city's county choice (job 26) and the order of the
-    /// question names in the product info results (job 17), the batches of an unloading note (job 11),
-    /// the bonus of a KPI with a zero target (job 17).
+    /// question names in the product info results (job 17), the batches of an unloading note (job 11)
+    /// and of a sale by the box (job 8), the bonus of a KPI with a zero target (job 17).
     /// </summary>
     [Collection(PresentersOnSyncedDatabase.Name)]
     public class PresenterSlipTests
@@ -183,6 +183,25 @@ namespace Fenrovo.Tests.Presenters
             {
                 _db.Execute(restore);
             }
+        }
+
+        [Fact]
+        public async Task ASaleByTheBoxKeepsTheBottlesTypedOnABatch()
+        {
+            // Job 8: water sold by the box of 6 bottles; 7 bottles on batch W2401 make no whole
+            // box, and the batch keeps them.
+            var presenter = new ProductBatchesPresenter(_db.Resolve<IOperationService>());
+            IProductBatchesView view = DispatchProxy.Create<IProductBatchesView, BatchesViewDouble>();
+            var recorder = (BatchesViewDouble)(object)view;
+            recorder.EditMode = BatchEditMode.Sale;
+            presenter.View = view;
+            view.Presenter = presenter;
+            presenter.SetStockItem(EmployeeStock.GetByProductID(1), 2);
+            await ((IViewPresenter)presenter).LoadDataAsync();
+
+            var w2401 = recorder.Batches.Cast<StockBatchInfoRowItem>().Single(b => b.Batch == "W2401");
+            await presenter.SaveBatchQuantityAsync(w2401, 7, false);
+            Assert.Equal(7m, w2401.RQuantity);
         }
     }
 }
