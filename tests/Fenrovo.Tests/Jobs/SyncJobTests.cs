@@ -227,6 +227,39 @@ namespace Fenrovo.Tests.Jobs
             _app.WalkToDashboard();
         }
 
+        [Fact]
+        public void TheLocalProfileWithoutItsFileOnTheCardKeepsTheDatabase()
+        {
+            // The local profile (server "local") takes its database from data.db on the memory
+            // card; set up beside this one with a copy of its database, and no such file on the card.
+            SyncProfileInfo standin = LocalSettings.Instance.GetCurrentSyncProfile();
+            SyncProfileInfo local = standin.DeepClone();
+            local.SyncServerName = "local";
+            string database = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(_app.DatabasePath)), local.Name, "Data.db");
+            Directory.CreateDirectory(Path.GetDirectoryName(database));
+            File.Copy(_app.DatabasePath, database, true);
+            LocalSettings.Instance.SyncServers.Add(new SyncServerInfo("local") { Url = _app.Server.Url });
+            LocalSettings.Instance.SyncProfiles.Add(local);
+            LocalSettings.Instance.CurrentSyncProfile = local.Name;
+            try
+            {
+                OpenSync();
+                _app.Do("click btnSync");
+                _app.Do("wait 60");
+                Assert.Contains(AppFixture.Text("SynchronizationView_SyncError"), _app.Screen);
+                Assert.True(File.Exists(database));
+            }
+            finally
+            {
+                LocalSettings.Instance.SyncProfiles.RemoveAll(p => p.SyncServerName == "local");
+                LocalSettings.Instance.SyncServers.RemoveAll(s => s.Name == "local");
+                LocalSettings.Instance.CurrentSyncProfile = standin.Name;
+                LocalSettings.SaveJson();
+                _app.Restart();
+                _app.WalkToDashboard();
+            }
+        }
+
         private static object Scalar(string database, string sql)
         {
             using (var connection = new SqliteConnection("Data Source=" + database + ";Mode=ReadOnly;Pooling=False"))
