@@ -366,9 +366,9 @@ namespace Fenrovo.Taltedex.Presenters.Orders {
 			headerObject.Add("CustomerBank", customer.Bank ?? string.Empty);
 			headerObject.Add("CustomerBankAccount", customer.BankAccount ?? string.Empty);
 
-			// Every customer custom attribute is added as "Customer" plus its name, for example an
-			// attribute "Region" becomes "CustomerRegion". A null value is added as an empty string, and an
-			// attribute name that clashes with an existing key throws on Add.
+			// Every customer custom attribute is added as "Customer" plus its name, which is "Attribute"
+			// plus its ID (attribute 3 becomes "CustomerAttribute3") and so never meets a fixed key. A
+			// null value is added as an empty string.
 			foreach (CustomAttributeInfo attributeInfo in CustomAttributeInfo.GetByEntity(CustomAttributeEntity.Customer))
 				headerObject.Add("Customer" + attributeInfo.Name, (customer.GetPropertyValue(attributeInfo.Name) ?? string.Empty).ToString());
 

@@ -523,9 +523,9 @@ namespace Fenrovo.Taltedex.Presenters.Sales
 
             foreach (var item in CustomAttributeInfo.GetByEntity(CustomAttributeEntity.Customer))
             {
-                // Each customer custom attribute becomes a key "Customer" plus its name; a null
-                // value is added as an empty string, and a name that matches a fixed key such as
-                // "Name" makes Add throw because the key already exists.
+                // Each customer custom attribute becomes a key "Customer" plus its name, which is
+                // "Attribute" plus its ID and so never meets a fixed key; a null value is added as
+                // an empty string.
                 printObj.Add("Customer" + item.Name, (customer.GetPropertyValue(item.Name) ?? string.Empty).ToString());
             }
 
