@@ -4,7 +4,6 @@ using System.Linq;
 using Fenrovo.CompactFramework.Presentation;
 using Fenrovo.Taltedex.Business.Model;
 using Fenrovo.Taltedex.Presenters.Documents;
-using Microsoft.Data.Sqlite;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -32,7 +31,7 @@ namespace Fenrovo.Tests.Jobs
             // As on a device where no receipt was made yet (the receipt screen activates the only
             // series on its own); what was active is put back afterwards.
             var wasActive = _app.DeviceQuery("SELECT [DocumentTypeID], [PrintLayoutID], [DocumentSeriesID] FROM [_ActiveSeries] WHERE [DocumentTypeID] = 1");
-            DeviceExecute("DELETE FROM [_ActiveSeries] WHERE [DocumentTypeID] = 1");
+            _app.DeviceExecute("DELETE FROM [_ActiveSeries] WHERE [DocumentTypeID] = 1");
             try
             {
                 Presenting.Show<IDocumentSeriesView>(_app, view =>
@@ -72,9 +71,9 @@ namespace Fenrovo.Tests.Jobs
             finally
             {
                 _app.BackToMain();
-                DeviceExecute("DELETE FROM [_ActiveSeries] WHERE [DocumentTypeID] = 1");
+                _app.DeviceExecute("DELETE FROM [_ActiveSeries] WHERE [DocumentTypeID] = 1");
                 foreach (object[] row in wasActive)
-                    DeviceExecute($"INSERT INTO [_ActiveSeries] ([DocumentTypeID], [PrintLayoutID], [DocumentSeriesID]) VALUES ({row[0]}, {(row[1] is DBNull ? "NULL" : row[1])}, {row[2]})");
+                    _app.DeviceExecute($"INSERT INTO [_ActiveSeries] ([DocumentTypeID], [PrintLayoutID], [DocumentSeriesID]) VALUES ({row[0]}, {(row[1] is DBNull ? "NULL" : row[1])}, {row[2]})");
             }
         }
 
@@ -150,20 +149,6 @@ namespace Fenrovo.Tests.Jobs
             _app.Do("menu OK");
             Screens.Settle(_app);
             Assert.False(File.Exists(((SignaturePresenter)view.Presenter).SignaturePath));
-        }
-
-        /// <summary>Writes the device's database, to set the state a test starts from.</summary>
-        private void DeviceExecute(string sql)
-        {
-            using (var connection = new SqliteConnection("Data Source=" + _app.DatabasePath + ";Pooling=False"))
-            {
-                connection.Open();
-                using (SqliteCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = sql;
-                    command.ExecuteNonQuery();
-                }
-            }
         }
     }
 }
