@@ -296,24 +296,24 @@ namespace Fenrovo.CompactFramework.Synchronization
                 if (c.Name.Equals("Status") && c as StatusCommand != null)
                 {
                     StatusCommand ec = c as StatusCommand;
-                    if (ec.Status == (short)StatusCode.OK)
+                    if (ec.Status == StatusCode.OK)
                     {
                         m_aCmdsOut.Delete(outCmd);
                         continue;
                     }
-                    if (ec.Status >= 500 || ec.Status == (short)StatusCode.INVALID_CREDENTIALS)
+                    if (ec.Status >= 500 || ec.Status == StatusCode.INVALID_CREDENTIALS)
                     {
                         switch (ec.Status)
                         {
-                            case ((short)StatusCode.INVALID_CREDENTIALS):
+                            case StatusCode.INVALID_CREDENTIALS:
                                 {
                                     throw new ProtocolException((short)ec.Status, Resources.SyncError_InvalidUsernameOrPassword);
                                 }
-                            case ((short)StatusCode.CLIENT_DEVICE_CHANGED):
+                            case StatusCode.CLIENT_DEVICE_CHANGED:
                                 {
                                     throw new ProtocolException((short)ec.Status, Resources.SyncError_ClientDeviceChanged);
                                 }
-                            case ((short)StatusCode.INSTALL_APPLICATION_NOT_ALLOWED):
+                            case StatusCode.INSTALL_APPLICATION_NOT_ALLOWED:
                                 {
                                     throw new ProtocolException((short)ec.Status, string.Format(Resources.SyncError_InstallApplicationNotAllowed, _configNexus.ApplicationName));
                                 }
@@ -373,7 +373,7 @@ namespace Fenrovo.CompactFramework.Synchronization
 
             switch (s.Status)
             {
-                case (short)StatusCode.UPDATE_APPLICATION:
+                case StatusCode.UPDATE_APPLICATION:
                     if (c.AlertCode == AlertCode.EXEC_MESSAGE)
                     {
                         _currentState = ClientState.DONE;
@@ -386,7 +386,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.INSTALL_APPLICATION:
+                case StatusCode.INSTALL_APPLICATION:
                     if (_installExecuted)
                     {
                         break;
@@ -397,7 +397,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     _currentState = ClientState.INSTALL;
                     break;
 
-                case (short)StatusCode.EXEC_REQUIRED:
+                case StatusCode.EXEC_REQUIRED:
                     if (_currentState == ClientState.INIT)
                     {
                         _notifier.NotifyStatus(Resources.SyncMessage_SyncData);
@@ -407,7 +407,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.SYNC_REQUIRED:
+                case StatusCode.SYNC_REQUIRED:
                     if (_currentState == ClientState.INSTALL)
                     {
                         _notifier.NotifyStatus(Resources.SyncMessage_GetServerData);
@@ -438,7 +438,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.FSYNC_REQUIRED:
+                case StatusCode.FSYNC_REQUIRED:
                     if (_currentState == ClientState.INIT)
                     {
                         if (_currentExecCmd != null)
@@ -455,7 +455,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.RECOVER_APPLICATION:
+                case StatusCode.RECOVER_APPLICATION:
                     if (_currentState == ClientState.INIT)
                     {
                         AddCommandSync(Core.SyncType.REFRESH_FROM_CLIENT);
@@ -467,10 +467,10 @@ namespace Fenrovo.CompactFramework.Synchronization
                     }
                     break;
 
-                case (short)StatusCode.CLIENT_SOFTWARE_UPDATE_REQUIRED_MANDATORY:
+                case StatusCode.CLIENT_SOFTWARE_UPDATE_REQUIRED_MANDATORY:
                     throw new ProtocolException((short)s.Status, Resources.SyncError_UpdateClient);
 
-                case (short)StatusCode.SYNC_COMPLETE:
+                case StatusCode.SYNC_COMPLETE:
                     _currentState = ClientState.DONE;
                     break;
             }
