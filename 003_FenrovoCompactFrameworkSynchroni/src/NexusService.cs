@@ -172,7 +172,7 @@ namespace Fenrovo.CompactFramework.Synchronization
                     _notifier.NotifyError(null, e);
                     isOk = false;
 
-                    if (e is OutOfMemoryException || e.Message.IndexOf(string.Format("({0})", (short)514)) != -1 || e.Message.IndexOf(string.Format("({0})", (short)515)) != -1)
+                    if (e is OutOfMemoryException || e.Message.IndexOf(string.Format("({0})", StatusCode.SESSION_ABORTED)) != -1 || e.Message.IndexOf(string.Format("({0})", StatusCode.SESSION_DECLINED)) != -1)
                     {
                         _currentState = ClientState.DONE;
                     }
@@ -253,8 +253,8 @@ namespace Fenrovo.CompactFramework.Synchronization
                 {
                     if (_nexusServerGUID != _sqlHelper.LastServerGUID)
                     {
-                        if (Array.Exists(inCmds, p => p is StatusCommand && ((StatusCommand)p).Status == 517))
-                            throw new ProtocolException((short)517, Resources.SyncError_ClientDeviceChanged);
+                        if (Array.Exists(inCmds, p => p is StatusCommand && ((StatusCommand)p).Status == StatusCode.CLIENT_DEVICE_CHANGED))
+                            throw new ProtocolException(StatusCode.CLIENT_DEVICE_CHANGED, Resources.SyncError_ClientDeviceChanged);
 
                         throw new ProtocolException(Resources.SyncError_ServerIsChanged);
                     }

@@ -409,7 +409,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync
         {
             // An absent optional status code defaults to 200, while the alert code read from the
             // same Code name in extractAlertCode defaults to 0.
-            return helper.extractElementShort(eParent, "Code", bElementIsRequired, 200);
+            return helper.extractElementShort(eParent, "Code", bElementIsRequired, StatusCode.OK);
         }
 
         public static string extractStatusDesc(DOMOperationBase helper, IElement eParent, bool bElementIsRequired)
