@@ -341,7 +341,7 @@ namespace Fenrovo.CompactFramework.Media {
 				ExifInterface.TagWhiteBalance
 			};
 			// These tags are copied only on API 24 and above.
-			string[] tags_23ps = new string[] {
+			string[] tagsFromApi24 = new string[] {
 				ExifInterface.TagFNumber,
 				ExifInterface.TagDatetimeOriginal,
 				ExifInterface.TagDatetimeDigitized,
@@ -373,10 +373,10 @@ namespace Fenrovo.CompactFramework.Media {
 				}
 			}
 			if ((int)Build.VERSION.SdkInt >= 24) {
-				for (int i = 0; i < tags_23ps.Length; i++) {
-					string attribute = exifInterface.GetAttribute(tags_23ps[i]);
+				for (int i = 0; i < tagsFromApi24.Length; i++) {
+					string attribute = exifInterface.GetAttribute(tagsFromApi24[i]);
 					if (attribute != null) {
-						newExifInterface.SetAttribute(tags_23ps[i], attribute);
+						newExifInterface.SetAttribute(tagsFromApi24[i], attribute);
 					}
 				}
 			}
