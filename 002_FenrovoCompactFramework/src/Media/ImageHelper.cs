@@ -372,7 +372,7 @@ namespace Fenrovo.CompactFramework.Media {
 					newExifInterface.SetAttribute(tags[i], attribute);
 				}
 			}
-			if ((int)Build.VERSION.SdkInt >= 24) {
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.N) {
 				for (int i = 0; i < tagsFromApi24.Length; i++) {
 					string attribute = exifInterface.GetAttribute(tagsFromApi24[i]);
 					if (attribute != null) {
