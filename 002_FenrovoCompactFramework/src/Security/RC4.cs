@@ -32,7 +32,7 @@ namespace Fenrovo.CompactFramework.Security
 
         public byte[] rc4(byte[] inbuf)
         {
-            var xorIndex = new byte[inbuf.Length];
+            var result = new byte[inbuf.Length];
             byte x = this.x;
             byte y = this.y;
             for (var counter = 0; counter < inbuf.Length; counter++)
@@ -45,15 +45,15 @@ namespace Fenrovo.CompactFramework.Security
                 state[y] = temp;
 
                 int xorIdx = state[x] + state[y] % 256;
-                byte xIndex = state[xorIdx % 256];
+                byte keyByte = state[xorIdx % 256];
                 
-                var outbuf = (byte) (inbuf[counter] ^ xIndex);
-                xorIndex[counter]=outbuf;
+                var outbuf = (byte) (inbuf[counter] ^ keyByte);
+                result[counter]=outbuf;
 
             }
             this.x = x;
             this.y = y;
-            return xorIndex;
+            return result;
         }
     }
 }
