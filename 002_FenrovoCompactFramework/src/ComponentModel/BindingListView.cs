@@ -242,7 +242,7 @@ namespace Fenrovo.CompactFramework.ComponentModel
                     case ListChangedType.ItemDeleted:
                         // The view position has to be computed before the indexes are adjusted,
                         // because afterwards the deleted raw index no longer identifies the item.
-                        var newIndex2 = GetCurrentIndex(e.NewIndex);
+                        var deletedPosition = GetCurrentIndex(e.NewIndex);
 
                         // With a comparer, both indexes are rebuilt from the source, since
                         // ApplyFilter calls ApplySortCore. Only the position captured earlier is
@@ -250,7 +250,7 @@ namespace Fenrovo.CompactFramework.ComponentModel
                         if (_sortComparer != null)
                         {
                             ApplyFilter(_filterSpecification, _sortComparer);
-                            OnListChanged(new ListChangedEventArgs(e.ListChangedType, newIndex2));
+                            OnListChanged(new ListChangedEventArgs(e.ListChangedType, deletedPosition));
                             break;
                         }
 
@@ -276,7 +276,7 @@ namespace Fenrovo.CompactFramework.ComponentModel
                             // When sorted, the single delete event is raised in the sort block
                             // below.
                             if (oldIndex > -1 && !_sorted)
-                                OnListChanged(new ListChangedEventArgs(e.ListChangedType, newIndex2));
+                                OnListChanged(new ListChangedEventArgs(e.ListChangedType, deletedPosition));
                         }
 
                         if (_sorted)
@@ -299,7 +299,7 @@ namespace Fenrovo.CompactFramework.ComponentModel
                             // matches it.
                             _filterSortIndex = null;
 
-                            OnListChanged(new ListChangedEventArgs(e.ListChangedType, newIndex2));
+                            OnListChanged(new ListChangedEventArgs(e.ListChangedType, deletedPosition));
                         }
                         break;
 
