@@ -297,8 +297,7 @@ namespace Fenrovo.CompactFramework.Presentation
 
     protected virtual R CreateRowItem(T current)
     {
-      var item = new R {BusinessObject = current};
-      return item;
+      return new R {BusinessObject = current};
     }
 
     protected static BusinessObjectCollection<R> CreateBusinessObjectCollection(

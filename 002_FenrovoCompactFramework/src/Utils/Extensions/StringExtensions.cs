@@ -89,8 +89,7 @@ namespace Fenrovo.CompactFramework.Utils.Extensions
 
 		public static string RemoveAllNonNumeric(this string value)
 		{
-			string result = Regex.Replace(value, @"[^0-9]", "");
-			return result;
+			return Regex.Replace(value, @"[^0-9]", "");
 		}
 
 		public static string[] ExtractSearchTokens(this string searchText)
