@@ -834,9 +834,9 @@ namespace Fenrovo.CompactFramework.Synchronization
                 itemsArray = fti.ToItemArray();
                 fti.Close();
             }
-            catch (Exception xmlexp)
+            catch (Exception ex)
             {
-                _notifier.LogMessage("Unable to open " + filePath + " skipping for send - Error:" + xmlexp.Message, true);
+                _notifier.LogMessage("Unable to open " + filePath + " skipping for send - Error:" + ex.Message, true);
                 return;
             }
 
