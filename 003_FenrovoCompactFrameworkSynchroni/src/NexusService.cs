@@ -947,9 +947,9 @@ namespace Fenrovo.CompactFramework.Synchronization
             return path;
         }
 
-        private static bool IsSyncMode(SyncType t, SyncType f)
+        private static bool IsSyncMode(SyncType mode, SyncType flag)
         {
-            return (f == (t & f));
+            return (flag == (mode & flag));
         }
 
         private Message CreateClientMessage(AbstractCommand[] theCommands)
