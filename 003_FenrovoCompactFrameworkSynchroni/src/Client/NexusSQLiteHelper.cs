@@ -546,8 +546,8 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
                             if (updateResult == 0)
                             {
                                 int newId = this.ExecuteInsert(tableName, data, currentItem.Meta.GUID);
-                                // ExecuteInsert never returns -1 in the code shown, so this branch
-                                // does not run as things stand.
+                                // ExecuteInsert never returns -1, so this branch does not run as
+                                // things stand.
                                 if (newId == -1)
                                 {
                                     newId = Convert.ToInt32(cmd.ExecuteScalar());
