@@ -1407,7 +1407,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
                     defaultValue = (short)0;
                     break;
                 case "System.Int32":
-                    defaultValue = (int)0;
+                    defaultValue = 0;
                     break;
                 case "System.Boolean":
                     defaultValue = false;
@@ -1445,7 +1445,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Client
 					defaultValue = (short)0;
 					break;
 				case DbType.Int32:
-					defaultValue = (int)0;
+					defaultValue = 0;
 					break;
 				case DbType.Boolean:
 					defaultValue = false;
