@@ -166,7 +166,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     private int m_iLUID=int.MinValue;
     private int m_iGUID=int.MinValue;
     private string m_strName=null;
-    private ReqClientAction m_eAction=0;
+    private ReqClientAction m_eAction=ReqClientAction.NONE;
     private DateTime m_oLastAnchor=DateTime.MinValue;
     private DateTime m_oNextAnchor=DateTime.Now;
   }
