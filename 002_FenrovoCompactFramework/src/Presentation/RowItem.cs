@@ -73,9 +73,9 @@ namespace Fenrovo.CompactFramework.Presentation
                 {
                     if (_trackErrors)
                     {
-                        if (this._businessObject is INotifyDataErrorInfo incc)
+                        if (this._businessObject is INotifyDataErrorInfo errorInfo)
                         {
-                            incc.ErrorsChanged -= OnBusinessObjectErrorsChanged; 
+                            errorInfo.ErrorsChanged -= OnBusinessObjectErrorsChanged; 
                         }
                     }
 
@@ -83,9 +83,9 @@ namespace Fenrovo.CompactFramework.Presentation
 
                     if (_trackErrors)
                     {
-                        if (this._businessObject is INotifyDataErrorInfo incc)
+                        if (this._businessObject is INotifyDataErrorInfo errorInfo)
                         {
-                            incc.ErrorsChanged += OnBusinessObjectErrorsChanged;
+                            errorInfo.ErrorsChanged += OnBusinessObjectErrorsChanged;
                         }
                     }
                 }
@@ -163,7 +163,7 @@ namespace Fenrovo.CompactFramework.Presentation
         {
             // Track errors
 
-            if (sender is INotifyDataErrorInfo incc)
+            if (sender is INotifyDataErrorInfo errorInfo)
             {
                 // An event for an empty property name, meaning errors on the whole object, is not
                 // copied to the row.
@@ -171,7 +171,7 @@ namespace Fenrovo.CompactFramework.Presentation
                 {
                     // The errors object is cast to string, so GetErrors must return a string or
                     // null for this cast to succeed.
-                    SetPropertyError(e.PropertyName, (string)incc.GetErrors(e.PropertyName));
+                    SetPropertyError(e.PropertyName, (string)errorInfo.GetErrors(e.PropertyName));
                 }
             }
         }
