@@ -1397,7 +1397,7 @@ namespace Fenrovo.CompactFramework.UI
             // Errors are logged with the device model and app version, then shown in an alert
             // dialog.
             Log.Error(ex, $"Exception caught in " + this.GetType().FullName, loggingInfo);
-            await CreateAlertDialog(ex.Message, UI.Properties.Resources.CommonTexts_Error, 10).ShowAsync(FragmentManager);
+            await CreateAlertDialog(ex.Message, UI.Properties.Resources.CommonTexts_Error, AlertDialogFragment.ExceptionDialog).ShowAsync(FragmentManager);
         }
 
         public async Task<ViewResult> DisplayPresentationViewAsync(IPresentationView view)
@@ -1422,19 +1422,19 @@ namespace Fenrovo.CompactFramework.UI
 
         public async Task ShowInfoAsync(string text, string title = null)
         {
-            AlertDialogFragment infoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Information, 1);
+            AlertDialogFragment infoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Information, AlertDialogFragment.InformationDialog);
             await ShowAlertDialogAsync(infoDialog);
         }
 
         public async Task ShowWarningAsync(string text, string title = null)
         {
-            AlertDialogFragment warningDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Warning, 2);
+            AlertDialogFragment warningDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Warning, AlertDialogFragment.WarningDialog);
             await ShowAlertDialogAsync(warningDialog);
         }
 
         public async Task ShowErrorAsync(string text, string title = null)
         {
-            AlertDialogFragment errorDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Error, 3);
+            AlertDialogFragment errorDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Error, AlertDialogFragment.ErrorDialog);
             await ShowAlertDialogAsync(errorDialog);
         }
 
@@ -1450,26 +1450,26 @@ namespace Fenrovo.CompactFramework.UI
 
         public async Task<ViewResult> ShowYesNoQuestionAsync(string text, PredefinedButtons defaultButton, string title = null)
         {
-            var yesNoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Confirmation, 4, defaultButton);
+            var yesNoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Confirmation, AlertDialogFragment.YesNoDialog, defaultButton);
             return await ShowAlertDialogAsync(yesNoDialog);
         }
 
         public async Task<ViewResult> ShowYesNoQuestionAsync(string text, string title = null)
         {
-            var yesNoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Confirmation, 4);
+            var yesNoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Confirmation, AlertDialogFragment.YesNoDialog);
             return await ShowAlertDialogAsync(yesNoDialog);
         }
 
         public async Task<ViewResult> ShowYesNoCancelQuestionAsync(string text, string title = null)
         {
-            var yesNoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Confirmation, 5);
+            var yesNoDialog = CreateAlertDialog(text, title ?? UI.Properties.Resources.CommonTexts_Confirmation, AlertDialogFragment.YesNoCancelDialog);
             return await ShowAlertDialogAsync(yesNoDialog);
         }
 
         public async Task<ViewResult> ShowAlertDialogAsync(AlertDialogOptions options)
         {
             var args = new Bundle();
-            args.PutInt("DialogType", 9);
+            args.PutInt("DialogType", AlertDialogFragment.CustomizedDialog);
             args.PutString("Options", JsonHelper.SerializeObject(options));
 
             var customAlertDialog = new AlertDialogFragment
