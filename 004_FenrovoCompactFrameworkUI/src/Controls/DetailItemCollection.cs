@@ -161,7 +161,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
             Type lastTypeName = null;
             Type lastItemTypeName = null;
 
-            var os = new List<DetailItem>();
+            var items = new List<DetailItem>();
             using (var sr = new StringReader(jsonText))
             using (var jsonRdr = new JsonTextReader(sr))
             {
@@ -220,7 +220,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
                             {
                                 // legge i dati dell'elemento
                                 item.ReadJson(jsonRdr);
-                                os.Add(item);
+                                items.Add(item);
                             }
 
                             // Clearing the property name keeps the tokens that follow from being
@@ -232,7 +232,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 }
             }
 
-            return os;
+            return items;
         }
 
         private static bool IsTypeOf(Type type, Type baseType)
