@@ -80,7 +80,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
                 var child = parent.GetChildAt(i);
                 // Assumes each child carries RecyclerView.LayoutParams, which views laid out by
                 // RecyclerView have.
-                var params1 = (RecyclerView.LayoutParams) child.LayoutParameters;
+                var layoutParams = (RecyclerView.LayoutParams) child.LayoutParameters;
                 if (parent.GetChildViewHolder(child) is IDividerView dividerView)
                 {
                     if (dividerView.HasDivider)
@@ -90,7 +90,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
                         // The line starts just below the child's bottom margin, in the space
                         // GetItemOffsets reserved.
-                        var top = child.Bottom + params1.BottomMargin;
+                        var top = child.Bottom + layoutParams.BottomMargin;
                         var bottom = top + _divider.IntrinsicHeight;
 
                         _divider.SetBounds(left + dividerLeft, top, right - dividerRight, bottom);
