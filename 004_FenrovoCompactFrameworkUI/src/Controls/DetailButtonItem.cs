@@ -40,10 +40,10 @@ namespace Fenrovo.CompactFramework.UI.Controls
     {
       base.UpdateDescriptorProperties(descriptor);
 
-      DetailButtonItemDescriptor i = descriptor as DetailButtonItemDescriptor;
-      if (i != null)
+      DetailButtonItemDescriptor buttonDescriptor = descriptor as DetailButtonItemDescriptor;
+      if (buttonDescriptor != null)
       {
-        i.CommandName = CommandName;
+        buttonDescriptor.CommandName = CommandName;
       }
     }
 
@@ -51,10 +51,10 @@ namespace Fenrovo.CompactFramework.UI.Controls
     {
       base.UpdateFromDescriptor(descriptor);
 
-      DetailButtonItemDescriptor i = descriptor as DetailButtonItemDescriptor;
-      if (i != null)
+      DetailButtonItemDescriptor buttonDescriptor = descriptor as DetailButtonItemDescriptor;
+      if (buttonDescriptor != null)
       {
-        CommandName = i.CommandName;
+        CommandName = buttonDescriptor.CommandName;
       }
     }
 

@@ -53,12 +53,12 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
       // Settings are written only into a check box descriptor; any other descriptor type receives
       // just the base settings.
-      DetailCheckBoxItemDescriptor i = descriptor as DetailCheckBoxItemDescriptor;
-      if (i != null)
+      DetailCheckBoxItemDescriptor checkBoxDescriptor = descriptor as DetailCheckBoxItemDescriptor;
+      if (checkBoxDescriptor != null)
       {
-        i.Checked = Checked;
-        i.CheckedText = CheckedText;
-        i.UncheckedText = UncheckedText;
+        checkBoxDescriptor.Checked = Checked;
+        checkBoxDescriptor.CheckedText = CheckedText;
+        checkBoxDescriptor.UncheckedText = UncheckedText;
       }
     }
 
@@ -66,12 +66,12 @@ namespace Fenrovo.CompactFramework.UI.Controls
     {
       base.UpdateFromDescriptor(descriptor);
 
-      DetailCheckBoxItemDescriptor i = descriptor as DetailCheckBoxItemDescriptor;
-      if(i != null)
+      DetailCheckBoxItemDescriptor checkBoxDescriptor = descriptor as DetailCheckBoxItemDescriptor;
+      if(checkBoxDescriptor != null)
       {
-        Checked = i.Checked;
-        CheckedText = i.CheckedText;
-        UncheckedText = i.UncheckedText;
+        Checked = checkBoxDescriptor.Checked;
+        CheckedText = checkBoxDescriptor.CheckedText;
+        UncheckedText = checkBoxDescriptor.UncheckedText;
       }
     }
 
