@@ -56,7 +56,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 		public void OnMapReady(GoogleMap googleMap)
 		{
 			GoogleMap = googleMap;
-			((DetailMapItem)(object)_owner).UpdateMap();
+			((DetailMapItem)_owner).UpdateMap();
 		}
 
 		#endregion
@@ -169,7 +169,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 			{
 				if (!_preferredHeight.HasValue)
 				{
-					var owner = (DetailMapItem)(object)_owner;
+					var owner = (DetailMapItem)_owner;
 
 					if (owner.Height == 0)
 					{
@@ -211,7 +211,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 		/// </summary>
 		internal void UpdateMarker(Marker marker)
 		{
-			var owner = (DetailMapItem)(object)_owner;
+			var owner = (DetailMapItem)_owner;
 			var value = owner.Value as GpsPoint;
 
 			if (value != null && value.IsValid)
@@ -287,7 +287,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
 		internal void UpdateLocations()
 		{
-			var owner = (DetailMapItem)(object)_owner;
+			var owner = (DetailMapItem)_owner;
 			var locations = owner.Locations;
 
 			GpsPoint currentPosition = owner.CurrentPosition;
