@@ -445,7 +445,7 @@ namespace Fenrovo.Tests.Business
         }
 
         [Fact]
-        public void ModelSlipsTheFirstCommentsToldOfAreMended()
+        public void ARecognitionSessionsHighestPhotoNumberIsItsLastScene()
         {
             // An image-recognition session's highest photo number is its last scene (the visit's
             // picture counter and the results kept take it): scenes without photos are dropped.
