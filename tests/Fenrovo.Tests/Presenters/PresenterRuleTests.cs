@@ -82,11 +82,11 @@ namespace Fenrovo.Tests.Presenters
     /// and of a sale by the box (job 8), the bonus of a KPI with a zero target (job 17).
     /// </summary>
     [Collection(PresentersOnSyncedDatabase.Name)]
-    public class PresenterSlipTests
+    public class PresenterRuleTests
     {
         private readonly SyncedDatabase _db;
 
-        public PresenterSlipTests(SyncedDatabase db)
+        public PresenterRuleTests(SyncedDatabase db)
         {
             _db = db;
         }
