@@ -259,7 +259,7 @@ namespace Fenrovo.CompactFramework.UI
                     {
                         // throwOnFail makes an unknown image name fail at reload instead of
                         // showing an item without an icon.
-                        item.SetIcon(ResourceHelper.GetDrawableID(navigationItem.ImageName, (Android.Content.Context)this.Activity, true));
+                        item.SetIcon(ResourceHelper.GetDrawableID(navigationItem.ImageName, this.Activity, true));
                     }
                     item.SetCheckable(false);
                     item.SetVisible(navigationItem.Visible);
