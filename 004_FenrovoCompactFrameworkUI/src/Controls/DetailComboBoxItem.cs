@@ -540,16 +540,16 @@ namespace Fenrovo.CompactFramework.UI.Controls
             {
                 for (int i = 0; i < DataSource.Count; i++)
                 {
-                    if (DataSource[i] is IIdentityObject id)
+                    if (DataSource[i] is IIdentityObject identityObject)
                     {
-                        var item = id as IBusinessObject;
+                        var item = identityObject as IBusinessObject;
                         // Without IBusinessObject there is no way to read DisplayMember, so the
                         // name is empty.
                         var name = item != null ? Convert.ToString(item.GetPropertyValue(DisplayMember)) : string.Empty;
                         // Objects that do not report a status count as active and are never
                         // hidden.
-                        var active = (id as IStatusObject)?.IsActive ?? true;
-                        var entry = new ComboBoxEntry(((IIdentityObject<int>)id).ID, name, active);
+                        var active = (identityObject as IStatusObject)?.IsActive ?? true;
+                        var entry = new ComboBoxEntry(((IIdentityObject<int>)identityObject).ID, name, active);
 
                         if (item != null)
                         {
