@@ -30,8 +30,8 @@ namespace Fenrovo.Taltedex.Activities
 
         public Visit CurrentVisit { get; set; }
 
-        protected override Int32 HeaderLayoutId => 2130968609;
-        protected override Int32 DetailsLayoutId => 2130968608;
+        protected override Int32 HeaderLayoutId => Resource.Layout.BaseOperationHeaderLayout;
+        protected override Int32 DetailsLayoutId => Resource.Layout.BaseOperationDetailsLayout;
 
         #endregion
         #region Methods

@@ -65,7 +65,7 @@ namespace Fenrovo.Taltedex.AssetManagement
         /// </summary>
         protected override IList<TabularDataRowInfo> ProvideListRowsInfo()
         {
-            return new[] { new TabularDataRowInfo(2130968623, typeof(FridgeInfoRowItemHolder), 
+            return new[] { new TabularDataRowInfo(Resource.Layout.CustomizableCard, typeof(FridgeInfoRowItemHolder), 
                 itemView => new FridgeInfoRowItemHolder(itemView, (FridgesPresenter)null)) };
         }
         #endregion

@@ -59,7 +59,7 @@ namespace Fenrovo.Taltedex.AssetManagement
         protected override void OnUpdate(ShallowProductInfoRowItem item, Boolean isExpanded, String highlightedText)
         {
             // Loads the image from the item's ImagePath, with a fallback drawable resource.
-            SetIcon(item.ImagePath, 2130837889, 1, true);
+            SetIcon(item.ImagePath, Resource.Drawable.ProductPlaceholder, 1, true);
             UpdateSelection(item, item.Selected);
             // The checkbox appears only when the view allows editing. Selection state is still
             // applied when it is hidden.

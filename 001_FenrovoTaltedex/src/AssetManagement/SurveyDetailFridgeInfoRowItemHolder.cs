@@ -142,7 +142,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             // The small icon is shown only while the fridge is under processing. Its image is set
             // every time anyway.
             IconSmallWidget.SetVisible(item.IsUnderProcessing, true);
-            IconSmallWidget.SetImageResource(2130837667);
+            IconSmallWidget.SetImageResource(Resource.Drawable.ControlStatusPreparing);
             InfoSmallWidget.SetText(item.Status, false);
             SetInfo(Info1Widget, Resources.Assets_Warehouse, item.Warehouse, UIHelper.PrimaryColor);
             SetInfo(Info2Widget, Resources.Assets_InventoryNo, item.InventoryNo, UIHelper.PrimaryColor);
@@ -150,7 +150,7 @@ namespace Fenrovo.Taltedex.AssetManagement
             ButtonMoreWidget.SetVisible(true, true);
             // The edit icon is applied only when editing is allowed. Otherwise the button keeps
             // its previous icon.
-            if (Presenter.View.AllowEdit) ButtonMoreWidget.SetIcon(2130837636, 1, false);
+            if (Presenter.View.AllowEdit) ButtonMoreWidget.SetIcon(Resource.Drawable.ButtonEdit, 1, false);
             UpdatePropertiesPanel(item);
         }
 

@@ -54,7 +54,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 
         protected override void OnUpdate(ShallowProductInfoRowItem item, Boolean isExpanded, String highlightedText)
         {
-            SetIcon(item.ImagePath, 2130837889, 1, true);
+            SetIcon(item.ImagePath, Resource.Drawable.ProductPlaceholder, 1, true);
             UpdateSelection(item, item.Selected);
             // The checkbox appears only when the view allows editing. Selection state is still
             // applied when it is hidden.

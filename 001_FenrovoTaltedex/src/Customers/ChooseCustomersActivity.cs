@@ -14,7 +14,7 @@ namespace Fenrovo.Taltedex.Customers
         protected override int ActivityLayoutId
         {
             get {
-                return 2130968801;
+                return Resource.Layout.TabFragmentActivity;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Fenrovo.Taltedex.Customers
 
         protected override int FragmentLayoutId
         {
-            get { return 2130968617; }
+            get { return Resource.Layout.ChooseCustomersFragment; }
         }
 
         protected override void InitializeFromArguments (Bundle args)
@@ -57,7 +57,7 @@ namespace Fenrovo.Taltedex.Customers
             ListView.RowSelected += OnListViewRowSelected;
             TabLayout.TabMode = TabLayout.ModeFixed;
             TabLayout.TabGravity = TabLayout.GravityFill;
-            _navCategories = view.FindViewById<BottomNavigationView>(2131493080);
+            _navCategories = view.FindViewById<BottomNavigationView>(Resource.Id.bottom_navigation);
             _navCategories.NavigationItemSelected += _navCategories_NavigationItemSelected;
         }
 
@@ -75,7 +75,7 @@ namespace Fenrovo.Taltedex.Customers
         protected override IList<TabularDataRowInfo> ProvideListRowsInfo ()
         {
             return new[] {
-                new TabularDataRowInfo (2130968630, typeof(CustomerInfoRowItemHolder),
+                new TabularDataRowInfo (Resource.Layout.DataListCheckedIconMultiTextInfoRow, typeof(CustomerInfoRowItemHolder),
                     objectView => new CustomerInfoRowItemHolder ((View)objectView))
             };
         }

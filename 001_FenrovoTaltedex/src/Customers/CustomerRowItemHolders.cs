@@ -125,9 +125,9 @@ namespace Fenrovo.Taltedex.Customers
                 // Sales take precedence over orders when both are present; only one trailing icon
                 // is shown.
                 if (item.HasSalesTaken)
-                    drawableID = 2130837755;
+                    drawableID = Resource.Drawable.InfoSaleTaken;
                 else if (item.HasOrdersTaken)
-                    drawableID = 2130837753;
+                    drawableID = Resource.Drawable.InfoOrderTaken;
 
                 if (!string.IsNullOrEmpty(item.LastVisitDate))
                 {
@@ -175,7 +175,7 @@ namespace Fenrovo.Taltedex.Customers
         {
             // Visited customers get the visited overlay and full opacity; others are drawn at half
             // opacity with a different fallback icon.
-            SetMaskedIcon(item.ImagePath, item.IsVisited ? "CustomersVisitedLayer" : null, item.IsVisited ? 2130837683 : 2130837679, item.IsVisited ? 1.0f : 0.5f);
+            SetMaskedIcon(item.ImagePath, item.IsVisited ? "CustomersVisitedLayer" : null, item.IsVisited ? Resource.Drawable.CustomersVisitedPlaceholder : Resource.Drawable.CustomersPlaceholder, item.IsVisited ? 1.0f : 0.5f);
         }
     }
 }

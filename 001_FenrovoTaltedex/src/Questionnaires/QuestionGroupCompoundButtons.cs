@@ -277,7 +277,7 @@ namespace Fenrovo.Taltedex.Questionnaires
 
 
             // Every cell is the widest button plus the pixel size of a dimension resource.
-            width = maxWidth+Resources.GetDimensionPixelSize(2131427492);
+            width = maxWidth+Resources.GetDimensionPixelSize(Resource.Dimension.question_compound_button_spacing);
 
             noLines = 0;
             noItemsPerRow = _listCompoundButtons.Count;

@@ -42,9 +42,9 @@ namespace Fenrovo.Taltedex.Questionnaires
         {
             var layoutParams = (RelativeLayout.LayoutParams)InfoPanel.LayoutParameters;
 
-            if (UIHelper.GetRule(layoutParams, LayoutRules.AlignLeft) != 2131493056)
+            if (UIHelper.GetRule(layoutParams, LayoutRules.AlignLeft) != Resource.Id.list_row_icon)
             {
-                layoutParams.AddRule(LayoutRules.AlignLeft, 2131493056);
+                layoutParams.AddRule(LayoutRules.AlignLeft, Resource.Id.list_row_icon);
 
                 InfoPanel.LayoutParameters = layoutParams;
             }
@@ -56,9 +56,9 @@ namespace Fenrovo.Taltedex.Questionnaires
         {
             var layoutParams = (RelativeLayout.LayoutParams)InfoPanel.LayoutParameters;
 
-            if (UIHelper.GetRule(layoutParams, LayoutRules.AlignLeft) != 2131493085)
+            if (UIHelper.GetRule(layoutParams, LayoutRules.AlignLeft) != Resource.Id.list_row_pnl_text)
             {
-                layoutParams.AddRule(LayoutRules.AlignLeft, 2131493085);
+                layoutParams.AddRule(LayoutRules.AlignLeft, Resource.Id.list_row_pnl_text);
 
                 InfoPanel.LayoutParameters = layoutParams;
             }

@@ -60,7 +60,7 @@ namespace Fenrovo.Taltedex.Stocks
             IconSmallWidget.SetVisible(false, true);
             ButtonOptionsWidget.SetVisible(false, true);
 
-            ButtonMoreWidget.SetImageResource(2130837595);
+            ButtonMoreWidget.SetImageResource(Resource.Drawable.ActionDelete);
 
             // Phones get two editor slots and tablets three; the third is always hidden.
             _editorsCount = IsRenderedOnPhone ? 2 : 3;
