@@ -660,7 +660,7 @@ namespace Fenrovo.Taltedex.Operations
 			// small margin on top of the measured content height.
 			int totalHeight = _headerDetailView.ComputeTotalHeight() + MetricsHelper.ConvertDpToPx(Context, 2);
 			var contentHeight = ContentFrame.Height;
-			var bottomSheetPeekHeight = (int)Context.Resources.GetDimensionPixelSize(Resource.Dimension.bottomsheetpeekheight);
+			var bottomSheetPeekHeight = Context.Resources.GetDimensionPixelSize(Resource.Dimension.bottomsheetpeekheight);
 			// Fit case: the detail view plus a default-height sheet fits in the content frame. For
 			// example, a 600 px detail view with 2 dp as 4 px gives 604 px. With a 200 px peek in
 			// a 1200 px frame, 804 < 1200, so the sheet's peek grows to 1200 - 604 = 596 px and

@@ -103,11 +103,11 @@ namespace Fenrovo.Taltedex.Operations
             // builder's handlers, so a tap does not auto-dismiss the dialog before OnClick runs.
             if (Dialog is AlertDialog dialog)
             {
-                var btn = (Button)dialog.GetButton((int)DialogButtonType.Positive);
+                var btn = dialog.GetButton((int)DialogButtonType.Positive);
                 btn.Tag = (int)DialogButtonType.Positive;
                 btn.SetOnClickListener(this);
 
-                var btn2 = (Button)dialog.GetButton((int)DialogButtonType.Negative);
+                var btn2 = dialog.GetButton((int)DialogButtonType.Negative);
                 btn2.Tag = (int)DialogButtonType.Negative;
                 btn2.SetOnClickListener(this);
 

@@ -48,9 +48,9 @@ namespace Fenrovo.Taltedex.Stocks
                 MoveInfoPanelToRightOfTextPanel();
                 SetInfoPanelWrapContent();
                 Info1Widget.Gravity = Android.Views.GravityFlags.Right | Android.Views.GravityFlags.CenterVertical;
-                ((Android.Views.ViewGroup.MarginLayoutParams)Info1Widget.LayoutParameters).RightMargin = (int)UIHelper.ListRowMargin;
+                ((Android.Views.ViewGroup.MarginLayoutParams)Info1Widget.LayoutParameters).RightMargin = UIHelper.ListRowMargin;
                 Info2Widget.Gravity = Android.Views.GravityFlags.Right | Android.Views.GravityFlags.CenterVertical;
-                ((Android.Views.ViewGroup.MarginLayoutParams)Info2Widget.LayoutParameters).RightMargin = (int)UIHelper.ListRowMargin;
+                ((Android.Views.ViewGroup.MarginLayoutParams)Info2Widget.LayoutParameters).RightMargin = UIHelper.ListRowMargin;
             }
             else
                 AlignInfoPanelToLeftOfTextPanel();

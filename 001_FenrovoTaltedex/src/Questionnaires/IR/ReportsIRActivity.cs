@@ -12,7 +12,7 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
     {
         protected override int ActivityLayoutId
         {
-            get { return (int)Resource.Layout.CenterSingleFragment; }
+            get { return Resource.Layout.CenterSingleFragment; }
         }
 
         /// <summary>

@@ -25,10 +25,10 @@ namespace Fenrovo.Taltedex.Questionnaires.IR
         {
             // The keys must match the names the presenter side writes; a missing key reads back as
             // 0 rather than failing.
-            QuestionnaireResultID = (int)args.GetInt("QuestionnaireResultID");
-            QuestionnaireID = (int)args.GetInt("QuestionnaireID");
-            ValueAttributeID = (int)args.GetInt("ValueAttributeID");
-            ReportAttributeID = (int)args.GetInt("ReportAttributeID");
+            QuestionnaireResultID = args.GetInt("QuestionnaireResultID");
+            QuestionnaireID = args.GetInt("QuestionnaireID");
+            ValueAttributeID = args.GetInt("ValueAttributeID");
+            ReportAttributeID = args.GetInt("ReportAttributeID");
         }
 
         protected override void InitializeWidgets(View view)
