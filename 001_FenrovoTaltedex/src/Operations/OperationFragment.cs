@@ -384,14 +384,14 @@ namespace Fenrovo.Taltedex.Operations
                 }
                 if (newLayoutId > 0) {
                     var counterText = detailsFooter.CounterText;
-                    var t1 = detailsFooter.ActiveTotalInfo;
+                    var activeTotalInfo = detailsFooter.ActiveTotalInfo;
                     var isCollapsed=detailsFooter.IsCollapsed;
                     // Footer instance is replaced here, so the cast must be repeated before
                     // further use.
                     DetailsListView.SetFooterLayoutId(newLayoutId, inflate: true);
                     detailsFooter = (OperationFooter)DetailsListView.Footer;
                     detailsFooter.SetCounterText(counterText);
-                    detailsFooter.ActiveTotalInfo = t1;
+                    detailsFooter.ActiveTotalInfo = activeTotalInfo;
                     detailsFooter.IsCollapsed = isCollapsed;
                 }
             }
