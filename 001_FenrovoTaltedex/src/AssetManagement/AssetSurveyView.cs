@@ -126,8 +126,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 	{
 		protected override Bundle CreateFragmentArguments(IPresentationViewProxy viewProxy)
 		{
-			Bundle args = base.CreateFragmentArguments(viewProxy);
-			return args;
+			return base.CreateFragmentArguments(viewProxy);
 		}
 	}
 }

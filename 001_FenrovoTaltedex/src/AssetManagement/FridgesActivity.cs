@@ -13,8 +13,7 @@ namespace Fenrovo.Taltedex.AssetManagement
   {
     protected override Bundle CreateFragmentArguments(IPresentationViewProxy viewProxy)
     {
-      var args = base.CreateFragmentArguments(viewProxy);
-      return args;
+      return base.CreateFragmentArguments(viewProxy);
     }
   }
 }

@@ -32,8 +32,7 @@ namespace Fenrovo.Taltedex.Questionnaires
         protected override Bundle CreateFragmentArguments(IPresentationViewProxy viewProxy)
         {
             if(viewProxy is ChooseQuestionnairesViewProxy proxy) {
-                var result = new Bundle();
-                return result;
+                return new Bundle();
             }
 
             return null;

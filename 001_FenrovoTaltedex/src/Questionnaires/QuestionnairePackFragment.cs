@@ -1216,8 +1216,7 @@ namespace Fenrovo.Taltedex.Questionnaires
         /// </summary>
         public void SetSelectedQuestions(IList<QuestionRowItem> selectedQuestions)
         {
-            var db = Log;
-            db.Debug($"SetSelectedQuestions  {selectedQuestions.Count}");
+            Log.Debug($"SetSelectedQuestions  {selectedQuestions.Count}");
             if (_actionMode == null)
             {
                 _actionMode = (Activity as AppCompatActivity).StartSupportActionMode(this);
@@ -1232,8 +1231,7 @@ namespace Fenrovo.Taltedex.Questionnaires
         }
         public void SetSelectedPackQuestions(IList<QuestionPackRowItem> selectedPackQuestions)
         {
-            var db = Log;
-            db.Debug($"SetSelectedPackQuestions  {selectedPackQuestions.Count}");
+            Log.Debug($"SetSelectedPackQuestions  {selectedPackQuestions.Count}");
             if (_actionMode == null)
             {
                 _actionMode = (Activity as AppCompatActivity).StartSupportActionMode(this);
@@ -1248,8 +1246,7 @@ namespace Fenrovo.Taltedex.Questionnaires
         }
         public void SetSelectedPackGroups(IList<QuestionnaireGroupPackRowItem> selectedPackGroups)
         {
-            var db = Log;
-            db.Debug($"SetSelectedPackGroups  {selectedPackGroups.Count}");
+            Log.Debug($"SetSelectedPackGroups  {selectedPackGroups.Count}");
             if (_actionMode == null)
             {
                 _actionMode = (Activity as AppCompatActivity).StartSupportActionMode(this);

@@ -30,8 +30,7 @@ namespace Fenrovo.Taltedex.Receipts
 
         protected override Bundle CreateFragmentArguments(IPresentationViewProxy viewProxy)
         {
-            var result = base.CreateFragmentArguments(viewProxy);
-            return result;
+            return base.CreateFragmentArguments(viewProxy);
         }
     }
 }

@@ -19,8 +19,7 @@ namespace Fenrovo.Taltedex.Stocks
 		}
 		protected override Android.OS.Bundle CreateFragmentArguments(IPresentationViewProxy viewProxy)
 		{
-			var result = base.CreateFragmentArguments(viewProxy);
-			return result;
+			return base.CreateFragmentArguments(viewProxy);
 		}
 	}
 }
