@@ -76,7 +76,7 @@ namespace Fenrovo.Taltedex.Customers
         {
             return new[] {
                 new TabularDataRowInfo (Resource.Layout.DataListCheckedIconMultiTextInfoRow, typeof(CustomerInfoRowItemHolder),
-                    objectView => new CustomerInfoRowItemHolder ((View)objectView))
+                    objectView => new CustomerInfoRowItemHolder (objectView))
             };
         }
 

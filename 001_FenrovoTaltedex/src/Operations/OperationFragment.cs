@@ -254,7 +254,7 @@ namespace Fenrovo.Taltedex.Operations
                     if (btn.Checked)
                         _productFilters |= flag;
                     else
-                        _productFilters &= ~(UProductFilters) flag;
+                        _productFilters &= ~flag;
                     // Waits for the toggle animation to finish, then ends any in-progress row edit
                     // before the list reloads.
                     await UIHelper.AnimationDuration();

@@ -145,7 +145,7 @@ namespace Fenrovo.Taltedex.Prices
             {
                 await Presenter.UpdatePromotionProductUsageAsync(item);
                 // Selection is refreshed as true regardless of the presenter result.
-                UpdateSelection((ISelectableObject)item, true);
+                UpdateSelection(item, true);
             }
         }
 
