@@ -219,8 +219,8 @@ namespace Fenrovo.Taltedex.Operations
         {
             if (v is Button button && button.Tag != null)
             {
-                var DialogButtonType = (DialogButtonType)Convert.ToInt32(button.Tag);
-                switch (DialogButtonType)
+                var buttonType = (DialogButtonType)Convert.ToInt32(button.Tag);
+                switch (buttonType)
                 {
                     case DialogButtonType.Positive:
                         // The result keeps the percent text with the "%" removed and does not
