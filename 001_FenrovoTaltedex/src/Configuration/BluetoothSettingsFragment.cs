@@ -122,8 +122,8 @@ public class BluetoothSettingsFragment : Fenrovo.CompactFramework.UI.ListFragmen
 
 	public void OpenSystemSettings()
 	{
-		Intent debug = new Intent(Android.Provider.Settings.ActionBluetoothSettings);
-		StartActivity(debug);
+		Intent settingsIntent = new Intent(Android.Provider.Settings.ActionBluetoothSettings);
+		StartActivity(settingsIntent);
 	}
 }
 } // Fenrovo.Taltedex.Configuration
