@@ -138,7 +138,7 @@ namespace Fenrovo.Taltedex.Operations
         private void HideKeyboard()
         {
             ((InputMethodManager)Context.GetSystemService(Context.InputMethodService))
-                .HideSoftInputFromWindow(Dialog.Window.DecorView.RootView.WindowToken, 0);
+                .HideSoftInputFromWindow(Dialog.Window.DecorView.RootView.WindowToken, HideSoftInputFlags.None);
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
