@@ -699,7 +699,7 @@ namespace Fenrovo.Taltedex.Presenters.Operations
         {
             foreach (ProductLinkInfo link in links)
             {
-                AddDynamicProperty(GetLinkPropertyName(link.ID), null, (string)link.Name);
+                AddDynamicProperty(GetLinkPropertyName(link.ID), null, link.Name);
             }
         }
 

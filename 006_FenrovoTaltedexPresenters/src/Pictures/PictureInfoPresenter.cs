@@ -87,7 +87,7 @@ namespace Fenrovo.Taltedex.Presenters.Pictures
                             where t.Selected
                             select t);
         View.PictureData.Tags = selectedTags?.Select(x => x.Name).ToArray() ?? new string[] { };
-        View.PictureData.TagIDs = (int[])(selectedTags?.Select(x => x.ID).ToArray() ?? new int[] { });
+        View.PictureData.TagIDs = selectedTags?.Select(x => x.ID).ToArray() ?? new int[] { };
       }
       return Task.FromResult(true);
     }

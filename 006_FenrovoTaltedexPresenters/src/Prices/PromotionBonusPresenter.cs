@@ -443,7 +443,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
                     // unit into the product's current unit, so that it can be compared with
                     // proposedQuantity.
                     productQuantity = Fenrovo.Taltedex.Business.Model.Products.ProductMeasureUnitInfo.ConvertQuantity(
-                        (decimal)headerDetail.BasicOriginalQuantity, productItem.BusinessObject.ID, 
+                        headerDetail.BasicOriginalQuantity, productItem.BusinessObject.ID, 
                         productItem.BusinessObject.OriginalMeasureUnitID,
                         productItem.BusinessObject.MeasureUnitID);
                 }

@@ -459,7 +459,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 							else if (historyResult.QuestionnaireID == questionnaireResultRowItem.BusinessObject.QuestionnaireID)
 							{
 								historyQuestionnaireResultsList.Add(historyResult);
-								questionnaireList.Add(Questionnaire.GetByID((int)questionnaireResultRowItem.BusinessObject.QuestionnaireID.Value));
+								questionnaireList.Add(Questionnaire.GetByID(questionnaireResultRowItem.BusinessObject.QuestionnaireID.Value));
 							}
 						}
 					}
@@ -1184,8 +1184,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 				}
 				// Picture results above the session's highest photo number are removed, and the
 				// counter is moved to that number. The cast assumes MaxPhotoNo fits in a byte.
-				_pictureManager.DeleteOverMaxPhotoNoPictureResults(irPictureContextInfo, (byte)sessionResult.MaxPhotoNo);
-				irPictureContextInfo.UpdateCurrentCounter((byte)sessionResult.MaxPhotoNo);
+				_pictureManager.DeleteOverMaxPhotoNoPictureResults(irPictureContextInfo, sessionResult.MaxPhotoNo);
+				irPictureContextInfo.UpdateCurrentCounter(sessionResult.MaxPhotoNo);
 				IEnumerable<PictureResultInfo> visitPictureResults = PictureResultInfo.GetVisitPictureResults(visit.ID);
 				var pictureSets = _pictureManager.GetPictureSets(irPictureContextInfo, visitPictureResults);
 				foreach (var item in pictureSets)
@@ -1309,8 +1309,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 						item.HasIrPicturesTaken = false;
 					}
 				}
-				_pictureManager.DeleteOverMaxPhotoNoPictureResults(irPictureContextInfo, (byte)sessionResult.MaxPhotoNo);
-				irPictureContextInfo.UpdateCurrentCounter((byte)sessionResult.MaxPhotoNo);
+				_pictureManager.DeleteOverMaxPhotoNoPictureResults(irPictureContextInfo, sessionResult.MaxPhotoNo);
+				irPictureContextInfo.UpdateCurrentCounter(sessionResult.MaxPhotoNo);
 				IEnumerable<PictureResultInfo> visitPictureResults = PictureResultInfo.GetVisitPictureResults(visit.ID);
 				var pictureSets = _pictureManager.GetPictureSets(irPictureContextInfo, visitPictureResults);
 				foreach (var item in pictureSets)

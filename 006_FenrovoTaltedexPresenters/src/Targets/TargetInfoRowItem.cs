@@ -358,7 +358,7 @@ namespace Fenrovo.Taltedex.Presenters.Targets
             switch (this.BusinessObject.Type)
             {
                 case TargetType.SalesPerAgent:
-                    _dailyAchieved = (decimal)TargetInfo.GetDailyAchieved1(this.ID);
+                    _dailyAchieved = TargetInfo.GetDailyAchieved1(this.ID);
                     // Today's achieved value is added only when no days have passed since the
                     // server date, since before that the server-side daily figure is assumed
                     // current.

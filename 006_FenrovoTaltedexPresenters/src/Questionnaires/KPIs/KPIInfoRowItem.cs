@@ -118,9 +118,9 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires.KPIs
                 if (!this.BusinessObject.Target.HasValue) return string.Empty;
                 switch (this.BusinessObject.Type)
                 {
-                    case KPIType.Percent: return Utilities.FormatPercentValue((decimal)this.BusinessObject.Target.Value, 2, true);
-                    case KPIType.Integer: return Utilities.FormatDecimalValue((decimal)this.BusinessObject.Target.Value, 0);
-                    case KPIType.Real: return Utilities.FormatDecimalValue((decimal)this.BusinessObject.Target.Value, 2);
+                    case KPIType.Percent: return Utilities.FormatPercentValue(this.BusinessObject.Target.Value, 2, true);
+                    case KPIType.Integer: return Utilities.FormatDecimalValue(this.BusinessObject.Target.Value, 0);
+                    case KPIType.Real: return Utilities.FormatDecimalValue(this.BusinessObject.Target.Value, 2);
                     default: return string.Empty;
                 }
             }
