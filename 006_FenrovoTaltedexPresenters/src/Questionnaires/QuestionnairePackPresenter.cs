@@ -426,7 +426,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
         /// </summary>
         public bool HasOneGroupNode()
         {
-            bool ln = false;
+            bool hasOneGroupNode = false;
             if (RootGroupPackRowItems != null && RootGroupPackRowItems.Count == 1)
             {
                 IList<QuestionnaireGroupPackRowItem> list = RootGroupPackRowItems[0].GetSubQuestionnairePackGroupRowItem();
@@ -437,15 +437,15 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
                 if (list.Count == 0)
                 {
-                    ln = true;
+                    hasOneGroupNode = true;
                 }
                 else if (list.Count == 1 && list[0].IsLeafGroup())
                 {
-                    ln = true;
+                    hasOneGroupNode = true;
                 }
             }
 
-            return ln;
+            return hasOneGroupNode;
         }
 
         public bool IsRequirePhotoForGroup(QuestionnaireGroupPackRowItem rowItem)
@@ -730,8 +730,8 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
             var deleteMask = GroupDeleteMask.None;
             foreach (var item in rowItems)
             {
-                var flag1 = true;
-                var flag2 = false;
+                var canDeletePack = true;
+                var anyGroupDeleted = false;
                 foreach (var groupRowItem in item.GroupRowItems)
                 {
                     if (groupRowItem != null && groupRowItem.HasGroupResponses())
@@ -743,7 +743,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                         if (groupDeleteMask != GroupDeleteMask.None)
                         {
                             deleteMask |= groupDeleteMask;
-                            flag1 = false;
+                            canDeletePack = false;
                             break;
                         }
                     }
@@ -751,7 +751,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
                 // The delete runs in a second loop so that nothing is removed until every group of
                 // the pack has passed the check.
-                if (flag1)
+                if (canDeletePack)
                 {
                     foreach (var groupRowItem in item.GroupRowItems)
                     {
@@ -759,7 +759,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                         {
                             var operation = GetOperationQuestionnaire(groupRowItem.BusinessObject.QuestionnaireID);
                             operation.DeleteSubgroupsResponses(groupRowItem);
-                            flag2 = true;
+                            anyGroupDeleted = true;
                             if (_needComputeNoOfShells && operation.Questionnaire.IsIRShelfSpace())
                             {
                                 _questionnaireManager.UpdateNoOfShelfQuestionnaires(
@@ -768,7 +768,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                         }
                     }
 
-                    if (flag2)
+                    if (anyGroupDeleted)
                     {
                         item.ClearSubgroupCache();
                     }
@@ -822,14 +822,14 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
             if (deleteMaskNow == GroupDeleteMask.None)
             {
-                var flag = false;
+                var anyGroupDeleted = false;
                 foreach (var groupRowItem in groupPackRowItem.GroupRowItems)
                 {
                     if (groupRowItem != null && groupRowItem.HasGroupResponses())
                     {
                         var operation = GetOperationQuestionnaire(groupRowItem.BusinessObject.QuestionnaireID);
                         operation.DeleteSubgroupsResponses(groupRowItem);
-                        flag = true;
+                        anyGroupDeleted = true;
                         if (_needComputeNoOfShells && operation.Questionnaire.IsIRShelfSpace())
                         {
                             _questionnaireManager.UpdateNoOfShelfQuestionnaires(
@@ -838,7 +838,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
                     }
                 }
 
-                if (flag)
+                if (anyGroupDeleted)
                 {
                     groupPackRowItem.ClearSubgroupCache();
                 }
