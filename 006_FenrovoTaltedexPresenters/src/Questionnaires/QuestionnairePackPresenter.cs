@@ -102,9 +102,7 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
         {
             // The flag is set before the operations are built, because the save and delete paths
             // read it to decide whether to update shelf counts.
-            var ln = View.QuestionnaireResultsList.Any(p => _questionnaireManager.IsNeededComputeNoOfShells(p.Questionnaire));
-
-            _needComputeNoOfShells = ln;
+            _needComputeNoOfShells = View.QuestionnaireResultsList.Any(p => _questionnaireManager.IsNeededComputeNoOfShells(p.Questionnaire));
             // Both steps run off the UI thread. PrepareOperations must finish before
             // LoadGroupPackPathFromRoot, which reads RootGroupPackRowItems.
             await Task.Run(PrepareCaches);
@@ -450,11 +448,10 @@ namespace Fenrovo.Taltedex.Presenters.Questionnaires
 
         public bool IsRequirePhotoForGroup(QuestionnaireGroupPackRowItem rowItem)
         {
-            bool ln =
+            return
                 IsAvailableTakePhotoFeature() &&
                 !View.ReadOnly &&
                 rowItem.GroupRowItems.Any(p => p.IsRequieredTakePhoto());
-            return ln;
         }
 
         /// <summary>
