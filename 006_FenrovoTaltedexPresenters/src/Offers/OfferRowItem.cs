@@ -163,7 +163,7 @@ namespace Fenrovo.Taltedex.Presenters.Offers
 		{
 			// Editable only while the status ID is 5 and the offer has not expired; an offer that
 			// expires today still counts as editable.
-			get { return OfferStatusID == 5 && BusinessObject.ExpirationDate >= DateTime.Today; }
+			get { return OfferStatusID == (int)OfferStatuses.Customer && BusinessObject.ExpirationDate >= DateTime.Today; }
 		}
 
 		public string FormattedDetails

@@ -580,7 +580,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 				header.DeliveryAddress = View.SelectedCustomer.BusinessObject.DeliveryAddress = DeliveryAddress.GetCustomerDefault(this.View.SelectedCustomer.ID)?.DeliveryInfo;
 			}
 
-			if (header.PaymentTypeID == 64)
+			if (header.PaymentTypeID == (int)PaymentTypes.PreferredDay)
 			{
 				InitializePaymentTerm(ref header);
 			}
@@ -736,7 +736,7 @@ namespace Fenrovo.Taltedex.Presenters.Orders
 				View.UpdateHeaderItemProperties(dateDescriptor);
 			}
 
-			if (CurrentHeader.PaymentTypeID == 64)
+			if (CurrentHeader.PaymentTypeID == (int)PaymentTypes.PreferredDay)
 			{
 				RefreshPaymentTypes();
 			}

@@ -205,9 +205,10 @@ namespace Fenrovo.Taltedex.Presenters.Reports
             List<ProductFilterItem> filter1Items = null, filter2Items = null, filter3Items = null;
             List<NamedItem> muFilterItems = null;
 
-            // The cast value is passed unchanged to GetFilter1Items, GetFilter2Items and
+            // The value is passed unchanged to GetFilter1Items, GetFilter2Items and
             // GetFilter3Items, so all three filter levels are fetched with the same properties.
-            var filterProperties = (ProductFilterProperties)135;
+            var filterProperties = ProductFilterProperties.Normal | ProductFilterProperties.Packagings |
+                                   ProductFilterProperties.Discounts | ProductFilterProperties.VAN;
 
             if (showNotifications)
             {
