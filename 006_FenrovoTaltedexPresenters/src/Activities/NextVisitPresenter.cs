@@ -1,11 +1,6 @@
 using MXH = Fenrovo.Taltedex.Business.Common;
-using MXA = Fenrovo.Taltedex.Business.Common.ApplicationContext;
 using PXR = Fenrovo.Taltedex.Presenters.Properties.Resources;
-using MXC = Fenrovo.Taltedex.Business.Model.Customers;
-using MXO = Fenrovo.Taltedex.Business.Model.Organization;
 using Fenrovo.Taltedex.Business.Model;
-using PXT = Fenrovo.Taltedex.Presenters;
-using MXT = Fenrovo.Taltedex.Business.Model.Activities;
 
 using System;
 using System.Threading.Tasks;
