@@ -1,8 +1,6 @@
-using MXH = Fenrovo.Taltedex.Business.Common;
-using MXA = Fenrovo.Taltedex.Business.Common.ApplicationContext;
-using PXR = Fenrovo.Taltedex.Presenters.Properties.Resources;
+using Resources = Fenrovo.Taltedex.Presenters.Properties.Resources;
 using Fenrovo.Taltedex.Business.Model;
-using MXT = Fenrovo.Taltedex.Business.Model.Activities;
+using ActivityModel = Fenrovo.Taltedex.Business.Model.Activities;
 
 using System;
 using System.Collections.Generic;
@@ -32,7 +30,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 		private int _maxAgendas;
 
-		private MXT::Agenda _currentAgenda;
+		private ActivityModel::Agenda _currentAgenda;
 		#endregion
 
 		public AgendaPresenter(IOperationService operationService,
@@ -44,9 +42,9 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		#region Overrides
 		public override void ConfigureView()
 		{
-			View.Title = PXR.Activities_AgendaCaption;
+			View.Title = Resources.Activities_AgendaCaption;
 
-			AddTabs(PXR.AgendaCategory_Current, PXR.AgendaCategory_History);
+			AddTabs(Resources.AgendaCategory_Current, Resources.AgendaCategory_History);
 
 			ConfigureHeaderView();
 
@@ -62,7 +60,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 			View.BeginUpdateHeaderLayout(true);
 
-			View.AddHeaderTextItem(new DetailTextItemDescriptor(PXR.Activities_CurrentAgenda, nameof(MXT::Agenda.Content))
+			View.AddHeaderTextItem(new DetailTextItemDescriptor(Resources.Activities_CurrentAgenda, nameof(ActivityModel::Agenda.Content))
 				{
 					Multiline = true,
 					Lines = 15,
@@ -182,7 +180,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 
 		#region Public properties
-		public string Date => MXH.Utilities.FormatShortDateAndTime(BusinessObject.Date, true);
+		public string Date => Utilities.FormatShortDateAndTime(BusinessObject.Date, true);
 
 		public string Content => BusinessObject.Content;
 
@@ -194,7 +192,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 				if (!string.IsNullOrEmpty(BusinessObject.EmployeeName)) 
 					return BusinessObject.EmployeeName;
 
-				return MXA.Current.CurrentEmployeeInfo.Name;
+				return ApplicationContext.Current.CurrentEmployeeInfo.Name;
 			}
 		}
 		#endregion

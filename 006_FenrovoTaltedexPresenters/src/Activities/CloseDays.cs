@@ -1,5 +1,4 @@
-using MXH = Fenrovo.Taltedex.Business.Common;
-using PXR = Fenrovo.Taltedex.Presenters.Properties.Resources;
+using Resources = Fenrovo.Taltedex.Presenters.Properties.Resources;
 using Fenrovo.Taltedex.Business.Model;
 
 using System;
@@ -27,7 +26,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		private readonly IActivityManager _activityManager;
 
 		private readonly NavigationAction _actionCloseAllDays = 
-			new NavigationAction("CloseAll", PXR.OpenCloseDays_CloseAllAction) { AlwaysShown = true };
+			new NavigationAction("CloseAll", Resources.OpenCloseDays_CloseAllAction) { AlwaysShown = true };
 		#endregion
 
 		public CloseDaysPresenter(IActivityManager activityManager)
@@ -38,7 +37,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		#region Overrides
 		public override void ConfigureView() 
 		{
-			View.Title = PXR.OpenCloseDays_CloseAllCaption;
+			View.Title = Resources.OpenCloseDays_CloseAllCaption;
 
 			View.AddNavigationActions(new[] { _actionCloseAllDays });
 		}
@@ -63,7 +62,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 		protected override string FormatFooter(long count)
 		{
-			return MXH.Utilities.FormatCount(count, PXR.CommonTexts_Day, PXR.CommonTexts_DayPlural);
+			return Utilities.FormatCount(count, Resources.CommonTexts_Day, Resources.CommonTexts_DayPlural);
 		}
 
 		public override bool IsDataChanged()
@@ -85,9 +84,9 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 				{
 					// Single is safe here because exactly one row was counted as invalid.
 					var missingDay = Items.Single(x => !x.IsValid);
-					result.Message = string.Format(PXR.OpenCloseDays_InvalidEmployeeDay, missingDay.FriendlyDate);
+					result.Message = string.Format(Resources.OpenCloseDays_InvalidEmployeeDay, missingDay.FriendlyDate);
 				}
-				else result.Message = string.Format(PXR.OpenCloseDays_InvalidEmployeeDays, missingDays);
+				else result.Message = string.Format(Resources.OpenCloseDays_InvalidEmployeeDays, missingDays);
 				result.IsValid = false;
 			}
 
@@ -166,7 +165,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 
 		#region Public properties
-		public string FriendlyDate => MXH.Utilities.FormatShortDate(BusinessObject.Date, true);
+		public string FriendlyDate => Utilities.FormatShortDate(BusinessObject.Date, true);
 		public string DayType => BusinessObject.EmployeeDayTypeID <= 0 ? string.Empty : BusinessObject.DayType.Name;
 		public string Comment => BusinessObject.Comment;
         public bool IsValid => BusinessObject.EmployeeDayTypeID > 0;

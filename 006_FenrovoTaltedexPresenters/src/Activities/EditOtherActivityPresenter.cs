@@ -1,6 +1,6 @@
-using PXR = Fenrovo.Taltedex.Presenters.Properties.Resources;
+using Resources = Fenrovo.Taltedex.Presenters.Properties.Resources;
 using Fenrovo.Taltedex.Business.Model;
-using MXT = Fenrovo.Taltedex.Business.Model.Activities;
+using ActivityModel = Fenrovo.Taltedex.Business.Model.Activities;
 
 using System;
 using System.ComponentModel;
@@ -32,15 +32,15 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		{
 			View.BeginUpdateLayout();
 
-			View.AddComboBoxItem(new DetailComboBoxItemDescriptor(PXR.CommonTexts_Type, nameof(MXT::OtherActivity.ActivityTypeID), nameof(MXT::ActivityTypeInfo.ID), nameof(MXT::ActivityTypeInfo.Name))
+			View.AddComboBoxItem(new DetailComboBoxItemDescriptor(Resources.CommonTexts_Type, nameof(ActivityModel::OtherActivity.ActivityTypeID), nameof(ActivityModel::ActivityTypeInfo.ID), nameof(ActivityModel::ActivityTypeInfo.Name))
 				{
 					Mandatory = true,
 					AllowEmptySelection = true
 				});
 
-			View.AddPeriodItem(new DetailPeriodItemDescriptor(PXR.CommonTexts_Duration, nameof(MXT::OtherActivity.Period), DateTimePickerStyle.Default)); // Period cannot be undefined
+			View.AddPeriodItem(new DetailPeriodItemDescriptor(Resources.CommonTexts_Duration, nameof(ActivityModel::OtherActivity.Period), DateTimePickerStyle.Default)); // Period cannot be undefined
 
-			View.AddTextItem(new DetailTextItemDescriptor(String.Empty, nameof(MXT::OtherActivity.Answer), 100)
+			View.AddTextItem(new DetailTextItemDescriptor(String.Empty, nameof(ActivityModel::OtherActivity.Answer), 100)
 			{
 				Multiline = true,
 				Lines = 5,
@@ -53,17 +53,17 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 
 		protected override Task OnLoadDataAsync() // Overrides EntityListPresenter method
 		{
-            View.Title = View.ActivityInfo.Source == ActivityInfoSource.None ? PXR.Activities_NewActivity : PXR.CommonTexts_Activity;
+            View.Title = View.ActivityInfo.Source == ActivityInfoSource.None ? Resources.Activities_NewActivity : Resources.CommonTexts_Activity;
 
 			View.BeginUpdateLayout();
 
-			var activityTypeIdItem = View.GetItemProperties<DetailComboBoxItemDescriptor>(nameof(MXT::OtherActivity.ActivityTypeID));
+			var activityTypeIdItem = View.GetItemProperties<DetailComboBoxItemDescriptor>(nameof(ActivityModel::OtherActivity.ActivityTypeID));
 			// Only active activity types are offered.
-			activityTypeIdItem.DataSource = ActivityTypeInfo.GetByFilter(MXT::ActivityTypeInfo.ActiveObjectFilter);
-			activityTypeIdItem.EmptySelectionText = PXR.Activities_SelectActivityType;
+			activityTypeIdItem.DataSource = ActivityTypeInfo.GetByFilter(ActivityModel::ActivityTypeInfo.ActiveObjectFilter);
+			activityTypeIdItem.EmptySelectionText = Resources.Activities_SelectActivityType;
 			View.UpdateItemProperties(activityTypeIdItem);
 
-            var periodItem = View.GetItemProperties<DetailPeriodItemDescriptor>(nameof(MXT::OtherActivity.Period));
+            var periodItem = View.GetItemProperties<DetailPeriodItemDescriptor>(nameof(ActivityModel::OtherActivity.Period));
             periodItem.MaxAllowedPeriod = View.MaxAllowedTimelinePeriod;
             View.UpdateItemProperties(periodItem);
 
@@ -111,8 +111,8 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 				if (!string.IsNullOrEmpty(_otherActivity.ActivityType?.Question) && string.IsNullOrEmpty(_otherActivity.Answer))
 				{
 					result.IsValid = false;
-					result.Message = PXR.Activities_MandatoryAnswer;
-					View.SetItemError(nameof(MXT::OtherActivity.Answer), result.Message);
+					result.Message = Resources.Activities_MandatoryAnswer;
+					View.SetItemError(nameof(ActivityModel::OtherActivity.Answer), result.Message);
 				}
 			}
 
@@ -135,7 +135,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		#region Private methods
 		private void UpdateAnswerItem(ActivityTypeInfo activityType)
 		{
-			var item = View.GetItemProperties<DetailTextItemDescriptor>(nameof(MXT::OtherActivity.Answer));
+			var item = View.GetItemProperties<DetailTextItemDescriptor>(nameof(ActivityModel::OtherActivity.Answer));
 
 			// An empty or missing question hides the field and leaves its input type unchanged.
 			item.Visible = !string.IsNullOrEmpty(activityType?.Question);
@@ -162,16 +162,16 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		{
 			switch (e.PropertyName)
 			{
-                case nameof(MXT::OtherActivity.ActivityTypeID):
+                case nameof(ActivityModel::OtherActivity.ActivityTypeID):
                     // A new type can change the question, so the old answer is cleared first.
                     _otherActivity.Answer = null;
                     View.BeginUpdateLayout();
                     UpdateAnswerItem(_otherActivity.ActivityType);
                     View.EndUpdateLayout(true);
                     break;
-                case nameof(MXT::OtherActivity.Answer):
+                case nameof(ActivityModel::OtherActivity.Answer):
                     // Clears the answer error as soon as the answer changes.
-                    View.SetItemError(nameof(MXT::OtherActivity.Answer), null); // Clear answer item validation error, when typing
+                    View.SetItemError(nameof(ActivityModel::OtherActivity.Answer), null); // Clear answer item validation error, when typing
                     break;
 			}
 		}

@@ -1,5 +1,4 @@
-using MXH = Fenrovo.Taltedex.Business.Common;
-using PXR = Fenrovo.Taltedex.Presenters.Properties.Resources;
+using Resources = Fenrovo.Taltedex.Presenters.Properties.Resources;
 using Fenrovo.Taltedex.Business.Model;
 
 using System;
@@ -31,7 +30,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 		#region Overrides
 		public override void ConfigureView() 
 		{
-			View.Title = PXR.Activities_NextVisitCaption;
+			View.Title = Resources.Activities_NextVisitCaption;
 		}
 
         protected override Task OnLoadDataAsync()
@@ -80,7 +79,7 @@ namespace Fenrovo.Taltedex.Presenters.Activities
 			// A null date passes validation and is sent to SetNextVisit as is.
 			if (View.ProposedDate.HasValue && DateTime.Compare(View.ProposedDate.Value, _startDate) < 0)
 			{
-				result.Message = string.Format(PXR.Activities_InvalidNextVisitDate, MXH.Utilities.FormatShortDate(_startDate, false));
+				result.Message = string.Format(Resources.Activities_InvalidNextVisitDate, Utilities.FormatShortDate(_startDate, false));
 				result.IsValid = false;
 			}
 
