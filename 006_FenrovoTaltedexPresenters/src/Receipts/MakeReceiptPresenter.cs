@@ -1201,11 +1201,11 @@ namespace Fenrovo.Taltedex.Presenters.Receipts
                         previewReceiptView.SelectedCustomer = new CustomerRowItem(CurrentCustomer);
                         ((PreviewReceiptPresenter)previewReceiptView.Presenter).SetReceiptData(_receipt, _selectedUnpaidDocuments);
 
-                        var result3 = await View.DisplayPresentationViewAsync(previewReceiptView, PredefinedButtons.OK | PredefinedButtons.Cancel);
+                        var previewResult = await View.DisplayPresentationViewAsync(previewReceiptView, PredefinedButtons.OK | PredefinedButtons.Cancel);
 
                         UpdateSelectedUnpaidDocuments();
 
-                        return result3;
+                        return previewResult;
 					}
 				}
 
