@@ -135,9 +135,9 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
                     break;
                 case "verticalIndex":
                 case "column":
-                    if (reader.TryReadPropertyValue(out byte verticallndex))
+                    if (reader.TryReadPropertyValue(out byte verticalIndex))
                     {
-                        this._verticalIndex = verticallndex;
+                        this._verticalIndex = verticalIndex;
                         break;
                     }
                     break;
