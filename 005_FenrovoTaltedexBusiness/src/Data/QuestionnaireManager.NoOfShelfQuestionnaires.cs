@@ -114,7 +114,7 @@ namespace Fenrovo.Taltedex.Business.Data
             {
                 // A shelf-space question's SourceID is a product ID. Only questions whose source
                 // matches an existing product end up in the mapping.
-                var q2 = @"INSERT INTO _TMapShelfSpaceQuestions (QuestionnaireID, QuestionnaireGroupID, QuestionID, ProductID)
+                var shelfSpaceMapSql = @"INSERT INTO _TMapShelfSpaceQuestions (QuestionnaireID, QuestionnaireGroupID, QuestionID, ProductID)
                     SELECT R.QuestionnaireID AS QuestionnaireID, R.LeafGroupID AS QuestionnaireGroupID, R.QuestionID AS QuestionID, P.ID as ProductID
                     FROM
                         (SELECT QGQL.QuestionID, Q.SourceID, LG.LeafGroupID, LG.QuestionnaireID
@@ -135,7 +135,7 @@ namespace Fenrovo.Taltedex.Business.Data
 
                 foreach (var q in shelfSpaceQuestionnaires)
                 {
-                    DataContext.Database.ExecuteNonQuery(q2,
+                    DataContext.Database.ExecuteNonQuery(shelfSpaceMapSql,
                         DataContext.Database.CreateParameter("QuestionnaireID", System.Data.DbType.Int32, q.ID));
                 }
 
@@ -151,15 +151,16 @@ namespace Fenrovo.Taltedex.Business.Data
                 attribute2 = CustomAttributeInfo.GetByID(attributeID);
             }
             // The no-of-shelfs mapping is built only for a product attribute. A list attribute or
-            // a hierarchy attribute gives an insert statement; any other type leaves q3 null.
+            // a hierarchy attribute gives an insert statement; any other type leaves
+            // noOfShelfsMapSql null.
             if (!numberOfShelfSpaceQuestionnaires.IsNullOrEmpty() && attribute2?.Entity == CustomAttributeEntity.Product)
             {
-                string q3 = null;
+                string noOfShelfsMapSql = null;
                 if (attribute2.Type == CustomAttributeType.List)
                 {
                     // In list mode a question's SourceID is a list item. Every product linked to
                     // that item under the configured attribute is mapped to the question.
-                    q3 = @"INSERT INTO _TMapNoOfShelfsQuestions (QuestionnaireID, QuestionnaireGroupID, QuestionID, ProductID)
+                    noOfShelfsMapSql = @"INSERT INTO _TMapNoOfShelfsQuestions (QuestionnaireID, QuestionnaireGroupID, QuestionID, ProductID)
                                                 SELECT LG.QuestionnaireID, LG.LeafGroupID AS QuestionnaireGroupID, QGQL.QuestionID AS QuestionID, PLIL.ProductID 
                                                 FROM _Questions Q
                                                 INNER JOIN _QuestionnaireGroupQuestionLks QGQL ON QGQL.QuestionnaireID = @QuestionnaireID AND Q.ID = QGQL.QuestionID
@@ -184,9 +185,9 @@ namespace Fenrovo.Taltedex.Business.Data
                         sqlHierarhy.AppendFormat(@"INNER JOIN _ProductHierarchyItems PHI{0} ON PHI{0}.AttributeID = PHI{1}.AttributeID AND PHI{0}.ParentID = PHI{1}.ID AND PHI{0}.LevelNo = {0} ", i, i - 1);
                     }
                     sqlHierarhy.AppendFormat(@"INNER JOIN _ProductHierarchyItemLinks PHIL ON PHIL.AttributeID = PHI{0}.AttributeID AND PHI{0}.ID = PHIL.HierarchyItemID", attribute2.Levels);
-                    q3 = sqlHierarhy.ToString();
+                    noOfShelfsMapSql = sqlHierarhy.ToString();
                 }
-                if (q3 == null)
+                if (noOfShelfsMapSql == null)
                 {
                     return;
                 }
@@ -201,7 +202,7 @@ namespace Fenrovo.Taltedex.Business.Data
 
                 foreach (var q in numberOfShelfSpaceQuestionnaires)
                 {
-                    DataContext.Database.ExecuteNonQuery(q3,
+                    DataContext.Database.ExecuteNonQuery(noOfShelfsMapSql,
                         DataContext.Database.CreateParameter("QuestionnaireID", System.Data.DbType.Int32, q.ID),
                         DataContext.Database.CreateParameter("AttributeID", System.Data.DbType.Int32, attribute2.ID));
                 }
