@@ -98,12 +98,12 @@ namespace Fenrovo.Taltedex.Business.Common
                         {
                             // Each of the first 12 digits is multiplied by the matching key digit.
                             // A remainder mod 11 of 10 counts as 1 and must equal the 13th digit.
-                            sum = sum + (((Int32)text[i]) - 48) * (int)(key[i] - 48);
+                            sum = sum + (((Int32)text[i]) - 48) * (key[i] - 48);
                         }
                         Int32 rest = sum % 11;
                         if (rest == 10)
                             rest = 1;
-                        result = result && rest == (int)(text[12] - 48);
+                        result = result && rest == (text[12] - 48);
                     }
                     else
                     {
@@ -213,7 +213,7 @@ namespace Fenrovo.Taltedex.Business.Common
                     {
                         // suma * calcul
                         sum += (((Int32)text[position--]) - 48) *
-                            (int)(key[keyPosition--] - 48);
+                            (key[keyPosition--] - 48);
                     }
 
                     // The weighted sum is multiplied by 10 and reduced mod 11. A result of 10 maps
@@ -224,7 +224,7 @@ namespace Fenrovo.Taltedex.Business.Common
                         rest = 0;
                     }
 
-                    if (rest != ((int)(text[text.Length - 1] - 48)))
+                    if (rest != (text[text.Length - 1] - 48))
                     {
                         result = false;
                     }
