@@ -489,8 +489,7 @@ namespace Fenrovo.Taltedex.Business.Data
         private static Database GetDatabase(SyncProfileInfo syncProfile, bool isBackup)
         {
             var factory = new DatabaseFactory(ProviderType.Microsoft);
-            var database = factory.CreateDatabase(GetDatabasePath(syncProfile, isBackup), syncProfile.Name);
-            return database;
+            return factory.CreateDatabase(GetDatabasePath(syncProfile, isBackup), syncProfile.Name);
         }
 
         internal static bool TryRecoverProfileFromDatabase(out SyncServerInfo syncServer, out SyncProfileInfo syncProfile)

@@ -315,8 +315,7 @@ namespace Fenrovo.Taltedex.Business.Data
                         pictures.Add(picture);
                     }
 
-                    var irPictureSet = IRPictureSetInfo.CreateIRPictureSetInfo(pictureNo, pictures, questionnaireIDs, resultInfo?.Result ?? PictureResult.None);
-                    return irPictureSet;
+                    return IRPictureSetInfo.CreateIRPictureSetInfo(pictureNo, pictures, questionnaireIDs, resultInfo?.Result ?? PictureResult.None);
                 }
                 else // picture files not found in ./Pictures folder
                 {
@@ -333,14 +332,12 @@ namespace Fenrovo.Taltedex.Business.Data
                         ? context.ExtractQuestionnaireIds(picture.ThumbnailPath)
                         : context.GetQuestinnaireIDs(pictureNo);
 
-                    var irPictureSet = IRPictureSetInfo.CreateIRPictureSetInfo(pictureNo, new List<PictureInfo>() { picture }, questionnaireIDs, resultInfo?.Result ?? PictureResult.None);
-                    return irPictureSet;
+                    return IRPictureSetInfo.CreateIRPictureSetInfo(pictureNo, new List<PictureInfo>() { picture }, questionnaireIDs, resultInfo?.Result ?? PictureResult.None);
                 }
             }
             else // here is a free form - set the result value null to get possibility for data entry
             {
-                var irPictureSet = IRPictureSetInfo.CreateIRPictureSetInfo(pictureNo);
-                return irPictureSet;
+                return IRPictureSetInfo.CreateIRPictureSetInfo(pictureNo);
             }
         }
 

@@ -43,8 +43,7 @@ namespace Fenrovo.Taltedex.Business.Data
         public bool ApplyUpdate(int currentStep, int totalSteps)
         {
             Notifier.NotifyStatus("Versiunea " + ToVersion.ToString());
-            bool rez = this.UpdateFunc(currentStep, totalSteps);
-            return rez;
+            return this.UpdateFunc(currentStep, totalSteps);
         }
 
         //--------------------------------------------------

@@ -402,8 +402,7 @@ namespace Fenrovo.Taltedex.Business.Model.Products
 
     	    // Returns a fresh copy reread from the database, not the object passed in, so callers
     	    // should use the returned instance.
-    	    SurveyProduct product = SurveyProduct.GetByID(instance.ID);
-			return product;
+			return SurveyProduct.GetByID(instance.ID);
 		}
 		
 		

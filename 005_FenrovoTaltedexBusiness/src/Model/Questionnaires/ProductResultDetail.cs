@@ -107,8 +107,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
 
         public static List<ProductResultDetail> GetByProductResultID(int productResultID)
         {
-            var resultDetails = GetList(PropertyEquals(ProductResultIDProperty, productResultID));
-            return resultDetails;
+            return GetList(PropertyEquals(ProductResultIDProperty, productResultID));
         }
 
         public static List<ProductResultDetail> GetList(IFilterSpecification<ProductResultDetail> filterSpecification)

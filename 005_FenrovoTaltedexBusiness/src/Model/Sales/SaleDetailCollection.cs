@@ -67,8 +67,7 @@ namespace Fenrovo.Taltedex.Business.Model.Sales
         public SaleDetailCollection DeepClone()
         {
             // Items are deep cloned, but the parent sale is shared with the original collection.
-            var sd = new SaleDetailCollection(_parent, InnerList.DeepClone() as BindingList<SaleDetail>);
-            return sd;
+            return new SaleDetailCollection(_parent, InnerList.DeepClone() as BindingList<SaleDetail>);
         }
 
         #endregion

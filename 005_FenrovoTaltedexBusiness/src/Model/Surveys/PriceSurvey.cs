@@ -130,8 +130,7 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
         {
             // The dirty flag is set on the field directly, so no change notification fires for it.
             // The new instance is still written by Save.
-            var instance = new PriceSurvey { OriginalState = ObjectState.New, _dirty = true };
-            return instance;
+            return new PriceSurvey { OriginalState = ObjectState.New, _dirty = true };
         }
         /// <summary>
         /// Gets a list of instances
