@@ -142,21 +142,21 @@ namespace Fenrovo.Taltedex.Business.Data
 
             }
 
-            CustomAttributeInfo attribute2 = null;
+            CustomAttributeInfo noOfShelfAttribute = null;
             List<Model.Questionnaires.Questionnaire> numberOfShelfSpaceQuestionnaires = null;
 
             if (setttingNoOfShelfClassID > 0)
             {
                 numberOfShelfSpaceQuestionnaires = Model.Questionnaires.Questionnaire.GetList(Model.Questionnaires.Questionnaire.PropertyEquals("QuestionnaireClassID", setttingNoOfShelfClassID));
-                attribute2 = CustomAttributeInfo.GetByID(attributeID);
+                noOfShelfAttribute = CustomAttributeInfo.GetByID(attributeID);
             }
             // The no-of-shelfs mapping is built only for a product attribute. A list attribute or
             // a hierarchy attribute gives an insert statement; any other type leaves
             // noOfShelfsMapSql null.
-            if (!numberOfShelfSpaceQuestionnaires.IsNullOrEmpty() && attribute2?.Entity == CustomAttributeEntity.Product)
+            if (!numberOfShelfSpaceQuestionnaires.IsNullOrEmpty() && noOfShelfAttribute?.Entity == CustomAttributeEntity.Product)
             {
                 string noOfShelfsMapSql = null;
-                if (attribute2.Type == CustomAttributeType.List)
+                if (noOfShelfAttribute.Type == CustomAttributeType.List)
                 {
                     // In list mode a question's SourceID is a list item. Every product linked to
                     // that item under the configured attribute is mapped to the question.
@@ -167,7 +167,7 @@ namespace Fenrovo.Taltedex.Business.Data
                                                 INNER JOIN _LeafGroups LG ON LG.QuestionnaireID = QGQL.QuestionnaireID AND LG.GroupID = QGQL.QuestionnaireGroupID
                                                 INNER JOIN _ProductListItemLinks PLIL ON PLIL.AttributeID = @AttributeID AND PLIL.ListItemID = Q.SourceID";
                 }
-                else if (attribute2.Type == CustomAttributeType.Hierarchy)
+                else if (noOfShelfAttribute.Type == CustomAttributeType.Hierarchy)
                 {
                     StringBuilder sqlHierarhy = new StringBuilder();
                     sqlHierarhy.Append(@"INSERT INTO _TMapNoOfShelfsQuestions (QuestionnaireID, QuestionnaireGroupID, QuestionID, ProductID)
@@ -176,15 +176,15 @@ namespace Fenrovo.Taltedex.Business.Data
                                 INNER JOIN _QuestionnaireGroupQuestionLks QGQL ON QGQL.QuestionnaireID = @QuestionnaireID AND Q.ID = QGQL.QuestionID 
                                 INNER JOIN _LeafGroups LG ON  LG.QuestionnaireID = QGQL.QuestionnaireID AND LG.GroupID = QGQL.QuestionnaireGroupID ");
                     // The chain of joins starts at the hierarchy level configured after the '#'
-                    // and walks down through each child level to attribute2.Levels. The deepest
-                    // level is then linked to products. For example, groupLevel 1 with Levels 3
+                    // and walks down through each child level to noOfShelfAttribute.Levels. The
+                    // deepest level is then linked to products. For example, groupLevel 1 with Levels 3
                     // joins PHI1, then PHI2, then PHI3, and then the item links.
                     sqlHierarhy.AppendFormat(@"INNER JOIN _ProductHierarchyItems PHI{0} ON PHI{0}.AttributeID = @attributeID AND  PHI{0}.ID = Q.SourceID AND PHI{0}.LevelNo = {0} ", groupLevel);
-                    for (int i = groupLevel + 1; i <= attribute2.Levels; i++)
+                    for (int i = groupLevel + 1; i <= noOfShelfAttribute.Levels; i++)
                     {
                         sqlHierarhy.AppendFormat(@"INNER JOIN _ProductHierarchyItems PHI{0} ON PHI{0}.AttributeID = PHI{1}.AttributeID AND PHI{0}.ParentID = PHI{1}.ID AND PHI{0}.LevelNo = {0} ", i, i - 1);
                     }
-                    sqlHierarhy.AppendFormat(@"INNER JOIN _ProductHierarchyItemLinks PHIL ON PHIL.AttributeID = PHI{0}.AttributeID AND PHI{0}.ID = PHIL.HierarchyItemID", attribute2.Levels);
+                    sqlHierarhy.AppendFormat(@"INNER JOIN _ProductHierarchyItemLinks PHIL ON PHIL.AttributeID = PHI{0}.AttributeID AND PHI{0}.ID = PHIL.HierarchyItemID", noOfShelfAttribute.Levels);
                     noOfShelfsMapSql = sqlHierarhy.ToString();
                 }
                 if (noOfShelfsMapSql == null)
@@ -204,7 +204,7 @@ namespace Fenrovo.Taltedex.Business.Data
                 {
                     DataContext.Database.ExecuteNonQuery(noOfShelfsMapSql,
                         DataContext.Database.CreateParameter("QuestionnaireID", System.Data.DbType.Int32, q.ID),
-                        DataContext.Database.CreateParameter("AttributeID", System.Data.DbType.Int32, attribute2.ID));
+                        DataContext.Database.CreateParameter("AttributeID", System.Data.DbType.Int32, noOfShelfAttribute.ID));
                 }
 
 
