@@ -416,11 +416,11 @@ namespace Fenrovo.Taltedex.Business.Data
             FileHelper.SafeDelete(jsonFileName);
             pictureSet.ClearPictureSet();
 
-            var picturesPath1 = GetPicturesFolder();
-            var picturesPath2 = GetPicturesFolder(true);
+            var picturesFolder = GetPicturesFolder();
+            var thumbnailsFolder = GetPicturesFolder(true);
 
-            IEnumerable<FileInfo> thumbnailFiles = FileHelper.EnsureDirectoryExists(picturesPath2)
-                 ? (new DirectoryInfo(picturesPath2)).EnumerateFiles(context.PictureSearchPattern, SearchOption.TopDirectoryOnly)
+            IEnumerable<FileInfo> thumbnailFiles = FileHelper.EnsureDirectoryExists(thumbnailsFolder)
+                 ? (new DirectoryInfo(thumbnailsFolder)).EnumerateFiles(context.PictureSearchPattern, SearchOption.TopDirectoryOnly)
                  : new FileInfo[0];
 
             // Each later set's JSON and picture files are renamed to index i-1. Each JSON file
@@ -432,7 +432,7 @@ namespace Fenrovo.Taltedex.Business.Data
                 jsonFileName = nextJsonFileName;
 
                 string setSearchPattern = context.GetSetSearchPattern(i) ?? "";
-                var pictureFiles = (new DirectoryInfo(picturesPath1)).EnumerateFiles(setSearchPattern, SearchOption.TopDirectoryOnly).OrderBy(f => f.Name);
+                var pictureFiles = (new DirectoryInfo(picturesFolder)).EnumerateFiles(setSearchPattern, SearchOption.TopDirectoryOnly).OrderBy(f => f.Name);
                 foreach (var file in pictureFiles)
                 {
                     Log.Info("Found picture {0} (size {1})", file.Name, Utilities.FormatFileSize(file.Length));
