@@ -124,10 +124,10 @@ namespace Fenrovo.Taltedex.Business.Model.Reports
             var item = new SalesPotentialValueInfo();
             decimal potential = 0;
             decimal sales = 0;
-            foreach (var item1 in list)
+            foreach (var listItem in list)
             {
-                potential = potential + item1.Potential;
-                sales = sales + item1.Sales;
+                potential = potential + listItem.Potential;
+                sales = sales + listItem.Sales;
             }
             var firstItem = list[0];
 
