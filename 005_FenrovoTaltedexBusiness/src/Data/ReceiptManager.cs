@@ -500,11 +500,11 @@ namespace Fenrovo.Taltedex.Business.Data
             var queryBuilder = new StringBuilder(UnpaidInvoice.GetSelectQuery());
             queryBuilder.Append("INNER JOIN [_Customers] ON [_Customers].[ID] = [_UnpaidInvoices].[CustomerID]");
             if (routeID > 0) queryBuilder.Append("INNER JOIN [_PlanningItems] ON [_PlanningItems].[CustomerID] = [_Customers].[ID]");
-            var considerReturns2 = considerReturns ? "<>" : ">";
+            var valueComparison = considerReturns ? "<>" : ">";
             // With tradeEffectsInCredit off, an invoice also appears while it has unconfirmed
             // value, even when its unpaid value is zero.
             var condition = String.Format(employeeID > 0 ? " WHERE [_UnpaidInvoices].[EmployeeID] = @employeeID AND ([_UnpaidInvoices].[UnpaidValue] {0} 0 {1})" : " WHERE ([_UnpaidInvoices].[UnpaidValue] {0} 0 {1})", 
-                considerReturns2, (tradeEffectsInCredit ? string.Empty : "OR [_UnpaidInvoices].[UnconfirmedValue] " + considerReturns2 + " 0"));
+                valueComparison, (tradeEffectsInCredit ? string.Empty : "OR [_UnpaidInvoices].[UnconfirmedValue] " + valueComparison + " 0"));
             queryBuilder.Append(condition);
             queryBuilder.Append(!includePackagings ? " AND [_UnpaidInvoices].[Packaging] = 0" : "");
             // For a cash collector, customerID is matched against the customer's owner, not the
