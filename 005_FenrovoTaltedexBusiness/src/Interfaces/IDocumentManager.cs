@@ -22,7 +22,7 @@ namespace Fenrovo.Taltedex.Business.Interfaces {
         List<DocumentFilterItem> GetFilter2Items(int filter1ID);
         List<DocumentFilterItem> GetFilter3Items(int filter1ID, int filter2ID);
         List<DocumentFilterItem> GetFilter4Items(int filter1ID, int filter2ID, int filter3ID);
-        List<DocumentFilterItem> GetFilter5Items(int filter1ID, int filter2ID, int filter31ID, int filter4ID);
+        List<DocumentFilterItem> GetFilter5Items(int filter1ID, int filter2ID, int filter3ID, int filter4ID);
         /// <summary>
         /// The Prepare methods fill the data that GetConnectorMultimediaDocuments reads afterwards,
         /// so they must run first.
