@@ -86,11 +86,11 @@ namespace Fenrovo.Taltedex.Business.Data
 
                 request.AddParameter("context", context);
 
-                var x = await client.ExecuteTaskAsync(request);
+                var response = await client.ExecuteTaskAsync(request);
                 // Only a 200 response sets the URL, with surrounding quotes trimmed; other
                 // statuses and errors leave an empty string.
-                if (x.StatusCode == System.Net.HttpStatusCode.OK)
-                    url = x.Content.Trim('"');
+                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                    url = response.Content.Trim('"');
             }
             catch (Exception ex)
             {
@@ -112,10 +112,10 @@ namespace Fenrovo.Taltedex.Business.Data
                 var idAux = pictureContext.Substring(pictureContext.IndexOf(':')+1, pictureContext.Length-pictureContext.IndexOf(':')-2);
                 var request = new RestRequest(@"server/api/operation/order/derogation/"+idAux);
                 request.AddParameter("permissionId", 0);
-                var x = await client.ExecuteTaskAsync(request);
+                var response = await client.ExecuteTaskAsync(request);
                 // Only a 200 response sets the result; otherwise an empty string is returned.
-                if (x.StatusCode == System.Net.HttpStatusCode.OK)
-                    derogation = x.Content;
+                if (response.StatusCode == System.Net.HttpStatusCode.OK)
+                    derogation = response.Content;
             }
             catch (Exception ex)
             {
