@@ -158,7 +158,7 @@ namespace Fenrovo.Taltedex.Offers
             // details count
             SetDetailsCount(item.FormattedDetails);
             // status
-            SetStatus(item.OfferStatus, item.CanBeModified ? UIHelper.PrimaryColor : item.OfferStatusID == 13 ? UIHelper.SecondaryColor : UIHelper.WarningColor);
+            SetStatus(item.OfferStatus, item.CanBeModified ? UIHelper.PrimaryColor : item.OfferStatusID == (int)OfferStatuses.Accepted ? UIHelper.SecondaryColor : UIHelper.WarningColor);
 
             // value
             SetInfo(Info1Widget, Resources.CommonTexts_TotalValue, item.FormattedValue, UIHelper.TextColor);

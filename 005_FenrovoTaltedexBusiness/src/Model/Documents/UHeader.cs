@@ -845,10 +845,10 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
             if (Details.Count == 0)
                 return;
 
-            // Payment type 4 takes each product's own term, falling back to the customer's term
+            // The Term payment type takes each product's own term, falling back to the customer's term
             // and then to the DefaultPaymentTerm setting. The current visit's customer is reused
             // when it matches, to avoid a lookup.
-            if (PaymentTypeID == 4)
+            if (PaymentTypeID == (int)PaymentTypes.Term)
             {
                 int storePaymentTerm = (ApplicationContext.Current.CurrentVisit?.CustomerID == CustomerID ? ApplicationContext.Current.CurrentVisit.Customer : Customer.GetByID(CustomerID))
                                        .PaymentTerm
