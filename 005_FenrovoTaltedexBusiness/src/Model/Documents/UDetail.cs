@@ -1791,7 +1791,7 @@ namespace Fenrovo.Taltedex.Business.Model.Documents
         /// </summary>
         private void UpdateMeasureUnitLinks()
         {
-            // the product may be null when __BUG_TALTEDEX_892 lookup editor bug was fired
+            // the product may be null when the lookup editor bug was fired
             if (_product == null)
             {
                 MeasureUnitLinks.Clear();
