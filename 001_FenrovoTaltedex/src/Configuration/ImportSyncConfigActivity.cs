@@ -24,7 +24,7 @@ namespace Fenrovo.Taltedex.Configuration {
 	DataHost = "config")]
 public class ImportSyncConfigActivity : Fenrovo.CompactFramework.UI.FragmentActivity<Fenrovo.Taltedex.Configuration.ImportSyncConfigFragment> {
 	protected override void OnCreate(Android.OS.Bundle savedInstanceState) {
-		this.Intent.PutExtra("PresentationMode", 2);
+		this.Intent.PutExtra("PresentationMode", (int)Fenrovo.CompactFramework.Presentation.PresentationMode.Popover);
 		Fenrovo.Taltedex.Synchronization.SyncProfilesActivity syncProfilesActivity = Fenrovo.CompactFramework.Runtime.CrossCurrentActivity.Current.Activity as Fenrovo.Taltedex.Synchronization.SyncProfilesActivity;
 
 		if (syncProfilesActivity != null) {

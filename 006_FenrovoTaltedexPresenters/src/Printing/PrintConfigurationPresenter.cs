@@ -78,24 +78,24 @@ namespace Fenrovo.Taltedex.Presenters.Printing
             {
                 Name = PrintConfigurationInfo.Section.EmployeeInfo.ToString()
             });
-            View.AddTextItem(new DetailTextItemDescriptor(Res.CommonTexts_Name, "Delegate", 50));
-            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_PersonalCode, "PersonalCode", 13));
-            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICSerial, "ICSerial", 10));
-            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICNumber, "ICNumber", 20));
-            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICIssuedBy, "ICIssuedBy", 50));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.CommonTexts_Name, "Delegate", PrintConfigurationInfo.DelegateMaxLength));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_PersonalCode, "PersonalCode", PrintConfigurationInfo.PersonalCodeMaxLength));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICSerial, "ICSerial", PrintConfigurationInfo.ICSerialMaxLength));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICNumber, "ICNumber", PrintConfigurationInfo.ICNumberMaxLength));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICIssuedBy, "ICIssuedBy", PrintConfigurationInfo.ICIssuedByMaxLength));
 
             View.AddSeparatorItem(new DetailSeparatorItemDescriptor(Res.Printing_Shipping)
             {
                 Name = PrintConfigurationInfo.Section.TransportInfo.ToString()
             });
-            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_Vehicle, "Vehicle", 30));
-            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_RegistrationNo, "RegistrationNo", 10));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_Vehicle, "Vehicle", PrintConfigurationInfo.VehicleMaxLength));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_RegistrationNo, "RegistrationNo", PrintConfigurationInfo.RegistrationNoMaxLength));
 
             View.AddSeparatorItem(new DetailSeparatorItemDescriptor(Res.Printing_Contact)
             {
                 Name = PrintConfigurationInfo.Section.ContactInfo.ToString()
             });
-            View.AddTextItem(new DetailTextItemDescriptor(Res.CommonTexts_Name, "ContactName", 50));
+            View.AddTextItem(new DetailTextItemDescriptor(Res.CommonTexts_Name, "ContactName", PrintConfigurationInfo.ContactNameMaxLength));
             View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_PersonalCode, "ContactPersonalCode", 13));
             View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICSerial, "ContactICSerial", 10));
             View.AddTextItem(new DetailTextItemDescriptor(Res.Printing_ICNumber, "ContactICNumber", 20));
