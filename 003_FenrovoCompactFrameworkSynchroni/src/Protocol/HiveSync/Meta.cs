@@ -1,7 +1,7 @@
 using System;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
-using NVT = System.Collections;
+using SystemCollections = System.Collections;
 using S = Fenrovo.CompactFramework.Synchronization.Core;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
@@ -126,7 +126,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// </summary>
     public void ToStream(DOMOperationBase helper,System.IO.Stream stream ) {
 
-      NVT.ArrayList oEntries = new NVT.ArrayList();
+      SystemCollections.ArrayList oEntries = new SystemCollections.ArrayList();
 
       if (m_strCreator != null)
         oEntries.Add(new NamedValue("Creator",m_strCreator));

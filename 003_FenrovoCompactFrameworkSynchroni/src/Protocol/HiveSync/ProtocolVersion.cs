@@ -2,7 +2,6 @@ using Fenrovo.CompactFramework.Synchronization.Core;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
 
-using NVT = System.Collections;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
   /// <summary>

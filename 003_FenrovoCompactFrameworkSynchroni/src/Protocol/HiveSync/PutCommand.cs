@@ -3,7 +3,7 @@ using System;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
 using IO = System.IO;
-using NVT = System.Collections;
+using SystemCollections = System.Collections;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
   /// <summary>
@@ -16,7 +16,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// Checks m_items after the base constructor has filled it from the list. A Put with no items
     /// throws, even if the list passed in was non-null but empty.
     /// </summary>
-    public PutCommand(short cmdid, Meta m, NVT.ArrayList items, bool bMoreData)
+    public PutCommand(short cmdid, Meta m, SystemCollections.ArrayList items, bool bMoreData)
       : base(cmdid,m,items,bMoreData)
     {
       if (m_items.Length<1)

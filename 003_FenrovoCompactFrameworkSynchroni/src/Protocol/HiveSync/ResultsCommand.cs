@@ -3,7 +3,7 @@ using System;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
 using IO = System.IO;
-using NVT = System.Collections;
+using SystemCollections = System.Collections;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
   /// <summary>
@@ -15,7 +15,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// <summary>
     /// Unlike Put, an empty item list is accepted here.
     /// </summary>
-    public ResultsCommand(short cmdid, Meta m, NVT.ArrayList items, bool bMoreData)
+    public ResultsCommand(short cmdid, Meta m, SystemCollections.ArrayList items, bool bMoreData)
       : base(cmdid,m,items,bMoreData)
     {
     }

@@ -1,6 +1,6 @@
 using System;
 using Fenrovo.CompactFramework.Synchronization.Properties;
-using NVT=System.Collections;
+using SystemCollections=System.Collections;
 
 namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
   /// <summary>
@@ -10,7 +10,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// <summary>
     /// A lookup table relating the status codes to the array of text descriptors
     /// </summary>
-    private static NVT.Hashtable descriptions;
+    private static SystemCollections.Hashtable descriptions;
 
     /// <summary>
     /// Runs once before first use. A duplicate key makes Hashtable.Add throw, which fails type
@@ -19,7 +19,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// </summary>
     static StatusCode()
     {
-      descriptions = new NVT.Hashtable();
+      descriptions = new SystemCollections.Hashtable();
 
       descriptions.Add(IN_PROGRESS, "IN PROGRESS");
       descriptions.Add(OK, "OK");

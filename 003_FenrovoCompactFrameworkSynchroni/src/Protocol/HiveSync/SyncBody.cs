@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-using NVT = System.Collections;
+using SystemCollections = System.Collections;
 
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
@@ -62,7 +62,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// </summary>
     public void  ToStream(DOMOperationBase helper, Stream stream)
     {
-      NVT.ArrayList elements = new NVT.ArrayList();
+      SystemCollections.ArrayList elements = new SystemCollections.ArrayList();
 
       elements.AddRange(m_commands);
 

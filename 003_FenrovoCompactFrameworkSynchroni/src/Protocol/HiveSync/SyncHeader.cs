@@ -1,5 +1,5 @@
 using System.Collections;
-using NVT=System.Collections;
+using SystemCollections=System.Collections;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Codecs;
 using Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync.Error;
 using Fenrovo.CompactFramework.Synchronization.Core;
@@ -105,7 +105,7 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync {
     /// </summary>
     public void ToStream(DOMOperationBase helper, System.IO.Stream stream)
     {
-      NVT.ArrayList elements=new NVT.ArrayList();
+      SystemCollections.ArrayList elements=new SystemCollections.ArrayList();
 
       elements.Add(m_verproto);
       elements.Add(new NamedValue("MsgID",m_uMsgID));
