@@ -14,7 +14,6 @@ using Fenrovo.Taltedex.Business.Model.Prices;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Presenters.Prices;
 using Fenrovo.CompactFramework.Utils;
-using EMU = Fenrovo.CompactFramework.UI.UIHelper;
 using GridLayout = Android.Support.V7.Widget.GridLayout;
 
 namespace Fenrovo.Taltedex.Prices

@@ -14,7 +14,7 @@ using Fenrovo.CompactFramework.UI.Bindings;
 using Fenrovo.CompactFramework.UI.Controls;
 using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business.Model;
-using Tra = Fenrovo.Taltedex.Properties;
+using TaltedexProperties = Fenrovo.Taltedex.Properties;
 using Presentation = Fenrovo.CompactFramework.Presentation;
 
 namespace Fenrovo.Taltedex.Receipts
@@ -279,7 +279,7 @@ namespace Fenrovo.Taltedex.Receipts
 				}
 				if (string.IsNullOrEmpty(newValue))
 				{
-					SetPropertyError("Number", Tra.Resources.DocumentSeries_MandatoryNumber);
+					SetPropertyError("Number", TaltedexProperties.Resources.DocumentSeries_MandatoryNumber);
 				}
 
 				_number = newValue;
@@ -295,7 +295,7 @@ namespace Fenrovo.Taltedex.Receipts
 				SetPropertyError("Prefix", null);
 				if (string.IsNullOrEmpty(value) && PrefixProperties.HasFlag(DocumentSeriesPartProperties.Mandatory))
 				{
-					SetPropertyError("Prefix", Tra.Resources.DocumentSeries_MandatoryPrefix);
+					SetPropertyError("Prefix", TaltedexProperties.Resources.DocumentSeries_MandatoryPrefix);
 				}
 
 				// If the text is unchanged, the error entry is updated but no event is raised,
@@ -315,7 +315,7 @@ namespace Fenrovo.Taltedex.Receipts
 				SetPropertyError("Suffix", null);
 				if (string.IsNullOrEmpty(value) && SuffixProperties.HasFlag(DocumentSeriesPartProperties.Mandatory))
 				{
-					SetPropertyError("Suffix", Tra.Resources.DocumentSeries_MandatorySuffix);
+					SetPropertyError("Suffix", TaltedexProperties.Resources.DocumentSeries_MandatorySuffix);
 				}
 
 				if (_suffix != value)
@@ -495,12 +495,12 @@ namespace Fenrovo.Taltedex.Receipts
 			// limits 0..1000, 1500 becomes 1000 and -3 becomes 0.
 			if (value < MinimumValue)
 			{
-				SetPropertyError("Number", string.Format(Tra.Resources.CommonTexts_MinimumAllowed, MinimumValue));
+				SetPropertyError("Number", string.Format(TaltedexProperties.Resources.CommonTexts_MinimumAllowed, MinimumValue));
 				value = MinimumValue;
 			}
 			else if (value > MaximumValue)
 			{
-				SetPropertyError("Number", string.Format(Tra.Resources.CommonTexts_MaximumAllowed, MaximumValue));
+				SetPropertyError("Number", string.Format(TaltedexProperties.Resources.CommonTexts_MaximumAllowed, MaximumValue));
 				value = MaximumValue;
 			}
 			return value;

@@ -1,6 +1,6 @@
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.Presentation;
-using Tr = Fenrovo.Taltedex.Business.Model;
+using BusinessModel = Fenrovo.Taltedex.Business.Model;
 
 namespace Fenrovo.Taltedex.Presenters.Prices
 {
@@ -18,7 +18,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         public const string NameProperty = "Name";
         public const string UsedProperty = "Used";
 
-        public MarkOutInfoRowItem(Tr.Prices.IMarkOutInfoBO businessObject, bool isDefaultGrouped)
+        public MarkOutInfoRowItem(BusinessModel.Prices.IMarkOutInfoBO businessObject, bool isDefaultGrouped)
             : base(businessObject)
         {
             IsDefaultGrouped = isDefaultGrouped;
@@ -26,7 +26,7 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 
         #region Visual property(ies)
 
-        public string Name => ((Tr.Prices.IMarkOutInfoBO)BusinessObject).Name;
+        public string Name => ((BusinessModel.Prices.IMarkOutInfoBO)BusinessObject).Name;
 
         public bool Used
         {
@@ -53,17 +53,17 @@ namespace Fenrovo.Taltedex.Presenters.Prices
 
         #region External property(ies)
 
-        public int? DiscountProductID => ((Tr.Prices.IMarkOutInfoBO)BusinessObject).DiscountProductID;
+        public int? DiscountProductID => ((BusinessModel.Prices.IMarkOutInfoBO)BusinessObject).DiscountProductID;
 
-        public Tr.Products.ProductInfo DiscountProduct => ((Tr.Prices.IMarkOutInfoBO)BusinessObject).DiscountProduct;
+        public BusinessModel.Products.ProductInfo DiscountProduct => ((BusinessModel.Prices.IMarkOutInfoBO)BusinessObject).DiscountProduct;
 
         public bool IsExtended
         {
-            get => _isExtended ?? ((Tr.Prices.IMarkOutInfoBO)BusinessObject).IsExtended;
+            get => _isExtended ?? ((BusinessModel.Prices.IMarkOutInfoBO)BusinessObject).IsExtended;
             set => _isExtended = value;
         }
 
-        public bool IsPromotion => ((Tr.Prices.IMarkOutInfoBO)BusinessObject).IsPromotion;
+        public bool IsPromotion => ((BusinessModel.Prices.IMarkOutInfoBO)BusinessObject).IsPromotion;
 
         #endregion
 

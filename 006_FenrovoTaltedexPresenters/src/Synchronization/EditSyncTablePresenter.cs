@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using SP = Fenrovo.CompactFramework.Presentation;
 using CF = Fenrovo.CompactFramework;
-using MD = Fenrovo.Taltedex.Business;
 using System.ComponentModel;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.Taltedex.Business.Model;
