@@ -183,9 +183,9 @@ namespace Fenrovo.Taltedex.AssetManagement
 			// set info on the right side panel
 			this._documentActions = this.Presenter?.ProvideDocumentActions(item);
 
-			// Relies on the presenter returning an action list; hides the options button when it
-			// is empty.
-			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), changeLayout: true);
+			// Hides the options button when there is no action list (no presenter) or it is
+			// empty.
+			this.ButtonOptionsWidget.SetVisible((this._documentActions?.Items.Count > 0), changeLayout: true);
 
 			// The more button is shown only when there are decorations or products to list.
 			this.ButtonMoreWidget.SetVisible((item.HasDecorations || item.HasProducts), changeLayout: true);

@@ -86,7 +86,7 @@ namespace Fenrovo.Taltedex.AssetManagement
 			// set info on the right side panel
 			this._documentActions = this.Presenter?.ProvideDocumentActions(item);
 
-			this.ButtonOptionsWidget.SetVisible((this._documentActions.Items.Count > 0), changeLayout: true);
+			this.ButtonOptionsWidget.SetVisible((this._documentActions?.Items.Count > 0), changeLayout: true);
 
 			// More is always offered, unlike requests, where it depends on decorations or
 			// products.

@@ -250,8 +250,8 @@ namespace Fenrovo.Taltedex.Orders
 
 			_documentActions = Presenter?.ProvideDocumentActions(item);
 
-			// Throws if there is no presenter, because _documentActions is then null.
-			ButtonOptionsWidget.SetVisible(_documentActions.Items.Count > 0);
+			// Hidden when there is no presenter, which leaves _documentActions null.
+			ButtonOptionsWidget.SetVisible(_documentActions?.Items.Count > 0);
 
 			UpdatePropertiesPanel(item);
 		}

@@ -66,7 +66,7 @@ namespace Fenrovo.Taltedex.Products
             _documentActions = Presenter?.ProvideDocumentActions(item);
 
             // show options button only when there are actions
-            ButtonOptionsWidget.SetVisible(_documentActions.Items.Count > 0);
+            ButtonOptionsWidget.SetVisible(_documentActions?.Items.Count > 0);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace Fenrovo.Taltedex.Receipts
             SetInfo(Info2Widget, Resources.CommonTexts_PaymentMode, item.PaymentMode, UIHelper.PrimaryColor);
             _documentActions = Presenter?.ProvideDocumentActions(item);
             // Options button appears only when at least one action is available for the row.
-            ButtonOptionsWidget.SetVisible(_documentActions.Items.Count > 0);
+            ButtonOptionsWidget.SetVisible(_documentActions?.Items.Count > 0);
             UpdatePropertiesPanel(item);
         }
     }

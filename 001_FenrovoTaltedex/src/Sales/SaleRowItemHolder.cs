@@ -165,7 +165,7 @@ namespace Fenrovo.Taltedex.Sales
       // Actions are cached per bind so the options menu matches the item last shown; the button is
       // hidden when there are none.
       _documentActions = Presenter?.ProvideDocumentActions(item);
-      ButtonOptionsWidget.SetVisible(_documentActions.Items.Count > 0, true);
+      ButtonOptionsWidget.SetVisible(_documentActions?.Items.Count > 0, true);
       UpdatePropertiesPanel(item);
     }
 		#endregion
