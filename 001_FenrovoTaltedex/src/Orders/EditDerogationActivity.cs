@@ -35,9 +35,8 @@ namespace Fenrovo.Taltedex.Orders
 
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
-			base.OnCreate(savedInstanceState);
 			// Devices with on-screen buttons get the regular overlay theme, the rest get the
-			// legacy variant.
+			// legacy variant. The theme is set before the base creates the window and content.
 			if (AndroidDevice.HasMainSoftButtons())
 			{
 				SetTheme(Resource.Style.SemiTransparentOverlayTheme);
@@ -46,6 +45,7 @@ namespace Fenrovo.Taltedex.Orders
 			{
 				SetTheme(Resource.Style.SemiTransparentOverlayTheme_Legacy);
 			}
+			base.OnCreate(savedInstanceState);
 		}
 	}
 
