@@ -57,7 +57,7 @@ namespace Fenrovo.Taltedex.Prices
             _allowSelect = allowSelect;
         }
 
-        protected IViewPresenter Presenter => (_presenterRef.TryGetTarget(out IViewPresenter presenter)) ? presenter : null;
+        protected IViewPresenter Presenter => (_presenterRef != null && _presenterRef.TryGetTarget(out IViewPresenter presenter)) ? presenter : null;
 
         public override void InitializeViews()
         {
@@ -170,8 +170,8 @@ namespace Fenrovo.Taltedex.Prices
             _lblDetails.Regions.Add(new Region(Properties.Resources.OperationsView_DiscountLevels));
 
             // When the view is a product view, only levels that apply to that product are listed;
-            // with no product, every level is shown.
-            int? productId = (Presenter.View as IOperationProductView)?.ProductID;
+            // with no product (or no presenter), every level is shown.
+            int? productId = (Presenter?.View as IOperationProductView)?.ProductID;
 
             // The counter advances only for listed levels, so numbering stays contiguous, e.g. 1,
             // 2, 3 even if the level at Position 2 is skipped.
