@@ -131,15 +131,19 @@ namespace Fenrovo.Taltedex.Questionnaires
             base.OnRestoreInstanceState(savedInstanceState);
 
             _isBarcodeActive = savedInstanceState.GetBoolean(nameof(_isBarcodeActive), false);
+            _btnBarcode.Tag = _isBarcodeActive;
             ListView.HeaderVisible = savedInstanceState.GetBoolean("ListViewHeaderVisible", true);
             // The raw field is set directly, bypassing the ProductFilters setter so no toolbar
-            // refresh runs; the buttons get their Checked state from the restore calls below.
+            // refresh runs; the buttons get their Checked state from the restore calls below,
+            // which the CheckedChange handlers ignore.
             _productFilters = (UProductFilters)savedInstanceState.GetInt(nameof(ProductFilters), 0);
+            _isToolbarRefreshing = true;
             RestoreToggleButtonState(_btnUsed, savedInstanceState);
             RestoreToggleButtonState(_btnRecommended, savedInstanceState);
             RestoreToggleButtonState(_btnFocus, savedInstanceState);
             RestoreToggleButtonState(_btnMandatory, savedInstanceState);
             RestoreToggleButtonState(_btnBarcode, savedInstanceState);
+            _isToolbarRefreshing = false;
         }
 
         protected override void InitializeFromArguments(Bundle args)
