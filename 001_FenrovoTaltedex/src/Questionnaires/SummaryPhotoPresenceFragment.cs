@@ -36,10 +36,10 @@ namespace Fenrovo.Taltedex.Questionnaires
         protected override void InitializeWidgets(View view)
         {
             base.InitializeWidgets(view);
-            ListView.Click += OnListView_Click;
+            ListView.RowClick += OnListView_RowClick;
         }
 
-        private async void OnListView_Click(object sender, EventArgs e)
+        private async void OnListView_RowClick(object sender, RowClickEventArgs e)
         {
             // While the lock is held, a second tap returns at once and opens no second edit.
             if (!AquireLock(true))
@@ -48,8 +48,7 @@ namespace Fenrovo.Taltedex.Questionnaires
             {
                 // Waits for the tap animation to finish before navigating.
                 await UIHelper.AnimationDuration();
-                // Always reads the row item at index 1, whichever row was tapped.
-                var presenceQuestionnaireResult = GetRowItem<SummaryPhotoPresenceRowItem>(1);
+                var presenceQuestionnaireResult = GetRowItem<SummaryPhotoPresenceRowItem>(e.RowIndex);
                 // When no result has that questionnaire ID, nothing is opened.
                 var q = QuestionnaireResultList.FirstOrDefault(p => p.QuestionnaireID == presenceQuestionnaireResult.QuestionnaireID);
                 if (q != null)
@@ -69,7 +68,7 @@ namespace Fenrovo.Taltedex.Questionnaires
 
         public override void OnDestroyView()
         {
-            ListView.Click -= OnListView_Click;
+            ListView.RowClick -= OnListView_RowClick;
             base.OnDestroyView();
         }
 
