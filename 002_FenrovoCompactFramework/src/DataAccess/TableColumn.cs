@@ -120,8 +120,8 @@ namespace Fenrovo.CompactFramework.DataAccess
 			switch (this.Type)
 			{
 				case DbType.String:
-					// A null MaxLength gives "NVARCHAR()".
-					return string.Format("NVARCHAR({0})", MaxLength);
+					// A null MaxLength gives a bare "NVARCHAR".
+					return MaxLength.HasValue ? string.Format("NVARCHAR({0})", MaxLength) : "NVARCHAR";
 				case DbType.Int32:
 					return (providerType == ProviderType.SQLite) ? "INTEGER" : "INT";
 				case DbType.Int16:
@@ -135,9 +135,8 @@ namespace Fenrovo.CompactFramework.DataAccess
 				case DbType.Double:
 					return "FLOAT";
 				case DbType.Decimal:
-					// Null Precision or Scale produces an empty placeholder, such as "DECIMAL(,
-					// )".
-					return string.Format("DECIMAL({0}, {1})", Precision, Scale);
+					// A null Precision gives a bare "DECIMAL"; a null Scale is 0.
+					return Precision.HasValue ? string.Format("DECIMAL({0}, {1})", Precision, Scale ?? 0) : "DECIMAL";
 				case DbType.DateTime:
 					return "DATETIME";
 				case DbType.Object:

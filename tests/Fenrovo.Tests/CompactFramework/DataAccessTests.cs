@@ -413,6 +413,21 @@ namespace Fenrovo.Tests.CompactFramework
             Assert.Equal(2, count);
         }
 
+        [Fact]
+        public void ColumnsWithoutLengthOrPrecisionCanBeCreated()
+        {
+            _database.CreateTable("_Notes",
+                new TableColumn("ID", DbType.Int32) { IsPrimaryKey = true },
+                new TableColumn("Text", DbType.String),
+                new TableColumn("Amount", DbType.Decimal));
+
+            _database.ExecuteNonQuery("INSERT INTO [_Notes] ([ID], [Text], [Amount]) VALUES (1, 'free text', 2.5)");
+            Assert.Equal("free text", _database.ExecuteScalar<string>("SELECT [Text] FROM [_Notes] WHERE [ID] = 1"));
+            var columns = _database.GetTableColumns("_Notes");
+            Assert.Equal(new[] { DbType.Int32, DbType.String, DbType.Decimal }, columns.Select(c => c.Type));
+            Assert.Null(columns[1].MaxLength);
+        }
+
         /// <summary>
         /// A record of the kind 005's model has: the SQL it gives, its fields read from a row.
         /// </summary>
