@@ -62,8 +62,12 @@ namespace Fenrovo.CompactFramework.UI.Layouts {
 		/// <inheritdoc />
 		public override void AddView(View child, int index, ViewGroup.LayoutParams layoutParams) {
 			base.AddView(child, index, layoutParams);
-			// The helper view is positioned using the edit field's padding, so it cannot be
-			// created until the edit field is added.
+			// The helper view is positioned using the edit field's padding, so a helper view made
+			// before the edit field takes that padding once the field is added.
+			if (child is EditText && _helperView != null) {
+				ViewCompat.SetPaddingRelative(_helperView, ViewCompat.GetPaddingStart(EditText), 0,
+					ViewCompat.GetPaddingEnd(EditText), EditText.PaddingBottom);
+			}
 			if (child is EditText && !string.IsNullOrEmpty(_helperText)) {
 				SetHelperText(_helperText);
 			}
@@ -163,9 +167,11 @@ namespace Fenrovo.CompactFramework.UI.Layouts {
 				_helperView.Visibility = ViewStates.Visible;
 				AddView(_helperView, ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 				// Matches the edit field's start and end padding so the helper text lines up with
-				// the typed text.
-				ViewCompat.SetPaddingRelative(_helperView, ViewCompat.GetPaddingStart(EditText), 0,
-					ViewCompat.GetPaddingEnd(EditText), EditText.PaddingBottom);
+				// the typed text; without an edit field yet, AddView does this once one is added.
+				if (EditText != null) {
+					ViewCompat.SetPaddingRelative(_helperView, ViewCompat.GetPaddingStart(EditText), 0,
+						ViewCompat.GetPaddingEnd(EditText), EditText.PaddingBottom);
+				}
 			} else {
 				// The view is removed and disposed, so enabling again builds a new one with the
 				// current text and style.
