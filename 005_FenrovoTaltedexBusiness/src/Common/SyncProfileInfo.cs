@@ -3,6 +3,7 @@ using System.Xml.Serialization;
 using System.Xml;
 using System.Xml.Schema;
 using Fenrovo.CompactFramework.Collections;
+using Fenrovo.CompactFramework.Security;
 using Fenrovo.CompactFramework.Utils;
 namespace Fenrovo.Taltedex.Business.Common {
 
@@ -103,9 +104,9 @@ namespace Fenrovo.Taltedex.Business.Common {
 			return null;
 		}
 		/// <summary>
-		/// Expects the child elements in the order SyncServerName, UserName, Password. Each element
-		/// is optional, but one that is out of order is skipped. A property whose element is absent
-		/// keeps its current value. The encrypted password fields are never read from XML.
+		/// Expects the child elements in the order SyncServerName, UserName, Password,
+		/// EncryptedPassword, Encrypted2Password. Each element is optional, but one that is out of
+		/// order is skipped. A property whose element is absent keeps its current value.
 		/// </summary>
 		public void ReadXml(XmlReader reader) {
 			// Moves past the SyncProfile start tag onto the first child element.
@@ -119,15 +120,24 @@ namespace Fenrovo.Taltedex.Business.Common {
 			if(reader.Name == @"Password") {
 				Password = reader.ReadElementString(@"Password");
 			}
+			if(reader.Name == @"EncryptedPassword") {
+				EncryptedPassword = reader.ReadElementString(@"EncryptedPassword");
+			}
+			if(reader.Name == @"Encrypted2Password") {
+				Encrypted2Password = reader.ReadElementString(@"Encrypted2Password");
+			}
 		}
 		/// <summary>
-		/// Only these three fields are written, so EncryptedPassword and Encrypted2Password are not
-		/// kept in the stored XML.
+		/// The clear-text password is not written: a typed one without an encrypted form is kept
+		/// as its MD5 hash, the form the sync sends, and the Password element holds the mask.
 		/// </summary>
 		public void WriteXml(XmlWriter writer) {
+			bool clearText = string.IsNullOrEmpty(EncryptedPassword) && string.IsNullOrEmpty(Encrypted2Password) && !string.IsNullOrEmpty(Password);
 			writer.WriteElementString(@"SyncServerName", SyncServerName);
 			writer.WriteElementString(@"UserName", UserName);
-			writer.WriteElementString(@"Password", Password);
+			writer.WriteElementString(@"Password", string.IsNullOrEmpty(Password) ? Password : FakePassword);
+			writer.WriteElementString(@"EncryptedPassword", clearText ? CryptEngine.GetMD5Hash(Password) : EncryptedPassword);
+			writer.WriteElementString(@"Encrypted2Password", Encrypted2Password);
 		}
 		#endregion
 	}

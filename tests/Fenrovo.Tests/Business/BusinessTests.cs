@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Xml;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.ComponentModel;
 using Fenrovo.CompactFramework.ComponentModel.IoC;
@@ -10,6 +13,7 @@ using Fenrovo.CompactFramework.Licensing;
 using Fenrovo.CompactFramework.Security;
 using Fenrovo.CompactFramework.Serialization;
 using Fenrovo.CompactFramework.Synchronization;
+using Fenrovo.CompactFramework.Utils;
 using Fenrovo.Taltedex.Business;
 using Fenrovo.Taltedex.Business.Common;
 using Fenrovo.Taltedex.Business.Interfaces;
@@ -522,6 +526,29 @@ namespace Fenrovo.Tests.Business
             {
                 _db.Execute("DELETE FROM [_FridgeSurveyDecorationLinks] WHERE [FridgeSurveyDetailID] = 1 AND [DecorationID] = 4");
             }
+        }
+
+        [Fact]
+        public void ASignInProfileIsStoredWithoutItsTypedPasswordAndSignsInAsBefore()
+        {
+            // A profile with a typed password and one saved from the profiles screen.
+            string hash = CryptEngine.GetMD5Hash("secret");
+            var profiles = new[]
+            {
+                new SyncProfileInfo { SyncServerName = "srv", UserName = "tester", Password = "secret" },
+                new SyncProfileInfo { SyncServerName = "srv", UserName = "tester", Password = SyncProfileInfo.FakePassword, EncryptedPassword = hash, Encrypted2Password = "" }
+            };
+            var xml = new StringBuilder();
+            using (XmlWriter writer = XmlWriter.Create(xml))
+                SerializationHelper.WriteXmlList(writer, "SyncProfiles", profiles);
+
+            Assert.DoesNotContain("secret", xml.ToString());
+            using (XmlReader reader = XmlReader.Create(new StringReader(xml.ToString())))
+                Assert.All(SerializationHelper.ReadXmlList<SyncProfileInfo>(reader), p => Assert.Equal(hash, p.EncryptedPassword));
+            // A profile stored before, with its password only, still reads.
+            using (XmlReader reader = XmlReader.Create(new StringReader(
+                "<SyncProfiles><SyncProfile><SyncServerName>srv</SyncServerName><UserName>tester</UserName><Password>secret</Password></SyncProfile></SyncProfiles>")))
+                Assert.Equal("secret", SerializationHelper.ReadXmlList<SyncProfileInfo>(reader).Single().Password);
         }
     }
 }
