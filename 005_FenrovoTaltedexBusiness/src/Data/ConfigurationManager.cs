@@ -4,6 +4,7 @@ using System.Data.Common;
 using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Security.Cryptography;
 
 using Fenrovo.CompactFramework;
 using Fenrovo.CompactFramework.Reflection;
@@ -151,6 +152,9 @@ namespace Fenrovo.Taltedex.Business.Data
          if (string.IsNullOrEmpty(encryptedPassword) && string.IsNullOrEmpty(password))
             return true;
 
+         if (encryptedPassword != null && encryptedPassword.StartsWith(LocalPasswordHashPrefix, StringComparison.Ordinal))
+            return HashLocalPassword(password, Convert.FromBase64String(encryptedPassword.Split(':')[1])) == encryptedPassword;
+
          return String.Compare(CryptEngine.GetMD5Hash(password), encryptedPassword, StringComparison.OrdinalIgnoreCase) == 0;
       }
 
@@ -159,7 +163,7 @@ namespace Fenrovo.Taltedex.Business.Data
          if (ApplicationContext.Current.GetSetting<bool>("PasswordBasedAuthentication", false))
             UpdateTranslatedPassword(CryptEngine.GetMD5Hash(newPassword));
          else
-            SetApplicationStateParameter("Password", newPassword == null ? null : CryptEngine.GetMD5Hash(newPassword));
+            SetApplicationStateParameter("Password", newPassword == null ? null : HashLocalPassword(newPassword, RandomNumberGenerator.GetBytes(16)));
       }
 
       public void UpdateProfilePassword(SyncProfileInfo syncProfile, string syncOnlyPassword)
@@ -326,6 +330,19 @@ namespace Fenrovo.Taltedex.Business.Data
          }
 
          return false;
+      }
+
+      private const string LocalPasswordHashPrefix = "PBKDF2:";
+
+      /// <summary>
+      /// The application password kept in _ApplicationState: a salted PBKDF2 hash, written as
+      /// "PBKDF2:" + salt + ":" + hash in Base64. A password stored earlier as its MD5 hex is still
+      /// checked as such.
+      /// </summary>
+      private static string HashLocalPassword(string password, byte[] salt)
+      {
+         byte[] hash = Rfc2898DeriveBytes.Pbkdf2(password, salt, 100000, HashAlgorithmName.SHA256, 32);
+         return LocalPasswordHashPrefix + Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(hash);
       }
 
       #endregion

@@ -550,5 +550,33 @@ namespace Fenrovo.Tests.Business
                 "<SyncProfiles><SyncProfile><SyncServerName>srv</SyncServerName><UserName>tester</UserName><Password>secret</Password></SyncProfile></SyncProfiles>")))
                 Assert.Equal("secret", SerializationHelper.ReadXmlList<SyncProfileInfo>(reader).Single().Password);
         }
+
+        [Fact]
+        public void TheApplicationPasswordIsKeptSaltedAndOneKeptBeforeStillOpens()
+        {
+            // Without PasswordBasedAuthentication the password is the tablet's own.
+            var configuration = _db.Resolve<IConfigurationManager>();
+            MethodInfo updateSetting = typeof(ApplicationContext).GetMethod("UpdateCachedSetting", BindingFlags.NonPublic | BindingFlags.Instance);
+            bool passwordBased = ApplicationContext.Current.GetSetting<bool>("PasswordBasedAuthentication");
+            object before = _db.Query("SELECT [Value] FROM [_ApplicationState] WHERE [Property] = 'Password'").Single()[0];
+            updateSetting.Invoke(ApplicationContext.Current, new object[] { "PasswordBasedAuthentication", false });
+            try
+            {
+                configuration.ChangePassword("shelf42");
+                string stored = (string)_db.Query("SELECT [Value] FROM [_ApplicationState] WHERE [Property] = 'Password'").Single()[0];
+                Assert.NotEqual(CryptEngine.GetMD5Hash("shelf42"), stored, StringComparer.OrdinalIgnoreCase);
+                Assert.True(configuration.VerifyPassword("shelf42"));
+                Assert.False(configuration.VerifyPassword("shelf43"));
+
+                _db.Execute("UPDATE [_ApplicationState] SET [Value] = '" + CryptEngine.GetMD5Hash("shelf42") + "' WHERE [Property] = 'Password'");
+                Assert.True(configuration.VerifyPassword("shelf42"));
+                Assert.False(configuration.VerifyPassword("shelf43"));
+            }
+            finally
+            {
+                _db.Execute("UPDATE [_ApplicationState] SET [Value] = " + (before is string text ? "'" + text + "'" : "NULL") + " WHERE [Property] = 'Password'");
+                updateSetting.Invoke(ApplicationContext.Current, new object[] { "PasswordBasedAuthentication", passwordBased });
+            }
+        }
     }
 }
