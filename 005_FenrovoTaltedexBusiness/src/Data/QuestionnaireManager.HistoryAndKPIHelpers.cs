@@ -286,13 +286,14 @@ QVR.QuestionnaireResultID = @questionnaireResultID";
         private decimal? GetCountQuestions(int kpiID, int questionnaireResultID, bool isNumerator)
         {
             var commandText = @"SELECT COUNT(Q.ID) FROM
-(SELECT QGQL1.QuestionID FROM _QuestionnaireResults QR INNER JOIN _QuestionnaireGroupQuestionLks QGQL1 ON QGQL1.QuestionnaireID = QR.QuestionnaireID WHERE QR.ID  = @questionnaireResultID ) QGQL
+(SELECT QGQL1.QuestionID, QGQL1.QuestionnaireGroupID FROM _QuestionnaireResults QR INNER JOIN _QuestionnaireGroupQuestionLks QGQL1 ON QGQL1.QuestionnaireID = QR.QuestionnaireID WHERE QR.ID  = @questionnaireResultID ) QGQL
 INNER JOIN _Questions Q ON Q.ID = QGQL.QuestionID
+LEFT JOIN _QuestionnaireGroups G ON G.ID = QGQL.QuestionnaireGroupID
 INNER JOIN _KPIFormulaItems F ON F.KPIID = @kpiID AND F.NumeratorItem = @isNumerator AND 
 ((F.SourceType =
 Q.SourceType AND F.SourceID = Q.SourceID) OR
 (F.SourceType = 255 AND F.SourceID = Q.ID)) AND
-(F.GroupSourceID IS NULL OR ( F.GroupSourceType = QVR.GroupSourceType AND F.GroupSourceID = QVR.GroupSourceID ))";
+(F.GroupSourceID IS NULL OR ( F.GroupSourceType = G.SourceType AND F.GroupSourceID = G.SourceID ))";
             var parameters = new DbParameter[]
                 {
                     DataContext.Database.CreateParameter("@kpiID", DbType.Int32, kpiID),

@@ -578,5 +578,28 @@ namespace Fenrovo.Tests.Business
                 updateSetting.Invoke(ApplicationContext.Current, new object[] { "PasswordBasedAuthentication", passwordBased });
             }
         }
+
+        [Fact]
+        public void AKpiOverTheQuestionCountCountsTheQuestionsOfItsGroup()
+        {
+            // The shelf check of visit 1 (customer 101, a week ago): KPI 90 counts three of its
+            // questions over those of the snacks shelf (group source 0/2: crackers and biscuits).
+            _db.Execute(
+                "DELETE FROM [_KPIFormulaItems] WHERE [KPIID] = 90; DELETE FROM [_KPIs] WHERE [ID] = 90;" +
+                "INSERT INTO [_KPIs] ([ID], [Code], [Name], [Type], [QuestionnaireClassID], [Numerator], [Denominator]) VALUES (90, 'QC', 'Questions', 0, 1, 'qcount', 'qcount');" +
+                "INSERT INTO [_KPIFormulaItems] ([KPIID], [SourceType], [SourceID], [GroupSourceType], [GroupSourceID], [NumeratorItem]) VALUES " +
+                "(90, 255, 1, NULL, NULL, 1), (90, 255, 2, NULL, NULL, 1), (90, 255, 4, NULL, NULL, 1), (90, 255, 1, 0, 2, 0), (90, 255, 4, 0, 2, 0), (90, 255, 5, 0, 2, 0);");
+            try
+            {
+                var kpi = Fenrovo.Taltedex.Business.Model.Questionnaires.KPIs.KPIInfo.GetByID(90);
+                var fraction = _db.Resolve<IQuestionnaireManager>().GetKPIFractionValues(kpi, 101, DateTime.Today.AddDays(-7));
+                Assert.Equal(3m, fraction.First);
+                Assert.Equal(2m, fraction.Second);
+            }
+            finally
+            {
+                _db.Execute("DELETE FROM [_KPIFormulaItems] WHERE [KPIID] = 90; DELETE FROM [_KPIs] WHERE [ID] = 90;");
+            }
+        }
     }
 }
