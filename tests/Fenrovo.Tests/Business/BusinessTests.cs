@@ -601,5 +601,26 @@ namespace Fenrovo.Tests.Business
                 _db.Execute("DELETE FROM [_KPIFormulaItems] WHERE [KPIID] = 90; DELETE FROM [_KPIs] WHERE [ID] = 90;");
             }
         }
+
+        [Fact]
+        public void AnAnswerListFollowsTheContextsFilter()
+        {
+            // The shelf positions (answer class 5) come from a table; "Bottom" (7) is inactive.
+            _db.Execute("UPDATE [_Answers] SET [StatusMask] = 0 WHERE [ID] = 7");
+            try
+            {
+                var positions = Fenrovo.Taltedex.Business.Model.Questionnaires.AnswerClass.GetByID(5);
+                Fenrovo.Taltedex.Business.Model.Questionnaires.AnswerClass.SetContextCustomerID(101, true);
+                Assert.DoesNotContain(positions.GetNamedItems(), item => item.Name == "Bottom");
+                // The history shows inactive answers as well.
+                Fenrovo.Taltedex.Business.Model.Questionnaires.AnswerClass.SetContextCustomerID(101, false);
+                Assert.Contains(positions.GetNamedItems(), item => item.Name == "Bottom");
+            }
+            finally
+            {
+                Fenrovo.Taltedex.Business.Model.Questionnaires.AnswerClass.SetContextCustomerID(0, true);
+                _db.Execute("UPDATE [_Answers] SET [StatusMask] = 1 WHERE [ID] = 7");
+            }
+        }
     }
 }

@@ -264,16 +264,19 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires
         }
 
         private List<NamedItem> _namedItems = null;
+        private List<Answer> _namedItemsAnswers = null;
         /// <summary>
-        /// Cached once and never cleared, so later changes of customer or filter are not seen here.
+        /// Cached with the answers they were made from, and made again when GetAnswers reloads
+        /// them for another customer or filter.
         /// </summary>
         public List<NamedItem> GetNamedItems()
         {
-            if (_namedItems != null)
+            List<Answer> answers = this.GetAnswers();
+            if (_namedItems != null && _namedItemsAnswers == answers)
             {
                 return _namedItems;
             }
-            List<Answer> answers = this.GetAnswers();
+            _namedItemsAnswers = answers;
             _namedItems = new List<NamedItem>();
             // When the display field has to be saved, the item ID is the hash of the name instead
             // of the answer ID. The hash can differ between runtimes and two names can share one.
