@@ -622,5 +622,24 @@ namespace Fenrovo.Tests.Business
                 _db.Execute("UPDATE [_Answers] SET [StatusMask] = 1 WHERE [ID] = 7");
             }
         }
+
+        [Fact]
+        public void ARecognitionPhotosRowIsItsLineAndItsColumnItsColumn()
+        {
+            // Two photos side by side on the shelf: one row (0), columns 0 and 1.
+            var session = JsonHelper.DeserializeObject<IRTaltedexSessionResult>(
+                "{\"status\":\"OK\",\"scenes\":[{\"photos\":[{\"row\":0,\"column\":0},{\"row\":0,\"column\":1}]}]}");
+            Assert.Equal(new[] { (0, 0), (0, 1) }, session.Scenes[0].PhotoResults.Select(p => ((int)p.LineNo, (int)p.ColumnNo)));
+        }
+
+        [Fact]
+        public void AnEmptyRecognitionSessionMarksNothingOutOfStock()
+        {
+            // The pictures were all taken away: the session holds no scenes, so it finds no
+            // product missing (answers of the IR presence class: Present, Absent).
+            var empty = JsonHelper.DeserializeObject<IRTaltedexSessionResult>("{\"status\":\"RESULT_EMPTY\",\"scenes\":[]}");
+            var presence = Fenrovo.Taltedex.Business.Model.Questionnaires.Questionnaire.GetByID(5);
+            Assert.Empty(empty.ExtractOutOfStockResponses(presence, Fenrovo.Taltedex.Business.Model.Questionnaires.AnswerClass.GetByID(9)));
+        }
     }
 }

@@ -124,9 +124,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
                     }
                     break;
                 case "horizontalIndex":
-                // "row" sets the horizontal index and "column" the vertical one, so "column" ends
-                // up in LineNo and "row" in ColumnNo.
-                case "row":
+                case "column":
                     if (reader.TryReadPropertyValue(out byte horizontalIndex))
                     {
                         this._horizontalIndex = horizontalIndex;
@@ -134,7 +132,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
                     }
                     break;
                 case "verticalIndex":
-                case "column":
+                case "row":
                     if (reader.TryReadPropertyValue(out byte verticalIndex))
                     {
                         this._verticalIndex = verticalIndex;
@@ -498,8 +496,12 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
                 return (lsid);
             }
 
-            // This throws when there are no scenes, because the method then returns null.
+            // A session without scenes has nothing recognized, so it marks nothing out of stock.
             var psids = GetAllTaltedexProductResults();
+            if (psids == null)
+            {
+                return (lsid);
+            }
             int i = 0, j = 0;
             while (i < _mapToTaltedexProductID.Count && j < psids.Count)
             {
