@@ -641,5 +641,26 @@ namespace Fenrovo.Tests.Business
             var presence = Fenrovo.Taltedex.Business.Model.Questionnaires.Questionnaire.GetByID(5);
             Assert.Empty(empty.ExtractOutOfStockResponses(presence, Fenrovo.Taltedex.Business.Model.Questionnaires.AnswerClass.GetByID(9)));
         }
+
+        [Fact]
+        public void AStockDocumentKeepsOneLinePerProductWhenItsStockItemIsNumberedApart()
+        {
+            // A sale line (20021: 3.6 of the dried apricots, product 6) is a stock item whose own
+            // ID is not its product's; counted again, each document changes the product's one line.
+            var line = (Fenrovo.Taltedex.Business.Model.Stocks.IStockItem)SaleDetail.GetByID(20021);
+            var adjustment = Fenrovo.Taltedex.Business.Model.Stocks.StockAdjustment.CreateNew();
+            var request = Fenrovo.Taltedex.Business.Model.Stocks.StockRequest.CreateNew();
+            var unloading = Fenrovo.Taltedex.Business.Model.Stocks.UnloadingNote.CreateNew();
+            foreach (decimal counted in new[] { 5.6m, 4.6m })
+            {
+                line.RQuantity = counted;
+                adjustment.Update(line);
+                request.Update(line);
+                unloading.Update(line, StockUnloadOptions.All);
+            }
+            Assert.Equal(1m, adjustment.Details.Single().Quantity);
+            Assert.Equal(4.6m, request.Details.Single().Quantity);
+            Assert.Equal(4.6m, unloading.Details.Single().Quantity);
+        }
     }
 }

@@ -350,7 +350,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             Decimal quantityDifference = stockItem.RQuantity - stockItem.Quantity;
             Decimal damageDifference = stockItem.RDamaged - stockItem.Damaged;
 
-            var detail = Details.GetByProductID(stockItem.ID);
+            var detail = Details.GetByProductID(stockItem.ProductID);
 
             if (detail != null)
             {

@@ -370,7 +370,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
             Guard.ArgumentNull(stockItem, "stockItem");
 
             var qty = stockItem.RQuantity;
-            var detail = this.Details.GetByProductID(stockItem.ID);
+            var detail = this.Details.GetByProductID(stockItem.ProductID);
             if (detail != null)
             {
                 if (qty == Decimal.Zero)

@@ -1284,7 +1284,7 @@ namespace Fenrovo.Taltedex.Business.Model.Stocks
 			decimal quantityToCommit = stockItem.RQuantity;
 			decimal damagedToCommit = stockItem.RDamaged;
 
-			UnloadingNoteDetail alreadyUnloaded = Details.GetByProductID(stockItem.ID);
+			UnloadingNoteDetail alreadyUnloaded = Details.GetByProductID(stockItem.ProductID);
 			if (alreadyUnloaded != null)
 			{
 				// Removal is decided on quantity alone; a non-zero damaged amount is dropped along
