@@ -289,9 +289,9 @@ namespace Fenrovo.Taltedex.Presenters.Customers {
           await View.ShowNotificationAsync(Resources.Geolocation_CurrentLocationWasNotFound);
       } catch (GeolocationException ex) {
         await View.HideOverlayViewAsync();
-        // PositionUnavailable is reported with the not-allowed message; any other geolocation
-        // error uses the not-found message.
-        if (ex.Error == GeolocationError.PositionUnavailable)
+        // Unauthorized is reported with the not-allowed message; any other geolocation error uses
+        // the not-found message.
+        if (ex.Error == GeolocationError.Unauthorized)
           await View.ShowWarningAsync(Resources.ResourcesGeolocation_IsNotAllowed);
         else
           await View.ShowWarningAsync(Resources.Geolocation_CurrentLocationWasNotFound);

@@ -323,6 +323,25 @@ namespace Fenrovo.Tests.Jobs
             string line = screen.Split('\n').First(l => l.Contains(caption + " |"));
             return System.Text.RegularExpressions.Regex.Match(line, @"(\d+):" + choice + @"\b").Groups[1].Value;
         }
+
+        [Fact]
+        public void AGpsInfoWithNoStoredPlaceSaysNoneWasFoundWithoutAGpsDevice()
+        {
+            // Lowmere Cafe (103) has no stored place, so its GPS info asks for the device's
+            // position; with no GPS to give one it says none was found, not that it is not allowed.
+            CustomerScreens.OpenMondayRoute(_app);
+            var activity = (Android.Support.V4.App.FragmentActivity)Android.Hosting.ActivityManager.Top;
+            var presenter = ((Fenrovo.Taltedex.Customers.CustomersFragment)activity.SupportFragmentManager.FindFragmentByTag("CustomersFragment")).Presenter;
+
+            var gps = presenter.ShowGpsInfoAsync(new Fenrovo.Taltedex.Presenters.Customers.CustomerRowItem(Fenrovo.Taltedex.Business.Model.Customers.Customer.GetByID(103)));
+            Screens.Settle(_app);
+            Assert.Equal("GeolocationActivity", _app.Activity);
+            Assert.Contains(AppFixture.Text("Geolocation_CurrentLocationWasNotFound"), _app.Screen);
+            _app.Do("click Button1");
+            _app.Do("back");
+            Screens.Settle(_app);
+            Assert.True(gps.IsCompleted);
+        }
     }
 
     /// <summary>How a person reaches the customer screens.</summary>
