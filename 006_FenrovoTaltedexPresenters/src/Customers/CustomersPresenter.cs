@@ -691,9 +691,10 @@ namespace Fenrovo.Taltedex.Presenters.Customers
                 return null;
             }
 
-            // Matched by LUID in the current Items. The short delay that follows lets the list
+            // Matched in the current Items by the LUID handed to sync, which their rows still carry
+            // when sync gave the customer a new one. The short delay that follows lets the list
             // settle before the caller uses the row.
-            var item = Items.FirstOrDefault(x => x.BusinessObject.LUID == customer.LUID);
+            var item = Items.FirstOrDefault(x => x.BusinessObject.LUID == customerItem.BusinessObject.LUID);
             item.BusinessObject = customer;
 
             await Task.Delay(200);
