@@ -691,7 +691,7 @@ namespace Fenrovo.Taltedex.Presenters.Printing
                         break;
                     case EmployeeAreaPhoneNumber:
                         dataMember = nameof(Employee.Phone);
-                        label = Resources.CustomPdf_Email;
+                        label = Resources.CustomPdf_PhoneNumber;
                         break;
 
                     case DocumentAreaBank:

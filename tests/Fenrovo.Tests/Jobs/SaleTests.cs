@@ -2,7 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using Android.Hosting;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
 using Xunit;
 
 namespace Fenrovo.Tests.Jobs
@@ -115,9 +119,52 @@ namespace Fenrovo.Tests.Jobs
             OperationScreens.Leave(_app);
         }
 
+        [Fact]
+        public void ASaleExportedToPdfLabelsTheAgentsPhoneAsAPhoneNumber()
+        {
+            // The office adds the agent's area, with his phone, to the sales' PDFs.
+            _app.DeviceExecute("INSERT INTO [_CustomData] ([ID], [Property], [Value]) VALUES (901, 'spdfEmployeeArea', '1:2'), (902, 'spdfEmployeePhone', '1')");
+            try
+            {
+                OperationScreens.Navigate(_app, "Sales");
+                _app.Do("pick tabLayout 1");
+                Screens.Settle(_app);
+                _app.Do("click btnOptions#0");
+                Assert.Contains("event: outside the app", _app.Do("menu " + AppFixture.Text("CommonActions_ExportToPdf")));
+                Screens.Settle(_app);
+                string pdf = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(_app.DatabasePath), "Pdf"), "*.pdf").OrderBy(File.GetLastWriteTimeUtc).Last();
+                List<string> lines = PdfLines(pdf);
+                Assert.Contains(AppFixture.Text("CustomPdf_PhoneNumber") + ": +39 010 000001", lines);
+                Assert.DoesNotContain(lines, line => line.StartsWith(AppFixture.Text("CustomPdf_Email")));
+            }
+            finally
+            {
+                _app.DeviceExecute("DELETE FROM [_CustomData] WHERE [ID] IN (901, 902)");
+            }
+        }
+
         private int InvoiceCounter()
         {
             return Convert.ToInt32(_app.DeviceQuery("SELECT [Counter] FROM [_DocumentSeries] WHERE [Prefix] = 'FV'").Single()[0]);
+        }
+
+        /// <summary>
+        /// The texts a PDF shows: each is written as hex glyph codes, which the font's ToUnicode
+        /// map turns back into characters.
+        /// </summary>
+        private static List<string> PdfLines(string file)
+        {
+            List<string> streams = PdfReader.Open(file, PdfDocumentOpenMode.Import).Internals.GetAllObjects().OfType<PdfDictionary>()
+                .Where(o => o.Stream != null).Select(o => Encoding.Latin1.GetString(o.Stream.UnfilteredValue)).ToList();
+            var map = new Dictionary<int, char>();
+            foreach (Match range in streams.SelectMany(s => Regex.Matches(s, "<([0-9A-F]{4})><([0-9A-F]{4})><([0-9A-F]{4})>")))
+            {
+                int first = Convert.ToInt32(range.Groups[1].Value, 16);
+                for (int code = first; code <= Convert.ToInt32(range.Groups[2].Value, 16); code++)
+                    map[code] = (char)(Convert.ToInt32(range.Groups[3].Value, 16) + code - first);
+            }
+            return streams.SelectMany(s => Regex.Matches(s, @"<([0-9A-F\s]+)>\s*Tj")).Select(m => Regex.Replace(m.Groups[1].Value, @"\s", ""))
+                .Select(hex => new string(Enumerable.Range(0, hex.Length / 4).Select(i => map.GetValueOrDefault(Convert.ToInt32(hex.Substring(4 * i, 4), 16), '?')).ToArray())).ToList();
         }
     }
 }
