@@ -121,22 +121,27 @@ namespace Fenrovo.Taltedex.Presenters.Orders
                 case NavigationActionCheckStatus:
                 {
                     View.ShowOverlayView(Texts.Orders_CheckingDerogation);
-                    // Requests are checked one after another, and a row is replaced only when its
-                    // status really differs from the server's.
-                    foreach (var derogationItem in GetPendingDerogations())
+                    try
                     {
-                        Derogation updatedDerogation = await _operationService.CheckDerogationStatusAsync(derogationItem.BusinessObject);
-                        if (derogationItem.BusinessObject.DerogationStatus != updatedDerogation.DerogationStatus)
+                        // Requests are checked one after another, and a row is replaced only when
+                        // its status really differs from the server's.
+                        foreach (var derogationItem in GetPendingDerogations())
                         {
-                            derogationItem.BusinessObject = updatedDerogation;
-                            _updatedDerogationIDs.AddUnique(updatedDerogation.ID);
+                            Derogation updatedDerogation = await _operationService.CheckDerogationStatusAsync(derogationItem.BusinessObject);
+                            if (derogationItem.BusinessObject.DerogationStatus != updatedDerogation.DerogationStatus)
+                            {
+                                derogationItem.BusinessObject = updatedDerogation;
+                                _updatedDerogationIDs.AddUnique(updatedDerogation.ID);
+                            }
                         }
                     }
+                    finally
+                    {
+                        await View.HideOverlayViewAsync();
 
-                    await View.HideOverlayViewAsync();
-
-                    // Recomputed because answered requests no longer need checking.
-                    View.GetNavigationAction(NavigationActionCheckStatus).Visible = GetPendingDerogations().Any();
+                        // Recomputed because answered requests no longer need checking.
+                        View.GetNavigationAction(NavigationActionCheckStatus).Visible = GetPendingDerogations().Any();
+                    }
                     break;
                 }
 
