@@ -684,12 +684,12 @@ namespace Fenrovo.Taltedex.Presenters.Prices
         }
 
         /// <summary>
-        /// Removes the current counter from Pending, then restarts at 1. With _previousCounter at
-        /// 0, the next UpdateStock adds that 1 back.
+        /// Removes the counter last reflected in Pending from it, then restarts at 1. With
+        /// _previousCounter at 0, the next UpdateStock adds that 1 back.
         /// </summary>
         public void ResetCounter()
         {
-            this.UpdateStock(this.Counter, StockUpdateMode.Down);
+            this.UpdateStock(_previousCounter ?? this.Counter, StockUpdateMode.Down);
             _previousCounter = 0;
             _counter = 1;
             UpdateConfigurationsCounter();

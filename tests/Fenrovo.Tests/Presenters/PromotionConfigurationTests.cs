@@ -135,5 +135,23 @@ namespace Fenrovo.Tests.Presenters
             Assert.Equal(30m, row.GetConditionConfiguration(row.BusinessObject.Conditions.Single(), false).ConditionValue);
             Assert.True(row.CanBeApplied);
         }
+
+        [Fact]
+        public void ResettingTheCounterTakesFromPendingOnlyWhatWasCountedThere()
+        {
+            PrepareOrder();
+            var row = new PromotionInfoRowItem(PromotionInfo.GetByID(WaterPromotionID), false);
+            Assert.True(row.BusinessObject.HasStock);
+
+            // Raised to 3 and reset before the stock is brought in line: nothing was pending yet.
+            row.Counter = 3;
+            row.ResetCounter();
+            Assert.Equal(0, row.Pending);
+            Assert.Equal(88, row.Available);
+
+            // Restarted at 1, which the next stock update counts.
+            row.UpdateStock();
+            Assert.Equal(1, row.Pending);
+        }
     }
 }
