@@ -562,13 +562,21 @@ namespace Fenrovo.CompactFramework.UI.Controls
             {
                 case ListChangedType.ItemAdded:
                     RefreshLoadedItems(e.NewIndex);
-                    // NewIndex is a data index; positions are not shifted for an expanded item,
-                    // and the expansion state is left as it is.
-                    NotifyItemInserted(e.NewIndex);
+                    // NewIndex is a data index: it is turned into a position past the detail rows
+                    // of an expanded item above it, and an expanded item at or after it moves down.
+                    NotifyItemInserted(GetRowIndex(e.NewIndex));
+                    if (_expandedItemRowIndex >= e.NewIndex)
+                        ++_expandedItemRowIndex;
                     break;
                 case ListChangedType.ItemDeleted:
                     RefreshLoadedItems(e.NewIndex);
-                    NotifyItemRemoved(e.NewIndex);
+                    // A deleted expanded item takes its detail rows with it; an expanded item
+                    // after it moves up.
+                    if (_expandedItemRowIndex == e.NewIndex)
+                        CollapseRow(_expandedItemRowIndex);
+                    NotifyItemRemoved(GetRowIndex(e.NewIndex));
+                    if (_expandedItemRowIndex > e.NewIndex)
+                        --_expandedItemRowIndex;
                     break;
                 case ListChangedType.ItemMoved:
                     // Only the removal at the old index is announced; the loaded items are not

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using Fenrovo.CompactFramework.BusinessObjects;
 using Fenrovo.CompactFramework.UI.Controls;
 using Xunit;
@@ -8,7 +9,7 @@ namespace Fenrovo.Tests.CompactFramework
 {
     /// <summary>
     /// Part 004's list adapter (DataListViewAdapter over a binding list): the rows it keeps loaded
-    /// follow the list's removals, as a list screen's selection is read from them.
+    /// follow the list's changes, as a list screen's selection and rows are read from them.
     /// </summary>
     public class ListAdapterTests
     {
@@ -25,6 +26,21 @@ namespace Fenrovo.Tests.CompactFramework
             Assert.Equal(new object[] { first }, adapter.GetSelectedItems());
         }
 
+        [Fact]
+        public void ARowAddedOrDeletedAboveAnExpandedRowLeavesThatRowExpanded()
+        {
+            Row added = new Row(), first = new Row(), second = new Row();
+            var rows = new BindingList<Row> { first, second };
+            var adapter = new DataListViewAdapter(new Rows(), rows);
+            adapter.ToggleExpandedState(0);
+
+            rows.Insert(0, added);
+            // The expanded row is followed by its detail row, which shows the same item.
+            Assert.Equal(new object[] { added, first, first, second }, Enumerable.Range(0, adapter.ItemCount).Select(adapter.GetItem));
+            rows.Remove(added);
+            Assert.Equal(new object[] { first, first, second }, Enumerable.Range(0, adapter.ItemCount).Select(adapter.GetItem));
+        }
+
         private class Row : ISelectableObject
         {
             public bool Selected { get; set; }
@@ -33,6 +49,10 @@ namespace Fenrovo.Tests.CompactFramework
         private class Rows : TabularDataControlConfigurator
         {
             protected override IList<TabularDataRowInfo> ProvideListRowsInfo() => new TabularDataRowInfo[0];
+
+            protected override IDictionary<string, TabularDataRowInfo> ProvideListExpandedRowsInfo() => new Dictionary<string, TabularDataRowInfo> { { "Details", new TabularDataRowInfo(0, null) } };
+
+            public override IList<string> GetExpandedRowsKeys(int rowIndex) => new[] { "Details" };
         }
     }
 }
