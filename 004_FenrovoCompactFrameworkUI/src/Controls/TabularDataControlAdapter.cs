@@ -579,9 +579,11 @@ namespace Fenrovo.CompactFramework.UI.Controls
                         --_expandedItemRowIndex;
                     break;
                 case ListChangedType.ItemMoved:
-                    // Only the removal at the old index is announced; the loaded items are not
-                    // refreshed.
-                    NotifyItemRemoved(e.OldIndex);
+                    // Handled as the removal at the old index and the insert at the new one, so
+                    // the loaded items and positions follow the move; a moved expanded item is
+                    // collapsed.
+                    OnItemsListChanged(sender, new ListChangedEventArgs(ListChangedType.ItemDeleted, e.OldIndex));
+                    OnItemsListChanged(sender, new ListChangedEventArgs(ListChangedType.ItemAdded, e.NewIndex));
                     break;
                 case ListChangedType.Reset:
                     // Expansion state is cleared here, so the full refresh shows no expanded rows.

@@ -41,6 +41,31 @@ namespace Fenrovo.Tests.CompactFramework
             Assert.Equal(new object[] { first, first, second }, Enumerable.Range(0, adapter.ItemCount).Select(adapter.GetItem));
         }
 
+        [Fact]
+        public void AMovedRowShowsInItsNewPlace()
+        {
+            Row first = new Row(), second = new Row(), third = new Row();
+            var rows = new MovableRows { first, second, third };
+            var adapter = new DataListViewAdapter(new Rows(), rows);
+
+            rows.Move(0, 2);
+
+            Assert.Equal(new object[] { second, third, first }, Enumerable.Range(0, adapter.ItemCount).Select(adapter.GetItem));
+        }
+
+        private class MovableRows : BindingList<Row>
+        {
+            public void Move(int from, int to)
+            {
+                RaiseListChangedEvents = false;
+                Row row = this[from];
+                RemoveAt(from);
+                Insert(to, row);
+                RaiseListChangedEvents = true;
+                OnListChanged(new ListChangedEventArgs(ListChangedType.ItemMoved, to, from));
+            }
+        }
+
         private class Row : ISelectableObject
         {
             public bool Selected { get; set; }
