@@ -116,9 +116,10 @@ namespace Fenrovo.CompactFramework.UI.Controls
             }
             else if (propertyName == IsCollapsedProperty)
             {
-                // Parent must be set before IsCollapsed changes after construction; the parent
-                // refreshes which items are hidden before this row redraws its collapsed state.
-                Parent.RefreshCollapsedItems(this);
+                // Before SetParent, as when built from a collapsed descriptor, there is nothing to
+                // refresh: adding the item lays the parent out. The parent refreshes which items
+                // are hidden before this row redraws its collapsed state.
+                Parent?.RefreshCollapsedItems(this);
                 UpdateItemView(propertyName);
             }
         }
