@@ -514,5 +514,19 @@ INSERT INTO [_Visits] VALUES (1, '2024-05-06 08:00:00', 'first');
             Assert.Equal("/sync.aspx?session=" + opened.Header.SyncSessionID, opened.Header.SessionURI);
             Assert.Equal(server.Store.ServerGuid, opened.Header.DeviceID);
         }
+
+        [Fact]
+        public void ACredentialReadsBackWithItsAuthentication()
+        {
+            Credential md5 = new Credential(new MD5Authentication(65001), new User(User, Secret));
+            SyncHeader header = new SyncHeader(new ProtocolVersion("3.1"), string.Empty, 4, "Taltedex\\SendDb", "2.0", null, 2048000, md5, "Android\\SameApp", "1.0.0.00000", "DEV-42", "Model", "SN");
+            AbstractCommand[] alert = { new AlertCommand(1, AlertCode.NEXT_MESSAGE) };
+
+            Credential decoded = RoundTrip(new Message(header, new SyncBody(alert, false))).Header.Cred;
+
+            Assert.IsType<MD5Authentication>(decoded.getAuth());
+            Assert.Equal(md5.getData(), decoded.getData());
+            Assert.IsType<BasicAuthentication>(RoundTrip(new Message(Header("3.1", string.Empty), new SyncBody(alert, false))).Header.Cred.getAuth());
+        }
     }
 }

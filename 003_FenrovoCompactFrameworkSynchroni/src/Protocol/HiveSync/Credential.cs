@@ -122,8 +122,12 @@ namespace Fenrovo.CompactFramework.Synchronization.Protocol.HiveSync
 		///<seealso cref="IMessageElement.ToStream"/>
 		public void ToStream(DOMOperationBase helper, Stream stream)
 		{
-			// Only the data is written; no Meta with the authentication type is emitted.
-			helper.toStream("Cred", new Data(m_strData), stream);
+			// A basic credential is written as its data alone, which reads back as basic; an MD5
+			// one carries a Meta with its type first, so it reads back as MD5.
+			if (m_oAuth is MD5Authentication)
+				helper.toStream("Cred", new IMessageElement[] { new Meta { Type = "md5" }, new Data(m_strData) }, stream);
+			else
+				helper.toStream("Cred", new Data(m_strData), stream);
 		}
 	}
 }
