@@ -55,6 +55,9 @@ namespace Fenrovo.Taltedex.Activities
         public override void OnSaveInstanceState(Bundle outState)
         {
             base.OnSaveInstanceState(outState);
+            // Reading ProposedDate takes the picker's date into the field while the switch is on;
+            // the switch is saved apart, as a date is kept while it is off.
+            outState.PutBoolean("_allowNextVisit", ProposedDate.HasValue);
             // Nothing is saved when no date is set, so restore leaves the date unset.
             if (_proposedDate.HasValue)
             {
@@ -73,6 +76,9 @@ namespace Fenrovo.Taltedex.Activities
                 // Also runs RefreshControls, which needs the widgets already found.
                 ProposedDate = JsonConvert.DeserializeObject<DateTime>(proposedDateString);
             }
+            // Turned off after the date, the switch hides the picker and keeps the date for
+            // turning it on again.
+            _allowNextVisitSwitch.Checked = savedInstanceState.GetBoolean("_allowNextVisit");
         }
 
         protected override void InitializeWidgets(View view)
