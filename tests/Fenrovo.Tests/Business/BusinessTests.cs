@@ -662,5 +662,15 @@ namespace Fenrovo.Tests.Business
             Assert.Equal(4.6m, request.Details.Single().Quantity);
             Assert.Equal(4.6m, unloading.Details.Single().Quantity);
         }
+
+        [Fact]
+        public void ANewCityWithoutACountyIsNotTakenForSaved()
+        {
+            // No county was picked: the city cannot be stored, and the save says so.
+            var city = Fenrovo.Taltedex.Business.Model.Organization.City.CreateNew();
+            city.Name = "Nowhere";
+            Assert.ThrowsAny<Exception>(() => Fenrovo.Taltedex.Business.Model.Organization.City.SaveComplete(city));
+            Assert.Empty(_db.Query("SELECT [ID] FROM [_Cities] WHERE [Name] = 'Nowhere'"));
+        }
     }
 }

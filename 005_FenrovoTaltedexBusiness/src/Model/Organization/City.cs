@@ -232,10 +232,11 @@ namespace Fenrovo.Taltedex.Business.Model.Organization
 			}
 			catch
 			{
-				// Errors are swallowed; after a rollback the method returns the original, unsaved
-				// instance.
+				// After a rollback the error goes on to the caller, so a failed save is not taken
+				// for a stored city.
 				if( isNew )
 					DataContext.Database.RollbackTransaction();
+				throw;
 			}
 
 			return city;
