@@ -22,12 +22,15 @@ namespace Fenrovo.Taltedex.Business.Data
         /// </summary>
         public void UpdateNoOfShelfResponses(Visit visit, int? nosQuestionnaireID, List<int> shelfSpaceQuestionnairesID)
         {
+            // Without a questionnaire ID, the shelf-count questionnaires planned for the visit's
+            // customer are taken.
+            string nosFilter = nosQuestionnaireID.HasValue ? "QuestionnaireID = @QuestionnaireID " : "QuestionnaireID IN (SELECT QuestionnaireID FROM _TVisitInfoQuestionnaires WHERE CustomerID = @CustomerID) ";
             string cmdResult = "SELECT QuestionnaireID, QuestionnaireGRoupID, QuestionID FROM _TMapNoOfShelfsQuestions "
-                               + "WHERE QuestionnaireID = @QuestionnaireID "
+                               + "WHERE " + nosFilter
                                + "GROUP BY QuestionnaireID, QuestionnaireGRoupID, QuestionID "
                                + "ORDER BY QuestionnaireID, QuestionnaireGRoupID, QuestionID ";
 
-            string cmdQuery = "SELECT NOS.QuestionnaireID, NOS.QuestionnaireGroupID, NOS.QuestionID, SUM(CAST(QR.Response AS INT)), MAX(QR.IR) \r\n                                    FROM _TMapShelfSpaceQuestions SSQ                            \r\n                                    INNER JOIN _QuestionnaireResults  ON VisitID = @VisitID AND _QuestionnaireResults.QuestionnaireID = SSQ.QuestionnaireID\r\n                                    INNER JOIN _QuestionResults QR ON QR.QuestionnaireResultID = _QuestionnaireResults.ID  AND QR.QuestionnaireGroupID = SSQ.QuestionnaireGroupID AND SSQ.QuestionID = QR.QuestionID AND QR.[Delete] = 0\r\n                                    INNER JOIN _TMapNoOfShelfsQuestions NOS ON NOS.ProductID = SSQ.ProductID AND NOS.QuestionnaireID = @QuestionnaireID \r\n                                    GROUP BY NOS.QuestionnaireID, NOS.QuestionnaireGroupID, NOS.QuestionID\r\n                                    ORDER BY NOS.QuestionnaireID, NOS.QuestionnaireGroupID";
+            string cmdQuery = "SELECT NOS.QuestionnaireID, NOS.QuestionnaireGroupID, NOS.QuestionID, SUM(CAST(QR.Response AS INT)), MAX(QR.IR) \r\n                                    FROM _TMapShelfSpaceQuestions SSQ                            \r\n                                    INNER JOIN _QuestionnaireResults  ON VisitID = @VisitID AND _QuestionnaireResults.QuestionnaireID = SSQ.QuestionnaireID\r\n                                    INNER JOIN _QuestionResults QR ON QR.QuestionnaireResultID = _QuestionnaireResults.ID  AND QR.QuestionnaireGroupID = SSQ.QuestionnaireGroupID AND SSQ.QuestionID = QR.QuestionID AND QR.[Delete] = 0\r\n                                    INNER JOIN _TMapNoOfShelfsQuestions NOS ON NOS.ProductID = SSQ.ProductID AND NOS." + nosFilter + "\r\n                                    GROUP BY NOS.QuestionnaireID, NOS.QuestionnaireGroupID, NOS.QuestionID\r\n                                    ORDER BY NOS.QuestionnaireID, NOS.QuestionnaireGroupID";
 
             DbParameter[] prm1 = null;
             DbParameter[] prm2 = null;
@@ -44,14 +47,15 @@ namespace Fenrovo.Taltedex.Business.Data
             }
             else
             {
+                prm1 = new[] {
+                                DataContext.Database.CreateParameter("CustomerID", DbType.Int32, visit.CustomerID)
+                            };
                 prm2 = new[] {
                                 DataContext.Database.CreateParameter("VisitID", DbType.Int32, visit.ID),
                                 DataContext.Database.CreateParameter("CustomerID", DbType.Int32, visit.CustomerID)
                             };
             }
 
-            // prm1 stays null when nosQuestionnaireID has no value, even though the mapping query
-            // refers to @QuestionnaireID.
             using (DbDataReader noQuestReader = DataContext.Database.ExecuteReader(cmdResult, prm1))
             {
                 using (DbDataReader shelfQuestReader = DataContext.Database.ExecuteReader(cmdQuery, prm2))

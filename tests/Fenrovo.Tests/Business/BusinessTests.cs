@@ -672,5 +672,27 @@ namespace Fenrovo.Tests.Business
             Assert.ThrowsAny<Exception>(() => Fenrovo.Taltedex.Business.Model.Organization.City.SaveComplete(city));
             Assert.Empty(_db.Query("SELECT [ID] FROM [_Cities] WHERE [Name] = 'Nowhere'"));
         }
+
+        [Fact]
+        public void TheShelfCountsOfAllTheCustomersQuestionnairesAreWorkedOutFromTheShelfSpace()
+        {
+            // Visit 1's price check (3) holds 59 for the water (product 1); the shelf check (1),
+            // planned for the customer, counts the water's shelves in question 6 (now 4).
+            _db.Execute(
+                "CREATE TABLE IF NOT EXISTS _TMapShelfSpaceQuestions (QuestionnaireID INTEGER, QuestionnaireGroupID INTEGER, QuestionID INTEGER, ProductID INTEGER);" +
+                "CREATE TABLE IF NOT EXISTS _TMapNoOfShelfsQuestions (QuestionnaireID INTEGER, QuestionnaireGroupID INTEGER, QuestionID INTEGER, ProductID INTEGER);" +
+                "INSERT INTO _TMapShelfSpaceQuestions VALUES (3, 4, 9, 1); INSERT INTO _TMapNoOfShelfsQuestions VALUES (1, 1, 6, 1);" +
+                "INSERT INTO _TVisitInfoQuestionnaires (CustomerID, QuestionnaireID, PropertiesMask) VALUES (101, 1, 0);");
+            try
+            {
+                _db.Resolve<IQuestionnaireManager>().UpdateNoOfShelfResponses(Fenrovo.Taltedex.Business.Model.Activities.Visit.GetByID(1), null, new List<int> { 3 });
+                Assert.Equal("1", _db.Query("SELECT [Response] FROM [_QuestionResults] WHERE [ID] = 4").Single()[0]);
+            }
+            finally
+            {
+                _db.Execute("DROP TABLE _TMapShelfSpaceQuestions; DROP TABLE _TMapNoOfShelfsQuestions;" +
+                    "DELETE FROM _TVisitInfoQuestionnaires WHERE CustomerID = 101 AND QuestionnaireID = 1; UPDATE [_QuestionResults] SET [Response] = '4' WHERE [ID] = 4;");
+            }
+        }
     }
 }
