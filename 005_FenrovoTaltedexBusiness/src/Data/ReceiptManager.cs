@@ -527,7 +527,9 @@ namespace Fenrovo.Taltedex.Business.Data
             var customerInfoList = new List<CustomerCreditInfo>();
             if(receipt.Advance)
             {
-                var customerInfo = CustomerCreditInfo.GetByCustomerID(receipt.CustomerID).DeepClone();
+                var customerInfo = CustomerCreditInfo.GetByCustomerID(receipt.CustomerID)?.DeepClone();
+                // A customer without a credit row has no credit to give back.
+                if (customerInfo == null) return customerInfoList;
                 if (receipt.PaymentMode.IsTradeEffect)
                     customerInfo.AdvanceReceiptsEffects -= receipt.Value;
                 else
@@ -626,6 +628,8 @@ namespace Fenrovo.Taltedex.Business.Data
         internal static void UpdateCustomerCreditInfo(Receipt receipt)
         {
             var creditInfo = CustomerCreditInfo.GetByCustomerID(receipt.CustomerID);
+            // A customer without a credit row is skipped, as for the receipt details below.
+            if (creditInfo == null) return;
             if (receipt.PaymentMode.IsTradeEffect)
                 creditInfo.AdvanceReceiptsEffects += receipt.Value;
             else

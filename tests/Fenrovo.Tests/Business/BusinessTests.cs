@@ -694,5 +694,32 @@ namespace Fenrovo.Tests.Business
                     "DELETE FROM _TVisitInfoQuestionnaires WHERE CustomerID = 101 AND QuestionnaireID = 1; UPDATE [_QuestionResults] SET [Response] = '4' WHERE [ID] = 4;");
             }
         }
+
+        [Fact]
+        public void AnAdvanceReceiptOfACustomerWithoutACreditRowIsSavedAndCancelled()
+        {
+            // The bakery (105) has no credit row on the tablet.
+            _db.Execute("CREATE TABLE _SavedCredit AS SELECT * FROM [_CreditController] WHERE [CustomerID] = 105; DELETE FROM [_CreditController] WHERE [CustomerID] = 105;");
+            CustomerCreditInfo.ClearCache();
+            try
+            {
+                var receipts = _db.Resolve<IReceiptManager>();
+                Receipt receipt = Receipt.CreateNew();
+                receipt.CustomerID = 105;
+                receipt.ReceiptTypeID = (int)ReceiptTypes.Advance;
+                receipt.PaymentModeID = 1;
+                receipt.ReceiptDate = DateTime.Today;
+                receipt.Value = 40;
+                receipt = receipts.SaveReceipt(receipt, new List<UnpaidDocument>(), true);
+                Assert.Equal(40.0, Convert.ToDouble(_db.Query("SELECT [Value] FROM [_Receipts] WHERE [ID] = " + receipt.ID).Single()[0]));
+                receipts.CancelReceipt(receipt, true);
+                Assert.Equal((long)DocumentStatus.Invalidated, _db.Query("SELECT [DocumentStatusID] FROM [_Receipts] WHERE [ID] = " + receipt.ID).Single()[0]);
+            }
+            finally
+            {
+                _db.Execute("INSERT INTO [_CreditController] SELECT * FROM _SavedCredit; DROP TABLE _SavedCredit;");
+                CustomerCreditInfo.ClearCache();
+            }
+        }
     }
 }
