@@ -721,5 +721,25 @@ namespace Fenrovo.Tests.Business
                 CustomerCreditInfo.ClearCache();
             }
         }
+
+        [Fact]
+        public void ADecorationKeptOnTheInstallRequestsOwnRowTakesItsNewQuantity()
+        {
+            // Install request 1 keeps the partner brand cooler wrap (4) on its own details row,
+            // not as a link; the agent asks for 3 of it instead of 1.
+            object dirty = _db.Query("SELECT [_DIRTY] FROM [_InstallRequestDetails] WHERE [AssetRequestID] = 1").Single()[0];
+            _db.Execute("UPDATE [_InstallRequestDetails] SET [DecorationID] = 4 WHERE [AssetRequestID] = 1");
+            try
+            {
+                var wrap = InstallRequestDecoration.GetByID(1, 4);
+                wrap.Quantity = 3;
+                InstallRequestDecoration.Save(wrap);
+                Assert.Equal(3, InstallRequestDecoration.GetByID(1, 4).Quantity);
+            }
+            finally
+            {
+                _db.Execute("UPDATE [_InstallRequestDetails] SET [DecorationID] = 1, [Quantity] = 1, [_DIRTY] = " + (dirty is DBNull ? "NULL" : Convert.ToInt32(dirty).ToString()) + " WHERE [AssetRequestID] = 1");
+            }
+        }
     }
 }

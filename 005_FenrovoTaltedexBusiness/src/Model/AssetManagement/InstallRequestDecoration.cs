@@ -229,8 +229,8 @@ namespace Fenrovo.Taltedex.Business.Model.AssetManagement
         protected static String GetUpdateQuery ()
         {
             // Only Quantity can change; the key columns identify the row, and _DIRTY is set for
-            // synchronization.
-            return "UPDATE [_InstallRequestDecorationLinks] SET [_DIRTY] = 1, [Quantity] = @Quantity WHERE [AssetRequestID] = @AssetRequestID AND [DecorationID] = @DecorationID";
+            // synchronization. A decoration loaded from the details row is changed there.
+            return "UPDATE [_InstallRequestDecorationLinks] SET [_DIRTY] = 1, [Quantity] = @Quantity WHERE [AssetRequestID] = @AssetRequestID AND [DecorationID] = @DecorationID;\r\n                    UPDATE [_InstallRequestDetails] SET [_DIRTY] = 1, [Quantity] = @Quantity WHERE [AssetRequestID] = @AssetRequestID AND [DecorationID] = @DecorationID";
         }
 
         /// <summary>
