@@ -741,5 +741,20 @@ namespace Fenrovo.Tests.Business
                 _db.Execute("UPDATE [_InstallRequestDetails] SET [DecorationID] = 1, [Quantity] = 1, [_DIRTY] = " + (dirty is DBNull ? "NULL" : Convert.ToInt32(dirty).ToString()) + " WHERE [AssetRequestID] = 1");
             }
         }
+
+        [Fact]
+        public void ARecognitionSceneWithoutProductsAnswersNothingAloneOrMerged()
+        {
+            // The detector found nothing on the photo, so its scene comes without recognizedProducts.
+            const string nothingFound = "{\"status\":\"OK\",\"scenes\":[{\"photos\":[{\"row\":0,\"column\":0}]}]}";
+            var facings = Fenrovo.Taltedex.Business.Model.Questionnaires.Questionnaire.GetByID(8);
+            var session = JsonHelper.DeserializeObject<IRTaltedexSessionResult>(nothingFound);
+            session.MapToTaltedexProducts();
+            Assert.Empty(session.ExtractResponses(facings, facings.GetIRAnswerClass()));
+            // Two such pictures of the IR pictures screen merged into one session.
+            var merged = IRTaltedexSessionResult.CreateFromMultipleResults(new[] { session, JsonHelper.DeserializeObject<IRTaltedexSessionResult>(nothingFound) });
+            Assert.Equal(2, merged.SceneCount);
+            Assert.Empty(merged.ExtractResponses(facings, facings.GetIRAnswerClass()));
+        }
     }
 }

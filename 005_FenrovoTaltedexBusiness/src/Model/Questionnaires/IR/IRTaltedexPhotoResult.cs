@@ -229,13 +229,13 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
 
         /// <summary>
         /// The clone copies photos, products and SceneNo but not ResultPhotoPath. It throws when
-        /// either list is null.
+        /// the photo list is null; a null product list is cloned as null.
         /// </summary>
         protected override IRTaltedexSceneResult CreateClone()
         {
             IRTaltedexSceneResult sr = new IRTaltedexSceneResult();
             sr._photoResults = new List<IRTaltedexPhotoResult>(PhotoResults.Count);
-            sr._productResults = new List<IRTaltedexProductResult>(ProductResults.Count);
+            sr._productResults = ProductResults == null ? null : new List<IRTaltedexProductResult>(ProductResults.Count);
             sr.SceneNo = this.SceneNo;
 
             foreach (var pr in _photoResults)
@@ -243,7 +243,7 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
                 sr._photoResults.Add(pr.DeepClone());
             }
 
-            foreach (var pr in _productResults)
+            foreach (var pr in _productResults ?? Enumerable.Empty<IRTaltedexProductResult>())
             {
                 sr._productResults.Add(pr.DeepClone());
             }
@@ -459,13 +459,13 @@ namespace Fenrovo.Taltedex.Business.Model.Questionnaires.IR
 
             _allTrainedProductResults = new List<IRTaltedexProductResult>();
 
-            // This throws when a scene has a null product list, because scenes that came without
-            // recognizedProducts keep null.
+            // Scenes that came without recognizedProducts keep a null product list and add none.
             for (int i = 0; i < _scenes.Count; i++)
             {
-                _allTrainedProductResults
-                    .AddRange(_scenes[i].ProductResults
-                        .Where(p => p.Trained).ToList());
+                if (_scenes[i].ProductResults != null)
+                    _allTrainedProductResults
+                        .AddRange(_scenes[i].ProductResults
+                            .Where(p => p.Trained).ToList());
             }
 
             // Sorting by Taltedex product ID puts products without an ID first. The merge in
