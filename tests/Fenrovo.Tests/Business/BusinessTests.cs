@@ -756,5 +756,24 @@ namespace Fenrovo.Tests.Business
             Assert.Equal(2, merged.SceneCount);
             Assert.Empty(merged.ExtractResponses(facings, facings.GetIRAnswerClass()));
         }
+
+        [Fact]
+        public void AGeneralSurveyAnswerMovedToAnotherQuestionIsSavedThere()
+        {
+            // Visit 1 answered 3 rival brands (question 2); the answer belongs to question 3.
+            object dirty = _db.Query("SELECT [_DIRTY] FROM [_GeneralSurvey] WHERE [VisitID] = 1 AND [QuestionID] = 2").Single()[0];
+            try
+            {
+                var answer = Fenrovo.Taltedex.Business.Model.Surveys.GeneralSurvey.GetByIDAndVisitID(2, 1);
+                answer.QuestionID = 3;
+                answer = Fenrovo.Taltedex.Business.Model.Surveys.GeneralSurvey.Save(answer);
+                Assert.Equal("3", answer?.Answer);
+                Assert.Null(Fenrovo.Taltedex.Business.Model.Surveys.GeneralSurvey.GetByIDAndVisitID(2, 1));
+            }
+            finally
+            {
+                _db.Execute("UPDATE [_GeneralSurvey] SET [QuestionID] = 2, [_DIRTY] = " + (dirty is DBNull ? "NULL" : Convert.ToInt32(dirty).ToString()) + " WHERE [VisitID] = 1 AND [QuestionID] = 3");
+            }
+        }
     }
 }

@@ -30,6 +30,8 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 		private int _visitID;
 		private string _answer;
 		private int _questionID;
+		// The key the record was read with; an update or delete finds its row by it.
+		private int _storedVisitID, _storedQuestionID;
 		
 		public const string VisitIDProperty = "VisitID";
 		public const string AnswerProperty = "Answer";
@@ -195,9 +197,11 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 					DataContext.Database.CreateParameter(VisitIDProperty, DbType.Int32, instance.VisitID),
 					DataContext.Database.CreateParameter(QuestionIDProperty, DbType.Int32, Id),
 					DataContext.Database.CreateParameter(AnswerProperty, DbType.String, instance.Answer),
+					DataContext.Database.CreateParameter("StoredVisitID", DbType.Int32, instance._storedVisitID),
+					DataContext.Database.CreateParameter("StoredQuestionID", DbType.Int32, instance._storedQuestionID),
                 };
-			// The update's WHERE clause uses the new VisitID and QuestionID values, so changing
-			// either of them will not match the old row.
+			// The update and delete find the row by the key it was read with, so a changed VisitID
+			// or QuestionID moves the row rather than missing it.
 			DataContext.Database.ExecuteNonQuery(insertQuery, parameterList.ToArray());
 			
 			// Recargar la instancia actual para obtener datos generados en la base de datos
@@ -232,8 +236,8 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 			// The column order must match GetSelectQuery. A NULL Answer in the database makes
 			// GetString throw.
 			_dirty = record.GetBoolean(0);
-			_visitID = record.GetInt32(1);
-			_questionID = record.GetInt32(2);
+			_storedVisitID = _visitID = record.GetInt32(1);
+			_storedQuestionID = _questionID = record.GetInt32(2);
 			_answer = record.GetString(3);
 		}
 
@@ -252,13 +256,13 @@ namespace Fenrovo.Taltedex.Business.Model.Surveys
 		/// <exclude />
 		private static string GetUpdateQuery()
 		{
-			return "UPDATE [_GeneralSurvey] SET [_Dirty] = @Dirty, [VisitID] = @VisitID, [QuestionID] = @QuestionID, [Answer] = @Answer WHERE [VisitID] = @VisitID AND [QuestionID] = @QuestionID";
+			return "UPDATE [_GeneralSurvey] SET [_Dirty] = @Dirty, [VisitID] = @VisitID, [QuestionID] = @QuestionID, [Answer] = @Answer WHERE [VisitID] = @StoredVisitID AND [QuestionID] = @StoredQuestionID";
 		}
 
 		/// <exclude />
 		private static string GetDeleteQuery()
 		{
-			return "DELETE FROM [_GeneralSurvey] WHERE [VisitID] = @VisitID AND [QuestionID] = @QuestionID";
+			return "DELETE FROM [_GeneralSurvey] WHERE [VisitID] = @StoredVisitID AND [QuestionID] = @StoredQuestionID";
 		}
 
 		#endregion
