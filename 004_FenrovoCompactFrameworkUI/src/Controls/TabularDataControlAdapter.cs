@@ -544,7 +544,7 @@ namespace Fenrovo.CompactFramework.UI.Controls
 
             // Check if expanded row item is changing - in such a case update children item as well
             if (rowIndex == _expandedItemRowIndex)
-                NotifyItemRangeChanged(rowIndex, _expandedItemRowKeys.Count + 1);
+                NotifyItemRangeChanged(rowIndex, (_expandedItemRowKeys?.Count ?? 0) + 1);
             else
             {
                 // Notifying while RecyclerView is computing its layout makes it throw, so the call

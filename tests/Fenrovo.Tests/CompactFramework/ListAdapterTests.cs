@@ -42,6 +42,19 @@ namespace Fenrovo.Tests.CompactFramework
         }
 
         [Fact]
+        public void AChangeOnAnExpandedRowWithoutDetailsLeavesItsRowsAsTheyAre()
+        {
+            Row first = new Row(), second = new Row();
+            var rows = new BindingList<Row> { first, second };
+            var adapter = new DataListViewAdapter(new NoDetails(), rows);
+            new Android.Support.V7.Widget.RecyclerView(Android.App.Application.Context).SetAdapter(adapter);
+            adapter.ToggleExpandedState(0);
+
+            first.Change();
+            Assert.Equal(new object[] { first, second }, Enumerable.Range(0, adapter.ItemCount).Select(adapter.GetItem));
+        }
+
+        [Fact]
         public void AMovedRowShowsInItsNewPlace()
         {
             Row first = new Row(), second = new Row(), third = new Row();
@@ -66,9 +79,13 @@ namespace Fenrovo.Tests.CompactFramework
             }
         }
 
-        private class Row : ISelectableObject
+        private class Row : ISelectableObject, INotifyPropertyChanged
         {
             public bool Selected { get; set; }
+
+            public event PropertyChangedEventHandler PropertyChanged;
+
+            public void Change() => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Selected)));
         }
 
         private class Rows : TabularDataControlConfigurator
@@ -78,6 +95,11 @@ namespace Fenrovo.Tests.CompactFramework
             protected override IDictionary<string, TabularDataRowInfo> ProvideListExpandedRowsInfo() => new Dictionary<string, TabularDataRowInfo> { { "Details", new TabularDataRowInfo(0, null) } };
 
             public override IList<string> GetExpandedRowsKeys(int rowIndex) => new[] { "Details" };
+        }
+
+        private class NoDetails : Rows
+        {
+            public override IList<string> GetExpandedRowsKeys(int rowIndex) => null;
         }
     }
 }
