@@ -972,6 +972,8 @@ namespace Fenrovo.CompactFramework.ComponentModel
         public void ApplyDefaultSort()
         {
             _sortComparer = Comparer<T>.Default;
+            _sortDescriptor = null;
+            _sortProperty = null;
             ApplySortCore(true);
         }
 

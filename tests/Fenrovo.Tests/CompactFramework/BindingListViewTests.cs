@@ -21,5 +21,18 @@ namespace Fenrovo.Tests.CompactFramework
 
             Assert.Equal(new[] { "apple", "apricot", "avocado" }, view.ToArray());
         }
+
+        [Fact]
+        public void ADefaultSortAfterADescendingPropertySortShowsTheItemsInAscendingOrder()
+        {
+            var source = new BindingList<string> { "pear", "fig", "banana" };
+            var view = new BindingListView<string>(source);
+            view.ApplySort(new PropertySortDescriptor("Length", SortDirection.Descending));
+
+            view.ApplyDefaultSort();
+
+            Assert.Equal(new[] { "banana", "fig", "pear" }, view.ToArray());
+            Assert.Equal("banana", view[0]);
+        }
     }
 }
